@@ -1,0 +1,264 @@
+/*
+ * Builds, identifies, prints and hashes the update-loop messages for revision sorting, log
+ * flushing, shutdown, errors, compound batches and no-ops. Each message carries an integer Tag
+ * that names its case. The Is properties compare against that Tag, and the hash switch uses the
+ * same numbers as starting seeds. Cases with data are created fresh by the New factories, while
+ * field-less cases come from shared stored instances. Printing goes through FSharp.Core's
+ * structured %A formatting. Both GetHashCode overloads end in one switch that folds each field
+ * into a seeded running hash.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Microsoft.FSharp.Core;
+using Da.Shared;
+
+namespace Da
+{
+   public static partial class Program
+   {
+      /// Messages of the update loop: the revision sorting, log flushing,
+      /// shutdown, error, compound and no-op cases.
+      public partial class Msg
+      {
+         /// <summary>
+         /// Passes its arguments to the ChangeRevisionSortKey case in the same order, and each call
+         /// yields a new instance; its hash later folds in item3, then _keyNumber, then item1.
+         /// </summary>
+         public static Msg NewChangeRevisionSortKey(SyntheticEventKind item1, int _keyNumber, RevisionKey item3) =>
+            new ChangeRevisionSortKey(item1, _keyNumber, item3);
+
+         /// <summary>
+         /// Tag 36 is also the number GetHashCode uses as this case's starting seed.
+         /// </summary>
+         public bool IsChangeRevisionSortKey => Tag == 36;
+
+         /// <summary>
+         /// Same argument shape as NewChangeRevisionSortKey except that the third value is a
+         /// direction; the two cases are told apart only by their tags, 36 and 37, and their seeds.
+         /// </summary>
+         public static Msg NewChangeRevisionSortKeyDirection(SyntheticEventKind item1, int _keyNumber, RevisionKeyDirection item3) =>
+            new ChangeRevisionSortKeyDirection(item1, _keyNumber, item3);
+
+         public bool IsChangeRevisionSortKeyDirection => Tag == 37;
+
+         /// <summary>
+         /// Returns the same stored instance on every read, so nothing is allocated and every
+         /// FlushLogs message is one object.
+         /// </summary>
+         public static Msg FlushLogs => _unique_FlushLogs;
+
+         public bool IsFlushLogs => Tag == 38;
+
+         /// <summary>
+         /// A separate case from FlushLogs, with tag 39 rather than 38, so code waiting for the end
+         /// of a flush must test IsFlushLogsCompleted.
+         /// </summary>
+         public static Msg FlushLogsCompleted => _unique_FlushLogsCompleted;
+
+         public bool IsFlushLogsCompleted => Tag == 39;
+
+         /// <summary>
+         /// Exit and ShutDown are distinct field-less cases, with tags 40 and 41, and each has its
+         /// own shared instance.
+         /// </summary>
+         public static Msg Exit => _unique_Exit;
+
+         public bool IsExit => Tag == 40;
+
+         public static Msg ShutDown => _unique_ShutDown;
+
+         public bool IsShutDown => Tag == 41;
+
+         /// <summary>
+         /// The exception's hash is taken by FSharp.Core's generic hash with the supplied comparer,
+         /// not by a direct call on the exception.
+         /// </summary>
+         public static Msg NewErrorOccurred(Exception item) => new ErrorOccurred(item);
+
+         public bool IsErrorOccurred => Tag == 42;
+
+         /// <summary>
+         /// The sequence goes to the CompoundMsg constructor, and its hash comes from FSharp.Core's
+         /// generic hash over that sequence value.
+         /// </summary>
+         public static Msg NewCompoundMsg(IEnumerable<Msg> item) => new CompoundMsg(item);
+
+         public bool IsCompoundMsg => Tag == 43;
+
+         /// <summary>
+         /// NoOp has tag 44, the highest here, and like the other field-less cases it hashes to
+         /// just its tag.
+         /// </summary>
+         public static Msg NoOp => _unique_NoOp;
+
+         public bool IsNoOp => Tag == 44;
+
+         /// <summary>
+         /// Every Is property and the default hash branch read this value, so each case's tag must
+         /// stay unique.
+         /// </summary>
+         public int Tag => _tag;
+
+         /// <summary>
+         /// Uses the format string %+0.8A, which differs from ToString's, and returns the formatted
+         /// string typed as object.
+         /// </summary>
+         internal object __DebugDisplay() =>
+            ExtraTopLevelOperators.PrintFormatToString(
+               new PrintfFormat<FSharpFunc<Msg, string>, Unit, string, string, string>("%+0.8A"))
+            .Invoke(this);
+
+         /// <summary>
+         /// Structured %A formatting renders the case name with its field values, and the + flag
+         /// has FSharp.Core include non-public members.
+         /// </summary>
+         public override string ToString() =>
+            ExtraTopLevelOperators.PrintFormatToString(
+               new PrintfFormat<FSharpFunc<Msg, string>, Unit, string, string, Msg>("%+A"))
+            .Invoke(this);
+
+         /// Folds one field hash into the running hash of a case.
+         private static int CombineHash(int seed, int hash) =>
+            -1640531527 + (hash + ((seed << 6) + (seed >> 2)));
+
+         /// <summary>
+         /// Each case with fields starts from a fixed seed and folds its fields from the
+         /// highest-numbered item down to item1. For example, DatasetManagement with item hash h
+         /// gives CombineHash(4, h) = -1640531527 + h + 257, because (4 &lt;&lt; 6) + (4 &gt;&gt;
+         /// 2) is 256 + 1.
+         /// </summary>
+         public int GetHashCode(IEqualityComparer comp)
+         {
+            int hash;
+            switch (this)
+            {
+               case DatasetManagement datasetManagement:
+                  return CombineHash(4, datasetManagement.item.GetHashCode(comp));
+
+               case DatasetInitialized datasetInitialized:
+                  hash = CombineHash(5, datasetInitialized.item5.GetHashCode(comp));
+                  hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, datasetInitialized.item4));
+                  // A null item3 adds 0, and a non-null one uses its own GetHashCode rather than
+                  // the comparer.
+                  hash = CombineHash(hash, datasetInitialized.item3?.GetHashCode() ?? 0);
+                  hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, datasetInitialized.item2));
+                  return CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, datasetInitialized.item1));
+
+               case CancelDatasetProcessing cancelDatasetProcessing:
+                  return CombineHash(6, cancelDatasetProcessing.item.GetHashCode(comp));
+
+               case SelectTimelineNode selectTimelineNode:
+                  return CombineHash(7, selectTimelineNode.item.GetHashCode(comp));
+
+               case SelectScreen selectScreen:
+                  return CombineHash(8, selectScreen.item.GetHashCode(comp));
+
+               case GoToReportSection goToReportSection:
+                  // Int fields such as _sectionId are folded in as their own value.
+                  return CombineHash(9, goToReportSection._sectionId);
+
+               case SetLabelsMode setLabelsMode:
+                  return CombineHash(10, setLabelsMode.item.GetHashCode(comp));
+
+               case SetColorsMode setColorsMode:
+                  return CombineHash(11, setColorsMode.item.GetHashCode(comp));
+
+               case SetIsLegendPaneExpanded setIsLegendPaneExpanded:
+                  // Booleans fold in as 1 or 0, so the results for true and false differ by
+                  // exactly 1.
+                  return CombineHash(12, setIsLegendPaneExpanded.item ? 1 : 0);
+
+               case SetPartitionScheme setPartitionScheme:
+                  return CombineHash(13, setPartitionScheme.item.GetHashCode(comp));
+
+               case SetShowDelayAnnotations setShowDelayAnnotations:
+                  return CombineHash(14, setShowDelayAnnotations.item ? 1 : 0);
+
+               case SetShowNearCritical setShowNearCritical:
+                  return CombineHash(15, setShowNearCritical.item ? 1 : 0);
+
+               case SetNearCriticalThreshold setNearCriticalThreshold:
+                  return CombineHash(16, setNearCriticalThreshold.item);
+
+               case SetNodeExpansion setNodeExpansion:
+                  // Cases with two fields seed with the tag and fold the later field first; that
+                  // result then becomes the seed for item1.
+                  hash = CombineHash(17, setNodeExpansion.item2 ? 1 : 0);
+                  return CombineHash(hash, setNodeExpansion.item1);
+
+               case SetIsFindActive setIsFindActive:
+                  hash = CombineHash(18, setIsFindActive._openSearchAutomatically ? 1 : 0);
+                  return CombineHash(hash, setIsFindActive._isActive ? 1 : 0);
+
+               case SetActivityToFind setActivityToFind:
+                  hash = CombineHash(19, setActivityToFind._focusOnActivity ? 1 : 0);
+                  return CombineHash(hash, setActivityToFind.item1.GetHashCode(comp));
+
+               case SetTargetActivityView setTargetActivityView:
+                  return CombineHash(20, setTargetActivityView.item.GetHashCode(comp));
+
+               case EditNearCritical editNearCritical:
+                  return CombineHash(22, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, editNearCritical.item));
+
+               case UpdatePanes updatePanes:
+                  hash = CombineHash(26, updatePanes._state.GetHashCode(comp));
+                  // A null _setting adds 0, just as a null item3 does in DatasetInitialized.
+                  hash = CombineHash(hash, updatePanes._setting?.GetHashCode() ?? 0);
+                  return CombineHash(hash, updatePanes.item1.GetHashCode(comp));
+
+               case UpdateGanttColumns updateGanttColumns:
+                  return CombineHash(27, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, updateGanttColumns.item));
+
+               case ReanalysisCompletedAfterTargetChanged reanalysisCompletedAfterTargetChanged:
+                  return CombineHash(28, reanalysisCompletedAfterTargetChanged.item.GetHashCode(comp));
+
+               case ReanalysisCompletedAfterNearCriticalEdit reanalysisCompletedAfterNearCriticalEdit:
+                  return CombineHash(29, reanalysisCompletedAfterNearCriticalEdit.item.GetHashCode(comp));
+
+               case SelectNetworkNode selectNetworkNode:
+                  return CombineHash(30, selectNetworkNode.item);
+
+               case SetAnnotationPages setAnnotationPages:
+                  return CombineHash(31, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, setAnnotationPages.item));
+
+               case GoToNetworkActivity goToNetworkActivity:
+                  return CombineHash(34, goToNetworkActivity.item.GetHashCode(comp));
+
+               case GoToGanttActivity goToGanttActivity:
+                  hash = CombineHash(35, goToGanttActivity._focusBehvaior.GetHashCode(comp));
+                  return CombineHash(hash, goToGanttActivity.item1.GetHashCode(comp));
+
+               case ChangeRevisionSortKey changeRevisionSortKey:
+                  hash = CombineHash(36, changeRevisionSortKey.item3.GetHashCode(comp));
+                  // _keyNumber is folded in raw, between item3 and item1.
+                  hash = CombineHash(hash, changeRevisionSortKey._keyNumber);
+                  return CombineHash(hash, changeRevisionSortKey.item1.GetHashCode(comp));
+
+               case ChangeRevisionSortKeyDirection changeRevisionSortKeyDirection:
+                  hash = CombineHash(37, changeRevisionSortKeyDirection.item3.GetHashCode(comp));
+                  hash = CombineHash(hash, changeRevisionSortKeyDirection._keyNumber);
+                  return CombineHash(hash, changeRevisionSortKeyDirection.item1.GetHashCode(comp));
+
+               case ErrorOccurred errorOccurred:
+                  return CombineHash(42, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, errorOccurred.item));
+
+               case CompoundMsg compoundMsg:
+                  return CombineHash(43, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, compoundMsg.item));
+
+               // Also reached by any case not matched above.
+               default:
+                  // Cases without fields hash to their tag.
+                  return _tag;
+            }
+         }
+
+         /// <summary>
+         /// Sealed so derived cases cannot replace it. It delegates to the comparer overload with
+         /// FSharp.Core's generic equality comparer, so both overloads give the same result.
+         /// </summary>
+         public sealed override int GetHashCode() =>
+            GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+      }
+   }
+}

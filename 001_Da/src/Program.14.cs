@@ -1,0 +1,414 @@
+using System;
+using System.Diagnostics;
+using System.Collections.Generic;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+
+namespace Da
+{
+    public static partial class Program
+    {
+        [Serializable]
+        internal sealed class ApplyThenWrap : FSharpFunc<string, FSharpFunc<string, string>>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public FSharpFunc<string, FSharpFunc<string, string>> inner;
+            [DebuggerNonUserCode]
+            internal ApplyThenWrap(FSharpFunc<string, FSharpFunc<string, string>> inner)
+            {
+                this.inner = inner;
+            }
+            public override FSharpFunc<string, string> Invoke(string first)
+            {
+                FSharpFunc<string, string> applied = inner.Invoke(first);
+                return new ed(applied);
+            }
+        }
+        [Serializable]
+        internal sealed class ToDatasetManagementMsg : FSharpFunc<DatasetManagement.Msg, Msg>
+        {
+            [DebuggerNonUserCode]
+            internal ToDatasetManagementMsg()
+            {
+            }
+            public override Msg Invoke(DatasetManagement.Msg arg0) { return Msg.NewDatasetManagement(arg0); }
+            internal static readonly ToDatasetManagementMsg Instance = new ToDatasetManagementMsg();
+        }
+        [Serializable]
+        internal sealed class FirstVersionId : FSharpFunc<IEnumerable<Types.CalendarView>, Int32>
+        {
+            [DebuggerNonUserCode]
+            internal FirstVersionId()
+            {
+            }
+            public override Int32 Invoke(IEnumerable<Types.CalendarView> versions) { return SeqModule.Head<Types.CalendarView>(versions).dbn.czd; }
+            internal static readonly FirstVersionId Instance = new FirstVersionId();
+        }
+        [Serializable]
+        internal sealed class CalendarViewId : FSharpFunc<Types.CalendarView, Int32>
+        {
+            [DebuggerNonUserCode]
+            internal CalendarViewId()
+            {
+            }
+            public override Int32 Invoke(Types.CalendarView view) { return view.dbn.czd; }
+            internal static readonly CalendarViewId Instance = new CalendarViewId();
+        }
+        [Serializable]
+        internal sealed class SortGroupById : FSharpFunc<Tuple<string, IEnumerable<Types.CalendarView>>, IEnumerable<Types.CalendarView>>
+        {
+            [DebuggerNonUserCode]
+            internal SortGroupById()
+            {
+            }
+            public override IEnumerable<Types.CalendarView> Invoke(Tuple<string, IEnumerable<Types.CalendarView>> tupledArg)
+            {
+                IEnumerable<Types.CalendarView> views = tupledArg.Item2;
+                return SeqModule.SortBy<Types.CalendarView, int>(Program.CalendarViewId.Instance, views);
+            }
+            internal static readonly SortGroupById Instance = new SortGroupById();
+        }
+        [Serializable]
+        internal sealed class CalendarViewName : FSharpFunc<Types.CalendarView, string>
+        {
+            [DebuggerNonUserCode]
+            internal CalendarViewName()
+            {
+            }
+            public override string Invoke(Types.CalendarView view) { return view.dbn.czb; }
+            internal static readonly CalendarViewName Instance = new CalendarViewName();
+        }
+        [Serializable]
+        internal sealed class SimulationFirstIndex : FSharpFunc<Simulation.DiffSimulation, Int32>
+        {
+            [DebuggerNonUserCode]
+            internal SimulationFirstIndex()
+            {
+            }
+            public override Int32 Invoke(Simulation.DiffSimulation s) { return s.crs; }
+            internal static readonly SimulationFirstIndex Instance = new SimulationFirstIndex();
+        }
+        [Serializable]
+        internal sealed class SimulationSecondIndex : FSharpFunc<Simulation.DiffSimulation, Int32>
+        {
+            [DebuggerNonUserCode]
+            internal SimulationSecondIndex()
+            {
+            }
+            public override Int32 Invoke(Simulation.DiffSimulation s) { return s.crt; }
+            internal static readonly SimulationSecondIndex Instance = new SimulationSecondIndex();
+        }
+        [Serializable]
+        internal sealed class IsNetworksStructure : FSharpFunc<ScheduleStructure.alc, Boolean>
+        {
+            [DebuggerNonUserCode]
+            internal IsNetworksStructure()
+            {
+            }
+            public override Boolean Invoke(ScheduleStructure.alc structure) { return structure.cum.Tag == 1; }
+            internal static readonly IsNetworksStructure Instance = new IsNetworksStructure();
+        }
+        [Serializable]
+        internal sealed class NodePtrIndex : FSharpFunc<TimelineNodePtr, Int32>
+        {
+            [DebuggerNonUserCode]
+            internal NodePtrIndex()
+            {
+            }
+            public override Int32 Invoke(TimelineNodePtr nodePtr) { return nodePtr.arq; }
+            internal static readonly NodePtrIndex Instance = new NodePtrIndex();
+        }
+        [Serializable]
+        internal sealed class NetworkInputsOf : FSharpFunc<ScheduleStructure.VisualStructure, Da.Shared.NetworkRenderInputs>
+        {
+            [DebuggerNonUserCode]
+            internal NetworkInputsOf()
+            {
+            }
+            public override Da.Shared.NetworkRenderInputs Invoke(ScheduleStructure.VisualStructure visual) { return visual.cuj; }
+            internal static readonly NetworkInputsOf Instance = new NetworkInputsOf();
+        }
+        [Serializable]
+        internal sealed class ApplySelection : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props;
+            [DebuggerNonUserCode]
+            internal ApplySelection(Program.Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props)
+            {
+                this.model = model;
+                this.props = props;
+            }
+            public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
+            {
+                Nullable<int> selection = default(int?);
+                Annotations.DatasetModel updated;
+                if (props.IsNone)
+                {
+                    model.aue.Select(selection, Controls.SuperListBoxSelectionOffsetMode.FromBottom);
+                    Guid id = dataset.bui;
+                    string name = dataset.buj;
+                    Annotations.SimulationSettings settings = dataset.buk;
+                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
+                    DelayCalculation.PartitionedDataset partitions = dataset.bum;
+                    Annotations.TimelineState timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, DateTime.MinValue, DateTime.MinValue, dataset.bun.btt, Annotations.TimelineNodeDetailsModule.dcd);
+                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
+                    Report.ReportData report = dataset.bup;
+                    Annotations.NetworkViewState network = dataset.buq;
+                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, network.bsm, network.bsn, new Annotations.AnnotationState(dataset.buq.bso.bsd, dataset.buq.bso.bse, new Da.Shared.AnnotationPage[] { }, -1, dataset.buq.bso.bsh), network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                }
+                else
+                {
+                    updated = asv(model, props, dataset, null);
+                }
+
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            }
+        }
+        [Serializable]
+        internal sealed class GoToSection : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public int sectionId;
+            [DebuggerNonUserCode]
+            internal GoToSection(Program.Model model, int sectionId)
+            {
+                this.model = model;
+                this.sectionId = sectionId;
+            }
+            public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
+            {
+                    Report.ReportData report = Report.goToSection(model.auf, dataset.bup, sectionId * 1);
+                    return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, report, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            }
+        }
+        [Serializable]
+        internal sealed partial class SetLabelsMode : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public Da.Shared.LabelsMode mode;
+            [DebuggerNonUserCode]
+            internal SetLabelsMode(Program.Model model, Da.Shared.LabelsMode mode)
+            {
+                this.model = model;
+                this.mode = mode;
+            }
+        }
+        [Serializable]
+        internal sealed class SetNetworkExpanded : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public bool isExpanded;
+            [DebuggerNonUserCode]
+            internal SetNetworkExpanded(Program.Model model, bool isExpanded)
+            {
+                this.model = model;
+                this.isExpanded = isExpanded;
+            }
+            public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
+            {
+                    Annotations.NetworkViewState network;
+                    Annotations.NetworkViewState current = dataset.buq;
+                    network = new Annotations.NetworkViewState(isExpanded, current.bsj, current.bsk, current.bsl, current.bsm, current.bsn, current.bso, current.bsp, current.bsq, current.bsr);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, network, dataset.bur, dataset.bus, dataset.but)), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            }
+        }
+        [Serializable]
+        internal sealed partial class SetColorsMode : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public Da.Shared.ColorsMode mode;
+            [DebuggerNonUserCode]
+            internal SetColorsMode(Program.Model model, Da.Shared.ColorsMode mode)
+            {
+                this.model = model;
+                this.mode = mode;
+            }
+        }
+        [Serializable]
+        internal sealed class NodePtrToSelection : FSharpFunc<TimelineNodePtr, rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>
+        {
+            [DebuggerNonUserCode]
+            internal NodePtrToSelection()
+            {
+            }
+            public override rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode> Invoke(TimelineNodePtr nodePtr) { return new rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>(FSharpValueOption<int>.NewValueSome(nodePtr.arr), false, nodePtr.arq, Controls.SuperListBoxSelectionOffsetMode.FromTop); }
+            internal static readonly NodePtrToSelection Instance = new NodePtrToSelection();
+        }
+        [Serializable]
+        internal sealed partial class SetPartitionScheme : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public Da.Shared.TimelinePartitionScheme scheme;
+            [DebuggerNonUserCode]
+            internal SetPartitionScheme(Program.Model model, Da.Shared.TimelinePartitionScheme scheme)
+            {
+                this.model = model;
+                this.scheme = scheme;
+            }
+        }
+        [Serializable]
+        internal sealed class SetShowForView : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public bool show;
+            [DebuggerNonUserCode]
+            internal SetShowForView(Program.Model model, bool show)
+            {
+                this.model = model;
+                this.show = show;
+            }
+            public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
+            {
+                Annotations.DatasetModel updated;
+                    switch (model.aug.Tag)
+                    {
+                        case 0:
+                        case 1:
+                        {
+                            Annotations.AnnotationState annotations;
+                            Annotations.AnnotationState current = dataset.buq.bso;
+                            annotations = new Annotations.AnnotationState(show, current.bse, current.bsf, current.bsg, current.bsh);
+                            Guid id = dataset.bui;
+                            string name = dataset.buj;
+                            Annotations.SimulationSettings settings = dataset.buk;
+                            Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
+                            DelayCalculation.PartitionedDataset partitions = dataset.bum;
+                            Annotations.TimelineState timeline = dataset.bun;
+                            DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
+                            Report.ReportData report = dataset.bup;
+                            Annotations.NetworkViewState network = dataset.buq;
+                            updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, network.bsm, network.bsn, annotations, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                            break;
+                        }
+                        case 2:
+                        {
+                            Guid id = dataset.bui;
+                            string name = dataset.buj;
+                            Annotations.SimulationSettings settings = dataset.buk;
+                            Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
+                            DelayCalculation.PartitionedDataset partitions = dataset.bum;
+                            Annotations.TimelineState timeline = dataset.bun;
+                            DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
+                            Report.ReportData report = dataset.bup;
+                            Annotations.NetworkViewState network = dataset.buq;
+                            Annotations.GanttViewState gantt = dataset.bur;
+                            updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, network, new Annotations.GanttViewState(gantt.bsx, gantt.bsy, gantt.bsz, show), dataset.bus, dataset.but);
+                            break;
+                        }
+                        case 3:
+                            updated = Program.apa(dataset, show);
+                            break;
+                        default:
+                            updated = dataset;
+                            break;
+                    }
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            }
+        }
+        [Serializable]
+        internal sealed class SetNetworkShow : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public bool show;
+            [DebuggerNonUserCode]
+            internal SetNetworkShow(Program.Model model, bool show)
+            {
+                this.model = model;
+                this.show = show;
+            }
+            public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
+            {
+                    Guid id = dataset.bui;
+                    string name = dataset.buj;
+                    Annotations.SimulationSettings settings = dataset.buk;
+                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
+                    DelayCalculation.PartitionedDataset partitions = dataset.bum;
+                    Annotations.TimelineState timeline = dataset.bun;
+                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
+                    Report.ReportData report = dataset.bup;
+                    Annotations.DatasetModel updated;
+                    Annotations.NetworkViewState network = dataset.buq;
+                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, show, network.bsm, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            }
+        }
+        [Serializable]
+        internal sealed class SetThreshold : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public int threshold;
+            [DebuggerNonUserCode]
+            internal SetThreshold(Program.Model model, int threshold)
+            {
+                this.model = model;
+                this.threshold = threshold;
+            }
+            public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
+            {
+                    Int32 nonNegative;
+                    if (threshold < 0)
+                    {
+                        nonNegative = 0;
+                    }
+                    else
+                    {
+                        nonNegative = threshold;
+                    }
+                    int level;
+                    int requested = nonNegative;
+                    int maximum = dataset.buq.bsn;
+                    Int32 clamped;
+                    if (requested < maximum)
+                    {
+                        clamped = requested;
+                    }
+                    else
+                    {
+                        clamped = maximum;
+                    }
+                    level = clamped;
+                    Guid id = dataset.bui;
+                    string name = dataset.buj;
+                    Annotations.SimulationSettings settings = dataset.buk;
+                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
+                    DelayCalculation.PartitionedDataset partitions = dataset.bum;
+                    Annotations.TimelineState timeline = dataset.bun;
+                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
+                    Report.ReportData report = dataset.bup;
+                    Annotations.DatasetModel updated;
+                    Annotations.NetworkViewState network = dataset.buq;
+                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, level, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            }
+        }
+        [Serializable]
+        internal sealed partial class SetNodeExpanded : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public bool isExpanded;
+            public int id;
+            [DebuggerNonUserCode]
+            internal SetNodeExpanded(Program.Model model, bool isExpanded, int id)
+            {
+                this.model = model;
+                this.isExpanded = isExpanded;
+                this.id = id;
+            }
+        }
+        [Serializable]
+        internal sealed partial class SetSearchActive : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        {
+            public Program.Model model;
+            public bool openSearchAutomatically;
+            public bool isActive;
+            [DebuggerNonUserCode]
+            internal SetSearchActive(Program.Model model, bool openSearchAutomatically, bool isActive)
+            {
+                this.model = model;
+                this.openSearchAutomatically = openSearchAutomatically;
+                this.isActive = isActive;
+            }
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Threading.Tasks;
+using Microsoft.FSharp.Core;
+using FSharp.Control.Tasks;
+using Drarotro.Scheduling.Engine;
+using Da.Shared;
+using Cmd = Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Da.Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>;
+
+namespace Da {
+  public static partial class Program {
+    internal static Tuple<Model, Cmd> RestoreBackwardPassTargetStep(Model model, RestorationStep restorationStep, Unit unitVar) {
+      var step = (RestorationStep.RestoreBackwardPassTarget)restorationStep;
+      BackwardPassTarget target = step.item1;
+      ElementHandle element = step.item2;
+      FSharpValueOption<Annotations.DatasetModel> current = model.aud;
+      if (current.IsSome) {
+        Annotations.DatasetModel dataset = current.Item;
+        Annotations.SimulationSettings settings = dataset.buk;
+        var newSettings = new Annotations.SimulationSettings(target, element, settings.bug, settings.buh);
+        var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, newSettings, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+        return new Tuple<Model, Cmd>(
+          new Model(model.atz, model.aua, model.aub, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+          Cmd.Empty);
+      }
+      return new Tuple<Model, Cmd>(
+        new Model(model.atz, model.aua, model.aub, ProcessingDisplay.NoProcessing, model.aud, model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+        Cmd.Empty);
+    }
+
+    internal static Tuple<Model, Cmd> ResetNearCriticalThreshold(Model model, Unit unitVar) {
+      FSharpValueOption<Annotations.DatasetModel> current = model.aud;
+      if (current.IsSome) {
+        Annotations.DatasetModel dataset = current.Item;
+        int minutes = dataset.bum.bzy.bzv.crw;
+        double hours = minutes / 60d;
+        Annotations.SimulationSettings settings = dataset.buk;
+        var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, new Annotations.SimulationSettings(settings.bud, settings.bue, settings.bug, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+        return new Tuple<Model, Cmd>(
+          new Model(model.atz, model.aua, model.aub, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+          Cmd.Empty);
+      }
+      return new Tuple<Model, Cmd>(
+        new Model(model.atz, model.aua, model.aub, ProcessingDisplay.NoProcessing, model.aud, model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+        Cmd.Empty);
+    }
+
+    internal static Task<Types.Cancellable<DelayCalculation.PartitionedDataset>> RecalculateForBackwardPassTarget(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, BackwardPassTarget newTarget, Unit unitVar0) {
+      var progress = new Progress<DelayCalculation.CalculationProgress>(new Action<DelayCalculation.CalculationProgress>(new fh(model).Invoke));
+      return Task.Run(new Func<Types.Cancellable<DelayCalculation.PartitionedDataset>>(new fi(appCtx, model, dataset, newTarget, progress).Invoke));
+    }
+
+    internal static Task<Types.Cancellable<DelayCalculation.PartitionedDataset>> RecalculateForNearCriticalMax(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, int nearCriticalMaxMinutes, Unit unitVar0) {
+      var progress = new Progress<DelayCalculation.CalculationProgress>(new Action<DelayCalculation.CalculationProgress>(new fq(model).Invoke));
+      return Task.Run(new Func<Types.Cancellable<DelayCalculation.PartitionedDataset>>(new fr(appCtx, model, dataset, nearCriticalMaxMinutes, progress).Invoke));
+    }
+
+    internal static Tuple<Model, Cmd> SelectPreviousAnnotation(Model model, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> matchValue, Unit unitVar) {
+      TimelineNodePtr node = matchValue.Item;
+      Annotations.AnnotationState state = dataset.buq.bso;
+      int index = state.bsg - 1 < 0 ? state.bsf.Length - 1 : state.bsg - 1;
+      var newState = new Annotations.AnnotationState(state.bsd, state.bse, state.bsf, index, state.bsh);
+      if (index == 0) {
+        if (newState.bsh.ContainsKey(node.arq)) {
+          newState.bsh.Remove(node.arq);
+        }
+      } else {
+        newState.bsh[node.arq] = index;
+      }
+      Annotations.NetworkViewState view = dataset.buq;
+      var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(view.bsi, view.bsj, view.bsk, view.bsl, view.bsm, view.bsn, newState, view.bsp, view.bsq, view.bsr), dataset.bur, dataset.bus, dataset.but);
+      return new Tuple<Model, Cmd>(
+        new Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+        Cmd.Empty);
+    }
+
+    internal static Tuple<Model, Cmd> SelectNextAnnotation(Model model, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> matchValue, Unit unitVar) {
+      TimelineNodePtr node = matchValue.Item;
+      Annotations.AnnotationState state = dataset.buq.bso;
+      int index = (state.bsg + 1) % state.bsf.Length;
+      var newState = new Annotations.AnnotationState(state.bsd, state.bse, state.bsf, index, state.bsh);
+      if (index == 0) {
+        if (newState.bsh.ContainsKey(node.arq)) {
+          newState.bsh.Remove(node.arq);
+        }
+      } else {
+        newState.bsh[node.arq] = index;
+      }
+      Annotations.NetworkViewState view = dataset.buq;
+      var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(view.bsi, view.bsj, view.bsk, view.bsl, view.bsm, view.bsn, newState, view.bsp, view.bsq, view.bsr), dataset.bur, dataset.bus, dataset.but);
+      return new Tuple<Model, Cmd>(
+        new Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+        Cmd.Empty);
+    }
+
+    internal static Task<int> RunBackgroundJob(Types.ApplicationContext appCtx, Unit unitVar0) {
+      return Task.Run(new Func<int>(new gn(appCtx).Invoke));
+    }
+
+    internal static Task<Unit> RunBackgroundTask(Types.ApplicationContext appCtx, Unit unitVar0) {
+      return TaskBuilder.run<Unit>(new gr(appCtx));
+    }
+  }
+}

@@ -1,0 +1,286 @@
+/*
+ * Holds the application's static option tables and two timeline helpers. The label, colour and
+ * partition-mode arrays are sorted by descending `start()`, so their stored order can differ from
+ * the order written in each initializer. `getTwoPrevNodes` and `getTwoNextNodes` turn the
+ * dataset's current timeline pointer into an ordered pair of adjacent nodes. `wbsNodeBindings`
+ * builds one recursive set of Elmish.WPF bindings that is reused at every level of the
+ * work-breakdown tree. Each revision key array has a label array that matches it position by
+ * position, and each internal alias returns the same array instance as the public property it
+ * copies.
+ */
+using System;
+using System.Linq;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using Elmish.WPF;
+using Shared = Da.Shared;
+using Da.Cs;
+using static Da.Shared.Label;
+
+namespace Da {
+
+  public static partial class Program {
+
+    /// <summary>
+    /// Placeholder that is substituted with an actual value late in validation.
+    /// </summary>
+    public static Shared.ElementHandle emptyHandle { get; } = new Shared.ElementHandle(Guid.Empty, null);
+
+    /// <summary>
+    /// Ranking is by order of the list, lowest to highest.
+    /// </summary>
+    public static Shared.LabelsMode[] labelModes { get; } =
+      new Shared.LabelsMode[] { never, index, hour, day, month, year }
+        .OrderByDescending(it => it.start())
+        .ToArray();
+
+    /// <summary>
+    /// Ranking is by order of the list, lowest to highest.
+    /// </summary>
+    public static Shared.ColorsMode[] colorModes { get; } =
+      new Shared.ColorsMode[] { gradientCheckAll, gradientCheckOne, gradient }
+        .OrderByDescending(it => it.start())
+        .ToArray();
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    public static Shared.TimelinePartitionScheme[] partitionSchemes { get; } =
+      new Shared.TimelinePartitionScheme[] { threeRow, twoRow, oneRow }
+        .OrderByDescending(it => it.start())
+        .ToArray();
+
+    /// <summary>
+    /// Returns two successive nodes in the list, or indicates that there are not two
+    /// successive nodes.
+    /// </summary>
+    public static FSharpValueOption<TimelineNode[]> getTwoPrevNodes(Controls.SuperListBoxController listBox,
+                                                                    Annotations.DatasetModel datasetModel)
+    {
+      // `ValueOption.Map` runs the lambda only when `timelineNodePtr` holds a value; otherwise the
+      // result is ValueNone and the list box is never read. When the lambda does run, it always
+      // returns a two-element array with the left node first.
+      return ValueOption.Map(FuncConvert.FromFunc<TimelineNodePtr, TimelineNode[]>(ptr =>
+      {
+        // Two cases: the pointed-at node is the node at the current index of the listbox,
+        // or the list box is showing a different node which has been pointed-at by clicking
+        // in the timeline.
+        var curNode = listBox.currentNode;
+        // The left node comes from one of two sources, and both cases end with the same successor
+        // lookup.
+        TimelineNode lft;
+        // A match needs both the edge name and the node index to equal those of the list box's
+        // current node. Then the pointer's `next` becomes the left node. Otherwise the node is
+        // looked up by `nodeIndex.n` on the edge named by the pointer.
+        if (ptr.edgeName == curNode.edgeName && ptr.nodeIndex.Equals(curNode.nodeIndex))
+          lft = ptr.next;
+        else
+          // The node it outside the current list box, which has a customized node listing.
+          lft = Annotations.DatasetModel.getNodeByIndex(ptr.nodeIndex.n,
+                                                        Annotations.DatasetModel.getEdge(ptr.edge));
+        // The right node is whatever `nextNode(true)` reports after the left node. So the pair is
+        // the left node followed by its successor in that ordering.
+        var rt = lft.nextNode(true).Value;
+        return new[] { lft, rt };
+      }), datasetModel.timelineNodePtr);
+    }
+
+    /// <summary>
+    /// Returns two successive nodes in the list, or indicates that there are not two
+    /// successive nodes.  Beware: activity nodes (i.e. not milestones) are skipped.
+    /// </summary>
+    public static FSharpValueOption<TimelineNode[]> getTwoNextNodes(Controls.SuperListBoxController listBox,
+                                                                    Annotations.DatasetModel datasetModel)
+    {
+      // Mirrors `getTwoPrevNodes`, but starts from the right-hand node and steps backward to find
+      // its partner. A ValueNone pointer again gives ValueNone.
+      return ValueOption.Map(FuncConvert.FromFunc<TimelineNodePtr, TimelineNode[]>(ptr =>
+      {
+        // Two cases: the pointed-at node is the node at the current index of the listbox,
+        // or the list box is showing a different node which has been pointed-at by clicking
+        // in the timeline.
+        var curNode = listBox.currentNode;
+        // The right node is chosen first here; the left node is derived from it below.
+        TimelineNode rt;
+        // Uses the same edge-name and index test as `getTwoPrevNodes`. On a match the pointer's
+        // `prev` becomes the right node; otherwise the node is fetched by index from the pointer's
+        // edge.
+        if (ptr.edgeName == curNode.edgeName && ptr.nodeIndex.Equals(curNode.nodeIndex))
+          rt = ptr.prev;
+        else
+          rt = Annotations.DatasetModel.getNodeByIndex(ptr.nodeIndex.n,
+                                                       Annotations.DatasetModel.getEdge(ptr.edge));
+        // The array is still built left then right, so callers can use the results of both helpers
+        // the same way.
+        var lft = rt.previousNode(true).Value;
+        return new[] { lft, rt };
+      }), datasetModel.timelineNodePtr);
+    }
+
+    /// <summary>
+    /// Generates the bindings for a wbs node view record structure.
+    /// </summary>
+    public static FSharpList<Binding<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>> wbsNodeBindings<TChildVm>()
+    {
+      // Each model is a tuple of a `TChildVm` value, passed along unchanged, and a node view.
+      // `Code`, `VM` and `Depth` only read the view. Any write to `IsExpanded` from the UI, true
+      // or false, becomes `ToggleExpansion`, the same message the command sends. `Children` pairs
+      // every child view with its parent's `TChildVm`, so that value reaches every depth. Children
+      // are keyed by `id`, and each child message is replaced by `UpdateChildExpansion` carrying
+      // the child's id, which drops the inner message. The child bindings come from calling this
+      // method again, one level at a time.
+      return ListModule.OfArray(new[]
+      {
+        Binding.oneWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, string, Msg>(
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, string>(m => m.Item2.code))
+          .Invoke("Code"),
+
+        Binding.twoWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool, Msg>(
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool>(m => m.Item2.isExpanded),
+            FuncConvert.FromFunc<bool, Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>((isExpanded, m) => Msg.ToggleExpansion),
+            null)
+          .Invoke("IsExpanded"),
+
+        Binding.cmd<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>(
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>(m => Msg.ToggleExpansion),
+            null)
+          .Invoke("ToggleExpansionCommand"),
+
+        // We don't need to bind the entire view anywhere.
+
+        Binding.oneWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeViewModel, Msg>(
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeViewModel>(m => m.Item2.vm))
+          .Invoke("VM"),
+
+        Binding.subModelSeq<Tuple<TChildVm, WbsTrees.WbsNodeView>, FSharpList<WbsTrees.WbsNodeView>, WbsTrees.WbsNodeView,
+                            Tuple<TChildVm, WbsTrees.WbsNodeView>, int, Msg, Msg>(
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, FSharpList<WbsTrees.WbsNodeView>>(m => m.Item2.children),
+            FuncConvert.FromFunc<Tuple<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeView>, Tuple<TChildVm, WbsTrees.WbsNodeView>>(
+              parentAndChild => Tuple.Create(parentAndChild.Item1.Item1, parentAndChild.Item2)),
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.id),
+            FuncConvert.FromFunc<Tuple<int, Msg>, Msg>(idAndMsg => Msg.NewUpdateChildExpansion(idAndMsg.Item1)),
+            FuncConvert.FromFunc<Unit, FSharpList<Binding<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>>>(_ => wbsNodeBindings<TChildVm>()))
+          .Invoke("Children"),
+
+        Binding.oneWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, int, Msg>(
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.depth))
+          .Invoke("Depth")
+      });
+    }
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    public static Shared.RevisionKey[] networkRevisedKeys { get; } =
+      new Shared.RevisionKey[] { principle, scheduleDataType, phantomActivities, displaySettings };
+
+    /// <summary>
+    /// Each label belongs to the key at the same index, so four keys need four labels here. Adding
+    /// or reordering a key means changing this array in step.
+    /// </summary>
+    public static string[] networkRevisedKeyLabels { get; } =
+      new[] { "Network", "Schedule Data Type", "Phantom Activities", "Diagram Options" };
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    internal static Shared.RevisionKey[] networkKeys { get; } = networkRevisedKeys;
+
+    /// <summary>
+    /// Both this alias and the property above return one array object, so an element assigned
+    /// through either name is seen through both.
+    /// </summary>
+    internal static string[] networkKeyLabels { get; } = networkRevisedKeyLabels;
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    public static Shared.RevisionKey[] calendarDefinitionRevisedKeys { get; } =
+      new Shared.RevisionKey[] { calendars, displaySettings };
+
+    /// <summary>
+    /// `calendars` pairs with "Calendars" and `displaySettings` with "Diagram Options", the label
+    /// that key gets in every list.
+    /// </summary>
+    public static string[] calendarDefinitionRevisedKeyLabels { get; } = new[] { "Calendars", "Diagram Options" };
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    internal static Shared.RevisionKey[] calendarKeys { get; } = calendarDefinitionRevisedKeys;
+
+    /// <summary>
+    /// Same array instance as `calendarDefinitionRevisedKeyLabels`.
+    /// </summary>
+    internal static string[] calendarKeyLabels { get; } = calendarDefinitionRevisedKeyLabels;
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    public static Shared.RevisionKey[] forecastDurationChangedKeys { get; } =
+      new Shared.RevisionKey[] {
+         manualDuration,
+         remainingDuration,
+         actualDuration,
+         allDurations,
+         forecastCurveChanged,
+         displaySettings
+      };
+
+    /// <summary>
+    /// Matches the six forecast keys by position. For example, `allDurations` at index 3 is shown
+    /// as "Not Started", and `forecastCurveChanged` at index 4 as "Forecast Regression".
+    /// </summary>
+    public static string[] forecastDurationChangedKeyLabels { get; } =
+      new[] { "Manual",
+         "Remaining",
+         "Actual",
+         "Not Started",
+         "Forecast Regression",
+         "Diagram Options"
+      };
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    internal static Shared.RevisionKey[] forecastDurationKeys { get; } = forecastDurationChangedKeys;
+
+    /// <summary>
+    /// Same array instance as `forecastDurationChangedKeyLabels`.
+    /// </summary>
+    internal static string[] forecastDurationKeyLabels { get; } = forecastDurationChangedKeyLabels;
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    public static Shared.RevisionKey[] activityBeforeAfterFloatKeys { get; } =
+      new Shared.RevisionKey[] { earlyStart,
+         lateFinish,
+         totalFloat,
+         principle,
+         phantomActivities,
+         displaySettings
+      };
+
+    /// <summary>
+    /// `principle` is shown as "Reference Point" here but as "Network" in the network list. A key's
+    /// label therefore depends on which list it appears in and cannot be found from the key alone.
+    /// </summary>
+    public static string[] activityBeforeAfterFloatLabels { get; } =
+      new[] { "Early Start",
+         "Late Finish",
+         "Total Float",
+         "Reference Point",
+         "Phantom Activities in Timeline",
+         "Diagram Options" };
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    internal static Shared.RevisionKey[] activityFloatKeys { get; } = activityBeforeAfterFloatKeys;
+
+    /// <summary>
+    /// Same array instance as `activityBeforeAfterFloatLabels`.
+    /// </summary>
+    internal static string[] activityFloatKeyLabels { get; } = activityBeforeAfterFloatLabels;
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    public static Shared.RevisionKey[] lagChangedKeys { get; } = new Shared.RevisionKey[] { query, displaySettings };
+
+    /// <summary>
+    /// Two labels for the two lag keys: `query` is "Query" and `displaySettings` is "Diagram
+    /// Options".
+    /// </summary>
+    public static string[] lagChangedKeyLabels { get; } = new[] { "Query", "Diagram Options" };
+
+    /// <summary>Ranking is by order of the list, lowest to highest.</summary>
+    internal static Shared.RevisionKey[] lagKeys { get; } = lagChangedKeys;
+
+    /// <summary>
+    /// Same array instance as `lagChangedKeyLabels`, like the other internal label aliases.
+    /// </summary>
+    internal static string[] lagKeyLabels { get; } = lagChangedKeyLabels;
+  }
+}

@@ -1,0 +1,953 @@
+/*
+ * Holds the pure helpers behind the delay-analysis screen: a one-at-a-time cancellation session,
+ * structural equality for Model, vertex colouring and labelling of the network drawing, and
+ * mapping a selected timeline position onto a recalculated timeline. updateVertexColors and
+ * updateVertexLabels both walk rendering.VertexData and the tree-node array in step by index. Each
+ * chooses behaviour from a tag in NetworkViewState and writes one colour-set id or label per
+ * vertex. getCorrespondingNodeInNewTimeline dispatches on the kind of the old selected node and
+ * falls back through aso, asn and pickProgressNodeAtInstant, so a selection always resolves to
+ * some node. asq runs a calculation on the thread pool.
+ */
+using System;
+using System.Collections.Generic;
+using Controls;
+using DatasetManagement;
+using Newtonsoft.Json;
+using WbsTrees;
+using System.Data.Common;
+using System.Linq;
+using Primavera.EventsRevisions.Logic;
+using System.Linq.Expressions;
+using System.Runtime.InteropServices;
+using System.Windows.Controls.Primitives;
+using UtilFs.Collections;
+using System.Data.Common;
+using Color = Da.Shared.Color;
+using System.Windows;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Da.Shared;
+using Trees;
+using Types;
+using Annotations;
+using ScheduleStructure;
+using DelayCalculation;
+
+namespace Da
+{
+    public static partial class Program
+    {
+        /// <summary>
+        /// Ends the current session, so a new one can be started. It throws if no session is
+        /// active, so a second call without an asi in between fails instead of passing silently.
+        /// </summary>
+        internal static void ash(CancellationSessionManager _this, Unit unitVar0)
+        {
+            if (_this.cts == null)
+            {
+                throw new InvalidOperationException("cannot end a nonexistent session");
+            }
+
+            // The source is disposed before the field is cleared, so the manager never holds a
+            // disposed source.
+            _this.cts.Dispose();
+            // With the field null again, asi may open a new session and asj becomes a no-op.
+            _this.cts = null;
+            return;
+        }
+
+        /// <summary>
+        /// Opens a session and hands out its token together with an object built from this manager.
+        /// Only one session may exist at a time: a call while cts is set throws, so the caller must
+        /// close the previous session with ash first.
+        /// </summary>
+        internal static CancellationSession asi(
+            CancellationSessionManager _this,
+            Unit unitVar0)
+        {
+            if (_this.cts != null)
+            {
+                throw new InvalidOperationException("a session is still in progress");
+            }
+
+            // A fresh source is made for every session, so a cancellation from an earlier session
+            // cannot affect the new token.
+            _this.cts = new CancellationTokenSource();
+            return new CancellationSession(
+                _this.cts.Token,
+                new Program.bl(_this));
+        }
+
+        /// <summary>
+        /// Requests cancellation of the active session, if there is one; with no session it does
+        /// nothing. It neither disposes nor clears cts, so the session must still be ended with ash
+        /// before another can start.
+        /// </summary>
+        internal static void asj(CancellationSessionManager _this, Unit unitVar0)
+        {
+            if (_this.cts != null)
+            {
+                _this.cts.Cancel();
+            }
+
+            return;
+        }
+
+        /// <summary>
+        /// Structural equality of two Model values under the given comparer. It compares aue
+        /// through aul in order and stops at the first difference. auh and auj use ==, aug and aui
+        /// use their own comparer-aware Equals, and the remaining fields use F# generic equality
+        /// with comp.
+        /// </summary>
+        internal static bool ask(Model _this, Model that, System.Collections.IEqualityComparer comp, Unit unitVar)
+        {
+            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
+                SuperListBoxController>(comp, _this.aue, that.aue)
+                   && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
+                       SuperListBoxController>(comp, _this.auf, that.auf)
+                   && _this.aug.Equals(that.aug, comp)
+                   && _this.auh == that.auh
+                   && _this.aui.Equals(that.aui, comp)
+                   && _this.auj == that.auj
+                   && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
+                       CancellationSessionManager>(comp, _this.auk, that.auk)
+                   && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
+                       CalculationProgressVM>(comp, _this.aul, that.aul);
+        }
+
+        /// <summary>
+        /// Colours every drawn vertex from one per-activity colour function. Vertex i and tree node
+        /// i describe the same element. The function's colour is also written to the matching
+        /// activity views, so other panels show the same colour as the network. Registered colours
+        /// are cleared first, so the colour-set ids from this pass start fresh and do not pile up
+        /// across redraws. Precondition: treeNodesLookup has at least VertexData.Length entries.
+        /// </summary>
+        internal static void asl(
+            NetworkRenderInputs rendering,
+            TypedIndexArray<TreeNode> treeNodesLookup,
+            GlobalActivityViews activityViews,
+            FSharpFunc<int, Color> colorSetIdLookup)
+        {
+            // This must run before any RegisterColor call below, or ids from an earlier pass would
+            // stay in the table.
+            rendering.ClearRegisteredColors();
+            var vertexData = rendering.VertexData;
+            for (var i = 0; i < vertexData.Length; ++i)
+            {
+                var vd = vertexData[i];
+                // The index expression reduces to i, which keeps the tree node aligned with the
+                // vertex being coloured.
+                var node = treeNodesLookup.rawArrayUnsafe[0 + i * 1];
+                var vdr = vd;
+                int cf;
+                switch (node.cvr.Tag)
+                {
+                    case 0:
+                        // A single activity gets exactly the colour the function gives for its id.
+                        var activityId = ((NodeType.Activity)node.cvr).item;
+                        var color = colorSetIdLookup.Invoke(activityId);
+                        activityViews.GetActivityView(FSharpValueOption<int>.NewValueSome(activityId)).Color = color;
+                        cf = rendering.RegisterColor(color);
+                        break;
+
+                    case 1:
+                        var cl = ((NodeType.SimpleChain)node.cvr).item;
+                        var vdr2 = vdr;
+                        // Every activity folded into the chain gets its own colour in the activity
+                        // views, even though the vertex shows only a combined colour set.
+                        for (var i2 = 0; i2 < cl.Length; ++i2)
+                        {
+                            var link = cl[i2];
+                            activityViews.GetActivityView(FSharpValueOption<int>.NewValueSome(link.cvk)).Color =
+                                colorSetIdLookup.Invoke(link.cvk);
+                        }
+
+                        vdr = vdr2;
+
+                        // The vertex colour depends only on the first and last links and possibly
+                        // one colour from the links after the first. A chain is assumed non-empty:
+                        // with zero links cl[0] throws.
+                        var firstColor = colorSetIdLookup.Invoke(cl[0].cvk);
+                        var lastColor = colorSetIdLookup.Invoke(cl[cl.Length - 0 - 1].cvk);
+
+                        // F# structural equality decides whether the ends differ. For example,
+                        // colours A then B give a two-colour set (A, B).
+                        if (!firstColor.Equals(lastColor, LanguagePrimitives.GenericEqualityComparer))
+                        {
+                            cf = rendering.RegisterColorSet(firstColor, lastColor);
+                        }
+                        else if (SeqModule.TryFind(
+                                     new Program.df(firstColor),
+                                     SeqModule.Map(
+                                         new Program.dg(colorSetIdLookup),
+                                         SeqModule.Skip<ChainLink>(
+                                             1,
+                                             cl))) is
+                                 FSharpOption<Color> valueOption)
+                        {
+                            var color2 = valueOption.Value;
+                            cf = rendering.RegisterColorSet(firstColor, color2, lastColor);
+                        }
+                        else
+                        {
+                            cf = rendering.RegisterColor(firstColor);
+                        }
+
+                        break;
+
+                    case 3: // project finish
+                        // The project finish vertex is always grey, whatever colour mode is
+                        // chosen.
+                        cf = rendering.RegisterColor(Helpers.Colors.gray);
+                        break;
+
+                    default: // project start
+                        // Any tag other than 0, 1 or 3, including 2, lands here and gets the same
+                        // grey as project finish.
+                        cf = rendering.RegisterColor(Helpers.Colors.gray);
+                        break;
+                }
+
+                vdr.colorSetId = cf;
+            }
+        }
+
+        /// <summary>
+        /// Picks the colour function from the tag of networkState.bsj and hands it to asl. Tag 1
+        /// builds it from activity WBS nodes and the WBS node view, 2 from activities, calendar
+        /// versions and the calendar view, and 3 from activity constraints. Tags 4 and 5 build it
+        /// from the schedule instant, the time colourer, activities and the forward-pass remaining
+        /// early starts or finishes. Any other tag uses the fixed function dh.aur. Every branch
+        /// returns right after colouring, so exactly one mode is applied per call.
+        /// </summary>
+        public static void updateVertexColors<a>(
+            UnifiedSchedule<a> unifiedSchedule,
+            NetworkViewState networkState,
+            ScheduleElementViews views,
+            VisualStructure visualStructure,
+            CachedScheduleInputsAndOutputs inputsOutputs)
+        {
+            // The schedule instant is read here for every mode, but only the timing modes, tags 4
+            // and 5, pass it on.
+            DateTime instant = unifiedSchedule.dan;
+            var rendering = visualStructure.cuj;
+            var treeNodesLookup = visualStructure.cui.cwj;
+            var activityViews = views.btj;
+
+            switch (networkState.bsj.Tag)
+            {
+                case 1:
+                    var inputActivityWbsNodes = inputsOutputs.inputs.activityWbsNodes;
+                    var wbsNodeView = views.btn;
+                    Program.asl(
+                        rendering,
+                        treeNodesLookup,
+                        activityViews,
+                        new Program.di(
+                            inputActivityWbsNodes,
+                            wbsNodeView));
+                    return;
+
+                case 2:
+                    var inputActivities = inputsOutputs.inputs.activities;
+                    var inputCalendarVersions = inputsOutputs.inputs.calendarVersions;
+                    var calendarView = views.btk;
+                    Program.asl(
+                        rendering,
+                        treeNodesLookup,
+                        activityViews,
+                        new Program.dj(inputActivities, inputCalendarVersions, calendarView));
+                    return;
+
+                case 3:
+                    var actCs = inputsOutputs.inputs.activityConstraints;
+                    Program.asl(
+                        rendering,
+                        treeNodesLookup,
+                        activityViews,
+                        new Program.dk(actCs));
+                    return;
+
+                case 4:
+                    var timeColorer = views.btp;
+                    // The timing modes read forward-pass outputs from the cache, not only inputs,
+                    // so the cache must already hold calculated outputs.
+                    var forwardActStarts = inputsOutputs.outputs.forwardPass.actRemEarlyStarts;
+                    var inputActs = inputsOutputs.inputs.activities;
+                    Program.asl(
+                        rendering,
+                        treeNodesLookup,
+                        activityViews,
+                        new Program.dl(instant, timeColorer, forwardActStarts, inputActs));
+                    return;
+
+                case 5:
+                    var timeColorer2 = views.btp;
+                    var forwardActFins = inputsOutputs.outputs.forwardPass.actRemEarlyFinishes;
+                    var inputActs2 = inputsOutputs.inputs.activities;
+                    Program.asl(
+                        rendering,
+                        treeNodesLookup,
+                        activityViews,
+                        new Program.dm(instant, timeColorer2, forwardActFins, inputActs2));
+                    return;
+
+                default:
+                    Program.asl(
+                        rendering,
+                        treeNodesLookup,
+                        activityViews,
+                        Program.dh.aur);
+                    return;
+            }
+        }
+
+        /// <summary>
+        /// Sets the label of every vertex from the label mode in networkState.bsk. Tag 1 gives
+        /// short ids and tag 2 gives id-and-name text; any other tag clears labels. Like asl, it
+        /// pairs vertex i with tree node i. Chain labels are memoised in two dictionaries held in
+        /// the network state, one per mode, so repeated redraws reuse text instead of formatting it
+        /// again.
+        /// </summary>
+        public static void updateVertexLabels<a>(
+            UnifiedSchedule<a> unifiedSchedule,
+            NetworkViewState networkState,
+            VisualStructure visualStructure,
+            CachedScheduleInputsAndOutputs inputsOutputs)
+        {
+            var rendering = visualStructure.cuj;
+            var treeNodesLookup = visualStructure.cui.cwj;
+            var vertexData = rendering.VertexData;
+            var networkLabelsMode = networkState.bsk;
+            var schedule = unifiedSchedule.dao;
+            var activityIds = schedule.daj;
+            var activityNames = schedule.dal;
+            var inputActivityNames = inputsOutputs.inputs.activityNames;
+            var networkCompoundLabelsLookup = networkState.bsq;
+            var networkCompoundLabelsLookup2 = networkState.bsr;
+
+            for (var i = 0; i < vertexData.Length; ++i)
+            {
+                var vd = vertexData[i];
+                var node = treeNodesLookup.rawArrayUnsafe[0 + i * 1];
+                var vdr = vd;
+
+                string st;
+                switch (node.cvr.Tag)
+                {
+                    case 0: // condensable task
+
+                        var activityId = ((NodeType.Activity)node.cvr).item;
+                        // For a single activity only mode 1 yields text, the activity id; every
+                        // other mode leaves the label empty.
+                        switch (networkLabelsMode.Tag)
+                        {
+                            case 1:
+                                st = activityIds.rawArrayUnsafe[activityId];
+                                break;
+
+                            case 2:
+                                st = "";
+                                break;
+
+                            default:
+                                st = "";
+                                break;
+                        }
+
+                        break;
+
+                    case 1: // condensable chain
+                            // get first and last activity ids
+
+                        var cl = ((NodeType.SimpleChain)node.cvr).item;
+                        // The last-link index expression is just Length - 1; a chain with no links
+                        // throws here.
+                        var firstActId = cl[0].cvk;
+                        var lastActId = cl[cl.Length - 0 - 1].cvk;
+                        switch (networkLabelsMode.Tag)
+                        {
+                            case 1:
+                                // Mode 1 chain labels are cached by the (first activity, last
+                                // activity) pair; a non-zero tag means a cached label exists and
+                                // is reused as is.
+                                var valueOption = UtilFs.General
+                                    .__neced109b72586d28fcac4bd5<(int, int), string>(
+                                    networkCompoundLabelsLookup,
+                                    (firstActId, lastActId));
+                                if (valueOption.Tag != 0)
+                                {
+                                    st = valueOption.Item;
+                                    break;
+                                }
+
+                                // A two-link chain reads as "first and last". Longer chains show
+                                // the count of hidden links: a 5-link chain from A100 to A104
+                                // gives " ... 3 ... " in the middle, so the label is "A100 ... 3
+                                // ... A104".
+                                var str = cl.Length == 2
+                                    ? " and "
+                                    : PrintfModule.PrintFormatToStringThen<string>(
+                                        new PrintfFormat<string, Unit, string, string, int>(
+                                            @" ... %P() ... ",
+                                            new object[] { cl.Length - 2 },
+                                            null));
+                                var empty = PrintfModule.PrintFormatToStringThen<string>(
+                                    new PrintfFormat<string, Unit, string, string, Tuple<string, string, string>>(
+                                        "%P()%P()%P()",
+                                        new object[]
+                                        {
+                                            activityIds.rawArrayUnsafe[firstActId],
+                                            str,
+                                            activityIds.rawArrayUnsafe[lastActId],
+                                        },
+                                        null));
+                                // The new label is stored under the same pair key that was looked
+                                // up, so the next redraw takes the cache-hit path.
+                                networkCompoundLabelsLookup[
+                                        new ValueTuple<int, int>(firstActId, lastActId)]
+                                    =
+                                    empty;
+
+                                st = empty;
+                                break;
+
+                            case 2:
+                                // Activity ids are first mapped to name ids, and the name ids then
+                                // index the schedule's name table.
+                                var firstNameId = inputActivityNames.rawArrayUnsafe[firstActId];
+                                var lastNameId = inputActivityNames.rawArrayUnsafe[lastActId];
+                                // Mode 2 labels are cached by first name id, chain length and last
+                                // name id, not by activity ids.
+                                var valueOption2 = UtilFs.General
+                                    .__neced109b72586d28fcac4bd5<(int, int, int), string>(
+                                    networkCompoundLabelsLookup2,
+                                    (firstNameId, cl.Length, lastNameId));
+                                if (valueOption2.Tag != 0)
+                                {
+                                    st = valueOption2.Item;
+                                    break;
+                                }
+
+                                // The middle part follows the same rule as in mode 1: " and " for
+                                // two links, otherwise the hidden-link count, which is Length - 2.
+                                var flag = cl.Length == 2;
+                                string str2;
+                                if (flag)
+                                {
+                                    str2 = " and ";
+                                }
+                                else
+                                {
+                                    var format =
+                                        new PrintfFormat<string, Unit, string, string, int>(@" ... %P() ... ",
+                                            new object[] { cl.Length - 2 },
+                                            null);
+                                    str2 = PrintfModule.PrintFormatToStringThen(format);
+                                }
+
+                                // The result has the form "id: name" for the first link, then the
+                                // middle part, then "id: name" for the last, e.g. "X1: Name one
+                                // ... 2 ... X4: Name four" for a 4-link chain.
+                                var empty2 = PrintfModule.PrintFormatToStringThen(
+                                    new PrintfFormat<string, Unit, string, string, Tuple<string, string, string,
+                                        string, string>>(
+                                        "%P(): %P()%P()%P(): %P()",
+                                        new object[]
+                                        {
+                                            activityIds.rawArrayUnsafe[firstActId],
+                                            activityNames.rawArrayUnsafe[firstNameId],
+                                            str2,
+                                            activityIds.rawArrayUnsafe[lastActId],
+                                            activityNames.rawArrayUnsafe[lastNameId],
+                                        },
+                                        null));
+
+                                networkCompoundLabelsLookup2[
+                                        new ValueTuple<int, int, int>(
+                                            firstNameId,
+                                            cl.Length,
+                                            lastNameId)] =
+                                    empty2;
+
+                                st = empty2;
+                                break;
+
+                            default:
+                                st = "";
+                                break;
+                        }
+
+                        break;
+
+                    case 3: // project finish
+                        switch (networkLabelsMode.Tag)
+                        {
+                            case 1:
+                                // The project start and finish vertices get fixed text in modes 1
+                                // and 2 and no text otherwise.
+                                st = "FIN";
+                                break;
+
+                            case 2:
+                                st = "FIN: [Project Finish]";
+                                break;
+
+                            default:
+                                st = "";
+                                break;
+                        }
+
+                        break;
+
+                    default: // project start
+                        switch (networkLabelsMode.Tag)
+                        {
+                            case 1:
+                                st = "STA";
+                                break;
+
+                            case 2:
+                                st = "STA: [Project Start]";
+                                break;
+
+                            default:
+                                st = "";
+                                break;
+                        }
+
+                        break;
+                }
+
+                vdr.label = st;
+            }
+        }
+
+        /// <summary>
+        /// Picks one progress-interval node for an instant from those that intersect it. With three
+        /// hits it takes the middle one. With two, it takes the first when that one has zero length
+        /// and the second otherwise, so an instant on a boundary resolves to the following interval
+        /// unless the earlier interval is empty. Any other count takes the first. An empty result
+        /// would throw on nodes[0].
+        /// </summary>
+        internal static TimelineNode pickProgressNodeAtInstant(
+            Timeline timeline,
+            int instant)
+        {
+            var nodes = TimelineModule.getProgressIntervalNodesIntersectingInstant(
+                instant,
+                timeline);
+            switch (nodes.Length)
+            {
+                case 3:
+                    return nodes[1];
+                case 2:
+                    if (
+                        TimelineModule.getLength(
+                            nodes[0]) ==
+                        0)
+                    {
+                        return nodes[0];
+                    }
+
+                    return nodes[1];
+                default:
+                    return nodes[0];
+            }
+        }
+
+        /// <summary>
+        /// Finds the node in the new timeline that a schedule revision maps to. It tries in order:
+        /// the revised-event node with this period and synthetic batch id, then the first
+        /// revised-event node at dataDate, then the progress node at dataDate. It always returns
+        /// ValueSome, and the pointer always carries dataDate as its instant.
+        /// </summary>
+        internal static FSharpValueOption<TimelineNodePtr> asn(
+            PartitionedDataset nextPartitionedDataset,
+            int periodId,
+            int dataDate,
+            int batchId)
+        {
+            var valueOption =
+                TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(
+                    periodId,
+                    batchId,
+                    nextPartitionedDataset.cad);
+            TimelineNode timelineNode;
+            FSharpValueOption<TimelineNodePtr> valueNone;
+            // A non-zero tag means the batch-id lookup found a node.
+            if (valueOption.Tag !=
+                0)
+            {
+                timelineNode =
+                    valueOption
+                        .Item;
+                valueNone =
+                    FSharpValueOption<TimelineNodePtr>.NewValueSome(
+                        new TimelineNodePtr(
+                            nextPartitionedDataset.cad,
+                            timelineNode.arf,
+                            dataDate));
+            }
+            else
+            {
+                var valueOption2 =
+                    TimelineModule.getFirstScheduleRevisedEventNodeAtInstant(
+                        dataDate,
+                        nextPartitionedDataset.cad);
+                if (valueOption2.Tag !=
+                    0)
+                {
+                    timelineNode =
+                        valueOption2
+                            .Item;
+                    valueNone =
+                        FSharpValueOption<TimelineNodePtr>.NewValueSome(
+                            new TimelineNodePtr(
+                                nextPartitionedDataset.cad,
+                                timelineNode.arf,
+                                dataDate));
+                }
+                else
+                {
+                    // The last fallback never yields none, but it throws if no progress interval
+                    // covers dataDate.
+                    timelineNode =
+                        Program.pickProgressNodeAtInstant(
+                            nextPartitionedDataset.cad,
+                            dataDate);
+                    valueNone =
+                        FSharpValueOption<TimelineNodePtr>.NewValueSome(
+                            new TimelineNodePtr(
+                                nextPartitionedDataset.cad,
+                                timelineNode.arf,
+                                dataDate));
+                }
+            }
+
+            return valueNone;
+        }
+
+        /// <summary>
+        /// Like asn, but it first takes the batch-id node only through a bind built from
+        /// revisionKind and a map built from the new dataset and dataDate. If that chain gives
+        /// none, asn runs the full fallback sequence for the same period, date and batch, this time
+        /// without the revisionKind condition.
+        /// </summary>
+        internal static FSharpValueOption<TimelineNodePtr> aso(
+            PartitionedDataset nextPartitionedDataset,
+            int periodId,
+            int dataDate,
+            int batchId,
+            SyntheticEventKind revisionKind)
+        {
+            var valueOption = ValueOption.Map(
+                new Program.dp(nextPartitionedDataset, dataDate),
+                ValueOption.Bind(
+                    new Program.dq(revisionKind),
+                    TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(
+                        periodId,
+                        batchId,
+                        nextPartitionedDataset.cad)));
+            return valueOption.Tag != 0
+                ? valueOption
+                : Program.asn(nextPartitionedDataset, periodId, dataDate, batchId);
+        }
+
+        /// <summary>
+        /// Maps the previously selected node onto the new timeline by the kind of node it was
+        /// (node.arg.Tag). Precondition: matchValue is ValueSome, because Item is read without a
+        /// check. The old node's period id indexes the new timeline's per-period arrays, so both
+        /// timelines are assumed to share period numbering. Every branch keeps the old pointer's
+        /// instant (arr), so the selected time stays fixed while the node may change.
+        /// </summary>
+        internal static FSharpValueOption<TimelineNodePtr> asp(
+            DatasetModel prevDatasetModel,
+            PartitionedDataset nextPartitionedDataset,
+            FSharpValueOption<TimelineNodePtr> matchValue,
+            Unit unitVar)
+        {
+            var timeZonePtr = matchValue.Item;
+            var node = timeZonePtr.Node;
+            var periodId = TimelineModule.getPeriodId(node);
+            switch (node.arg.Tag)
+            {
+                case 0:
+                    // A period-level node maps to the root of the same period in the new timeline.
+                    return FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
+                        nextPartitionedDataset.cad,
+                        nextPartitionedDataset.cad.periodRoots.rawArrayUnsafe[periodId].arf,
+                        timeZonePtr.arr));
+                case 1:
+                {
+                    var _this = (TimelineNodeType.TimelineInstant)node.arg;
+                    var item = _this.item;
+                    var func =
+                        new Program.dr(
+                            item);
+                    // An instant node is looked up among the new period's arl nodes with a
+                    // predicate built from the old item. If that fails, the progress node at the
+                    // same instant is used.
+                    var valueOption =
+                        UtilFs.Collections.Array.tryFindv(
+                            func,
+                            nextPartitionedDataset.cad.timelineEventNodesByPeriod
+                                .rawArrayUnsafe[
+                                periodId]
+                                .arl);
+                    return valueOption.Tag == 0
+                        ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
+                            nextPartitionedDataset.cad,
+                            Program.pickProgressNodeAtInstant(
+                                nextPartitionedDataset.cad,
+                                timeZonePtr.arr)
+                                .arf,
+                            timeZonePtr.arr))
+                        : FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
+                            nextPartitionedDataset.cad,
+                            valueOption.Value.arf,
+                            timeZonePtr.arr));
+                }
+                case 2:
+                {
+                    var _this2 = (TimelineNodeType.ProgressInterval)node.arg;
+                    var item2 = _this2.item;
+                    // A progress interval is matched through its aqk value against the new
+                    // period's arm nodes, with the same progress-node fallback.
+                    var valueOption2 =
+                        UtilFs.Collections.Array.tryFindv(
+                            new Program.ds(
+                                item2.aqk),
+                            nextPartitionedDataset.cad.timelineEventNodesByPeriod
+                                .rawArrayUnsafe[
+                                periodId]
+                                .arm);
+                    return valueOption2.Tag == 0
+                        ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
+                            nextPartitionedDataset.cad,
+                            Program.pickProgressNodeAtInstant(
+                                nextPartitionedDataset.cad,
+                                timeZonePtr.arr)
+                                .arf,
+                            timeZonePtr.arr))
+                        : FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
+                            nextPartitionedDataset.cad,
+                            valueOption2.Value.arf,
+                            timeZonePtr.arr));
+                }
+                case 3:
+                {
+                    var _this3 = (TimelineNodeType.ScheduleRevisedEvent)node.arg;
+                    var item3 = _this3.item;
+                    // A schedule-revised event carries its batch id in aqo, which drives the asn
+                    // search order.
+                    return Program.asn(
+                        nextPartitionedDataset,
+                        periodId,
+                        timeZonePtr.arr,
+                        item3.aqo);
+                }
+                case 4:
+                {
+                    var _this4 = (TimelineNodeType.EngineEvent)node.arg;
+                    var item4 = _this4.item;
+                    // The engine event's simulation event is read from the previous dataset
+                    // through its aph index. It is then matched against the new dataset's events
+                    // for the same period.
+                    var simulationEvent =
+                        prevDatasetModel.bum.bzy.bzw.rawArrayUnsafe[periodId].crf.rawArrayUnsafe[
+                                item4.aqw.aph]
+                            .cqt;
+                    switch (simulationEvent.Tag)
+                    {
+                        case 0:
+                        case 1:
+                        case 2:
+                        case 3:
+                        case 4:
+                            // Engine-event nodes are taken to carry only simulation-event kinds
+                            // with tag 5 and above, so tags 0 to 4 throw.
+                            throw new Exception("impossible");
+
+                        default:
+                            return FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
+                                nextPartitionedDataset.cad,
+                                Microsoft.FSharp.Collections.ArrayModule.Find(
+                                        new Program.du(simulationEvent,
+                                            nextPartitionedDataset.bzy.bzw.rawArrayUnsafe[periodId]
+                                                .crf),
+                                        nextPartitionedDataset.cad.timelineEventNodesByPeriod
+                                            .rawArrayUnsafe[periodId]
+                                            .aro)
+                                    .arf,
+                                timeZonePtr.arr));
+                    }
+                }
+                case 5:
+                {
+                    var _this5 = (TimelineNodeType.ScheduleRevisionGroup)node.arg;
+                    var item5 = _this5.item;
+                    return Program.aso(
+                        nextPartitionedDataset,
+                        periodId,
+                        timeZonePtr.arr,
+                        TimelineModule.tryGetBatchId(node)
+                            .Value,
+                        item5.ara);
+                }
+                default:
+                {
+                    var _this6 = (TimelineNodeType.ScheduleRevision)node.arg;
+                    var item6 = _this6.item;
+                    // A single revision is first matched by kind and target inside the new period
+                    // root. Only when that fails are its batch id and kind used for the aso
+                    // search.
+                    var valueOption3 = ValueOption.Map(
+                        new Program.dv(nextPartitionedDataset, timeZonePtr),
+                        TimelineModule.getScheduleRevisionNodeWithKindAndTarget(item6.ard,
+                            nextPartitionedDataset.cad.periodRoots.rawArrayUnsafe[periodId]));
+                    var batchId = TimelineModule.tryGetBatchId(node).Value;
+                    var revisionKind = AnnotatedSyntheticEventModule.getKind(item6.ard);
+                    return valueOption3.Tag != 0
+                        ? valueOption3
+                        : Program.aso(
+                            nextPartitionedDataset,
+                            periodId,
+                            timeZonePtr.arr,
+                            batchId,
+                            revisionKind);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns ValueNone when nothing was selected in the previous model; otherwise asp
+        /// resolves the selection against the new dataset. The null argument stands for the F# unit
+        /// value.
+        /// </summary>
+        public static FSharpValueOption<TimelineNodePtr> getCorrespondingNodeInNewTimeline(
+            DatasetModel prevDatasetModel,
+            PartitionedDataset nextPartitionedDataset)
+        {
+            return prevDatasetModel.bun.btq.Tag != 0
+                ? Program.asp(
+                    prevDatasetModel,
+                    nextPartitionedDataset,
+                    prevDatasetModel.bun.btq,
+                    null)
+                : FSharpValueOption<TimelineNodePtr>.ValueNone;
+        }
+
+        /// <summary>
+        /// Chooses the timeline node to show for an instant, which is later passed through
+        /// bubbleUpCollapsed. It keeps the current selection when that node contains the instant
+        /// (exclusive bounds), so moving within one node does not jump elsewhere. Otherwise, an
+        /// instant equal to the first entry's dau selects the first node of period 0's ark array.
+        /// Failing that, it takes the last revised-event node at the instant, then the progress
+        /// node.
+        /// </summary>
+        public static TimelineNode getNodeFromCurrentInstant(
+            DatasetModel datasetModel,
+            int instant)
+        {
+            var timelineNodePtr = datasetModel.bun.btq;
+            FSharpValueOption<TimelineNode> valueOption;
+            // A tag of 1 is the ValueSome case here, the same test written as != 0 elsewhere.
+            if (timelineNodePtr.Tag ==
+                1
+                && TimelineModule.containsInstantExclusive(
+                    instant,
+                    timelineNodePtr
+                        .Item
+                        .Node))
+            {
+                valueOption =
+                    FSharpValueOption<TimelineNode>.NewValueSome(
+                        timelineNodePtr
+                            .Item
+                            .Node);
+            }
+            else
+            {
+                valueOption = FSharpValueOption<TimelineNode>.ValueNone;
+            }
+
+            var unifiedTimeline = datasetModel.bum.cad;
+            var timeline = unifiedTimeline;
+            TimelineNode timelineNode;
+            if (valueOption.Tag != 0)
+            {
+                timelineNode = valueOption.Item;
+            }
+            else if (instant ==
+                     datasetModel.bum.cac.bza.rawArrayUnsafe[0].dau)
+            {
+                timelineNode = unifiedTimeline.timelineEventNodesByPeriod.rawArrayUnsafe[0]
+                    .ark.rawArrayUnsafe[0];
+            }
+            else
+            {
+                var valueOption2 =
+                    TimelineModule.getLastScheduleRevisedEventNodeAtInstant(
+                        instant,
+                        unifiedTimeline);
+                if (valueOption2.Tag != 0)
+                {
+                    timelineNode = valueOption2.Item;
+                }
+                else
+                {
+                    timelineNode = Program.pickProgressNodeAtInstant(unifiedTimeline, instant);
+                }
+            }
+
+            // The chosen node is lifted by bubbleUpCollapsed against the same unified timeline it
+            // came from.
+            return TimelineModule.bubbleUpCollapsed(timeline, timelineNode);
+        }
+
+        public static AnnotationPage emptyPage =>
+            e.l.Program.bfc;
+
+        /// <summary>
+        /// Helper for Elmish update steps that need a loaded dataset. When model.aud holds one, f
+        /// produces the new model and command list. When there is none, the model is returned
+        /// unchanged with no commands, so messages that arrive before loading have no effect.
+        /// </summary>
+        public static Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<a, Unit>, Unit>>>
+            ifDatasetExists<
+                a>(
+                FSharpFunc<DatasetModel,
+                    Tuple<Model,
+                        FSharpList<FSharpFunc<FSharpFunc<a, Unit>, Unit>>>> f, Model model)
+        {
+            return model.aud.Tag != 0
+                ? f.Invoke(model.aud.Item)
+                : new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<a, Unit>, Unit>>>(
+                    model,
+                    FSharpList<FSharpFunc<FSharpFunc<a, Unit>, Unit>>.Empty);
+        }
+
+        /// <summary>
+        /// Runs the calculation closure on the thread pool via Task.Run, so the caller's thread is
+        /// not blocked. Because Progress&lt;T&gt; posts reports to the synchronization context
+        /// captured when it was created, progress made on the UI thread is delivered back there.
+        /// </summary>
+        internal static Task<Cancellable<PartitionedDataset>> asq(ApplicationContext appCtx,
+            Model model,
+            LoadedDataset loadedDataset,
+            Guid datasetId, ScheduleInputsOutputsCache inputsOutputsCache,
+            Progress<CalculationProgress> progress,
+            Unit unitVar0)
+        {
+            return Task.Run(new Func<Cancellable<PartitionedDataset>>(
+                new Program.dz(appCtx, model, loadedDataset, datasetId, inputsOutputsCache,
+                    progress)
+                    .Invoke));
+        }
+    }
+}

@@ -1,0 +1,386 @@
+using System;
+using System.Windows;
+
+namespace Da {
+  public static partial class Program {
+    internal sealed partial class fv : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        int clampedMinutes;
+        int minutes = (int)Math.Ceiling(dataset.buk.buh * 60.0);
+
+        clampedMinutes = 0 < minutes ? minutes : 0;
+
+        int durationMinutes = clampedMinutes;
+        System.Guid datasetId = dataset.bui;
+        string datasetName = dataset.buj;
+        Annotations.SimulationSettings simulationSettings = dataset.buk;
+        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(simulationSettings.bud, simulationSettings.bue, false,
+          durationMinutes / 60.0), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+
+        if (durationMinutes == dataset.bum.bzy.bzv.crw) {
+          return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
+            new Program.Model(model.atz, model.aua, model.aub, model.auc, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj,
+            model.auk, model.aul), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+        } else {
+          return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
+            new Program.Model(model.atz, model.aua, model.aub, Program.ProcessingDisplay.CalculationProgress, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug,
+            model.auh, model.aui, model.auj, model.auk, model.aul), Elmish.Cmd.OfAsync.either<
+            Microsoft.FSharp.Core.Unit, Types.Cancellable<DelayCalculation.PartitionedDataset>, Program.Msg>(
+              new Program.fs(appCtx, model, dataset, durationMinutes), null,
+              Program.ft.avh, Program.fu.avi));
+        }
+      }
+    }
+
+    [Serializable()]
+    internal sealed class fw : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Program.Model model;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal fw(Program.Model model) {
+        this.model = model;
+      }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        string name = model.atz;
+        Program.PaneStates paneStates = model.aua;
+        Da.Shared.GanttColumn[] ganttColumns = model.aub;
+        Program.ProcessingDisplay processingDisplay = model.auc;
+        System.Guid datasetId = dataset.bui;
+        string datasetName = dataset.buj;
+        Annotations.SimulationSettings simulationSettings = dataset.buk;
+        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(simulationSettings.bud, simulationSettings.bue, simulationSettings.bug,
+          0.0), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+
+        return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
+          new Program.Model(name, paneStates, ganttColumns, processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+          Elmish.Cmd.OfFunc.result<Program.Msg>(Program.Msg.SubmitNearCriticalEdit));
+      }
+    }
+
+    [Serializable()]
+    internal sealed class fx : Microsoft.FSharp.Core.FSharpFunc<Simulation.DiffSimulation, System.Int32> {
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal fx() {
+      }
+      public override System.Int32 Invoke(Simulation.DiffSimulation s) {
+        return s.crt;
+      }
+      internal static readonly Program.fx avj = new Program.fx();
+    }
+
+    [Serializable()]
+    internal sealed class fy : Microsoft.FSharp.Core.FSharpFunc<TimelineNodePtr, rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> {
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal fy() {
+      }
+      public override rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode> Invoke(TimelineNodePtr nodePtr) {
+        return new rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int,
+          Controls.SuperListBoxSelectionOffsetMode>(Microsoft.FSharp.Core.FSharpValueOption<int>.NewValueSome(nodePtr.arr), false, nodePtr.arq, Controls.SuperListBoxSelectionOffsetMode.Top);
+      }
+      internal static readonly Program.fy avk = new Program.fy();
+    }
+
+    [Serializable()]
+    internal sealed class fz : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Types.ApplicationContext appCtx;
+      public Program.Model model;
+      public DelayCalculation.PartitionedDataset partitioned;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal fz(Types.ApplicationContext appCtx, Program.Model model, DelayCalculation.PartitionedDataset partitioned) {
+        this.appCtx = appCtx;
+        this.model = model;
+        this.partitioned = partitioned;
+      }
+    }
+
+    [Serializable()]
+    internal sealed class ga : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Types.ApplicationContext appCtx;
+      public Program.Model model;
+      public DelayCalculation.PartitionedDataset partitioned;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal ga(Types.ApplicationContext appCtx, Program.Model model, DelayCalculation.PartitionedDataset partitioned) {
+        this.appCtx = appCtx;
+        this.model = model;
+        this.partitioned = partitioned;
+      }
+    }
+
+    [Serializable()]
+    internal sealed class gb : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Program.Model model;
+      public System.Int32 nodeId;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gb(Program.Model model, System.Int32 nodeId) {
+        this.model = model;
+        this.nodeId = nodeId;
+      }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
+        Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.bun.btq;
+
+        if (!fSharpValueOption.IsSome) {
+          return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
+            Microsoft.FSharp.Core.Unit>>>(model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+        }
+
+        return Program.asz(
+          model, nodeId, dataset, fSharpValueOption, null);
+      }
+    }
+
+    [Serializable()]
+    internal sealed class gc : Microsoft.FSharp.Core.FSharpFunc<TimelineNodePtr, Microsoft.FSharp.Core.FSharpValueOption<int>> {
+      public Annotations.DatasetModel dataset;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gc(Annotations.DatasetModel dataset) {
+        this.dataset = dataset;
+      }
+      public override Microsoft.FSharp.Core.FSharpValueOption<int> Invoke(TimelineNodePtr nodePtr) {
+        return UtilFs.General.__neced109b72586d28fcac4bd5<int, int>(dataset.buq.bso.bsh, nodePtr.arq);
+      }
+    }
+
+    [Serializable()]
+    internal sealed class gd : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Program.Model model;
+      public Da.Shared.AnnotationPage[] annotationPages;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gd(Program.Model model, Da.Shared.AnnotationPage[] annotationPages) {
+        this.model = model;
+        this.annotationPages = annotationPages;
+      }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        int currentPageIndex = UtilFs.ValueOption.getOrElse<int>(0, Microsoft.FSharp.Core.ValueOption.Bind<TimelineNodePtr, int>(
+          new Program.gc(dataset), dataset.bun.btq));
+
+        Annotations.AnnotationState annotationState = dataset.buq.bso;
+        Annotations.AnnotationState annotationState2 = new Annotations.AnnotationState(annotationState.bsd, annotationState.bse, annotationPages, currentPageIndex, annotationState.bsh);
+        System.Guid datasetId = dataset.bui;
+        string datasetName = dataset.buj;
+        Annotations.SimulationSettings simulationSettings = dataset.buk;
+        Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
+        DelayCalculation.PartitionedDataset partitioned = dataset.bum;
+        Annotations.TimelineState timelineState = dataset.bun;
+        DelayCalculation.ScheduleInputsOutputsCache scheduleCache = dataset.buo;
+        Report.ReportData reportData = dataset.bup;
+        Annotations.NetworkViewState netViewState = dataset.buq;
+        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, simulationSettings, schedule, partitioned, timelineState, scheduleCache, reportData,
+          new Annotations.NetworkViewState(netViewState.bsi, netViewState.bsj, netViewState.bsk, netViewState.bsl, netViewState.bsm, netViewState.bsn, annotationState2, netViewState.bsp, netViewState.bsq, netViewState.bsr), dataset.bur, dataset.bus, dataset.but);
+
+        return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
+          new Program.Model(model.atz, model.aua, model.aub, model.auc, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh,
+          model.aui, model.auj, model.auk, model.aul), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+      }
+    }
+
+    [Serializable()]
+    internal sealed class ge : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Program.Model model;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal ge(Program.Model model) {
+        this.model = model;
+      }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.bun.btq;
+        if (!fSharpValueOption.IsSome) {
+          return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
+            model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+        }
+
+        return Program.ata(model, dataset, fSharpValueOption, null);
+      }
+    }
+
+    [Serializable()]
+    internal sealed class gf : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Program.Model model;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gf(Program.Model model) {
+        this.model = model;
+      }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.bun.btq;
+
+        if (!fSharpValueOption.IsSome) {
+          return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
+            model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+        }
+
+        return Program.atb(model, dataset, fSharpValueOption, null);
+      }
+    }
+
+    [Serializable()]
+    internal sealed class gg : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Program.Model model;
+      public Microsoft.FSharp.Core.FSharpValueOption<int> actId;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gg(Program.Model model, Microsoft.FSharp.Core.FSharpValueOption<int> actId) {
+        this.model = model;
+        this.actId = actId;
+      }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
+        Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        if (model.auh) {
+          Da.Shared.ElementHandle elmHandle = dataset.bus.btj.GetActivityElementHandle(actId);
+
+          return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
+            new Program.Model(model.atz, model.aua, model.aub, model.auc, model.aud, model.aue, model.auf, Da.Shared.Screen.Network, model.auh, model.aui, model.auj, model.auk,
+            model.aul), Elmish.Cmd.OfFunc.result<Program.Msg>(Program.Msg.NewSetActivityToFind(Microsoft.FSharp.Core.FSharpValueOption<Da.Shared.ElementHandle>.NewValueSome(elmHandle), true)));
+        }
+
+        MessageBoxResult messageBoxResult = MessageBox.Show("The Network screen is currently unavailable for schedules of this size.");
+
+        return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
+          model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+      }
+    }
+
+    [Serializable()]
+    internal sealed class gh : Microsoft.FSharp.Core.FSharpFunc<Annotations.ActivityOrWbsNode, bool> {
+      public System.Int32 actId;
+      public System.Int32 currentWbsNode;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gh(System.Int32 actId, System.Int32 currentWbsNode) {
+        this.actId = actId;
+        this.currentWbsNode = currentWbsNode;
+      }
+      public override bool Invoke(Annotations.ActivityOrWbsNode wbsNodeOrAct) {
+        if (wbsNodeOrAct.bsu != int.MinValue && wbsNodeOrAct.bsu == actId) {
+          return wbsNodeOrAct.bst == currentWbsNode;
+        } else {
+          return false;
+        }
+      }
+    }
+
+    [Serializable()]
+    internal sealed class gi : Microsoft.FSharp.Core.FSharpFunc<Annotations.ActivityOrWbsNode, bool> {
+      public System.Int32 actId;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gi(System.Int32 actId) {
+        this.actId = actId;
+      }
+      public override bool Invoke(Annotations.ActivityOrWbsNode wbsNodeOrAct) {
+        if (wbsNodeOrAct.bsu != int.MinValue) {
+          return wbsNodeOrAct.bsu == actId;
+        } else {
+          return false;
+        }
+      }
+    }
+
+    [Serializable()]
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet=System.Runtime.InteropServices.CharSet.Auto)]
+    [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
+    internal sealed class gj {
+      public Annotations.DatasetModel dataset;
+      public Microsoft.FSharp.Core.FSharpValueOption<int> barId;
+      public Da.Shared.BarFocusBehavior behavior;
+      public gj(Annotations.DatasetModel dataset, Microsoft.FSharp.Core.FSharpValueOption<int> barId, Da.Shared.BarFocusBehavior behavior) {
+        this.dataset = dataset;
+        this.barId = barId;
+        this.behavior = behavior;
+      }
+      internal void Invoke() {
+        if (this.barId.IsSome) {
+          System.Int32 id = this.barId.Value;
+
+          this.dataset.bur.bsx.FocusOnBar(id, this.behavior);
+        }
+      }
+    }
+
+    [Serializable()]
+    internal sealed class gk : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Program.Model model;
+      public Da.Shared.ActivityFocusBehavior focusBehavior;
+      public Microsoft.FSharp.Core.FSharpValueOption<int> actId;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gk(Program.Model model, Da.Shared.ActivityFocusBehavior focusBehavior, Microsoft.FSharp.Core.FSharpValueOption<int> actId) {
+        this.model = model;
+        this.focusBehavior = focusBehavior;
+        this.actId = actId;
+      }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
+        Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        bool shouldRefreshMarker;
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.bun.btq;
+        TimelineNodePtr nodePtr;
+
+        bool refreshForFocus;
+        if (!fSharpValueOption.IsNone) {
+          nodePtr = fSharpValueOption.Value;
+          switch (focusBehavior.Tag) {
+            case 1:
+            case 2:
+              refreshForFocus = Program.atc(focusBehavior, actId, dataset, nodePtr, null);
+              break;
+            default:
+              refreshForFocus = true;
+              break;
+          }
+
+          shouldRefreshMarker = refreshForFocus;
+        } else {
+          shouldRefreshMarker = false;
+        }
+
+        Da.Shared.ElementHandle elmHandle = dataset.bus.btj.GetActivityElementHandle(actId);
+
+        return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
+          Microsoft.FSharp.Core.Unit>>>(
+            new Program.Model(model.atz, model.aua, model.aub, model.auc, model.aud, model.aue, model.auf, Da.Shared.Screen.Gantt, model.auh, model.aui, model.auj, model.auk, model.aul),
+            Elmish.Cmd.OfFunc.result<Program.Msg>(
+              Program.Msg.NewSetActivityToFind(Microsoft.FSharp.Core.FSharpValueOption<Da.Shared.ElementHandle>.NewValueSome(elmHandle), shouldRefreshMarker)));
+      }
+    }
+
+    [Serializable()]
+    internal sealed class gl : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Program.Model model;
+      public SyntheticEventKind kind;
+      public System.Int32 keyNum;
+      public Da.Shared.RevisionKey key;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gl(Program.Model model, SyntheticEventKind kind, System.Int32 keyNum, Da.Shared.RevisionKey key) {
+        this.model = model;
+        this.kind = kind;
+        this.keyNum = keyNum;
+        this.key = key;
+      }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
+        Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        TimelineModule.RevisionSortKeys revisionSortKeys = TimelineModule.updateRevisionKey(this.kind, this.keyNum, this.key, dataset.bun.btt);
+        System.Guid datasetId = dataset.bui;
+        string datasetName = dataset.buj;
+        Annotations.SimulationSettings simulationSettings = dataset.buk;
+        Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
+        DelayCalculation.PartitionedDataset partitioned = dataset.bum;
+        Annotations.TimelineState timelineState = dataset.bun;
+        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, simulationSettings, schedule, partitioned, new Annotations.TimelineState(timelineState.btq, timelineState.btr, timelineState.bts,
+          revisionSortKeys, timelineState.btu), dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+
+        TimelineModule.sortRevisionKind(model.aue, kind, revisionSortKeys, dataset.bum.cad);
+        return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
+          new Program.Model(model.atz, model.aua, model.aub, model.auc, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh,
+          model.aui, model.auj, model.auk, model.aul), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+      }
+    }
+
+    [Serializable()]
+    internal sealed partial class gm : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+      public Program.Model model;
+      public SyntheticEventKind kind;
+      public System.Int32 keyNum;
+      public Da.Shared.RevisionKeyDirection keyDir;
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal gm(Program.Model model, SyntheticEventKind kind, System.Int32 keyNum, Da.Shared.RevisionKeyDirection keyDir) {
+        this.model = model;
+        this.kind = kind;
+        this.keyNum = keyNum;
+        this.keyDir = keyDir;
+      }
+    }
+  }
+}

@@ -1,0 +1,2045 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Numerics;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+
+namespace Drarotro.Scheduling
+{
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static partial class Calendars
+    {
+        internal static int hashCompressedCalendar(IEqualityComparer comp, Calendars.CompressedCalendar _this, Unit _unitVar)
+        {
+            // Fields are folded in a fixed order, each shifting the running value. Reordering them
+            // changes every hash, though equality stays the same.
+            int num = 0;
+            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<byte>>(comp, _this._shiftToNextStartOrFinishTemplates) + (num << 6) + (num >> 2));
+            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._shiftToNextStartOrFinishGapFinishes) + (num << 6) + (num >> 2));
+            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._shiftToNextStartOrFinishIndex) + (num << 6) + (num >> 2));
+            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<byte>>(comp, _this._toRealTimeStartTemplates) + (num << 6) + (num >> 2));
+            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._toRealTimeStartCumulativeGaps) + (num << 6) + (num >> 2));
+            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._toRealTimeStartIndex) + (num << 6) + (num >> 2));
+            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<byte>>(comp, _this._toWorkingTimeTemplates) + (num << 6) + (num >> 2));
+            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._toWorkingTimeIndex) + (num << 6) + (num >> 2));
+            return num;
+        }
+
+        [CompilationArgumentCounts(new int[] { 1, 1 })]
+        internal static int toWorkingTime(Calendars.UncompressedCalendar uncompressedData, int input)
+        {
+            return uncompressedData._toWorkingTime[input];
+        }
+
+        [CompilationArgumentCounts(new int[] { 1, 1 })]
+        internal static int toRealTimeStart(Calendars.UncompressedCalendar uncompressedData, int input)
+        {
+            return uncompressedData._toRealTimeStart[input];
+        }
+
+        [CompilationArgumentCounts(new int[] { 1, 1 })]
+        internal static int toRealTimeFinish(Calendars.UncompressedCalendar uncompressedData, int input)
+        {
+            if (input == 0)
+            {
+                return 0;
+            }
+            // Finish of working minute n is one past the real minute of working minute n−1. So the
+            // finish after the last minute of a shift stays at the shift's end and does not jump
+            // to the next shift start. Example: if working minute 239 is at real minute 719, the
+            // finish for 240 is 720. For input 0 the finish is 0, so there is no index −1.
+            return uncompressedData._toRealTimeStart[input - 1] + 1;
+        }
+
+        [CompilationArgumentCounts(new int[] { 1, 1 })]
+        internal static int shiftToNextStartOrFinish(Calendars.UncompressedCalendar uncompressedData, int input)
+        {
+            return uncompressedData._shiftToNextStartOrFinish[input];
+        }
+
+        [CompilationArgumentCounts(new int[] { 1, 1 })]
+        internal static int getRealTimeDistanceToNextNonworkingPeriod(Calendars.UncompressedCalendar uncompressedData, int input)
+        {
+            return uncompressedData._realTimeDistanceToNextNonworkingPeriod[input];
+        }
+
+        [CompilationArgumentCounts(new int[]
+        {
+            1, 
+            1, 
+            1, 
+            1
+        })]
+        internal static void getWorkingIntervalsBetween(Calendars.UncompressedCalendar uncompressedData, int start, int finish, List<WorkShift> output)
+        {
+            // Each pass emits one working interval and jumps over the gap that follows it. The
+            // first start is the real start of the working minute that holds start, so it lands on
+            // the next shift start when start falls in a gap. An interval ends at num plus the
+            // distance to the next nonworking period, clamped to finish. int.MaxValue means no
+            // nonworking time lies ahead, so finish is used directly, and this also keeps num plus
+            // distance from overflowing. The next start comes from mapping that end to working
+            // time and back to a real start, which skips the nonworking gap. The loop ends once
+            // the next start reaches finish.
+            for (int num = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[start]]; num < finish; num = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[uncompressedData._realTimeDistanceToNextNonworkingPeriod[num] == 2147483647 ? finish : ((finish < num + uncompressedData._realTimeDistanceToNextNonworkingPeriod[num]) ? finish : (num + uncompressedData._realTimeDistanceToNextNonworkingPeriod[num]))]])
+            {
+                output.Add(new WorkShift(num, uncompressedData._realTimeDistanceToNextNonworkingPeriod[num] == 2147483647 ? finish : ((finish < num + uncompressedData._realTimeDistanceToNextNonworkingPeriod[num]) ? finish : (num + uncompressedData._realTimeDistanceToNextNonworkingPeriod[num]))));
+            }
+        }
+
+        [CompilationArgumentCounts(new int[] { 1, 1 })]
+        public static DateTime minToDateTime(DateTime baseDateTime, int realTimeMin)
+        {
+            // Minutes are added to baseDateTime without regard to working time. This is the
+            // inverse of dateTimeToMin only for whole minutes.
+            return baseDateTime.AddMinutes((double)realTimeMin);
+        }
+
+        [CompilationArgumentCounts(new int[] { 1, 1 })]
+        public static int dateTimeToMin(DateTime baseDateTime, DateTime dt)
+        {
+            // TotalMinutes is truncated toward zero, so seconds are dropped. Example: +90 s gives
+            // 1 and −90 s gives −1. Spans over int.MaxValue minutes do not fit the cast.
+            return (int)(dt - baseDateTime).TotalMinutes;
+        }
+
+        /// <summary>
+        /// Returns the offset in minutes from the starting currDay to the first shift start on the
+        /// first day that has any shifts. Exceptions must be sorted by date, because only the head
+        /// of the span is checked against each day. A matching exception is consumed as the day
+        /// passes. Each skipped day adds 1440. The loop ends only when some day has a shift.
+        /// </summary>
+        [CompilationArgumentCounts(new int[] { 1, 1, 1, 1 })]
+        internal static int getNextWorkingMinOffset(Span<CalendarException> remExceptions, WorkShift[][] standardShifts, DateTime currDay, int currOffset)
+        {
+            for (;;)
+            {
+                bool flag = remExceptions.Length > 0 && remExceptions[0].dz == currDay;
+                WorkShift[] array = flag ? remExceptions[0].ea : standardShifts[(int)currDay.DayOfWeek];
+                bool flag2 = array.Length != 0;
+                if (flag2)
+                {
+                    return currOffset + array[0].dx;
+                }
+                Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
+                WorkShift[][] standardShifts2 = standardShifts;
+                DateTime currDay2 = currDay.AddDays(1.0);
+                int currOffset2 = currOffset + 1440;
+                currOffset = currOffset2;
+                currDay = currDay2;
+                standardShifts = standardShifts2;
+                remExceptions = remExceptions2;
+            }
+        }
+
+        /// <summary>
+        /// Returns the minute offset from the starting currDay at which the next nonworking period
+        /// begins. inNonworkingPeriod says the minute before currDay was nonworking. A day with no
+        /// shifts then extends that period instead of ending the search. The walk needs at least
+        /// one day in the template or the remaining exceptions that breaks the pattern, otherwise
+        /// it does not end.
+        /// </summary>
+        [CompilationArgumentCounts(new int[] { 1, 1, 1, 1, 1 })]
+        internal static int getNextNonworkingPeriodOffsetIfNot24HrCal(Span<CalendarException> remExceptions, WorkShift[][] standardShifts, DateTime currDay, int currOffset, bool inNonworkingPeriod)
+        {
+            for (;;)
+            {
+                bool flag = remExceptions.Length > 0 && remExceptions[0].dz == currDay;
+                WorkShift[] array = flag ? remExceptions[0].ea : standardShifts[(int)currDay.DayOfWeek];
+                bool flag2 = array.Length == 0;
+                if (flag2)
+                {
+                    bool flag3 = inNonworkingPeriod;
+                    if (!flag3)
+                    {
+                        return currOffset;
+                    }
+                    Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
+                    WorkShift[][] standardShifts2 = standardShifts;
+                    DateTime currDay2 = currDay.AddDays(1.0);
+                    int currOffset2 = currOffset + 1440;
+                    bool inNonworkingPeriod2 = true;
+                    inNonworkingPeriod = inNonworkingPeriod2;
+                    currOffset = currOffset2;
+                    currDay = currDay2;
+                    standardShifts = standardShifts2;
+                    remExceptions = remExceptions2;
+                }
+                else
+                {
+                    bool flag4 = array.Length != 1;
+                    if (flag4)
+                    {
+                        // A day whose first shift starts after midnight begins with nonworking
+                        // time. That counts as a new period only if the previous minute was
+                        // working.
+                        bool flag7 = !inNonworkingPeriod && array[0].dx > 0;
+                        if (flag7)
+                        {
+                            return currOffset;
+                        }
+                        return currOffset + array[0].dy;
+                    }
+                    bool flag5 = !inNonworkingPeriod && array[0].dx > 0;
+                    if (flag5)
+                    {
+                        return currOffset;
+                    }
+                    // A single shift that ends before midnight gives a nonworking period at its
+                    // end. A single full-day shift carries working time into the next day, so the
+                    // walk moves on with inNonworkingPeriod false.
+                    bool flag6 = array[0].dy < 1440;
+                    if (flag6)
+                    {
+                        return currOffset + array[0].dy;
+                    }
+                    Span<CalendarException> remExceptions3 = flag ? remExceptions.Slice(1) : remExceptions;
+                    WorkShift[][] standardShifts3 = standardShifts;
+                    DateTime currDay3 = currDay.AddDays(1.0);
+                    int currOffset3 = currOffset + 1440;
+                    bool inNonworkingPeriod3 = false;
+                    inNonworkingPeriod = inNonworkingPeriod3;
+                    currOffset = currOffset3;
+                    currDay = currDay3;
+                    standardShifts = standardShifts3;
+                    remExceptions = remExceptions3;
+                }
+            }
+        }
+
+        /// <summary>
+        /// When every weekday is exactly one 1440-minute shift, only exceptions can create
+        /// nonworking time, so only the exception list is scanned. Otherwise the day-by-day walk is
+        /// used. Offsets are minutes from currDay's midnight. int.MaxValue means no nonworking
+        /// period was found.
+        /// </summary>
+        [CompilationArgumentCounts(new int[] { 1, 1, 1, 1 })]
+        internal static int getNextNonworkingPeriodOffset(Span<CalendarException> remExceptions, WorkShift[][] standardShifts, DateTime currDay, bool prevMinWasNonworking)
+        {
+            bool flag = ArrayModule.Exists<WorkShift[]>(Calendars.NotSingleFullDayShift.Instance, standardShifts);
+            if (flag)
+            {
+                return getNextNonworkingPeriodOffsetIfNot24HrCal(remExceptions, standardShifts, currDay, 0, prevMinWasNonworking);
+            }
+            FSharpValueOption<int> option = FSharpValueOption<int>.ValueNone;
+            // flag2 holds whether the day before the exception under test was nonworking. In that
+            // case an empty or late-starting exception day continues the same nonworking period
+            // and does not start a new one.
+            bool flag2 = prevMinWasNonworking && remExceptions.Length > 0 && remExceptions[0].dz == currDay;
+            for (int i = 0; i < remExceptions.Length && option.IsValueNone; i++)
+            {
+                CalendarException calendarException = remExceptions[i];
+                WorkShift[] ea = calendarException.ea;
+                int dayOffset = (int)(calendarException.dz - currDay).TotalMinutes;
+                if (ea.Length == 0)
+                {
+                    if (!flag2)
+                    {
+                        option = FSharpValueOption<int>.NewValueSome(dayOffset);
+                    }
+                }
+                else if (ea.Length == 1)
+                {
+                    if (!flag2 && ea[0].dx > 0)
+                    {
+                        option = FSharpValueOption<int>.NewValueSome(dayOffset);
+                    }
+                    else if (ea[0].dy < 1440)
+                    {
+                        // A single shift that starts at midnight and ends before 1440 makes the
+                        // nonworking period begin at its end. A full-day shift here leaves option
+                        // empty, so the scan goes on to later exceptions.
+                        option = FSharpValueOption<int>.NewValueSome(dayOffset + ea[0].dy);
+                    }
+                }
+                else if (!flag2 && ea[0].dx > 0)
+                {
+                    option = FSharpValueOption<int>.NewValueSome(dayOffset);
+                }
+                else
+                {
+                    option = FSharpValueOption<int>.NewValueSome(dayOffset + ea[0].dy);
+                }
+                // The carried nonworking state lasts only through empty exception days that follow
+                // each other with no gap. Any working or non-adjacent exception ends it.
+                bool flag3 = flag2 && ea.Length == 0 && i < remExceptions.Length - 1 && remExceptions[i + 1].dz == calendarException.dz.AddDays(1.0);
+                flag2 = flag3;
+            }
+            return UtilFs.ValueOption.getOrElse<int>(int.MaxValue, option);
+        }
+
+        /// <summary>
+        /// Unlike the whole-day variants, currDateTime may carry a time of day. currMin is its
+        /// minute within that day.
+        /// </summary>
+        [CompilationArgumentCounts(new int[] { 1, 1, 1, 1 })]
+        internal static int getNextNonworkingPeriodOffsetPartial(Span<CalendarException> remExceptions, WorkShift[][] standardShifts, DateTime currDateTime, bool prevMinWasNonworking)
+        {
+            DateTime date = currDateTime.Date;
+            bool flag = remExceptions.Length > 0 && remExceptions[0].dz == date;
+            WorkShift[] array = flag ? remExceptions[0].ea : standardShifts[(int)date.DayOfWeek];
+            Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
+            bool flag2 = array.Length == 0;
+            int result;
+            if (flag2)
+            {
+                // A day with no shifts is entirely nonworking, so the next day starts inside a
+                // nonworking period.
+                result = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), true);
+            }
+            else
+            {
+                int currMin = (int)(currDateTime - date).TotalMinutes;
+                FSharpOption<WorkShift> fsharpOption = ArrayModule.TryFind<WorkShift>(new Calendars.ShiftEndsAfterMinute(currMin), array);
+                bool flag3 = fsharpOption != null;
+                if (flag3)
+                {
+                    // The first shift ending after currMin gives the distance to that shift's end.
+                    // A shift ending exactly at currMin is not counted.
+                    result = fsharpOption.Value.dy - currMin;
+                }
+                else
+                {
+                    // No shift on this day ends after currMin, so the search continues from the
+                    // next midnight. The last shift ending before 1440 means the minute before
+                    // midnight is nonworking.
+                    result = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), array[array.Length - 1].dy < 1440);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Walks day by day, taking the day's exception shifts when one is dated that day and the
+        /// weekday template otherwise. It subtracts each shift's length until the remaining count
+        /// turns negative. The result is the start of working minute remMinutes, counted from 0,
+        /// measured from currDay. Example: remMinutes 300 with shifts 480–720 and 780–1020 gives
+        /// 300−240=60, then 60−240=−180, and the result is 1020−180=840. With remMinutes exactly
+        /// 240 the count reaches 0 rather than going negative, so the next shift is used and the
+        /// result is 780.
+        /// </summary>
+        [CompilationArgumentCounts(new int[] { 1, 1, 1, 1 })]
+        internal static DateTime getStartForwardInternal(Span<CalendarException> remExceptions, WorkShift[][] standardShifts, DateTime currDay, int remMinutes)
+        {
+            for (;;)
+            {
+                bool flag = remExceptions.Length > 0 && remExceptions[0].dz == currDay;
+                WorkShift[] array = flag ? remExceptions[0].ea : standardShifts[(int)currDay.DayOfWeek];
+                int num = remMinutes;
+                int i = 0;
+                while (i < array.Length)
+                {
+                    if (num >= 0)
+                    {
+                        int num2 = num;
+                        ref WorkShift ptr = ref array[i];
+                        num = num2 - (ptr.dy - ptr.dx);
+                        i++;
+                    }
+                    else
+                    {
+                        break;
+                    }
+                }
+                bool flag2 = num < 0;
+                if (flag2)
+                {
+                    // num is negative here. Adding it to the end of the shift that went past zero
+                    // steps back into that shift.
+                    return currDay.AddMinutes((double)(array[i - 1].dy + num));
+                }
+                Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
+                WorkShift[][] standardShifts2 = standardShifts;
+                DateTime dateTime = currDay.AddDays(1.0);
+                int remMinutes2 = num;
+                currDay = dateTime;
+                standardShifts = standardShifts2;
+                remExceptions = remExceptions2;
+                remMinutes = remMinutes2;
+            }
+        }
+
+        [CompilationArgumentCounts(new int[]
+        {
+            1, 
+            1, 
+            1
+        })]
+        public static DateTime getStartForward(Calendar calendar, DateTime day, int numMinutes)
+        {
+            FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterDay(day), calendar.em);
+            return getStartForwardInternal(fsharpOption == null ? Span<CalendarException>.Empty : new Span<CalendarException>(calendar.em).Slice(fsharpOption.Value), calendar.el, day, numMinutes);
+        }
+
+        [CompilationArgumentCounts(new int[]
+        {
+            1, 
+            1, 
+            1
+        })]
+        public static Calendars.GetCalendarIntervalShiftsOutput getCalendarIntervalShifts(Calendar calendar, DateTime firstDay, DateTime lastDay)
+        {
+            // Two shifts per day is only a capacity guess. The list grows if it is exceeded.
+            int num = 2;
+            List<WorkShift> list = new List<WorkShift>(num * (int)(lastDay - firstDay).TotalDays);
+            CalendarException[] em = calendar.em;
+            WorkShift[][] el = calendar.el;
+            FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterFirstDay(firstDay), em);
+            int num2 = ((fsharpOption == null) ? int.MaxValue : fsharpOption.Value);
+            int num3;
+            if (num2 >= em.Length)
+            {
+                num3 = int.MaxValue;
+            }
+            else
+            {
+                // num4 is the day index of the next exception relative to firstDay, or
+                // int.MaxValue when there are none left. A day uses that exception's shifts only
+                // when j matches it exactly.
+                num3 = (int)(em[num2].dz - firstDay).TotalDays;
+            }
+            int num4 = num3;
+            int num5 = 0;
+            TimeSpan timeSpan = lastDay - firstDay;
+            int num6 = (int)timeSpan.TotalDays + 1;
+            for (int j = 0; j < num6; j++)
+            {
+                WorkShift[] dayShifts = (j == num4) ? em[num2].ea : el[(int)firstDay.AddDays((double)j).DayOfWeek];
+                for (int k = 0; k < dayShifts.Length; k = k + 1)
+                {
+                    WorkShift shift = dayShifts[k];
+                    list.Add(new WorkShift(num5 + shift.dx, num5 + shift.dy));
+                }
+                // Each day is 1440 minutes from the previous one. Shifts in the templates are
+                // offsets within their own day.
+                num5 = num5 + 1440;
+                if (j == num4)
+                {
+                    num2++;
+                    int num7;
+                    if (num2 >= em.Length)
+                    {
+                        num7 = int.MaxValue;
+                    }
+                    else
+                    {
+                        num7 = (int)(em[num2].dz - firstDay).TotalDays;
+                    }
+                    num4 = num7;
+                }
+            }
+            return new Calendars.GetCalendarIntervalShiftsOutput(list, num6, num2);
+        }
+
+        [CompilationArgumentCounts(new int[]
+        {
+            1, 
+            1, 
+            1, 
+            1
+        })]
+        public static void fillSubarray(int[] array, int start, int length, int value)
+        {
+            // Fills array[start .. start+length−1] with whole vectors first, then writes the
+            // remaining tail one element at a time. CopyTo throws if a vector would run past the
+            // array end.
+            int count = Vector<int>.Count;
+            Vector<int> vector = new Vector<int>(value);
+            int num = start;
+            while (num <= start + length - count)
+            {
+                vector.CopyTo(array, num);
+                num += count;
+            }
+            while (num < start + length)
+            {
+                array[num] = value;
+                num++;
+            }
+        }
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static Vector<int> increasingVector
+        {
+            get
+            {
+                return a.bm.mz;
+            }
+        }
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static int[] increasingArray
+        {
+            get
+            {
+                return a.bm.na;
+            }
+        }
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static Vector<int> decreasingVector
+        {
+            get
+            {
+                return a.bm.nb;
+            }
+        }
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static int[] decreasingArray
+        {
+            get
+            {
+                return a.bm.nc;
+            }
+        }
+
+        [CompilationArgumentCounts(new int[]
+        {
+            1, 
+            1, 
+            1, 
+            1
+        })]
+        public static void fillIncreasingSubarray(int[] array, int start, int length, int startingValue)
+        {
+            int count = Vector<int>.Count;
+            Vector<int> vector = new Vector<int>(Vector<int>.Count);
+            // Lane k gets startingValue plus lane k of increasingVector. That vector must hold
+            // lane offsets 0,1,2,… for the vector part to match the scalar tail,
+            // startingValue+(i−start). Each block then adds Vector<int>.Count to every lane.
+            Vector<int> vector2 = new Vector<int>(startingValue) + Calendars.increasingVector;
+            int i = start;
+            while (i <= start + length - count)
+            {
+                vector2.CopyTo(array, i);
+                vector2 += vector;
+                i += count;
+            }
+            while (i < start + length)
+            {
+                array[i] = startingValue + (i - start);
+                i++;
+            }
+        }
+
+        [CompilationArgumentCounts(new int[]
+        {
+            1, 
+            1, 
+            1, 
+            1
+        })]
+        public static void fillDecreasingSubarray(int[] array, int start, int length, int startingValue)
+        {
+            int count = Vector<int>.Count;
+            Vector<int> vector = new Vector<int>(-1 * Vector<int>.Count);
+            // The mirror of the increasing fill. Lanes step down from startingValue by
+            // decreasingVector, and each block subtracts Vector<int>.Count. The tail writes
+            // startingValue−(i−start).
+            Vector<int> vector2 = new Vector<int>(startingValue) + Calendars.decreasingVector;
+            int i = start;
+            while (i <= start + length - count)
+            {
+                vector2.CopyTo(array, i);
+                vector2 += vector;
+                i += count;
+            }
+            while (i < start + length)
+            {
+                array[i] = startingValue - (i - start);
+                i++;
+            }
+        }
+
+        [CompilationArgumentCounts(new int[]
+        {
+            1, 
+            1, 
+            1, 
+            1
+        })]
+        internal static Calendars.ProcessedFormat extend(Calendar calendar, int requestedMaxRealTimeMinute, DateTime baseDateTime, Calendars.ProcessedFormat format)
+        {
+            // Only the uncompressed format can be extended. Compressed throws, and
+            // NoNonworkingTime needs no tables, so it is returned unchanged.
+            if (format is Calendars.ProcessedFormat.Uncompressed uncompressed)
+            {
+                return Calendars.ProcessedFormat.NewUncompressed(Calendars.extendUncompressed(calendar, requestedMaxRealTimeMinute, baseDateTime, uncompressed.item));
+            }
+            if (format is Calendars.ProcessedFormat.Compressed)
+            {
+                throw new Exception("not implemented");
+            }
+            return Calendars.ProcessedFormat.NoNonworkingTime;
+        }
+
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class CompressedCalendar : object, IEquatable<Calendars.CompressedCalendar>, IStructuralEquatable
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal ReadOnlyMemory<System.Int32> _toWorkingTimeIndex;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal ReadOnlyMemory<byte> _toWorkingTimeTemplates;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal ReadOnlyMemory<System.Int32> _toRealTimeStartIndex;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal ReadOnlyMemory<System.Int32> _toRealTimeStartCumulativeGaps;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal ReadOnlyMemory<byte> _toRealTimeStartTemplates;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal ReadOnlyMemory<System.Int32> _shiftToNextStartOrFinishIndex;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal ReadOnlyMemory<System.Int32> _shiftToNextStartOrFinishGapFinishes;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal ReadOnlyMemory<byte> _shiftToNextStartOrFinishTemplates;
+
+            [CompilationMapping(SourceConstructFlags.Field, 0)]
+            public ReadOnlyMemory<int> toWorkingTimeIndex
+            {
+                get
+                {
+                    return this._toWorkingTimeIndex;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 1)]
+            public ReadOnlyMemory<byte> toWorkingTimeTemplates
+            {
+                get
+                {
+                    return this._toWorkingTimeTemplates;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 2)]
+            public ReadOnlyMemory<int> toRealTimeStartIndex
+            {
+                get
+                {
+                    return this._toRealTimeStartIndex;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 3)]
+            public ReadOnlyMemory<int> toRealTimeStartCumulativeGaps
+            {
+                get
+                {
+                    return this._toRealTimeStartCumulativeGaps;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 4)]
+            public ReadOnlyMemory<byte> toRealTimeStartTemplates
+            {
+                get
+                {
+                    return this._toRealTimeStartTemplates;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 5)]
+            public ReadOnlyMemory<int> shiftToNextStartOrFinishIndex
+            {
+                get
+                {
+                    return this._shiftToNextStartOrFinishIndex;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 6)]
+            public ReadOnlyMemory<int> shiftToNextStartOrFinishGapFinishes
+            {
+                get
+                {
+                    return this._shiftToNextStartOrFinishGapFinishes;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 7)]
+            public ReadOnlyMemory<byte> shiftToNextStartOrFinishTemplates
+            {
+                get
+                {
+                    return this._shiftToNextStartOrFinishTemplates;
+                }
+            }
+
+            public CompressedCalendar(ReadOnlyMemory<int> toWorkingTimeIndex, ReadOnlyMemory<byte> toWorkingTimeTemplates, ReadOnlyMemory<int> toRealTimeStartIndex, ReadOnlyMemory<int> toRealTimeStartCumulativeGaps, ReadOnlyMemory<byte> toRealTimeStartTemplates, ReadOnlyMemory<int> shiftToNextStartOrFinishIndex, ReadOnlyMemory<int> shiftToNextStartOrFinishGapFinishes, ReadOnlyMemory<byte> shiftToNextStartOrFinishTemplates)
+            {
+                this._toWorkingTimeIndex = toWorkingTimeIndex;
+                this._toWorkingTimeTemplates = toWorkingTimeTemplates;
+                this._toRealTimeStartIndex = toRealTimeStartIndex;
+                this._toRealTimeStartCumulativeGaps = toRealTimeStartCumulativeGaps;
+                this._toRealTimeStartTemplates = toRealTimeStartTemplates;
+                this._shiftToNextStartOrFinishIndex = shiftToNextStartOrFinishIndex;
+                this._shiftToNextStartOrFinishGapFinishes = shiftToNextStartOrFinishGapFinishes;
+                this._shiftToNextStartOrFinishTemplates = shiftToNextStartOrFinishTemplates;
+            }
+
+            public override string ToString()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Calendars.CompressedCalendar, string>>(
+                    new PrintfFormat<FSharpFunc<Calendars.CompressedCalendar, string>, Unit, string,
+                        string, Calendars.CompressedCalendar>("%+A")).Invoke(this);
+            }
+
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                if (this == null)
+                {
+                    return 0;
+                }
+                return Calendars.hashCompressedCalendar(comp, this, null);
+            }
+
+            public override sealed int GetHashCode()
+            {
+                return this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                return this == null ? obj == null : ((obj is Calendars.CompressedCalendar obj2) && Calendars.mc(this, obj2, comp, null));
+            }
+
+            public bool Equals(Calendars.CompressedCalendar obj)
+            {
+                return this == null ? obj == null : ((obj != null) && (LanguagePrimitives.HashCompare
+                    .GenericEqualityERIntrinsic<ReadOnlyMemory<System.Int32>>(this._toWorkingTimeIndex, obj._toWorkingTimeIndex)
+                    && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ReadOnlyMemory<byte>>(
+                        this._toWorkingTimeTemplates, obj._toWorkingTimeTemplates) && LanguagePrimitives.HashCompare
+                        .GenericEqualityERIntrinsic<ReadOnlyMemory<System.Int32>>(this._toRealTimeStartIndex, obj._toRealTimeStartIndex) &&
+                    LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ReadOnlyMemory<System.Int32>>(
+                        this._toRealTimeStartCumulativeGaps, obj._toRealTimeStartCumulativeGaps) && LanguagePrimitives.HashCompare
+                        .GenericEqualityERIntrinsic<ReadOnlyMemory<byte>>(this._toRealTimeStartTemplates, obj._toRealTimeStartTemplates) &&
+                    LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ReadOnlyMemory<System.Int32>>(
+                        this._shiftToNextStartOrFinishIndex, obj._shiftToNextStartOrFinishIndex) && LanguagePrimitives.HashCompare
+                        .GenericEqualityERIntrinsic<ReadOnlyMemory<System.Int32>>(this._shiftToNextStartOrFinishGapFinishes, obj._shiftToNextStartOrFinishGapFinishes) &&
+                    LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ReadOnlyMemory<byte>>(
+                        this._shiftToNextStartOrFinishTemplates, obj._shiftToNextStartOrFinishTemplates)));
+            }
+
+            public override sealed bool Equals(object obj)
+            {
+                return this.Equals(obj as Calendars.CompressedCalendar);
+            }
+        }
+
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class UncompressedCalendar : object, IEquatable<Calendars.UncompressedCalendar>,
+            IStructuralEquatable, IComparable<Calendars.UncompressedCalendar>, IComparable, IStructuralComparable
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal int[] _toWorkingTime;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal int[] _toRealTimeStart;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal int[] _shiftToNextStartOrFinish;
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal int[] _realTimeDistanceToNextNonworkingPeriod;
+
+            [CompilationMapping(SourceConstructFlags.Field, 0)]
+            public int[] toWorkingTime
+            {
+                get
+                {
+                    return this._toWorkingTime;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 1)]
+            public int[] toRealTimeStart
+            {
+                get
+                {
+                    return this._toRealTimeStart;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 2)]
+            public int[] shiftToNextStartOrFinish
+            {
+                get
+                {
+                    return this._shiftToNextStartOrFinish;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 3)]
+            public int[] realTimeDistanceToNextNonworkingPeriod
+            {
+                get
+                {
+                    return this._realTimeDistanceToNextNonworkingPeriod;
+                }
+            }
+
+            public UncompressedCalendar(int[] toWorkingTime, int[] toRealTimeStart, int[] shiftToNextStartOrFinish,
+                int[] realTimeDistanceToNextNonworkingPeriod)
+            {
+                this._toWorkingTime = toWorkingTime;
+                this._toRealTimeStart = toRealTimeStart;
+                this._shiftToNextStartOrFinish = shiftToNextStartOrFinish;
+                this._realTimeDistanceToNextNonworkingPeriod = realTimeDistanceToNextNonworkingPeriod;
+            }
+
+            public override string ToString()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Calendars.UncompressedCalendar, string>>(
+                    new PrintfFormat<FSharpFunc<Calendars.UncompressedCalendar, string>, Unit, string, string,
+                        Calendars.UncompressedCalendar>("%+A")).Invoke(this);
+            }
+
+            public int CompareTo(Calendars.UncompressedCalendar obj)
+            {
+                if (this == null)
+                {
+                    if (obj == null)
+                    {
+                        return 0;
+                    }
+                    return -1;
+                }
+                else
+                {
+                    if (obj == null)
+                    {
+                        return 1;
+                    }
+                    int num = LanguagePrimitives.HashCompare
+                        .GenericComparisonWithComparerIntrinsic<int[]>(LanguagePrimitives.GenericComparer, this._toWorkingTime,
+                            obj._toWorkingTime);
+                    if (num >= 0)
+                    {
+                        if (num <= 0)
+                        {
+                            int num2 = LanguagePrimitives.HashCompare
+                                .GenericComparisonWithComparerIntrinsic<int[]>(LanguagePrimitives.GenericComparer,
+                                    this._toRealTimeStart, obj._toRealTimeStart);
+                            if (num2 >= 0)
+                            {
+                                if (num2 <= 0)
+                                {
+                                    int num3 = LanguagePrimitives.HashCompare
+                                        .GenericComparisonWithComparerIntrinsic<int[]>(
+                                            LanguagePrimitives.GenericComparer, this._shiftToNextStartOrFinish, obj._shiftToNextStartOrFinish);
+                                    if (num3 >= 0)
+                                    {
+                                        if (num3 <= 0)
+                                        {
+                                            return LanguagePrimitives.HashCompare
+                                                .GenericComparisonWithComparerIntrinsic<int[]>(
+                                                    LanguagePrimitives.GenericComparer, this._realTimeDistanceToNextNonworkingPeriod, obj._realTimeDistanceToNextNonworkingPeriod);
+                                        }
+                                        return num3;
+                                    }
+                                    return num3;
+                                }
+                                return num2;
+                            }
+                            return num2;
+                        }
+                        return num;
+                    }
+                    return num;
+                }
+            }
+
+            public int CompareTo(object obj)
+            {
+                return this.CompareTo((Calendars.UncompressedCalendar) obj);
+            }
+
+            public int CompareTo(object obj, IComparer comp)
+            {
+                Calendars.UncompressedCalendar uncompressedCalendar =
+                    (Calendars.UncompressedCalendar) obj;
+                if (this == null)
+                {
+                    if (obj == null)
+                    {
+                        return 0;
+                    }
+                    return -1;
+                }
+                else
+                {
+                    if ((Calendars.UncompressedCalendar) obj == null)
+                    {
+                        return 1;
+                    }
+                    int num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<int[]>(
+                        comp, this._toWorkingTime, uncompressedCalendar._toWorkingTime);
+                    if (num >= 0)
+                    {
+                        if (num <= 0)
+                        {
+                            int num2 = LanguagePrimitives.HashCompare
+                                .GenericComparisonWithComparerIntrinsic<int[]>(comp, this._toRealTimeStart,
+                                    uncompressedCalendar._toRealTimeStart);
+                            if (num2 >= 0)
+                            {
+                                if (num2 <= 0)
+                                {
+                                    int num3 = LanguagePrimitives.HashCompare
+                                        .GenericComparisonWithComparerIntrinsic<int[]>(comp, this._shiftToNextStartOrFinish,
+                                            uncompressedCalendar._shiftToNextStartOrFinish);
+                                    if (num3 >= 0)
+                                    {
+                                        if (num3 <= 0)
+                                        {
+                                            return LanguagePrimitives.HashCompare
+                                                .GenericComparisonWithComparerIntrinsic<int[]>(comp, this._realTimeDistanceToNextNonworkingPeriod,
+                                                    uncompressedCalendar._realTimeDistanceToNextNonworkingPeriod);
+                                        }
+                                        return num3;
+                                    }
+                                    return num3;
+                                }
+                                return num2;
+                            }
+                            return num2;
+                        }
+                        return num;
+                    }
+                    return num;
+                }
+            }
+
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                if (this == null)
+                {
+                    return 0;
+                }
+                int num = 0;
+                // The fields are folded in reverse declaration order. Any change must still hash
+                // every field Equals compares.
+                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
+                                         comp, this._realTimeDistanceToNextNonworkingPeriod) + (num << 6) + (num >> 2));
+                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
+                                         comp, this._shiftToNextStartOrFinish) + (num << 6) + (num >> 2));
+                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
+                                         comp, this._toRealTimeStart) + (num << 6) + (num >> 2));
+                return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
+                                          comp, this._toWorkingTime) + (num << 6) + (num >> 2));
+            }
+
+            public override sealed int GetHashCode()
+            {
+                return this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                return this == null
+                    ? obj == null
+                    : (obj is Calendars.UncompressedCalendar uncompressedCalendar
+                        ? LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<int[]>(comp, this._toWorkingTime,
+                            uncompressedCalendar._toWorkingTime) && LanguagePrimitives.HashCompare
+                            .GenericEqualityWithComparerIntrinsic<int[]>(comp, this._toRealTimeStart,
+                                uncompressedCalendar._toRealTimeStart) &&
+                          LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<int[]>(comp, this._shiftToNextStartOrFinish,
+                              uncompressedCalendar._shiftToNextStartOrFinish) && LanguagePrimitives.HashCompare
+                              .GenericEqualityWithComparerIntrinsic<int[]>(comp, this._realTimeDistanceToNextNonworkingPeriod,
+                                  uncompressedCalendar._realTimeDistanceToNextNonworkingPeriod)
+                        : false);
+            }
+
+            public bool Equals(Calendars.UncompressedCalendar obj)
+            {
+                return this == null
+                    ? obj == null
+                    : (obj != null && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<int[]>(this._toWorkingTime, obj._toWorkingTime) &&
+                       LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<int[]>(this._toRealTimeStart, obj._toRealTimeStart) &&
+                       LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<int[]>(this._shiftToNextStartOrFinish, obj._shiftToNextStartOrFinish) &&
+                       LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<int[]>(this._realTimeDistanceToNextNonworkingPeriod, obj._realTimeDistanceToNextNonworkingPeriod));
+            }
+
+            public override sealed bool Equals(object obj)
+            {
+                return this.Equals(obj as Calendars.UncompressedCalendar);
+            }
+        }
+
+        [Serializable]
+        [DebuggerDisplay("{__DebugDisplay(),nq}")]
+        [CompilationMapping(SourceConstructFlags.SumType)]
+        public abstract class ProcessedFormat : IEquatable<Calendars.ProcessedFormat>, IStructuralEquatable
+        {
+            [Serializable]
+            [SpecialName]
+            [DebuggerTypeProxy(typeof(Calendars.ProcessedFormat.NoNonworkingTimeProxy))]
+            [DebuggerDisplay("{__DebugDisplay(),nq}")]
+            internal class _NoNonworkingTime : Calendars.ProcessedFormat
+            {
+                [DebuggerNonUserCode]
+                internal _NoNonworkingTime()
+                {
+                }
+            }
+
+            [Serializable]
+            [SpecialName]
+            [DebuggerTypeProxy(typeof(Calendars.ProcessedFormat.UncompressedProxy))]
+            [DebuggerDisplay("{__DebugDisplay(),nq}")]
+            public class Uncompressed : Calendars.ProcessedFormat
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal readonly Calendars.UncompressedCalendar item;
+
+                [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
+                [DebuggerNonUserCode]
+                public Calendars.UncompressedCalendar Item
+                {
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return this.item;
+                    }
+                }
+
+                [DebuggerNonUserCode]
+                internal Uncompressed(Calendars.UncompressedCalendar item)
+                {
+                    this.item = item;
+                }
+            }
+
+            [Serializable]
+            [SpecialName]
+            [DebuggerTypeProxy(typeof(Calendars.ProcessedFormat.CompressedProxy))]
+            [DebuggerDisplay("{__DebugDisplay(),nq}")]
+            public class Compressed : Calendars.ProcessedFormat
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal readonly Calendars.CompressedCalendar item;
+
+                [CompilationMapping(SourceConstructFlags.Field, 2, 0)]
+                [DebuggerNonUserCode]
+                public Calendars.CompressedCalendar Item{
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return this.item;
+                    }
+                }
+
+                [DebuggerNonUserCode]
+                internal Compressed(Calendars.CompressedCalendar item)
+                {
+                    this.item = item;
+                }
+            }
+
+            [SpecialName]
+            internal class NoNonworkingTimeProxy
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal Calendars.ProcessedFormat._NoNonworkingTime _obj;
+
+                [DebuggerNonUserCode]
+                public NoNonworkingTimeProxy(Calendars.ProcessedFormat._NoNonworkingTime obj)
+                {
+                    this._obj = obj;
+                }
+            }
+
+            [SpecialName]
+            internal class UncompressedProxy
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal Calendars.ProcessedFormat.Uncompressed _obj;
+
+                [DebuggerNonUserCode]
+                public UncompressedProxy(Calendars.ProcessedFormat.Uncompressed obj)
+                {
+                    this._obj = obj;
+                }
+
+                [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
+                [DebuggerNonUserCode]
+                public Calendars.UncompressedCalendar Item
+                {
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return this._obj.item;
+                    }
+                }
+            }
+
+            [SpecialName]
+            internal class CompressedProxy
+            {
+                [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+                internal Calendars.ProcessedFormat.Compressed _obj;
+
+                [DebuggerNonUserCode]
+                public CompressedProxy(Calendars.ProcessedFormat.Compressed obj)
+                {
+                    this._obj = obj;
+                }
+
+                [CompilationMapping(SourceConstructFlags.Field, 2, 0)]
+                [DebuggerNonUserCode]
+                public Calendars.CompressedCalendar Item
+                {
+                    [DebuggerNonUserCode]
+                    get
+                    {
+                        return this._obj.item;
+                    }
+                }
+            }
+
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal static readonly Calendars.ProcessedFormat _unique_NoNonworkingTime = new Calendars.ProcessedFormat._NoNonworkingTime();
+
+            [DebuggerNonUserCode]
+            internal ProcessedFormat()
+            {
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public static Calendars.ProcessedFormat NoNonworkingTime
+            {
+                [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
+                get
+                {
+                    return Calendars.ProcessedFormat._unique_NoNonworkingTime;
+                }
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public bool IsNoNonworkingTime
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return this is Calendars.ProcessedFormat._NoNonworkingTime;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
+            public static Calendars.ProcessedFormat NewUncompressed(Calendars.UncompressedCalendar item)
+            {
+                return new Calendars.ProcessedFormat.Uncompressed(item);
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public bool IsUncompressed
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return this is Calendars.ProcessedFormat.Uncompressed;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
+            public static Calendars.ProcessedFormat NewCompressed(Calendars.CompressedCalendar item)
+            {
+                return new Calendars.ProcessedFormat.Compressed(item);
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public bool IsCompressed
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    return this is Calendars.ProcessedFormat.Compressed;
+                }
+            }
+
+            [DebuggerNonUserCode]
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public int Tag
+            {
+                [DebuggerNonUserCode]
+                get
+                {
+                    // The tag values 0, 1 and 2 are what equality compares before the payloads.
+                    // They must stay distinct per case.
+                    if (this is Calendars.ProcessedFormat.Compressed)
+                    {
+                        return 2;
+                    }
+                    if (this is Calendars.ProcessedFormat.Uncompressed)
+                    {
+                        return 1;
+                    }
+                    return 0;
+                }
+            }
+
+            [SpecialName]
+            [DebuggerNonUserCode]
+            internal object __DebugDisplay()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Calendars.ProcessedFormat, string>>(
+                    new PrintfFormat<FSharpFunc<Calendars.ProcessedFormat, string>, Unit, string, string, string>(
+                        "%+0.8A")).Invoke(this);
+            }
+
+            public override string ToString()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Calendars.ProcessedFormat, string>>(
+                    new PrintfFormat<FSharpFunc<Calendars.ProcessedFormat, string>, Unit, string, string,
+                        Calendars.ProcessedFormat>("%+A")).Invoke(this);
+            }
+
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                if (this == null)
+                {
+                    return 0;
+                }
+                int num = 0;
+                Calendars.ProcessedFormat processedFormat = this;
+                // The case tag is folded in with the payload hash, so an Uncompressed and a
+                // Compressed value with colliding payload hashes still tend to differ.
+                if (processedFormat is Calendars.ProcessedFormat.Uncompressed)
+                {
+                    num = 1;
+                    return -1640531527 + (((Calendars.ProcessedFormat.Uncompressed) this).item.GetHashCode(comp) +
+                                          (num << 6) + (num >> 2));
+                }
+                else
+                {
+                    if (processedFormat is Calendars.ProcessedFormat.Compressed)
+                    {
+                        num = 2;
+                        return -1640531527 + (((Calendars.ProcessedFormat.Compressed) this).item.GetHashCode(comp) +
+                                              (num << 6) + (num >> 2));
+                    }
+                    // Only NoNonworkingTime gets this far, so the result is 0.
+                    Calendars.ProcessedFormat processedFormat2 = this;
+                    if (processedFormat2 is Calendars.ProcessedFormat.Compressed)
+                    {
+                        return 2;
+                    }
+                    if (processedFormat2 is Calendars.ProcessedFormat.Uncompressed)
+                    {
+                        return 1;
+                    }
+                    return 0;
+                }
+            }
+
+            public override sealed int GetHashCode()
+            {
+                return this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                Calendars.ProcessedFormat processedFormat = obj as Calendars.ProcessedFormat;
+                if (this == null)
+                {
+                    return obj == null;
+                }
+                if (!(obj is Calendars.ProcessedFormat))
+                {
+                    return false;
+                }
+                Calendars.ProcessedFormat processedFormat2 = this;
+                int num;
+                if (processedFormat2 is Calendars.ProcessedFormat.Compressed)
+                {
+                    num = 2;
+                }
+                else if (processedFormat2 is Calendars.ProcessedFormat.Uncompressed)
+                {
+                    num = 1;
+                }
+                else
+                {
+                    num = 0;
+                }
+
+                Calendars.ProcessedFormat processedFormat3 = processedFormat;
+                int num2;
+                if (processedFormat3 is Calendars.ProcessedFormat.Compressed)
+                {
+                    num2 = 2;
+                }
+                else if (processedFormat3 is Calendars.ProcessedFormat.Uncompressed)
+                {
+                    num2 = 1;
+                }
+                else
+                {
+                    num2 = 0;
+                }
+                if (num != num2)
+                {
+                    return false;
+                }
+                Calendars.ProcessedFormat processedFormat4 = this;
+                if (processedFormat4 is Calendars.ProcessedFormat.Uncompressed)
+                {
+                    Calendars.ProcessedFormat.Uncompressed uncompressed =
+                        (Calendars.ProcessedFormat.Uncompressed) this;
+                    Calendars.ProcessedFormat.Uncompressed uncompressed2 =
+                        (Calendars.ProcessedFormat.Uncompressed) obj;
+                    Calendars.UncompressedCalendar item = uncompressed.item;
+                    Calendars.UncompressedCalendar item2 = uncompressed2.item;
+                    return item.Equals(item2, comp);
+                }
+                // With equal tags and neither being Uncompressed or Compressed, both sides are
+                // NoNonworkingTime, which carries no data.
+                if (!(processedFormat4 is Calendars.ProcessedFormat.Compressed))
+                {
+                    return true;
+                }
+                Calendars.ProcessedFormat.Compressed compressed =
+                    (Calendars.ProcessedFormat.Compressed) this;
+                Calendars.ProcessedFormat.Compressed compressed2 =
+                    (Calendars.ProcessedFormat.Compressed) obj;
+                Calendars.CompressedCalendar item3 = compressed.item;
+                Calendars.CompressedCalendar item4 = compressed2.item;
+                return item3.Equals(item4, comp);
+            }
+
+            public bool Equals(Calendars.ProcessedFormat obj)
+            {
+                if (this == null)
+                {
+                    return obj == null;
+                }
+                if (obj == null)
+                {
+                    return false;
+                }
+                Calendars.ProcessedFormat processedFormat = this;
+                int num;
+                if (processedFormat is Calendars.ProcessedFormat.Compressed)
+                {
+                    num = 2;
+                }
+                else if (processedFormat is Calendars.ProcessedFormat.Uncompressed)
+                {
+                    num = 1;
+                }
+                else
+                {
+                    num = 0;
+                }
+
+                Calendars.ProcessedFormat processedFormat2 = obj;
+                int num2;
+                if (processedFormat2 is Calendars.ProcessedFormat.Compressed)
+                {
+                    num2 = 2;
+                }
+                else if (processedFormat2 is Calendars.ProcessedFormat.Uncompressed)
+                {
+                    num2 = 1;
+                }
+                else
+                {
+                    num2 = 0;
+                }
+                if (num != num2)
+                {
+                    return false;
+                }
+                Calendars.ProcessedFormat processedFormat3 = this;
+                if (processedFormat3 is Calendars.ProcessedFormat.Uncompressed)
+                {
+                    Calendars.ProcessedFormat.Uncompressed uncompressed =
+                        (Calendars.ProcessedFormat.Uncompressed) this;
+                    Calendars.ProcessedFormat.Uncompressed uncompressed2 =
+                        (Calendars.ProcessedFormat.Uncompressed) obj;
+                    return uncompressed.item.Equals(uncompressed2.item);
+                }
+                if (!(processedFormat3 is Calendars.ProcessedFormat.Compressed))
+                {
+                    return true;
+                }
+                Calendars.ProcessedFormat.Compressed compressed =
+                    (Calendars.ProcessedFormat.Compressed) this;
+                Calendars.ProcessedFormat.Compressed compressed2 =
+                    (Calendars.ProcessedFormat.Compressed) obj;
+                return compressed.item.Equals(compressed2.item);
+            }
+
+            public override sealed bool Equals(object obj)
+            {
+                return this.Equals(obj as Calendars.ProcessedFormat);
+            }
+        }
+
+        [Serializable]
+        internal sealed class NotSingleFullDayShift : FSharpFunc<WorkShift[], bool>
+        {
+            [DebuggerNonUserCode]
+            internal NotSingleFullDayShift()
+            {
+            }
+
+            /// <summary>
+            /// True for any day that is not exactly one shift 1440 minutes long. A day with no
+            /// shifts also counts.
+            /// </summary>
+            public override bool Invoke(WorkShift[] dayShifts)
+            {
+                return dayShifts.Length != 1 || dayShifts[0].dy - dayShifts[0].dx != 1440;
+            }
+
+            internal static readonly Calendars.NotSingleFullDayShift Instance = new Calendars.NotSingleFullDayShift();
+        }
+
+        [Serializable]
+        internal sealed class ShiftEndsAfterMinute : FSharpFunc<WorkShift, bool>
+        {
+            public int minOfCurrDay;
+
+            [DebuggerNonUserCode]
+            internal ShiftEndsAfterMinute(int minOfCurrDay)
+            {
+                this.minOfCurrDay = minOfCurrDay;
+            }
+
+            public override bool Invoke(WorkShift shift)
+            {
+                WorkShift workShift = shift;
+                // Strictly after: a shift ending at minute m does not count as covering m.
+                return workShift.dy > this.minOfCurrDay;
+            }
+        }
+
+        [Serializable]
+        internal sealed class ExceptionOnOrAfterDay : FSharpFunc<CalendarException, bool>
+        {
+            public DateTime day;
+
+            [DebuggerNonUserCode]
+            internal ExceptionOnOrAfterDay(DateTime day)
+            {
+                this.day = day;
+            }
+
+            public override bool Invoke(CalendarException exn)
+            {
+                CalendarException calendarException = exn;
+                // Whole DateTime comparison. day is expected at midnight so that an exception on
+                // that same day matches.
+                return calendarException.dz >= this.day;
+            }
+        }
+
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        [Serializable]
+        [Struct]
+        public struct GetCalendarIntervalShiftsOutput : IEquatable<Calendars.GetCalendarIntervalShiftsOutput>, IStructuralEquatable
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal IReadOnlyList<WorkShift> _shifts;
+
+            /// <summary>
+            /// The number of days covered, counting both firstDay and lastDay.
+            /// </summary>
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal int _numDaysInInterval;
+
+            /// <summary>
+            /// Index into the calendar's exceptions of the first one after the interval. It is
+            /// int.MaxValue when no exception fell on or after the first day.
+            /// </summary>
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal int _nextExceptionIdx;
+
+            [CompilationMapping(SourceConstructFlags.Field, 0)]
+            public IReadOnlyList<WorkShift> shifts
+            {
+                get
+                {
+                    return this._shifts;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 1)]
+            public int numDaysInInterval
+            {
+                get
+                {
+                    return this._numDaysInInterval;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 2)]
+            public int nextExceptionIdx
+            {
+                get
+                {
+                    return this._nextExceptionIdx;
+                }
+            }
+
+            public GetCalendarIntervalShiftsOutput(IReadOnlyList<WorkShift> shifts, int numDaysInInterval, int nextExceptionIdx)
+            {
+                this._shifts = shifts;
+                this._numDaysInInterval = numDaysInInterval;
+                this._nextExceptionIdx = nextExceptionIdx;
+            }
+
+            public override string ToString()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Calendars.GetCalendarIntervalShiftsOutput, string>>(
+                    new PrintfFormat<FSharpFunc<Calendars.GetCalendarIntervalShiftsOutput, string>, Unit, string, string,
+                        Calendars.GetCalendarIntervalShiftsOutput>("%+A")).Invoke(this);
+            }
+
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                int num = 0;
+                num = -1640531527 + (this._nextExceptionIdx + (num << 6) + (num >> 2));
+                num = -1640531527 + (this._numDaysInInterval + (num << 6) + (num >> 2));
+                return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<IReadOnlyList<WorkShift>>(comp, this._shifts) + (num << 6) + (num >> 2));
+            }
+
+            public override int GetHashCode()
+            {
+                return this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                if (!(obj is Calendars.GetCalendarIntervalShiftsOutput))
+                {
+                    return false;
+                }
+                Calendars.GetCalendarIntervalShiftsOutput getCalendarIntervalShiftsOutput = (Calendars.GetCalendarIntervalShiftsOutput)obj;
+                return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<IReadOnlyList<WorkShift>>(comp, this._shifts, getCalendarIntervalShiftsOutput._shifts) && this._numDaysInInterval == getCalendarIntervalShiftsOutput._numDaysInInterval && this._nextExceptionIdx == getCalendarIntervalShiftsOutput._nextExceptionIdx;
+            }
+
+            public bool Equals(Calendars.GetCalendarIntervalShiftsOutput obj)
+            {
+                return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<IReadOnlyList<WorkShift>>(this._shifts, obj._shifts) && this._numDaysInInterval == obj._numDaysInInterval && this._nextExceptionIdx == obj._nextExceptionIdx;
+            }
+
+            public override bool Equals(object obj)
+            {
+                return obj is Calendars.GetCalendarIntervalShiftsOutput && this.Equals((Calendars.GetCalendarIntervalShiftsOutput)obj);
+            }
+        }
+
+        [Serializable]
+        internal sealed class ExceptionOnOrAfterFirstDay : FSharpFunc<CalendarException, bool>
+        {
+            public DateTime firstDay;
+
+            [DebuggerNonUserCode]
+            internal ExceptionOnOrAfterFirstDay(DateTime firstDay)
+            {
+                this.firstDay = firstDay;
+            }
+
+            public override bool Invoke(CalendarException exn)
+            {
+                CalendarException calendarException = exn;
+                return calendarException.dz >= this.firstDay;
+            }
+        }
+
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        [Serializable]
+        [Struct]
+        public struct FillState : IEquatable<Calendars.FillState>, IStructuralEquatable, IComparable<Calendars.FillState>, IComparable, IStructuralComparable
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal int _lastSeenValue;
+
+            /// <summary>
+            /// Whether the minute at lastSeenValue was nonworking. It is part of equality, ordering
+            /// and hashing.
+            /// </summary>
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal bool _lastSeenValueWasNonworking;
+
+            [CompilationMapping(SourceConstructFlags.Field, 0)]
+            public int lastSeenValue
+            {
+                get
+                {
+                    return this._lastSeenValue;
+                }
+            }
+
+            [CompilationMapping(SourceConstructFlags.Field, 1)]
+            public bool lastSeenValueWasNonworking
+            {
+                get
+                {
+                    return this._lastSeenValueWasNonworking;
+                }
+            }
+
+            public FillState(int lastSeenValue, bool lastSeenValueWasNonworking)
+            {
+                this._lastSeenValue = lastSeenValue;
+                this._lastSeenValueWasNonworking = lastSeenValueWasNonworking;
+            }
+
+            public override string ToString()
+            {
+                return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<Calendars.FillState, string>>(new PrintfFormat<FSharpFunc<Calendars.FillState, string>, Unit, string, string, Calendars.FillState>("%+A")).Invoke(this);
+            }
+
+            /// <summary>
+            /// Orders by lastSeenValue first. Ties are broken with false before true.
+            /// </summary>
+            public int CompareTo(Calendars.FillState obj)
+            {
+                IComparer comparer = LanguagePrimitives.GenericComparer;
+                int num = this._lastSeenValue;
+                int num2 = obj._lastSeenValue;
+                int num3;
+                if (num < num2)
+                {
+                    num3 = -1;
+                }
+                else
+                {
+                    num3 = ((num > num2) ? 1 : 0);
+                }
+
+                int num4 = num3;
+                if (num4 < 0)
+                {
+                    return num4;
+                }
+                if (num4 > 0)
+                {
+                    return num4;
+                }
+                comparer = LanguagePrimitives.GenericComparer;
+                bool b = this._lastSeenValueWasNonworking;
+                bool b2 = obj._lastSeenValueWasNonworking;
+                int num5;
+                if ((b ? 1 : 0) < (b2 ? 1 : 0))
+                {
+                    num5 = -1;
+                }
+                else
+                {
+                    num5 = (((b ? 1 : 0) > (b2 ? 1 : 0)) ? 1 : 0);
+                }
+
+                return num5;
+            }
+
+            public int CompareTo(object obj)
+            {
+                return this.CompareTo((Calendars.FillState)obj);
+            }
+
+            public int CompareTo(object obj, IComparer comp)
+            {
+                Calendars.FillState fillState = (Calendars.FillState)obj;
+                int num = this._lastSeenValue;
+                int num2 = fillState._lastSeenValue;
+                int num3;
+                if (num < num2)
+                {
+                    num3 = -1;
+                }
+                else
+                {
+                    num3 = ((num > num2) ? 1 : 0);
+                }
+
+                int num4 = num3;
+                if (num4 < 0)
+                {
+                    return num4;
+                }
+                if (num4 > 0)
+                {
+                    return num4;
+                }
+                bool b = this._lastSeenValueWasNonworking;
+                bool b2 = fillState._lastSeenValueWasNonworking;
+                int num5;
+                if ((b ? 1 : 0) < (b2 ? 1 : 0))
+                {
+                    num5 = -1;
+                }
+                else
+                {
+                    num5 = (((b ? 1 : 0) > (b2 ? 1 : 0)) ? 1 : 0);
+                }
+
+                return num5;
+            }
+
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                int num = 0;
+                num = -1640531527 + ((this._lastSeenValueWasNonworking ? 1 : 0) + (num << 6) + (num >> 2));
+                return -1640531527 + (this._lastSeenValue + (num << 6) + (num >> 2));
+            }
+
+            public override int GetHashCode()
+            {
+                return this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+            }
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                if (!(obj is Calendars.FillState))
+                {
+                    return false;
+                }
+                Calendars.FillState fillState = (Calendars.FillState)obj;
+                return this._lastSeenValue == fillState._lastSeenValue && this._lastSeenValueWasNonworking == fillState._lastSeenValueWasNonworking;
+            }
+
+            public bool Equals(Calendars.FillState obj)
+            {
+                return this._lastSeenValue == obj._lastSeenValue && this._lastSeenValueWasNonworking == obj._lastSeenValueWasNonworking;
+            }
+
+            public override bool Equals(object obj)
+            {
+                return obj is Calendars.FillState && this.Equals((Calendars.FillState)obj);
+            }
+        }
+
+        [CompilationMapping(SourceConstructFlags.ObjectType)]
+        [Serializable]
+        public partial class ProcessedCalendar
+        {
+            /// <summary>
+            /// id is set by the cache factory and is distinct for each processed calendar built by
+            /// one cache.
+            /// </summary>
+            internal int id;
+
+            internal Calendar calendar;
+
+            internal DateTime baseDateTime;
+
+            /// <summary>
+            /// Replaced whole by EnsureDomainRealTime and never changed in place. Readers load it
+            /// once per lookup.
+            /// </summary>
+            internal Calendars.UncompressedCalendar buffers;
+
+            public void EnsureDomainRealTime(int maxValue)
+            {
+                Calendars.UncompressedCalendar uncompressedCalendar;
+                // The buffers are extended without a lock. The snapshot is extended into a new
+                // instance, and the compare-exchange installs it only if this.buffers still holds
+                // the snapshot. CompareExchange returns the value that was there before. After a
+                // successful swap that is the old short snapshot, so the loop runs once more, sees
+                // the new instance and exits. If another thread has already installed a long
+                // enough table, that table is kept and this extension is discarded. The stored
+                // buffers object is always replaced whole and never changed in place, so readers
+                // see either the old table or the new one.
+                if (maxValue >= (uncompressedCalendar = this.buffers)._toWorkingTime.Length)
+                {
+                    Calendars.UncompressedCalendar uncompressedCalendar2 = Calendars.extendUncompressed(this.calendar, maxValue, this.baseDateTime, uncompressedCalendar);
+                    Calendars.UncompressedCalendar value = uncompressedCalendar;
+                    while (maxValue >= value._toWorkingTime.Length)
+                    {
+                        value = Interlocked.CompareExchange(ref this.buffers, uncompressedCalendar2, value);
+                    }
+                }
+            }
+
+            public void EnsureDomainWorkingTime(int maxValue)
+            {
+                Calendars.UncompressedCalendar uncompressedCalendar;
+                if (maxValue >= (uncompressedCalendar = this.buffers)._toRealTimeStart.Length)
+                {
+                    // numMinutes is how many working minutes are missing. Example: toRealTimeStart
+                    // has 1000 entries and maxValue is 1099, so 100 more are needed. The search
+                    // starts at the first real minute not yet covered, which is
+                    // _toWorkingTime.Length. The real minute reached after those working minutes
+                    // becomes the new real-time domain. This assumes the real-time tables are at
+                    // least as far along as the working-time table.
+                    int numMinutes = maxValue - uncompressedCalendar._toRealTimeStart.Length + 1;
+                    this.EnsureDomainRealTime((int)(Calendars.getStartForward(this.calendar, this.baseDateTime.AddMinutes((double)uncompressedCalendar._toWorkingTime.Length), numMinutes) - this.baseDateTime).TotalMinutes);
+                }
+            }
+
+            public int ToWorkingTime(int input)
+            {
+                this.EnsureDomainRealTime(input);
+                return this.buffers._toWorkingTime[input];
+            }
+
+            public int ToRealTimeStart(int input)
+            {
+                this.EnsureDomainWorkingTime(input);
+                return this.buffers._toRealTimeStart[input];
+            }
+
+            public int ToRealTimeFinish(int input)
+            {
+                this.EnsureDomainWorkingTime(input);
+                return Calendars.toRealTimeFinish(this.buffers, input);
+            }
+
+            public int ShiftToNextStartOrFinish(int input)
+            {
+                this.EnsureDomainRealTime(input);
+                return this.buffers._shiftToNextStartOrFinish[input];
+            }
+
+            public int GetRealTimeDistanceToNextNonworkingPeriod(int input)
+            {
+                this.EnsureDomainRealTime(input);
+                return this.buffers._realTimeDistanceToNextNonworkingPeriod[input];
+            }
+
+            public int GetRealTimeDistanceToNextNonworkingPeriodForNegative(int input)
+            {
+                // Negative real minutes fall before the precomputed tables, so the distance is
+                // computed from the calendar itself. The minute before is treated as nonworking.
+                DateTime day = this.baseDateTime.AddMinutes(input);
+                FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterInputDate(day), this.calendar.em);
+                // Exceptions dated on the input's own day are included even when the input has a
+                // time of day, because the predicate compares against the date.
+                return Calendars.getNextNonworkingPeriodOffsetPartial((fsharpOption == null) ? Span<CalendarException>.Empty : new Span<CalendarException>(this.calendar.em).Slice(fsharpOption.Value), this.calendar.el, day, true);
+            }
+
+            /// <summary>
+            /// The Unsafe accessors never extend the tables. An index at or past the current domain
+            /// throws IndexOutOfRangeException, so callers must call an Ensure method first.
+            /// </summary>
+            public int ToWorkingTimeUnsafe(int input)
+            {
+                return this.buffers._toWorkingTime[input];
+            }
+
+            public int ToRealTimeStartUnsafe(int input)
+            {
+                return this.buffers._toRealTimeStart[input];
+            }
+
+            public int ToRealTimeFinishUnsafe(int input)
+            {
+                return Calendars.toRealTimeFinish(this.buffers, input);
+            }
+
+            public int ShiftToNextStartOrFinishUnsafe(int input)
+            {
+                return this.buffers._shiftToNextStartOrFinish[input];
+            }
+
+            public int GetRealTimeDistanceToNextNonworkingPeriodUnsafe(int input)
+            {
+                return this.buffers._realTimeDistanceToNextNonworkingPeriod[input];
+            }
+
+            public int GetWorkingMinutesBetween(int start, int finish)
+            {
+                // Only the larger index is ensured, because the tables cover one prefix from 0.
+                // Negative inputs are not handled here.
+                this.EnsureDomainRealTime((start >= finish) ? start : finish);
+                return this.buffers._toWorkingTime[finish] - this.buffers._toWorkingTime[start];
+            }
+
+            public int GetWorkingMinutesBetweenUnsafe(int start, int finish)
+            {
+                return this.buffers._toWorkingTime[finish] - this.buffers._toWorkingTime[start];
+            }
+        }
+
+        [Serializable]
+        internal sealed class ExceptionOnOrAfterInputDate : FSharpFunc<CalendarException, bool>
+        {
+            public DateTime inputDateTime;
+
+            [DebuggerNonUserCode]
+            internal ExceptionOnOrAfterInputDate(DateTime inputDateTime)
+            {
+                this.inputDateTime = inputDateTime;
+            }
+
+            public override bool Invoke(CalendarException exn)
+            {
+                // The input may carry a time of day. Comparing against its Date keeps that day's
+                // exception in range.
+                return exn.dz >= this.inputDateTime.Date;
+            }
+        }
+
+        [CompilationMapping(SourceConstructFlags.ObjectType)]
+        [Serializable]
+        public partial class ProcessedCalendarCache
+        {
+            internal DateTime baseDate;
+
+            internal ConcurrentDictionary<Calendar, Lazy<Calendars.ProcessedCalendar>> cache;
+
+            internal int nextProcessedCalendarId;
+
+            /// <summary>
+            /// GetOrAdd may build a Lazy that is then thrown away when another thread adds first.
+            /// Only the stored Lazy's factory runs, when Value is first read.
+            /// </summary>
+            public Calendars.ProcessedCalendar GetProcessedCalendar(Calendar calendar, int initialDomainMaxRealTime)
+            {
+                Lazy<Calendars.ProcessedCalendar> orAdd = this.cache.GetOrAdd(calendar, LazyExtensions.Create<Calendars.ProcessedCalendar>(new Calendars.ProcessedCalendarFactory(this, calendar, initialDomainMaxRealTime)));
+                Calendars.ProcessedCalendar value = orAdd.Value;
+                // A cached entry may have been built for a smaller domain, so the domain is
+                // ensured again for this request.
+                value.EnsureDomainRealTime(initialDomainMaxRealTime);
+                return value;
+            }
+
+            [CompilationArgumentCounts(new int[]
+            {
+                1,
+                1
+            })]
+            internal bool areShiftsEqual(WorkShift[] shifts1, WorkShift[] shifts2)
+            {
+                // Shifts are compared in order, by start and end. Arrays with the same shifts in a
+                // different order are unequal.
+                if ((shifts1).Length != (shifts2).Length)
+                {
+                    return false;
+                }
+                bool flag = true;
+                for (int i = 0; i < (shifts1).Length; i++)
+                {
+                    WorkShift workShift = (shifts1)[i];
+                    WorkShift workShift2 = (shifts2)[i];
+                    bool flag2 = workShift.dx != workShift2.dx || workShift.dy != workShift2.dy;
+                    if (flag2)
+                    {
+                        flag = false;
+                    }
+                }
+                return flag;
+            }   
+        }
+
+        [Serializable]
+        [SpecialName]
+        [CompilationMapping(SourceConstructFlags.Closure)]
+        internal sealed partial class CalendarEqualityComparer : IEqualityComparer<Calendar>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            public Calendars.ProcessedCalendarCache @this;
+
+            /// <summary>
+            /// Exceptions are compared in order, so two calendars with the same exceptions in a
+            /// different order are unequal.
+            /// </summary>
+            bool IEqualityComparer<Calendar>.Equals(Calendar cal1, Calendar cal2)
+            {
+                Calendar calendar = cal1;
+                Calendar calendar2 = cal2;
+                if (calendar.em.Length != calendar2.em.Length)
+                {
+                    return false;
+                }
+                bool flag = true;
+                int num = 0;
+                // Exactly seven weekday entries are expected in el, indexed by DayOfWeek with
+                // Sunday as 0.
+                while (num < 7 && flag)
+                {
+                    bool b;
+                    if (flag)
+                    {
+                        ProcessedCalendarCache @this = this.@this;
+                        WorkShift[] array = calendar.el[num];
+                        WorkShift[] array2 = calendar2.el[num];
+                        b = @this.areShiftsEqual(array, array2);
+                    }
+                    else
+                    {
+                        b = false;
+                    }
+                    flag = b;
+                    num++;
+                }
+                num = 0;
+                while (flag && num < calendar.em.Length)
+                {
+                    ref CalendarException ptr = ref calendar.em[num];
+                    ref CalendarException ptr2 = ref calendar2.em[num];
+                    if (ptr.dz != ptr2.dz || !this.@this.areShiftsEqual(ptr.ea, ptr2.ea))
+                    {
+                        flag = false;
+                    }
+                    num++;
+                }
+                return flag;
+            }
+
+            /// <summary>
+            /// The hash covers the number of exceptions and the weekly shifts only. Calendars that
+            /// differ only in exception dates or shifts hash alike and are told apart by Equals.
+            /// Adding 1440*i makes the same shift on different weekdays hash differently.
+            /// </summary>
+            int IEqualityComparer<Calendar>.GetHashCode(Calendar cal)
+            {
+                Calendar calendar = cal;
+                int num = calendar.em.Length;
+                for (int i = 0; i < 7; i++)
+                {
+                    WorkShift[] array = calendar.el[i];
+                    int num2 = 1440 * i;
+                    for (int j = 0; j < array.Length; j++)
+                    {
+                        WorkShift workShift = array[j];
+                        num = 31 * num + num2 + workShift.dx;
+                        num = 31 * num + (num2 + workShift.dy);
+                    }
+                }
+                return num;
+            }
+        }
+
+        [Serializable]
+        internal sealed partial class ProcessedCalendarFactory : FSharpFunc<Unit, Calendars.ProcessedCalendar>
+        {
+            public Calendars.ProcessedCalendarCache @this;
+
+            public Calendar calendar;
+
+            public int initialDomainMaxRealTime;
+
+            public override Calendars.ProcessedCalendar Invoke(Unit unitVar)
+            {
+                // Ids come from an Interlocked counter on the cache, so each processed calendar
+                // gets a distinct id. The first id is 1.
+                int num = Interlocked.Increment(ref this.@this.nextProcessedCalendarId);
+                return new Calendars.ProcessedCalendar(num * 1, this.calendar, this.initialDomainMaxRealTime, this.@this.baseDate);
+            }
+        }
+    }
+}
