@@ -6,6 +6,7 @@ namespace Drarotro
   /// <summary>
   /// Collection of activity data
   /// </summary>
+  [CompilationMapping(SourceConstructFlags.RecordType)]
   [Serializable, ReferenceEquality, NoComparison]
   public sealed class Activity
   {
@@ -46,6 +47,7 @@ namespace Drarotro
     /// <summary>
     /// Activity ID
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 0)]
     public int Id
     {
       get
@@ -57,6 +59,7 @@ namespace Drarotro
     /// <summary>
     /// Corresponds to the primary key of the remote database that this dataset was imported from
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 1)]
     public int XerId
     {
       get
@@ -68,6 +71,7 @@ namespace Drarotro
     /// <summary>
     /// Foreign key to calendar
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 2)]
     public int CalendarId
     {
       get
@@ -79,6 +83,7 @@ namespace Drarotro
     /// <summary>
     /// Foreign key to WBS
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 3)]
     public int WbsId
     {
       get
@@ -90,6 +95,7 @@ namespace Drarotro
     /// <summary>
     /// Activity ID, usually for sorting and identification
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 4)]
     public string Code
     {
       get
@@ -101,6 +107,7 @@ namespace Drarotro
     /// <summary>
     /// Description of the purpose of the activity
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 5)]
     public string Name
     {
       get
@@ -112,6 +119,7 @@ namespace Drarotro
     /// <summary>
     /// Type, like "Task", "Milestone", "StartMilestone", etc
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 6)]
     public ActivityType ActivityType
     {
       get
@@ -124,6 +132,7 @@ namespace Drarotro
     /// Some types of constraints, like "Mandatory Start or Mandatory Finish", will cause the activity
     /// to not be resolved in CPM calculations
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 7)]
     public ActivityConstraint ActivityConstraint
     {
       get
@@ -135,6 +144,7 @@ namespace Drarotro
     /// <summary>
     /// Type of the percentage value assigned
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 8)]
     public PercentCompleteType PercentCompleteType
     {
       get
@@ -146,6 +156,7 @@ namespace Drarotro
     /// <summary>
     /// Remaining scheduled workday, does not include any workdays that have elapsed
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 9)]
     public int RemainingDuration
     {
       get
@@ -157,6 +168,7 @@ namespace Drarotro
     /// <summary>
     /// Planned scheduled workdays
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 10)]
     public int OriginalDuration
     {
       get
@@ -168,6 +180,7 @@ namespace Drarotro
     /// <summary>
     /// Percentage value used if 'PercentCompleteType.Physical' is specified
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 11)]
     public double PhysicalPercentComplete
     {
       get
@@ -179,6 +192,7 @@ namespace Drarotro
     /// <summary>
     /// Early start when the project was planned
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 12)]
     public FSharpValueOption<DateTime> PlannedStart
     {
       get
@@ -190,6 +204,7 @@ namespace Drarotro
     /// <summary>
     /// Early finish when the project was planned
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 13)]
     public FSharpValueOption<DateTime> PlannedFinish
     {
       get
@@ -201,6 +216,7 @@ namespace Drarotro
     /// <summary>
     /// Start date after taking constraints into account and performing early start estimates
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 14)]
     public FSharpValueOption<DateTime> ActualStart
     {
       get
@@ -212,6 +228,7 @@ namespace Drarotro
     /// <summary>
     /// Finish date after taking constraints into account and performing early start estimates
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 15)]
     public FSharpValueOption<DateTime> ActualFinish
     {
       get
@@ -225,6 +242,7 @@ namespace Drarotro
     /// for waiting on something such as submittal approvals. Would be preferred over a relationship
     /// constraint since it will be conditionally applied to auto-planning activities
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 16)]
     public FSharpValueOption<DateTime> ExpectedFinish
     {
       get
@@ -236,6 +254,7 @@ namespace Drarotro
     /// <summary>
     /// Ignore all normal constraints to this activity, but use the date as a constraint to successors
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 17)]
     public FSharpValueOption<DateTime> ExternalEarlyStart
     {
       get
@@ -247,6 +266,7 @@ namespace Drarotro
     /// <summary>
     /// Ignore all normal constraints to this activity, but use the date as a constraint to predecessors
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 18)]
     public FSharpValueOption<DateTime> ExternalLateFinish
     {
       get
@@ -259,6 +279,7 @@ namespace Drarotro
     /// Date interval to suspend work and when work resumed, and corresponding effects
     /// on remaining duration. Effectively subtracts from the overall float of the activity
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 19)]
     public FSharpValueOption<(DateTime, FSharpValueOption<DateTime>)> SuspendResume
     {
       get
@@ -313,6 +334,7 @@ namespace Drarotro
   /// Corresponds to 'Activity' above, this contains
   /// information generated by CPM calculations
   /// </summary>
+  [CompilationMapping(SourceConstructFlags.RecordType)]
   [Serializable, ReferenceEquality, NoComparison]
   public sealed class ActivityCalculatedFields
   {
@@ -339,6 +361,7 @@ namespace Drarotro
     /// <summary>
     /// Start date of any remaining work after taking out elapsed time and constraints
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 0)]
     public FSharpValueOption<DateTime> RemStart
     {
       get
@@ -350,6 +373,7 @@ namespace Drarotro
     /// <summary>
     /// Finish date of any remaining work after taking out elapsed time and constraints
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 1)]
     public FSharpValueOption<DateTime> RemFinish
     {
       get
@@ -361,6 +385,7 @@ namespace Drarotro
     /// <summary>
     /// Latest calculated start date
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 2)]
     public FSharpValueOption<DateTime> Start
     {
       get
@@ -372,6 +397,7 @@ namespace Drarotro
     /// <summary>
     /// Latest calculated finish date
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 3)]
     public FSharpValueOption<DateTime> Finish
     {
       get
@@ -383,6 +409,7 @@ namespace Drarotro
     /// <summary>
     /// How far the start of this activity can be delayed without affecting any successor activity
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 4)]
     public FSharpValueOption<int> FreeFloat
     {
       get
@@ -394,6 +421,7 @@ namespace Drarotro
     /// <summary>
     /// How far the start of this activity can be delayed without affecting the overall project finish
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 5)]
     public FSharpValueOption<int> TotalFloat
     {
       get
@@ -405,6 +433,7 @@ namespace Drarotro
     /// <summary>
     /// Indicates whether the total float is the minimum value in the CPM network
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 6)]
     public FSharpValueOption<bool> IsOnLongestPath
     {
       get
@@ -437,6 +466,7 @@ namespace Drarotro
   /// <summary>
   /// Corresponds to 'Activity', activities are arranged via Work Breakdown Structure (WBS)
   /// </summary>
+  [CompilationMapping(SourceConstructFlags.RecordType)]
   [Serializable, ReferenceEquality, NoComparison]
   public sealed class WbsNode
   {
@@ -458,6 +488,7 @@ namespace Drarotro
     /// <summary>
     /// WBS ID number
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 0)]
     public int Id
     {
       get
@@ -469,6 +500,7 @@ namespace Drarotro
     /// <summary>
     /// Corresponds to the primary key of the remote database that this dataset was imported from
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 1)]
     public int XerId
     {
       get
@@ -481,6 +513,7 @@ namespace Drarotro
     /// ID of the parent node. If this is 'None' or doesn't exist,
     /// then it's the top level node
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 2)]
     public FSharpValueOption<int> ParentNodeId
     {
       get
@@ -492,6 +525,7 @@ namespace Drarotro
     /// <summary>
     /// Short shorthand label
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 3)]
     public string ShortCode
     {
       get
@@ -503,6 +537,7 @@ namespace Drarotro
     /// <summary>
     /// Full name of the WBS node
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 4)]
     public string Name
     {
       get
@@ -514,6 +549,7 @@ namespace Drarotro
     /// <summary>
     /// Sequence number
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 5)]
     public int SeqNum
     {
       get
@@ -545,6 +581,7 @@ namespace Drarotro
   /// <summary>
   /// Corresponds to 'ActivityCode', a value is assigned to an activity via 'ActivityCodeAssignment', linking them together
   /// </summary>
+  [CompilationMapping(SourceConstructFlags.RecordType)]
   [Serializable, ReferenceEquality, NoComparison]
   public sealed class ActivityCodeValue
   {
@@ -565,6 +602,7 @@ namespace Drarotro
     /// <summary>
     /// Activity Code Value ID
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 0)]
     public int Id
     {
       get
@@ -577,6 +615,7 @@ namespace Drarotro
     /// Foreign key to 'ActivityCodeValue'. Will be 'None' if this value
     /// is not a top level value of the corresponding Activity Code
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 1)]
     public FSharpValueOption<int> ParentId
     {
       get
@@ -588,6 +627,7 @@ namespace Drarotro
     /// <summary>
     /// Full name of the activity code value
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 2)]
     public string Name
     {
       get
@@ -599,6 +639,7 @@ namespace Drarotro
     /// <summary>
     /// Short shorthand label
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 3)]
     public string ShortName
     {
       get
@@ -610,6 +651,7 @@ namespace Drarotro
     /// <summary>
     /// Sequence number
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 4)]
     public int SeqNum
     {
       get
@@ -621,6 +663,7 @@ namespace Drarotro
     /// <summary>
     /// RGB color value
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 5)]
     public int Color
     {
       get
@@ -649,6 +692,7 @@ namespace Drarotro
   /// Corresponds to 'ActivityCodeValue', these can be assigned to arbitrary activities
   /// for filtering, reporting, and extra identification purposes
   /// </summary>
+  [CompilationMapping(SourceConstructFlags.RecordType)]
   [Serializable, ReferenceEquality, NoComparison]
   public sealed class ActivityCode
   {
@@ -664,6 +708,7 @@ namespace Drarotro
     /// <summary>
     /// Id of the corresponding activity code
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 0)]
     public int Id
     {
       get
@@ -675,6 +720,7 @@ namespace Drarotro
     /// <summary>
     /// Sequence number
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 1)]
     public int SeqNum
     {
       get
@@ -686,6 +732,7 @@ namespace Drarotro
     /// <summary>
     /// Full name of the activity code
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 2)]
     public string Name
     {
       get
@@ -697,6 +744,7 @@ namespace Drarotro
     /// <summary>
     /// Possible values for this code
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 3)]
     public UtilFs.Collections.TypedIndexArray<ActivityCodeValue> Values
     {
       get
@@ -723,6 +771,7 @@ namespace Drarotro
   /// Represents a portion of a shift, the individual piece
   /// that gets grouped together to make the CalendarShift
   /// </summary>
+  [CompilationMapping(SourceConstructFlags.RecordType)]
   [Serializable, Struct, NoEquality, NoComparison]
   public struct WorkShift
   {
@@ -736,6 +785,7 @@ namespace Drarotro
     /// <summary>
     /// Start time of shift measured in minutes from midnight
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 0)]
     public int StartMinute
     {
       get
@@ -747,6 +797,7 @@ namespace Drarotro
     /// <summary>
     /// End time of shift measured in minutes from midnight
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 1)]
     public int FinishMinute
     {
       get
@@ -788,6 +839,7 @@ namespace Drarotro
   /// <summary>
   /// Contains information about a specific date and workshifts during that date
   /// </summary>
+  [CompilationMapping(SourceConstructFlags.RecordType)]
   [Serializable, ReferenceEquality, NoComparison]
   public sealed class CalendarException
   {
@@ -807,6 +859,7 @@ namespace Drarotro
     /// <summary>
     /// Corresponding date for this exception entry
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 0)]
     public DateTime Date
     {
       get
@@ -818,6 +871,7 @@ namespace Drarotro
     /// <summary>
     /// List of shifts for this date, if empty then it's considered a holiday
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 1)]
     public WorkShift[] Shifts
     {
       get
@@ -829,6 +883,7 @@ namespace Drarotro
     /// <summary>
     /// Whether this CalendarException entry is coming from a parent calendar
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.Field, 2)]
     public bool IsInherited
     {
       get

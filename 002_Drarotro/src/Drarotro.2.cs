@@ -21,13 +21,18 @@ namespace Drarotro
     /// <para>Do that for min/max: min/max of differences across duration types. So out of hours, weeks, months, years find minimum and maximum
     /// and note those. Then divide by 8/40/172/160 or whatever and see if we're getting close to the conversion factors above.</para>
     /// </remarks>
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     [Serializable]
     [NoComparison]
     public sealed class TimeConversionFactors : IEquatable<TimeConversionFactors>, IStructuralEquatable
     {
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public double HoursPerDay { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public double HoursPerWeek { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)]
         public double HoursPerMonth { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)]
         public double HoursPerYear { get; }
 
         public TimeConversionFactors(double hoursPerDay, double hoursPerWeek, double hoursPerMonth, double hoursPerYear)
@@ -88,18 +93,27 @@ namespace Drarotro
     /// <summary>
     /// Represents a calendar and its working time shifts.
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     [Serializable]
     [ReferenceEquality]
     [NoComparison]
     public sealed class Calendar
     {
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public int Id { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public int XerId { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)]
         public FSharpValueOption<int> BaseCalendarId { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)]
         public CalendarType CalendarType { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)]
         public string Name { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 5)]
         public WorkShift[][] StandardShifts { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 6)]
         public CalendarException[] Exceptions { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 7)]
         public TimeConversionFactors ConversionFactors { get; }
 
         public Calendar(
@@ -134,14 +148,20 @@ namespace Drarotro
     /// <summary>
     /// Options for each schedule computation.
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     [Serializable]
     [NoComparison]
     public sealed class SchedulingOptions : IEquatable<SchedulingOptions>, IStructuralEquatable
     {
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public bool IgnoreExternalRelationships { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public bool UseExpectedFinishDates { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)]
         public ProgressedSchedulingMode ProgressedSchedulingMode { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)]
         public StartToStartLagMode StartToStartLagMode { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)]
         public LagCalendarMode LagCalendarMode { get; }
 
         public SchedulingOptions(
@@ -200,11 +220,14 @@ namespace Drarotro
     /// <summary>
     /// Holds basic scheduling project statistics.
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     [Serializable]
     [NoComparison]
     public sealed class ScheduleStatistics : IEquatable<ScheduleStatistics>, IStructuralEquatable
     {
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public int NumActivities { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public int NumRelationships { get; }
 
         public ScheduleStatistics(int numActivities, int numRelationships)
@@ -248,25 +271,41 @@ namespace Drarotro
     /// <summary>
     /// Represents a computed schedule.
     /// </summary>
+    [CompilationMapping(SourceConstructFlags.RecordType)]
     [Serializable]
     [ReferenceEquality]
     [NoComparison]
     public sealed class Schedule
     {
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
         public ProjectInfo ProjectInfo { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
         public ScheduleStatistics Statistics { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)]
         public TypedIndexArray<Activity> Activities { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)]
         public TypedIndexArray<ActivityCalculatedFields> ActivityCalculatedFields { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)]
         public TypedIndexArray<int> ActivityAssignedResourceCounts { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 5)]
         public TypedIndexArray<Relationship[]> Predecessors { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 6)]
         public TypedIndexArray<Relationship[]> Successors { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 7)]
         public Dictionary<int, int> ActivitiesWithExternalPredecessors { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 8)]
         public Dictionary<int, int> ActivitiesWithExternalSuccessors { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 9)]
         public TypedIndexArray<Calendar> Calendars { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 10)]
         public TypedIndexArray<WbsNode> WbsNodes { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 11)]
         public int WbsRootNodeId { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 12)]
         public TypedIndexArray<ActivityCode> ActivityCodes { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 13)]
         public TypedIndexArray<TypedIndexArray<int>> ActivityCodeAssignments { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 14)]
         public SchedulingOptions SchedulingOptions { get; }
 
         public Schedule(

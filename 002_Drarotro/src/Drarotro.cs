@@ -15,7 +15,7 @@ namespace Drarotro
 [Serializable]
 [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 [DebuggerDisplay("{__DebugDisplay(),nq}")]
-[CompilationMapping(SourceConstructFlags.UnionType)]
+[CompilationMapping(SourceConstructFlags.SumType)]
 public abstract class CriticalPathType : IEquatable<CriticalPathType>, IStructuralEquatable, IComparable<CriticalPathType>, IComparable, System.Collections.IStructuralComparable
 {
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]

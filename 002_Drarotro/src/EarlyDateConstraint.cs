@@ -10,6 +10,7 @@ namespace Drarotro
     [Serializable]
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     [DebuggerDisplay("{__DebugDisplay(),nq}")]
+    [CompilationMapping(SourceConstructFlags.SumType)]
     public abstract class EarlyDateConstraint : IEquatable<EarlyDateConstraint>, IStructuralEquatable, 
         IComparable<EarlyDateConstraint>, IComparable, IStructuralComparable
     {
@@ -17,6 +18,7 @@ namespace Drarotro
         /// The nested constructors are internal, so outside code creates values through these
         /// factories.
         /// </summary>
+        [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
         public static EarlyDateConstraint NewStartOnOrAfter(DateTime item) { return new StartOnOrAfter(item); }
 
         [DebuggerNonUserCode]
@@ -26,6 +28,7 @@ namespace Drarotro
             get { return this is EarlyDateConstraint.StartOnOrAfter; }
         }
 
+        [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
         public static EarlyDateConstraint NewFinishOnOrAfter(DateTime item) { return new FinishOnOrAfter(item); }
 
         [DebuggerNonUserCode]
@@ -77,6 +80,7 @@ namespace Drarotro
             [DebuggerNonUserCode]
             internal StartOnOrAfter(DateTime item) { this.item = item; }
 
+            [CompilationMapping(SourceConstructFlags.Field, 0, 0)]
             public DateTime Item
             {
                 [DebuggerNonUserCode]
@@ -96,6 +100,7 @@ namespace Drarotro
             [DebuggerNonUserCode]
             internal FinishOnOrAfter(DateTime item) { this.item = item; }
 
+            [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
             public DateTime Item
             {
                 [DebuggerNonUserCode]

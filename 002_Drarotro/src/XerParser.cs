@@ -454,7 +454,7 @@ namespace Drarotro
             {
             }
 
-            public override DateTime Invoke(CalendarException exn) => exn.dz;
+            public override DateTime Invoke(CalendarException exn) => exn.Date;
 
             internal static readonly XerParser.CalendarExceptionDate Instance = new XerParser.CalendarExceptionDate();
         }
@@ -1509,7 +1509,7 @@ namespace Drarotro
             {
             }
 
-            public override int Invoke(WbsNode node) => node.df;
+            public override int Invoke(WbsNode node) => node.Id;
 
             internal static readonly XerParser.WbsNodeSelector Instance = new XerParser.WbsNodeSelector();
         }

@@ -3,7 +3,7 @@
  * scheduling code.
  */
 using System.Collections.Generic;
-using Drarotro.Scheduling.Engine;
+using static Drarotro.Scheduling.Engine;
 using UtilFs.Collections;
 
 namespace Impulses

@@ -356,8 +356,8 @@ namespace Drarotro.Internal
     /// </summary>
     internal static bool TimeConversionFactorsEqual(TimeConversionFactors @this, TimeConversionFactors obj, Unit unitVar0)
     {
-      double num = @this.ec;
-      double num2 = obj.ec;
+      double num = @this.HoursPerDay;
+      double num2 = obj.HoursPerDay;
       bool flag;
       if (num == num2)
       {
@@ -373,8 +373,8 @@ namespace Drarotro.Internal
       }
       if (flag)
       {
-        num = @this.ed;
-        num2 = obj.ed;
+        num = @this.HoursPerWeek;
+        num2 = obj.HoursPerWeek;
         bool flag2;
         if (num == num2)
         {
@@ -390,8 +390,8 @@ namespace Drarotro.Internal
         }
         if (flag2)
         {
-          num = @this.ee;
-          num2 = obj.ee;
+          num = @this.HoursPerMonth;
+          num2 = obj.HoursPerMonth;
           bool flag3;
           if (num == num2)
           {
@@ -407,8 +407,8 @@ namespace Drarotro.Internal
           }
           if (flag3)
           {
-            num = @this.ef;
-            num2 = obj.ef;
+            num = @this.HoursPerYear;
+            num2 = obj.HoursPerYear;
             if (num == num2)
             {
               return true;

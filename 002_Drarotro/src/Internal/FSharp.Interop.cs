@@ -32,7 +32,7 @@ namespace Drarotro.Internal
     internal static int InitState;
 
     /// <summary>
-    /// After the loops, Calendars.nl holds 0, 1, 2, … and Calendars.nm holds 0, -1, -2, …; the
+    /// After the loops, IndexArray holds 0, 1, 2, … and NegatedIndexArray holds 0, -1, -2, …; the
     /// vectors are loaded from those arrays. With 8 lanes, IndexVector is &lt;0..7&gt; and
     /// NegatedIndexVector is &lt;0..-7&gt;.
     /// </summary>
@@ -41,20 +41,20 @@ namespace Drarotro.Internal
       int i;
       VectorConstants.IndexArray = new int[Vector<int>.Count];
       i = 0;
-      while (i < Calendars.nl.Length)
+      while (i < VectorConstants.IndexArray.Length)
       {
-        Calendars.nl[i] = i;
+        VectorConstants.IndexArray[i] = i;
         i++;
       }
-      VectorConstants.IndexVector = new Vector<int>(Calendars.nl);
+      VectorConstants.IndexVector = new Vector<int>(VectorConstants.IndexArray);
       VectorConstants.NegatedIndexArray = new int[Vector<int>.Count];
       i = 0;
-      while (i < Calendars.nm.Length)
+      while (i < VectorConstants.NegatedIndexArray.Length)
       {
-        Calendars.nm[i] = -i;
+        VectorConstants.NegatedIndexArray[i] = -i;
         i++;
       }
-      VectorConstants.NegatedIndexVector = new Vector<int>(Calendars.nm);
+      VectorConstants.NegatedIndexVector = new Vector<int>(VectorConstants.NegatedIndexArray);
     }
   }
 }

@@ -20,18 +20,18 @@ namespace Drarotro.Scheduling
             // directions are written together so they stay inverse.
             int num = nextActInputsId.contents;
             nextActInputsId.contents = nextActInputsId.contents + 1;
-            actScheduleIdToInputsId[act.ce] = num;
-            actInputsIdToScheduleId[num] = act.ce;
+            actScheduleIdToInputsId[act.Id] = num;
+            actInputsIdToScheduleId[num] = act.Id;
             int num2;
             int num3 = 0;
-            Relationship[] relationships = schedule.fa.rawArrayUnsafe[act.ce];
+            Relationship[] relationships = schedule.Predecessors.rawArrayUnsafe[act.Id];
             // Counts only predecessors that are neither level-of-effort nor WBS summary; those
             // links are left out of the relationship tables, so the offsets reserved here cover
             // exactly the links that will be written.
             for (int i = 0; i < relationships.Length; i++)
             {
               Relationship relationship = relationships[i];
-              ActivityType @ck = schedule.ex.rawArrayUnsafe[relationship.ca].ck;
+              ActivityType @ck = schedule.Activities.rawArrayUnsafe[relationship.PredecessorId].ActivityType;
               bool oa;
               if (@ck != ActivityType.LevelOfEffort ? !(@ck == ActivityType.WBSSummary) : false) { oa = true; } else { oa = false; }
               if (oa)
@@ -51,13 +51,13 @@ namespace Drarotro.Scheduling
             // next activity.
             nextPredRelOffset.contents += num2;
             int num5 = 0;
-            relationships = schedule.fb.rawArrayUnsafe[act.ce];
+            relationships = schedule.Successors.rawArrayUnsafe[act.Id];
             // Successors use the same filter and the same -1 rule as predecessors, but against the
             // other relationship table and the other cursor.
             for (int j = 0; j < relationships.Length; j++)
             {
               Relationship relationship = relationships[j];
-              ActivityType @ck = schedule.ex.rawArrayUnsafe[relationship.cb].ck;
+              ActivityType @ck = schedule.Activities.rawArrayUnsafe[relationship.SuccessorId].ActivityType;
               bool oc;
               if (@ck != ActivityType.LevelOfEffort ? !(@ck == ActivityType.WBSSummary) : false) { oc = true; } else { oc = false; }
               if (oc)
@@ -77,17 +77,17 @@ namespace Drarotro.Scheduling
             // << 3 is -8, and the type is added to that.
             activities.rawArrayUnsafe[num] = new ActivityInputs(
                 num,
-                (byte) (128 + (!(act.cx.Tag == 1) ? 0 : 64)),
-                act.cg * 1,
-                (num3 << 3) + (int) act.ck,
+                (byte) (128 + (!(act.SuspendResume.Tag == 1) ? 0 : 64)),
+                act.CalendarId * 1,
+                (num3 << 3) + (int) act.ActivityType,
                 num5,
-                Helpers.mapActivityConstraint(baseDate, act.cl),
-                !(tuple.Item2 >= 2147483647) ? 0 : act.cn,
+                Helpers.mapActivityConstraint(baseDate, act.ActivityConstraint),
+                !(tuple.Item2 >= 2147483647) ? 0 : act.RemainingDuration,
                 tuple.Item1,
                 tuple.Item2
             );
-            activityConstraints.rawArrayUnsafe[num] = act.cl;
-            FSharpValueOption<ValueTuple<DateTime, FSharpValueOption<DateTime>>> cx = act.cx;
+            activityConstraints.rawArrayUnsafe[num] = act.ActivityConstraint;
+            FSharpValueOption<ValueTuple<DateTime, FSharpValueOption<DateTime>>> cx = act.SuspendResume;
             if (cx.Tag == 0) { } else {
               ValueTuple<DateTime, FSharpValueOption<DateTime>> item = cx.Item;
               DateTime item2 = item.Item1;
@@ -107,7 +107,7 @@ namespace Drarotro.Scheduling
               // must be added only once.
               activitySuspendResume.Add(num, new ValueTuple<int, int>(item4, item7));
             }
-            ActivityConstraint cl = act.cl;
+            ActivityConstraint cl = act.ActivityConstraint;
             ActivityConstraint asLateAsPossible = ActivityConstraint.AsLateAsPossible;
             // As-late-as-possible activities are appended in call order. The list keeps its
             // topological order only if callers visit activities in topological order.
@@ -227,6 +227,7 @@ namespace Drarotro.Scheduling
         /// </summary>
         [Serializable]
         [DebuggerDisplay("{__DebugDisplay(),nq}")]
+        [CompilationMapping(SourceConstructFlags.SumType)]
         public abstract class CreationError : IEquatable<CalculationScheduleModule.CreationError>, IStructuralEquatable
         {
             /// <summary>
@@ -235,6 +236,7 @@ namespace Drarotro.Scheduling
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             internal static readonly CalculationScheduleModule.CreationError _unique_ScheduleParsedWithoutFullCalendarDataMode = new CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode();
 
+            [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
             public static CalculationScheduleModule.CreationError NewCycleDetected(Activity[] item)
             {
                 return new CalculationScheduleModule.CreationError.CycleDetected(item);
@@ -256,6 +258,7 @@ namespace Drarotro.Scheduling
             [DebuggerNonUserCode, DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public static CalculationScheduleModule.CreationError ScheduleParsedWithoutFullCalendarDataMode
             {
+                [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
                 get
                 {
                     return _unique_ScheduleParsedWithoutFullCalendarDataMode;
@@ -485,6 +488,7 @@ namespace Drarotro.Scheduling
                 }
 
                 [DebuggerNonUserCode]
+                [CompilationMapping(SourceConstructFlags.Field, 0, 0)]
                 public Activity[] Item
                 {
                     [DebuggerNonUserCode]

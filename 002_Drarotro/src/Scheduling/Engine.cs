@@ -3,7 +3,7 @@ namespace Drarotro.Scheduling;
 using System;
 using System.Collections.Generic;
 using Microsoft.FSharp.Core;
-using Drarotro.Scheduling.Calendars;
+using static Drarotro.Scheduling.Calendars;
 using UtilFs.Collections;
 
 public static partial class Engine
@@ -27,7 +27,7 @@ public static partial class Engine
         int predId = predRelationship.linkedActivityId;
         // The low 25 bits of numericPayloadX1 hold the relationship id, which indexes every
         // per-relationship array (lags, remaining lags, logical dates, floats).
-        int lag = schedule.relationshipLags.rawArrayUnsafe[predRelationship.numericPayloadX1 & 0x1FFFFFF];
+        int lag = schedule.lags.rawArrayUnsafe[predRelationship.numericPayloadX1 & 0x1FFFFFF];
         ActivityInputs pred = schedule.activities.rawArrayUnsafe[predId];
         ProcessedCalendar predCalendar = schedule.calendars.rawArrayUnsafe[pred.calendarId];
         // Bits 25 and 26 hold the relationship type. FS and SS are handled here and every other
@@ -46,9 +46,9 @@ public static partial class Engine
             // on the predecessor's calendar, and the result is clamped at 0. Example: lag 480 with
             // 300 working minutes between the actual finish and the data date leaves 180; with 600
             // elapsed it leaves 0, not -120.
-            if (pred.actualFinish < int.MaxValue && pred.actualFinish <= schedule.inputDataDate)
+            if (pred.actualFinish < int.MaxValue && pred.actualFinish <= schedule.dataDate)
             {
-                return Math.Max(lag - predCalendar.GetWorkingMinutesBetween(pred.actualFinish, schedule.inputDataDate), 0);
+                return Math.Max(lag - predCalendar.GetWorkingMinutesBetween(pred.actualFinish, schedule.dataDate), 0);
             }
 
             return lag;
@@ -62,9 +62,9 @@ public static partial class Engine
             }
 
             // Same rule as FS, but measured from the predecessor's actual start.
-            if (pred.actualStart < int.MaxValue && pred.actualStart <= schedule.inputDataDate)
+            if (pred.actualStart < int.MaxValue && pred.actualStart <= schedule.dataDate)
             {
-                return Math.Max(lag - predCalendar.GetWorkingMinutesBetween(pred.actualStart, schedule.inputDataDate), 0);
+                return Math.Max(lag - predCalendar.GetWorkingMinutesBetween(pred.actualStart, schedule.dataDate), 0);
             }
 
             return lag;
@@ -105,7 +105,7 @@ public static partial class Engine
         bool startHasImpulse = false;
         bool finishHasImpulse = false;
         int dataDate = output.inputDataDate;
-        TypedIndexArray<int> relRemainingLags = schedule.relationshipRemainingLags;
+        TypedIndexArray<int> relRemainingLags = schedule.remLags;
         TypedIndexArray<int> relLogicalDates = output.relLogicalDates;
         TypedIndexArray<bool> relHasImpulse = output.relHasImpulse;
         TypedIndexArray<bool> relDrivenByActual = output.relDrivenByActual;
@@ -144,7 +144,7 @@ public static partial class Engine
                 if ((relationship.numericPayloadX1 & 0x20000000) != 0)
                 {
                     ProcessedCalendar predCalendar = schedule.calendars.rawArrayUnsafe[pred.calendarId];
-                    int lag = schedule.relationshipLags.rawArrayUnsafe[relId];
+                    int lag = schedule.lags.rawArrayUnsafe[relId];
                     int predActual = fromPredFinish ? pred.actualFinish : pred.actualStart;
                     // This repeats computeRemainingLagCore's rule inline, using whichever actual
                     // date matches the relationship end.
@@ -243,7 +243,7 @@ public static partial class Engine
         bool startHasImpulse = false;
         bool finishHasImpulse = false;
         int dataDate = output.inputDataDate;
-        TypedIndexArray<int> relRemainingLags = schedule.relationshipRemainingLags;
+        TypedIndexArray<int> relRemainingLags = schedule.remLags;
         TypedIndexArray<int> relLogicalDates = output.relLogicalDates;
         TypedIndexArray<bool> relHasImpulse = output.relHasImpulse;
         TypedIndexArray<bool> relDrivenByActual = output.relDrivenByActual;
@@ -311,7 +311,7 @@ public static partial class Engine
                             // Example: if the actual finish plus the full lag falls after the
                             // remaining-lag date, the actual wins, and drivenByActual is false
                             // unless lagged is later.
-                            int fromActual = applyLag(pred.actualFinish, schedule.relationshipLags.rawArrayUnsafe[relId], predCalendar);
+                            int fromActual = applyLag(pred.actualFinish, schedule.lags.rawArrayUnsafe[relId], predCalendar);
                             int date = Math.Max(fromActual, lagged);
                             result = (
                                 date,
@@ -348,7 +348,7 @@ public static partial class Engine
                         if (predInProgress)
                         {
                             int predLogicalStart = actLogicalStarts.rawArrayUnsafe[predId];
-                            int fromActual = applyLag(pred.actualStart, schedule.relationshipLags.rawArrayUnsafe[relId], predCalendar);
+                            int fromActual = applyLag(pred.actualStart, schedule.lags.rawArrayUnsafe[relId], predCalendar);
                             // int.MinValue marks a predecessor with no logical start. It is passed
                             // through unchanged so that Math.Max falls back to the actual-based
                             // date.
@@ -370,7 +370,7 @@ public static partial class Engine
                             }
                             else if (activity.actualFinish == int.MaxValue)
                             {
-                                int fromActual = applyLag(pred.actualStart, schedule.relationshipLags.rawArrayUnsafe[relId], predCalendar);
+                                int fromActual = applyLag(pred.actualStart, schedule.lags.rawArrayUnsafe[relId], predCalendar);
                                 int date = Math.Max(fromActual, lagged);
                                 result = (
                                     date,
@@ -485,7 +485,7 @@ public static partial class Engine
         InstantWithStability startFromStart;
         // A stable start is kept only when it falls exactly on a working-period start. Otherwise
         // it snaps to the finish of the preceding working minute and loses stability.
-        if ((logicalStart.data & 1) == 1 && calendar.buffers.workingToRealTimeStart[startWorking] == startTime)
+        if ((logicalStart.data & 1) == 1 && calendar.buffers.toRealTimeStart[startWorking] == startTime)
         {
             startFromStart = InstantWithStability.CreateNoMaxValue(startTime, true);
         }
@@ -501,7 +501,7 @@ public static partial class Engine
         InstantWithStability finishFromFinish;
         if ((logicalFinish.data & 1) == 1)
         {
-            finishFromFinish = calendar.buffers.workingToRealTimeStart[finishWorking] == finishTime
+            finishFromFinish = calendar.buffers.toRealTimeStart[finishWorking] == finishTime
                 ? InstantWithStability.CreateNoMaxValue(finishTime, true)
                 : InstantWithStability.CreateNoMaxValue(calendar.ToRealTimeFinishUnsafe(finishWorking), true);
         }
@@ -530,7 +530,7 @@ public static partial class Engine
             InstantWithStability lateFinish;
             if ((logicalFinish.data & 1) == 1)
             {
-                lateFinish = calendar.buffers.workingToRealTimeStart[finishWorking] == finishTime
+                lateFinish = calendar.buffers.toRealTimeStart[finishWorking] == finishTime
                     ? InstantWithStability.CreateNoMaxValue(finishTime, true)
                     : InstantWithStability.CreateNoMaxValue(calendar.ToRealTimeFinishUnsafe(finishWorking), true);
             }
@@ -550,7 +550,7 @@ public static partial class Engine
             int startTime = (logicalStart.data >> 1) & int.MaxValue;
             int startWorking = calendar.ToWorkingTime(startTime);
             InstantWithStability lateStart;
-            if ((logicalStart.data & 1) == 1 && calendar.buffers.workingToRealTimeStart[startWorking] == startTime)
+            if ((logicalStart.data & 1) == 1 && calendar.buffers.toRealTimeStart[startWorking] == startTime)
             {
                 lateStart = InstantWithStability.CreateNoMaxValue(startTime, true);
             }
@@ -579,7 +579,7 @@ public static partial class Engine
             InstantWithStability date;
             if ((logicalDate.data & 1) == 1)
             {
-                date = calendar.buffers.workingToRealTimeStart[working] == time
+                date = calendar.buffers.toRealTimeStart[working] == time
                     ? InstantWithStability.CreateNoMaxValue(time, true)
                     : InstantWithStability.CreateNoMaxValue(calendar.ToRealTimeFinishUnsafe(working), true);
             }
@@ -599,7 +599,7 @@ public static partial class Engine
             int time = (logicalDate.data >> 1) & int.MaxValue;
             int working = calendar.ToWorkingTime(time);
             InstantWithStability date;
-            if ((logicalDate.data & 1) == 1 && calendar.buffers.workingToRealTimeStart[working] == time)
+            if ((logicalDate.data & 1) == 1 && calendar.buffers.toRealTimeStart[working] == time)
             {
                 date = InstantWithStability.CreateNoMaxValue(time, true);
             }
@@ -687,7 +687,7 @@ public static partial class Engine
         int earlyStart = forwardOutput.actEarlyStarts.rawArrayUnsafe[activity.id];
         // The start counts as stable only when the early start is exactly the real-time start of
         // its working minute.
-        bool isStable = calendar.buffers.workingToRealTimeStart[calendar.ToWorkingTime(earlyStart)] == earlyStart;
+        bool isStable = calendar.buffers.toRealTimeStart[calendar.ToWorkingTime(earlyStart)] == earlyStart;
         InstantWithStability start = InstantWithStability.CreateNoMaxValue(earlyStart, isStable);
         if (activity.remainingDuration == 0 || activityType == ActivityType.StartMilestone)
         {
@@ -710,11 +710,11 @@ public static partial class Engine
         TypedIndexArray<bool> actStartIsDriving = backwardOutput.actStartIsDriving;
         TypedIndexArray<bool> actFinishIsDriving = backwardOutput.actFinishIsDriving;
         TypedIndexArray<int> actDrivingDates = backwardOutput.actDrivingDates;
-        TypedIndexArray<int> actAdjustedStarts = buffers.actAdjustedStarts;
+        TypedIndexArray<int> actAdjustedStarts = buffers.actBackwardRemStarts;
         TypedIndexArray<int> relTotalFloats = backwardOutput.relTotalFloats;
         TypedIndexArray<int> relDrivingFloats = backwardOutput.relDrivingFloats;
         TypedIndexArray<int> relLogicalDates = forwardOutput.relLogicalDates;
-        TypedIndexArray<int> relRemainingLags = schedule.relationshipRemainingLags;
+        TypedIndexArray<int> relRemainingLags = schedule.remLags;
         Dictionary<int, int> actAlternativeFinishes = forwardOutput.actAlternativeFinishes;
         ProcessedCalendar calendar = schedule.calendars.rawArrayUnsafe[activity.calendarId];
         int minSuccessorStart = int.MaxValue;
@@ -762,7 +762,7 @@ public static partial class Engine
                     bool succIsDriving = actStartIsDriving.rawArrayUnsafe[succId] || actFinishIsDriving.rawArrayUnsafe[succId];
                     ProcessedCalendar succCalendar = schedule.calendars.rawArrayUnsafe[schedule.activities.rawArrayUnsafe[succId].calendarId];
                     succDrivingDate = succIsDriving
-                        ? succCalendar.ToRealTimeFinishUnsafe(succCalendar.buffers.realToWorkingTime[succEarlyFinish])
+                        ? succCalendar.ToRealTimeFinishUnsafe(succCalendar.buffers.toWorkingTime[succEarlyFinish])
                         : int.MaxValue;
                     // An alternative finish, recorded in the forward pass when a finish constraint
                     // tied the start, replaces the early finish. Its late limit is never earlier
@@ -862,7 +862,7 @@ public static partial class Engine
                 actAdjustedStarts.rawArrayUnsafe[actId] = activity.actualStart < int.MaxValue
                     ? Math.Min(earlyStart, minSuccessorStart)
                     : earlyStart;
-                actDrivingDates.rawArrayUnsafe[actId] = calendar.ToRealTimeFinishUnsafe(calendar.buffers.realToWorkingTime[earlyStart]);
+                actDrivingDates.rawArrayUnsafe[actId] = calendar.ToRealTimeFinishUnsafe(calendar.buffers.toWorkingTime[earlyStart]);
                 (InstantWithStability, InstantWithStability) targetLateDates = activity.actualFinish < int.MaxValue
                     ? (new InstantWithStability(int.MaxValue), new InstantWithStability(int.MaxValue))
                     : computeTargetLateDates(forwardOutput, activity, calendar);
@@ -877,7 +877,7 @@ public static partial class Engine
             actStartIsDriving.rawArrayUnsafe[actId] = startIsDriving;
             actFinishIsDriving.rawArrayUnsafe[actId] = finishIsDriving;
             int targetDrivingDate = startIsDriving || finishIsDriving
-                ? calendar.ToRealTimeFinishUnsafe(calendar.buffers.realToWorkingTime[earlyStart])
+                ? calendar.ToRealTimeFinishUnsafe(calendar.buffers.toWorkingTime[earlyStart])
                 : int.MaxValue;
             if (activity.actualStart < int.MaxValue)
             {
@@ -926,7 +926,7 @@ public static partial class Engine
         actFinishIsDriving.rawArrayUnsafe[actId] = finishDrives;
         int start = actEarlyStarts.rawArrayUnsafe[actId];
         int drivingDate = startIsDriving || finishDrives
-            ? calendar.ToRealTimeFinishUnsafe(calendar.buffers.realToWorkingTime[start])
+            ? calendar.ToRealTimeFinishUnsafe(calendar.buffers.toWorkingTime[start])
             : int.MaxValue;
         if (activity.actualStart < int.MaxValue)
         {
@@ -981,7 +981,7 @@ public static partial class Engine
         TypedIndexArray<int> relTotalFloats = backwardOutput.relTotalFloats;
         TypedIndexArray<int> relDrivingFloats = backwardOutput.relDrivingFloats;
         TypedIndexArray<int> relLogicalDates = forwardOutput.relLogicalDates;
-        TypedIndexArray<int> relRemainingLags = schedule.relationshipRemainingLags;
+        TypedIndexArray<int> relRemainingLags = schedule.remLags;
         Dictionary<int, int> actAlternativeFinishes = forwardOutput.actAlternativeFinishes;
         ProcessedCalendar calendar = schedule.calendars.rawArrayUnsafe[activity.calendarId];
         InstantWithStability startLateLimit = new InstantWithStability(int.MaxValue);
@@ -1017,7 +1017,7 @@ public static partial class Engine
                 {
                     succDate = actEarlyStarts.rawArrayUnsafe[succId];
                     succDrivingDate = succIsDriving
-                        ? succCalendar.ToRealTimeFinishUnsafe(succCalendar.buffers.realToWorkingTime[succDate])
+                        ? succCalendar.ToRealTimeFinishUnsafe(succCalendar.buffers.toWorkingTime[succDate])
                         : int.MaxValue;
                     succLate = actLateStarts.rawArrayUnsafe[succId];
                 }
@@ -1025,7 +1025,7 @@ public static partial class Engine
                 {
                     int succEarlyFinish = actEarlyFinishes.rawArrayUnsafe[succId];
                     succDrivingDate = succIsDriving
-                        ? succCalendar.ToRealTimeFinishUnsafe(succCalendar.buffers.realToWorkingTime[succEarlyFinish])
+                        ? succCalendar.ToRealTimeFinishUnsafe(succCalendar.buffers.toWorkingTime[succEarlyFinish])
                         : int.MaxValue;
                     if (actAlternativeFinishes.TryGetValue(succId, out int alternativeFinish))
                     {
@@ -1166,8 +1166,8 @@ public static partial class Engine
     {
         TypedIndexArray<bool> actHasImpulse = forwardPass.actHasImpulse;
         TypedIndexArray<ActivityStatus> actStatuses = forwardPass.actStatuses;
-        Stack<int> activityStack = buffers.activityStack;
-        List<int> activityList = buffers.activityList;
+        Stack<int> activityStack = buffers.criticalSetVisitationStack;
+        List<int> activityList = buffers.logicSourceIds;
         TypedIndexArray<int> actStartTotalFloats = backwardPass.actStartTotalFloats;
         TypedIndexArray<int> actFinishTotalFloats = backwardPass.actFinishTotalFloats;
         TypedIndexArray<int> relTotalFloats = backwardPass.relTotalFloats;
@@ -1219,12 +1219,12 @@ public static partial class Engine
         int postALAPProjectFinish = output.projectFinish;
         TypedIndexArray<int> actEarlyStarts = output.actEarlyStarts;
         TypedIndexArray<int> actEarlyFinishes = output.actEarlyFinishes;
-        TypedIndexArray<int> actAdjustedStarts = buffers.actAdjustedStarts;
+        TypedIndexArray<int> actAdjustedStarts = buffers.actBackwardRemStarts;
         TypedIndexArray<int> relLogicalDates = output.relLogicalDates;
-        int last = schedule.topologicalOrder.Length - 1;
-        for (int position = schedule.topologicalOrderStart; position <= last; position++)
+        int last = schedule.topoSortedActivityIds.Length - 1;
+        for (int position = schedule.activeActivityOffset; position <= last; position++)
         {
-            ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topologicalOrder[position]];
+            ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
             int actId = activity.id;
             bool isALAP = (ActivityConstraintType)(activity.constraintPayload & 7) == ActivityConstraintType.ALAP;
             ProcessedCalendar calendar = schedule.calendars.rawArrayUnsafe[activity.calendarId];
@@ -1314,10 +1314,10 @@ public static partial class Engine
 
     public static void forwardPass<a>(bool finalizeALAPs, ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, ForwardPassOutput output, Impulse impulse, ImpulseData impulseData)
     {
-        output.inputDataDate = schedule.inputDataDate;
-        ForwardPassMode mode = schedule.forwardPassMode;
-        int dataDate = schedule.inputDataDate;
-        TypedIndexArray<int> relRemainingLags = schedule.relationshipRemainingLags;
+        output.inputDataDate = schedule.dataDate;
+        ForwardPassMode mode = schedule.currentForwardPassMode;
+        int dataDate = schedule.dataDate;
+        TypedIndexArray<int> relRemainingLags = schedule.remLags;
         TypedIndexArray<int> actEarlyStarts = output.actEarlyStarts;
         TypedIndexArray<int> actEarlyFinishes = output.actEarlyFinishes;
         TypedIndexArray<int> relLogicalDates = output.relLogicalDates;
@@ -1391,10 +1391,10 @@ public static partial class Engine
         int minUntilNextFinishJump = int.MaxValue;
         // Starts at 0, so an empty schedule gives a project finish of 0.
         int projectFinish = 0;
-        int last = schedule.topologicalOrder.Length - 1;
-        for (int position = schedule.topologicalOrderStart; position <= last; position++)
+        int last = schedule.topoSortedActivityIds.Length - 1;
+        for (int position = schedule.activeActivityOffset; position <= last; position++)
         {
-            ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topologicalOrder[position]];
+            ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
             int actId = activity.id;
             // Excluded activities are marked Complete with cleared dates and relationships, so
             // they are left out of both passes and of the critical set.
@@ -1530,7 +1530,7 @@ public static partial class Engine
                 // minute rather than at the start of the next one.
                 int start = hasBackwardImpulse
                     ? calendar.ToRealTimeFinishUnsafe(startWorking)
-                    : calendar.buffers.workingToRealTimeStart[startWorking];
+                    : calendar.buffers.toRealTimeStart[startWorking];
                 logicalEarlyDates = (start, Math.Max(start, calendar.ToRealTimeFinish(startWorking + duration)));
             }
 
@@ -1538,13 +1538,13 @@ public static partial class Engine
             int unconstrainedFinish = logicalEarlyDates.Item2;
             (int, int) constrainedDates;
             // Constraints are ignored once an activity has started.
-            if (activity.actualStart < int.MaxValue || constraint == ActivityConstraintType.None)
+            if (activity.actualStart < int.MaxValue || constraint == ActivityConstraintType.ASAP)
             {
                 // Flag bit 64 marks a suspended activity. An open one cannot restart before its
                 // resume date, and the remaining duration is scheduled from there.
                 if ((activity.flags & 64) != 0 && activity.actualFinish == int.MaxValue)
                 {
-                    int resumeDate = schedule.suspendResumeDates[activity.id].Item2;
+                    int resumeDate = schedule.activitySuspendResumeDates[activity.id].Item2;
                     if (resumeDate > unconstrainedStart)
                     {
                         int startWorking = calendar.ToWorkingTime(Math.Max(resumeDate, dataDate));
@@ -1760,7 +1760,7 @@ public static partial class Engine
                 // its working minute; the slack is then measured again against the moved dates.
                 if (activity.actualFinish == int.MaxValue && (startSlack == 0 || finishSlack == 0 || stallsAtDataDate))
                 {
-                    int stalledFinish = calendar.ToRealTimeStart(calendar.buffers.realToWorkingTime[earlyFinish]);
+                    int stalledFinish = calendar.ToRealTimeStart(calendar.buffers.toWorkingTime[earlyFinish]);
                     newStart = activityType == ActivityType.FinishMilestone ? stalledFinish : earlyStart;
                     newFinish = stalledFinish;
                 }
@@ -1888,13 +1888,13 @@ public static partial class Engine
 
     private static void backwardPassToProjectFinish<a>(ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output, bool isForwardImpulse)
     {
-        if (schedule.forwardPassMode.Tag != 0)
+        if (schedule.currentForwardPassMode.Tag != 0)
         {
             // The loop walks the topological order in reverse, so each activity sees final values
             // from all its successors.
-            for (int position = schedule.topologicalOrder.Length - 1; position >= schedule.topologicalOrderStart; position--)
+            for (int position = schedule.topoSortedActivityIds.Length - 1; position >= schedule.activeActivityOffset; position--)
             {
-                ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topologicalOrder[position]];
+                ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
                 if ((activity.flags & 128) != 0)
                 {
                     backwardPassProcessActivity<a>(FSharpValueOption<int>.ValueNone, schedule, buffers, isForwardImpulse, impulseData.pseudoShiftingALAPActsOutput, forwardOutput, output, activity);
@@ -1908,9 +1908,9 @@ public static partial class Engine
             return;
         }
 
-        for (int position = schedule.topologicalOrder.Length - 1; position >= schedule.topologicalOrderStart; position--)
+        for (int position = schedule.topoSortedActivityIds.Length - 1; position >= schedule.activeActivityOffset; position--)
         {
-            ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topologicalOrder[position]];
+            ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
             if ((activity.flags & 128) != 0)
             {
                 backwardPassProcessActivityP6<a>(FSharpValueOption<int>.ValueNone, schedule, buffers, forwardOutput, output, activity);
@@ -1926,11 +1926,11 @@ public static partial class Engine
     {
         int targetActivityId = ((BackwardPassTarget.Activity)target).Item;
         FSharpValueOption<int> target​Id = FSharpValueOption<int>.NewValueSome(targetActivityId);
-        if (schedule.forwardPassMode.Tag != 0)
+        if (schedule.currentForwardPassMode.Tag != 0)
         {
-            for (int position = schedule.topologicalOrder.Length - 1; position >= schedule.topologicalOrderStart; position--)
+            for (int position = schedule.topoSortedActivityIds.Length - 1; position >= schedule.activeActivityOffset; position--)
             {
-                ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topologicalOrder[position]];
+                ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
                 if ((activity.flags & 128) != 0)
                 {
                     backwardPassProcessActivity<a>(target​Id, schedule, buffers, isForwardImpulse, impulseData.pseudoShiftingALAPActsOutput, forwardOutput, output, activity);
@@ -1943,9 +1943,9 @@ public static partial class Engine
         }
         else
         {
-            for (int position = schedule.topologicalOrder.Length - 1; position >= schedule.topologicalOrderStart; position--)
+            for (int position = schedule.topoSortedActivityIds.Length - 1; position >= schedule.activeActivityOffset; position--)
             {
-                ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topologicalOrder[position]];
+                ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
                 if ((activity.flags & 128) != 0)
                 {
                     backwardPassProcessActivityP6<a>(target​Id, schedule, buffers, forwardOutput, output, activity);
@@ -1960,12 +1960,12 @@ public static partial class Engine
         // Under a target activity, float never comes from the project finish, so the flags are
         // cleared for the scheduled range.
         bool[] floatFromProjectFinish = output.actFloatIsFromProjectFinish.rawArrayUnsafe;
-        Array.Fill(floatFromProjectFinish, false, schedule.topologicalOrderStart, floatFromProjectFinish.Length - schedule.topologicalOrderStart);
+        System.Array.Fill(floatFromProjectFinish, false, schedule.activeActivityOffset, floatFromProjectFinish.Length - schedule.activeActivityOffset);
     }
 
     internal static void backwardPass<a>(BackwardPassTarget target, ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, Impulse impulse, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output)
     {
-        output.inputDataDate = schedule.inputDataDate;
+        output.inputDataDate = schedule.dataDate;
         bool isForwardImpulse = impulse == Impulse.Forward;
         if (target is BackwardPassTarget.Activity)
         {

@@ -1,4 +1,4 @@
-using Calendars;
+using static Drarotro.Scheduling.Calendars;
 using Microsoft.FSharp.Core;
 using System;
 using System.Collections;

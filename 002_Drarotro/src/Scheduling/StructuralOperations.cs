@@ -15,8 +15,8 @@ namespace Drarotro.Scheduling
         {
             // Uses explicit less-than and greater-than tests rather than subtraction, so extreme
             // values such as int.MinValue against 1 cannot overflow and flip the sign.
-            int left = @this.fp;
-            int right = obj.fp;
+            int left = @this.constraintPayload;
+            int right = obj.constraintPayload;
             int order;
             if (left < right)
             {
@@ -34,8 +34,8 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            left = @this.fq;
-            right = obj.fq;
+            left = @this.remainingDuration;
+            right = obj.remainingDuration;
             if (left < right)
             {
                 order = -1;
@@ -52,8 +52,8 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            left = @this.fr;
-            right = obj.fr;
+            left = @this.actualStart;
+            right = obj.actualStart;
             if (left < right)
             {
                 order = -1;
@@ -72,8 +72,8 @@ namespace Drarotro.Scheduling
             }
             // This is the last field, so its comparison is returned directly, and equal values
             // yield 0.
-            left = @this.fs;
-            right = obj.fs;
+            left = @this.actualFinish;
+            right = obj.actualFinish;
             if (left < right)
             {
                 return -1;
@@ -88,8 +88,8 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static int CompareActivityInputs(ActivityInputs @this, ActivityInputs obj, Unit unitVar)
         {
-            int left = @this.fm;
-            int right = obj.fm;
+            int left = @this.calendarId;
+            int right = obj.calendarId;
             int order;
             if (left < right)
             {
@@ -107,8 +107,8 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            left = @this.fn;
-            right = obj.fn;
+            left = @this.numericPayloadX3;
+            right = obj.numericPayloadX3;
             if (left < right)
             {
                 order = -1;
@@ -125,8 +125,8 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            left = @this.fo;
-            right = obj.fo;
+            left = @this.firstSuccessorRelationship;
+            right = obj.firstSuccessorRelationship;
             if (left < right)
             {
                 order = -1;
@@ -154,8 +154,8 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static int CompareActivityInputsTailUnchecked(ActivityInputs @this, ActivityInputs objTemp, Unit unitVar)
         {
-            int left = @this.fp;
-            int right = objTemp.fp;
+            int left = @this.constraintPayload;
+            int right = objTemp.constraintPayload;
             int order;
             if (left < right)
             {
@@ -173,8 +173,8 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            left = @this.fq;
-            right = objTemp.fq;
+            left = @this.remainingDuration;
+            right = objTemp.remainingDuration;
             if (left < right)
             {
                 order = -1;
@@ -191,8 +191,8 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            left = @this.fr;
-            right = objTemp.fr;
+            left = @this.actualStart;
+            right = objTemp.actualStart;
             if (left < right)
             {
                 order = -1;
@@ -209,8 +209,8 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            left = @this.fs;
-            right = objTemp.fs;
+            left = @this.actualFinish;
+            right = objTemp.actualFinish;
             if (left < right)
             {
                 return -1;
@@ -228,8 +228,8 @@ namespace Drarotro.Scheduling
             {
                 return prior;
             }
-            int left = @this.fm;
-            int right = objTemp.fm;
+            int left = @this.calendarId;
+            int right = objTemp.calendarId;
             int order;
             if (left < right)
             {
@@ -247,8 +247,8 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            left = @this.fn;
-            right = objTemp.fn;
+            left = @this.numericPayloadX3;
+            right = objTemp.numericPayloadX3;
             if (left < right)
             {
                 order = -1;
@@ -265,8 +265,8 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            left = @this.fo;
-            right = objTemp.fo;
+            left = @this.firstSuccessorRelationship;
+            right = objTemp.firstSuccessorRelationship;
             if (left < right)
             {
                 order = -1;
@@ -298,15 +298,15 @@ namespace Drarotro.Scheduling
             int c = 0;
             // Integer arithmetic here wraps on overflow in the default unchecked context, which
             // the mixing relies on. c >> 2 is an arithmetic shift, so a negative c stays negative.
-            c = -1640531527 + (@this.fs + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.fr + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.fq + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.fp + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.fo + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.fn + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.fm + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.fl + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.fk + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.actualFinish + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.actualStart + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.remainingDuration + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.constraintPayload + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.firstSuccessorRelationship + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.numericPayloadX3 + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.calendarId + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.flags + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.id + ((c << 6) + (c >> 2)));
             return c;
         }
 
@@ -316,23 +316,23 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static bool EqualsActivityInputs(ActivityInputs @this, ActivityInputs that, Unit unitVar)
         {
-            if (@this.fk == that.fk)
+            if (@this.id == that.id)
             {
-                if (@this.fl == that.fl)
+                if (@this.flags == that.flags)
                 {
-                    if (@this.fm == that.fm)
+                    if (@this.calendarId == that.calendarId)
                     {
-                        if (@this.fn == that.fn)
+                        if (@this.numericPayloadX3 == that.numericPayloadX3)
                         {
-                            if (@this.fo == that.fo)
+                            if (@this.firstSuccessorRelationship == that.firstSuccessorRelationship)
                             {
-                                if (@this.fp == that.fp)
+                                if (@this.constraintPayload == that.constraintPayload)
                                 {
-                                    if (@this.fq == that.fq)
+                                    if (@this.remainingDuration == that.remainingDuration)
                                     {
-                                        if (@this.fr == that.fr)
+                                        if (@this.actualStart == that.actualStart)
                                         {
-                                            return @this.fs == that.fs;
+                                            return @this.actualFinish == that.actualFinish;
                                         }
                                         return false;
                                     }
@@ -355,23 +355,23 @@ namespace Drarotro.Scheduling
         {
             if (obj != null)
             {
-                if (@this.fk == obj.fk)
+                if (@this.id == obj.id)
                 {
-                    if (@this.fl == obj.fl)
+                    if (@this.flags == obj.flags)
                     {
-                        if (@this.fm == obj.fm)
+                        if (@this.calendarId == obj.calendarId)
                         {
-                            if (@this.fn == obj.fn)
+                            if (@this.numericPayloadX3 == obj.numericPayloadX3)
                             {
-                                if (@this.fo == obj.fo)
+                                if (@this.firstSuccessorRelationship == obj.firstSuccessorRelationship)
                                 {
-                                    if (@this.fp == obj.fp)
+                                    if (@this.constraintPayload == obj.constraintPayload)
                                     {
-                                        if (@this.fq == obj.fq)
+                                        if (@this.remainingDuration == obj.remainingDuration)
                                         {
-                                            if (@this.fr == obj.fr)
+                                            if (@this.actualStart == obj.actualStart)
                                             {
-                                                return @this.fs == obj.fs;
+                                                return @this.actualFinish == obj.actualFinish;
                                             }
                                             return false;
                                         }
@@ -401,19 +401,19 @@ namespace Drarotro.Scheduling
         {
             int c = 0;
             // Starting from c = 0, a hf of 1 yields -1640531526 after this step.
-            c = -1640531527 + (@this.hf + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.he + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hd) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hc) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hb) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.ha) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.gz) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.gy) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.gx) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.gw) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.gv) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.gu) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.gt + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.postALAPProjectFinish + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.projectFinish + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actAlternativeFinishes) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStatuses) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStartHasImpulse) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actHasImpulse) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relDrivenByActual) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relHasImpulse) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relLogicalDates) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLogicalStarts) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actEarlyFinishes) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actEarlyStarts) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.inputDataDate + ((c << 6) + (c >> 2)));
             return c;
         }
 
@@ -423,23 +423,23 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static bool EqualsForwardPassOutputWithComparer(ForwardPassOutput @this, ForwardPassOutput that, IEqualityComparer comp, Unit unitVar)
         {
-            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.gx, that.gx))
+            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.relLogicalDates, that.relLogicalDates))
             {
-                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.gy, that.gy))
+                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.relHasImpulse, that.relHasImpulse))
                 {
-                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.gz, that.gz))
+                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.relDrivenByActual, that.relDrivenByActual))
                     {
-                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.ha, that.ha))
+                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actHasImpulse, that.actHasImpulse))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hb, that.hb))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actStartHasImpulse, that.actStartHasImpulse))
                             {
-                                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hc, that.hc))
+                                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actStatuses, that.actStatuses))
                                 {
-                                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hd, that.hd))
+                                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actAlternativeFinishes, that.actAlternativeFinishes))
                                     {
-                                        if (@this.he == that.he)
+                                        if (@this.projectFinish == that.projectFinish)
                                         {
-                                            return @this.hf == that.hf;
+                                            return @this.postALAPProjectFinish == that.postALAPProjectFinish;
                                         }
                                         return false;
                                     }
@@ -465,25 +465,25 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static bool EqualsForwardPassOutput(ForwardPassOutput @this, ForwardPassOutput obj, Unit unitVar)
         {
-            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.gw, obj.gw))
+            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actLogicalStarts, obj.actLogicalStarts))
             {
-                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.gx, obj.gx))
+                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relLogicalDates, obj.relLogicalDates))
                 {
-                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.gy, obj.gy))
+                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relHasImpulse, obj.relHasImpulse))
                     {
-                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.gz, obj.gz))
+                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relDrivenByActual, obj.relDrivenByActual))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.ha, obj.ha))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actHasImpulse, obj.actHasImpulse))
                             {
-                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hb, obj.hb))
+                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actStartHasImpulse, obj.actStartHasImpulse))
                                 {
-                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hc, obj.hc))
+                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actStatuses, obj.actStatuses))
                                     {
-                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hd, obj.hd))
+                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actAlternativeFinishes, obj.actAlternativeFinishes))
                                         {
-                                            if (@this.he == obj.he)
+                                            if (@this.projectFinish == obj.projectFinish)
                                             {
-                                                return @this.hf == obj.hf;
+                                                return @this.postALAPProjectFinish == obj.postALAPProjectFinish;
                                             }
                                             return false;
                                         }
@@ -511,18 +511,18 @@ namespace Drarotro.Scheduling
         internal static int HashBackwardPassOutput(IEqualityComparer comp, BackwardPassOutput @this, Unit unitVar)
         {
             int c = 0;
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hr) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hq) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hp) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.ho) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hn) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hm) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hl) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hk) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hj) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hi) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.hh) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.hg + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actFinishIsDriving) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStartIsDriving) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actFloatIsFromProjectFinish) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relDrivingFloats) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relTotalFloats) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actDrivingDates) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actFinishTotalFloats) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStartTotalFloats) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLogicalLateStarts) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLateFinishes) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLateStarts) + ((c << 6) + (c >> 2)));
+            c = -1640531527 + (@this.inputDataDate + ((c << 6) + (c >> 2)));
             return c;
         }
 
@@ -532,21 +532,21 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static bool EqualsBackwardPassOutputWithComparer(BackwardPassOutput @this, BackwardPassOutput that, IEqualityComparer comp, Unit unitVar)
         {
-            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hk, that.hk))
+            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actStartTotalFloats, that.actStartTotalFloats))
             {
-                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hl, that.hl))
+                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actFinishTotalFloats, that.actFinishTotalFloats))
                 {
-                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hm, that.hm))
+                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actDrivingDates, that.actDrivingDates))
                     {
-                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hn, that.hn))
+                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.relTotalFloats, that.relTotalFloats))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.ho, that.ho))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.relDrivingFloats, that.relDrivingFloats))
                             {
-                                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hp, that.hp))
+                                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actFloatIsFromProjectFinish, that.actFloatIsFromProjectFinish))
                                 {
-                                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hq, that.hq))
+                                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actStartIsDriving, that.actStartIsDriving))
                                     {
-                                        return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.hr, that.hr);
+                                        return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this.actFinishIsDriving, that.actFinishIsDriving);
                                     }
                                     return false;
                                 }
@@ -569,25 +569,25 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static bool EqualsBackwardPassOutput(BackwardPassOutput @this, BackwardPassOutput obj, Unit unitVar)
         {
-            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hi, obj.hi))
+            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actLateFinishes, obj.actLateFinishes))
             {
-                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hj, obj.hj))
+                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actLogicalLateStarts, obj.actLogicalLateStarts))
                 {
-                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hk, obj.hk))
+                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actStartTotalFloats, obj.actStartTotalFloats))
                     {
-                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hl, obj.hl))
+                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actFinishTotalFloats, obj.actFinishTotalFloats))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hm, obj.hm))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actDrivingDates, obj.actDrivingDates))
                             {
-                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hn, obj.hn))
+                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relTotalFloats, obj.relTotalFloats))
                                 {
-                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.ho, obj.ho))
+                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relDrivingFloats, obj.relDrivingFloats))
                                     {
-                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hp, obj.hp))
+                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actFloatIsFromProjectFinish, obj.actFloatIsFromProjectFinish))
                                         {
-                                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hq, obj.hq))
+                                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actStartIsDriving, obj.actStartIsDriving))
                                             {
-                                                return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.hr, obj.hr);
+                                                return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actFinishIsDriving, obj.actFinishIsDriving);
                                             }
                                             return false;
                                         }

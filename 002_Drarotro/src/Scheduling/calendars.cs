@@ -9,6 +9,7 @@ using System.Threading;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
+using Drarotro.Internal;
 
 namespace Drarotro.Scheduling
 {
@@ -119,12 +120,12 @@ namespace Drarotro.Scheduling
         {
             for (;;)
             {
-                bool flag = remExceptions.Length > 0 && remExceptions[0].dz == currDay;
-                WorkShift[] array = flag ? remExceptions[0].ea : standardShifts[(int)currDay.DayOfWeek];
+                bool flag = remExceptions.Length > 0 && remExceptions[0].Date == currDay;
+                WorkShift[] array = flag ? remExceptions[0].Shifts : standardShifts[(int)currDay.DayOfWeek];
                 bool flag2 = array.Length != 0;
                 if (flag2)
                 {
-                    return currOffset + array[0].dx;
+                    return currOffset + array[0].StartMinute;
                 }
                 Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
                 WorkShift[][] standardShifts2 = standardShifts;
@@ -149,8 +150,8 @@ namespace Drarotro.Scheduling
         {
             for (;;)
             {
-                bool flag = remExceptions.Length > 0 && remExceptions[0].dz == currDay;
-                WorkShift[] array = flag ? remExceptions[0].ea : standardShifts[(int)currDay.DayOfWeek];
+                bool flag = remExceptions.Length > 0 && remExceptions[0].Date == currDay;
+                WorkShift[] array = flag ? remExceptions[0].Shifts : standardShifts[(int)currDay.DayOfWeek];
                 bool flag2 = array.Length == 0;
                 if (flag2)
                 {
@@ -178,14 +179,14 @@ namespace Drarotro.Scheduling
                         // A day whose first shift starts after midnight begins with nonworking
                         // time. That counts as a new period only if the previous minute was
                         // working.
-                        bool flag7 = !inNonworkingPeriod && array[0].dx > 0;
+                        bool flag7 = !inNonworkingPeriod && array[0].StartMinute > 0;
                         if (flag7)
                         {
                             return currOffset;
                         }
-                        return currOffset + array[0].dy;
+                        return currOffset + array[0].FinishMinute;
                     }
-                    bool flag5 = !inNonworkingPeriod && array[0].dx > 0;
+                    bool flag5 = !inNonworkingPeriod && array[0].StartMinute > 0;
                     if (flag5)
                     {
                         return currOffset;
@@ -193,10 +194,10 @@ namespace Drarotro.Scheduling
                     // A single shift that ends before midnight gives a nonworking period at its
                     // end. A single full-day shift carries working time into the next day, so the
                     // walk moves on with inNonworkingPeriod false.
-                    bool flag6 = array[0].dy < 1440;
+                    bool flag6 = array[0].FinishMinute < 1440;
                     if (flag6)
                     {
-                        return currOffset + array[0].dy;
+                        return currOffset + array[0].FinishMinute;
                     }
                     Span<CalendarException> remExceptions3 = flag ? remExceptions.Slice(1) : remExceptions;
                     WorkShift[][] standardShifts3 = standardShifts;
@@ -230,12 +231,12 @@ namespace Drarotro.Scheduling
             // flag2 holds whether the day before the exception under test was nonworking. In that
             // case an empty or late-starting exception day continues the same nonworking period
             // and does not start a new one.
-            bool flag2 = prevMinWasNonworking && remExceptions.Length > 0 && remExceptions[0].dz == currDay;
+            bool flag2 = prevMinWasNonworking && remExceptions.Length > 0 && remExceptions[0].Date == currDay;
             for (int i = 0; i < remExceptions.Length && option.IsValueNone; i++)
             {
                 CalendarException calendarException = remExceptions[i];
-                WorkShift[] ea = calendarException.ea;
-                int dayOffset = (int)(calendarException.dz - currDay).TotalMinutes;
+                WorkShift[] ea = calendarException.Shifts;
+                int dayOffset = (int)(calendarException.Date - currDay).TotalMinutes;
                 if (ea.Length == 0)
                 {
                     if (!flag2)
@@ -245,29 +246,29 @@ namespace Drarotro.Scheduling
                 }
                 else if (ea.Length == 1)
                 {
-                    if (!flag2 && ea[0].dx > 0)
+                    if (!flag2 && ea[0].StartMinute > 0)
                     {
                         option = FSharpValueOption<int>.NewValueSome(dayOffset);
                     }
-                    else if (ea[0].dy < 1440)
+                    else if (ea[0].FinishMinute < 1440)
                     {
                         // A single shift that starts at midnight and ends before 1440 makes the
                         // nonworking period begin at its end. A full-day shift here leaves option
                         // empty, so the scan goes on to later exceptions.
-                        option = FSharpValueOption<int>.NewValueSome(dayOffset + ea[0].dy);
+                        option = FSharpValueOption<int>.NewValueSome(dayOffset + ea[0].FinishMinute);
                     }
                 }
-                else if (!flag2 && ea[0].dx > 0)
+                else if (!flag2 && ea[0].StartMinute > 0)
                 {
                     option = FSharpValueOption<int>.NewValueSome(dayOffset);
                 }
                 else
                 {
-                    option = FSharpValueOption<int>.NewValueSome(dayOffset + ea[0].dy);
+                    option = FSharpValueOption<int>.NewValueSome(dayOffset + ea[0].FinishMinute);
                 }
                 // The carried nonworking state lasts only through empty exception days that follow
                 // each other with no gap. Any working or non-adjacent exception ends it.
-                bool flag3 = flag2 && ea.Length == 0 && i < remExceptions.Length - 1 && remExceptions[i + 1].dz == calendarException.dz.AddDays(1.0);
+                bool flag3 = flag2 && ea.Length == 0 && i < remExceptions.Length - 1 && remExceptions[i + 1].Date == calendarException.Date.AddDays(1.0);
                 flag2 = flag3;
             }
             return UtilFs.ValueOption.getOrElse<int>(int.MaxValue, option);
@@ -281,8 +282,8 @@ namespace Drarotro.Scheduling
         internal static int getNextNonworkingPeriodOffsetPartial(Span<CalendarException> remExceptions, WorkShift[][] standardShifts, DateTime currDateTime, bool prevMinWasNonworking)
         {
             DateTime date = currDateTime.Date;
-            bool flag = remExceptions.Length > 0 && remExceptions[0].dz == date;
-            WorkShift[] array = flag ? remExceptions[0].ea : standardShifts[(int)date.DayOfWeek];
+            bool flag = remExceptions.Length > 0 && remExceptions[0].Date == date;
+            WorkShift[] array = flag ? remExceptions[0].Shifts : standardShifts[(int)date.DayOfWeek];
             Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
             bool flag2 = array.Length == 0;
             int result;
@@ -301,14 +302,14 @@ namespace Drarotro.Scheduling
                 {
                     // The first shift ending after currMin gives the distance to that shift's end.
                     // A shift ending exactly at currMin is not counted.
-                    result = fsharpOption.Value.dy - currMin;
+                    result = fsharpOption.Value.FinishMinute - currMin;
                 }
                 else
                 {
                     // No shift on this day ends after currMin, so the search continues from the
                     // next midnight. The last shift ending before 1440 means the minute before
                     // midnight is nonworking.
-                    result = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), array[array.Length - 1].dy < 1440);
+                    result = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), array[array.Length - 1].FinishMinute < 1440);
                 }
             }
             return result;
@@ -328,8 +329,8 @@ namespace Drarotro.Scheduling
         {
             for (;;)
             {
-                bool flag = remExceptions.Length > 0 && remExceptions[0].dz == currDay;
-                WorkShift[] array = flag ? remExceptions[0].ea : standardShifts[(int)currDay.DayOfWeek];
+                bool flag = remExceptions.Length > 0 && remExceptions[0].Date == currDay;
+                WorkShift[] array = flag ? remExceptions[0].Shifts : standardShifts[(int)currDay.DayOfWeek];
                 int num = remMinutes;
                 int i = 0;
                 while (i < array.Length)
@@ -338,7 +339,7 @@ namespace Drarotro.Scheduling
                     {
                         int num2 = num;
                         ref WorkShift ptr = ref array[i];
-                        num = num2 - (ptr.dy - ptr.dx);
+                        num = num2 - (ptr.FinishMinute - ptr.StartMinute);
                         i++;
                     }
                     else
@@ -351,7 +352,7 @@ namespace Drarotro.Scheduling
                 {
                     // num is negative here. Adding it to the end of the shift that went past zero
                     // steps back into that shift.
-                    return currDay.AddMinutes((double)(array[i - 1].dy + num));
+                    return currDay.AddMinutes((double)(array[i - 1].FinishMinute + num));
                 }
                 Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
                 WorkShift[][] standardShifts2 = standardShifts;
@@ -372,8 +373,8 @@ namespace Drarotro.Scheduling
         })]
         public static DateTime getStartForward(Calendar calendar, DateTime day, int numMinutes)
         {
-            FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterDay(day), calendar.em);
-            return getStartForwardInternal(fsharpOption == null ? Span<CalendarException>.Empty : new Span<CalendarException>(calendar.em).Slice(fsharpOption.Value), calendar.el, day, numMinutes);
+            FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterDay(day), calendar.Exceptions);
+            return getStartForwardInternal(fsharpOption == null ? Span<CalendarException>.Empty : new Span<CalendarException>(calendar.Exceptions).Slice(fsharpOption.Value), calendar.StandardShifts, day, numMinutes);
         }
 
         [CompilationArgumentCounts(new int[]
@@ -387,8 +388,8 @@ namespace Drarotro.Scheduling
             // Two shifts per day is only a capacity guess. The list grows if it is exceeded.
             int num = 2;
             List<WorkShift> list = new List<WorkShift>(num * (int)(lastDay - firstDay).TotalDays);
-            CalendarException[] em = calendar.em;
-            WorkShift[][] el = calendar.el;
+            CalendarException[] em = calendar.Exceptions;
+            WorkShift[][] el = calendar.StandardShifts;
             FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterFirstDay(firstDay), em);
             int num2 = ((fsharpOption == null) ? int.MaxValue : fsharpOption.Value);
             int num3;
@@ -401,7 +402,7 @@ namespace Drarotro.Scheduling
                 // num4 is the day index of the next exception relative to firstDay, or
                 // int.MaxValue when there are none left. A day uses that exception's shifts only
                 // when j matches it exactly.
-                num3 = (int)(em[num2].dz - firstDay).TotalDays;
+                num3 = (int)(em[num2].Date - firstDay).TotalDays;
             }
             int num4 = num3;
             int num5 = 0;
@@ -409,11 +410,11 @@ namespace Drarotro.Scheduling
             int num6 = (int)timeSpan.TotalDays + 1;
             for (int j = 0; j < num6; j++)
             {
-                WorkShift[] dayShifts = (j == num4) ? em[num2].ea : el[(int)firstDay.AddDays((double)j).DayOfWeek];
+                WorkShift[] dayShifts = (j == num4) ? em[num2].Shifts : el[(int)firstDay.AddDays((double)j).DayOfWeek];
                 for (int k = 0; k < dayShifts.Length; k = k + 1)
                 {
                     WorkShift shift = dayShifts[k];
-                    list.Add(new WorkShift(num5 + shift.dx, num5 + shift.dy));
+                    list.Add(new WorkShift(num5 + shift.StartMinute, num5 + shift.FinishMinute));
                 }
                 // Each day is 1440 minutes from the previous one. Shifts in the templates are
                 // offsets within their own day.
@@ -428,7 +429,7 @@ namespace Drarotro.Scheduling
                     }
                     else
                     {
-                        num7 = (int)(em[num2].dz - firstDay).TotalDays;
+                        num7 = (int)(em[num2].Date - firstDay).TotalDays;
                     }
                     num4 = num7;
                 }
@@ -468,7 +469,7 @@ namespace Drarotro.Scheduling
         {
             get
             {
-                return a.bm.mz;
+                return VectorConstants.IndexVector;
             }
         }
 
@@ -477,7 +478,7 @@ namespace Drarotro.Scheduling
         {
             get
             {
-                return a.bm.na;
+                return VectorConstants.IndexArray;
             }
         }
 
@@ -486,7 +487,7 @@ namespace Drarotro.Scheduling
         {
             get
             {
-                return a.bm.nb;
+                return VectorConstants.NegatedIndexVector;
             }
         }
 
@@ -495,7 +496,7 @@ namespace Drarotro.Scheduling
         {
             get
             {
-                return a.bm.nc;
+                return VectorConstants.NegatedIndexArray;
             }
         }
 
@@ -1409,7 +1410,7 @@ namespace Drarotro.Scheduling
             /// </summary>
             public override bool Invoke(WorkShift[] dayShifts)
             {
-                return dayShifts.Length != 1 || dayShifts[0].dy - dayShifts[0].dx != 1440;
+                return dayShifts.Length != 1 || dayShifts[0].FinishMinute - dayShifts[0].StartMinute != 1440;
             }
 
             internal static readonly Calendars.NotSingleFullDayShift Instance = new Calendars.NotSingleFullDayShift();
@@ -1430,7 +1431,7 @@ namespace Drarotro.Scheduling
             {
                 WorkShift workShift = shift;
                 // Strictly after: a shift ending at minute m does not count as covering m.
-                return workShift.dy > this.minOfCurrDay;
+                return workShift.FinishMinute > this.minOfCurrDay;
             }
         }
 
@@ -1450,7 +1451,7 @@ namespace Drarotro.Scheduling
                 CalendarException calendarException = exn;
                 // Whole DateTime comparison. day is expected at midnight so that an exception on
                 // that same day matches.
-                return calendarException.dz >= this.day;
+                return calendarException.Date >= this.day;
             }
         }
 
@@ -1564,7 +1565,7 @@ namespace Drarotro.Scheduling
             public override bool Invoke(CalendarException exn)
             {
                 CalendarException calendarException = exn;
-                return calendarException.dz >= this.firstDay;
+                return calendarException.Date >= this.firstDay;
             }
         }
 
@@ -1825,10 +1826,10 @@ namespace Drarotro.Scheduling
                 // Negative real minutes fall before the precomputed tables, so the distance is
                 // computed from the calendar itself. The minute before is treated as nonworking.
                 DateTime day = this.baseDateTime.AddMinutes(input);
-                FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterInputDate(day), this.calendar.em);
+                FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterInputDate(day), this.calendar.Exceptions);
                 // Exceptions dated on the input's own day are included even when the input has a
                 // time of day, because the predicate compares against the date.
-                return Calendars.getNextNonworkingPeriodOffsetPartial((fsharpOption == null) ? Span<CalendarException>.Empty : new Span<CalendarException>(this.calendar.em).Slice(fsharpOption.Value), this.calendar.el, day, true);
+                return Calendars.getNextNonworkingPeriodOffsetPartial((fsharpOption == null) ? Span<CalendarException>.Empty : new Span<CalendarException>(this.calendar.Exceptions).Slice(fsharpOption.Value), this.calendar.StandardShifts, day, true);
             }
 
             /// <summary>
@@ -1889,7 +1890,7 @@ namespace Drarotro.Scheduling
             {
                 // The input may carry a time of day. Comparing against its Date keeps that day's
                 // exception in range.
-                return exn.dz >= this.inputDateTime.Date;
+                return exn.Date >= this.inputDateTime.Date;
             }
         }
 
@@ -1935,7 +1936,7 @@ namespace Drarotro.Scheduling
                 {
                     WorkShift workShift = (shifts1)[i];
                     WorkShift workShift2 = (shifts2)[i];
-                    bool flag2 = workShift.dx != workShift2.dx || workShift.dy != workShift2.dy;
+                    bool flag2 = workShift.StartMinute != workShift2.StartMinute || workShift.FinishMinute != workShift2.FinishMinute;
                     if (flag2)
                     {
                         flag = false;
@@ -1961,7 +1962,7 @@ namespace Drarotro.Scheduling
             {
                 Calendar calendar = cal1;
                 Calendar calendar2 = cal2;
-                if (calendar.em.Length != calendar2.em.Length)
+                if (calendar.Exceptions.Length != calendar2.Exceptions.Length)
                 {
                     return false;
                 }
@@ -1975,8 +1976,8 @@ namespace Drarotro.Scheduling
                     if (flag)
                     {
                         ProcessedCalendarCache @this = this.@this;
-                        WorkShift[] array = calendar.el[num];
-                        WorkShift[] array2 = calendar2.el[num];
+                        WorkShift[] array = calendar.StandardShifts[num];
+                        WorkShift[] array2 = calendar2.StandardShifts[num];
                         b = @this.areShiftsEqual(array, array2);
                     }
                     else
@@ -1987,11 +1988,11 @@ namespace Drarotro.Scheduling
                     num++;
                 }
                 num = 0;
-                while (flag && num < calendar.em.Length)
+                while (flag && num < calendar.Exceptions.Length)
                 {
-                    ref CalendarException ptr = ref calendar.em[num];
-                    ref CalendarException ptr2 = ref calendar2.em[num];
-                    if (ptr.dz != ptr2.dz || !this.@this.areShiftsEqual(ptr.ea, ptr2.ea))
+                    ref CalendarException ptr = ref calendar.Exceptions[num];
+                    ref CalendarException ptr2 = ref calendar2.Exceptions[num];
+                    if (ptr.Date != ptr2.Date || !this.@this.areShiftsEqual(ptr.Shifts, ptr2.Shifts))
                     {
                         flag = false;
                     }
@@ -2008,16 +2009,16 @@ namespace Drarotro.Scheduling
             int IEqualityComparer<Calendar>.GetHashCode(Calendar cal)
             {
                 Calendar calendar = cal;
-                int num = calendar.em.Length;
+                int num = calendar.Exceptions.Length;
                 for (int i = 0; i < 7; i++)
                 {
-                    WorkShift[] array = calendar.el[i];
+                    WorkShift[] array = calendar.StandardShifts[i];
                     int num2 = 1440 * i;
                     for (int j = 0; j < array.Length; j++)
                     {
                         WorkShift workShift = array[j];
-                        num = 31 * num + num2 + workShift.dx;
-                        num = 31 * num + (num2 + workShift.dy);
+                        num = 31 * num + num2 + workShift.StartMinute;
+                        num = 31 * num + (num2 + workShift.FinishMinute);
                     }
                 }
                 return num;

@@ -22,19 +22,19 @@ public static class Helpers {
   [CompilationArgumentCounts(new int[] { 1, 1 })]
   public static Span<RelationshipInputs> getActivityPredecessorRelationships<a>(ScheduleInputs<a> schedule,
     ActivityInputs activity) {
-    TypedIndexArray<RelationshipInputs> tia = schedule.gf;
+    TypedIndexArray<RelationshipInputs> tia = schedule.predecessorRelationships;
     // Predecessors are stored contiguously from index fn >> 3; a negative start means the activity
     // has none and yields an empty span.
-    bool flag = (activity.fn >> 3) * 1 < 0;
+    bool flag = (activity.numericPayloadX3 >> 3) * 1 < 0;
     int n = 0;
     int num;
-    for (num = (activity.fn >> 3) * 1; !flag; ++num) {
+    for (num = (activity.numericPayloadX3 >> 3) * 1; !flag; ++num) {
       ++n;
       RelationshipInputs relationshipInputs;
       relationshipInputs = (tia).rawArrayUnsafe[num];
       // Bit 134217728 (bit 27) marks the last link in an activity's run, so the loop stops after
       // reading the entry that carries it; a run with no such bit reads past its end.
-      flag = ((relationshipInputs.ft & 134217728) == 0) == false;
+      flag = ((relationshipInputs.numericPayloadX1 & 134217728) == 0) == false;
     }
 
     // num has moved one past the last entry, so num - n is the first. Example: start 5 with the
@@ -45,16 +45,16 @@ public static class Helpers {
   [CompilationArgumentCounts(new int[] { 1, 1 })]
   public static Span<RelationshipInputs> getActivitySuccessorRelationships<a>(ScheduleInputs<a> schedule,
     ActivityInputs activity) {
-    RelationshipInputs[] gg = schedule.gg;
+    RelationshipInputs[] gg = schedule.successorRelationships;
     int num1 = 0;
     // The successor run starts at fo and ends at the entry with bit 27 set, the same layout as
     // predecessors.
-    bool flag = activity.fo < 0;
+    bool flag = activity.firstSuccessorRelationship < 0;
     int num2;
-    for (num2 = activity.fo; !flag; ++num2) {
+    for (num2 = activity.firstSuccessorRelationship; !flag; ++num2) {
       ++num1;
       ref RelationshipInputs local = ref gg[num2];
-      flag = ((local.ft & 134217728) == 0) == false;
+      flag = ((local.numericPayloadX1 & 134217728) == 0) == false;
     }
 
     return num1 != 0 ? new Span<RelationshipInputs>(gg, num2 - num1, num1) : Span<RelationshipInputs>.Empty;
@@ -69,7 +69,7 @@ public static class Helpers {
     bool flag;
     // The low 25 bits of ft hold the link number and are compared with relId.
     for (flag = false; !flag && index < relationshipsInputs.Length;)
-      if ((relationshipsInputs[index].ft & 33554431) * 1 == relId)
+      if ((relationshipsInputs[index].numericPayloadX1 & 33554431) * 1 == relId)
         flag = true;
       else
         ++index;
@@ -85,7 +85,7 @@ public static class Helpers {
     int index = 0;
     bool flag;
     for (flag = false; !flag && index < relationshipsInputs.Length;)
-      if ((relationshipsInputs[index].ft & 33554431) * 1 == relId)
+      if ((relationshipsInputs[index].numericPayloadX1 & 33554431) * 1 == relId)
         flag = true;
       else
         ++index;
@@ -99,6 +99,13 @@ public static class Helpers {
     internal int firstValue;
     internal Dictionary<TKey, int> dictionary;
     internal int counter;
+
+    /// <summary>Values are handed out from firstValue on.</summary>
+    public AutoIncrementDictionary(int firstValue) {
+      this.firstValue = firstValue;
+      this.dictionary = new Dictionary<TKey, int>();
+      this.counter = firstValue;
+    }
 
     /// <summary>
     /// New keys get the current counter and then advance it, so values are handed out in insertion
@@ -161,6 +168,31 @@ public static class Helpers {
     }
   }
 
+  /// <summary>The day that XER calendar exception days are counted from.</summary>
+  public static DateTime exceptionDayBaseDate => Drarotro.Xer.XerParser.oleBaseDate;
+
+  /// <summary>
+  /// Packs a constraint as the forward pass reads it: (minutes from baseDate &lt;&lt; 3) |
+  /// ActivityConstraintType. Start-on and finish-on bound the early dates as on-or-after ones do;
+  /// a late-date constraint counts only through its early part, else as as-soon-as-possible.
+  /// </summary>
+  [CompilationArgumentCounts(new int[] { 1, 1 })]
+  public static int mapActivityConstraint(DateTime baseDate, ActivityConstraint constraint) {
+    int pack(DateTime date, ActivityConstraintType type) => ((int) (date - baseDate).TotalMinutes << 3) | (int) type;
+    int packEarly(EarlyDateConstraint early) => early is EarlyDateConstraint.StartOnOrAfter s
+      ? pack(s.Item, ActivityConstraintType.SOOA)
+      : pack(((EarlyDateConstraint.FinishOnOrAfter) early).Item, ActivityConstraintType.FOOA);
+    switch (constraint) {
+      case ActivityConstraint.StartOn c: return pack(c.Item, ActivityConstraintType.SOOA);
+      case ActivityConstraint.FinishOn c: return pack(c.Item, ActivityConstraintType.FOOA);
+      case ActivityConstraint.MandatoryStart c: return pack(c.Item, ActivityConstraintType.MS);
+      case ActivityConstraint.MandatoryFinish c: return pack(c.Item, ActivityConstraintType.MF);
+      case ActivityConstraint.EarlyDate c: return packEarly(c.Item.Item1);
+      case ActivityConstraint.LateDate c: return c.Item.Item2.Tag == 0 ? (int) ActivityConstraintType.ASAP : packEarly(c.Item.Item2.Item);
+      default: return constraint.Tag == 7 ? (int) ActivityConstraintType.ALAP : (int) ActivityConstraintType.ASAP;
+    }
+  }
+
   /// <summary>
   /// int.MinValue is the sentinel for an absent integer.
   /// </summary>
@@ -176,8 +208,8 @@ public static class Helpers {
 
   [CompilationArgumentCounts(new int[] { 1, 1 })]
   public static ValueTuple<int, int> mapActualDates(System.DateTime baseDate, Activity activity) {
-    FSharpValueOption<System.DateTime> csv = activity.cs;
-    FSharpValueOption<System.DateTime> idv = activity.ct;
+    FSharpValueOption<System.DateTime> csv = activity.ActualStart;
+    FSharpValueOption<System.DateTime> idv = activity.ActualFinish;
     if (csv.Tag == 0 && idv.Tag == 0)
       return new ValueTuple<int, int>(int.MaxValue, int.MaxValue);
     if (csv.Tag != 0 && idv.Tag != 0) {
