@@ -73,12 +73,12 @@ namespace Drarotro
         internal static FSharpValueOption<int> parseOptionalInt(ReadOnlySpan<char> entry) => entry.Length == 0 ? FSharpValueOption<int>.ValueNone : FSharpValueOption<int>.NewValueSome(int.Parse(entry));
 
         /// <summary>
-        /// double.Parse here uses the current culture, so the accepted decimal separator depends on
-        /// the thread culture rather than being fixed.
+        /// XER numbers always use '.' as the decimal separator, so they are parsed with the invariant
+        /// culture whatever the thread culture is.
         /// </summary>
-        internal static double parseDouble(ReadOnlySpan<char> entry) => double.Parse(entry);
+        internal static double parseDouble(ReadOnlySpan<char> entry) => double.Parse(entry, NumberStyles.Float, CultureInfo.InvariantCulture);
 
-        internal static FSharpValueOption<double> parseOptionalDouble(ReadOnlySpan<char> entry) => entry.Length == 0 ? FSharpValueOption<double>.ValueNone : FSharpValueOption<double>.NewValueSome(double.Parse(entry));
+        internal static FSharpValueOption<double> parseOptionalDouble(ReadOnlySpan<char> entry) => entry.Length == 0 ? FSharpValueOption<double>.ValueNone : FSharpValueOption<double>.NewValueSome(double.Parse(entry, NumberStyles.Float, CultureInfo.InvariantCulture));
 
         /// <summary>
         /// Dates must be exactly "yyyy-MM-dd HH:mm" with no seconds, for example "2021-03-04
