@@ -439,7 +439,9 @@ namespace Drarotro
     FinishMilestone = 2,
     LevelOfEffort = 3,
     WBSSummary = 4,
-    ResourceDependent = 5
+    ResourceDependent = 5,
+    ProjectStart = 6,
+    ProjectFinish = 7
   }
 
   [Serializable]
