@@ -53,7 +53,7 @@ public static partial class Program
     {
       TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
       // Item2 of each sort-key pair is its direction; Item1 is the RevisionKey.
-      RevisionKeyDirection direction = item2.networkKey.Item2;
+      RevisionKeyDirection direction = item2.ckx.Item2;
       // True only for Ascending, so any other RevisionKeyDirection value shows as not ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -133,7 +133,7 @@ public static partial class Program
     {
       // Compares with F# structural equality through GenericEqualityComparer, not reference
       // identity.
-      return key.Equals((object)r.calendarDefinitionKey.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)r.cky.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -201,7 +201,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.calendarDefinitionKey.Item2;
+      RevisionKeyDirection direction = item2.cky.Item2;
       // Same test as NetworkKeyIsAscending, applied to calendarDefinitionKey's direction.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -268,7 +268,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.activityBeforeKey.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)r.ckz.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -330,7 +330,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.activityBeforeKey.Item2;
+      RevisionKeyDirection direction = item2.ckz.Item2;
       // Reads activityBeforeKey's direction; activityAfterKey is untouched even though both share
       // one key array.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
@@ -375,7 +375,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.activityAfterKey.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)r.cla.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -436,7 +436,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.activityAfterKey.Item2;
+      RevisionKeyDirection direction = item2.cla.Item2;
       // True only when activityAfterKey's direction equals Ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -501,7 +501,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.activityTypeKey.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)r.clb.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -562,7 +562,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.activityTypeKey.Item2;
+      RevisionKeyDirection direction = item2.clb.Item2;
       // Reads activityTypeKey's direction and compares it structurally with Ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -606,7 +606,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.activityActualKey.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)r.clc.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -667,7 +667,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.activityActualKey.Item2;
+      RevisionKeyDirection direction = item2.clc.Item2;
       // False for Descending and for any other non-Ascending direction.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -732,7 +732,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.positionKey.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)r.cld.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 

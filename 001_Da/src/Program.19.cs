@@ -64,7 +64,7 @@ namespace Da
         {
             // Reads forecastDuration1, the same pair ForecastDurationKeyIndex1 reads, so the key
             // and the direction shown for column 1 come from one stored value.
-            return IsAscending(row.Item2.forecastDuration1);
+            return IsAscending(row.Item2.clj);
         }
 
         internal static Msg ForecastDurationDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
@@ -74,7 +74,7 @@ namespace Da
 
         internal static int ForecastDurationKeyIndex1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
         {
-            return IndexOfSortKey(forecastDurationChangedKeys, row.Item2.forecastDuration1);
+            return IndexOfSortKey(forecastDurationChangedKeys, row.Item2.clj);
         }
 
         // Forecast duration, column 2
@@ -87,7 +87,7 @@ namespace Da
 
         internal static bool IsForecastDurationAscending2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
         {
-            return IsAscending(row.Item2.forecastDuration2);
+            return IsAscending(row.Item2.clk);
         }
 
         internal static Msg ForecastDurationDirectionChosen2<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
@@ -99,7 +99,7 @@ namespace Da
         {
             // Reads forecastDuration2, keeping column 2's reported index separate from column 1's
             // even though both search the same array.
-            return IndexOfSortKey(forecastDurationChangedKeys, row.Item2.forecastDuration2);
+            return IndexOfSortKey(forecastDurationChangedKeys, row.Item2.clk);
         }
 
         // Forecast duration, column 3
@@ -110,7 +110,7 @@ namespace Da
 
         internal static bool IsForecastDurationAscending3<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
         {
-            return IsAscending(row.Item2.forecastDuration3);
+            return IsAscending(row.Item2.cll);
         }
 
         internal static Msg ForecastDurationDirectionChosen3<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
@@ -132,7 +132,7 @@ namespace Da
         {
             // Throws KeyNotFoundException if suspendResume1 holds a key outside
             // activityBeforeAfterFloatKeys.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.suspendResume1);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.clm);
         }
 
         internal static Msg SuspendResumeKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
@@ -144,7 +144,7 @@ namespace Da
 
         internal static bool IsSuspendResumeAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
         {
-            return IsAscending(row.Item2.suspendResume1);
+            return IsAscending(row.Item2.clm);
         }
 
         internal static Msg SuspendResumeDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
@@ -156,7 +156,7 @@ namespace Da
         {
             // Reads suspendResume2, so column 2 reports its own position independently of column
             // 1.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.suspendResume2);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.cln);
         }
 
         internal static Msg SuspendResumeKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
@@ -166,7 +166,7 @@ namespace Da
 
         internal static bool IsSuspendResumeAscending2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
         {
-            return IsAscending(row.Item2.suspendResume2);
+            return IsAscending(row.Item2.cln);
         }
 
         internal static Msg SuspendResumeDirectionChosen2<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
@@ -185,7 +185,7 @@ namespace Da
         {
             // Searches the same activityBeforeAfterFloatKeys array that ActivityWbsNodeKeyChosen1
             // indexes, so the reported position and a chosen position agree.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.activityWbsNode1);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.clo);
         }
 
         internal static Msg ActivityWbsNodeKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
@@ -195,7 +195,7 @@ namespace Da
 
         internal static bool IsActivityWbsNodeAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
         {
-            return IsAscending(row.Item2.activityWbsNode1);
+            return IsAscending(row.Item2.clo);
         }
 
         internal static Msg ActivityWbsNodeDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
@@ -207,7 +207,7 @@ namespace Da
         {
             // Reads activityWbsNode2; a key outside activityBeforeAfterFloatKeys throws
             // KeyNotFoundException.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.activityWbsNode2);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.clp);
         }
 
         internal static Msg ActivityWbsNodeKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)

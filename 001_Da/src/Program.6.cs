@@ -12,7 +12,7 @@ using Da.Shared;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Drarotro.Scheduling;
-using Report;
+using static Da.Report;
 using UtilFs;
 using Microsoft.FSharp.Collections;
 
@@ -71,8 +71,8 @@ namespace Da
                     ListModule.OfArray(new Msg[] {
                         Msg.NewSelectScreen(Screen.Gantt),
                         Msg.NewSelectTimelineNode(
-                            FSharpValueOption<Tuple<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                                new Tuple<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                            FSharpValueOption<rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                                new rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                                     FSharpValueOption<int>.NewValueSome(instant),
                                     false,
                                     root.arf,
@@ -103,8 +103,8 @@ namespace Da
                             ListModule.OfArray(new Msg[] {
                                 Msg.NewSelectScreen(Screen.Gantt),
                                 Msg.NewSelectTimelineNode(
-                                    FSharpValueOption<Tuple<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                                        new Tuple<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                                    FSharpValueOption<rw<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                                        new rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                                             FSharpValueOption<int>.NewValueSome(_revision.item.aqr.apf),
                                             true,
                                             nodes[0].arf,
@@ -133,8 +133,8 @@ namespace Da
                     Msg.NoOp,
                 _ =>
                 Msg.NewSelectTimelineNode(
-                    FSharpValueOption<Tuple<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                        new Tuple<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                    FSharpValueOption<rw<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                        new rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                             FSharpValueOption<int>.NewValueSome(i2),
                             false,
                             n.arf,
@@ -175,8 +175,8 @@ namespace Da
                     Msg.NoOp,
                 _ =>
                 Msg.NewSelectTimelineNode(
-                    FSharpValueOption<Tuple<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                        new Tuple<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                    FSharpValueOption<rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                        new rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                             FSharpValueOption<int>.NewValueSome(i2),
                             false,
                             n.arf,

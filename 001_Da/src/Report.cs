@@ -1,0 +1,112 @@
+// The report of an analyzed dataset as the Program files use it (Da.Report: ReportData, LoadedReportSection, goToSection); not the internal Da.Reports.Report.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Microsoft.FSharp.Core;
+using UtilFs.Collections;
+
+namespace Da
+{
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static class Report
+    {
+        /// <summary>
+        /// A section of the report, tags in this order: Summary 0 (the dataset-wide section), Period 1 (the
+        /// section of one period, with its period id, the index of PartitionedDataset.cab.bzd and of
+        /// Timeline.periodRoots). Structural equality.
+        /// </summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.SumType)]
+        public class LoadedReportSection : IEquatable<LoadedReportSection>, IStructuralEquatable
+        {
+            public static class Tags
+            {
+                public const int Summary = 0;
+                public const int Period = 1;
+            }
+
+            internal readonly int _tag;
+
+            internal LoadedReportSection(int tag)
+            {
+                this._tag = tag;
+            }
+
+            public static LoadedReportSection Summary { [CompilationMapping(SourceConstructFlags.UnionCase, 0)] get; } = new LoadedReportSection(0);
+
+            [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
+            public static LoadedReportSection NewPeriod(int item) => new Period(item);
+
+            public int Tag => this._tag;
+
+            public bool IsSummary => this._tag == 0;
+
+            public bool IsPeriod => this._tag == 1;
+
+            public int GetHashCode(IEqualityComparer comp) =>
+                this is Period period ? -1640531527 + (period.item + ((1 << 6) + (1 >> 2))) : this._tag;
+
+            public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+            public bool Equals(LoadedReportSection obj) =>
+                obj != null && obj._tag == this._tag && (!(this is Period period) || period.item == ((Period)obj).item);
+
+            public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as LoadedReportSection);
+
+            public override bool Equals(object obj) => this.Equals(obj as LoadedReportSection);
+
+            [Serializable]
+            public class Period : LoadedReportSection
+            {
+                internal readonly int item;
+                internal Period(int item) : base(1) { this.item = item; }
+                [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
+                public int Item => this.item;
+            }
+        }
+
+        /// <summary>
+        /// The report of a dataset (DatasetModel.bup): bxi the index of the section shown, bxj the sections in
+        /// table-of-contents order, and normalizedSectionHandleOfHandle, which maps each handle the report view
+        /// may send for a section (an entry or sub-entry of the table of contents) to the index in bxj of the
+        /// section it belongs to. Structural equality.
+        /// </summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class ReportData : IEquatable<ReportData>, IStructuralEquatable
+        {
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public int bxi { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<LoadedReportSection> bxj { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public Dictionary<int, int> normalizedSectionHandleOfHandle { get; }
+
+            public ReportData(int bxi, TypedIndexArray<LoadedReportSection> bxj, Dictionary<int, int> normalizedSectionHandleOfHandle)
+            {
+                this.bxi = bxi;
+                this.bxj = bxj;
+                this.normalizedSectionHandleOfHandle = normalizedSectionHandleOfHandle;
+            }
+
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                int h = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle) + 0);
+                h = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.bxj) + ((h << 6) + (h >> 2)));
+                return -1640531527 + (this.bxi + ((h << 6) + (h >> 2)));
+            }
+
+            public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+            public bool Equals(object obj, IEqualityComparer comp) =>
+                obj is ReportData that && this.bxi == that.bxi
+                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.bxj, that.bxj)
+                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle, that.normalizedSectionHandleOfHandle);
+
+            public bool Equals(ReportData obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+
+            public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+        }
+
+        /// <summary>Shows section sectionIdx of the report: selects it in the table-of-contents list and returns the report with it current.</summary>
+        public static ReportData goToSection(Controls.SuperListBoxController tableOfContents, ReportData report, int sectionIdx) =>
+            throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (goToSection)");
+    }
+}

@@ -1,0 +1,1161 @@
+// The timeline of an analyzed dataset: its node types, pointers, the 4-field selection record rw, SyntheticEventKind, AnnotatedSyntheticEvent, RevisionSortKeys and the TimelineModule / RevisionSortKeyModule functions.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Da.Shared;
+using Microsoft.FSharp.Core;
+using UtilFs.Collections;
+
+namespace Da
+{
+    /// <summary>Hash folding shared by the timeline types, the same shift-and-add step the F# compiler emits.</summary>
+    internal static class TimelineHash
+    {
+        internal static int Combine(int seed, int hash) => -1640531527 + (hash + ((seed << 6) + (seed >> 2)));
+
+        internal static int Of<T>(IEqualityComparer comp, T value) =>
+            LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<T>(comp, value);
+
+        internal static bool Eq<T>(IEqualityComparer comp, T a, T b) =>
+            LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<T>(comp, a, b);
+
+        internal static int Cmp<T>(IComparer comp, T a, T b) =>
+            LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<T>(comp, a, b);
+    }
+
+    /// <summary>
+    /// The kind of a schedule revision (a change between two revisions that the simulation applies in
+    /// batches), tags in this order: StructureChangedKind 0, CalendarEditedKind 1, CalendarReassignedKind 2,
+    /// ActivityTypeChangedKind 3, ConstraintChangedKind 4, ActualStartImproperlyChangedKind 5,
+    /// ActualFinishImproperlyChangedKind 6, ForecastDurationChangedKind 7, SuspendResumeChangedKind 8,
+    /// ActivityWbsNodeChangedKind 9, ActivityNameChangedKind 10, LagChangedKind 11 (the order of the 26
+    /// sort levels of RevisionSortKeys). All cases are nullary; equality, ordering and hashing go by tag.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.SumType)]
+    public sealed class SyntheticEventKind : IEquatable<SyntheticEventKind>, IStructuralEquatable, IComparable<SyntheticEventKind>, IComparable, IStructuralComparable
+    {
+        public static class Tags
+        {
+            public const int StructureChangedKind = 0;
+            public const int CalendarEditedKind = 1;
+            public const int CalendarReassignedKind = 2;
+            public const int ActivityTypeChangedKind = 3;
+            public const int ConstraintChangedKind = 4;
+            public const int ActualStartImproperlyChangedKind = 5;
+            public const int ActualFinishImproperlyChangedKind = 6;
+            public const int ForecastDurationChangedKind = 7;
+            public const int SuspendResumeChangedKind = 8;
+            public const int ActivityWbsNodeChangedKind = 9;
+            public const int ActivityNameChangedKind = 10;
+            public const int LagChangedKind = 11;
+        }
+
+        private static readonly string[] caseNames =
+        {
+            "StructureChangedKind", "CalendarEditedKind", "CalendarReassignedKind", "ActivityTypeChangedKind",
+            "ConstraintChangedKind", "ActualStartImproperlyChangedKind", "ActualFinishImproperlyChangedKind",
+            "ForecastDurationChangedKind", "SuspendResumeChangedKind", "ActivityWbsNodeChangedKind",
+            "ActivityNameChangedKind", "LagChangedKind"
+        };
+
+        internal readonly int _tag;
+
+        internal SyntheticEventKind(int tag)
+        {
+            this._tag = tag;
+        }
+
+        public static SyntheticEventKind StructureChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 0)] get; } = new SyntheticEventKind(0);
+        public static SyntheticEventKind CalendarEditedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 1)] get; } = new SyntheticEventKind(1);
+        public static SyntheticEventKind CalendarReassignedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 2)] get; } = new SyntheticEventKind(2);
+        public static SyntheticEventKind ActivityTypeChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 3)] get; } = new SyntheticEventKind(3);
+        public static SyntheticEventKind ConstraintChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 4)] get; } = new SyntheticEventKind(4);
+        public static SyntheticEventKind ActualStartImproperlyChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 5)] get; } = new SyntheticEventKind(5);
+        public static SyntheticEventKind ActualFinishImproperlyChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 6)] get; } = new SyntheticEventKind(6);
+        public static SyntheticEventKind ForecastDurationChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 7)] get; } = new SyntheticEventKind(7);
+        public static SyntheticEventKind SuspendResumeChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 8)] get; } = new SyntheticEventKind(8);
+        public static SyntheticEventKind ActivityWbsNodeChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 9)] get; } = new SyntheticEventKind(9);
+        public static SyntheticEventKind ActivityNameChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 10)] get; } = new SyntheticEventKind(10);
+        public static SyntheticEventKind LagChangedKind { [CompilationMapping(SourceConstructFlags.UnionCase, 11)] get; } = new SyntheticEventKind(11);
+
+        public int Tag => this._tag;
+
+        public bool IsStructureChangedKind => this._tag == 0;
+        public bool IsCalendarEditedKind => this._tag == 1;
+        public bool IsCalendarReassignedKind => this._tag == 2;
+        public bool IsActivityTypeChangedKind => this._tag == 3;
+        public bool IsConstraintChangedKind => this._tag == 4;
+        public bool IsActualStartImproperlyChangedKind => this._tag == 5;
+        public bool IsActualFinishImproperlyChangedKind => this._tag == 6;
+        public bool IsForecastDurationChangedKind => this._tag == 7;
+        public bool IsSuspendResumeChangedKind => this._tag == 8;
+        public bool IsActivityWbsNodeChangedKind => this._tag == 9;
+        public bool IsActivityNameChangedKind => this._tag == 10;
+        public bool IsLagChangedKind => this._tag == 11;
+
+        public override string ToString() => caseNames[this._tag];
+
+        public int CompareTo(SyntheticEventKind obj) => obj == null ? 1 : this._tag.CompareTo(obj._tag);
+
+        public int CompareTo(object obj) => this.CompareTo((SyntheticEventKind)obj);
+
+        public int CompareTo(object obj, IComparer comp) => this.CompareTo((SyntheticEventKind)obj);
+
+        public int GetHashCode(IEqualityComparer comp) => this._tag;
+
+        public override int GetHashCode() => this._tag;
+
+        public bool Equals(object obj, IEqualityComparer comp) => obj is SyntheticEventKind that && that._tag == this._tag;
+
+        public bool Equals(SyntheticEventKind obj) => obj != null && obj._tag == this._tag;
+
+        public override bool Equals(object obj) => this.Equals(obj as SyntheticEventKind);
+    }
+
+    /// <summary>
+    /// One schedule revision as the timeline shows it: its kind and the id of the element it revises
+    /// (an activity, relationship or calendar id, by kind). Two revisions of two timelines are "the same
+    /// revision" when kind and target are equal (TimelineModule.getScheduleRevisionNodeWithKindAndTarget).
+    /// Structural equality and ordering, kind first.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class AnnotatedSyntheticEvent : IEquatable<AnnotatedSyntheticEvent>, IStructuralEquatable, IComparable<AnnotatedSyntheticEvent>, IComparable, IStructuralComparable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public SyntheticEventKind kind { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public int target { get; }
+
+        public AnnotatedSyntheticEvent(SyntheticEventKind kind, int target)
+        {
+            this.kind = kind;
+            this.target = target;
+        }
+
+        public int CompareTo(object obj, IComparer comp)
+        {
+            var that = (AnnotatedSyntheticEvent)obj;
+            if (that == null) return 1;
+            int c = TimelineHash.Cmp(comp, this.kind, that.kind);
+            return c != 0 ? c : this.target.CompareTo(that.target);
+        }
+
+        public int CompareTo(AnnotatedSyntheticEvent obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
+
+        public int CompareTo(object obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
+
+        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, this.target), TimelineHash.Of(comp, this.kind));
+
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+        public bool Equals(object obj, IEqualityComparer comp) =>
+            obj is AnnotatedSyntheticEvent that && TimelineHash.Eq(comp, this.kind, that.kind) && this.target == that.target;
+
+        public bool Equals(AnnotatedSyntheticEvent obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+
+        public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+    }
+
+    public static class AnnotatedSyntheticEventModule
+    {
+        /// <summary>The kind of revision the event records.</summary>
+        public static SyntheticEventKind getKind(AnnotatedSyntheticEvent ev) => ev.kind;
+    }
+
+    /// <summary>
+    /// The four-part payload of Msg.SelectTimelineNode: the instant to show (ValueNone keeps the current
+    /// one), whether the selection came with a time-window limit, the node id, and how the timeline list
+    /// scrolls to it. Structural equality and ordering, field by field, like an F# record.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class rw<a, b, c, d> : IEquatable<rw<a, b, c, d>>, IStructuralEquatable, IComparable<rw<a, b, c, d>>, IComparable, IStructuralComparable
+    {
+        internal readonly a item1;
+        internal readonly b item2;
+        internal readonly c item3;
+        internal readonly d item4;
+
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public a Item1 => this.item1;
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public b Item2 => this.item2;
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public c Item3 => this.item3;
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public d Item4 => this.item4;
+
+        public rw(a item1, b item2, c item3, d item4)
+        {
+            this.item1 = item1;
+            this.item2 = item2;
+            this.item3 = item3;
+            this.item4 = item4;
+        }
+
+        public int CompareTo(object obj, IComparer comp)
+        {
+            var that = (rw<a, b, c, d>)obj;
+            if (that == null) return 1;
+            int r = TimelineHash.Cmp(comp, this.item1, that.item1);
+            if (r != 0) return r;
+            r = TimelineHash.Cmp(comp, this.item2, that.item2);
+            if (r != 0) return r;
+            r = TimelineHash.Cmp(comp, this.item3, that.item3);
+            return r != 0 ? r : TimelineHash.Cmp(comp, this.item4, that.item4);
+        }
+
+        public int CompareTo(rw<a, b, c, d> obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
+
+        public int CompareTo(object obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
+
+        public int GetHashCode(IEqualityComparer comp)
+        {
+            int h = TimelineHash.Combine(0, TimelineHash.Of(comp, this.item4));
+            h = TimelineHash.Combine(h, TimelineHash.Of(comp, this.item3));
+            h = TimelineHash.Combine(h, TimelineHash.Of(comp, this.item2));
+            return TimelineHash.Combine(h, TimelineHash.Of(comp, this.item1));
+        }
+
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+        public bool Equals(object obj, IEqualityComparer comp) =>
+            obj is rw<a, b, c, d> that
+            && TimelineHash.Eq(comp, this.item1, that.item1) && TimelineHash.Eq(comp, this.item2, that.item2)
+            && TimelineHash.Eq(comp, this.item3, that.item3) && TimelineHash.Eq(comp, this.item4, that.item4);
+
+        public bool Equals(rw<a, b, c, d> obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+
+        public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+    }
+
+    /// <summary>
+    /// A stretch of a period's timeline: apf its start instant and apg its finish instant (minutes, as
+    /// Calendars.dateTimeToMin gives them), aph the index in the period's DiffSimulation.events of the
+    /// first simulation event it covers (for an engine event, that event). Structural equality and ordering.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class SimulationEventPartition : IEquatable<SimulationEventPartition>, IStructuralEquatable, IComparable<SimulationEventPartition>, IComparable, IStructuralComparable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int apf { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public int apg { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public int aph { get; }
+
+        public SimulationEventPartition(int apf, int apg, int aph)
+        {
+            this.apf = apf;
+            this.apg = apg;
+            this.aph = aph;
+        }
+
+        public int CompareTo(SimulationEventPartition obj)
+        {
+            if (obj == null) return 1;
+            int c = this.apf.CompareTo(obj.apf);
+            if (c != 0) return c;
+            c = this.apg.CompareTo(obj.apg);
+            return c != 0 ? c : this.aph.CompareTo(obj.aph);
+        }
+
+        public int CompareTo(object obj) => this.CompareTo((SimulationEventPartition)obj);
+
+        public int CompareTo(object obj, IComparer comp) => this.CompareTo((SimulationEventPartition)obj);
+
+        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(TimelineHash.Combine(0, this.aph), this.apg), this.apf);
+
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+        public bool Equals(SimulationEventPartition obj) => obj != null && this.apf == obj.apf && this.apg == obj.apg && this.aph == obj.aph;
+
+        public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as SimulationEventPartition);
+
+        public override bool Equals(object obj) => this.Equals(obj as SimulationEventPartition);
+    }
+
+    /// <summary>A timeline-instant node's payload: aqd, the instant it marks. Structural equality.</summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class TimelineInstantProps : IEquatable<TimelineInstantProps>, IStructuralEquatable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int aqd { get; }
+
+        public TimelineInstantProps(int aqd)
+        {
+            this.aqd = aqd;
+        }
+
+        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(0, this.aqd);
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+        public bool Equals(TimelineInstantProps obj) => obj != null && this.aqd == obj.aqd;
+        public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as TimelineInstantProps);
+        public override bool Equals(object obj) => this.Equals(obj as TimelineInstantProps);
+    }
+
+    /// <summary>A progress-interval node's payload: aqk, the stretch of simulated progress it shows. Structural equality.</summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class ProgressIntervalProps : IEquatable<ProgressIntervalProps>, IStructuralEquatable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulationEventPartition aqk { get; }
+
+        public ProgressIntervalProps(SimulationEventPartition aqk)
+        {
+            this.aqk = aqk;
+        }
+
+        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(0, TimelineHash.Of(comp, this.aqk));
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ProgressIntervalProps that && TimelineHash.Eq(comp, this.aqk, that.aqk);
+        public bool Equals(ProgressIntervalProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+        public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+    }
+
+    /// <summary>
+    /// A schedule-revised event node's payload (the point where the newer revision's changes are
+    /// applied): aqo the synthetic batch id (the index of the batch in its DiffSimulation's
+    /// scheduleRevisionEvents), aqr the stretch it occupies (aqr.apf is the instant it happens at).
+    /// Structural equality.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class ScheduleRevisedEventProps : IEquatable<ScheduleRevisedEventProps>, IStructuralEquatable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int aqo { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public SimulationEventPartition aqr { get; }
+
+        public ScheduleRevisedEventProps(int aqo, SimulationEventPartition aqr)
+        {
+            this.aqo = aqo;
+            this.aqr = aqr;
+        }
+
+        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, TimelineHash.Of(comp, this.aqr)), this.aqo);
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisedEventProps that && this.aqo == that.aqo && TimelineHash.Eq(comp, this.aqr, that.aqr);
+        public bool Equals(ScheduleRevisedEventProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+        public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+    }
+
+    /// <summary>
+    /// An engine-event node's payload: aqw, the zero-length stretch of the one simulation event it shows
+    /// (aqw.aph indexes the period's DiffSimulation.events). Structural equality.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class EngineEventProps : IEquatable<EngineEventProps>, IStructuralEquatable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulationEventPartition aqw { get; }
+
+        public EngineEventProps(SimulationEventPartition aqw)
+        {
+            this.aqw = aqw;
+        }
+
+        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(0, TimelineHash.Of(comp, this.aqw));
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is EngineEventProps that && TimelineHash.Eq(comp, this.aqw, that.aqw);
+        public bool Equals(EngineEventProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+        public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+    }
+
+    /// <summary>
+    /// A revision-group node's payload (the revisions of one kind under a schedule-revised event): ara its
+    /// kind, batchId the synthetic batch id of the revised event it belongs to. Structural equality.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class ScheduleRevisionGroupProps : IEquatable<ScheduleRevisionGroupProps>, IStructuralEquatable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public SyntheticEventKind ara { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public int batchId { get; }
+
+        public ScheduleRevisionGroupProps(SyntheticEventKind ara, int batchId)
+        {
+            this.ara = ara;
+            this.batchId = batchId;
+        }
+
+        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, this.batchId), TimelineHash.Of(comp, this.ara));
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionGroupProps that && TimelineHash.Eq(comp, this.ara, that.ara) && this.batchId == that.batchId;
+        public bool Equals(ScheduleRevisionGroupProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+        public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+    }
+
+    /// <summary>
+    /// A single revision node's payload: ard the revision, batchId the synthetic batch id of the revised
+    /// event it belongs to. Structural equality.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class ScheduleRevisionProps : IEquatable<ScheduleRevisionProps>, IStructuralEquatable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public AnnotatedSyntheticEvent ard { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public int batchId { get; }
+
+        public ScheduleRevisionProps(AnnotatedSyntheticEvent ard, int batchId)
+        {
+            this.ard = ard;
+            this.batchId = batchId;
+        }
+
+        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, this.batchId), TimelineHash.Of(comp, this.ard));
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionProps that && TimelineHash.Eq(comp, this.ard, that.ard) && this.batchId == that.batchId;
+        public bool Equals(ScheduleRevisionProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+        public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+    }
+
+    /// <summary>
+    /// What a timeline node shows, tags in this order: PeriodRoot 0 (the root of one period, i.e. one pair of
+    /// consecutive revisions), TimelineInstant 1, ProgressInterval 2, ScheduleRevisedEvent 3, EngineEvent 4,
+    /// ScheduleRevisionGroup 5, ScheduleRevision 6 (Program.asp switches on these tags). Structural equality.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.SumType)]
+    public class TimelineNodeType : IEquatable<TimelineNodeType>, IStructuralEquatable
+    {
+        public static class Tags
+        {
+            public const int PeriodRoot = 0;
+            public const int TimelineInstant = 1;
+            public const int ProgressInterval = 2;
+            public const int ScheduleRevisedEvent = 3;
+            public const int EngineEvent = 4;
+            public const int ScheduleRevisionGroup = 5;
+            public const int ScheduleRevision = 6;
+        }
+
+        internal readonly int _tag;
+
+        internal TimelineNodeType(int tag)
+        {
+            this._tag = tag;
+        }
+
+        public static TimelineNodeType PeriodRoot { [CompilationMapping(SourceConstructFlags.UnionCase, 0)] get; } = new TimelineNodeType(0);
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
+        public static TimelineNodeType NewTimelineInstant(TimelineInstantProps item) => new TimelineInstant(item);
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
+        public static TimelineNodeType NewProgressInterval(ProgressIntervalProps item) => new ProgressInterval(item);
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
+        public static TimelineNodeType NewScheduleRevisedEvent(ScheduleRevisedEventProps item) => new ScheduleRevisedEvent(item);
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
+        public static TimelineNodeType NewEngineEvent(EngineEventProps item) => new EngineEvent(item);
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 5)]
+        public static TimelineNodeType NewScheduleRevisionGroup(ScheduleRevisionGroupProps item) => new ScheduleRevisionGroup(item);
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 6)]
+        public static TimelineNodeType NewScheduleRevision(ScheduleRevisionProps item) => new ScheduleRevision(item);
+
+        public int Tag => this._tag;
+
+        public bool IsPeriodRoot => this._tag == 0;
+        public bool IsTimelineInstant => this._tag == 1;
+        public bool IsProgressInterval => this._tag == 2;
+        public bool IsScheduleRevisedEvent => this._tag == 3;
+        public bool IsEngineEvent => this._tag == 4;
+        public bool IsScheduleRevisionGroup => this._tag == 5;
+        public bool IsScheduleRevision => this._tag == 6;
+
+        /// <summary>The case's payload, null for PeriodRoot.</summary>
+        internal virtual object Payload => null;
+
+        public int GetHashCode(IEqualityComparer comp) =>
+            this.Payload == null ? this._tag : TimelineHash.Combine(this._tag, TimelineHash.Of(comp, this.Payload));
+
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+        public bool Equals(object obj, IEqualityComparer comp) =>
+            obj is TimelineNodeType that && that._tag == this._tag && TimelineHash.Eq(comp, this.Payload, that.Payload);
+
+        public bool Equals(TimelineNodeType obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+
+        public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+
+        [Serializable]
+        public class TimelineInstant : TimelineNodeType
+        {
+            internal readonly TimelineInstantProps item;
+            internal TimelineInstant(TimelineInstantProps item) : base(1) { this.item = item; }
+            [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
+            public TimelineInstantProps Item => this.item;
+            internal override object Payload => this.item;
+        }
+
+        [Serializable]
+        public class ProgressInterval : TimelineNodeType
+        {
+            internal readonly ProgressIntervalProps item;
+            internal ProgressInterval(ProgressIntervalProps item) : base(2) { this.item = item; }
+            [CompilationMapping(SourceConstructFlags.Field, 2, 0)]
+            public ProgressIntervalProps Item => this.item;
+            internal override object Payload => this.item;
+        }
+
+        [Serializable]
+        public class ScheduleRevisedEvent : TimelineNodeType
+        {
+            internal readonly ScheduleRevisedEventProps item;
+            internal ScheduleRevisedEvent(ScheduleRevisedEventProps item) : base(3) { this.item = item; }
+            [CompilationMapping(SourceConstructFlags.Field, 3, 0)]
+            public ScheduleRevisedEventProps Item => this.item;
+            internal override object Payload => this.item;
+        }
+
+        [Serializable]
+        public class EngineEvent : TimelineNodeType
+        {
+            internal readonly EngineEventProps item;
+            internal EngineEvent(EngineEventProps item) : base(4) { this.item = item; }
+            [CompilationMapping(SourceConstructFlags.Field, 4, 0)]
+            public EngineEventProps Item => this.item;
+            internal override object Payload => this.item;
+        }
+
+        [Serializable]
+        public class ScheduleRevisionGroup : TimelineNodeType
+        {
+            internal readonly ScheduleRevisionGroupProps item;
+            internal ScheduleRevisionGroup(ScheduleRevisionGroupProps item) : base(5) { this.item = item; }
+            [CompilationMapping(SourceConstructFlags.Field, 5, 0)]
+            public ScheduleRevisionGroupProps Item => this.item;
+            internal override object Payload => this.item;
+        }
+
+        [Serializable]
+        public class ScheduleRevision : TimelineNodeType
+        {
+            internal readonly ScheduleRevisionProps item;
+            internal ScheduleRevision(ScheduleRevisionProps item) : base(6) { this.item = item; }
+            [CompilationMapping(SourceConstructFlags.Field, 6, 0)]
+            public ScheduleRevisionProps Item => this.item;
+            internal override object Payload => this.item;
+        }
+    }
+
+    /// <summary>
+    /// One row of the timeline: arf its id (its index in Timeline.nodes and the id the timeline list box
+    /// selects), arg what it shows, the period it belongs to, the instants it spans (equal for an event;
+    /// for a progress interval or revised event the same as its payload's apf/apg), its parent's id
+    /// (ValueNone for a period root) and its children in timeline order (a revised event's children are
+    /// its revision groups, a group's children its revisions). Structural equality.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class TimelineNode : IEquatable<TimelineNode>, IStructuralEquatable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int arf { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public TimelineNodeType arg { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public int periodId { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public int startInstant { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public int finishInstant { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 5)] public FSharpValueOption<int> parentId { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 6)] public TimelineNode[] children { get; }
+
+        public TimelineNode(int arf, TimelineNodeType arg, int periodId, int startInstant, int finishInstant, FSharpValueOption<int> parentId, TimelineNode[] children)
+        {
+            this.arf = arf;
+            this.arg = arg;
+            this.periodId = periodId;
+            this.startInstant = startInstant;
+            this.finishInstant = finishInstant;
+            this.parentId = parentId;
+            this.children = children;
+        }
+
+        public int GetHashCode(IEqualityComparer comp)
+        {
+            int h = TimelineHash.Combine(0, TimelineHash.Of(comp, this.children));
+            h = TimelineHash.Combine(h, this.parentId.GetHashCode(comp));
+            h = TimelineHash.Combine(h, this.finishInstant);
+            h = TimelineHash.Combine(h, this.startInstant);
+            h = TimelineHash.Combine(h, this.periodId);
+            h = TimelineHash.Combine(h, TimelineHash.Of(comp, this.arg));
+            return TimelineHash.Combine(h, this.arf);
+        }
+
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+        public bool Equals(object obj, IEqualityComparer comp) =>
+            obj is TimelineNode that
+            && this.arf == that.arf && TimelineHash.Eq(comp, this.arg, that.arg) && this.periodId == that.periodId
+            && this.startInstant == that.startInstant && this.finishInstant == that.finishInstant
+            && this.parentId.Equals(that.parentId, comp) && TimelineHash.Eq(comp, this.children, that.children);
+
+        public bool Equals(TimelineNode obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+
+        public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+    }
+
+    /// <summary>
+    /// The event nodes of one period, each array in timeline order: ark all of them (period root excluded),
+    /// arl the timeline instants, arm the progress intervals, arn the schedule-revised events, aro the
+    /// engine events.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class TimelineEventNodes
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public TypedIndexArray<TimelineNode> ark { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public TimelineNode[] arl { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public TimelineNode[] arm { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public TimelineNode[] arn { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public TimelineNode[] aro { get; }
+
+        public TimelineEventNodes(TypedIndexArray<TimelineNode> ark, TimelineNode[] arl, TimelineNode[] arm, TimelineNode[] arn, TimelineNode[] aro)
+        {
+            this.ark = ark;
+            this.arl = arl;
+            this.arm = arm;
+            this.arn = arn;
+            this.aro = aro;
+        }
+    }
+
+    /// <summary>
+    /// The timeline of a partitioned dataset (PartitionedDataset.cad): every node by id (nodes[i].arf == i),
+    /// each period's root node and event nodes by period id, the largest push/pull of the target finish over
+    /// its nodes (minutes; 0 when nothing moved it), and the partition scheme it was built with. Built once
+    /// per analysis and compared by reference.
+    /// </summary>
+    [Serializable]
+    [ReferenceEquality]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class Timeline
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public TypedIndexArray<TimelineNode> nodes { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<TimelineNode> periodRoots { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<TimelineEventNodes> timelineEventNodesByPeriod { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public int maxPushPullSize { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public TimelinePartitionScheme partitionScheme { get; }
+
+        public Timeline(TypedIndexArray<TimelineNode> nodes, TypedIndexArray<TimelineNode> periodRoots, TypedIndexArray<TimelineEventNodes> timelineEventNodesByPeriod, int maxPushPullSize, TimelinePartitionScheme partitionScheme)
+        {
+            this.nodes = nodes;
+            this.periodRoots = periodRoots;
+            this.timelineEventNodesByPeriod = timelineEventNodesByPeriod;
+            this.maxPushPullSize = maxPushPullSize;
+            this.partitionScheme = partitionScheme;
+        }
+    }
+
+    /// <summary>
+    /// A selected point of a timeline: the timeline, arq the selected node's id and arr the selected instant
+    /// (which may lie anywhere within the node). Equal when the timeline is the same object and the id and
+    /// instant are equal.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class TimelineNodePtr : IEquatable<TimelineNodePtr>, IStructuralEquatable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public Timeline timeline { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public int arq { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public int arr { get; }
+
+        public TimelineNodePtr(Timeline timeline, int arq, int arr)
+        {
+            this.timeline = timeline;
+            this.arq = arq;
+            this.arr = arr;
+        }
+
+        /// <summary>The node the pointer selects.</summary>
+        public TimelineNode Node => this.timeline.nodes.rawArrayUnsafe[this.arq];
+
+        public int GetHashCode(IEqualityComparer comp) =>
+            TimelineHash.Combine(TimelineHash.Combine(TimelineHash.Combine(0, this.arr), this.arq), this.timeline == null ? 0 : RuntimeHelpers.GetHashCode(this.timeline));
+
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+        public bool Equals(TimelineNodePtr obj) =>
+            obj != null && ReferenceEquals(this.timeline, obj.timeline) && this.arq == obj.arq && this.arr == obj.arr;
+
+        public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as TimelineNodePtr);
+
+        public override bool Equals(object obj) => this.Equals(obj as TimelineNodePtr);
+    }
+
+    /// <summary>
+    /// A point of the simulation behind a timeline: art the diff (period) id and eventIdx the number of that
+    /// DiffSimulation's events played back to reach it. The schedule caches key their inputs and outputs on
+    /// art. Structural equality and ordering.
+    /// </summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class TimelineEventPtr : IEquatable<TimelineEventPtr>, IStructuralEquatable, IComparable<TimelineEventPtr>, IComparable, IStructuralComparable
+    {
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int art { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public int eventIdx { get; }
+
+        public TimelineEventPtr(int art, int eventIdx)
+        {
+            this.art = art;
+            this.eventIdx = eventIdx;
+        }
+
+        public int CompareTo(TimelineEventPtr obj)
+        {
+            if (obj == null) return 1;
+            int c = this.art.CompareTo(obj.art);
+            return c != 0 ? c : this.eventIdx.CompareTo(obj.eventIdx);
+        }
+
+        public int CompareTo(object obj) => this.CompareTo((TimelineEventPtr)obj);
+
+        public int CompareTo(object obj, IComparer comp) => this.CompareTo((TimelineEventPtr)obj);
+
+        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, this.eventIdx), this.art);
+
+        public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+        public bool Equals(TimelineEventPtr obj) => obj != null && this.art == obj.art && this.eventIdx == obj.eventIdx;
+
+        public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as TimelineEventPtr);
+
+        public override bool Equals(object obj) => this.Equals(obj as TimelineEventPtr);
+    }
+
+    /// <summary>Queries over a Timeline and the revision sort keys of the timeline list.</summary>
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static class TimelineModule
+    {
+        /// <summary>
+        /// How the revisions of each kind are ordered in the timeline list: 26 (key, direction) levels,
+        /// ckv..clu, in SyntheticEventKind order — StructureChanged 3 (ckv ckw ckx), CalendarEdited 1 (cky),
+        /// CalendarReassigned 2 (ckz cla), ActivityTypeChanged 2 (clb clc), ConstraintChanged 2 (cld cle),
+        /// ActualStartImproperlyChanged 2 (clf clg), ActualFinishImproperlyChanged 2 (clh cli),
+        /// ForecastDurationChanged 3 (clj clk cll), SuspendResumeChanged 2 (clm cln), ActivityWbsNodeChanged 2
+        /// (clo clp), ActivityNameChanged 2 (clq clr), LagChanged 3 (cls clt clu). The PascalCase properties
+        /// are the views the sort-settings bindings show (Program.5.cs): each kind's key labels, and each
+        /// level's key as a position in the kind's key array and its direction as a bool. Structural equality.
+        /// </summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class RevisionSortKeys : IEquatable<RevisionSortKeys>, IStructuralEquatable
+        {
+            /// <summary>Number of levels of each kind, by SyntheticEventKind tag.</summary>
+            internal static readonly int[] levelsOfKind = { 3, 1, 2, 2, 2, 2, 2, 3, 2, 2, 2, 3 };
+
+            /// <summary>Position of each kind's first level among the 26, by SyntheticEventKind tag.</summary>
+            internal static readonly int[] firstLevelOfKind = { 0, 3, 4, 6, 8, 10, 12, 14, 17, 19, 21, 23 };
+
+            internal readonly ValueTuple<RevisionKey, RevisionKeyDirection>[] levels;
+
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public ValueTuple<RevisionKey, RevisionKeyDirection> ckv => this.levels[0];
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public ValueTuple<RevisionKey, RevisionKeyDirection> ckw => this.levels[1];
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public ValueTuple<RevisionKey, RevisionKeyDirection> ckx => this.levels[2];
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public ValueTuple<RevisionKey, RevisionKeyDirection> cky => this.levels[3];
+            [CompilationMapping(SourceConstructFlags.Field, 4)] public ValueTuple<RevisionKey, RevisionKeyDirection> ckz => this.levels[4];
+            [CompilationMapping(SourceConstructFlags.Field, 5)] public ValueTuple<RevisionKey, RevisionKeyDirection> cla => this.levels[5];
+            [CompilationMapping(SourceConstructFlags.Field, 6)] public ValueTuple<RevisionKey, RevisionKeyDirection> clb => this.levels[6];
+            [CompilationMapping(SourceConstructFlags.Field, 7)] public ValueTuple<RevisionKey, RevisionKeyDirection> clc => this.levels[7];
+            [CompilationMapping(SourceConstructFlags.Field, 8)] public ValueTuple<RevisionKey, RevisionKeyDirection> cld => this.levels[8];
+            [CompilationMapping(SourceConstructFlags.Field, 9)] public ValueTuple<RevisionKey, RevisionKeyDirection> cle => this.levels[9];
+            [CompilationMapping(SourceConstructFlags.Field, 10)] public ValueTuple<RevisionKey, RevisionKeyDirection> clf => this.levels[10];
+            [CompilationMapping(SourceConstructFlags.Field, 11)] public ValueTuple<RevisionKey, RevisionKeyDirection> clg => this.levels[11];
+            [CompilationMapping(SourceConstructFlags.Field, 12)] public ValueTuple<RevisionKey, RevisionKeyDirection> clh => this.levels[12];
+            [CompilationMapping(SourceConstructFlags.Field, 13)] public ValueTuple<RevisionKey, RevisionKeyDirection> cli => this.levels[13];
+            [CompilationMapping(SourceConstructFlags.Field, 14)] public ValueTuple<RevisionKey, RevisionKeyDirection> clj => this.levels[14];
+            [CompilationMapping(SourceConstructFlags.Field, 15)] public ValueTuple<RevisionKey, RevisionKeyDirection> clk => this.levels[15];
+            [CompilationMapping(SourceConstructFlags.Field, 16)] public ValueTuple<RevisionKey, RevisionKeyDirection> cll => this.levels[16];
+            [CompilationMapping(SourceConstructFlags.Field, 17)] public ValueTuple<RevisionKey, RevisionKeyDirection> clm => this.levels[17];
+            [CompilationMapping(SourceConstructFlags.Field, 18)] public ValueTuple<RevisionKey, RevisionKeyDirection> cln => this.levels[18];
+            [CompilationMapping(SourceConstructFlags.Field, 19)] public ValueTuple<RevisionKey, RevisionKeyDirection> clo => this.levels[19];
+            [CompilationMapping(SourceConstructFlags.Field, 20)] public ValueTuple<RevisionKey, RevisionKeyDirection> clp => this.levels[20];
+            [CompilationMapping(SourceConstructFlags.Field, 21)] public ValueTuple<RevisionKey, RevisionKeyDirection> clq => this.levels[21];
+            [CompilationMapping(SourceConstructFlags.Field, 22)] public ValueTuple<RevisionKey, RevisionKeyDirection> clr => this.levels[22];
+            [CompilationMapping(SourceConstructFlags.Field, 23)] public ValueTuple<RevisionKey, RevisionKeyDirection> cls => this.levels[23];
+            [CompilationMapping(SourceConstructFlags.Field, 24)] public ValueTuple<RevisionKey, RevisionKeyDirection> clt => this.levels[24];
+            [CompilationMapping(SourceConstructFlags.Field, 25)] public ValueTuple<RevisionKey, RevisionKeyDirection> clu => this.levels[25];
+
+            public RevisionSortKeys(
+                ValueTuple<RevisionKey, RevisionKeyDirection> ckv, ValueTuple<RevisionKey, RevisionKeyDirection> ckw, ValueTuple<RevisionKey, RevisionKeyDirection> ckx,
+                ValueTuple<RevisionKey, RevisionKeyDirection> cky,
+                ValueTuple<RevisionKey, RevisionKeyDirection> ckz, ValueTuple<RevisionKey, RevisionKeyDirection> cla,
+                ValueTuple<RevisionKey, RevisionKeyDirection> clb, ValueTuple<RevisionKey, RevisionKeyDirection> clc,
+                ValueTuple<RevisionKey, RevisionKeyDirection> cld, ValueTuple<RevisionKey, RevisionKeyDirection> cle,
+                ValueTuple<RevisionKey, RevisionKeyDirection> clf, ValueTuple<RevisionKey, RevisionKeyDirection> clg,
+                ValueTuple<RevisionKey, RevisionKeyDirection> clh, ValueTuple<RevisionKey, RevisionKeyDirection> cli,
+                ValueTuple<RevisionKey, RevisionKeyDirection> clj, ValueTuple<RevisionKey, RevisionKeyDirection> clk, ValueTuple<RevisionKey, RevisionKeyDirection> cll,
+                ValueTuple<RevisionKey, RevisionKeyDirection> clm, ValueTuple<RevisionKey, RevisionKeyDirection> cln,
+                ValueTuple<RevisionKey, RevisionKeyDirection> clo, ValueTuple<RevisionKey, RevisionKeyDirection> clp,
+                ValueTuple<RevisionKey, RevisionKeyDirection> clq, ValueTuple<RevisionKey, RevisionKeyDirection> clr,
+                ValueTuple<RevisionKey, RevisionKeyDirection> cls, ValueTuple<RevisionKey, RevisionKeyDirection> clt, ValueTuple<RevisionKey, RevisionKeyDirection> clu)
+                : this(new[] { ckv, ckw, ckx, cky, ckz, cla, clb, clc, cld, cle, clf, clg, clh, cli, clj, clk, cll, clm, cln, clo, clp, clq, clr, cls, clt, clu })
+            {
+            }
+
+            private RevisionSortKeys(ValueTuple<RevisionKey, RevisionKeyDirection>[] levels)
+            {
+                this.levels = levels;
+            }
+
+            /// <summary>Position among the 26 levels of level keyNum (1-based) of a kind; throws for a level the kind does not have.</summary>
+            internal static int levelIndex(SyntheticEventKind kind, int keyNum)
+            {
+                if (keyNum < 1 || keyNum > levelsOfKind[kind.Tag])
+                {
+                    throw new ArgumentOutOfRangeException(nameof(keyNum), keyNum, $"{kind} has {levelsOfKind[kind.Tag]} sort levels");
+                }
+                return firstLevelOfKind[kind.Tag] + keyNum - 1;
+            }
+
+            /// <summary>A copy with level keyNum of a kind replaced.</summary>
+            internal RevisionSortKeys withLevel(SyntheticEventKind kind, int keyNum, Func<ValueTuple<RevisionKey, RevisionKeyDirection>, ValueTuple<RevisionKey, RevisionKeyDirection>> change)
+            {
+                var copy = (ValueTuple<RevisionKey, RevisionKeyDirection>[])this.levels.Clone();
+                int i = levelIndex(kind, keyNum);
+                copy[i] = change(copy[i]);
+                return new RevisionSortKeys(copy);
+            }
+
+            private static int indexOf(RevisionKey[] keys, ValueTuple<RevisionKey, RevisionKeyDirection> level)
+            {
+                for (int i = 0; i < keys.Length; i++)
+                {
+                    if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(keys[i], level.Item1)) return i;
+                }
+                throw new KeyNotFoundException("the sort key is not one of the kind's keys");
+            }
+
+            private static bool isAscending(ValueTuple<RevisionKey, RevisionKeyDirection> level) =>
+                LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(level.Item2, RevisionKeyDirection.Ascending);
+
+            public string[] NetworkRevisedKeys => Program.networkRevisedKeyLabels;
+            public int NetworkRevised1Index => indexOf(Program.networkRevisedKeys, this.ckv);
+            public bool NetworkRevised1IsAscending => isAscending(this.ckv);
+            public int NetworkRevised2Index => indexOf(Program.networkRevisedKeys, this.ckw);
+            public bool NetworkRevised2IsAscending => isAscending(this.ckw);
+            public int NetworkRevised3Index => indexOf(Program.networkRevisedKeys, this.ckx);
+            public bool NetworkRevised3IsAscending => isAscending(this.ckx);
+
+            public string[] CalendarDefinitionRevisedKeys => Program.calendarDefinitionRevisedKeyLabels;
+            public int CalendarDefinitionRevised1Index => indexOf(Program.calendarDefinitionRevisedKeys, this.cky);
+            public bool CalendarDefinitionRevised1IsAscending => isAscending(this.cky);
+
+            public string[] CalendarAssignmentRevisedKeys => Program.activityBeforeAfterFloatLabels;
+            public int CalendarAssignmentRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.ckz);
+            public bool CalendarAssignmentRevised1IsAscending => isAscending(this.ckz);
+            public int CalendarAssignmentRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cla);
+            public bool CalendarAssignmentRevised2IsAscending => isAscending(this.cla);
+
+            public string[] ActivityTypeRevisedKeys => Program.activityBeforeAfterFloatLabels;
+            public int ActivityTypeRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clb);
+            public bool ActivityTypeRevised1IsAscending => isAscending(this.clb);
+            public int ActivityTypeRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clc);
+            public bool ActivityTypeRevised2IsAscending => isAscending(this.clc);
+
+            public string[] ConstraintRevisedKeys => Program.activityBeforeAfterFloatLabels;
+            public int ConstraintRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cld);
+            public bool ConstraintRevised1IsAscending => isAscending(this.cld);
+            public int ConstraintRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cle);
+            public bool ConstraintRevised2IsAscending => isAscending(this.cle);
+
+            public string[] ActualStartRevisedKeys => Program.activityBeforeAfterFloatLabels;
+            public int ActualStartRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clf);
+            public bool ActualStartRevised1IsAscending => isAscending(this.clf);
+            public int ActualStartRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clg);
+            public bool ActualStartRevised2IsAscending => isAscending(this.clg);
+
+            public string[] ActualFinishRevisedKeys => Program.activityBeforeAfterFloatLabels;
+            public int ActualFinishRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clh);
+            public bool ActualFinishRevised1IsAscending => isAscending(this.clh);
+            public int ActualFinishRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cli);
+            public bool ActualFinishRevised2IsAscending => isAscending(this.cli);
+
+            public string[] ForecastDurationChangedKeys => Program.forecastDurationChangedKeyLabels;
+            public int ForecastDurationChanged1Index => indexOf(Program.forecastDurationChangedKeys, this.clj);
+            public bool ForecastDurationChanged1IsAscending => isAscending(this.clj);
+            public int ForecastDurationChanged2Index => indexOf(Program.forecastDurationChangedKeys, this.clk);
+            public bool ForecastDurationChanged2IsAscending => isAscending(this.clk);
+            public int ForecastDurationChanged3Index => indexOf(Program.forecastDurationChangedKeys, this.cll);
+            public bool ForecastDurationChanged3IsAscending => isAscending(this.cll);
+
+            public string[] SuspedResumeRevisedKeys => Program.activityBeforeAfterFloatLabels;
+            public int SuspedResumeRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clm);
+            public bool SuspedResumeRevised1IsAscending => isAscending(this.clm);
+            public int SuspedResumeRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cln);
+            public bool SuspedResumeRevised2IsAscending => isAscending(this.cln);
+
+            public string[] WbsAssignmentRevisedKeys => Program.activityBeforeAfterFloatLabels;
+            public int WbsAssignmentRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clo);
+            public bool WbsAssignmentRevised1IsAscending => isAscending(this.clo);
+            public int WbsAssignmentRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clp);
+            public bool WbsAssignmentRevised2IsAscending => isAscending(this.clp);
+
+            public string[] ActivityNameChangedKeys => Program.activityBeforeAfterFloatLabels;
+            public int ActivityNameChanged1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clq);
+            public bool ActivityNameChanged1IsAscending => isAscending(this.clq);
+            public int ActivityNameChanged2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clr);
+            public bool ActivityNameChanged2IsAscending => isAscending(this.clr);
+
+            public string[] LagChangedKeys => Program.lagChangedKeyLabels;
+            public int LagChanged1Index => indexOf(Program.lagChangedKeys, this.cls);
+            public bool LagChanged1IsAscending => isAscending(this.cls);
+            public int LagChanged2Index => indexOf(Program.lagChangedKeys, this.clt);
+            public bool LagChanged2IsAscending => isAscending(this.clt);
+            public int LagChanged3Index => indexOf(Program.lagChangedKeys, this.clu);
+            public bool LagChanged3IsAscending => isAscending(this.clu);
+
+            public int GetHashCode(IEqualityComparer comp)
+            {
+                int h = 0;
+                for (int i = this.levels.Length - 1; i >= 0; i--)
+                {
+                    h = TimelineHash.Combine(h, TimelineHash.Combine(TimelineHash.Of(comp, this.levels[i].Item2), TimelineHash.Of(comp, this.levels[i].Item1)));
+                }
+                return h;
+            }
+
+            public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+            public bool Equals(object obj, IEqualityComparer comp)
+            {
+                if (!(obj is RevisionSortKeys that)) return false;
+                for (int i = 0; i < this.levels.Length; i++)
+                {
+                    if (!TimelineHash.Eq(comp, this.levels[i].Item1, that.levels[i].Item1) || !TimelineHash.Eq(comp, this.levels[i].Item2, that.levels[i].Item2)) return false;
+                }
+                return true;
+            }
+
+            public bool Equals(RevisionSortKeys obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+
+            public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+        }
+
+        /// <summary>The keys with level keyNum (1-based) of a kind sorting by key instead, its direction kept.</summary>
+        public static RevisionSortKeys updateRevisionKey(SyntheticEventKind kind, int keyNum, RevisionKey key, RevisionSortKeys keys) =>
+            keys.withLevel(kind, keyNum, level => (key, level.Item2));
+
+        /// <summary>The keys with level keyNum (1-based) of a kind sorting in direction dir, its key kept.</summary>
+        public static RevisionSortKeys updateRevisionKeyDirection(SyntheticEventKind kind, int keyNum, RevisionKeyDirection dir, RevisionSortKeys keys) =>
+            keys.withLevel(kind, keyNum, level => (level.Item1, dir));
+
+        /// <summary>Reorders the revision rows of a kind in the timeline list by the sort keys.</summary>
+        public static Unit sortRevisionKind(Controls.SuperListBoxController listBox, SyntheticEventKind kind, RevisionSortKeys keys, Timeline timeline) =>
+            throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (sortRevisionKind)");
+
+        /// <summary>The point of the diff's simulation that a timeline event pointer stands for.</summary>
+        public static Simulation.SimulationPtr convertToSimPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineEventPtr ptr) =>
+            throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (convertToSimPtr)");
+
+        /// <summary>The node the list shows for a node: the node itself, or its nearest collapsed ancestor.</summary>
+        public static TimelineNode bubbleUpCollapsed(Timeline timeline, TimelineNode node) =>
+            throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (bubbleUpCollapsed)");
+
+        public static int getStartInstant(TimelineNode node) => node.startInstant;
+
+        public static int getFinishInstant(TimelineNode node) => node.finishInstant;
+
+        /// <summary>Finish minus start: 0 for an event.</summary>
+        public static int getLength(TimelineNode node) => node.finishInstant - node.startInstant;
+
+        public static int getPeriodId(TimelineNode node) => node.periodId;
+
+        /// <summary>The synthetic batch id of a schedule-revised event, revision group or revision node; ValueNone for any other node.</summary>
+        public static FSharpValueOption<int> tryGetBatchId(TimelineNode node)
+        {
+            switch (node.arg)
+            {
+                case TimelineNodeType.ScheduleRevisedEvent revised:
+                    return FSharpValueOption<int>.NewValueSome(revised.item.aqo);
+                case TimelineNodeType.ScheduleRevisionGroup group:
+                    return FSharpValueOption<int>.NewValueSome(group.item.batchId);
+                case TimelineNodeType.ScheduleRevision revision:
+                    return FSharpValueOption<int>.NewValueSome(revision.item.batchId);
+                default:
+                    return FSharpValueOption<int>.ValueNone;
+            }
+        }
+
+        /// <summary>True when the instant lies strictly inside the node: start &lt; instant &lt; finish, so never for an event.</summary>
+        public static bool containsInstantExclusive(int instant, TimelineNode node) =>
+            node.startInstant < instant && instant < node.finishInstant;
+
+        private static bool containsInstantInclusive(int instant, TimelineNode node) =>
+            node.startInstant <= instant && instant <= node.finishInstant;
+
+        /// <summary>
+        /// The progress-interval nodes whose span includes the instant, bounds included, in timeline order:
+        /// one inside an interval, two or three on a boundary (three when a zero-length interval sits on it).
+        /// </summary>
+        public static TimelineNode[] getProgressIntervalNodesIntersectingInstant(int instant, Timeline timeline)
+        {
+            var found = new List<TimelineNode>();
+            foreach (var period in timeline.timelineEventNodesByPeriod.rawArrayUnsafe)
+            {
+                foreach (var node in period.arm)
+                {
+                    if (containsInstantInclusive(instant, node)) found.Add(node);
+                }
+            }
+            return found.ToArray();
+        }
+
+        /// <summary>The schedule-revised event node of a period with the given synthetic batch id, if the period has one.</summary>
+        public static FSharpValueOption<TimelineNode> getScheduleRevisedEventNodeWithSyntheticBatchId(int periodId, int batchId, Timeline timeline)
+        {
+            var periods = timeline.timelineEventNodesByPeriod.rawArrayUnsafe;
+            if (periodId < 0 || periodId >= periods.Length) return FSharpValueOption<TimelineNode>.ValueNone;
+            foreach (var node in periods[periodId].arn)
+            {
+                if (node.arg is TimelineNodeType.ScheduleRevisedEvent revised && revised.item.aqo == batchId)
+                {
+                    return FSharpValueOption<TimelineNode>.NewValueSome(node);
+                }
+            }
+            return FSharpValueOption<TimelineNode>.ValueNone;
+        }
+
+        /// <summary>The earliest schedule-revised event node, in timeline order, whose span includes the instant.</summary>
+        public static FSharpValueOption<TimelineNode> getFirstScheduleRevisedEventNodeAtInstant(int instant, Timeline timeline)
+        {
+            var periods = timeline.timelineEventNodesByPeriod.rawArrayUnsafe;
+            for (int p = 0; p < periods.Length; p++)
+            {
+                var nodes = periods[p].arn;
+                for (int i = 0; i < nodes.Length; i++)
+                {
+                    if (containsInstantInclusive(instant, nodes[i])) return FSharpValueOption<TimelineNode>.NewValueSome(nodes[i]);
+                }
+            }
+            return FSharpValueOption<TimelineNode>.ValueNone;
+        }
+
+        /// <summary>The latest schedule-revised event node, in timeline order, whose span includes the instant.</summary>
+        public static FSharpValueOption<TimelineNode> getLastScheduleRevisedEventNodeAtInstant(int instant, Timeline timeline)
+        {
+            var periods = timeline.timelineEventNodesByPeriod.rawArrayUnsafe;
+            for (int p = periods.Length - 1; p >= 0; p--)
+            {
+                var nodes = periods[p].arn;
+                for (int i = nodes.Length - 1; i >= 0; i--)
+                {
+                    if (containsInstantInclusive(instant, nodes[i])) return FSharpValueOption<TimelineNode>.NewValueSome(nodes[i]);
+                }
+            }
+            return FSharpValueOption<TimelineNode>.ValueNone;
+        }
+
+        /// <summary>Among a revised event node's children, the revision group of the kind, if there is one.</summary>
+        public static FSharpValueOption<TimelineNode> getScheduleRevisionGroupNodeOfKind(SyntheticEventKind kind, TimelineNode revisionRootNode)
+        {
+            foreach (var child in revisionRootNode.children)
+            {
+                if (child.arg is TimelineNodeType.ScheduleRevisionGroup group && group.item.ara.Equals(kind))
+                {
+                    return FSharpValueOption<TimelineNode>.NewValueSome(child);
+                }
+            }
+            return FSharpValueOption<TimelineNode>.ValueNone;
+        }
+
+        /// <summary>
+        /// The first revision node, depth first under a period root, that revises the same element with the
+        /// same kind of revision as the given one.
+        /// </summary>
+        public static FSharpValueOption<TimelineNode> getScheduleRevisionNodeWithKindAndTarget(AnnotatedSyntheticEvent revision, TimelineNode periodRoot)
+        {
+            var pending = new Stack<TimelineNode>();
+            pending.Push(periodRoot);
+            while (pending.Count > 0)
+            {
+                var node = pending.Pop();
+                if (node.arg is TimelineNodeType.ScheduleRevision candidate
+                    && candidate.item.ard.kind.Equals(revision.kind) && candidate.item.ard.target == revision.target)
+                {
+                    return FSharpValueOption<TimelineNode>.NewValueSome(node);
+                }
+                for (int i = node.children.Length - 1; i >= 0; i--)
+                {
+                    pending.Push(node.children[i]);
+                }
+            }
+            return FSharpValueOption<TimelineNode>.ValueNone;
+        }
+    }
+
+    /// <summary>
+    /// The setters behind the sort-settings bindings (Program.5.cs): each turns the value the view wrote (a
+    /// position in the kind's key array, or ascending as a bool) into the message that changes that level.
+    /// The model is not read.
+    /// </summary>
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static class RevisionSortKeyModule
+    {
+        private static Program.Msg key(SyntheticEventKind kind, int keyNum, RevisionKey[] keys, int idx) =>
+            Program.Msg.NewChangeRevisionSortKey(kind, keyNum, keys[idx]);
+
+        private static Program.Msg dir(SyntheticEventKind kind, int keyNum, bool isAscending) =>
+            Program.Msg.NewChangeRevisionSortKeyDirection(kind, keyNum, isAscending ? RevisionKeyDirection.Ascending : RevisionKeyDirection.Descending);
+
+        public static Program.Msg SetNetworkRevised1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.StructureChangedKind, 1, Program.networkRevisedKeys, v);
+        public static Program.Msg SetNetworkRevised1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.StructureChangedKind, 1, v);
+        public static Program.Msg SetNetworkRevised2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.StructureChangedKind, 2, Program.networkRevisedKeys, v);
+        public static Program.Msg SetNetworkRevised2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.StructureChangedKind, 2, v);
+        public static Program.Msg SetNetworkRevised3Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.StructureChangedKind, 3, Program.networkRevisedKeys, v);
+        public static Program.Msg SetNetworkRevised3IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.StructureChangedKind, 3, v);
+
+        public static Program.Msg SetCalendarDefinitionRevised1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.CalendarEditedKind, 1, Program.calendarDefinitionRevisedKeys, v);
+        public static Program.Msg SetCalendarDefinitionRevised1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.CalendarEditedKind, 1, v);
+
+        public static Program.Msg SetCalendarAssignmentRevised1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.CalendarReassignedKind, 1, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetCalendarAssignmentRevised1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.CalendarReassignedKind, 1, v);
+        public static Program.Msg SetCalendarAssignmentRevised2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.CalendarReassignedKind, 2, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetCalendarAssignmentRevised2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.CalendarReassignedKind, 2, v);
+
+        public static Program.Msg SetActivityTypeRevised1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActivityTypeChangedKind, 1, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetActivityTypeRevised1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActivityTypeChangedKind, 1, v);
+        public static Program.Msg SetActivityTypeRevised2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActivityTypeChangedKind, 2, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetActivityTypeRevised2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActivityTypeChangedKind, 2, v);
+
+        public static Program.Msg SetConstraintRevised1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ConstraintChangedKind, 1, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetConstraintRevised1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ConstraintChangedKind, 1, v);
+        public static Program.Msg SetConstraintRevised2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ConstraintChangedKind, 2, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetConstraintRevised2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ConstraintChangedKind, 2, v);
+
+        public static Program.Msg SetActualStartRevised1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActualStartImproperlyChangedKind, 1, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetActualStartRevised1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActualStartImproperlyChangedKind, 1, v);
+        public static Program.Msg SetActualStartRevised2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActualStartImproperlyChangedKind, 2, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetActualStartRevised2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActualStartImproperlyChangedKind, 2, v);
+
+        public static Program.Msg SetActualFinishRevised1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActualFinishImproperlyChangedKind, 1, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetActualFinishRevised1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActualFinishImproperlyChangedKind, 1, v);
+        public static Program.Msg SetActualFinishRevised2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActualFinishImproperlyChangedKind, 2, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetActualFinishRevised2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActualFinishImproperlyChangedKind, 2, v);
+
+        public static Program.Msg SetForecastDurationChanged1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ForecastDurationChangedKind, 1, Program.forecastDurationChangedKeys, v);
+        public static Program.Msg SetForecastDurationChanged1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ForecastDurationChangedKind, 1, v);
+        public static Program.Msg SetForecastDurationChanged2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ForecastDurationChangedKind, 2, Program.forecastDurationChangedKeys, v);
+        public static Program.Msg SetForecastDurationChanged2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ForecastDurationChangedKind, 2, v);
+        public static Program.Msg SetForecastDurationChanged3Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ForecastDurationChangedKind, 3, Program.forecastDurationChangedKeys, v);
+        public static Program.Msg SetForecastDurationChanged3IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ForecastDurationChangedKind, 3, v);
+
+        public static Program.Msg SetSuspedResumeRevised1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.SuspendResumeChangedKind, 1, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetSuspedResumeRevised1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.SuspendResumeChangedKind, 1, v);
+        public static Program.Msg SetSuspedResumeRevised2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.SuspendResumeChangedKind, 2, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetSuspedResumeRevised2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.SuspendResumeChangedKind, 2, v);
+
+        public static Program.Msg SetWbsAssignmentRevised1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActivityWbsNodeChangedKind, 1, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetWbsAssignmentRevised1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActivityWbsNodeChangedKind, 1, v);
+        public static Program.Msg SetWbsAssignmentRevised2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActivityWbsNodeChangedKind, 2, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetWbsAssignmentRevised2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActivityWbsNodeChangedKind, 2, v);
+
+        public static Program.Msg SetActivityNameChanged1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActivityNameChangedKind, 1, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetActivityNameChanged1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActivityNameChangedKind, 1, v);
+        public static Program.Msg SetActivityNameChanged2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.ActivityNameChangedKind, 2, Program.activityBeforeAfterFloatKeys, v);
+        public static Program.Msg SetActivityNameChanged2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.ActivityNameChangedKind, 2, v);
+
+        public static Program.Msg SetLagChanged1Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.LagChangedKind, 1, Program.lagChangedKeys, v);
+        public static Program.Msg SetLagChanged1IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.LagChangedKind, 1, v);
+        public static Program.Msg SetLagChanged2Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.LagChangedKind, 2, Program.lagChangedKeys, v);
+        public static Program.Msg SetLagChanged2IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.LagChangedKind, 2, v);
+        public static Program.Msg SetLagChanged3Index<a, b>(int v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => key(SyntheticEventKind.LagChangedKind, 3, Program.lagChangedKeys, v);
+        public static Program.Msg SetLagChanged3IsAscending<a, b>(bool v, Tuple<Tuple<a, b>, TimelineModule.RevisionSortKeys> m) => dir(SyntheticEventKind.LagChangedKind, 3, v);
+    }
+}
