@@ -70,7 +70,7 @@ public static partial class Program
                         return FSharpValueOption<Msg>.NewValueSome(Msg.NewSelectNetworkNode(nodeClickParameters2.nodeId));
                     }
 
-                    FSharpValueOption<TimelineNodePtr> sourceForAssumptions = item2.Assumptions.SourceForAssumptions;
+                    FSharpValueOption<TimelineNodePtr> sourceForAssumptions = item2.bun.btq;
                     int tag2 = sourceForAssumptions.Tag;
                     if (tag2 != 0)
                     {
@@ -143,7 +143,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.Display.ShowNearCritical;
+            return item2.buq.bsl;
         }
 
         internal static readonly op bbz = new op();
@@ -177,9 +177,9 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            if (item2.Display.ShowNearCritical)
+            if (item2.buq.bsl)
             {
-                return (double)item2.Display.NearCriticalThreshold / 1440.0;
+                return (double)item2.buq.bsm / 1440.0;
             }
 
             return 0.0;
@@ -216,7 +216,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return Math.Ceiling((double)item2.Display.DataDate / 1440.0);
+            return Math.Ceiling((double)item2.buq.bsn / 1440.0);
         }
 
         internal static readonly ou bcd = new ou();
@@ -234,7 +234,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.Display.CurrentColors;
+            ColorsMode colorsMode = item2.buq.bsj;
             ColorsMode wbsColors = ColorsMode.WbsColors;
             return colorsMode.Equals(wbsColors, LanguagePrimitives.GenericEqualityComparer);
         }
@@ -254,7 +254,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.Display.CurrentColors;
+            ColorsMode colorsMode = item2.buq.bsj;
             ColorsMode calendarColors = ColorsMode.CalendarColors;
             return colorsMode.Equals(calendarColors, LanguagePrimitives.GenericEqualityComparer);
         }
@@ -274,7 +274,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.Display.CurrentColors;
+            ColorsMode colorsMode = item2.buq.bsj;
             ColorsMode constraintColors = ColorsMode.ConstraintColors;
             return colorsMode.Equals(constraintColors, LanguagePrimitives.GenericEqualityComparer);
         }
@@ -294,14 +294,14 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.Display.CurrentColors;
+            ColorsMode colorsMode = item2.buq.bsj;
             ColorsMode startDateColors = ColorsMode.StartDateColors;
             if (colorsMode.Equals(startDateColors, LanguagePrimitives.GenericEqualityComparer))
             {
                 return true;
             }
 
-            colorsMode = item2.Display.CurrentColors;
+            colorsMode = item2.buq.bsj;
             ColorsMode finishDateColors = ColorsMode.FinishDateColors;
             return colorsMode.Equals(finishDateColors, LanguagePrimitives.GenericEqualityComparer);
         }
@@ -325,14 +325,14 @@ public static partial class Program
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
-                return item2.Display.Annotations.ShowDelayAnnotations;
+                return item2.buq.bso.bsd;
             }
 
             currentScreen = item.CurrentScreen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
-                return item2.Gantt.DisplayAnnotations;
+                return item2.bur.DisplayAnnotations;
             }
 
             return false;
@@ -389,14 +389,14 @@ public static partial class Program
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
-                return Msg.NewSetShowDelayAnnotations(!item2.Display.Annotations.ShowDelayAnnotations);
+                return Msg.NewSetShowDelayAnnotations(!item2.buq.bso.bsd);
             }
 
             currentScreen = item.CurrentScreen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
-                return Msg.NewSetShowDelayAnnotations(!item2.Gantt.DisplayAnnotations);
+                return Msg.NewSetShowDelayAnnotations(!item2.bur.DisplayAnnotations);
             }
 
             return Msg.NoOp;
@@ -417,7 +417,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return FSharpValueOption<AnnotationPage[]>.NewValueSome(item2.Display.Annotations.Pages);
+            return FSharpValueOption<AnnotationPage[]>.NewValueSome(item2.buq.bso.bsf);
         }
 
         internal static readonly pd bcl = new pd();
@@ -458,7 +458,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.Display.Annotations.CurrentPage;
+            return item2.buq.bso.bsg;
         }
 
         internal static readonly pf bcn = new pf();
@@ -476,7 +476,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.Display.Annotations.CurrentPage + 1;
+            return item2.buq.bso.bsg + 1;
         }
 
         internal static readonly pg bco = new pg();
@@ -494,11 +494,11 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            AnnotationState annotations = item2.Display.Annotations;
+            AnnotationState annotations = item2.buq.bso;
 
-            if (0 <= annotations.CurrentPage && annotations.CurrentPage < annotations.Pages.Length)
+            if (0 <= annotations.bsg && annotations.bsg < annotations.bsf.Length)
             {
-                return annotations.Pages[annotations.CurrentPage];
+                return annotations.bsf[annotations.bsg];
             }
             else
             {
@@ -553,7 +553,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.ActivityViewport.TargetViewport;
+            return item2.buk.bue;
         }
 
         internal static readonly pk bcs = new pk();
@@ -587,7 +587,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.ActivityViewport.IsActive;
+            return item2.buk.bug;
         }
 
         internal static readonly pm bcu = new pm();
@@ -605,7 +605,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.ActivityViewport.NearCritical;
+            return item2.buk.buh;
         }
 
         internal static readonly pn bcv = new pn();
@@ -707,7 +707,7 @@ public static partial class Program
             DatasetModel item2 = tupledArg.Item2;
             return new WbsNodeView[1]
             {
-                item2.WbsView.body
+                item2.bus.body
             };
         }
 
@@ -724,7 +724,7 @@ public static partial class Program
 
         public override int Invoke(WbsNodeView node)
         {
-            return node.activity_view_index;
+            return node.cxb;
         }
 
         internal static readonly pu bdc = new pu();
@@ -758,7 +758,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.WbsView.ConstraintViews;
+            return item2.bus.ConstraintViews;
         }
 
         internal static readonly pw bde = new pw();
@@ -776,7 +776,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.WbsView.cvs;
+            return item2.bus.cvs;
         }
 
         internal static readonly px bdf = new px();
@@ -794,7 +794,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.WbsView.TimeRanges.yearViews;
+            return item2.bus.btp.yearViews;
         }
 
         internal static readonly py bdg = new py();

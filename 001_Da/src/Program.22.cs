@@ -32,7 +32,7 @@ namespace Da {
       {
         var m = tupledArg.Item1;
         var d = tupledArg.Item2;
-        return d.views.globalActivityViews;
+        return d.bus.btj;
       }
 
       /// <summary>
@@ -56,7 +56,7 @@ namespace Da {
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         var   m = tupledArg.Item1;
         var   d = tupledArg.Item2;
-        return d.find.isEnabled;
+        return d.but.bub;
       }
 
       internal static readonly GetFindEnabled Instance = new GetFindEnabled();
@@ -75,7 +75,7 @@ namespace Da {
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         var m = tupledArg.Item1;
         var d = tupledArg.Item2;
-        return   d.find.isActive;
+        return   d.but.bua;
       }
 
       internal static readonly GetFindActive Instance = new GetFindActive();
@@ -113,7 +113,7 @@ namespace Da {
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         var m = tupledArg.Item1;
         var d = tupledArg.Item2;
-        return   ((d.find.isActive  &&  d.find.activityToFind.Tag == 1));
+        return   ((d.but.bua  &&  d.but.buc.Tag == 1));
       }
 
       internal static readonly HasActivityToFind Instance = new HasActivityToFind();
@@ -135,7 +135,7 @@ namespace Da {
         var m = tupledArg.Item1;
         var d = tupledArg.Item2;
         return ((m.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer))
-                ? Msg.NewSetIsFindActive(!d.find.isActive
+                ? Msg.NewSetIsFindActive(!d.but.bua
                                         , true)
                 : Msg.NoOp)
         ;
@@ -173,7 +173,7 @@ namespace Da {
         // ValueSome activity maps to ValueSome of its handle and ValueNone passes through
         // unchanged, so a view with no activity to find receives ValueNone rather than a handle
         // from an empty value.
-        return (ValueOption.Map<Annotations.ActivityToFind, Da.Shared.ElementHandle>(Program.GetActivityHandle.Instance, d.find.activityToFind));
+        return (ValueOption.Map<Annotations.ActivityToFind, Da.Shared.ElementHandle>(Program.GetActivityHandle.Instance, d.but.buc));
       }
 
       internal static readonly GetActivityToFindHandle Instance = new GetActivityToFindHandle();
@@ -462,7 +462,7 @@ namespace Da {
       {}
 
       public override string Invoke(Annotations.DatasetModel d) {
-        return (d.datasetPath);
+        return (d.buj);
       }
 
       internal static readonly GetDatasetPath Instance = new GetDatasetPath();

@@ -30,7 +30,7 @@ namespace Da {
     /// Ranking is by order of the list, lowest to highest.
     /// </summary>
     public static Shared.LabelsMode[] labelModes { get; } =
-      new Shared.LabelsMode[] { never, index, hour, day, month, year }
+      new Shared.LabelsMode[] { noLabels, activityIds, activityIdsAndNames }
         .OrderByDescending(it => it.start())
         .ToArray();
 
@@ -38,7 +38,7 @@ namespace Da {
     /// Ranking is by order of the list, lowest to highest.
     /// </summary>
     public static Shared.ColorsMode[] colorModes { get; } =
-      new Shared.ColorsMode[] { gradientCheckAll, gradientCheckOne, gradient }
+      new Shared.ColorsMode[] { noColors, wbsColors, calendarColors, constraintColors, startDateColors, finishDateColors }
         .OrderByDescending(it => it.start())
         .ToArray();
 
@@ -130,11 +130,11 @@ namespace Da {
       return ListModule.OfArray(new[]
       {
         Binding.oneWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, string, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, string>(m => m.Item2.code))
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, string>(m => m.Item2.cxc))
           .Invoke("Code"),
 
         Binding.twoWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool>(m => m.Item2.isExpanded),
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool>(m => m.Item2.cxd),
             FuncConvert.FromFunc<bool, Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>((isExpanded, m) => Msg.ToggleExpansion),
             null)
           .Invoke("IsExpanded"),
@@ -147,21 +147,21 @@ namespace Da {
         // We don't need to bind the entire view anywhere.
 
         Binding.oneWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeViewModel, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeViewModel>(m => m.Item2.vm))
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeViewModel>(m => m.Item2.cxf))
           .Invoke("VM"),
 
         Binding.subModelSeq<Tuple<TChildVm, WbsTrees.WbsNodeView>, FSharpList<WbsTrees.WbsNodeView>, WbsTrees.WbsNodeView,
                             Tuple<TChildVm, WbsTrees.WbsNodeView>, int, Msg, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, FSharpList<WbsTrees.WbsNodeView>>(m => m.Item2.children),
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, FSharpList<WbsTrees.WbsNodeView>>(m => m.Item2.cxh),
             FuncConvert.FromFunc<Tuple<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeView>, Tuple<TChildVm, WbsTrees.WbsNodeView>>(
               parentAndChild => Tuple.Create(parentAndChild.Item1.Item1, parentAndChild.Item2)),
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.id),
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.cxb),
             FuncConvert.FromFunc<Tuple<int, Msg>, Msg>(idAndMsg => Msg.NewUpdateChildExpansion(idAndMsg.Item1)),
             FuncConvert.FromFunc<Unit, FSharpList<Binding<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>>>(_ => wbsNodeBindings<TChildVm>()))
           .Invoke("Children"),
 
         Binding.oneWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, int, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.depth))
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.cxg))
           .Invoke("Depth")
       });
     }

@@ -7,7 +7,7 @@ using Elmish.WPF;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 
-using DatasetContext = System.Tuple<Da.Program.Model, Da.Annotations.DatasetModel>;
+using DatasetContext = System.Tuple<Da.Program.Model, Annotations.DatasetModel>;
 
 namespace Da
 {
@@ -133,7 +133,7 @@ namespace Da
                 Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => Msg.ClearNearCriticalCommand), null).Invoke("ClearNearCriticalCommand"),
                 Binding.subModelSeq<DatasetContext, WbsTrees.WbsNodeView[], WbsTrees.WbsNodeView, int, Msg>(
                     FuncConvert.FromFunc((DatasetContext m) => m.Item2.WbsRootNodes),
-                    FuncConvert.FromFunc((WbsTrees.WbsNodeView n) => n.Id),
+                    FuncConvert.FromFunc((WbsTrees.WbsNodeView n) => n.cxb),
                     FuncConvert.FromFunc((Unit _) => wbsNodeViewBindings)).Invoke("WbsRootNodes"),
 
                 Binding.oneWay<DatasetContext, Annotations.ActivityConstraintView[], Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.ConstraintViews)).Invoke("ConstraintViews"),
