@@ -21,7 +21,7 @@ namespace Da {
     ) {
       var inputs = @this.checkOutInputs(dataset, ptr);
       (var cachedOutputs, var cachedTarget, var cachedSimPtr) = @this.outputsCache[ptr.art];
-      var simPtr = TimelineModule.convertToSimPtr(dataset.partitioning.activity_to_partition, ptr);
+      var simPtr = TimelineModule.convertToSimPtr(dataset.bzy.bzw, ptr);
       var someSimPtr = FSharpValueOption<SimulationPtr>.NewValueSome(simPtr);
       if (!cachedTarget.Equals(backwardPassTarget) || !cachedSimPtr.Equals(someSimPtr)) {
         schedule<UnifiedCalendarVersion>(backwardPassTarget, inputs, cachedOutputs.buffers, cachedOutputs.forwardPass, cachedOutputs.backwardPass);
@@ -31,11 +31,11 @@ namespace Da {
       if (@this.cachedWbsOutputs.IsValueSome) {
         wbsOutputs = @this.cachedWbsOutputs.Value;
       } else {
-        wbsOutputs = createWbsOutputs(dataset.forTimeline.schedule.widToAsubIdSorted);
+        wbsOutputs = createWbsOutputs(dataset.cac.byz);
         @this.cachedWbsOutputs = FSharpValueOption<WbsOutputs>.NewValueSome(wbsOutputs);
       }
       if (!cachedTarget.Equals(backwardPassTarget) || !@this.cachedWbsOutputsPtr.Equals(someSimPtr)) {
-        calculateWbsOutputs<UnifiedCalendarVersion>(inputs, cachedOutputs, dataset.forTimeline.schedule.widToAsubIdSorted, dataset.partitioning.firstIncremental.endInclusivePrev, wbsOutputs);
+        calculateWbsOutputs<UnifiedCalendarVersion>(inputs, cachedOutputs, dataset.cac.byz, simPtr, wbsOutputs);
         @this.cachedWbsOutputsPtr = someSimPtr;
       }
       // else: cache hit
@@ -45,7 +45,7 @@ namespace Da {
 
     internal static void checkInInputs(
       this ScheduleInputsOutputsCache @this,
-      int diffId, Unit _u
+      int diffId, Unit _u = null
     ) {
       var @this_ = @this;
       (var inputs, var refcount, var cachedSimPtr) = @this_.inputsCache[diffId];
@@ -87,13 +87,13 @@ namespace Da {
         }
         (var inputs, var outputs, var wbsOutputs, var cacheReleaser) = inputsCache.checkOutInputsAndOutputs(dataset, diff, target);
         using (cacheReleaser) {
-          return Vers.simulate<UnifiedCalendarVersion>(diff.desc.ToString()!, inputs, wbsOutputs, outputs, simParams, reportDiffFraction);
+          return Vers.simulate<UnifiedCalendarVersion>(diff.csl.ToString()!, inputs, wbsOutputs, outputs, simParams, reportDiffFraction);
         }
       }).ToArray());
       Serilog.Log.Verbose("read cached simulations in {ms} ms", dbRead.contents);
       reportPercent.Invoke(99);
       if (!cacheMode.IsDisabled) {
-        Database.cacheSimulationsIfNeeded(appCtx.database, dataset.forTimeline.schedule, simParams, diffSims.rawArrayUnsafe);
+        Database.cacheSimulationsIfNeeded(appCtx.database, dataset.forTimeline.bzc.byz, simParams, diffSims.rawArrayUnsafe);
       }
       reportPercent.Invoke(100);
       return new SimulatedDataset(dataset, dataset.projectInfoSynthetic, dataset.scheduleOptions, dataset.forTimeline, simParams, diffSims, stopwatch.Elapsed);

@@ -17,8 +17,8 @@ using Types;
 using UtilFs;
 using UtilFs.Collections;
 using static Drarotro.Scheduling.Engine;
-using CustomizedDiff = Customization.CustomizedDiff;
-using SimulationPtr = Simulation.SimulationPtr;
+using static Da.Customization;
+using SimulationPtr = Da.Simulation.SimulationPtr;
 
 namespace Da
 {
@@ -251,7 +251,7 @@ namespace Da
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.ObjectType)]
-        public class ScheduleInputsOutputsCache
+        public partial class ScheduleInputsOutputsCache
         {
             internal ConcurrentDictionary<int, object> diffLocks;
             internal IDictionary<int, (ScheduleInputs<UnifiedCalendarVersion>, int, FSharpValueOption<SimulationPtr>)> inputsCache;
@@ -282,7 +282,7 @@ namespace Da
                             var remLagsEntry = initialRemLagsCache[diffId];
                             TypedIndexArray<int> remLagsInit = remLagsEntry.Item1;
                             CustomizedDiff baseDiff = remLagsEntry.Item2;
-                            if (object.ReferenceEquals(baseDiff, desiredPtrSim.csa.cre))
+                            if (object.ReferenceEquals(baseDiff, desiredPtrSim.csa.diff))
                             {
                                 DelayCalculation.rewindScheduleInputs(customized, FSharpValueOption<TypedIndexArray<int>>.NewValueSome(remLagsInit), diffId, inputs);
                             }
@@ -291,7 +291,7 @@ namespace Da
                                 DelayCalculation.rewindScheduleInputs(customized, FSharpValueOption<TypedIndexArray<int>>.ValueNone, diffId, inputs);
                                 ScheduleCalculationOutputs outputs = outputsCache[diffId].Item1;
                                 Drarotro.Scheduling.Engine.forwardPass(false, inputs, outputs.buffers, outputs.forwardPass, Impulse.None, ImpulseDataModule.empty);
-                                initialRemLagsCache[diffId] = (new TypedIndexArray<int>(ArrayModule.Copy(inputs.remLags.rawArrayUnsafe)), desiredPtrSim.csa.cre);
+                                initialRemLagsCache[diffId] = (new TypedIndexArray<int>(ArrayModule.Copy(inputs.remLags.rawArrayUnsafe)), desiredPtrSim.csa.diff);
                                 outputsCache[diffId] = (outputs, BackwardPassTarget.ProjectFinish, FSharpValueOption<SimulationPtr>.ValueNone);
                             }
                             Simulation.playBackSimulation(customized.bzk.bzf.bzc.byz, customized.bzn, customized.bzk.bzh, desiredPtrSim, inputs);
@@ -307,7 +307,7 @@ namespace Da
                 UtilFs.Collections.TypedIndexArray<ScheduleSnapshot> snapshots = dataset.bzy.bzr.bzn;
                 UtilFs.Collections.TypedIndexArray<ScheduleStructure.alc> structures = dataset.bzy.bzr.bzk.bzh;
                 UtilFs.Collections.TypedIndexArray<Simulation.DiffSimulation> sims = dataset.bzy.bzw;
-                CustomizedDiff initialDiff = sims.rawArrayUnsafe[ptr.art].cre;
+                CustomizedDiff initialDiff = sims.rawArrayUnsafe[ptr.art].diff;
                 SimulationPtr freshPtrSim = TimelineModule.convertToSimPtr(dataset.bzy.bzw, ptr);
                 Simulation.playBackSimulation(schedule, snapshots, structures, freshPtrSim, freshInputs);
                 inputsCache.Add(diffId, (freshInputs, 1, FSharpValueOption<SimulationPtr>.NewValueSome(freshPtrSim)));
@@ -484,7 +484,7 @@ namespace Da
 
             public override CustomizedDiff Invoke(CustomizedDiff diff)
             {
-                int diffId = diff.csd;
+                int diffId = diff.period_id;
                 ScheduleSnapshot newSnapshot = diff.cse;
                 ScheduleSnapshot oldSnapshot = diff.csf;
                 ScheduleStructure.alc structure = diff.csg;

@@ -10,7 +10,7 @@
  */
 using Controls;
 using Da.Shared;
-using DelayCalculation;
+using static Da.DelayCalculation;
 using Microsoft.FSharp.Core;
 using System;
 using System.Diagnostics;

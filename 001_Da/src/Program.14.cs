@@ -85,7 +85,7 @@ namespace Da
             internal SimulationFirstIndex()
             {
             }
-            public override Int32 Invoke(Simulation.DiffSimulation s) { return s.crs; }
+            public override Int32 Invoke(Simulation.DiffSimulation s) { return s.maxProjectFinish; }
             internal static readonly SimulationFirstIndex Instance = new SimulationFirstIndex();
         }
         [Serializable]
@@ -95,7 +95,7 @@ namespace Da
             internal SimulationSecondIndex()
             {
             }
-            public override Int32 Invoke(Simulation.DiffSimulation s) { return s.crt; }
+            public override Int32 Invoke(Simulation.DiffSimulation s) { return s.maxActivityFloat; }
             internal static readonly SimulationSecondIndex Instance = new SimulationSecondIndex();
         }
         [Serializable]

@@ -338,7 +338,7 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            double hours = (double)dataset.bum.bzy.bzv.crw / 60.0;
+            double hours = (double)dataset.bum.bzy.bzv.nearCriticalMax / 60.0;
             string name = model.atz;
             PaneStates panes = model.aua;
             GanttColumn[] columns = model.aub;

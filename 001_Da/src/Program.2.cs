@@ -31,7 +31,7 @@ namespace Da {
       FSharpValueOption<Annotations.DatasetModel> current = model.aud;
       if (current.IsSome) {
         Annotations.DatasetModel dataset = current.Item;
-        int minutes = dataset.bum.bzy.bzv.crw;
+        int minutes = dataset.bum.bzy.bzv.nearCriticalMax;
         double hours = minutes / 60d;
         Annotations.SimulationSettings settings = dataset.buk;
         var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, new Annotations.SimulationSettings(settings.bud, settings.bue, settings.bug, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);

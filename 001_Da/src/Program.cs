@@ -35,7 +35,7 @@ using Trees;
 using Types;
 using Annotations;
 using ScheduleStructure;
-using DelayCalculation;
+using static Da.DelayCalculation;
 
 namespace Da
 {
@@ -759,7 +759,7 @@ namespace Da
                     // through its aph index. It is then matched against the new dataset's events
                     // for the same period.
                     var simulationEvent =
-                        prevDatasetModel.bum.bzy.bzw.rawArrayUnsafe[periodId].crf.rawArrayUnsafe[
+                        prevDatasetModel.bum.bzy.bzw.rawArrayUnsafe[periodId].events.rawArrayUnsafe[
                                 item4.aqw.aph]
                             .cqt;
                     switch (simulationEvent.Tag)
@@ -779,7 +779,7 @@ namespace Da
                                 Microsoft.FSharp.Collections.ArrayModule.Find(
                                         new Program.du(simulationEvent,
                                             nextPartitionedDataset.bzy.bzw.rawArrayUnsafe[periodId]
-                                                .crf),
+                                                .events),
                                         nextPartitionedDataset.cad.timelineEventNodesByPeriod
                                             .rawArrayUnsafe[periodId]
                                             .aro)

@@ -17,7 +17,7 @@ namespace Da {
         Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(simulationSettings.bud, simulationSettings.bue, false,
           durationMinutes / 60.0), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
 
-        if (durationMinutes == dataset.bum.bzy.bzv.crw) {
+        if (durationMinutes == dataset.bum.bzy.bzv.nearCriticalMax) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
             new Program.Model(model.atz, model.aua, model.aub, model.auc, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj,
             model.auk, model.aul), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
@@ -62,7 +62,7 @@ namespace Da {
       internal fx() {
       }
       public override System.Int32 Invoke(Simulation.DiffSimulation s) {
-        return s.crt;
+        return s.maxActivityFloat;
       }
       internal static readonly Program.fx avj = new Program.fx();
     }

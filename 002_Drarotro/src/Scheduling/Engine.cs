@@ -2022,11 +2022,49 @@ public static partial class Engine
     /// C# form of a union with two cases: ProjectFinish, a shared singleton, or a specific Activity
     /// id. Tag is 0 or 1 in that order.
     /// </summary>
-    public abstract class BackwardPassTarget
+    public abstract class BackwardPassTarget : IEquatable<BackwardPassTarget>, System.Collections.IStructuralEquatable, IComparable<BackwardPassTarget>, IComparable, System.Collections.IStructuralComparable
     {
         internal BackwardPassTarget()
         {
         }
+
+        // Structural equality and ordering as F# gives a union: by tag first, then by the activity id.
+        public int CompareTo(object obj, System.Collections.IComparer comp)
+        {
+            var other = (BackwardPassTarget)obj;
+            if (other == null) return 1;
+            if (Tag != other.Tag) return Tag - other.Tag;
+            if (this is Activity a) {
+                int x = a.Item, y = ((Activity)other).Item;
+                return x < y ? -1 : (x > y ? 1 : 0);
+            }
+            return 0;
+        }
+
+        public int CompareTo(BackwardPassTarget obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+
+        public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
+
+        public int GetHashCode(System.Collections.IEqualityComparer comp)
+        {
+            if (this is Activity a) {
+                int num = 1;
+                return -1640531527 + (a.Item + ((num << 6) + (num >> 2)));
+            }
+            return Tag;
+        }
+
+        public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+        public bool Equals(object obj, System.Collections.IEqualityComparer comp) => Equals(obj as BackwardPassTarget);
+
+        public bool Equals(BackwardPassTarget obj)
+        {
+            if (obj == null || Tag != obj.Tag) return false;
+            return !(this is Activity a) || a.Item == ((Activity)obj).Item;
+        }
+
+        public sealed override bool Equals(object obj) => Equals(obj as BackwardPassTarget);
 
         public static BackwardPassTarget ProjectFinish { get; } = new ProjectFinishCase();
 
