@@ -13,7 +13,7 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Da.Shared;
 using Microsoft.FSharp.Core;
-using Drarotro.Scheduling.Engine;
+using static Drarotro.Scheduling.Engine;
 
 namespace Da
 {

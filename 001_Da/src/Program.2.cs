@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Microsoft.FSharp.Core;
 using FSharp.Control.Tasks;
-using Drarotro.Scheduling.Engine;
+using static Drarotro.Scheduling.Engine;
 using Da.Shared;
 using Cmd = Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Da.Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>;
 
