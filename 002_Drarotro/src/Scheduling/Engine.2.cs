@@ -24,4 +24,7 @@ public static partial class Engine
 
     internal static void computeCriticalSetAdditionTimes<a>(CriticalSetCalculationMode mode, ScheduleInputs<a> schedule, CriticalSetOutput output, Stack<int> activityStack, List<int> activityList, TypedIndexArray<int> actStartTotalFloats, TypedIndexArray<int> actFinishTotalFloats, TypedIndexArray<int> relTotalFloats, HashSet<int> criticalSet, HashSet<int> criticalSetAdditions, TypedIndexArray<ActivityInputs> activities) =>
         throw new NotImplementedException("issue 5: calculate a schedule");
+
+    public static void schedule<a>(BackwardPassTarget target, ScheduleInputs<a> inputs, ScheduleCalculationBuffers buffers, ForwardPassOutput forwardPass, BackwardPassOutput backwardPass) =>
+        throw new NotImplementedException("issue 5: calculate a schedule");
 }
