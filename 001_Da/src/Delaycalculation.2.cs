@@ -13,7 +13,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Drarotro;
 using Drarotro.Scheduling;
-using Types;
+using static Types;
 using UtilFs;
 using UtilFs.Collections;
 using static Drarotro.Scheduling.Engine;

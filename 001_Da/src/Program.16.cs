@@ -87,7 +87,7 @@ namespace Da
 
         #region [rgba(200, 26, 0, 0.03)] [WBS] Msg Processing
         /// <summary>
-        /// Flushes the application logger held in appCtx.cyj synchronously. The 0 it returns is a
+        /// Flushes the application logger held in appCtx.licensing synchronously. The 0 it returns is a
         /// constant and carries no information; it only gives the work an int result.
         /// </summary>
         [Serializable]
@@ -102,7 +102,7 @@ namespace Da
 
             internal int Invoke()
             {
-                appCtx.cyj.FlushLogs();
+                appCtx.licensing.FlushLogs();
                 return 0;
             }
         }
@@ -184,7 +184,7 @@ namespace Da
 
             public override TaskBuilder.Step<Unit> Invoke(Unit unitVar)
             {
-                var closing = appCtx.cyj.Close(5000);
+                var closing = appCtx.licensing.Close(5000);
                 var awaiter = closing.GetAwaiter();
                 // If the close task has already completed, its result is read at once and the step
                 // ends without scheduling a continuation.

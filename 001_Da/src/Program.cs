@@ -11,7 +11,7 @@
 using System;
 using System.Collections.Generic;
 using Controls;
-using DatasetManagement;
+using static Da.DatasetManagement;
 using Newtonsoft.Json;
 using WbsTrees;
 using System.Data.Common;
@@ -32,7 +32,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Da.Shared;
 using Trees;
-using Types;
+using static Types;
 using Annotations;
 using ScheduleStructure;
 using DelayCalculation;

@@ -532,7 +532,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Calls Focus on the application context's cyk when invoked.
+        /// Calls Focus on the application context's licensingOwner (the main window) when invoked.
         /// </summary>
         internal sealed class FocusMainWindow
         {
@@ -545,7 +545,7 @@ namespace Da
 
             internal void Invoke()
             {
-                appCtx.cyk.Focus();
+                appCtx.licensingOwner.Focus();
             }
         }
 

@@ -19,6 +19,7 @@ using Microsoft.FSharp.Reflection;
 using Microsoft.FSharp.Linq;
 
 using UtilFs.Collections;
+using static Types;
 
 
 

@@ -1,0 +1,213 @@
+// Module Database: the two SQLite files (sda: global settings and stored datasets; cache: cached simulations), their schema and migrations, global settings, and the simulation cache's entry points.
+using System;
+using System.Threading;
+using Microsoft.Data.Sqlite;
+using Microsoft.FSharp.Core;
+
+namespace Da
+{
+    /// <summary>
+    /// Each file carries its schema version in PRAGMA user_version; createOrUpdateDatabases brings
+    /// both files from the version they have to the last one, one migration at a time. All values go
+    /// into SQL as parameters.
+    /// </summary>
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static class Database
+    {
+        /// <summary>
+        /// Migrations of the `sda` file: entry i takes the file from version i to i + 1.
+        /// global_settings: one text value per key (pane states, Gantt columns). stored_datasets and
+        /// stored_dataset_snapshots: named sets of revisions (the projects of XER files) that the
+        /// open-project dialog lists, in their order.
+        /// </summary>
+        internal static readonly string[][] sdaMigrations = new[]
+        {
+            new[]
+            {
+                @"CREATE TABLE global_settings (
+                    key TEXT NOT NULL PRIMARY KEY,
+                    value TEXT NOT NULL)",
+                @"CREATE TABLE stored_datasets (
+                    id TEXT NOT NULL PRIMARY KEY,
+                    name TEXT NOT NULL,
+                    created_utc TEXT NOT NULL)",
+                @"CREATE TABLE stored_dataset_snapshots (
+                    dataset_id TEXT NOT NULL REFERENCES stored_datasets (id) ON DELETE CASCADE,
+                    position INTEGER NOT NULL,
+                    file_path TEXT NOT NULL,
+                    xer_project_id INTEGER NOT NULL,
+                    project_id TEXT NOT NULL,
+                    project_name TEXT NOT NULL,
+                    data_date TEXT NOT NULL,
+                    PRIMARY KEY (dataset_id, position))",
+            },
+        };
+
+        /// <summary>
+        /// Migrations of the `cache` file. simulations: one row per simulated pair of revisions,
+        /// keyed by the dataset, the simulation parameters (backward-pass target, near-critical
+        /// maximum) and the diff; the simulation itself is the file file_name in cache-bin/sim.
+        /// </summary>
+        internal static readonly string[][] cacheMigrations = new[]
+        {
+            new[]
+            {
+                @"CREATE TABLE simulations (
+                    dataset_key TEXT NOT NULL,
+                    target TEXT NOT NULL,
+                    near_critical_max INTEGER NOT NULL,
+                    diff_id INTEGER NOT NULL,
+                    file_name TEXT NOT NULL,
+                    created_utc TEXT NOT NULL,
+                    PRIMARY KEY (dataset_key, target, near_critical_max, diff_id))",
+            },
+        };
+
+        /// <summary>
+        /// The connection strings of the `sda` and `cache` files at the given paths (any value whose
+        /// text is a path). Opening a connection creates a missing file.
+        /// </summary>
+        public static Types.ConnectionStrings getConnectionStrings<TDatabaseFile, TCacheFile>(TDatabaseFile databaseFile, TCacheFile cacheDatabaseFile)
+        {
+            static string connectionString(string path) =>
+                new SqliteConnectionStringBuilder { DataSource = path, Mode = SqliteOpenMode.ReadWriteCreate }.ToString();
+
+            return new Types.ConnectionStrings(connectionString(databaseFile.ToString()), connectionString(cacheDatabaseFile.ToString()));
+        }
+
+        /// <summary>An open connection with foreign keys enforced; the caller disposes it.</summary>
+        public static SqliteConnection openConnection(string connectionString)
+        {
+            var connection = new SqliteConnection(connectionString);
+            connection.Open();
+            using (var pragma = connection.CreateCommand())
+            {
+                pragma.CommandText = "PRAGMA foreign_keys = ON";
+                pragma.ExecuteNonQuery();
+            }
+            return connection;
+        }
+
+        /// <summary>The schema version the file carries (0 for a new file).</summary>
+        internal static int getSchemaVersion(SqliteConnection connection)
+        {
+            using var command = connection.CreateCommand();
+            command.CommandText = "PRAGMA user_version";
+            return Convert.ToInt32(command.ExecuteScalar());
+        }
+
+        /// <summary>
+        /// Runs the migrations the file lacks, each in its own transaction together with the new
+        /// version number, so a failed migration leaves the file at the version before it. A file
+        /// newer than this program knows is left alone.
+        /// </summary>
+        internal static void migrate(string connectionString, string[][] migrations)
+        {
+            using var connection = openConnection(connectionString);
+            for (int version = getSchemaVersion(connection); version < migrations.Length; version++)
+            {
+                using var transaction = connection.BeginTransaction();
+                foreach (var statement in migrations[version])
+                {
+                    using var command = connection.CreateCommand();
+                    command.Transaction = transaction;
+                    command.CommandText = statement;
+                    command.ExecuteNonQuery();
+                }
+                using (var setVersion = connection.CreateCommand())
+                {
+                    // PRAGMA takes no parameters; the number is the program's own constant.
+                    setVersion.Transaction = transaction;
+                    setVersion.CommandText = "PRAGMA user_version = " + (version + 1).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    setVersion.ExecuteNonQuery();
+                }
+                transaction.Commit();
+            }
+        }
+
+        /// <summary>
+        /// Creates both files if missing and brings their schemas up to date. Returns the error
+        /// instead of throwing, so the program can still put up its window.
+        /// </summary>
+        public static FSharpResult<Unit, Exception> createOrUpdateDatabases(Types.DatabaseMetadata databaseMetadata)
+        {
+            try
+            {
+                migrate(databaseMetadata.connectionStrings.sda, sdaMigrations);
+                migrate(databaseMetadata.connectionStrings.cache, cacheMigrations);
+                return FSharpResult<Unit, Exception>.NewOk(null);
+            }
+            catch (Exception ex)
+            {
+                Serilog.Log.Error(ex, "could not create or update the databases");
+                return FSharpResult<Unit, Exception>.NewError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Stores value under key in the `sda` file's global settings, replacing any earlier value.
+        /// False (and a log entry) when it could not be written.
+        /// </summary>
+        public static bool tryWriteGlobalSetting(FSharpFunc<Unit, SqliteConnection> getConnection, string key, string value)
+        {
+            try
+            {
+                using var connection = getConnection.Invoke(null);
+                using var command = connection.CreateCommand();
+                command.CommandText =
+                    "INSERT INTO global_settings (key, value) VALUES ($key, $value) " +
+                    "ON CONFLICT (key) DO UPDATE SET value = excluded.value";
+                command.Parameters.AddWithValue("$key", key);
+                command.Parameters.AddWithValue("$value", value ?? "");
+                command.ExecuteNonQuery();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Serilog.Log.Error(ex, "could not write the global setting {key}", key);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The value stored under key in the `sda` file's global settings; ValueNone when there is
+        /// none or it could not be read.
+        /// </summary>
+        public static FSharpValueOption<string> tryReadGlobalSetting(FSharpFunc<Unit, SqliteConnection> getConnection, string key)
+        {
+            try
+            {
+                using var connection = getConnection.Invoke(null);
+                using var command = connection.CreateCommand();
+                command.CommandText = "SELECT value FROM global_settings WHERE key = $key";
+                command.Parameters.AddWithValue("$key", key);
+                return command.ExecuteScalar() is string value
+                    ? FSharpValueOption<string>.NewValueSome(value)
+                    : FSharpValueOption<string>.ValueNone;
+            }
+            catch (Exception ex)
+            {
+                Serilog.Log.Error(ex, "could not read the global setting {key}", key);
+                return FSharpValueOption<string>.ValueNone;
+            }
+        }
+
+        /// <summary>
+        /// The simulation of diff under simParams saved by an earlier run of the same dataset, or
+        /// None (null) when there is none or cacheMode says not to read. dbRead accumulates the
+        /// milliseconds spent reading.
+        /// </summary>
+        public static FSharpOption<Simulation.DiffSimulation> tryLoadSimulation(Types.ApplicationContext appCtx, CancellationToken token,
+            DelayCalculation.CacheMode cacheMode, Customization.CustomizedDataset dataset, Simulation.SimulationParameters simParams,
+            FSharpRef<long> dbRead, Customization.CustomizedDiff diff) =>
+            throw new NotImplementedException("issue 9: analyze a dataset");
+
+        /// <summary>
+        /// Saves the simulations of a dataset (identified by schedule) under simParams, those not
+        /// saved yet, into the `cache` file and cache-bin/sim.
+        /// </summary>
+        public static void cacheSimulationsIfNeeded<TSchedule>(Types.DatabaseMetadata database, TSchedule schedule,
+            Simulation.SimulationParameters simParams, Simulation.DiffSimulation[] simulations) =>
+            throw new NotImplementedException("issue 9: analyze a dataset");
+    }
+}
