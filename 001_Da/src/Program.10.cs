@@ -38,19 +38,19 @@ namespace Da
 
                 // A field added to Model must also be added to this chain, or two models that
                 // differ only in that field will compare equal.
-                return string.Equals(this.atz, obj.atz)
-                    && this.aua.Equals(obj.aua)
-                    && LanguagePrimitives.GenericEqualityER(this.aub, obj.aub)
-                    && this.auc.Equals(obj.auc)
-                    && LanguagePrimitives.GenericEqualityER(this.aud, obj.aud)
-                    && LanguagePrimitives.GenericEqualityER(this.aue, obj.aue)
-                    && LanguagePrimitives.GenericEqualityER(this.auf, obj.auf)
-                    && this.aug.Equals(obj.aug)
-                    && this.auh == obj.auh
-                    && LanguagePrimitives.GenericEqualityER(this.aui, obj.aui)
-                    && this.auj == obj.auj
-                    && LanguagePrimitives.GenericEqualityER(this.auk, obj.auk)
-                    && LanguagePrimitives.GenericEqualityER(this.aul, obj.aul);
+                return string.Equals(this.title, obj.title)
+                    && this.paneStates.Equals(obj.paneStates)
+                    && LanguagePrimitives.GenericEqualityER(this.ganttColumns, obj.ganttColumns)
+                    && this.processingDisplay.Equals(obj.processingDisplay)
+                    && LanguagePrimitives.GenericEqualityER(this.dataset, obj.dataset)
+                    && LanguagePrimitives.GenericEqualityER(this.timelineListBox, obj.timelineListBox)
+                    && LanguagePrimitives.GenericEqualityER(this.reportTableOfContentsListBox, obj.reportTableOfContentsListBox)
+                    && this.screen.Equals(obj.screen)
+                    && this.isNetworkScreenEnabled == obj.isNetworkScreenEnabled
+                    && LanguagePrimitives.GenericEqualityER(this.openProjectModel, obj.openProjectModel)
+                    && this.isShuttingDown == obj.isShuttingDown
+                    && LanguagePrimitives.GenericEqualityER(this.cancellationSessionManager, obj.cancellationSessionManager)
+                    && LanguagePrimitives.GenericEqualityER(this.calculationProgressVM, obj.calculationProgressVM);
             }
 
             /// <summary>

@@ -145,7 +145,7 @@ namespace Da
                 Annotations.DatasetModel updated;
                 if (props.IsNone)
                 {
-                    model.aue.Select(selection, Controls.SuperListBoxSelectionOffsetMode.FromBottom);
+                    model.timelineListBox.Select(selection, Controls.SuperListBoxSelectionOffsetMode.FromBottom);
                     Guid id = dataset.bui;
                     string name = dataset.buj;
                     Annotations.SimulationSettings settings = dataset.buk;
@@ -162,7 +162,7 @@ namespace Da
                     updated = asv(model, props, dataset, null);
                 }
 
-                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]
@@ -178,8 +178,8 @@ namespace Da
             }
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                    Report.ReportData report = Report.goToSection(model.auf, dataset.bup, sectionId * 1);
-                    return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, report, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+                    Report.ReportData report = Report.goToSection(model.reportTableOfContentsListBox, dataset.bup, sectionId * 1);
+                    return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, report, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]
@@ -210,7 +210,7 @@ namespace Da
                     Annotations.NetworkViewState network;
                     Annotations.NetworkViewState current = dataset.buq;
                     network = new Annotations.NetworkViewState(isExpanded, current.bsj, current.bsk, current.bsl, current.bsm, current.bsn, current.bso, current.bsp, current.bsq, current.bsr);
-                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, network, dataset.bur, dataset.bus, dataset.but)), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, network, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]
@@ -261,7 +261,7 @@ namespace Da
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
                 Annotations.DatasetModel updated;
-                    switch (model.aug.Tag)
+                    switch (model.screen.Tag)
                     {
                         case 0:
                         case 1:
@@ -303,7 +303,7 @@ namespace Da
                             updated = dataset;
                             break;
                     }
-                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]
@@ -330,7 +330,7 @@ namespace Da
                     Annotations.DatasetModel updated;
                     Annotations.NetworkViewState network = dataset.buq;
                     updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, show, network.bsm, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
-                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]
@@ -379,7 +379,7 @@ namespace Da
                     Annotations.DatasetModel updated;
                     Annotations.NetworkViewState network = dataset.buq;
                     updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, level, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
-                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]

@@ -25,7 +25,7 @@ public static partial class Program
                 if (activityToFind.Tag != 0)
                 {
                     Annotations.ActivityToFind item = activityToFind.Item;
-                    if (model.auh)
+                    if (model.isNetworkScreenEnabled)
                     {
                         dataset.buq.bsp.SetHighlightedVertex(item.bty, true);
                     }
@@ -36,7 +36,7 @@ public static partial class Program
 
             Annotations.ActivityFindState previousFindState = dataset.but;
             Annotations.ActivityFindState findState = new Annotations.ActivityFindState(isActive, openSearchAutomatically, previousFindState.buc);
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, findState)), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, findState)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
 
     }
@@ -109,7 +109,7 @@ public static partial class Program
 
         internal void Invoke()
         {
-            switch (model.aug.Tag)
+            switch (model.screen.Tag)
             {
                 case 2:
                     if (vertexId.Tag != 0)
@@ -163,7 +163,7 @@ public static partial class Program
 
             Annotations.ActivityFindState previousFindState = dataset.but;
             Annotations.ActivityFindState findState = new Annotations.ActivityFindState(previousFindState.bua, previousFindState.bub, FSharpValueOption<Annotations.ActivityToFind>.ValueNone);
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, findState)), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, findState)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -177,7 +177,7 @@ public static partial class Program
 
         internal void Invoke(DelayCalculation.CalculationProgress progress)
         {
-            model.aul.UpdateProperties(progress);
+            model.calculationProgressVM.UpdateProperties(progress);
         }
     }
 
@@ -276,7 +276,7 @@ public static partial class Program
             Annotations.SimulationSettings previousSettings = dataset.buk;
             Annotations.SimulationSettings settings = new Annotations.SimulationSettings(newTarget, handle, previousSettings.bug, previousSettings.buh);
             Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, settings, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.atz, model.aua, model.aub, ProcessingDisplay.CalculationProgress, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), Cmd.OfAsync.either<Unit, Types.Cancellable<DelayCalculation.PartitionedDataset>, Msg>(new fj(appCtx, model, dataset, newTarget), null, new fk(dataset), fl.avg));
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.CalculationProgress, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Cmd.OfAsync.either<Unit, Types.Cancellable<DelayCalculation.PartitionedDataset>, Msg>(new fj(appCtx, model, dataset, newTarget), null, new fk(dataset), fl.avg));
         }
 
     }
@@ -292,14 +292,14 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            string name = model.atz;
-            PaneStates panes = model.aua;
-            GanttColumn[] columns = model.aub;
-            ProcessingDisplay processing = model.auc;
+            string name = model.title;
+            PaneStates panes = model.paneStates;
+            GanttColumn[] columns = model.ganttColumns;
+            ProcessingDisplay processing = model.processingDisplay;
             Guid datasetId = dataset.bui;
             string datasetName = dataset.buj;
             Annotations.SimulationSettings settings = dataset.buk;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.bud, settings.bue, true, settings.buh), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.bud, settings.bue, true, settings.buh), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -316,14 +316,14 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            string name = model.atz;
-            PaneStates panes = model.aua;
-            GanttColumn[] columns = model.aub;
-            ProcessingDisplay processing = model.auc;
+            string name = model.title;
+            PaneStates panes = model.paneStates;
+            GanttColumn[] columns = model.ganttColumns;
+            ProcessingDisplay processing = model.processingDisplay;
             Guid datasetId = dataset.bui;
             string datasetName = dataset.buj;
             Annotations.SimulationSettings settings = dataset.buk;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.bud, settings.bue, settings.bug, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.bud, settings.bue, settings.bug, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -339,14 +339,14 @@ public static partial class Program
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
             double hours = (double)dataset.bum.bzy.bzv.nearCriticalMax / 60.0;
-            string name = model.atz;
-            PaneStates panes = model.aua;
-            GanttColumn[] columns = model.aub;
-            ProcessingDisplay processing = model.auc;
+            string name = model.title;
+            PaneStates panes = model.paneStates;
+            GanttColumn[] columns = model.ganttColumns;
+            ProcessingDisplay processing = model.processingDisplay;
             Guid datasetId = dataset.bui;
             string datasetName = dataset.buj;
             Annotations.SimulationSettings settings = dataset.buk;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.bud, settings.bue, false, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.bud, settings.bue, false, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -360,7 +360,7 @@ public static partial class Program
 
         internal void Invoke(DelayCalculation.CalculationProgress progress)
         {
-            model.aul.UpdateProperties(progress);
+            model.calculationProgressVM.UpdateProperties(progress);
         }
     }
 

@@ -63,24 +63,24 @@ namespace Da
                     , dataset.but);
 
 
-                // Its return value is not used. It gets the new keys and this.model.aue, and that
+                // Its return value is not used. It gets the new keys and this.model.timelineListBox, and that
                 // same aue object goes unchanged into the returned Model.
-                TimelineModule.sortRevisionKind(this.model.aue, this.kind, sort_keys, dataset.bum.cad);
+                TimelineModule.sortRevisionKind(this.model.timelineListBox, this.kind, sort_keys, dataset.bum.cad);
                 // Copies all thirteen Model fields in order and replaces only the fifth with
                 // ValueSome(data). Even a dataset that was present before ends up wrapped in a new
                 // ValueSome.
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>>(
-                    new Program.Model(model.atz
-                    , model.aua
-                    , model.aub
-                    , model.auc
+                    new Program.Model(model.title
+                    , model.paneStates
+                    , model.ganttColumns
+                    , model.processingDisplay
                     , FSharpValueOption<Annotations.DatasetModel>.NewValueSome(data)
-                    , model.aue
-                    , model.auf
-                    , model.aug
-                    , model.auh
-                    , model.aui
-                    , model.auj, model.auk, model.aul), FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>.Empty);
+                    , model.timelineListBox
+                    , model.reportTableOfContentsListBox
+                    , model.screen
+                    , model.isNetworkScreenEnabled
+                    , model.openProjectModel
+                    , model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>.Empty);
 
             }
         }

@@ -12,23 +12,23 @@ namespace Da {
       var step = (RestorationStep.RestoreBackwardPassTarget)restorationStep;
       BackwardPassTarget target = step.item1;
       ElementHandle element = step.item2;
-      FSharpValueOption<Annotations.DatasetModel> current = model.aud;
+      FSharpValueOption<Annotations.DatasetModel> current = model.dataset;
       if (current.IsSome) {
         Annotations.DatasetModel dataset = current.Item;
         Annotations.SimulationSettings settings = dataset.buk;
         var newSettings = new Annotations.SimulationSettings(target, element, settings.bug, settings.buh);
         var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, newSettings, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
         return new Tuple<Model, Cmd>(
-          new Model(model.atz, model.aua, model.aub, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+          new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
           Cmd.Empty);
       }
       return new Tuple<Model, Cmd>(
-        new Model(model.atz, model.aua, model.aub, ProcessingDisplay.NoProcessing, model.aud, model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+        new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, model.dataset, model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
         Cmd.Empty);
     }
 
     internal static Tuple<Model, Cmd> ResetNearCriticalThreshold(Model model, Unit unitVar) {
-      FSharpValueOption<Annotations.DatasetModel> current = model.aud;
+      FSharpValueOption<Annotations.DatasetModel> current = model.dataset;
       if (current.IsSome) {
         Annotations.DatasetModel dataset = current.Item;
         int minutes = dataset.bum.bzy.bzv.nearCriticalMax;
@@ -36,11 +36,11 @@ namespace Da {
         Annotations.SimulationSettings settings = dataset.buk;
         var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, new Annotations.SimulationSettings(settings.bud, settings.bue, settings.bug, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
         return new Tuple<Model, Cmd>(
-          new Model(model.atz, model.aua, model.aub, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+          new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
           Cmd.Empty);
       }
       return new Tuple<Model, Cmd>(
-        new Model(model.atz, model.aua, model.aub, ProcessingDisplay.NoProcessing, model.aud, model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+        new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, model.dataset, model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
         Cmd.Empty);
     }
 
@@ -69,7 +69,7 @@ namespace Da {
       Annotations.NetworkViewState view = dataset.buq;
       var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(view.bsi, view.bsj, view.bsk, view.bsl, view.bsm, view.bsn, newState, view.bsp, view.bsq, view.bsr), dataset.bur, dataset.bus, dataset.but);
       return new Tuple<Model, Cmd>(
-        new Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+        new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
         Cmd.Empty);
     }
 
@@ -88,7 +88,7 @@ namespace Da {
       Annotations.NetworkViewState view = dataset.buq;
       var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(view.bsi, view.bsj, view.bsk, view.bsl, view.bsm, view.bsn, newState, view.bsp, view.bsq, view.bsr), dataset.bur, dataset.bus, dataset.but);
       return new Tuple<Model, Cmd>(
-        new Model(model.atz, model.aua, model.aub, model.auc, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+        new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
         Cmd.Empty);
     }
 

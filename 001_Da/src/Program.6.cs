@@ -1,7 +1,7 @@
 /*
  * Turns UI command parameters and the current model into Elmish messages without changing any
  * state; every path returns a Msg, and NoOp when there is nothing to do. atp picks one of three
- * activity jumps by the tag of m.aug. atq opens the Gantt screen at the first revision event of a
+ * activity jumps by the tag of m.screen. atq opens the Gantt screen at the first revision event of a
  * report period. atr sets the current instant and ats steps it by an hour or a day; both clamp the
  * result and emit a selection only when it differs from the current one.
  */
@@ -28,7 +28,7 @@ namespace Da
 
             // Tag 2 only asks to find the activity and tag 3 only jumps to it in the Gantt view;
             // every other tag also selects the period's timeline node first.
-            return m.aug.Tag switch {
+            return m.screen.Tag switch {
                 2 => setActivityToFind(),
                 3 => goToGanttActivity(),
                 _ => selectPeriodAndGoToActivity()
@@ -46,13 +46,13 @@ namespace Da
                 Msg.NewGoToGanttActivity(FSharpValueOption<int>.NewValueSome(i), options.focusBehavior);
 
             Msg selectPeriodAndGoToActivity() {
-                // Unlike the other branches, this one reads the dataset from m.aud rather than
+                // Unlike the other branches, this one reads the dataset from m.dataset rather than
                 // from d, so it returns NoOp when the model holds no dataset.
-                if (!m.aud.IsSome) {
+                if (!m.dataset.IsSome) {
                     return Msg.NoOp;
                 }
 
-                Annotations.DatasetModel dataset = m.aud.Item;
+                Annotations.DatasetModel dataset = m.dataset.Item;
                 // Only a Period section at the index bxi can give a timeline position; any other
                 // kind of section returns NoOp.
                 if (!(dataset.bup.bxj.rawArrayUnsafe[dataset.bup.bxi] is LoadedReportSection.Period _period)) {
@@ -86,7 +86,7 @@ namespace Da
             // Multiplying by 1 leaves the index unchanged, so i is the section index passed as the
             // parameter.
             int i = idx * 1;
-            if (m.aud is { IsSome: true } valueSome) {
+            if (m.dataset is { IsSome: true } valueSome) {
                 Annotations.DatasetModel d = valueSome.Item;
                 if (!(d.bup.bxj.rawArrayUnsafe[i] is LoadedReportSection.Period _period)) {
                     return Msg.NoOp;

@@ -106,17 +106,17 @@ namespace Da
         internal static bool ask(Model _this, Model that, System.Collections.IEqualityComparer comp, Unit unitVar)
         {
             return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
-                SuperListBoxController>(comp, _this.aue, that.aue)
+                SuperListBoxController>(comp, _this.timelineListBox, that.timelineListBox)
                    && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
-                       SuperListBoxController>(comp, _this.auf, that.auf)
-                   && _this.aug.Equals(that.aug, comp)
-                   && _this.auh == that.auh
-                   && _this.aui.Equals(that.aui, comp)
-                   && _this.auj == that.auj
+                       SuperListBoxController>(comp, _this.reportTableOfContentsListBox, that.reportTableOfContentsListBox)
+                   && _this.screen.Equals(that.screen, comp)
+                   && _this.isNetworkScreenEnabled == that.isNetworkScreenEnabled
+                   && _this.openProjectModel.Equals(that.openProjectModel, comp)
+                   && _this.isShuttingDown == that.isShuttingDown
                    && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
-                       CancellationSessionManager>(comp, _this.auk, that.auk)
+                       CancellationSessionManager>(comp, _this.cancellationSessionManager, that.cancellationSessionManager)
                    && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
-                       CalculationProgressVM>(comp, _this.aul, that.aul);
+                       CalculationProgressVM>(comp, _this.calculationProgressVM, that.calculationProgressVM);
         }
 
         /// <summary>
@@ -914,7 +914,7 @@ namespace Da
             e.l.Program.bfc;
 
         /// <summary>
-        /// Helper for Elmish update steps that need a loaded dataset. When model.aud holds one, f
+        /// Helper for Elmish update steps that need a loaded dataset. When model.dataset holds one, f
         /// produces the new model and command list. When there is none, the model is returned
         /// unchanged with no commands, so messages that arrive before loading have no effect.
         /// </summary>
@@ -925,8 +925,8 @@ namespace Da
                     Tuple<Model,
                         FSharpList<FSharpFunc<FSharpFunc<a, Unit>, Unit>>>> f, Model model)
         {
-            return model.aud.Tag != 0
-                ? f.Invoke(model.aud.Item)
+            return model.dataset.Tag != 0
+                ? f.Invoke(model.dataset.Item)
                 : new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<a, Unit>, Unit>>>(
                     model,
                     FSharpList<FSharpFunc<FSharpFunc<a, Unit>, Unit>>.Empty);

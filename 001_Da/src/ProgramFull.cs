@@ -19,12 +19,12 @@ namespace Da {
 
         if (durationMinutes == dataset.bum.bzy.bzv.nearCriticalMax) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
-            new Program.Model(model.atz, model.aua, model.aub, model.auc, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj,
-            model.auk, model.aul), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+            new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,
+            model.cancellationSessionManager, model.calculationProgressVM), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
         } else {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
-            new Program.Model(model.atz, model.aua, model.aub, Program.ProcessingDisplay.CalculationProgress, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug,
-            model.auh, model.aui, model.auj, model.auk, model.aul), Elmish.Cmd.OfAsync.either<
+            new Program.Model(model.title, model.paneStates, model.ganttColumns, Program.ProcessingDisplay.CalculationProgress, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen,
+            model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Elmish.Cmd.OfAsync.either<
             Microsoft.FSharp.Core.Unit, Types.Cancellable<DelayCalculation.PartitionedDataset>, Program.Msg>(
               new Program.fs(appCtx, model, dataset, durationMinutes), null,
               Program.ft.avh, Program.fu.avi));
@@ -40,10 +40,10 @@ namespace Da {
         this.model = model;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        string name = model.atz;
-        Program.PaneStates paneStates = model.aua;
-        Da.Shared.GanttColumn[] ganttColumns = model.aub;
-        Program.ProcessingDisplay processingDisplay = model.auc;
+        string name = model.title;
+        Program.PaneStates paneStates = model.paneStates;
+        Da.Shared.GanttColumn[] ganttColumns = model.ganttColumns;
+        Program.ProcessingDisplay processingDisplay = model.processingDisplay;
         System.Guid datasetId = dataset.bui;
         string datasetName = dataset.buj;
         Annotations.SimulationSettings simulationSettings = dataset.buk;
@@ -51,7 +51,7 @@ namespace Da {
           0.0), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
 
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
-          new Program.Model(name, paneStates, ganttColumns, processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh, model.aui, model.auj, model.auk, model.aul),
+          new Program.Model(name, paneStates, ganttColumns, processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
           Elmish.Cmd.OfFunc.result<Program.Msg>(Program.Msg.SubmitNearCriticalEdit));
       }
     }
@@ -168,8 +168,8 @@ namespace Da {
           new Annotations.NetworkViewState(netViewState.bsi, netViewState.bsj, netViewState.bsk, netViewState.bsl, netViewState.bsm, netViewState.bsn, annotationState2, netViewState.bsp, netViewState.bsq, netViewState.bsr), dataset.bur, dataset.bus, dataset.but);
 
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
-          new Program.Model(model.atz, model.aua, model.aub, model.auc, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh,
-          model.aui, model.auj, model.auk, model.aul), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+          new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled,
+          model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
       }
     }
 
@@ -221,12 +221,12 @@ namespace Da {
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
         Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        if (model.auh) {
+        if (model.isNetworkScreenEnabled) {
           Da.Shared.ElementHandle elmHandle = dataset.bus.btj.GetActivityElementHandle(actId);
 
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
-            new Program.Model(model.atz, model.aua, model.aub, model.auc, model.aud, model.aue, model.auf, Da.Shared.Screen.Network, model.auh, model.aui, model.auj, model.auk,
-            model.aul), Elmish.Cmd.OfFunc.result<Program.Msg>(Program.Msg.NewSetActivityToFind(Microsoft.FSharp.Core.FSharpValueOption<Da.Shared.ElementHandle>.NewValueSome(elmHandle), true)));
+            new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, model.dataset, model.timelineListBox, model.reportTableOfContentsListBox, Da.Shared.Screen.Network, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager,
+            model.calculationProgressVM), Elmish.Cmd.OfFunc.result<Program.Msg>(Program.Msg.NewSetActivityToFind(Microsoft.FSharp.Core.FSharpValueOption<Da.Shared.ElementHandle>.NewValueSome(elmHandle), true)));
         }
 
         MessageBoxResult messageBoxResult = MessageBox.Show("The Network screen is currently unavailable for schedules of this size.");
@@ -330,7 +330,7 @@ namespace Da {
 
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
           Microsoft.FSharp.Core.Unit>>>(
-            new Program.Model(model.atz, model.aua, model.aub, model.auc, model.aud, model.aue, model.auf, Da.Shared.Screen.Gantt, model.auh, model.aui, model.auj, model.auk, model.aul),
+            new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, model.dataset, model.timelineListBox, model.reportTableOfContentsListBox, Da.Shared.Screen.Gantt, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
             Elmish.Cmd.OfFunc.result<Program.Msg>(
               Program.Msg.NewSetActivityToFind(Microsoft.FSharp.Core.FSharpValueOption<Da.Shared.ElementHandle>.NewValueSome(elmHandle), shouldRefreshMarker)));
       }
@@ -361,10 +361,10 @@ namespace Da {
         Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, simulationSettings, schedule, partitioned, new Annotations.TimelineState(timelineState.btq, timelineState.btr, timelineState.bts,
           revisionSortKeys, timelineState.btu), dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
 
-        TimelineModule.sortRevisionKind(model.aue, kind, revisionSortKeys, dataset.bum.cad);
+        TimelineModule.sortRevisionKind(model.timelineListBox, kind, revisionSortKeys, dataset.bum.cad);
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
-          new Program.Model(model.atz, model.aua, model.aub, model.auc, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.aue, model.auf, model.aug, model.auh,
-          model.aui, model.auj, model.auk, model.aul), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
+          new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled,
+          model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
       }
     }
 

@@ -550,7 +550,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Forwards every progress report to model.aul.UpdateProperties on the model captured at
+        /// Forwards every progress report to model.calculationProgressVM.UpdateProperties on the model captured at
         /// construction.
         /// </summary>
         internal sealed class UpdateProgressProperties
@@ -564,7 +564,7 @@ namespace Da
 
             internal void Invoke(DelayCalculation.CalculationProgress progress)
             {
-                model.aul.UpdateProperties(progress);
+                model.calculationProgressVM.UpdateProperties(progress);
             }
         }
 
@@ -688,9 +688,9 @@ namespace Da
                     return Msg.NewDatasetInitialized(loadedDataset.byy, datasetId, datasetName, inputsOutputsCache, complete.item);
                 }
                 // Any result other than Complete becomes a cancel message that restores the
-                // previous title from model.atz. The model is the one captured when this closure
+                // previous title from model.title. The model is the one captured when this closure
                 // was built.
-                return Msg.NewCancelDatasetProcessing(RestorationStep.NewRestorePrevTitle(model.atz));
+                return Msg.NewCancelDatasetProcessing(RestorationStep.NewRestorePrevTitle(model.title));
             }
         }
 
