@@ -21,6 +21,81 @@ namespace Da
       /// shutdown, error, compound and no-op cases.
       public partial class Msg
       {
+         public static Msg ManageLicense => _unique_ManageLicense;
+         public static Msg ChangeReportingSetting => _unique_ChangeReportingSetting;
+         public static Msg OpenDataset => _unique_OpenDataset;
+         public static Msg StartNearCriticalEdit => _unique_StartNearCriticalEdit;
+         public static Msg CancelNearCriticalEdit => _unique_CancelNearCriticalEdit;
+         public static Msg SubmitNearCriticalEdit => _unique_SubmitNearCriticalEdit;
+         public static Msg ClearNearCritical => _unique_ClearNearCritical;
+         public static Msg PrevAnnotationPage => _unique_PrevAnnotationPage;
+         public static Msg NextAnnotationPage => _unique_NextAnnotationPage;
+
+         public static Msg NewDatasetManagement(Da.DatasetManagement.Msg item) => new DatasetManagement(item);
+         public static Msg NewDatasetInitialized(TimeSpan item1, Guid item2, string item3, DelayCalculation.ScheduleInputsOutputsCache item4, DelayCalculation.PartitionedDataset item5) =>
+            new DatasetInitialized(item1, item2, item3, item4, item5);
+         public static Msg NewCancelDatasetProcessing(RestorationStep item) => new CancelDatasetProcessing(item);
+         public static Msg NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> item) => new SelectTimelineNode(item);
+         public static Msg NewSelectScreen(Screen item) => new SelectScreen(item);
+         public static Msg NewGoToReportSection(int sectionId) => new GoToReportSection(sectionId);
+         public static Msg NewSetLabelsMode(LabelsMode item) => new SetLabelsMode(item);
+         public static Msg NewSetColorsMode(ColorsMode item) => new SetColorsMode(item);
+         public static Msg NewSetIsLegendPaneExpanded(bool item) => new SetIsLegendPaneExpanded(item);
+         public static Msg NewSetPartitionScheme(TimelinePartitionScheme item) => new SetPartitionScheme(item);
+         public static Msg NewSetShowDelayAnnotations(bool item) => new SetShowDelayAnnotations(item);
+         public static Msg NewSetShowNearCritical(bool item) => new SetShowNearCritical(item);
+         public static Msg NewSetNearCriticalThreshold(int item) => new SetNearCriticalThreshold(item);
+         public static Msg NewSetNodeExpansion(int item1, bool item2) => new SetNodeExpansion(item1, item2);
+         public static Msg NewSetIsFindActive(bool isActive, bool openSearchAutomatically) => new SetIsFindActive(isActive, openSearchAutomatically);
+         public static Msg NewSetActivityToFind(FSharpValueOption<ElementHandle> item1, bool focusOnActivity) => new SetActivityToFind(item1, focusOnActivity);
+         public static Msg NewSetTargetActivityView(ElementHandle item) => new SetTargetActivityView(item);
+         public static Msg NewEditNearCritical(double item) => new EditNearCritical(item);
+         public static Msg NewUpdatePanes(PaneStates item1, string setting, ScreenPaneState state) => new UpdatePanes(item1, setting, state);
+         public static Msg NewUpdateGanttColumns(GanttColumn[] item) => new UpdateGanttColumns(item);
+         public static Msg NewReanalysisCompletedAfterTargetChanged(DelayCalculation.PartitionedDataset item) => new ReanalysisCompletedAfterTargetChanged(item);
+         public static Msg NewReanalysisCompletedAfterNearCriticalEdit(DelayCalculation.PartitionedDataset item) => new ReanalysisCompletedAfterNearCriticalEdit(item);
+         public static Msg NewSelectNetworkNode(int item) => new SelectNetworkNode(item);
+         public static Msg NewSetAnnotationPages(AnnotationPage[] item) => new SetAnnotationPages(item);
+         public static Msg NewGoToNetworkActivity(FSharpValueOption<int> item) => new GoToNetworkActivity(item);
+         public static Msg NewGoToGanttActivity(FSharpValueOption<int> item1, ActivityFocusBehavior focusBehvaior) => new GoToGanttActivity(item1, focusBehvaior);
+
+         public bool IsCheckLicense => Tag == 0;
+         public bool IsManageLicense => Tag == 1;
+         public bool IsChangeReportingSetting => Tag == 2;
+         public bool IsOpenDataset => Tag == 3;
+         public bool IsDatasetManagement => Tag == 4;
+         public bool IsDatasetInitialized => Tag == 5;
+         public bool IsCancelDatasetProcessing => Tag == 6;
+         public bool IsSelectTimelineNode => Tag == 7;
+         public bool IsSelectScreen => Tag == 8;
+         public bool IsGoToReportSection => Tag == 9;
+         public bool IsSetLabelsMode => Tag == 10;
+         public bool IsSetColorsMode => Tag == 11;
+         public bool IsSetIsLegendPaneExpanded => Tag == 12;
+         public bool IsSetPartitionScheme => Tag == 13;
+         public bool IsSetShowDelayAnnotations => Tag == 14;
+         public bool IsSetShowNearCritical => Tag == 15;
+         public bool IsSetNearCriticalThreshold => Tag == 16;
+         public bool IsSetNodeExpansion => Tag == 17;
+         public bool IsSetIsFindActive => Tag == 18;
+         public bool IsSetActivityToFind => Tag == 19;
+         public bool IsSetTargetActivityView => Tag == 20;
+         public bool IsStartNearCriticalEdit => Tag == 21;
+         public bool IsEditNearCritical => Tag == 22;
+         public bool IsCancelNearCriticalEdit => Tag == 23;
+         public bool IsSubmitNearCriticalEdit => Tag == 24;
+         public bool IsClearNearCritical => Tag == 25;
+         public bool IsUpdatePanes => Tag == 26;
+         public bool IsUpdateGanttColumns => Tag == 27;
+         public bool IsReanalysisCompletedAfterTargetChanged => Tag == 28;
+         public bool IsReanalysisCompletedAfterNearCriticalEdit => Tag == 29;
+         public bool IsSelectNetworkNode => Tag == 30;
+         public bool IsSetAnnotationPages => Tag == 31;
+         public bool IsPrevAnnotationPage => Tag == 32;
+         public bool IsNextAnnotationPage => Tag == 33;
+         public bool IsGoToNetworkActivity => Tag == 34;
+         public bool IsGoToGanttActivity => Tag == 35;
+
          /// <summary>
          /// Passes its arguments to the ChangeRevisionSortKey case in the same order, and each call
          /// yields a new instance; its hash later folds in item3, then _keyNumber, then item1.
@@ -137,7 +212,7 @@ namespace Da
                   return CombineHash(4, datasetManagement.item.GetHashCode(comp));
 
                case DatasetInitialized datasetInitialized:
-                  hash = CombineHash(5, datasetInitialized.item5.GetHashCode(comp));
+                  hash = CombineHash(5, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, datasetInitialized.item5));
                   hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, datasetInitialized.item4));
                   // A null item3 adds 0, and a non-null one uses its own GetHashCode rather than
                   // the comparer.
@@ -211,10 +286,10 @@ namespace Da
                   return CombineHash(27, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, updateGanttColumns.item));
 
                case ReanalysisCompletedAfterTargetChanged reanalysisCompletedAfterTargetChanged:
-                  return CombineHash(28, reanalysisCompletedAfterTargetChanged.item.GetHashCode(comp));
+                  return CombineHash(28, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, reanalysisCompletedAfterTargetChanged.item));
 
                case ReanalysisCompletedAfterNearCriticalEdit reanalysisCompletedAfterNearCriticalEdit:
-                  return CombineHash(29, reanalysisCompletedAfterNearCriticalEdit.item.GetHashCode(comp));
+                  return CombineHash(29, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, reanalysisCompletedAfterNearCriticalEdit.item));
 
                case SelectNetworkNode selectNetworkNode:
                   return CombineHash(30, selectNetworkNode.item);
@@ -259,6 +334,52 @@ namespace Da
          /// </summary>
          public sealed override int GetHashCode() =>
             GetHashCode(LanguagePrimitives.GenericEqualityComparer);
+
+         /// Same case, then the case's fields pairwise under comp, as the hash above reads them.
+         public bool Equals(object obj, IEqualityComparer comp)
+         {
+            if (!(obj is Msg that) || that._tag != _tag) return false;
+            bool Eq<T>(T a, T b) => LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, a, b);
+            switch (this)
+            {
+               case DatasetManagement x: return Eq(x.item, ((DatasetManagement)that).item);
+               case DatasetInitialized x: { var y = (DatasetInitialized)that; return Eq(x.item1, y.item1) && Eq(x.item2, y.item2) && string.Equals(x.item3, y.item3) && Eq(x.item4, y.item4) && Eq(x.item5, y.item5); }
+               case CancelDatasetProcessing x: return Eq(x.item, ((CancelDatasetProcessing)that).item);
+               case SelectTimelineNode x: return Eq(x.item, ((SelectTimelineNode)that).item);
+               case SelectScreen x: return Eq(x.item, ((SelectScreen)that).item);
+               case GoToReportSection x: return x._sectionId == ((GoToReportSection)that)._sectionId;
+               case SetLabelsMode x: return Eq(x.item, ((SetLabelsMode)that).item);
+               case SetColorsMode x: return Eq(x.item, ((SetColorsMode)that).item);
+               case SetIsLegendPaneExpanded x: return x.item == ((SetIsLegendPaneExpanded)that).item;
+               case SetPartitionScheme x: return Eq(x.item, ((SetPartitionScheme)that).item);
+               case SetShowDelayAnnotations x: return x.item == ((SetShowDelayAnnotations)that).item;
+               case SetShowNearCritical x: return x.item == ((SetShowNearCritical)that).item;
+               case SetNearCriticalThreshold x: return x.item == ((SetNearCriticalThreshold)that).item;
+               case SetNodeExpansion x: { var y = (SetNodeExpansion)that; return x.item1 == y.item1 && x.item2 == y.item2; }
+               case SetIsFindActive x: { var y = (SetIsFindActive)that; return x._isActive == y._isActive && x._openSearchAutomatically == y._openSearchAutomatically; }
+               case SetActivityToFind x: { var y = (SetActivityToFind)that; return Eq(x.item1, y.item1) && x._focusOnActivity == y._focusOnActivity; }
+               case SetTargetActivityView x: return Eq(x.item, ((SetTargetActivityView)that).item);
+               case EditNearCritical x: return Eq(x.item, ((EditNearCritical)that).item);
+               case UpdatePanes x: { var y = (UpdatePanes)that; return Eq(x.item1, y.item1) && string.Equals(x._setting, y._setting) && Eq(x._state, y._state); }
+               case UpdateGanttColumns x: return Eq(x.item, ((UpdateGanttColumns)that).item);
+               case ReanalysisCompletedAfterTargetChanged x: return Eq(x.item, ((ReanalysisCompletedAfterTargetChanged)that).item);
+               case ReanalysisCompletedAfterNearCriticalEdit x: return Eq(x.item, ((ReanalysisCompletedAfterNearCriticalEdit)that).item);
+               case SelectNetworkNode x: return x.item == ((SelectNetworkNode)that).item;
+               case SetAnnotationPages x: return Eq(x.item, ((SetAnnotationPages)that).item);
+               case GoToNetworkActivity x: return Eq(x.item, ((GoToNetworkActivity)that).item);
+               case GoToGanttActivity x: { var y = (GoToGanttActivity)that; return Eq(x.item1, y.item1) && Eq(x._focusBehvaior, y._focusBehvaior); }
+               case ChangeRevisionSortKey x: { var y = (ChangeRevisionSortKey)that; return Eq(x.item1, y.item1) && x._keyNumber == y._keyNumber && Eq(x.item3, y.item3); }
+               case ChangeRevisionSortKeyDirection x: { var y = (ChangeRevisionSortKeyDirection)that; return Eq(x.item1, y.item1) && x._keyNumber == y._keyNumber && Eq(x.item3, y.item3); }
+               case ErrorOccurred x: return Eq(x.item, ((ErrorOccurred)that).item);
+               case CompoundMsg x: return Eq(x.item, ((CompoundMsg)that).item);
+               // Cases without fields are equal when their tags are.
+               default: return true;
+            }
+         }
+
+         public bool Equals(Msg obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
+
+         public sealed override bool Equals(object obj) => Equals(obj as Msg);
       }
    }
 }

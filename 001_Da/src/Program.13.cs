@@ -59,6 +59,25 @@ namespace Da
         } }
       }
       /// <summary>
+      /// Case 4 wraps a message of the open-dataset dialog.
+      /// </summary>
+      public class DatasetManagement : Program.Msg
+      {
+        internal readonly Da.DatasetManagement.Msg item;
+        [System.Diagnostics.DebuggerNonUserCodeAttribute]
+        internal DatasetManagement(Da.DatasetManagement.Msg item) : base(4)
+        {
+          this.item = item;
+        }
+        
+        [System.Diagnostics.DebuggerNonUserCodeAttribute]
+        public Da.DatasetManagement.Msg Item { [System.Diagnostics.DebuggerNonUserCodeAttribute]
+        get
+        {
+          return item;
+        } }
+      }
+      /// <summary>
       /// Carries a full replacement set of Gantt columns under case number 27.
       /// </summary>
       public class UpdateGanttColumns : Program.Msg
@@ -545,6 +564,19 @@ namespace Da
         /// </summary>
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
         internal Program.Msg.SetLabelsMode _obj;
+        [System.Diagnostics.DebuggerNonUserCodeAttribute]
+        public SetLabelsModeProxy(Program.Msg.SetLabelsMode obj)
+        {
+          this._obj = obj;
+        }
+        public Da.Shared.LabelsMode Item
+        {
+          [System.Diagnostics.DebuggerNonUserCodeAttribute]
+          get
+          {
+            return this._obj.item;
+          }
+        }
       }
     }
   }

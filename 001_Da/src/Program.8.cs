@@ -89,8 +89,48 @@ public static partial class Program
         internal string stageName;
         internal int percentComplete;
 
+        /// <summary>
+        /// Starts at stage 0 of 0 with no name; the core count and processor name are read once.
+        /// </summary>
+        public CalculationProgressVM()
+        {
+            numLogicalCores = Environment.ProcessorCount;
+            cpuDescription = Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") ?? System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString();
+            ev = new FSharpEvent<PropertyChangedEventHandler, PropertyChangedEventArgs>();
+            stageName = "";
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged
+        {
+            add => ev.Publish.AddHandler(value);
+            remove => ev.Publish.RemoveHandler(value);
+        }
+
+        public int NumLogicalCores => numLogicalCores;
+
+        public string CpuDescription => cpuDescription;
+
+        public int StageNum
+        {
+            get => stageNum;
+            set { if (value != stageNum) { stageNum = value; ev.Trigger(this, new PropertyChangedEventArgs("StageNum")); } }
+        }
+
+        public int NumStages
+        {
+            get => numStages;
+            set { if (value != numStages) { numStages = value; ev.Trigger(this, new PropertyChangedEventArgs("NumStages")); } }
+        }
+
+        public int PercentComplete
+        {
+            get => percentComplete;
+            set { if (value != percentComplete) { percentComplete = value; ev.Trigger(this, new PropertyChangedEventArgs("PercentComplete")); } }
+        }
+
         public string StageName
         {
+            get => stageName;
             set
             {
                 // The name is compared before it is stored, so setting an unchanged stage name

@@ -12,6 +12,8 @@ namespace Da
         {
             internal partial class cx
             {
+                internal Program.Msg.CompoundMsg _obj;
+
                 public cx(Program.Msg.CompoundMsg obj)
                 {
                     _obj = obj;

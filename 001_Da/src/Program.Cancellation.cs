@@ -1,0 +1,54 @@
+// One cancellable calculation at a time: the manager holds the current token source (Program.cs ash/asi/asj), a session hands out its token and ends itself when disposed.
+using System;
+using System.Threading;
+using Microsoft.FSharp.Core;
+
+namespace Da
+{
+    public static partial class Program
+    {
+        [Serializable]
+        public sealed class CancellationSessionManager
+        {
+            /// <summary>The source of the running session; null while none runs.</summary>
+            internal CancellationTokenSource cts;
+
+            /// <summary>Opens a session (throws while one is still open); dispose it to end it.</summary>
+            public CancellationSession StartSession() => asi(this, null);
+
+            /// <summary>Ends the running session (throws when none is open).</summary>
+            public void EndSession() => ash(this, null);
+
+            /// <summary>Asks the running session, if any, to cancel; the session still has to end.</summary>
+            public void TryCancelCurrentSession() => asj(this, null);
+
+            public bool IsSessionActive => cts != null;
+        }
+
+        [Serializable]
+        public sealed class CancellationSession : IDisposable
+        {
+            internal readonly CancellationToken token;
+            /// <summary>Called once on Dispose; asi passes `bl`, which ends the session on its manager.</summary>
+            internal readonly FSharpFunc<Unit, Unit> ender;
+            internal bool ended;
+
+            public CancellationSession(CancellationToken token, FSharpFunc<Unit, Unit> ender)
+            {
+                this.token = token;
+                this.ender = ender;
+            }
+
+            public CancellationToken Token => token;
+
+            public void Dispose()
+            {
+                if (!ended)
+                {
+                    ended = true;
+                    ender.Invoke(null);
+                }
+            }
+        }
+    }
+}
