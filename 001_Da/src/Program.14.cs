@@ -21,7 +21,7 @@ namespace Da
             public override FSharpFunc<string, string> Invoke(string first)
             {
                 FSharpFunc<string, string> applied = inner.Invoke(first);
-                return new ed(applied);
+                return new ForwardString(applied);
             }
         }
         [Serializable]

@@ -10,7 +10,7 @@ namespace Da;
 
 public static partial class Program
 {
-    internal sealed partial class fb : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+    internal sealed partial class SetSearchActive : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
     {
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
@@ -196,6 +196,11 @@ public static partial class Program
             this.newTarget = newTarget;
             this.progress = progress;
         }
+
+        internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
+        {
+            throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (fi: reanalysis for a backward-pass target)");
+        }
     }
 
     internal sealed class fj : FSharpFunc<Unit, FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>>>
@@ -215,7 +220,7 @@ public static partial class Program
 
         public override FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>> Invoke(Unit x)
         {
-            return FSharpAsync.AwaitTask(Program.asx(appCtx, model, dataset, newTarget, x));
+            return FSharpAsync.AwaitTask(Program.RecalculateForBackwardPassTarget(appCtx, model, dataset, newTarget, x));
         }
     }
 
@@ -379,6 +384,11 @@ public static partial class Program
             this.nearCriticalMaxMinutes = nearCriticalMaxMinutes;
             this.progress = progress;
         }
+
+        internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
+        {
+            throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (fr: reanalysis for a near-critical maximum)");
+        }
     }
 
     internal sealed class fs : FSharpFunc<Unit, FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>>>
@@ -398,7 +408,7 @@ public static partial class Program
 
         public override FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>> Invoke(Unit x)
         {
-            return FSharpAsync.AwaitTask(Program.asy(appCtx, model, dataset, nearCriticalMaxMinutes, x));
+            return FSharpAsync.AwaitTask(Program.RecalculateForNearCriticalMax(appCtx, model, dataset, nearCriticalMaxMinutes, x));
         }
     }
 

@@ -15,6 +15,7 @@ using System.Runtime.CompilerServices;
 using Da.Shared;
 using Elmish.WPF;
 using FSharp.Control.Tasks;
+using TaskBuilder = FSharp.Control.Tasks.TaskBuilder;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
@@ -24,7 +25,7 @@ namespace Da
 {
     public static partial class Program
     {
-        internal sealed partial class RevisionKeyDirectionUpdate
+        internal sealed partial class gm
             : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>>>
         {
             /// <summary>
@@ -124,7 +125,7 @@ namespace Da
 
             public override FSharpAsync<int> Invoke(Unit x)
             {
-                return FSharpAsync.AwaitTask<int>(Program.atd(appCtx, x));
+                return FSharpAsync.AwaitTask<int>(Program.RunBackgroundJob(appCtx, x));
             }
         }
 
@@ -215,7 +216,7 @@ namespace Da
 
             public override FSharpAsync<Unit> Invoke(Unit x)
             {
-                return FSharpAsync.AwaitTask<Unit>(Program.ate(appCtx, x));
+                return FSharpAsync.AwaitTask<Unit>(Program.RunBackgroundTask(appCtx, x));
             }
         }
 
@@ -786,13 +787,13 @@ namespace Da
         }
 
         [Serializable]
-        internal sealed partial class ThirdSortKeySelection<T1, T2> : OptimizedClosures.FSharpFunc<int, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys>, Program.Msg>
+        internal sealed partial class NetworkKeySelected<TFirst, TSecond> : OptimizedClosures.FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Program.Msg>
         {
             /// <summary>
             /// Holds no state, like the other selection closures. The index-to-message mapping for
             /// key 3 lives in its Invoke.
             /// </summary>
-            internal ThirdSortKeySelection()
+            internal NetworkKeySelected()
             {
             }
         }

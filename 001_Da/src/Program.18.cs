@@ -13,7 +13,6 @@ using System;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Da.Shared;
-using PrimaveraModule;
 
 #nullable enable
 
@@ -191,7 +190,7 @@ namespace Da {
 
         // Forecast duration changed, first sort level
         internal static string[] ForecastDurationChangedKeyLabels<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> _) =>
-            forecastDurationChangedLabels;
+            forecastDurationChangedKeyLabels;
 
         /// <summary>
         /// Searches forecastDurationChangedKeys rather than the activity array, so this report's

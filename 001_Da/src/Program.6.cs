@@ -20,7 +20,7 @@ namespace Da
 {
     public static partial class Program
     {
-        public static AnnotationPage emptyAnnotationPage => _Program.bgb;
+        public static AnnotationPage emptyAnnotationPage => AnnotationPage.empty;
         internal static Msg atp(Model m, Annotations.DatasetModel d, ActivateActivityCommandOptions options, FSharpValueOption<int> matchValue, Unit unitVar) {
             // matchValue must be ValueSome, because reading Value on ValueNone throws; the
             // activity index i is shared by all three branches.

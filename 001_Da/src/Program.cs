@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 using WbsTrees;
 using System.Data.Common;
 using System.Linq;
-using Primavera.EventsRevisions.Logic;
 using System.Linq.Expressions;
 using System.Runtime.InteropServices;
 using System.Windows.Controls.Primitives;
@@ -181,9 +180,9 @@ namespace Da
                             cf = rendering.RegisterColorSet(firstColor, lastColor);
                         }
                         else if (SeqModule.TryFind(
-                                     new Program.df(firstColor),
+                                     new Program.ColorDiffers(firstColor),
                                      SeqModule.Map(
-                                         new Program.dg(colorSetIdLookup),
+                                         new Program.ChainLinkColor(colorSetIdLookup),
                                          SeqModule.Skip<ChainLink>(
                                              1,
                                              cl))) is
@@ -247,7 +246,7 @@ namespace Da
                         rendering,
                         treeNodesLookup,
                         activityViews,
-                        new Program.di(
+                        new Program.WbsNodeColor(
                             inputActivityWbsNodes,
                             wbsNodeView));
                     return;
@@ -260,7 +259,7 @@ namespace Da
                         rendering,
                         treeNodesLookup,
                         activityViews,
-                        new Program.dj(inputActivities, inputCalendarVersions, calendarView));
+                        new Program.CalendarColor(inputActivities, inputCalendarVersions, calendarView));
                     return;
 
                 case 3:
@@ -269,7 +268,7 @@ namespace Da
                         rendering,
                         treeNodesLookup,
                         activityViews,
-                        new Program.dk(actCs));
+                        new Program.ConstraintColor(actCs));
                     return;
 
                 case 4:
@@ -282,7 +281,7 @@ namespace Da
                         rendering,
                         treeNodesLookup,
                         activityViews,
-                        new Program.dl(instant, timeColorer, forwardActStarts, inputActs));
+                        new Program.ActualStartColor(instant, timeColorer, forwardActStarts, inputActs));
                     return;
 
                 case 5:
@@ -293,7 +292,7 @@ namespace Da
                         rendering,
                         treeNodesLookup,
                         activityViews,
-                        new Program.dm(instant, timeColorer2, forwardActFins, inputActs2));
+                        new Program.ActualFinishColor(instant, timeColorer2, forwardActFins, inputActs2));
                     return;
 
                 default:
@@ -301,7 +300,7 @@ namespace Da
                         rendering,
                         treeNodesLookup,
                         activityViews,
-                        Program.dh.aur);
+                        Program.GrayColor.Instance);
                     return;
             }
         }
@@ -646,9 +645,9 @@ namespace Da
             SyntheticEventKind revisionKind)
         {
             var valueOption = ValueOption.Map(
-                new Program.dp(nextPartitionedDataset, dataDate),
+                new Program.NodePtrAtDataDate(nextPartitionedDataset, dataDate),
                 ValueOption.Bind(
-                    new Program.dq(revisionKind),
+                    new Program.RevisionGroupFinder(revisionKind),
                     TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(
                         periodId,
                         batchId,
@@ -687,7 +686,7 @@ namespace Da
                     var _this = (TimelineNodeType.TimelineInstant)node.arg;
                     var item = _this.item;
                     var func =
-                        new Program.dr(
+                        new Program.IsMatchingTimelineInstant(
                             item);
                     // An instant node is looked up among the new period's arl nodes with a
                     // predicate built from the old item. If that fails, the progress node at the
@@ -720,7 +719,7 @@ namespace Da
                     // period's arm nodes, with the same progress-node fallback.
                     var valueOption2 =
                         UtilFs.Collections.Array.tryFindv(
-                            new Program.ds(
+                            new Program.IsMatchingPartitionNode(
                                 item2.aqk),
                             nextPartitionedDataset.cad.timelineEventNodesByPeriod
                                 .rawArrayUnsafe[
@@ -777,7 +776,7 @@ namespace Da
                             return FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                                 nextPartitionedDataset.cad,
                                 Microsoft.FSharp.Collections.ArrayModule.Find(
-                                        new Program.du(simulationEvent,
+                                        new Program.IsMatchingEngineEvent(simulationEvent,
                                             nextPartitionedDataset.bzy.bzw.rawArrayUnsafe[periodId]
                                                 .events),
                                         nextPartitionedDataset.cad.timelineEventNodesByPeriod
@@ -807,7 +806,7 @@ namespace Da
                     // root. Only when that fails are its batch id and kind used for the aso
                     // search.
                     var valueOption3 = ValueOption.Map(
-                        new Program.dv(nextPartitionedDataset, timeZonePtr),
+                        new Program.NodePtrKeepingDate(nextPartitionedDataset, timeZonePtr),
                         TimelineModule.getScheduleRevisionNodeWithKindAndTarget(item6.ard,
                             nextPartitionedDataset.cad.periodRoots.rawArrayUnsafe[periodId]));
                     var batchId = TimelineModule.tryGetBatchId(node).Value;
@@ -911,7 +910,7 @@ namespace Da
         }
 
         public static AnnotationPage emptyPage =>
-            e.l.Program.bfc;
+            AnnotationPage.empty;
 
         /// <summary>
         /// Helper for Elmish update steps that need a loaded dataset. When model.dataset holds one, f
@@ -945,7 +944,7 @@ namespace Da
             Unit unitVar0)
         {
             return Task.Run(new Func<Cancellable<PartitionedDataset>>(
-                new Program.dz(appCtx, model, loadedDataset, datasetId, inputsOutputsCache,
+                new Program.DatasetPartitioning(appCtx, model, loadedDataset, datasetId, inputsOutputsCache,
                     progress)
                     .Invoke));
         }

@@ -90,6 +90,9 @@ namespace Da {
         this.model = model;
         this.partitioned = partitioned;
       }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        throw new System.NotImplementedException("issue 9: Desktop program: analyze a dataset (fz: ReanalysisCompletedAfterTargetChanged)");
+      }
     }
 
     [Serializable()]
@@ -102,6 +105,9 @@ namespace Da {
         this.appCtx = appCtx;
         this.model = model;
         this.partitioned = partitioned;
+      }
+      public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
+        throw new System.NotImplementedException("issue 9: Desktop program: analyze a dataset (ga: ReanalysisCompletedAfterNearCriticalEdit)");
       }
     }
 
@@ -187,7 +193,7 @@ namespace Da {
             model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
         }
 
-        return Program.ata(model, dataset, fSharpValueOption, null);
+        return Program.SelectPreviousAnnotation(model, dataset, fSharpValueOption, null);
       }
     }
 
@@ -206,7 +212,7 @@ namespace Da {
             model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
         }
 
-        return Program.atb(model, dataset, fSharpValueOption, null);
+        return Program.SelectNextAnnotation(model, dataset, fSharpValueOption, null);
       }
     }
 

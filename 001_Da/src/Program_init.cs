@@ -587,8 +587,8 @@ namespace Da
         }
 
         /// <summary>
-        /// Holds the same six inputs as StartDatasetPartitioning but has no Invoke or other
-        /// behaviour of its own.
+        /// Holds the same six inputs as StartDatasetPartitioning; its Invoke is the runner that Program.asq
+        /// starts on the thread pool (the analysis pipeline, issue 9).
         /// </summary>
         internal sealed class DatasetPartitioning
         {
@@ -613,6 +613,11 @@ namespace Da
                 this.datasetId = datasetId;
                 this.inputsOutputsCache = inputsOutputsCache;
                 this.progress = progress;
+            }
+
+            internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
+            {
+                throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (DatasetPartitioning: the runner)");
             }
         }
 
