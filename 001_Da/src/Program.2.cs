@@ -93,11 +93,11 @@ namespace Da {
     }
 
     internal static Task<int> RunBackgroundJob(Types.ApplicationContext appCtx, Unit unitVar0) {
-      return Task.Run(new Func<int>(new gn(appCtx).Invoke));
+      return Task.Run(new Func<int>(new FlushLogsWork(appCtx).Invoke));
     }
 
     internal static Task<Unit> RunBackgroundTask(Types.ApplicationContext appCtx, Unit unitVar0) {
-      return TaskBuilder.run<Unit>(new gr(appCtx));
+      return TaskBuilder.run<Unit>(new CloseLoggerStep(appCtx));
     }
   }
 }
