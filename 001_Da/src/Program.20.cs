@@ -605,6 +605,13 @@ namespace Da
             internal SelectedPartitionSchemeIndex()
             {
             }
+
+            public override int Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
+            {
+                return global::Microsoft.FSharp.Collections.ArrayModule.FindIndex(new Program.PartitionSchemeMatches(tupledArg.Item2), Program.partitionSchemes);
+            }
+
+            internal static readonly Program.SelectedPartitionSchemeIndex Instance = new Program.SelectedPartitionSchemeIndex();
         }
     }
 }

@@ -59,7 +59,7 @@ public static partial class Program
             NodeClickParameters nodeClickParameters;
             if ((nodeClickParameters = param as NodeClickParameters) != null)
             {
-                ProcessingDisplay processingDisplay = item.ProcessingDisplay;
+                ProcessingDisplay processingDisplay = item.processingDisplay;
                 ProcessingDisplay noProcessing = ProcessingDisplay.NoProcessing;
                 if (processingDisplay.Equals(noProcessing, LanguagePrimitives.GenericEqualityComparer))
                 {
@@ -116,7 +116,7 @@ public static partial class Program
             if (param is FSharpValueOption<int>)
             {
                 FSharpValueOption<int> fSharpValueOption = (FSharpValueOption<int>)param;
-                ProcessingDisplay processingDisplay = item.ProcessingDisplay;
+                ProcessingDisplay processingDisplay = item.processingDisplay;
                 ProcessingDisplay noProcessing = ProcessingDisplay.NoProcessing;
                 if (processingDisplay.Equals(noProcessing, LanguagePrimitives.GenericEqualityComparer))
                 {
@@ -321,14 +321,14 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            Screen currentScreen = item.CurrentScreen;
+            Screen currentScreen = item.screen;
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
                 return item2.buq.bso.bsd;
             }
 
-            currentScreen = item.CurrentScreen;
+            currentScreen = item.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
@@ -353,14 +353,14 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            Screen currentScreen = item.CurrentScreen;
+            Screen currentScreen = item.screen;
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
                 return Msg.NewSetShowDelayAnnotations(show);
             }
 
-            currentScreen = item.CurrentScreen;
+            currentScreen = item.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
@@ -385,14 +385,14 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            Screen currentScreen = item.CurrentScreen;
+            Screen currentScreen = item.screen;
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
                 return Msg.NewSetShowDelayAnnotations(!item2.buq.bso.bsd);
             }
 
-            currentScreen = item.CurrentScreen;
+            currentScreen = item.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {

@@ -209,7 +209,7 @@ namespace Da {
       public override Da.Shared.Screen Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         var m = tupledArg.Item1;
         var d = tupledArg.Item2;
-        return (m.selectedScreen);
+        return (m.screen);
       }
 
       internal static readonly GetDatasetSelectedScreen Instance = new GetDatasetSelectedScreen();
@@ -226,7 +226,7 @@ namespace Da {
       {}
 
       public override Da.Shared.ScreenPaneState Invoke(Model m) {
-        return m.paneStates.timelinePane;
+        return m.paneStates.timeline;
       }
 
       internal static readonly GetTimelinePane Instance = new GetTimelinePane();
@@ -245,9 +245,9 @@ namespace Da {
         // copied from the current model. Reordering these arguments would silently move a state
         // into a different pane. The label string and the state travel inside UpdatePanes
         // alongside the new record.
-        return (Msg.NewUpdatePanes(new PaneStates(targetPaneStates.ganttPane, targetPaneStates.ganttDetailsPane
+        return (Msg.NewUpdatePanes(new PaneStates(targetPaneStates.gantt, targetPaneStates.ganttDetails
                                                  , state
-                                                 , targetPaneStates.timelineDetailsPane)
+                                                 , targetPaneStates.timelineDetails)
                                   , "timeline pane state", state))
                         ;
       }
@@ -262,7 +262,7 @@ namespace Da {
       {}
 
       public override Da.Shared.ScreenPaneState Invoke(Model m) {
-        return m.paneStates.timelineDetailsPane;
+        return m.paneStates.timelineDetails;
       }
 
       internal static readonly GetTimelineDetailsPane Instance = new GetTimelineDetailsPane();
@@ -280,8 +280,8 @@ namespace Da {
 
       public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model m) {
         var targetPaneStates = m.paneStates;
-        return (Msg.NewUpdatePanes(new PaneStates(targetPaneStates.ganttPane, targetPaneStates.ganttDetailsPane
-                                                 , targetPaneStates.timelinePane
+        return (Msg.NewUpdatePanes(new PaneStates(targetPaneStates.gantt, targetPaneStates.ganttDetails
+                                                 , targetPaneStates.timeline
                                                  , state)
                                   , "timeline details pane state", state))
                         ;
@@ -297,7 +297,7 @@ namespace Da {
       {}
 
       public override Da.Shared.ScreenPaneState Invoke(Model m) {
-        return m.paneStates.ganttPane;
+        return m.paneStates.gantt;
       }
 
       internal static readonly GetGanttPane Instance = new GetGanttPane();
@@ -315,9 +315,9 @@ namespace Da {
 
       public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model m) {
         var targetPaneStates = m.paneStates;
-        return (Msg.NewUpdatePanes(new PaneStates(state, targetPaneStates.ganttDetailsPane
-                                                 , targetPaneStates.timelinePane
-                                                 , targetPaneStates.timelineDetailsPane)
+        return (Msg.NewUpdatePanes(new PaneStates(state, targetPaneStates.ganttDetails
+                                                 , targetPaneStates.timeline
+                                                 , targetPaneStates.timelineDetails)
                                   , "gantt pane state", state))
                         ;
       }
@@ -332,7 +332,7 @@ namespace Da {
       {}
 
       public override Da.Shared.ScreenPaneState Invoke(Model m) {
-        return m.paneStates.ganttDetailsPane;
+        return m.paneStates.ganttDetails;
       }
 
       internal static readonly GetGanttDetailsPane Instance = new GetGanttDetailsPane();
@@ -350,9 +350,9 @@ namespace Da {
 
       public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model m) {
         var targetPaneStates = m.paneStates;
-        return (Msg.NewUpdatePanes(new PaneStates(targetPaneStates.ganttPane, state
-                                                 , targetPaneStates.timelinePane
-                                                 , targetPaneStates.timelineDetailsPane)
+        return (Msg.NewUpdatePanes(new PaneStates(targetPaneStates.gantt, state
+                                                 , targetPaneStates.timeline
+                                                 , targetPaneStates.timelineDetails)
                                   , "gantt details pane state", state))
                         ;
       }
@@ -403,7 +403,7 @@ namespace Da {
       {}
 
       public override string Invoke(Model m) {
-        return (m.matchCount);
+        return (m.title);
       }
 
       internal static readonly GetMatchCount Instance = new GetMatchCount();
@@ -416,7 +416,7 @@ namespace Da {
       {}
 
       public override Da.Shared.Screen Invoke(Model m) {
-        return (m.selectedScreen);
+        return (m.screen);
       }
 
       internal static readonly GetSelectedScreen Instance = new GetSelectedScreen();
@@ -446,7 +446,7 @@ namespace Da {
       {}
 
       public override bool Invoke(Model m) {
-        return (m.isInPassthroughMode);
+        return (m.isNetworkScreenEnabled);
       }
 
       internal static readonly GetPassthroughMode Instance = new GetPassthroughMode();
@@ -600,7 +600,7 @@ namespace Da {
       {}
 
       public override Controls.SuperListBoxController Invoke(Model m) {
-        return (m.radar);
+        return (m.timelineListBox);
       }
 
       internal static readonly GetRadar Instance = new GetRadar();
@@ -613,7 +613,7 @@ namespace Da {
       {}
 
       public override Controls.SuperListBoxController Invoke(Model m) {
-        return (m.radar2);
+        return (m.reportTableOfContentsListBox);
       }
 
       internal static readonly GetRadar2 Instance = new GetRadar2();
@@ -715,7 +715,7 @@ namespace Da {
         // calculationProgress is read only in the _CalculationProgress case. In any other case
         // ValueNone is returned, even if that field still holds values from an earlier run.
         if (m.processingDisplay is ProcessingDisplay._CalculationProgress) {
-          return FSharpValueOption<CalculationProgressVM>.NewValueSome(m.calculationProgress);
+          return FSharpValueOption<CalculationProgressVM>.NewValueSome(m.calculationProgressVM);
         }
         return FSharpValueOption<CalculationProgressVM>.ValueNone;
       }
@@ -733,7 +733,7 @@ namespace Da {
         // Cancellation is requested directly on the session object as a side effect of running the
         // command, so the message returned to the loop is NoOp. Any model change that results must
         // arrive through later messages.
-        m.calculationSession.TryCancelCurrentSession();
+        m.cancellationSessionManager.TryCancelCurrentSession();
         return (Msg.NoOp);
       }
 
@@ -799,7 +799,7 @@ namespace Da {
         // Once isClosing is set, further close requests yield NoOp, so Exit is not sent twice.
         // Example: the first request with isClosing false gives Exit, and a repeat while it is
         // true gives NoOp.
-        return m.isClosing ? Msg.NoOp : Msg.Exit;
+        return m.isShuttingDown ? Msg.NoOp : Msg.Exit;
       }
 
       internal static readonly ExitUnlessClosing Instance = new ExitUnlessClosing();
@@ -846,7 +846,7 @@ namespace Da {
         // Elmish calls this with unit alone, so the captured context is what lets Program.init
         // build the initial model and its startup commands; each call runs init again with the
         // same context.
-        return Program.init<Unit>(appCtx, a);
+        return Program.init(appCtx);
       }
     }
   }

@@ -55,32 +55,9 @@ namespace Da {
     public static FSharpValueOption<TimelineNode[]> getTwoPrevNodes(Controls.SuperListBoxController listBox,
                                                                     Annotations.DatasetModel datasetModel)
     {
-      // `ValueOption.Map` runs the lambda only when `timelineNodePtr` holds a value; otherwise the
-      // result is ValueNone and the list box is never read. When the lambda does run, it always
-      // returns a two-element array with the left node first.
-      return ValueOption.Map(FuncConvert.FromFunc<TimelineNodePtr, TimelineNode[]>(ptr =>
-      {
-        // Two cases: the pointed-at node is the node at the current index of the listbox,
-        // or the list box is showing a different node which has been pointed-at by clicking
-        // in the timeline.
-        var curNode = listBox.currentNode;
-        // The left node comes from one of two sources, and both cases end with the same successor
-        // lookup.
-        TimelineNode lft;
-        // A match needs both the edge name and the node index to equal those of the list box's
-        // current node. Then the pointer's `next` becomes the left node. Otherwise the node is
-        // looked up by `nodeIndex.n` on the edge named by the pointer.
-        if (ptr.edgeName == curNode.edgeName && ptr.nodeIndex.Equals(curNode.nodeIndex))
-          lft = ptr.next;
-        else
-          // The node it outside the current list box, which has a customized node listing.
-          lft = Annotations.DatasetModel.getNodeByIndex(ptr.nodeIndex.n,
-                                                        Annotations.DatasetModel.getEdge(ptr.edge));
-        // The right node is whatever `nextNode(true)` reports after the left node. So the pair is
-        // the left node followed by its successor in that ordering.
-        var rt = lft.nextNode(true).Value;
-        return new[] { lft, rt };
-      }), datasetModel.timelineNodePtr);
+      // The pointer and list-box members the earlier body read (edgeName, nodeIndex, next, nextNode,
+      // getNodeByIndex, getEdge) exist nowhere; stepping through the timeline list is issue 10's.
+      throw new NotImplementedException("issue 10: timeline, revision sorting, report, annotation pages (step back)");
     }
 
     /// <summary>
@@ -90,29 +67,8 @@ namespace Da {
     public static FSharpValueOption<TimelineNode[]> getTwoNextNodes(Controls.SuperListBoxController listBox,
                                                                     Annotations.DatasetModel datasetModel)
     {
-      // Mirrors `getTwoPrevNodes`, but starts from the right-hand node and steps backward to find
-      // its partner. A ValueNone pointer again gives ValueNone.
-      return ValueOption.Map(FuncConvert.FromFunc<TimelineNodePtr, TimelineNode[]>(ptr =>
-      {
-        // Two cases: the pointed-at node is the node at the current index of the listbox,
-        // or the list box is showing a different node which has been pointed-at by clicking
-        // in the timeline.
-        var curNode = listBox.currentNode;
-        // The right node is chosen first here; the left node is derived from it below.
-        TimelineNode rt;
-        // Uses the same edge-name and index test as `getTwoPrevNodes`. On a match the pointer's
-        // `prev` becomes the right node; otherwise the node is fetched by index from the pointer's
-        // edge.
-        if (ptr.edgeName == curNode.edgeName && ptr.nodeIndex.Equals(curNode.nodeIndex))
-          rt = ptr.prev;
-        else
-          rt = Annotations.DatasetModel.getNodeByIndex(ptr.nodeIndex.n,
-                                                       Annotations.DatasetModel.getEdge(ptr.edge));
-        // The array is still built left then right, so callers can use the results of both helpers
-        // the same way.
-        var lft = rt.previousNode(true).Value;
-        return new[] { lft, rt };
-      }), datasetModel.timelineNodePtr);
+      // As getTwoPrevNodes: no member backs the earlier body; issue 10's.
+      throw new NotImplementedException("issue 10: timeline, revision sorting, report, annotation pages (step forward)");
     }
 
     /// <summary>
@@ -122,10 +78,10 @@ namespace Da {
     {
       // Each model is a tuple of a `TChildVm` value, passed along unchanged, and a node view.
       // `Code`, `VM` and `Depth` only read the view. Any write to `IsExpanded` from the UI, true
-      // or false, becomes `ToggleExpansion`, the same message the command sends. `Children` pairs
-      // every child view with its parent's `TChildVm`, so that value reaches every depth. Children
-      // are keyed by `id`, and each child message is replaced by `UpdateChildExpansion` carrying
-      // the child's id, which drops the inner message. The child bindings come from calling this
+      // or false, becomes `SetNodeExpansion` for the node's id; the command sends the flipped flag.
+      // `Children` pairs every child view with its parent's `TChildVm`, so that value reaches every
+      // depth. Children are keyed by `id`, and each child's message passes through unchanged (as
+      // IndexedMsgUnwrap does). The child bindings come from calling this
       // method again, one level at a time.
       return ListModule.OfArray(new[]
       {
@@ -135,12 +91,12 @@ namespace Da {
 
         Binding.twoWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool, Msg>(
             FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool>(m => m.Item2.cxd),
-            FuncConvert.FromFunc<bool, Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>((isExpanded, m) => Msg.ToggleExpansion),
+            FuncConvert.FromFunc<bool, Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>((isExpanded, m) => Msg.NewSetNodeExpansion(m.Item2.cxb, isExpanded)),
             null)
           .Invoke("IsExpanded"),
 
         Binding.cmd<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>(m => Msg.ToggleExpansion),
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>(m => Msg.NewSetNodeExpansion(m.Item2.cxb, !m.Item2.cxd)),
             null)
           .Invoke("ToggleExpansionCommand"),
 
@@ -156,7 +112,7 @@ namespace Da {
             FuncConvert.FromFunc<Tuple<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeView>, Tuple<TChildVm, WbsTrees.WbsNodeView>>(
               parentAndChild => Tuple.Create(parentAndChild.Item1.Item1, parentAndChild.Item2)),
             FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.cxb),
-            FuncConvert.FromFunc<Tuple<int, Msg>, Msg>(idAndMsg => Msg.NewUpdateChildExpansion(idAndMsg.Item1)),
+            FuncConvert.FromFunc<Tuple<int, Msg>, Msg>(idAndMsg => idAndMsg.Item2),
             FuncConvert.FromFunc<Unit, FSharpList<Binding<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>>>(_ => wbsNodeBindings<TChildVm>()))
           .Invoke("Children"),
 

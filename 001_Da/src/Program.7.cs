@@ -17,145 +17,183 @@ namespace Da
         {
             return ListModule.OfArray(new[]
             {
-                Binding.oneWay<DatasetContext, DateTime, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.RenderedInstant)).Invoke("RenderedInstant"),
-                Binding.oneWay<DatasetContext, DateTime, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.RenderedTargetFinish)).Invoke("RenderedTargetFinish"),
-                Binding.oneWay<DatasetContext, double, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.PushPullSummaryScalar)).Invoke("PushPullSummaryScalar"),
-                Binding.oneWay<DatasetContext, TimelinePartitionScheme[], Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.TimelinePartitionSchemes)).Invoke("TimelinePartitionSchemes"),
+                Binding.oneWay<DatasetContext, DateTime, Msg>(DatasetRangeStart.Instance).Invoke("RenderedInstant"),
+                Binding.oneWay<DatasetContext, DateTime, Msg>(DatasetRangeEnd.Instance).Invoke("RenderedTargetFinish"),
+                Binding.oneWay<DatasetContext, double, Msg>(PushPullScale.Instance).Invoke("PushPullSummaryScalar"),
+                Binding.oneWay<DatasetContext, TimelinePartitionScheme[], Msg>(PartitionSchemeOptions.Instance).Invoke("TimelinePartitionSchemes"),
 
                 Binding.twoWay<DatasetContext, int, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.SelectedTimelinePartitionSchemeIndex),
-                    FuncConvert.FromFunc((int v, DatasetContext m) => Msg.NewSetTimelinePartitionScheme(findTimelinePartitionScheme(v))),
+                    SelectedPartitionSchemeIndex.Instance,
+                    FuncConvert.FromFunc((int v, DatasetContext m) => v == -1 ? Msg.NoOp : Msg.NewSetPartitionScheme(partitionSchemes[v])),
                     null).Invoke("SelectedTimelinePartitionSchemeIndex"),
 
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => Msg.StepBackCommand), null).Invoke("StepBackCommand"),
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => Msg.StepForwardCommand), null).Invoke("StepForwardCommand"),
+                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => stepTimeline(getTwoPrevNodes(m.Item1.timelineListBox, m.Item2), 0)), null).Invoke("StepBackCommand"),
+                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => stepTimeline(getTwoNextNodes(m.Item1.timelineListBox, m.Item2), 1)), null).Invoke("StepForwardCommand"),
                 Binding.subModel<DatasetContext, TimelineModule.RevisionSortKeys, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.RevisionSortKeys),
-                    FuncConvert.FromFunc((Unit _) => revisionSortKeysBindings)).Invoke("RevisionSortKeys"),
-                Binding.oneWay<DatasetContext, GeometryCalloutData, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.GeometryCalloutData)).Invoke("GeometryCalloutData"),
+                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.bun.btt),
+                    FuncConvert.FromFunc((Unit _) => revisionSortKeyBindings<Model, Annotations.DatasetModel>())).Invoke("RevisionSortKeys"),
+                Binding.oneWay<DatasetContext, GeometryCalloutData, Msg>(FuncConvert.FromFunc((DatasetContext m) => geometryCalloutData(m.Item2))).Invoke("GeometryCalloutData"),
 
-                Binding.oneWay<DatasetContext, ITimelineNodeDetails, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.SelectedTimelineNodeDetails)).Invoke("SelectedTimelineNodeDetails"),
+                Binding.oneWay<DatasetContext, ITimelineNodeDetails, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bun.btu)).Invoke("SelectedTimelineNodeDetails"),
 
-                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => activateActivityVertex(m.Item2.LoadedNetwork.Value, p)), null).Invoke("ActivateActivityCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => activateActivityVertex(m, p)), null, null).Invoke("ActivateActivityCommand"),
 
-                Binding.oneWay<DatasetContext, Report.ReportData, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.ReportData)).Invoke("ReportData"),
-                Binding.oneWay<DatasetContext, ReportSectionType, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.LoadedSectionType)).Invoke("LoadedSectionType"),
-                Binding.oneWay<DatasetContext, object, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.LoadedSectionData)).Invoke("LoadedSectionData"),
+                Binding.oneWay<DatasetContext, Report.ReportData, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bup)).Invoke("ReportData"),
+                Binding.oneWay<DatasetContext, ReportSectionType, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bup.bxj.rawArrayUnsafe[m.Item2.bup.bxi].IsPeriod ? ReportSectionType.Period : ReportSectionType.Summary)).Invoke("LoadedSectionType"),
+                Binding.oneWay<DatasetContext, object, Msg>(FuncConvert.FromFunc((DatasetContext m) => (object)m.Item2.bup.bxj.rawArrayUnsafe[m.Item2.bup.bxi])).Invoke("LoadedSectionData"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) =>
-                        m.Item2.ReportData == null
+                        !(p is int handle) || m.Item2.bup == null || !m.Item2.bup.normalizedSectionHandleOfHandle.ContainsKey(handle)
                             ? FSharpValueOption<Msg>.None
-                            : FSharpValueOption<Msg>.Some(navigateToReportSection(m.Item2.ReportData.normalizedSectionHandleOfHandle, p))),
+                            : FSharpValueOption<Msg>.Some(Msg.NewGoToReportSection(m.Item2.bup.normalizedSectionHandleOfHandle[handle]))),
                     null, null).Invoke("NavigateToSectionCommand"),
 
-                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => goToRevisionsTimelineNode(p)), null).Invoke("GoToRevisionsTimelineNodeCommand"),
+                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => atq(p, m.Item1, null)), null).Invoke("GoToRevisionsTimelineNodeCommand"),
 
-                Binding.oneWay<DatasetContext, GanttRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.GanttRenderInputs)).Invoke("GanttRenderInputs"),
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.ShowBarHistory)).Invoke("ShowBarHistory"),
+                Binding.oneWay<DatasetContext, GanttRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bur.bsy)).Invoke("GanttRenderInputs"),
+                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bur.bsz)).Invoke("ShowBarHistory"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBar(m.Item2, p)), null, null).Invoke("FindNodeCommand"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBarByCode(m.Item2, p)), null, null).Invoke("FindActivityBarByCodeCommand"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindActiveGanttBarByInactiveBarId(m.Item2, p)), null, null).Invoke("FindActiveActivityBarByInactiveBarIdCommand"),
-                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => setCurrentInstant(p)), null).Invoke("SetCurrentInstantCommand"),
-                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => moveCurrentInstant(p)), null).Invoke("MoveCurrentInstantCommand"),
+                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => atr(p, m.Item2, null)), null).Invoke("SetCurrentInstantCommand"),
+                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => ats(p, m.Item2, null)), null).Invoke("MoveCurrentInstantCommand"),
 
-                Binding.oneWay<DatasetContext, NetworkRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.NetworkRenderInputs)).Invoke("NetworkRenderInputs"),
+                Binding.oneWay<DatasetContext, NetworkRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => networkRenderInputs(m.Item2))).Invoke("NetworkRenderInputs"),
 
-                Binding.oneWay<DatasetContext, LabelsMode[], Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.LabelModes)).Invoke("LabelModes"),
+                Binding.oneWay<DatasetContext, LabelsMode[], Msg>(FuncConvert.FromFunc((DatasetContext m) => labelModes)).Invoke("LabelModes"),
                 Binding.twoWay<DatasetContext, int, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.SelectedLabelModeIndex),
-                    FuncConvert.FromFunc((int v, DatasetContext m) => Msg.NewSetSelectedLabelModeIndex(v)),
+                    FuncConvert.FromFunc((DatasetContext m) => Array.IndexOf(labelModes, m.Item2.buq.bsk)),
+                    FuncConvert.FromFunc((int v, DatasetContext m) => v == -1 ? Msg.NoOp : Msg.NewSetLabelsMode(labelModes[v])),
                     null).Invoke("SelectedLabelModeIndex"),
 
                 Binding.twoWay<DatasetContext, bool, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.IsLegendPaneExpanded),
+                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.buq.bsi),
                     FuncConvert.FromFunc((bool v, DatasetContext m) => Msg.NewSetIsLegendPaneExpanded(v)),
                     null).Invoke("IsLegendPaneExpanded"),
 
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.IsColorModeSet)).Invoke("IsColorModeSet"),
-                Binding.oneWay<DatasetContext, ColorsMode[], Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.ColorModes)).Invoke("ColorModes"),
+                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => !m.Item2.buq.bsj.IsNoColors)).Invoke("IsColorModeSet"),
+                Binding.oneWay<DatasetContext, ColorsMode[], Msg>(FuncConvert.FromFunc((DatasetContext m) => colorModes)).Invoke("ColorModes"),
                 Binding.twoWay<DatasetContext, int, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.SelectedColorModeIndex),
-                    FuncConvert.FromFunc((int v, DatasetContext m) => Msg.NewSetSelectedColorModeIndex(v, m.Item2.VertexHoverDataLookup)),
+                    FuncConvert.FromFunc((DatasetContext m) => Array.IndexOf(colorModes, m.Item2.buq.bsj)),
+                    oj.bbu,
                     null).Invoke("SelectedColorModeIndex"),
 
-                Binding.oneWay<DatasetContext, Annotations.DatasetModel, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.VertexHoverDataLookup)).Invoke("VertexHoverDataLookup"),
+                Binding.oneWay<DatasetContext, Annotations.DatasetModel, Msg>(ok.bbv).Invoke("VertexHoverDataLookup"),
 
-                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => trySelectTimelineNode(m.Item2, p)), null, null).Invoke("SelectNodeCommand"),
-                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryHandleActivityNamePointerUp(m.Item2, p)), null, null).Invoke("ActivityNameClickedCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(ol.bbw, null, null).Invoke("SelectNodeCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(oo.bby, null, null).Invoke("ActivityNameClickedCommand"),
 
                 Binding.twoWay<DatasetContext, bool, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.ShowNearCritical),
-                    FuncConvert.FromFunc((bool v, DatasetContext m) => Msg.NewSetShowNearCritical(v)),
+                    op.bbz,
+                    oq.bca,
                     null).Invoke("ShowNearCritical"),
 
                 Binding.twoWay<DatasetContext, double, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.NearCriticalThreshold),
-                    FuncConvert.FromFunc((double v, DatasetContext m) => Msg.NewSetNearCriticalThreshold(v)),
+                    os.bcb,
+                    ot.bcc,
                     null).Invoke("NearCriticalThreshold"),
 
-                Binding.oneWay<DatasetContext, double, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.NearCriticalThresholdMaxValue)).Invoke("NearCriticalThresholdMaxValue"),
+                Binding.oneWay<DatasetContext, double, Msg>(ou.bcd).Invoke("NearCriticalThresholdMaxValue"),
 
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.IsWbsTreeVisible)).Invoke("IsWbsTreeVisible"),
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.AreCalendarViewsVisible)).Invoke("AreCalendarViewsVisible"),
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.AreConstraintViewsVisible)).Invoke("AreConstraintViewsVisible"),
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.AreTimeRangeViewsVisible)).Invoke("AreTimeRangeViewsVisible"),
+                Binding.oneWay<DatasetContext, bool, Msg>(ov.bce).Invoke("IsWbsTreeVisible"),
+                Binding.oneWay<DatasetContext, bool, Msg>(ow.bcf).Invoke("AreCalendarViewsVisible"),
+                Binding.oneWay<DatasetContext, bool, Msg>(ox.bcg).Invoke("AreConstraintViewsVisible"),
+                Binding.oneWay<DatasetContext, bool, Msg>(oy.bch).Invoke("AreTimeRangeViewsVisible"),
 
                 Binding.twoWay<DatasetContext, bool, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.ShowDelayAnnotations),
-                    FuncConvert.FromFunc((bool v, DatasetContext m) => Msg.NewSetShowDelayAnnotations(m.Item1.Config, v, m.Item2.SelectedTimelineNodeDetails.SelectedState == SelectedTimelineNodeDetailsState.HasEventNode)),
+                    oz.bci,
+                    pa.bcj,
                     null).Invoke("ShowDelayAnnotations"),
 
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => toggleShowDelayAnnotationsCommand(m.Item2.SelectedTimelineNodeDetails.SelectedState == SelectedTimelineNodeDetailsState.HasEventNode)), null).Invoke("ToggleShowDelayAnnotationsCommand"),
+                Binding.cmd<DatasetContext, Msg>(pb.bck, null).Invoke("ToggleShowDelayAnnotationsCommand"),
                 Binding.twoWayOpt<DatasetContext, AnnotationPage[], Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.AnnotationPages),
-                    FuncConvert.FromFunc((FSharpValueOption<AnnotationPage[]> v, DatasetContext m) => Msg.NewSetAnnotationPages(v, m.Item1.Config, m.Item2.SelectedTimelineNodeDetails.SelectedState == SelectedTimelineNodeDetailsState.HasEventNode)),
+                    pd.bcl,
+                    pe.bcm,
                     null).Invoke("AnnotationPages"),
 
-                Binding.oneWay<DatasetContext, int, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.SelectedAnnotationPageNumber)).Invoke("SelectedAnnotationPageNumber"),
-                Binding.oneWay<DatasetContext, int, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.SelectedAnnotationPageNumberOffset)).Invoke("SelectedAnnotationPageNumberOffset"),
-                Binding.oneWay<DatasetContext, AnnotationPage, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.SelectedAnnotationPage)).Invoke("SelectedAnnotationPage"),
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => data_SetAnnotationPage(m.Item1.Config, m.Item2.SelectedAnnotationPageNumber - 1, m.Item2.SelectedTimelineNodeDetails.SelectedState == SelectedTimelineNodeDetailsState.HasEventNode)), null).Invoke("PrevAnnotationPageCommand"),
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => data_SetAnnotationPage(m.Item1.Config, m.Item2.SelectedAnnotationPageNumber + 1, m.Item2.SelectedTimelineNodeDetails.SelectedState == SelectedTimelineNodeDetailsState.HasEventNode)), null).Invoke("NextAnnotationPageCommand"),
+                Binding.oneWay<DatasetContext, int, Msg>(pf.bcn).Invoke("SelectedAnnotationPageNumber"),
+                Binding.oneWay<DatasetContext, int, Msg>(pg.bco).Invoke("SelectedAnnotationPageNumberOffset"),
+                Binding.oneWay<DatasetContext, AnnotationPage, Msg>(ph.bcp).Invoke("SelectedAnnotationPage"),
+                Binding.cmd<DatasetContext, Msg>(pi.bcq, null).Invoke("PrevAnnotationPageCommand"),
+                Binding.cmd<DatasetContext, Msg>(pj.bcr, null).Invoke("NextAnnotationPageCommand"),
 
                 Binding.twoWay<DatasetContext, ElementHandle, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.SelectedActivityViewHandle),
-                    FuncConvert.FromFunc((ElementHandle v, DatasetContext m) => Msg.NewSetSelectedActivityViewHandle(v, m.Item1.Config)),
+                    pk.bcs,
+                    pl.bct,
                     null).Invoke("SelectedActivityViewHandle"),
 
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.IsEditingNearCritical)).Invoke("IsEditingNearCritical"),
+                Binding.oneWay<DatasetContext, bool, Msg>(pm.bcu).Invoke("IsEditingNearCritical"),
                 Binding.twoWay<DatasetContext, double, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.NearCriticalHours),
-                    FuncConvert.FromFunc((double v, DatasetContext m) => Msg.NewSetNearCriticalHours(v)),
+                    pn.bcv,
+                    po.bcw,
                     null).Invoke("NearCriticalHours"),
 
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => Msg.StartNearCriticalEditCommand), null).Invoke("StartNearCriticalEditCommand"),
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => Msg.CancelNearCriticalEditCommand), null).Invoke("CancelNearCriticalEditCommand"),
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => Msg.SubmitNearCriticalEditCommand), null).Invoke("SubmitNearCriticalEditCommand"),
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => Msg.ClearNearCriticalCommand), null).Invoke("ClearNearCriticalCommand"),
+                Binding.cmd<DatasetContext, Msg>(pp.bcx, null).Invoke("StartNearCriticalEditCommand"),
+                Binding.cmd<DatasetContext, Msg>(pq.bcy, null).Invoke("CancelNearCriticalEditCommand"),
+                Binding.cmd<DatasetContext, Msg>(pr.bcz, null).Invoke("SubmitNearCriticalEditCommand"),
+                Binding.cmd<DatasetContext, Msg>(ps.bda, null).Invoke("ClearNearCriticalCommand"),
                 Binding.subModelSeq<DatasetContext, WbsTrees.WbsNodeView[], WbsTrees.WbsNodeView, int, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.WbsRootNodes),
-                    FuncConvert.FromFunc((WbsTrees.WbsNodeView n) => n.cxb),
-                    FuncConvert.FromFunc((Unit _) => wbsNodeViewBindings)).Invoke("WbsRootNodes"),
+                    pt.bdb,
+                    pu.bdc,
+                    pv.bdd).Invoke("WbsRootNodes"),
 
-                Binding.oneWay<DatasetContext, Annotations.ActivityConstraintView[], Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.ConstraintViews)).Invoke("ConstraintViews"),
-                Binding.oneWay<DatasetContext, Types.CalendarView[], Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.CalendarViews)).Invoke("CalendarViews"),
-                Binding.oneWay<DatasetContext, Annotations.TimeRangeView[], Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.TimeRangeViews)).Invoke("TimeRangeViews"),
-                Binding.oneWay<DatasetContext, Annotations.GlobalActivityViews, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.ActivityViews)).Invoke("ActivityViews"),
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.OpenSearchWhenGainingVisibility)).Invoke("OpenSearchWhenGainingVisibility"),
+                Binding.oneWay<DatasetContext, Annotations.ActivityConstraintView[], Msg>(pw.bde).Invoke("ConstraintViews"),
+                Binding.oneWay<DatasetContext, Types.CalendarView[], Msg>(px.bdf).Invoke("CalendarViews"),
+                Binding.oneWay<DatasetContext, Annotations.TimeRangeView[], Msg>(py.bdg).Invoke("TimeRangeViews"),
+                Binding.oneWay<DatasetContext, Annotations.GlobalActivityViews, Msg>(GetGlobalActivityViews.Instance).Invoke("ActivityViews"),
+                Binding.oneWay<DatasetContext, bool, Msg>(GetFindEnabled.Instance).Invoke("OpenSearchWhenGainingVisibility"),
                 Binding.twoWay<DatasetContext, bool, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.IsFindActive),
-                    FuncConvert.FromFunc((bool v, DatasetContext m) => Msg.NewSetIsFindActive(v)),
+                    GetFindActive.Instance,
+                    SetFindActive.Instance,
                     null).Invoke("IsFindActive"),
 
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.IsFindHighlighting)).Invoke("IsFindHighlighting"),
-                Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => Msg.ToggleIsFindActiveCommand), null).Invoke("ToggleIsFindActiveCommand"),
+                Binding.oneWay<DatasetContext, bool, Msg>(HasActivityToFind.Instance).Invoke("IsFindHighlighting"),
+                Binding.cmd<DatasetContext, Msg>(ToggleFindActive.Instance, null).Invoke("ToggleIsFindActiveCommand"),
 
                 Binding.twoWayOpt<DatasetContext, ElementHandle, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.ActivityViewToFindHandle),
-                    FuncConvert.FromFunc((FSharpValueOption<ElementHandle> v, DatasetContext m) => Msg.NewSetActivityViewToFindHandle(v)),
+                    GetActivityToFindHandle.Instance,
+                    SetActivityToFind.Instance,
                     null).Invoke("ActivityViewToFindHandle"),
 
-                Binding.oneWay<DatasetContext, Screen, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.Screen)).Invoke("Screen")
+                Binding.oneWay<DatasetContext, Screen, Msg>(GetDatasetSelectedScreen.Instance).Invoke("Screen")
             });
         }
+
+        /// <summary>
+        /// StepBack selects the first and StepForward the second of the two nodes that
+        /// getTwoPrevNodes / getTwoNextNodes give, at its start instant; NoOp when there are not two.
+        /// </summary>
+        static Msg stepTimeline(FSharpValueOption<TimelineNode[]> nodes, int which) =>
+            nodes.IsSome
+                ? Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                    new rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>(
+                        FSharpValueOption<int>.NewValueSome(TimelineModule.getStartInstant(nodes.Item[which])), false, nodes.Item[which].arf,
+                        Controls.SuperListBoxSelectionOffsetMode.KeepSelectionInView)))
+                : Msg.NoOp;
+
+        /// <summary>
+        /// ActivateActivityCommand's parameter is the activity (ValueNone: the project finish is not
+        /// activated) with the options; atp picks the jump by the screen on show.
+        /// </summary>
+        static FSharpValueOption<Msg> activateActivityVertex(DatasetContext m, object p) =>
+            p is Tuple<FSharpValueOption<int>, ActivateActivityCommandOptions> t && t.Item1.IsSome
+                ? FSharpValueOption<Msg>.NewValueSome(atp(m.Item1, m.Item2, t.Item2, t.Item1, null))
+                : FSharpValueOption<Msg>.ValueNone;
+
+        // Nothing in DatasetModel holds these yet: the network and Gantt views are issue 11's.
+        static GeometryCalloutData geometryCalloutData(Annotations.DatasetModel d) =>
+            throw new NotImplementedException("issue 11: network and Gantt views (callout of the hovered element)");
+
+        static NetworkRenderInputs networkRenderInputs(Annotations.DatasetModel d) =>
+            throw new NotImplementedException("issue 11: network and Gantt views (the shown revision's network)");
+
+        // The Gantt bar look-ups: without a parameter there is nothing to find.
+        static FSharpValueOption<Msg> tryFindGanttBar(Annotations.DatasetModel d, object p) =>
+            p == null ? FSharpValueOption<Msg>.ValueNone : throw new NotImplementedException("issue 11: network and Gantt views (find a bar)");
+
+        static FSharpValueOption<Msg> tryFindGanttBarByCode(Annotations.DatasetModel d, object p) =>
+            p == null ? FSharpValueOption<Msg>.ValueNone : throw new NotImplementedException("issue 11: network and Gantt views (find a bar by activity code)");
+
+        static FSharpValueOption<Msg> tryFindActiveGanttBarByInactiveBarId(Annotations.DatasetModel d, object p) =>
+            p == null ? FSharpValueOption<Msg>.ValueNone : throw new NotImplementedException("issue 11: network and Gantt views (find the active bar of an inactive one)");
     }
 }

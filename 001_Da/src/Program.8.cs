@@ -299,7 +299,7 @@ public static partial class Program
         // init and update close over the same context, so every message handler sees the same app
         // manager, window, data folder and database paths.
         var program = Elmish.ProgramModule.withErrorHandler(
-            FuncConvert.FromAction<Tuple<string, Exception>>(error => { }),
+            LogElmishError.Instance,
             Elmish.WPF.Program.mkProgramWpf(
                 FuncConvert.FromFunc<Unit, Tuple<Model, Cmd>>(_ => init(context)),
                 FuncConvert.FromFunc<Msg, Model, Tuple<Model, Cmd>>((msg, model) => update(context, msg, model)),
@@ -317,24 +317,24 @@ public static partial class Program
         // Pane states are two-way. The view reads them from ScreenPaneStates, and each edit comes
         // back as a Set message, so the model stays the only owner of these values.
         var timelinePaneState = Binding.twoWay(
-            FuncConvert.FromFunc<Model, ScreenPaneState>(m => m.ScreenPaneStates.TimelinePaneState),
-            FuncConvert.FromFunc<ScreenPaneState, Model, Msg>((b, m) => Msg.NewSetTimelinePaneState(b)),
+            GetTimelinePane.Instance,
+            SetTimelinePane.Instance,
             null).Invoke("TimelinePaneState");
         var timelineDetailsPaneState = Binding.twoWay(
-            FuncConvert.FromFunc<Model, ScreenPaneState>(m => m.ScreenPaneStates.TimelineDetailsPaneState),
-            FuncConvert.FromFunc<ScreenPaneState, Model, Msg>((b, m) => Msg.NewSetTimelineDetailsPaneState(b)),
+            GetTimelineDetailsPane.Instance,
+            SetTimelineDetailsPane.Instance,
             null).Invoke("TimelineDetailsPaneState");
         var ganttPaneState = Binding.twoWay(
-            FuncConvert.FromFunc<Model, ScreenPaneState>(m => m.ScreenPaneStates.GanttPaneState),
-            FuncConvert.FromFunc<ScreenPaneState, Model, Msg>((b, m) => Msg.NewSetGanttPaneState(b)),
+            GetGanttPane.Instance,
+            SetGanttPane.Instance,
             null).Invoke("GanttPaneState");
-        var legendPaneState = Binding.twoWay(
-            FuncConvert.FromFunc<Model, ScreenPaneState>(m => m.ScreenPaneStates.LegendPaneState),
-            FuncConvert.FromFunc<ScreenPaneState, Model, Msg>((b, m) => Msg.NewSetLegendPaneState(b)),
-            null).Invoke("LegendPaneState");
+        var ganttDetailsPaneState = Binding.twoWay(
+            GetGanttDetailsPane.Instance,
+            SetGanttDetailsPane.Instance,
+            null).Invoke("GanttDetailsPaneState");
         var ganttColumns = Binding.twoWay(
-            FuncConvert.FromFunc<Model, GanttColumn[]>(m => m.ScreenPaneStates.GanttColumns),
-            FuncConvert.FromFunc<GanttColumn[], Model, Msg>((b, m) => Msg.NewSetGanttColumns(b)),
+            GetGanttColumns.Instance,
+            SetGanttColumns.Instance,
             null).Invoke("GanttColumns");
 
         return ListModule.OfArray(new[]
@@ -342,71 +342,58 @@ public static partial class Program
             timelinePaneState,
             timelineDetailsPaneState,
             ganttPaneState,
-            legendPaneState,
+            ganttDetailsPaneState,
             ganttColumns,
             Binding.cmd(FuncConvert.FromFunc<Model, Msg>(m => Msg.CheckLicense), null).Invoke("WindowLoadedCommand"),
-            Binding.oneWay(FuncConvert.FromFunc<Model, string>(m => m.WindowTitle)).Invoke("WindowTitle"),
+            Binding.oneWay(GetMatchCount.Instance).Invoke("WindowTitle"),
             Binding.twoWay(
-                FuncConvert.FromFunc<Model, Screen>(m => m.Screen),
-                FuncConvert.FromFunc<Screen, Model, Msg>((s, m) => Msg.NewSetScreen(s)),
+                GetSelectedScreen.Instance,
+                SetSelectedScreen.Instance,
                 null).Invoke("Screen"),
-            Binding.oneWay(FuncConvert.FromFunc<Model, bool>(m => m.IsNetworkScreenEnabled)).Invoke("IsNetworkScreenEnabled"),
+            Binding.oneWay(GetPassthroughMode.Instance).Invoke("IsNetworkScreenEnabled"),
 
-            Binding.oneWay(FuncConvert.FromFunc<Model, string>(m => m.OpenDatasetName)).Invoke("OpenDatasetName"),
+            Binding.oneWay(GetDatasetLabel.Instance).Invoke("OpenDatasetName"),
             Binding.subModelWin(
-                FuncConvert.FromFunc<Model, WindowState<DatasetManagement.OpenProjectModel>>(mapGetModel),
-                FuncConvert.FromFunc<DatasetManagement.Msg, Msg>(mapGetMsg),
-                FuncConvert.FromFunc<Unit, FSharpList<Binding<Tuple<Model, DatasetManagement.OpenProjectModel>, DatasetManagement.Msg>>>(mapGetBindings),
-                FuncConvert.FromFunc<Unit, Da.Views.OpenProjectWindow>(mapGetWindow),
+                GetOpenProjectWindowState.Instance,
+                WrapDatasetManagementMsg.Instance,
+                DatasetManagementBindings.Instance,
+                CreateOpenProjectWindow.Instance,
                 FSharpOption<Msg>.Some(Msg.NewDatasetManagement(DatasetManagement.Msg.CancelDialog)),
                 FSharpOption<bool>.Some(true)).Invoke("OpenProjectWindow"),
 
             Binding.cmdIf(
                 FuncConvert.FromFunc<Model, Msg>(m => Msg.OpenDataset),
-                FuncConvert.FromFunc<Model, bool>(m => m.IsClosed),
+                IsIdleWithoutOpenProject.Instance,
                 null).Invoke("OpenCommand"),
 
-            Binding.oneWay(FuncConvert.FromFunc<Model, Controls.SuperListBoxController>(m => m.TimelineController)).Invoke("TimelineController"),
-            Binding.oneWay(FuncConvert.FromFunc<Model, Controls.SuperListBoxController>(m => m.ReportTableOfContentsController)).Invoke("ReportTableOfContentsController"),
+            Binding.oneWay(GetRadar.Instance).Invoke("TimelineController"),
+            Binding.oneWay(GetRadar2.Instance).Invoke("ReportTableOfContentsController"),
 
-            Binding.oneWay(FuncConvert.FromFunc<Model, bool>(m => m.IsDatasetLoaded)).Invoke("IsDatasetLoaded"),
+            Binding.oneWay(HasDataset.Instance).Invoke("IsDatasetLoaded"),
 
             Binding.subModelOpt(
-                FuncConvert.FromFunc<Model, FSharpValueOption<Annotations.DatasetModel>>(mapGetOptionalModel),
-                FuncConvert.FromFunc<Unit, FSharpList<Binding<Tuple<Model, Annotations.DatasetModel>, Msg>>>(mapGetOptionalBindings),
+                GetDataset.Instance,
+                DatasetBindings.Instance,
                 null).Invoke("Dataset"),
 
             // message box.
-            Binding.oneWay(FuncConvert.FromFunc<Model, bool>(m => !m.ProcessingDisplay.IsNoProcessing)).Invoke("IsModalMessageVisible"),
-            Binding.oneWayOpt(FuncConvert.FromFunc<Model, FSharpValueOption<string>>(m =>
-                m.ProcessingDisplay is ProcessingDisplay.SimpleMessage simpleMessage
-                    ? FSharpValueOption<string>.NewValueSome(simpleMessage.Item)
-                    : FSharpValueOption<string>.ValueNone)).Invoke("ModalSimpleMessage"),
-            Binding.oneWayOpt(FuncConvert.FromFunc<Model, FSharpValueOption<CalculationProgressVM>>(m =>
-                m.ProcessingDisplay.IsCalculationProgress
-                    ? FSharpValueOption<CalculationProgressVM>.NewValueSome(m.calculationProgressVM)
-                    : FSharpValueOption<CalculationProgressVM>.ValueNone)).Invoke("ModalCalculationProgressVM"),
+            Binding.oneWay(IsProcessing.Instance).Invoke("IsModalMessageVisible"),
+            Binding.oneWayOpt(GetSimpleMessage.Instance).Invoke("ModalSimpleMessage"),
+            Binding.oneWayOpt(GetCalculationProgress.Instance).Invoke("ModalCalculationProgressVM"),
 
-            Binding.cmd(FuncConvert.FromFunc<Model, Msg>(m => Msg.CancelProcessing), null).Invoke("CancelProcessingCommand"),
+            Binding.cmd(CancelCalculation.Instance, null).Invoke("CancelProcessingCommand"),
 
             Binding.cmdIf(
                 FuncConvert.FromFunc<Model, Msg>(m => Msg.ManageLicense),
-                FuncConvert.FromFunc<Model, bool>(m => m.Dataset is { } dataset ? dataset.Value.DatasetState.IsNoDataset : true),
+                FuncConvert.FromFunc<Model, bool>(m => m.dataset.IsNone),
                 null).Invoke("ManageLicenseCommand"),
 
-            Binding.cmd(FuncConvert.FromFunc<Model, Msg>(m => Msg.ChangeReportingSetting), null).Invoke("ChangeReportingSettingCommand"),
+            Binding.cmdIf(ChangeReportingSettingMsg.Instance, CanChangeReportingSetting.Instance, null).Invoke("ChangeReportingSettingCommand"),
 
-            Binding.cmd(FuncConvert.FromFunc<Model, Msg>(m => Msg.FlushLogs), null).Invoke("FlushLogsCommand"),
+            Binding.cmd(FlushLogsMsg.Instance, null).Invoke("FlushLogsCommand"),
 
-            // Exit the application when we're done.
-            Binding.cmd(FuncConvert.FromFunc<Model, Msg>(m =>
-            {
-                // Shuts the application down while the command runs. NoOpMsg is returned only
-                // because a command binding must produce a message, and the model is left
-                // unchanged.
-                System.Windows.Application.Current.Shutdown();
-                return Msg.NoOpMsg;
-            }), null).Invoke("ExitCommand"),
+            // Exit the application when we're done: Exit closes the logs, then ShutDown ends it.
+            Binding.cmd(ExitUnlessClosing.Instance, null).Invoke("ExitCommand"),
         });
     }
 }
