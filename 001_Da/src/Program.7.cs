@@ -47,15 +47,15 @@ namespace Da
                             : FSharpValueOption<Msg>.Some(Msg.NewGoToReportSection(m.Item2.bup.normalizedSectionHandleOfHandle[handle]))),
                     null, null).Invoke("NavigateToSectionCommand"),
 
-                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => atq(p, m.Item1, null)), null).Invoke("GoToRevisionsTimelineNodeCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is int ? FSharpValueOption<Msg>.Some(atq(p, m.Item1, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("GoToRevisionsTimelineNodeCommand"),
 
                 Binding.oneWay<DatasetContext, GanttRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bur.bsy)).Invoke("GanttRenderInputs"),
                 Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bur.bsz)).Invoke("ShowBarHistory"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBar(m.Item2, p)), null, null).Invoke("FindNodeCommand"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBarByCode(m.Item2, p)), null, null).Invoke("FindActivityBarByCodeCommand"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindActiveGanttBarByInactiveBarId(m.Item2, p)), null, null).Invoke("FindActiveActivityBarByInactiveBarIdCommand"),
-                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => atr(p, m.Item2, null)), null).Invoke("SetCurrentInstantCommand"),
-                Binding.cmdParam<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => ats(p, m.Item2, null)), null).Invoke("MoveCurrentInstantCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is SetCurrentInstantParameter ? FSharpValueOption<Msg>.Some(atr(p, m.Item2, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("SetCurrentInstantCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is MoveCurrentInstantParameter ? FSharpValueOption<Msg>.Some(ats(p, m.Item2, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("MoveCurrentInstantCommand"),
 
                 Binding.oneWay<DatasetContext, NetworkRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => networkRenderInputs(m.Item2))).Invoke("NetworkRenderInputs"),
 
