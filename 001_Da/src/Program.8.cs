@@ -314,8 +314,8 @@ public static partial class Program
     /// </summary>
     public static FSharpList<Binding<Model, Msg>> bindings<T>(T unused)
     {
-        // Pane states are two-way. The view reads them from ScreenPaneStates, and each edit comes
-        // back as a Set message, so the model stays the only owner of these values.
+        // Pane states are two-way. The view reads them from paneStates, and each edit comes
+        // back as UpdatePanes (or UpdateGanttColumns), so the model stays the only owner of these values.
         var timelinePaneState = Binding.twoWay(
             GetTimelinePane.Instance,
             SetTimelinePane.Instance,
