@@ -7,7 +7,7 @@ using UtilFs.Collections;
 
 namespace Drarotro.Scheduling
 {
-    public static class CalculationScheduleModule
+    public static partial class CalculationScheduleModule
     {
         internal static void addActivityInputs(Schedule schedule, DateTime baseDate, int[] actScheduleIdToInputsId, int[] 
           actInputsIdToScheduleId, TypedIndexArray<ActivityInputs> activities, TypedIndexArray<ActivityConstraint> 
