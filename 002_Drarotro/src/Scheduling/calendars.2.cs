@@ -1,14 +1,120 @@
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using Microsoft.FSharp.Core;
 
 namespace Drarotro.Scheduling
 {
     public static partial class Calendars
     {
-        internal static Calendars.UncompressedCalendar extendUncompressed(Calendar calendar, int requestedMaxRealTimeMinute, DateTime baseDateTime, Calendars.UncompressedCalendar current) =>
-            throw new NotImplementedException("issue 4: working-time calendars");
+        /// <summary>
+        /// Builds the minute tables, or copies current's and appends whole days, until the real-time
+        /// domain passes requestedMaxRealTimeMinute (growing by half at least). The domain ends at a
+        /// midnight, the day from which EnsureDomainWorkingTime's getStartForward counts. toRealTimeStart
+        /// has one entry more than the domain's working minutes: the start of the next one, found by
+        /// looking past the domain (int.MaxValue when the calendar has no working time left).
+        /// </summary>
+        internal static Calendars.UncompressedCalendar extendUncompressed(Calendar calendar, int requestedMaxRealTimeMinute, DateTime baseDateTime, Calendars.UncompressedCalendar current)
+        {
+            int n0 = current == null ? 0 : current._toWorkingTime.Length;
+            int w0 = current == null ? 0 : current._toRealTimeStart.Length - 1;
+            // The first build starts at the midnight on or before baseDateTime, so dayStart can be negative.
+            DateTime firstDay = baseDateTime.AddMinutes((double)n0).Date;
+            int dayStart = (int)(firstDay - baseDateTime).TotalMinutes;
+            int target = Math.Max(Math.Max(requestedMaxRealTimeMinute + 1, n0 + n0 / 2), n0 + 1);
+            int numDays = (target - dayStart + 1439) / 1440;
+            int n = dayStart + 1440 * numDays;
+            Calendars.GetCalendarIntervalShiftsOutput output = Calendars.getCalendarIntervalShifts(calendar, firstDay, firstDay.AddDays((double)(numDays - 1)));
+            IReadOnlyList<WorkShift> shifts = output.shifts;
+            int w = w0;
+            for (int i = 0; i < shifts.Count; i++)
+            {
+                w += Math.Max(0, dayStart + shifts[i].FinishMinute - Math.Max(n0, dayStart + shifts[i].StartMinute));
+            }
+            int[] toWorkingTime = new int[n];
+            int[] toRealTimeStart = new int[w + 1];
+            int[] shiftToNext = new int[n];
+            int[] distance = new int[n];
+            // The minute before the domain counts as nonworking.
+            bool prevWorking = false;
+            if (current != null)
+            {
+                Array.Copy(current._toWorkingTime, toWorkingTime, n0);
+                Array.Copy(current._toRealTimeStart, toRealTimeStart, w0);
+                Array.Copy(current._shiftToNextStartOrFinish, shiftToNext, n0);
+                Array.Copy(current._realTimeDistanceToNextNonworkingPeriod, distance, n0);
+                prevWorking = w0 > 0 && current._toRealTimeStart[w0 - 1] == n0 - 1;
+            }
+            // state: the last minute filled and whether it was nonworking. p: where the distance
+            // fill resumes; its minutes all count down to the end of the next run of working time.
+            Calendars.FillState state = new Calendars.FillState(n0 - 1, !prevWorking);
+            int p = n0;
+            w = w0;
+            for (int i = 0; i < shifts.Count; i++)
+            {
+                int s = Math.Max(n0, dayStart + shifts[i].StartMinute);
+                int f = dayStart + shifts[i].FinishMinute;
+                if (f <= s)
+                {
+                    continue;
+                }
+                int r = state._lastSeenValue + 1;
+                Calendars.fillSubarray(toWorkingTime, r, s - r, w);
+                Calendars.fillSubarray(shiftToNext, r, s - r, s);
+                if (r < s && !state._lastSeenValueWasNonworking)
+                {
+                    // The minute right after a shift is that shift's finish.
+                    shiftToNext[r] = r;
+                }
+                Calendars.fillIncreasingSubarray(toWorkingTime, s, f - s, w);
+                Calendars.fillIncreasingSubarray(toRealTimeStart, w, f - s, s);
+                Calendars.fillIncreasingSubarray(shiftToNext, s, f - s, s);
+                w += f - s;
+                // As in getNextNonworkingPeriodOffset, every shift end starts a nonworking period,
+                // unless the shift ends at midnight and the next day starts with a shift. A run
+                // reaching the domain's end is left to the look-ahead below.
+                if (f < n && (i == shifts.Count - 1 || shifts[i].FinishMinute % 1440 != 0 || shifts[i + 1].StartMinute != shifts[i].FinishMinute))
+                {
+                    Calendars.fillDecreasingSubarray(distance, p, f - p, f - p);
+                    p = f;
+                }
+                state = new Calendars.FillState(f - 1, false);
+            }
+            int idx = output.nextExceptionIdx;
+            Span<CalendarException> remExceptions = idx >= calendar.Exceptions.Length ? Span<CalendarException>.Empty : new Span<CalendarException>(calendar.Exceptions).Slice(idx);
+            // Without working time ahead, the look-ahead helpers would never return.
+            bool worksLater = false;
+            for (int d = 0; d < 7; d++)
+            {
+                worksLater |= calendar.StandardShifts[d].Length > 0;
+            }
+            foreach (CalendarException exception in remExceptions)
+            {
+                worksLater |= exception.Shifts.Length > 0;
+            }
+            DateTime dayN = firstDay.AddDays((double)numDays);
+            int rest = state._lastSeenValue + 1;
+            bool lastNonworking = rest < n || state._lastSeenValueWasNonworking;
+            int nextStart = worksLater ? Calendars.getNextWorkingMinOffset(remExceptions, calendar.StandardShifts, dayN, n) : int.MaxValue;
+            Calendars.fillSubarray(toWorkingTime, rest, n - rest, w);
+            Calendars.fillSubarray(shiftToNext, rest, n - rest, nextStart);
+            if (rest < n && !state._lastSeenValueWasNonworking)
+            {
+                shiftToNext[rest] = rest;
+            }
+            toRealTimeStart[w] = nextStart;
+            int offset = worksLater ? Calendars.getNextNonworkingPeriodOffset(remExceptions, calendar.StandardShifts, dayN, lastNonworking) : (lastNonworking ? int.MaxValue : 0);
+            if (offset == int.MaxValue)
+            {
+                Calendars.fillSubarray(distance, p, n - p, int.MaxValue);
+            }
+            else
+            {
+                Calendars.fillDecreasingSubarray(distance, p, n - p, n + offset - p);
+            }
+            return new Calendars.UncompressedCalendar(toWorkingTime, toRealTimeStart, shiftToNext, distance);
+        }
 
         /// <summary>Field-by-field equality of two compressed calendars, the twin of hashCompressedCalendar.</summary>
         internal static bool mc(Calendars.CompressedCalendar @this, Calendars.CompressedCalendar that, IEqualityComparer comp, Unit unitVar) =>

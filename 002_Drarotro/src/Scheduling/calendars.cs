@@ -287,15 +287,16 @@ namespace Drarotro.Scheduling
             Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
             bool flag2 = array.Length == 0;
             int result;
+            int currMin = (int)(currDateTime - date).TotalMinutes;
             if (flag2)
             {
                 // A day with no shifts is entirely nonworking, so the next day starts inside a
-                // nonworking period.
-                result = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), true);
+                // nonworking period. The offset counts from the next midnight.
+                int offset = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), true);
+                result = offset == int.MaxValue ? offset : 1440 - currMin + offset;
             }
             else
             {
-                int currMin = (int)(currDateTime - date).TotalMinutes;
                 FSharpOption<WorkShift> fsharpOption = ArrayModule.TryFind<WorkShift>(new Calendars.ShiftEndsAfterMinute(currMin), array);
                 bool flag3 = fsharpOption != null;
                 if (flag3)
@@ -309,7 +310,8 @@ namespace Drarotro.Scheduling
                     // No shift on this day ends after currMin, so the search continues from the
                     // next midnight. The last shift ending before 1440 means the minute before
                     // midnight is nonworking.
-                    result = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), array[array.Length - 1].FinishMinute < 1440);
+                    int offset = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), array[array.Length - 1].FinishMinute < 1440);
+                    result = offset == int.MaxValue ? offset : 1440 - currMin + offset;
                 }
             }
             return result;
