@@ -24,6 +24,7 @@ namespace Da;
 
 public static partial class Program
 {
+    [CompilationMapping(SourceConstructFlags.SumType)]
     public abstract partial class ProcessingDisplay
     {
         /// <summary>
@@ -41,7 +42,7 @@ public static partial class Program
         {
         }
 
-        public static ProcessingDisplay NoProcessing => noProcessing;
+        public static ProcessingDisplay NoProcessing { [CompilationMapping(SourceConstructFlags.UnionCase, 0)] get => noProcessing; }
 
         public bool IsNoProcessing => this is _NoProcessing;
 
@@ -49,11 +50,12 @@ public static partial class Program
         /// Only SimpleMessage carries data, its text, so this is the only case built fresh on each
         /// call.
         /// </summary>
+        [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
         public static ProcessingDisplay NewSimpleMessage(string item) => new SimpleMessage(item);
 
         public bool IsSimpleMessage => this is SimpleMessage;
 
-        public static ProcessingDisplay CalculationProgress => calculationProgress;
+        public static ProcessingDisplay CalculationProgress { [CompilationMapping(SourceConstructFlags.UnionCase, 2)] get => calculationProgress; }
 
         public bool IsCalculationProgress => this is _CalculationProgress;
 
