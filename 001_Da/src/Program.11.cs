@@ -21,42 +21,68 @@ namespace Da
       /// shutdown, error, compound and no-op cases.
       public partial class Msg
       {
-         public static Msg ManageLicense => _unique_ManageLicense;
-         public static Msg ChangeReportingSetting => _unique_ChangeReportingSetting;
-         public static Msg OpenDataset => _unique_OpenDataset;
-         public static Msg StartNearCriticalEdit => _unique_StartNearCriticalEdit;
-         public static Msg CancelNearCriticalEdit => _unique_CancelNearCriticalEdit;
-         public static Msg SubmitNearCriticalEdit => _unique_SubmitNearCriticalEdit;
-         public static Msg ClearNearCritical => _unique_ClearNearCritical;
-         public static Msg PrevAnnotationPage => _unique_PrevAnnotationPage;
-         public static Msg NextAnnotationPage => _unique_NextAnnotationPage;
+         public static Msg ManageLicense { [CompilationMapping(SourceConstructFlags.UnionCase, 1)] get => _unique_ManageLicense; }
+         public static Msg ChangeReportingSetting { [CompilationMapping(SourceConstructFlags.UnionCase, 2)] get => _unique_ChangeReportingSetting; }
+         public static Msg OpenDataset { [CompilationMapping(SourceConstructFlags.UnionCase, 3)] get => _unique_OpenDataset; }
+         public static Msg StartNearCriticalEdit { [CompilationMapping(SourceConstructFlags.UnionCase, 21)] get => _unique_StartNearCriticalEdit; }
+         public static Msg CancelNearCriticalEdit { [CompilationMapping(SourceConstructFlags.UnionCase, 23)] get => _unique_CancelNearCriticalEdit; }
+         public static Msg SubmitNearCriticalEdit { [CompilationMapping(SourceConstructFlags.UnionCase, 24)] get => _unique_SubmitNearCriticalEdit; }
+         public static Msg ClearNearCritical { [CompilationMapping(SourceConstructFlags.UnionCase, 25)] get => _unique_ClearNearCritical; }
+         public static Msg PrevAnnotationPage { [CompilationMapping(SourceConstructFlags.UnionCase, 32)] get => _unique_PrevAnnotationPage; }
+         public static Msg NextAnnotationPage { [CompilationMapping(SourceConstructFlags.UnionCase, 33)] get => _unique_NextAnnotationPage; }
 
+         [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
          public static Msg NewDatasetManagement(Da.DatasetManagement.Msg item) => new DatasetManagement(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 5)]
          public static Msg NewDatasetInitialized(TimeSpan item1, Guid item2, string item3, DelayCalculation.ScheduleInputsOutputsCache item4, DelayCalculation.PartitionedDataset item5) =>
             new DatasetInitialized(item1, item2, item3, item4, item5);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 6)]
          public static Msg NewCancelDatasetProcessing(RestorationStep item) => new CancelDatasetProcessing(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 7)]
          public static Msg NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> item) => new SelectTimelineNode(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 8)]
          public static Msg NewSelectScreen(Screen item) => new SelectScreen(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 9)]
          public static Msg NewGoToReportSection(int sectionId) => new GoToReportSection(sectionId);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 10)]
          public static Msg NewSetLabelsMode(LabelsMode item) => new SetLabelsMode(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 11)]
          public static Msg NewSetColorsMode(ColorsMode item) => new SetColorsMode(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 12)]
          public static Msg NewSetIsLegendPaneExpanded(bool item) => new SetIsLegendPaneExpanded(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 13)]
          public static Msg NewSetPartitionScheme(TimelinePartitionScheme item) => new SetPartitionScheme(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 14)]
          public static Msg NewSetShowDelayAnnotations(bool item) => new SetShowDelayAnnotations(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 15)]
          public static Msg NewSetShowNearCritical(bool item) => new SetShowNearCritical(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 16)]
          public static Msg NewSetNearCriticalThreshold(int item) => new SetNearCriticalThreshold(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 17)]
          public static Msg NewSetNodeExpansion(int item1, bool item2) => new SetNodeExpansion(item1, item2);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 18)]
          public static Msg NewSetIsFindActive(bool isActive, bool openSearchAutomatically) => new SetIsFindActive(isActive, openSearchAutomatically);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 19)]
          public static Msg NewSetActivityToFind(FSharpValueOption<ElementHandle> item1, bool focusOnActivity) => new SetActivityToFind(item1, focusOnActivity);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 20)]
          public static Msg NewSetTargetActivityView(ElementHandle item) => new SetTargetActivityView(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 22)]
          public static Msg NewEditNearCritical(double item) => new EditNearCritical(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 26)]
          public static Msg NewUpdatePanes(PaneStates item1, string setting, ScreenPaneState state) => new UpdatePanes(item1, setting, state);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 27)]
          public static Msg NewUpdateGanttColumns(GanttColumn[] item) => new UpdateGanttColumns(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 28)]
          public static Msg NewReanalysisCompletedAfterTargetChanged(DelayCalculation.PartitionedDataset item) => new ReanalysisCompletedAfterTargetChanged(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 29)]
          public static Msg NewReanalysisCompletedAfterNearCriticalEdit(DelayCalculation.PartitionedDataset item) => new ReanalysisCompletedAfterNearCriticalEdit(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 30)]
          public static Msg NewSelectNetworkNode(int item) => new SelectNetworkNode(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 31)]
          public static Msg NewSetAnnotationPages(AnnotationPage[] item) => new SetAnnotationPages(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 34)]
          public static Msg NewGoToNetworkActivity(FSharpValueOption<int> item) => new GoToNetworkActivity(item);
+         [CompilationMapping(SourceConstructFlags.UnionCase, 35)]
          public static Msg NewGoToGanttActivity(FSharpValueOption<int> item1, ActivityFocusBehavior focusBehvaior) => new GoToGanttActivity(item1, focusBehvaior);
 
          public bool IsCheckLicense => Tag == 0;
@@ -100,6 +126,7 @@ namespace Da
          /// Passes its arguments to the ChangeRevisionSortKey case in the same order, and each call
          /// yields a new instance; its hash later folds in item3, then _keyNumber, then item1.
          /// </summary>
+         [CompilationMapping(SourceConstructFlags.UnionCase, 36)]
          public static Msg NewChangeRevisionSortKey(SyntheticEventKind item1, int _keyNumber, RevisionKey item3) =>
             new ChangeRevisionSortKey(item1, _keyNumber, item3);
 
@@ -112,6 +139,7 @@ namespace Da
          /// Same argument shape as NewChangeRevisionSortKey except that the third value is a
          /// direction; the two cases are told apart only by their tags, 36 and 37, and their seeds.
          /// </summary>
+         [CompilationMapping(SourceConstructFlags.UnionCase, 37)]
          public static Msg NewChangeRevisionSortKeyDirection(SyntheticEventKind item1, int _keyNumber, RevisionKeyDirection item3) =>
             new ChangeRevisionSortKeyDirection(item1, _keyNumber, item3);
 
@@ -121,7 +149,7 @@ namespace Da
          /// Returns the same stored instance on every read, so nothing is allocated and every
          /// FlushLogs message is one object.
          /// </summary>
-         public static Msg FlushLogs => _unique_FlushLogs;
+         public static Msg FlushLogs { [CompilationMapping(SourceConstructFlags.UnionCase, 38)] get => _unique_FlushLogs; }
 
          public bool IsFlushLogs => Tag == 38;
 
@@ -129,7 +157,7 @@ namespace Da
          /// A separate case from FlushLogs, with tag 39 rather than 38, so code waiting for the end
          /// of a flush must test IsFlushLogsCompleted.
          /// </summary>
-         public static Msg FlushLogsCompleted => _unique_FlushLogsCompleted;
+         public static Msg FlushLogsCompleted { [CompilationMapping(SourceConstructFlags.UnionCase, 39)] get => _unique_FlushLogsCompleted; }
 
          public bool IsFlushLogsCompleted => Tag == 39;
 
@@ -137,11 +165,11 @@ namespace Da
          /// Exit and ShutDown are distinct field-less cases, with tags 40 and 41, and each has its
          /// own shared instance.
          /// </summary>
-         public static Msg Exit => _unique_Exit;
+         public static Msg Exit { [CompilationMapping(SourceConstructFlags.UnionCase, 40)] get => _unique_Exit; }
 
          public bool IsExit => Tag == 40;
 
-         public static Msg ShutDown => _unique_ShutDown;
+         public static Msg ShutDown { [CompilationMapping(SourceConstructFlags.UnionCase, 41)] get => _unique_ShutDown; }
 
          public bool IsShutDown => Tag == 41;
 
@@ -149,6 +177,7 @@ namespace Da
          /// The exception's hash is taken by FSharp.Core's generic hash with the supplied comparer,
          /// not by a direct call on the exception.
          /// </summary>
+         [CompilationMapping(SourceConstructFlags.UnionCase, 42)]
          public static Msg NewErrorOccurred(Exception item) => new ErrorOccurred(item);
 
          public bool IsErrorOccurred => Tag == 42;
@@ -157,6 +186,7 @@ namespace Da
          /// The sequence goes to the CompoundMsg constructor, and its hash comes from FSharp.Core's
          /// generic hash over that sequence value.
          /// </summary>
+         [CompilationMapping(SourceConstructFlags.UnionCase, 43)]
          public static Msg NewCompoundMsg(IEnumerable<Msg> item) => new CompoundMsg(item);
 
          public bool IsCompoundMsg => Tag == 43;
@@ -165,7 +195,7 @@ namespace Da
          /// NoOp has tag 44, the highest here, and like the other field-less cases it hashes to
          /// just its tag.
          /// </summary>
-         public static Msg NoOp => _unique_NoOp;
+         public static Msg NoOp { [CompilationMapping(SourceConstructFlags.UnionCase, 44)] get => _unique_NoOp; }
 
          public bool IsNoOp => Tag == 44;
 
