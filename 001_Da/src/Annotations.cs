@@ -45,7 +45,8 @@ namespace Annotations
     /// <summary>The network screen's state: bsi legend pane expanded, bsj colours mode, bsk labels
     /// mode, bsl show near-critical, bsm near-critical threshold (minutes), bsn its maximum
     /// (minutes), bso the delay annotations, bsp the drawing control, bsq/bsr the chain labels
-    /// already made for labels modes 1 and 2 (filled in place, Program.updateVertexLabels).
+    /// already made for labels modes 1 and 2, keyed by first id, chain length and last id (filled
+    /// in place, Program.updateVertexLabels).
     /// Record; structural equality (the control and the memos by reference).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -59,11 +60,11 @@ namespace Annotations
         [CompilationMapping(SourceConstructFlags.Field, 5)] public int bsn { get; }
         [CompilationMapping(SourceConstructFlags.Field, 6)] public AnnotationState bso { get; }
         [CompilationMapping(SourceConstructFlags.Field, 7)] public Controls.NetworkControl bsp { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 8)] public Dictionary<ValueTuple<int, int>, string> bsq { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 8)] public Dictionary<ValueTuple<int, int, int>, string> bsq { get; }
         [CompilationMapping(SourceConstructFlags.Field, 9)] public Dictionary<ValueTuple<int, int, int>, string> bsr { get; }
 
         public NetworkViewState(bool bsi, ColorsMode bsj, LabelsMode bsk, bool bsl, int bsm, int bsn, AnnotationState bso,
-            Controls.NetworkControl bsp, Dictionary<ValueTuple<int, int>, string> bsq, Dictionary<ValueTuple<int, int, int>, string> bsr)
+            Controls.NetworkControl bsp, Dictionary<ValueTuple<int, int, int>, string> bsq, Dictionary<ValueTuple<int, int, int>, string> bsr)
         {
             this.bsi = bsi; this.bsj = bsj; this.bsk = bsk; this.bsl = bsl; this.bsm = bsm;
             this.bsn = bsn; this.bso = bso; this.bsp = bsp; this.bsq = bsq; this.bsr = bsr;

@@ -193,6 +193,14 @@ namespace Da
                 this.model = model;
                 this.mode = mode;
             }
+            public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
+            {
+                    Annotations.NetworkViewState network = dataset.buq;
+                    Annotations.DatasetModel updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(network.bsi, network.bsj, mode, network.bsl, network.bsm, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                    // The shown network is labelled anew at the selected timeline point.
+                    Program.updateNetworkAtSelection(updated);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            }
         }
         [Serializable]
         internal sealed class SetNetworkExpanded : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
@@ -223,6 +231,14 @@ namespace Da
             {
                 this.model = model;
                 this.mode = mode;
+            }
+            public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
+            {
+                    Annotations.NetworkViewState network = dataset.buq;
+                    Annotations.DatasetModel updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(network.bsi, mode, network.bsk, network.bsl, network.bsm, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                    // The shown network (and the activity views) are coloured anew at the selected timeline point.
+                    Program.updateNetworkAtSelection(updated);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]
@@ -263,8 +279,7 @@ namespace Da
                 Annotations.DatasetModel updated;
                     switch (model.screen.Tag)
                     {
-                        case 0:
-                        case 1:
+                        case Da.Shared.Screen.Tags.Network:
                         {
                             Annotations.AnnotationState annotations;
                             Annotations.AnnotationState current = dataset.buq.bso;
@@ -281,7 +296,7 @@ namespace Da
                             updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, network.bsm, network.bsn, annotations, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
                             break;
                         }
-                        case 2:
+                        case Da.Shared.Screen.Tags.Gantt:
                         {
                             Guid id = dataset.bui;
                             string name = dataset.buj;
@@ -296,11 +311,8 @@ namespace Da
                             updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, network, new Annotations.GanttViewState(gantt.bsx, gantt.bsy, gantt.bsz, show), dataset.bus, dataset.but);
                             break;
                         }
-                        case 3:
-                            updated = Program.apa(dataset, show);
-                            break;
                         default:
-                            updated = dataset;
+                            updated = Program.apa(dataset, show);
                             break;
                     }
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
@@ -394,6 +406,15 @@ namespace Da
                 this.model = model;
                 this.isExpanded = isExpanded;
                 this.id = id;
+            }
+            public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
+            {
+                    // The node views are records: the node and its ancestors are made anew, in the tree and by id.
+                    Annotations.ScheduleElementViews views = dataset.bus;
+                    WbsTrees.WbsNodeView[] byId = (WbsTrees.WbsNodeView[])views.btn.rawArrayUnsafe.Clone();
+                    WbsTrees.WbsNodeView root = Program.setWbsNodeExpanded(views.body, id, isExpanded, byId);
+                    Annotations.DatasetModel updated = ReferenceEquals(root, views.body) ? dataset : new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, new Annotations.ScheduleElementViews(views.btj, views.btk, views.cvs, views.ConstraintViews, new UtilFs.Collections.TypedIndexArray<WbsTrees.WbsNodeView>(byId), root, views.btp), dataset.but);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]

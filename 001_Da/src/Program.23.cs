@@ -13,7 +13,6 @@ namespace Da
     {
         const string Issue9 = "issue 9: Desktop program: analyze a dataset";
         const string Issue10 = "issue 10: Desktop program: timeline, revision sorting, report, annotation pages";
-        const string Issue11 = "issue 11: Desktop program: network and Gantt views, near-critical, target activity, WBS tree, find";
 
         /// <summary>ifDatasetExists for a C# lambda: the same step, with the lambda made an F# function.</summary>
         public static Tuple<Model, Cmd> ifDatasetExists(Func<Annotations.DatasetModel, Tuple<Model, Cmd>> f, Model model) =>
@@ -36,52 +35,310 @@ namespace Da
         internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar) =>
             throw new NotImplementedException(Issue10 + " (asv: select a timeline node)");
 
-        /// <summary>SetActivityToFind with a handle at a selected timeline node: highlights and focuses the activity.</summary>
-        internal static Tuple<Model, Cmd> asw(Model model, bool focusOnActivity, Annotations.DatasetModel dataset, TimelineNodePtr node, ElementHandle handle, Unit unitVar) =>
-            throw new NotImplementedException(Issue11 + " (asw: find an activity)");
-
-        /// <summary>SelectNetworkNode at a selected timeline node.</summary>
-        internal static Tuple<Model, Cmd> asz(Model model, int nodeId, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> nodePtr, Unit unitVar) =>
-            throw new NotImplementedException(Issue11 + " (asz: select a network node)");
-
-        /// <summary>GoToGanttActivity's focus step; tells whether the marker must be refreshed.</summary>
-        internal static bool atc(ActivityFocusBehavior focusBehavior, FSharpValueOption<int> actId, Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, Unit unitVar) =>
-            throw new NotImplementedException(Issue11 + " (atc: go to a Gantt activity)");
-
-        /// <summary>SetShowDelayAnnotations for the screen that SetShowForView does not handle itself.</summary>
-        internal static Annotations.DatasetModel apa(Annotations.DatasetModel dataset, bool show) =>
-            throw new NotImplementedException(Issue11 + " (apa: show delay annotations)");
-
-        /// <summary>A network node click of the second kind at a selected timeline node.</summary>
-        internal static FSharpValueOption<Msg> att(Annotations.DatasetModel dataset, NodeClickParameters click, FSharpValueOption<TimelineNodePtr> nodePtr, Unit unitVar) =>
-            throw new NotImplementedException(Issue11 + " (att: network node click)");
-
-        /// <summary>Applies one structure-change batch to the network's vertices, edge styles and geometry.</summary>
-        internal static void asm(VertexData[] vertices, EdgeStyle[] edgeStyles, bool[] edgeVisibility, Dictionary<int, ActivityGeometry> actGeoLookup, Dictionary<int, RelationshipGeometry> relGeoLookup, ScheduleStructure.StructureChangeBatch batch) =>
-            throw new NotImplementedException(Issue11 + " (asm: apply structure changes)");
-
-        internal sealed partial class SetLabelsMode
+        /// <summary>SetActivityToFind with a handle at a selected timeline node: the activity's vertex in the
+        /// network shown there and its bar in the Gantt (the row under its WBS node at that point, else any
+        /// of its rows, fd/fe) become the activity to find; an active find highlights them, and
+        /// focusOnActivity brings them into view on the screen shown (ff).</summary>
+        internal static Tuple<Model, Cmd> asw(Model model, bool focusOnActivity, Annotations.DatasetModel dataset, TimelineNodePtr node, ElementHandle handle, Unit unitVar)
         {
-            public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset) =>
-                throw new NotImplementedException(Issue11 + " (SetLabelsMode)");
+            FSharpValueOption<int> actId = dataset.bus.btj.GetActivityView(handle).id;
+            ScheduleStructure.alc structure = structureAt(dataset, node);
+            FSharpValueOption<int> vertexId = structure.cum.IsSome ? vertexOfActivity(structure.cum.Item, actId) : FSharpValueOption<int>.ValueNone;
+            FSharpValueOption<int> barId = FSharpValueOption<int>.ValueNone;
+            if (actId.IsSome && dataset.bur.bsy != null)
+            {
+                int currentWbsNode = currentWbsNodeOf(dataset, node, actId.Item);
+                barId = tryFindBar(dataset.bur.bsy, new fd(actId.Item, currentWbsNode), new fe(actId.Item));
+            }
+
+            Annotations.ActivityToFind activityToFind = new Annotations.ActivityToFind(handle, vertexId, barId);
+            if (dataset.but.bua)
+            {
+                if (model.isNetworkScreenEnabled)
+                {
+                    dataset.buq.bsp.SetHighlightedVertex(vertexId, true);
+                }
+
+                dataset.bur.bsx.SetHighlightedBar(barId, true);
+            }
+
+            if (focusOnActivity)
+            {
+                new ff(model, dataset, structure, vertexId, barId).Invoke();
+            }
+
+            Annotations.ActivityFindState previousFindState = dataset.but;
+            Annotations.ActivityFindState findState = new Annotations.ActivityFindState(previousFindState.bua, previousFindState.bub, FSharpValueOption<Annotations.ActivityToFind>.NewValueSome(activityToFind));
+            return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, findState)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Cmd.Empty);
         }
 
-        internal sealed partial class SetColorsMode
+        /// <summary>SelectNetworkNode at a selected timeline node: the activity the clicked vertex stands for
+        /// (a chain's first activity; the project finish's view for the finish vertex) becomes the activity
+        /// to find, without moving the view. The project start, or a vertex the shown network lacks, does
+        /// nothing.</summary>
+        internal static Tuple<Model, Cmd> asz(Model model, int nodeId, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> nodePtr, Unit unitVar)
         {
-            public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset) =>
-                throw new NotImplementedException(Issue11 + " (SetColorsMode)");
+            FSharpValueOption<FSharpValueOption<int>> activity = activityOfVertexAt(dataset, nodePtr.Item, nodeId);
+            if (activity.IsNone)
+            {
+                return new Tuple<Model, Cmd>(model, Cmd.Empty);
+            }
+
+            ElementHandle handle = dataset.bus.btj.GetActivityElementHandle(activity.Item);
+            return new Tuple<Model, Cmd>(model, Elmish.Cmd.OfFunc.result<Msg>(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(handle), false)));
+        }
+
+        /// <summary>GoToGanttActivity's focus step: focuses (tag 1) or zooms to (tag 2) the activity's bar
+        /// at the selected point (its row under its WBS node there, else any of its rows, gh/gi). True when
+        /// no bar was focused, so the find that follows must bring the activity into view itself.</summary>
+        internal static bool atc(ActivityFocusBehavior focusBehavior, FSharpValueOption<int> actId, Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, Unit unitVar)
+        {
+            if (actId.IsNone || dataset.bur.bsy == null)
+            {
+                return true;
+            }
+
+            int currentWbsNode = currentWbsNodeOf(dataset, nodePtr, actId.Item);
+            FSharpValueOption<int> barId = tryFindBar(dataset.bur.bsy, new gh(actId.Item, currentWbsNode), new gi(actId.Item));
+            if (barId.IsNone)
+            {
+                return true;
+            }
+
+            new gj(dataset, barId, focusBehavior.Tag == ActivityFocusBehavior.Tags.ZoomToBar ? BarFocusBehavior.ZoomToBar : BarFocusBehavior.FocusOnBar).Invoke();
+            return false;
+        }
+
+        /// <summary>SetShowDelayAnnotations for the screens SetShowForView does not handle itself (the
+        /// annotated report and help): they draw no delay annotations, so the dataset stays as it is.</summary>
+        internal static Annotations.DatasetModel apa(Annotations.DatasetModel dataset, bool show) => dataset;
+
+        /// <summary>A right click on a network vertex at a selected timeline node: shows the activity behind
+        /// it (a chain's first activity, or the project finish) on the Gantt screen, zoomed to its bar;
+        /// nothing for the project start.</summary>
+        internal static FSharpValueOption<Msg> att(Annotations.DatasetModel dataset, NodeClickParameters click, FSharpValueOption<TimelineNodePtr> nodePtr, Unit unitVar)
+        {
+            FSharpValueOption<FSharpValueOption<int>> activity = activityOfVertexAt(dataset, nodePtr.Item, click.nodeId);
+            return activity.IsSome
+                ? FSharpValueOption<Msg>.NewValueSome(Msg.NewGoToGanttActivity(activity.Item, ActivityFocusBehavior.ZoomToBar))
+                : FSharpValueOption<Msg>.ValueNone;
+        }
+
+        /// <summary>Applies one structure-change batch to the network's vertices, edge styles and visibility and
+        /// the geometry look-ups, all in place (the arrays are the ones the drawing reads).</summary>
+        internal static void asm(VertexData[] vertices, EdgeStyle[] edgeStyles, bool[] edgeVisibility, Dictionary<int, ActivityGeometry> actGeoLookup, Dictionary<int, RelationshipGeometry> relGeoLookup, ScheduleStructure.StructureChangeBatch batch)
+        {
+            foreach (var (i, data) in batch.vertices) vertices[i] = data;
+            foreach (var (i, style) in batch.edgeStyles) edgeStyles[i] = style;
+            foreach (var (i, isVisible) in batch.edgeVisibility) edgeVisibility[i] = isVisible;
+            foreach (var (id, geometry) in batch.activityGeometries)
+            {
+                if (geometry.IsSome) actGeoLookup[id] = geometry.Item; else actGeoLookup.Remove(id);
+            }
+            foreach (var (id, geometry) in batch.relationshipGeometries)
+            {
+                if (geometry.IsSome) relGeoLookup[id] = geometry.Item; else relGeoLookup.Remove(id);
+            }
+        }
+
+        /// <summary>
+        /// The point of the simulation a selected timeline point stands for: the node's period (diff) and the
+        /// number of its simulation events played back. An engine event includes its own event, a
+        /// schedule-revised event (and the revision groups and revisions under it) the event its batch
+        /// stands at; any other node the events up to the selected instant.
+        /// </summary>
+        internal static TimelineEventPtr eventPtrAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
+        {
+            TimelineNode node = nodePtr.Node;
+            int periodId = TimelineModule.getPeriodId(node);
+            if (node.arg is TimelineNodeType.EngineEvent engineEvent)
+            {
+                return new TimelineEventPtr(periodId, engineEvent.item.aqw.aph + 1);
+            }
+
+            FSharpValueOption<int> batchId = TimelineModule.tryGetBatchId(node);
+            FSharpValueOption<TimelineNode> revised = batchId.IsSome
+                ? TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(periodId, batchId.Item, nodePtr.timeline)
+                : FSharpValueOption<TimelineNode>.ValueNone;
+            if (revised.IsSome && revised.Item.arg is TimelineNodeType.ScheduleRevisedEvent revisedEvent)
+            {
+                return new TimelineEventPtr(periodId, revisedEvent.item.aqr.aph + 1);
+            }
+
+            Simulation.SimulationEvent[] events = dataset.bum.bzy.bzw.rawArrayUnsafe[periodId].events.rawArrayUnsafe;
+            int played = 0;
+            while (played < events.Length && events[played].cqs <= nodePtr.arr)
+            {
+                played++;
+            }
+
+            return new TimelineEventPtr(periodId, played);
+        }
+
+        /// <summary>The schedule's inputs and outputs at a selected timeline point, for the dataset's
+        /// backward-pass target; dispose the releaser to check them back in.</summary>
+        internal static DelayCalculation.CachedScheduleInputsAndOutputs checkOutAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr) =>
+            DelayCalculation.checkOutInputsAndOutputs(dataset.buo, eventPtrAt(dataset, nodePtr), dataset.bum, dataset.buk.bud, null);
+
+        /// <summary>The structure (and drawable network) of the period a selected timeline point lies in.</summary>
+        internal static ScheduleStructure.alc structureAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr) =>
+            dataset.bum.bzy.bzr.diffs.rawArrayUnsafe[TimelineModule.getPeriodId(nodePtr.Node)].csg;
+
+        /// <summary>The activity's WBS node at a selected timeline point.</summary>
+        internal static int currentWbsNodeOf(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int actId)
+        {
+            DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(dataset, nodePtr);
+            using (inputsOutputs.releaser)
+            {
+                return inputsOutputs.inputs.activityWbsNodes.rawArrayUnsafe[actId];
+            }
+        }
+
+        /// <summary>The first row that the preferred test finds, else the first the fallback finds.</summary>
+        internal static FSharpValueOption<int> tryFindBar(GanttRenderInputs gantt, FSharpFunc<Annotations.ActivityOrWbsNode, bool> preferred, FSharpFunc<Annotations.ActivityOrWbsNode, bool> fallback)
+        {
+            int row = Array.FindIndex(gantt.Rows, preferred.Invoke);
+            if (row < 0)
+            {
+                row = Array.FindIndex(gantt.Rows, fallback.Invoke);
+            }
+
+            return row < 0 ? FSharpValueOption<int>.ValueNone : FSharpValueOption<int>.NewValueSome(row);
+        }
+
+        /// <summary>The vertex that stands for an activity (itself or a chain it is folded into), or for the
+        /// project finish (ValueNone); ValueNone when the network has none.</summary>
+        internal static FSharpValueOption<int> vertexOfActivity(ScheduleStructure.VisualStructure visual, FSharpValueOption<int> actId)
+        {
+            TreeNode[] nodes = visual.cui.cwj.rawArrayUnsafe;
+            for (int i = 0; i < nodes.Length; i++)
+            {
+                NodeType type = nodes[i].cvr;
+                bool found = actId.IsNone
+                    ? type.IsProjectFinish
+                    : type is NodeType.Activity a ? a.item == actId.Item
+                    : type is NodeType.SimpleChain c && Array.Exists(c.item, link => link.cvk == actId.Item);
+                if (found)
+                {
+                    return FSharpValueOption<int>.NewValueSome(i);
+                }
+            }
+
+            return FSharpValueOption<int>.ValueNone;
+        }
+
+        /// <summary>The activity a vertex of the network shown at a selected timeline point stands for: an
+        /// activity, a chain's first activity, or the project finish (ValueSome ValueNone); ValueNone for the
+        /// project start or a vertex that network lacks.</summary>
+        internal static FSharpValueOption<FSharpValueOption<int>> activityOfVertexAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int vertex)
+        {
+            FSharpValueOption<ScheduleStructure.VisualStructure> visual = structureAt(dataset, nodePtr).cum;
+            if (visual.IsNone || vertex < 0 || vertex >= visual.Item.cui.cwj.rawArrayUnsafe.Length)
+            {
+                return FSharpValueOption<FSharpValueOption<int>>.ValueNone;
+            }
+
+            NodeType type = visual.Item.cui.cwj.rawArrayUnsafe[vertex].cvr;
+            switch (type)
+            {
+                case NodeType.Activity a:
+                    return FSharpValueOption<FSharpValueOption<int>>.NewValueSome(FSharpValueOption<int>.NewValueSome(a.item));
+                case NodeType.SimpleChain c:
+                    return FSharpValueOption<FSharpValueOption<int>>.NewValueSome(FSharpValueOption<int>.NewValueSome(c.item[0].cvk));
+                default:
+                    return type.IsProjectFinish
+                        ? FSharpValueOption<FSharpValueOption<int>>.NewValueSome(FSharpValueOption<int>.ValueNone)
+                        : FSharpValueOption<FSharpValueOption<int>>.ValueNone;
+            }
+        }
+
+        /// <summary>
+        /// Colours and labels the network shown at the selected timeline point by the network state's modes,
+        /// from the schedule checked out there (updateVertexColors, updateVertexLabels); returns that network
+        /// when the period has one drawn, ValueNone otherwise or when no timeline point is selected.
+        /// </summary>
+        internal static FSharpValueOption<ScheduleStructure.VisualStructure> updateNetworkAtSelection(Annotations.DatasetModel dataset)
+        {
+            if (dataset.bun.btq.IsNone)
+            {
+                return FSharpValueOption<ScheduleStructure.VisualStructure>.ValueNone;
+            }
+
+            TimelineNodePtr nodePtr = dataset.bun.btq.Item;
+            FSharpValueOption<ScheduleStructure.VisualStructure> visual = structureAt(dataset, nodePtr).cum;
+            if (visual.IsSome)
+            {
+                DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(dataset, nodePtr);
+                using (inputsOutputs.releaser)
+                {
+                    updateVertexColors(dataset.bul, dataset.buq, dataset.bus, visual.Item, inputsOutputs);
+                    updateVertexLabels(dataset.bul, dataset.buq, visual.Item, inputsOutputs);
+                }
+            }
+
+            return visual;
+        }
+
+        /// <summary>Writes each activity row's bar at a checked-out point: its actual start and finish, else
+        /// the forward pass's remaining early start and finish. WBS rows get no bar (int.MaxValue).</summary>
+        internal static void updateGanttBars(GanttRenderInputs gantt, DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs)
+        {
+            var activities = inputsOutputs.inputs.activities.rawArrayUnsafe;
+            var forward = inputsOutputs.outputs.forwardPass;
+            for (int row = 0; row < gantt.Rows.Length; row++)
+            {
+                int a = gantt.Rows[row].bsu;
+                bool isActivity = a != int.MinValue;
+                gantt.BarStarts[row] = !isActivity ? int.MaxValue : activities[a].actualStart < int.MaxValue ? activities[a].actualStart : forward.actRemEarlyStarts.rawArrayUnsafe[a];
+                gantt.BarFinishes[row] = !isActivity ? int.MaxValue : activities[a].actualFinish < int.MaxValue ? activities[a].actualFinish : forward.actRemEarlyFinishes.rawArrayUnsafe[a];
+            }
+        }
+
+        /// <summary>A copy of a WBS (sub)tree with one node's expansion set; the node and its ancestors are made
+        /// anew and written to byId (node views by id), untouched subtrees are kept as they are.</summary>
+        internal static WbsTrees.WbsNodeView setWbsNodeExpanded(WbsTrees.WbsNodeView node, int id, bool isExpanded, WbsTrees.WbsNodeView[] byId)
+        {
+            WbsTrees.WbsNodeView updated;
+            if (node.cxb == id)
+            {
+                if (node.cxd == isExpanded)
+                {
+                    return node;
+                }
+
+                updated = new WbsTrees.WbsNodeView(node.cxb, node.cxc, isExpanded, node.cxf, node.cxg, node.cxh);
+            }
+            else
+            {
+                var children = new List<WbsTrees.WbsNodeView>();
+                bool changed = false;
+                foreach (WbsTrees.WbsNodeView child in node.cxh)
+                {
+                    WbsTrees.WbsNodeView updatedChild = setWbsNodeExpanded(child, id, isExpanded, byId);
+                    changed |= !ReferenceEquals(updatedChild, child);
+                    children.Add(updatedChild);
+                }
+
+                if (!changed)
+                {
+                    return node;
+                }
+
+                updated = new WbsTrees.WbsNodeView(node.cxb, node.cxc, node.cxd, node.cxf, node.cxg, ListModule.OfSeq(children));
+            }
+
+            if (node.cxb >= 0 && node.cxb < byId.Length && ReferenceEquals(byId[node.cxb], node))
+            {
+                byId[node.cxb] = updated;
+            }
+
+            return updated;
         }
 
         internal sealed partial class SetPartitionScheme
         {
             public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset) =>
                 throw new NotImplementedException(Issue10 + " (SetPartitionScheme)");
-        }
-
-        internal sealed partial class SetNodeExpanded
-        {
-            public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset) =>
-                throw new NotImplementedException(Issue11 + " (SetNodeExpanded: WBS tree)");
         }
 
         internal sealed partial class TimelineNodeRows

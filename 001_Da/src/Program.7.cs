@@ -49,7 +49,7 @@ namespace Da
 
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is int ? FSharpValueOption<Msg>.Some(atq(p, m.Item1, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("GoToRevisionsTimelineNodeCommand"),
 
-                Binding.oneWay<DatasetContext, GanttRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bur.bsy)).Invoke("GanttRenderInputs"),
+                Binding.oneWay<DatasetContext, GanttRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => ganttRenderInputs(m.Item2))).Invoke("GanttRenderInputs"),
                 Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bur.bsz)).Invoke("ShowBarHistory"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBar(m.Item2, p)), null, null).Invoke("FindNodeCommand"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBarByCode(m.Item2, p)), null, null).Invoke("FindActivityBarByCodeCommand"),
@@ -179,21 +179,80 @@ namespace Da
                 ? FSharpValueOption<Msg>.NewValueSome(atp(m.Item1, m.Item2, t.Item2, t.Item1, null))
                 : FSharpValueOption<Msg>.ValueNone;
 
-        // Nothing in DatasetModel holds these yet: the network and Gantt views are issue 11's.
-        static GeometryCalloutData geometryCalloutData(Annotations.DatasetModel d) =>
-            throw new NotImplementedException("issue 11: network and Gantt views (callout of the hovered element)");
+        /// <summary>The callout over the found activity: "id: name" with the name it has at the selected
+        /// timeline point; none when nothing is found or selected.</summary>
+        static GeometryCalloutData geometryCalloutData(Annotations.DatasetModel d)
+        {
+            if (d.but.buc.IsNone || d.bun.btq.IsNone)
+            {
+                return null;
+            }
 
-        static NetworkRenderInputs networkRenderInputs(Annotations.DatasetModel d) =>
-            throw new NotImplementedException("issue 11: network and Gantt views (the shown revision's network)");
+            FSharpValueOption<int> actId = d.bus.btj.GetActivityView(d.but.buc.Item.handle).id;
+            if (actId.IsNone)
+            {
+                return new GeometryCalloutData("FIN: [Project Finish]");
+            }
 
-        // The Gantt bar look-ups: without a parameter there is nothing to find.
+            DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(d, d.bun.btq.Item);
+            using (inputsOutputs.releaser)
+            {
+                int nameId = inputsOutputs.inputs.activityNames.rawArrayUnsafe[actId.Item];
+                return new GeometryCalloutData(d.bul.dao.daj.rawArrayUnsafe[actId.Item] + ": " + d.bul.dao.dal.rawArrayUnsafe[nameId]);
+            }
+        }
+
+        /// <summary>The network shown at the selected timeline point, coloured and labelled there; none when
+        /// nothing is selected or that period's network is not drawn.</summary>
+        static NetworkRenderInputs networkRenderInputs(Annotations.DatasetModel d)
+        {
+            FSharpValueOption<ScheduleStructure.VisualStructure> visual = updateNetworkAtSelection(d);
+            return visual.IsSome ? visual.Item.cuj : null;
+        }
+
+        /// <summary>The Gantt's rows with their bars written for the selected timeline point.</summary>
+        static GanttRenderInputs ganttRenderInputs(Annotations.DatasetModel d)
+        {
+            GanttRenderInputs gantt = d.bur.bsy;
+            if (gantt != null && d.bun.btq.IsSome)
+            {
+                DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(d, d.bun.btq.Item);
+                using (inputsOutputs.releaser)
+                {
+                    updateGanttBars(gantt, inputsOutputs);
+                }
+            }
+
+            return gantt;
+        }
+
+        // The Gantt bar look-ups. A bar id is a row of the Gantt's render inputs; without a parameter, or on
+        // a WBS row, there is nothing to find.
+        static FSharpValueOption<int> activityOfBar(Annotations.DatasetModel d, object p) =>
+            p is int bar && d.bur.bsy != null && bar >= 0 && bar < d.bur.bsy.Rows.Length && d.bur.bsy.Rows[bar].bsu != int.MinValue
+                ? FSharpValueOption<int>.NewValueSome(d.bur.bsy.Rows[bar].bsu)
+                : FSharpValueOption<int>.ValueNone;
+
+        /// <summary>The activity of the bar becomes the activity to find.</summary>
         static FSharpValueOption<Msg> tryFindGanttBar(Annotations.DatasetModel d, object p) =>
-            p == null ? FSharpValueOption<Msg>.ValueNone : throw new NotImplementedException("issue 11: network and Gantt views (find a bar)");
+            activityOfBar(d, p) is { IsSome: true } actId
+                ? FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(d.bus.btj.GetActivityElementHandle(actId)), false))
+                : FSharpValueOption<Msg>.ValueNone;
 
-        static FSharpValueOption<Msg> tryFindGanttBarByCode(Annotations.DatasetModel d, object p) =>
-            p == null ? FSharpValueOption<Msg>.ValueNone : throw new NotImplementedException("issue 11: network and Gantt views (find a bar by activity code)");
+        /// <summary>The activity with this id (its code, e.g. "A100") becomes the activity to find, brought into view.</summary>
+        static FSharpValueOption<Msg> tryFindGanttBarByCode(Annotations.DatasetModel d, object p)
+        {
+            int actId = p is string code ? Array.IndexOf(d.bul.dao.daj.rawArrayUnsafe, code) : -1;
+            return actId < 0
+                ? FSharpValueOption<Msg>.ValueNone
+                : FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(d.bus.btj.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(actId))), true));
+        }
 
+        /// <summary>An inactive bar (the activity's row under a WBS node it is not under at the selected point)
+        /// leads to the activity's active bar.</summary>
         static FSharpValueOption<Msg> tryFindActiveGanttBarByInactiveBarId(Annotations.DatasetModel d, object p) =>
-            p == null ? FSharpValueOption<Msg>.ValueNone : throw new NotImplementedException("issue 11: network and Gantt views (find the active bar of an inactive one)");
+            activityOfBar(d, p) is { IsSome: true } actId
+                ? FSharpValueOption<Msg>.NewValueSome(Msg.NewGoToGanttActivity(actId, ActivityFocusBehavior.FocusOnBar))
+                : FSharpValueOption<Msg>.ValueNone;
     }
 }

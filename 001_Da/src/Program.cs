@@ -220,7 +220,7 @@ namespace Da
         /// builds it from activity WBS nodes and the WBS node view, 2 from activities, calendar
         /// versions and the calendar view, and 3 from activity constraints. Tags 4 and 5 build it
         /// from the schedule instant, the time colourer, activities and the forward-pass remaining
-        /// early starts or finishes. Any other tag uses the fixed function dh.aur. Every branch
+        /// early starts or finishes. Any other tag uses the fixed function GrayColor. Every branch
         /// returns right after colouring, so exactly one mode is applied per call.
         /// </summary>
         public static void updateVertexColors<a>(
@@ -341,8 +341,8 @@ namespace Da
                     case 0: // condensable task
 
                         var activityId = ((NodeType.Activity)node.cvr).item;
-                        // For a single activity only mode 1 yields text, the activity id; every
-                        // other mode leaves the label empty.
+                        // For a single activity mode 1 gives the activity id and mode 2 "id: name"
+                        // (the name at the checked-out point); other modes leave the label empty.
                         switch (networkLabelsMode.Tag)
                         {
                             case 1:
@@ -350,7 +350,7 @@ namespace Da
                                 break;
 
                             case 2:
-                                st = "";
+                                st = activityIds.rawArrayUnsafe[activityId] + ": " + activityNames.rawArrayUnsafe[inputActivityNames.rawArrayUnsafe[activityId]];
                                 break;
 
                             default:
@@ -371,13 +371,13 @@ namespace Da
                         switch (networkLabelsMode.Tag)
                         {
                             case 1:
-                                // Mode 1 chain labels are cached by the (first activity, last
-                                // activity) pair; a non-zero tag means a cached label exists and
-                                // is reused as is.
+                                // Mode 1 chain labels are cached by first activity, chain length
+                                // and last activity (the length is in the label); a non-zero tag
+                                // means a cached label exists and is reused as is.
                                 var valueOption = UtilFs.General
-                                    .__neced109b72586d28fcac4bd5<(int, int), string>(
+                                    .__neced109b72586d28fcac4bd5<(int, int, int), string>(
                                     networkCompoundLabelsLookup,
-                                    (firstActId, lastActId));
+                                    (firstActId, cl.Length, lastActId));
                                 if (valueOption.Tag != 0)
                                 {
                                     st = valueOption.Item;
@@ -408,7 +408,7 @@ namespace Da
                                 // The new label is stored under the same pair key that was looked
                                 // up, so the next redraw takes the cache-hit path.
                                 networkCompoundLabelsLookup[
-                                        new ValueTuple<int, int>(firstActId, lastActId)]
+                                        new ValueTuple<int, int, int>(firstActId, cl.Length, lastActId)]
                                     =
                                     empty;
 
@@ -809,16 +809,15 @@ namespace Da
                         new Program.NodePtrKeepingDate(nextPartitionedDataset, timeZonePtr),
                         TimelineModule.getScheduleRevisionNodeWithKindAndTarget(item6.ard,
                             nextPartitionedDataset.cad.periodRoots.rawArrayUnsafe[periodId]));
-                    var batchId = TimelineModule.tryGetBatchId(node).Value;
-                    var revisionKind = AnnotatedSyntheticEventModule.getKind(item6.ard);
+                    // The batch id and kind are read only on the fallback path.
                     return valueOption3.Tag != 0
                         ? valueOption3
                         : Program.aso(
                             nextPartitionedDataset,
                             periodId,
                             timeZonePtr.arr,
-                            batchId,
-                            revisionKind);
+                            TimelineModule.tryGetBatchId(node).Value,
+                            AnnotatedSyntheticEventModule.getKind(item6.ard));
                 }
             }
         }

@@ -519,11 +519,50 @@ namespace Da.Shared
         }
     }
 
-    /// <summary>The Gantt control's input (bars, rows and timescale); what it holds comes with the
-    /// Gantt work (issue 11).</summary>
+    /// <summary>The Gantt control's input: its rows, in the order drawn, each a WBS node or an activity
+    /// under a WBS node (an activity that moved between WBS nodes across the revisions has a row under
+    /// each; Program.15 fd/fe and ProgramFull gh/gi find its row). A bar's id is its row's index. The
+    /// bars' start and finish (minutes from the base date; int.MaxValue for a WBS row) are written in
+    /// place for the selected timeline point (Program.updateGanttBars).</summary>
     [Serializable]
     public sealed class GanttRenderInputs
     {
+        public GanttRenderInputs(Annotations.ActivityOrWbsNode[] rows)
+        {
+            Rows = rows;
+            BarStarts = new int[rows.Length];
+            BarFinishes = new int[rows.Length];
+        }
+
+        public Annotations.ActivityOrWbsNode[] Rows { get; }
+        public int[] BarStarts { get; }
+        public int[] BarFinishes { get; }
+
+        /// <summary>The rows of a WBS tree, depth first: each WBS node, then the activities that stand under
+        /// it in any revision (activityWbsNodes, one array per revision).</summary>
+        public static GanttRenderInputs ofWbsTree(WbsTrees.WbsNodeView root, IEnumerable<UtilFs.Collections.TypedIndexArray<int>> activityWbsNodes)
+        {
+            var activitiesOfNode = new Dictionary<int, SortedSet<int>>();
+            foreach (var wbsNodes in activityWbsNodes)
+            {
+                for (int a = 0; a < wbsNodes.rawArrayUnsafe.Length; a++)
+                {
+                    int w = wbsNodes.rawArrayUnsafe[a];
+                    if (!activitiesOfNode.TryGetValue(w, out var acts)) activitiesOfNode[w] = acts = new SortedSet<int>();
+                    acts.Add(a);
+                }
+            }
+            var rows = new List<Annotations.ActivityOrWbsNode>();
+            void add(WbsTrees.WbsNodeView node)
+            {
+                rows.Add(new Annotations.ActivityOrWbsNode(node.cxb, int.MinValue));
+                if (activitiesOfNode.TryGetValue(node.cxb, out var acts))
+                    foreach (int a in acts) rows.Add(new Annotations.ActivityOrWbsNode(node.cxb, a));
+                foreach (var child in node.cxh) add(child);
+            }
+            add(root);
+            return new GanttRenderInputs(rows.ToArray());
+        }
     }
 
     /// <summary>The text of the callout shown over the hovered element of a drawing.</summary>

@@ -126,8 +126,8 @@ namespace Trees
         public int GetHashCode(IEqualityComparer comp) => cwf;
     }
 
-    /// <summary>Where a relationship (edge) is drawn; what it holds comes with the network work
-    /// (issue 11).</summary>
+    /// <summary>Where a relationship (edge) is drawn. Only the drawing reads it; Da keeps it by
+    /// reference in the look-ups that structure changes edit (Program.asm), so it holds nothing here.</summary>
     [Serializable]
     public sealed class RelationshipGeometry
     {
@@ -261,10 +261,24 @@ namespace ScheduleStructure
     }
 
     /// <summary>One batch of changes to the drawn network (vertices, edge styles and visibility,
-    /// geometry) that Program_init ApplyStructureChanges hands to Program.asm; what it holds comes
-    /// with the network work (issue 11).</summary>
+    /// geometry) that Program_init ApplyStructureChanges hands to Program.asm: the vertices drawn anew
+    /// (by vertex index), the edges whose style or visibility changes (by edge index), and the
+    /// activity and relationship geometries that change (by activity / relationship id; ValueNone
+    /// removes one).</summary>
     [Serializable]
     public sealed class StructureChangeBatch
     {
+        public StructureChangeBatch((int, VertexData)[] vertices, (int, Trees.EdgeStyle)[] edgeStyles, (int, bool)[] edgeVisibility,
+            (int, FSharpValueOption<Trees.ActivityGeometry>)[] activityGeometries, (int, FSharpValueOption<Trees.RelationshipGeometry>)[] relationshipGeometries)
+        {
+            this.vertices = vertices; this.edgeStyles = edgeStyles; this.edgeVisibility = edgeVisibility;
+            this.activityGeometries = activityGeometries; this.relationshipGeometries = relationshipGeometries;
+        }
+
+        public (int, VertexData)[] vertices { get; }
+        public (int, Trees.EdgeStyle)[] edgeStyles { get; }
+        public (int, bool)[] edgeVisibility { get; }
+        public (int, FSharpValueOption<Trees.ActivityGeometry>)[] activityGeometries { get; }
+        public (int, FSharpValueOption<Trees.RelationshipGeometry>)[] relationshipGeometries { get; }
     }
 }

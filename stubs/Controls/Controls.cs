@@ -1,7 +1,8 @@
 // Stand-in for the maker's Controls library: the list-box controller and the network and Gantt
-// renderers, with only the members 001_Da/src calls. The renderers keep what they are told and draw nothing.
+// renderers, with only the members 001_Da/src calls. The renderers keep what they are told and draw nothing;
+// they are plain classes, not WPF controls, so that Da's models that hold them (Annotations.NetworkViewState,
+// GanttViewState) can be built where WPF does not run (the tests).
 using System;
-using System.Windows.Controls;
 using Microsoft.FSharp.Core;
 
 namespace Controls;
@@ -31,15 +32,17 @@ public sealed class SuperListBoxController
     }
 }
 
-public class NetworkControl : Control
+public class NetworkControl
 {
     public FSharpValueOption<int> HighlightedVertex { get; private set; }
     public int? FocusedVertex { get; private set; }
+    /// <summary>How many times the drawing was asked to refresh.</summary>
+    public int Refreshes { get; private set; }
 
     public void SetHighlightedVertex(FSharpValueOption<int> vertexId, bool refresh)
     {
         HighlightedVertex = vertexId;
-        if (refresh) InvalidateVisual();
+        if (refresh) Refreshes++;
     }
 
     public void FocusOnVertex(int vertexId) => FocusedVertex = vertexId;
@@ -47,7 +50,7 @@ public class NetworkControl : Control
 
 public readonly record struct InstantBounds(double Start, double Finish);
 
-public class GanttControl : Control
+public class GanttControl
 {
     public FSharpValueOption<int> HighlightedBar { get; private set; }
     public int? FocusedBar { get; private set; }
@@ -58,10 +61,13 @@ public class GanttControl : Control
     /// <summary>The instants the chart spans.</summary>
     public InstantBounds CurrentInstantBounds { get; set; }
 
+    /// <summary>How many times the drawing was asked to refresh.</summary>
+    public int Refreshes { get; private set; }
+
     public void SetHighlightedBar(FSharpValueOption<int> barId, bool refresh)
     {
         HighlightedBar = barId;
-        if (refresh) InvalidateVisual();
+        if (refresh) Refreshes++;
     }
 
     public void FocusOnBar(int barId, object behavior)
