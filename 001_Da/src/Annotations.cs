@@ -287,6 +287,36 @@ namespace Annotations
         }
 
         public static ITimelineNodeDetails dcd { get; } = new NoNodeDetails();
+
+        /// <summary>A selected node's details: the node, and the dates it spans (from the schedule's base
+        /// date). Every node but a period root is an event node.</summary>
+        [Serializable]
+        public sealed class NodeDetails : ITimelineNodeDetails
+        {
+            private static readonly string[] kinds = { "Period", "Instant", "Progress", "Schedule revised", "Schedule event", "Revisions", "Revision" };
+
+            public NodeDetails(TimelineNode node, DateTime start, DateTime finish)
+            {
+                Node = node; Start = start; Finish = finish;
+            }
+
+            public TimelineNode Node { get; }
+            public DateTime Start { get; }
+            public DateTime Finish { get; }
+            public int PeriodId => Node.periodId;
+            public string Kind => Node.arg is TimelineNodeType.ScheduleRevisionGroup group ? group.item.ara.ToString()
+                : Node.arg is TimelineNodeType.ScheduleRevision revision ? $"{revision.item.ard.kind} {revision.item.ard.target}" : kinds[Node.arg.Tag];
+
+            public SelectedTimelineNodeDetailsState SelectedState =>
+                Node.arg.IsPeriodRoot ? SelectedTimelineNodeDetailsState.NoEventNode : SelectedTimelineNodeDetailsState.HasEventNode;
+
+            public override string ToString() => $"{Kind}, period {PeriodId + 1}: {Start:g} - {Finish:g}";
+        }
+
+        /// <summary>The details of a selected node, its instants read from the base date.</summary>
+        public static ITimelineNodeDetails ofNode(TimelineNode node, DateTime baseDate) =>
+            new NodeDetails(node, Drarotro.Scheduling.Calendars.minToDateTime(baseDate, node.startInstant),
+                Drarotro.Scheduling.Calendars.minToDateTime(baseDate, node.finishInstant));
     }
 
     /// <summary>The timeline's state: btq the selected node (pointer), btr/bts the instant on show

@@ -12,7 +12,6 @@ namespace Da
     public static partial class Program
     {
         const string Issue9 = "issue 9: Desktop program: analyze a dataset";
-        const string Issue10 = "issue 10: Desktop program: timeline, revision sorting, report, annotation pages";
         const string Issue11 = "issue 11: Desktop program: network and Gantt views, near-critical, target activity, WBS tree, find";
 
         /// <summary>ifDatasetExists for a C# lambda: the same step, with the lambda made an F# function.</summary>
@@ -32,9 +31,52 @@ namespace Da
         internal static Tuple<Model, Cmd> applyProcessedDataset(Msg msg, Model model, Unit unitVar) =>
             throw new NotImplementedException(Issue9 + " (applyProcessedDataset)");
 
-        /// <summary>ApplySelection's step for a given selection: the list box, the selected node pointer and its details.</summary>
-        internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar) =>
-            throw new NotImplementedException(Issue10 + " (asv: select a timeline node)");
+        /// <summary>
+        /// ApplySelection's step for a given selection: points at the node at the instant (ValueNone keeps
+        /// the instant on show; either is brought within the node), selects the node's row in the list box
+        /// (its collapsed ancestor's when folded) with the selection's offset mode, and shows the instant and
+        /// the node's details. A new node drops the annotation pages of the last one (the annotation view
+        /// sends the node's own, SetAnnotationPages). The target finish on show is left as it is: it comes
+        /// with the schedule at the pointer.
+        /// </summary>
+        internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
+        {
+            var selection = props.Item;
+            Timeline timeline = dataset.bum.cad;
+            TimelineNode node = timeline.nodes.rawArrayUnsafe[selection.Item3];
+            FSharpValueOption<TimelineNodePtr> current = dataset.bun.btq;
+            int wanted = selection.Item1.IsSome ? selection.Item1.Item : current.IsSome ? current.Item.arr : node.startInstant;
+            var nodePtr = new TimelineNodePtr(timeline, node.arf, Math.Min(Math.Max(wanted, node.startInstant), node.finishInstant));
+            model.timelineListBox.Select(TimelineModule.bubbleUpCollapsed(timeline, node).arf, selection.Item4);
+
+            Annotations.NetworkViewState network = dataset.buq;
+            Annotations.AnnotationState annotations = network.bso;
+            if (!(current.IsSome && ReferenceEquals(current.Item.timeline, timeline) && current.Item.arq == node.arf))
+            {
+                annotations = new Annotations.AnnotationState(annotations.bsd, annotations.bse, new AnnotationPage[] { }, -1, annotations.bsh);
+            }
+            var timelineState = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(nodePtr),
+                Drarotro.Scheduling.Calendars.minToDateTime(dataset.bul.dan, nodePtr.arr), dataset.bun.bts, dataset.bun.btt,
+                Annotations.TimelineNodeDetailsModule.ofNode(node, dataset.bul.dan));
+            return new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, timelineState, dataset.buo, dataset.bup,
+                new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, network.bsm, network.bsn, annotations, network.bsp, network.bsq, network.bsr),
+                dataset.bur, dataset.bus, dataset.but);
+        }
+
+        /// <summary>
+        /// The rows either side of the pointer's row in the timeline list (its collapsed ancestor's when
+        /// folded): step -1 gives the row before and it, +1 it and the row after; empty at either end.
+        /// </summary>
+        static TimelineNode[] adjacentRows(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int step)
+        {
+            Timeline timeline = dataset.bum.cad;
+            TimelineNode[] rows = TimelineModule.getVisibleRows(timeline);
+            int shown = TimelineModule.bubbleUpCollapsed(timeline, nodePtr.Node).arf;
+            int at = Array.FindIndex(rows, row => row.arf == shown);
+            int other = at + step;
+            if (at < 0 || other < 0 || other >= rows.Length) return new TimelineNode[] { };
+            return step < 0 ? new[] { rows[other], rows[at] } : new[] { rows[at], rows[other] };
+        }
 
         /// <summary>SetActivityToFind with a handle at a selected timeline node: highlights and focuses the activity.</summary>
         internal static Tuple<Model, Cmd> asw(Model model, bool focusOnActivity, Annotations.DatasetModel dataset, TimelineNodePtr node, ElementHandle handle, Unit unitVar) =>
@@ -74,8 +116,24 @@ namespace Da
 
         internal sealed partial class SetPartitionScheme
         {
-            public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset) =>
-                throw new NotImplementedException(Issue10 + " (SetPartitionScheme)");
+            /// <summary>
+            /// Partitions the dataset's timeline again by the scheme (nothing to do when it is the scheme
+            /// in use), orders its revisions by the sort keys, and selects in it the node that corresponds
+            /// to the one selected (getCorrespondingNodeInNewTimeline).
+            /// </summary>
+            public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset)
+            {
+                DelayCalculation.PartitionedDataset partitioned = dataset.bum;
+                if (scheme.Equals(partitioned.cad.partitionScheme)) return new Tuple<Model, Cmd>(model, Cmd.Empty);
+                var repartitioned = new DelayCalculation.PartitionedDataset(partitioned.bzy, partitioned.bzz, partitioned.caa, partitioned.cab, partitioned.cac,
+                    TimelineModule.create(partitioned.bzy, scheme));
+                TimelineModule.sortRevisions(model.timelineListBox, dataset.bun.btt, repartitioned.cad);
+                FSharpValueOption<TimelineNodePtr> selected = getCorrespondingNodeInNewTimeline(dataset, repartitioned);
+                var withTimeline = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, repartitioned,
+                    new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, dataset.bun.btr, dataset.bun.bts, dataset.bun.btt, dataset.bun.btu),
+                    dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+                return new ApplySelection(model, ValueOption.Map(NodePtrToSelection.Instance, selected)).Invoke(withTimeline);
+            }
         }
 
         internal sealed partial class SetNodeExpanded
@@ -86,14 +144,14 @@ namespace Da
 
         internal sealed partial class TimelineNodeRows
         {
-            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) =>
-                throw new NotImplementedException(Issue10 + " (TimelineNodeRows: step back)");
+            /// <summary>The row before the pointer's row, and that row (getTwoPrevNodes).</summary>
+            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) => adjacentRows(datasetModel, nodePtr, -1);
         }
 
         internal sealed partial class TimelineNodeRows2
         {
-            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) =>
-                throw new NotImplementedException(Issue10 + " (TimelineNodeRows2: step forward)");
+            /// <summary>The pointer's row, and the row after it (getTwoNextNodes).</summary>
+            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) => adjacentRows(datasetModel, nodePtr, 1);
         }
     }
 }

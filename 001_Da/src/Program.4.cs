@@ -55,20 +55,22 @@ namespace Da {
     public static FSharpValueOption<TimelineNode[]> getTwoPrevNodes(Controls.SuperListBoxController listBox,
                                                                     Annotations.DatasetModel datasetModel)
     {
-      // The pointer and list-box members the earlier body read (edgeName, nodeIndex, next, nextNode,
-      // getNodeByIndex, getEdge) exist nowhere; stepping through the timeline list is issue 10's.
-      throw new NotImplementedException("issue 10: timeline, revision sorting, report, annotation pages (step back)");
+      // `ValueOption.Map` runs the closure only when a node is selected; it gives the row before the
+      // selected node's row and that row, or nothing when the selected row is the first.
+      var rows = ValueOption.Map(new TimelineNodeRows(listBox, datasetModel), datasetModel.bun.btq);
+      return rows.IsSome && rows.Item.Length == 2 ? rows : FSharpValueOption<TimelineNode[]>.ValueNone;
     }
 
     /// <summary>
     /// Returns two successive nodes in the list, or indicates that there are not two
-    /// successive nodes.  Beware: activity nodes (i.e. not milestones) are skipped.
+    /// successive nodes.  Beware: rows folded under a collapsed row are skipped.
     /// </summary>
     public static FSharpValueOption<TimelineNode[]> getTwoNextNodes(Controls.SuperListBoxController listBox,
                                                                     Annotations.DatasetModel datasetModel)
     {
-      // As getTwoPrevNodes: no member backs the earlier body; issue 10's.
-      throw new NotImplementedException("issue 10: timeline, revision sorting, report, annotation pages (step forward)");
+      // Mirrors `getTwoPrevNodes`: the selected node's row and the row after it.
+      var rows = ValueOption.Map(new TimelineNodeRows2(listBox, datasetModel), datasetModel.bun.btq);
+      return rows.IsSome && rows.Item.Length == 2 ? rows : FSharpValueOption<TimelineNode[]>.ValueNone;
     }
 
     /// <summary>

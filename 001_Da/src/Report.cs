@@ -105,8 +105,33 @@ namespace Da
             public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         }
 
-        /// <summary>Shows section sectionIdx of the report: selects it in the table-of-contents list and returns the report with it current.</summary>
-        public static ReportData goToSection(Controls.SuperListBoxController tableOfContents, ReportData report, int sectionIdx) =>
-            throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (goToSection)");
+        /// <summary>
+        /// The report of an analysed dataset of numPeriods periods, the summary on show: the summary, then one
+        /// section per period in period order; each section's table-of-contents handle is its index.
+        /// </summary>
+        public static ReportData create(int numPeriods)
+        {
+            var sections = new LoadedReportSection[numPeriods + 1];
+            var handles = new Dictionary<int, int>();
+            sections[0] = LoadedReportSection.Summary;
+            handles[0] = 0;
+            for (int p = 0; p < numPeriods; p++)
+            {
+                sections[p + 1] = LoadedReportSection.NewPeriod(p);
+                handles[p + 1] = p + 1;
+            }
+            return new ReportData(0, new TypedIndexArray<LoadedReportSection>(sections), handles);
+        }
+
+        /// <summary>
+        /// Shows section sectionIdx of the report: selects it in the table-of-contents list and returns the
+        /// report with it current. An index with no section leaves both as they are.
+        /// </summary>
+        public static ReportData goToSection(Controls.SuperListBoxController tableOfContents, ReportData report, int sectionIdx)
+        {
+            if (sectionIdx < 0 || sectionIdx >= report.bxj.rawArrayUnsafe.Length) return report;
+            tableOfContents.Select(sectionIdx, Controls.SuperListBoxSelectionOffsetMode.KeepSelectionInView);
+            return new ReportData(sectionIdx, report.bxj, report.normalizedSectionHandleOfHandle);
+        }
     }
 }

@@ -118,7 +118,9 @@ namespace Da
     /// One schedule revision as the timeline shows it: its kind and the id of the element it revises
     /// (an activity, relationship or calendar id, by kind). Two revisions of two timelines are "the same
     /// revision" when kind and target are equal (TimelineModule.getScheduleRevisionNodeWithKindAndTarget).
-    /// Structural equality and ordering, kind first.
+    /// sortValues are its annotations: its value for each RevisionKey, by the key's tag (the timeline list
+    /// sorts a kind's revisions by them, TimelineModule.sortRevisionKind; a key past the end counts 0).
+    /// Structural equality and ordering on kind and target, kind first; sortValues take no part.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -126,12 +128,21 @@ namespace Da
     {
         [CompilationMapping(SourceConstructFlags.Field, 0)] public SyntheticEventKind kind { get; }
         [CompilationMapping(SourceConstructFlags.Field, 1)] public int target { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public int[] sortValues { get; }
 
-        public AnnotatedSyntheticEvent(SyntheticEventKind kind, int target)
+        public AnnotatedSyntheticEvent(SyntheticEventKind kind, int target) : this(kind, target, System.Array.Empty<int>())
+        {
+        }
+
+        public AnnotatedSyntheticEvent(SyntheticEventKind kind, int target, int[] sortValues)
         {
             this.kind = kind;
             this.target = target;
+            this.sortValues = sortValues;
         }
+
+        /// <summary>The revision's value for a sort key (0 when it has none).</summary>
+        public int valueOf(RevisionKey key) => key.Tag < this.sortValues.Length ? this.sortValues[key.Tag] : 0;
 
         public int CompareTo(object obj, IComparer comp)
         {
@@ -542,12 +553,17 @@ namespace Da
     /// selects), arg what it shows, the period it belongs to, the instants it spans (equal for an event;
     /// for a progress interval or revised event the same as its payload's apf/apg), its parent's id
     /// (ValueNone for a period root) and its children in timeline order (a revised event's children are
-    /// its revision groups, a group's children its revisions). Structural equality.
+    /// its revision groups, a group's children its revisions; TimelineModule.sortRevisionKind reorders a
+    /// group's children in place). isCollapsed is the row's state in the timeline list, set by the list
+    /// when the row is folded (its descendants then show as it, TimelineModule.bubbleUpCollapsed); it takes
+    /// no part in equality. Structural equality.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TimelineNode : IEquatable<TimelineNode>, IStructuralEquatable
     {
+        public bool isCollapsed { get; set; }
+
         [CompilationMapping(SourceConstructFlags.Field, 0)] public int arf { get; }
         [CompilationMapping(SourceConstructFlags.Field, 1)] public TimelineNodeType arg { get; }
         [CompilationMapping(SourceConstructFlags.Field, 2)] public int periodId { get; }
@@ -789,7 +805,7 @@ namespace Da
             {
             }
 
-            private RevisionSortKeys(ValueTuple<RevisionKey, RevisionKeyDirection>[] levels)
+            internal RevisionSortKeys(ValueTuple<RevisionKey, RevisionKeyDirection>[] levels)
             {
                 this.levels = levels;
             }
@@ -936,17 +952,119 @@ namespace Da
         public static RevisionSortKeys updateRevisionKeyDirection(SyntheticEventKind kind, int keyNum, RevisionKeyDirection dir, RevisionSortKeys keys) =>
             keys.withLevel(kind, keyNum, level => (level.Item1, dir));
 
-        /// <summary>Reorders the revision rows of a kind in the timeline list by the sort keys.</summary>
-        public static Unit sortRevisionKind(Controls.SuperListBoxController listBox, SyntheticEventKind kind, RevisionSortKeys keys, Timeline timeline) =>
-            throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (sortRevisionKind)");
+        /// <summary>
+        /// The sort keys the timeline list starts with: level n of each kind sorts ascending by the kind's
+        /// n-th key (Program.networkRevisedKeys and the other key arrays).
+        /// </summary>
+        public static RevisionSortKeys defaultRevisionSortKeys { get; } = new RevisionSortKeys(defaultLevels());
+
+        private static ValueTuple<RevisionKey, RevisionKeyDirection>[] defaultLevels()
+        {
+            RevisionKey[][] keysOfKind =
+            {
+                Program.networkRevisedKeys, Program.calendarDefinitionRevisedKeys, Program.activityBeforeAfterFloatKeys,
+                Program.activityBeforeAfterFloatKeys, Program.activityBeforeAfterFloatKeys, Program.activityBeforeAfterFloatKeys,
+                Program.activityBeforeAfterFloatKeys, Program.forecastDurationChangedKeys, Program.activityBeforeAfterFloatKeys,
+                Program.activityBeforeAfterFloatKeys, Program.activityBeforeAfterFloatKeys, Program.lagChangedKeys
+            };
+            var levels = new List<ValueTuple<RevisionKey, RevisionKeyDirection>>();
+            for (int tag = 0; tag < keysOfKind.Length; tag++)
+            {
+                for (int n = 0; n < RevisionSortKeys.levelsOfKind[tag]; n++)
+                {
+                    levels.Add((keysOfKind[tag][n], RevisionKeyDirection.Ascending));
+                }
+            }
+            return levels.ToArray();
+        }
+
+        /// <summary>
+        /// Reorders the revision rows of a kind in the timeline list by the sort keys: under every revision
+        /// group of the kind, the revisions by their value for the kind's level 1 key, then level 2..., each
+        /// in its direction, ties by target (TimelineNode.children is sorted in place); then the list shows
+        /// its rows again.
+        /// </summary>
+        public static Unit sortRevisionKind(Controls.SuperListBoxController listBox, SyntheticEventKind kind, RevisionSortKeys keys, Timeline timeline)
+        {
+            int first = RevisionSortKeys.firstLevelOfKind[kind.Tag];
+            var levels = new ArraySegment<ValueTuple<RevisionKey, RevisionKeyDirection>>(keys.levels, first, RevisionSortKeys.levelsOfKind[kind.Tag]);
+            Comparison<TimelineNode> byKeys = (a, b) =>
+            {
+                var x = ((TimelineNodeType.ScheduleRevision)a.arg).item.ard;
+                var y = ((TimelineNodeType.ScheduleRevision)b.arg).item.ard;
+                foreach (var level in levels)
+                {
+                    int c = x.valueOf(level.Item1).CompareTo(y.valueOf(level.Item1));
+                    if (c != 0) return level.Item2.IsAscending ? c : -c;
+                }
+                int t = x.target.CompareTo(y.target);
+                return t != 0 ? t : a.arf.CompareTo(b.arf);
+            };
+            foreach (var period in timeline.timelineEventNodesByPeriod.rawArrayUnsafe)
+            {
+                foreach (var revised in period.arn)
+                {
+                    var group = getScheduleRevisionGroupNodeOfKind(kind, revised);
+                    if (group.IsSome) System.Array.Sort(group.Item.children, byKeys);
+                }
+            }
+            listBox.Refresh();
+            return null;
+        }
+
+        /// <summary>sortRevisionKind for every kind: the order a timeline's list shows its revisions in.</summary>
+        public static Unit sortRevisions(Controls.SuperListBoxController listBox, RevisionSortKeys keys, Timeline timeline)
+        {
+            for (int tag = 0; tag < RevisionSortKeys.levelsOfKind.Length; tag++)
+            {
+                sortRevisionKind(listBox, new SyntheticEventKind(tag), keys, timeline);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The rows of the timeline list in order: each period root, then depth first its descendants in
+        /// children order, leaving out the descendants of a collapsed row.
+        /// </summary>
+        public static TimelineNode[] getVisibleRows(Timeline timeline)
+        {
+            var rows = new List<TimelineNode>();
+            var pending = new Stack<TimelineNode>();
+            var roots = timeline.periodRoots.rawArrayUnsafe;
+            for (int p = roots.Length - 1; p >= 0; p--) pending.Push(roots[p]);
+            while (pending.Count > 0)
+            {
+                var node = pending.Pop();
+                rows.Add(node);
+                if (node.isCollapsed) continue;
+                for (int i = node.children.Length - 1; i >= 0; i--) pending.Push(node.children[i]);
+            }
+            return rows.ToArray();
+        }
+
+        /// <summary>The timeline of a simulated dataset, its progress partitioned by the scheme (the partitioning of the analysis).</summary>
+        public static Timeline create(DelayCalculation.SimulatedDataset simulated, TimelinePartitionScheme scheme) =>
+            throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (create: partition a simulated dataset into its timeline)");
 
         /// <summary>The point of the diff's simulation that a timeline event pointer stands for.</summary>
         public static Simulation.SimulationPtr convertToSimPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineEventPtr ptr) =>
             throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (convertToSimPtr)");
 
-        /// <summary>The node the list shows for a node: the node itself, or its nearest collapsed ancestor.</summary>
-        public static TimelineNode bubbleUpCollapsed(Timeline timeline, TimelineNode node) =>
-            throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (bubbleUpCollapsed)");
+        /// <summary>
+        /// The row the list shows for a node: the node itself, or, when it lies under collapsed rows, the
+        /// outermost of them (the one row of them the list shows).
+        /// </summary>
+        public static TimelineNode bubbleUpCollapsed(Timeline timeline, TimelineNode node)
+        {
+            var shown = node;
+            for (var parent = node.parentId; parent.IsSome; )
+            {
+                var ancestor = timeline.nodes.rawArrayUnsafe[parent.Item];
+                if (ancestor.isCollapsed) shown = ancestor;
+                parent = ancestor.parentId;
+            }
+            return shown;
+        }
 
         public static int getStartInstant(TimelineNode node) => node.startInstant;
 

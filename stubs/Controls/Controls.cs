@@ -22,6 +22,11 @@ public sealed class SuperListBoxController
 
     public event Action<SuperListBoxInteractionSource> SelectionChanged;
 
+    /// <summary>Raised by Refresh: the program reordered rows (Da's TimelineNode children), so the list shows them again.</summary>
+    public event Action RowsChanged;
+
+    public void Refresh() => RowsChanged?.Invoke();
+
     /// <summary>Selects the row with this id (none for null) and raises SelectionChanged with the source.</summary>
     public void Select(int? id, SuperListBoxSelectionOffsetMode mode, SuperListBoxInteractionSource source = SuperListBoxInteractionSource.Code)
     {
