@@ -35,9 +35,8 @@ namespace Da
         /// ApplySelection's step for a given selection: points at the node at the instant (ValueNone keeps
         /// the instant on show; either is brought within the node), selects the node's row in the list box
         /// (its collapsed ancestor's when folded) with the selection's offset mode, and shows the instant and
-        /// the node's details. A new node drops the annotation pages of the last one (the annotation view
-        /// sends the node's own, SetAnnotationPages). The target finish on show is left as it is: it comes
-        /// with the schedule at the pointer.
+        /// the node's details. The annotation pages are left to the annotation view (SetAnnotationPages) and
+        /// the target finish on show to the schedule at the pointer.
         /// </summary>
         internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
         {
@@ -48,19 +47,11 @@ namespace Da
             int wanted = selection.Item1.IsSome ? selection.Item1.Item : current.IsSome ? current.Item.arr : node.startInstant;
             var nodePtr = new TimelineNodePtr(timeline, node.arf, Math.Min(Math.Max(wanted, node.startInstant), node.finishInstant));
             model.timelineListBox.Select(TimelineModule.bubbleUpCollapsed(timeline, node).arf, selection.Item4);
-
-            Annotations.NetworkViewState network = dataset.buq;
-            Annotations.AnnotationState annotations = network.bso;
-            if (!(current.IsSome && ReferenceEquals(current.Item.timeline, timeline) && current.Item.arq == node.arf))
-            {
-                annotations = new Annotations.AnnotationState(annotations.bsd, annotations.bse, new AnnotationPage[] { }, -1, annotations.bsh);
-            }
             var timelineState = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(nodePtr),
                 Drarotro.Scheduling.Calendars.minToDateTime(dataset.bul.dan, nodePtr.arr), dataset.bun.bts, dataset.bun.btt,
                 Annotations.TimelineNodeDetailsModule.ofNode(node, dataset.bul.dan));
             return new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, timelineState, dataset.buo, dataset.bup,
-                new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, network.bsm, network.bsn, annotations, network.bsp, network.bsq, network.bsr),
-                dataset.bur, dataset.bus, dataset.but);
+                dataset.buq, dataset.bur, dataset.bus, dataset.but);
         }
 
         /// <summary>

@@ -954,7 +954,8 @@ namespace Da
 
         /// <summary>
         /// The sort keys the timeline list starts with: level n of each kind sorts ascending by the kind's
-        /// n-th key (Program.networkRevisedKeys and the other key arrays).
+        /// n-th key (Program.networkRevisedKeys and the other key arrays; lags have three levels and two
+        /// keys, so their level 3 repeats the last).
         /// </summary>
         public static RevisionSortKeys defaultRevisionSortKeys { get; } = new RevisionSortKeys(defaultLevels());
 
@@ -972,7 +973,7 @@ namespace Da
             {
                 for (int n = 0; n < RevisionSortKeys.levelsOfKind[tag]; n++)
                 {
-                    levels.Add((keysOfKind[tag][n], RevisionKeyDirection.Ascending));
+                    levels.Add((keysOfKind[tag][Math.Min(n, keysOfKind[tag].Length - 1)], RevisionKeyDirection.Ascending));
                 }
             }
             return levels.ToArray();
