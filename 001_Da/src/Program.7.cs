@@ -47,7 +47,7 @@ namespace Da
                             : FSharpValueOption<Msg>.Some(Msg.NewGoToReportSection(m.Item2.bup.normalizedSectionHandleOfHandle[handle]))),
                     null, null).Invoke("NavigateToSectionCommand"),
 
-                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is int ? FSharpValueOption<Msg>.Some(atq(p, m.Item1, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("GoToRevisionsTimelineNodeCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is int i && i >= 0 && i < m.Item2.bup.bxj.rawArrayUnsafe.Length ? FSharpValueOption<Msg>.Some(atq(p, m.Item1, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("GoToRevisionsTimelineNodeCommand"),
 
                 Binding.oneWay<DatasetContext, GanttRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bur.bsy)).Invoke("GanttRenderInputs"),
                 Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bur.bsz)).Invoke("ShowBarHistory"),
