@@ -193,6 +193,99 @@ namespace Da
         }
 
         /// <summary>
+        /// The stored datasets, newest first, each with its revisions in their order. A revision
+        /// comes back with the fields the table keeps (file, XER project id, project id and name,
+        /// data date); the others are left at their defaults, and loading the set reads the
+        /// project from its file again. An empty list (and a log entry) when they cannot be read.
+        /// </summary>
+        public static DatasetManagement.StoredDataset[] tryReadStoredDatasets(FSharpFunc<Unit, SqliteConnection> getConnection)
+        {
+            try
+            {
+                using var connection = getConnection.Invoke(null);
+                var snapshots = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Types.ProjectInfoSDA>>();
+                using (var command = connection.CreateCommand())
+                {
+                    command.CommandText = "SELECT dataset_id, file_path, xer_project_id, project_id, project_name, data_date " +
+                        "FROM stored_dataset_snapshots ORDER BY dataset_id, position";
+                    using var reader = command.ExecuteReader();
+                    while (reader.Read())
+                    {
+                        if (!snapshots.TryGetValue(reader.GetString(0), out var revisions))
+                            snapshots[reader.GetString(0)] = revisions = new System.Collections.Generic.List<Types.ProjectInfoSDA>();
+                        revisions.Add(new Types.ProjectInfoSDA(reader.GetInt32(2), reader.GetString(1), reader.GetString(3), reader.GetString(4),
+                            parseStoredDate(reader.GetString(5)), default, FSharpValueOption<DateTime>.ValueNone, FSharpValueOption<DateTime>.ValueNone,
+                            FSharpValueOption<int>.ValueNone, Drarotro.CriticalPathType.LongestPath));
+                    }
+                }
+                var datasets = new System.Collections.Generic.List<DatasetManagement.StoredDataset>();
+                using (var command = connection.CreateCommand())
+                {
+                    command.CommandText = "SELECT id, name, created_utc FROM stored_datasets ORDER BY created_utc DESC";
+                    using var reader = command.ExecuteReader();
+                    while (reader.Read())
+                        datasets.Add(new DatasetManagement.StoredDataset(Guid.Parse(reader.GetString(0)), reader.GetString(1), parseStoredDate(reader.GetString(2)),
+                            snapshots.TryGetValue(reader.GetString(0), out var revisions) ? revisions.ToArray() : Array.Empty<Types.ProjectInfoSDA>()));
+                }
+                return datasets.ToArray();
+            }
+            catch (Exception ex)
+            {
+                Serilog.Log.Error(ex, "could not read the stored datasets");
+                return Array.Empty<DatasetManagement.StoredDataset>();
+            }
+        }
+
+        /// <summary>Stores the dataset and its revisions, in their order, in one transaction.</summary>
+        public static void storeDataset(FSharpFunc<Unit, SqliteConnection> getConnection, DatasetManagement.StoredDataset dataset)
+        {
+            using var connection = getConnection.Invoke(null);
+            using var transaction = connection.BeginTransaction();
+            using (var command = connection.CreateCommand())
+            {
+                command.Transaction = transaction;
+                command.CommandText = "INSERT INTO stored_datasets (id, name, created_utc) VALUES ($id, $name, $created)";
+                command.Parameters.AddWithValue("$id", dataset.timestamp.ToString());
+                command.Parameters.AddWithValue("$name", dataset.name ?? "");
+                command.Parameters.AddWithValue("$created", formatStoredDate(dataset.created));
+                command.ExecuteNonQuery();
+            }
+            for (int position = 0; position < dataset.snapshots.Length; position++)
+            {
+                var revision = dataset.snapshots[position];
+                using var command = connection.CreateCommand();
+                command.Transaction = transaction;
+                command.CommandText =
+                    "INSERT INTO stored_dataset_snapshots (dataset_id, position, file_path, xer_project_id, project_id, project_name, data_date) " +
+                    "VALUES ($id, $position, $file, $xerId, $projectId, $projectName, $dataDate)";
+                command.Parameters.AddWithValue("$id", dataset.timestamp.ToString());
+                command.Parameters.AddWithValue("$position", position);
+                command.Parameters.AddWithValue("$file", revision.containingFile);
+                command.Parameters.AddWithValue("$xerId", revision.xerId);
+                command.Parameters.AddWithValue("$projectId", revision.projectId ?? "");
+                command.Parameters.AddWithValue("$projectName", revision.projectName ?? "");
+                command.Parameters.AddWithValue("$dataDate", formatStoredDate(revision.dataDate));
+                command.ExecuteNonQuery();
+            }
+            transaction.Commit();
+        }
+
+        /// <summary>Removes the stored dataset with the given id; its revisions go with it (ON DELETE CASCADE).</summary>
+        public static void removeStoredDataset(FSharpFunc<Unit, SqliteConnection> getConnection, Guid id)
+        {
+            using var connection = getConnection.Invoke(null);
+            using var command = connection.CreateCommand();
+            command.CommandText = "DELETE FROM stored_datasets WHERE id = $id";
+            command.Parameters.AddWithValue("$id", id.ToString());
+            command.ExecuteNonQuery();
+        }
+
+        internal static string formatStoredDate(DateTime date) => date.ToString("o", System.Globalization.CultureInfo.InvariantCulture);
+
+        internal static DateTime parseStoredDate(string text) =>
+            DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
+
+        /// <summary>
         /// The simulation of diff under simParams saved by an earlier run of the same dataset, or
         /// None (null) when there is none or cacheMode says not to read. dbRead accumulates the
         /// milliseconds spent reading.

@@ -1,7 +1,12 @@
 // DatasetManagement, second half: the open-project dialog's Msg, ExternalMsg, OpenProjectModel, StoredDataset, OpenProjectCaption, emptyOpenProjectModel, update, rootNodeBindings, storedDatasetBindings, and OpenedXerFile's equality.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using Da.Shared;
+using Elmish;
 using Elmish.WPF;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
@@ -548,10 +553,179 @@ namespace Da
             new OpenProjectModel(false, false, true, Array.Empty<IOpenedDatasetNode>(), FSharpValueOption<int>.ValueNone,
                 null, 0, 0, 0, 0, OpenProjectCaption.ChooseFiles, Array.Empty<StoredDataset>(), true, -1, "");
 
-        /// <summary>The dialog's update: the new model and the commands to run.</summary>
+        /// <summary>
+        /// The dialog's update: the new model and the commands to run. Files are read and revisions
+        /// loaded on the thread pool, their results coming back as XerFilesOpened and External; the
+        /// stored datasets are read and removed, and the pickers (pickXerFiles, pickXerFolder) shown,
+        /// on the UI thread. What a picker gives comes back as FileDropsForFiles, where a folder
+        /// stands for its .xer files. A new set is stored once its revisions have loaded.
+        /// </summary>
         public static Tuple<OpenProjectModel, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> update(
-            global::Types.ApplicationContext appCtx, Msg msg, OpenProjectModel model) =>
-            throw new NotImplementedException("issue 8: open a dataset");
+            global::Types.ApplicationContext appCtx, Msg msg, OpenProjectModel model)
+        {
+            var none = Cmd.none<Msg>();
+            switch (msg)
+            {
+                case { IsLoadDialog: true }:
+                    return Tuple.Create(model, onUiThread(() => Database.tryReadStoredDatasets(appCtx.getConnection), Msg.NewStoredDatasetsLoaded));
+
+                case Msg.StoredDatasetsLoaded { Item: var stored }:
+                    return Tuple.Create(withStoredDatasets(model, stored, model.selectedStoredDatasetIdx, model.isCreatingNewDataset), none);
+
+                case { IsBrowseForFiles: true } or { IsBrowseForFolder: true } or { IsFileDropsForFiles: true } or { IsRemoveProjectSelected: true }
+                    or { IsRemoveDatasetSelected: true } or { IsQuickSelectDataset: true } or { IsLoadDataset: true } when model.isBusy:
+                    return Tuple.Create(model, none);
+
+                case { IsBrowseForFiles: true }:
+                    return Tuple.Create(model, onUiThread(() => pickXerFiles(null), Msg.NewFileDropsForFiles));
+
+                case { IsBrowseForFolder: true }:
+                    return Tuple.Create(model, onUiThread(() => pickXerFolder(null), Msg.NewFileDropsForFiles));
+
+                case Msg.FileDropsForFiles { Item: var paths }:
+                {
+                    if (paths == null || paths.Length == 0)
+                        return Tuple.Create(model, none);
+                    var opened = new HashSet<string>(openedFiles(model).Select(file => file.path));
+                    int firstNodeId = openedFiles(model).SelectMany(file => file.snapshots.Select(s => s.nodeId).Append(file.nodeId)).DefaultIfEmpty(-1).Max() + 1;
+                    return Tuple.Create(processing(model, "Reading the XER files", model.caption),
+                        onThreadPool(() => openXerFiles(xerFilesOf(paths).Where(path => !opened.Contains(Path.GetFullPath(path))).Distinct().ToArray(), firstNodeId),
+                            result => Msg.NewXerFilesOpened(result.Item1, result.Item2)));
+                }
+
+                case Msg.XerFilesOpened { Item1: var files, failures: var failures }:
+                    return Tuple.Create(withNodes(model, model.rootNodes.Concat(files).ToArray(), model.selectedNodeId,
+                        failures.Length == 0 ? null : FSharpOption<string>.Some("Could not open:\n" + string.Join("\n", failures)), failures.Length), none);
+
+                case Msg.NodeSelectionChanged { nodeId: var nodeId, isSelected: var isSelected }:
+                    return Tuple.Create(new OpenProjectModel(model.isProcessing, model.isBusy, model.canSubmit, model.rootNodes,
+                        isSelected ? FSharpValueOption<int>.NewValueSome(nodeId) : isSelectedNode(model, nodeId) ? FSharpValueOption<int>.ValueNone : model.selectedNodeId,
+                        model.processingMessage, model.numSnapshots, model.numDuplicateSnapshots, model.numFatalErrors, model.numNonFatalErrors, model.caption,
+                        model.storedDatasets, model.isCreatingNewDataset, model.selectedStoredDatasetIdx, model.analysisSetName), none);
+
+                case { IsRemoveProjectSelected: true }:
+                {
+                    if (model.selectedNodeId.IsNone)
+                        return Tuple.Create(model, none);
+                    int selected = model.selectedNodeId.Value;
+                    // A file goes with all its projects, a project alone; a file left without projects goes too.
+                    var rootNodes = openedFiles(model).Where(file => file.nodeId != selected)
+                        .Select(file => new OpenedXerFile(file.nodeId, file.path, file.displayPath, file.snapshots.Where(s => s.nodeId != selected).ToArray()))
+                        .Where(file => file.snapshots.Length > 0).ToArray<IOpenedDatasetNode>();
+                    return Tuple.Create(withNodes(model, rootNodes, FSharpValueOption<int>.ValueNone, model.processingMessage, model.numFatalErrors), none);
+                }
+
+                case Msg.IsCreatingNewDatasetChanged { Item: var isCreatingNewDataset }:
+                    return Tuple.Create(withStoredDatasets(model, model.storedDatasets, model.selectedStoredDatasetIdx, isCreatingNewDataset), none);
+
+                case Msg.AnalysisSetNameChanged { Item: var name }:
+                    return Tuple.Create(new OpenProjectModel(model.isProcessing, model.isBusy, model.canSubmit, model.rootNodes, model.selectedNodeId,
+                        model.processingMessage, model.numSnapshots, model.numDuplicateSnapshots, model.numFatalErrors, model.numNonFatalErrors, model.caption,
+                        model.storedDatasets, model.isCreatingNewDataset, model.selectedStoredDatasetIdx, name ?? ""), none);
+
+                case Msg.SelectedStoredDatasetIdxChanged { Item: var idx }:
+                    // Choosing a stored set means loading it rather than a new one.
+                    return Tuple.Create(withStoredDatasets(model, model.storedDatasets, idx,
+                        idx >= 0 && idx < model.storedDatasets.Length ? false : model.isCreatingNewDataset), none);
+
+                case { IsRemoveDatasetSelected: true }:
+                {
+                    if (model.selectedStoredDatasetIdx < 0 || model.selectedStoredDatasetIdx >= model.storedDatasets.Length)
+                        return Tuple.Create(model, none);
+                    Guid id = model.storedDatasets[model.selectedStoredDatasetIdx].timestamp;
+                    return Tuple.Create(withStoredDatasets(model, model.storedDatasets, -1, model.isCreatingNewDataset),
+                        onUiThread(() =>
+                        {
+                            Database.removeStoredDataset(appCtx.getConnection, id);
+                            return Database.tryReadStoredDatasets(appCtx.getConnection);
+                        }, Msg.NewStoredDatasetsLoaded));
+                }
+
+                case { IsLoadDataset: true } when model.isCreatingNewDataset:
+                {
+                    // Each revision once: a project opened twice with the same data date is loaded from its first file.
+                    var revisions = openedFiles(model).SelectMany(file => file.snapshots.Select(s => new DelayCalculation.SnapshotToLoad(file.nodeId, s.nodeId, s.projectInfo)))
+                        .GroupBy(r => (r.projectInfo.projectId, r.projectInfo.dataDate)).Select(g => g.First()).ToArray();
+                    if (revisions.Length == 0)
+                        return Tuple.Create(model, none);
+                    string name = string.IsNullOrWhiteSpace(model.analysisSetName) ? revisions[0].projectInfo.projectName : model.analysisSetName.Trim();
+                    return Tuple.Create(processing(model, "Loading " + revisions.Length + " revisions", OpenProjectCaption.Loading),
+                        onThreadPool(() =>
+                        {
+                            var loaded = loadDataset(System.Threading.CancellationToken.None, revisions, false);
+                            var stored = new StoredDataset(Guid.NewGuid(), name, DateTime.UtcNow, loaded.bzb);
+                            Database.storeDataset(appCtx.getConnection, stored);
+                            return ExternalMsg.NewDatasetLoaded(stored.name, stored.timestamp, loaded);
+                        }, Msg.NewExternal));
+                }
+
+                case { IsLoadDataset: true } or { IsQuickSelectDataset: true }:
+                {
+                    if (model.selectedStoredDatasetIdx < 0 || model.selectedStoredDatasetIdx >= model.storedDatasets.Length)
+                        return Tuple.Create(model, none);
+                    var stored = model.storedDatasets[model.selectedStoredDatasetIdx];
+                    var revisions = stored.snapshots.Select((info, position) => new DelayCalculation.SnapshotToLoad(-1, position, info)).ToArray();
+                    return Tuple.Create(processing(model, "Loading " + revisions.Length + " revisions", OpenProjectCaption.Loading),
+                        onThreadPool(() => ExternalMsg.NewDatasetLoaded(stored.name, stored.timestamp, loadDataset(System.Threading.CancellationToken.None, revisions, true)),
+                            Msg.NewExternal));
+                }
+
+                case { IsCancelDialog: true }:
+                    return Tuple.Create(model, Cmd.OfFunc.result(Msg.NewExternal(ExternalMsg.Canceled)));
+
+                default:
+                    // External: Program takes it before it reaches here.
+                    return Tuple.Create(model, none);
+            }
+        }
+
+        /// <summary>The opened files, the dialog's root nodes.</summary>
+        internal static IEnumerable<OpenedXerFile> openedFiles(OpenProjectModel model) => model.rootNodes.OfType<OpenedXerFile>();
+
+        /// <summary>The heading: a stored set, files to open, or opened revisions to review.</summary>
+        internal static OpenProjectCaption captionOf(bool isCreatingNewDataset, IOpenedDatasetNode[] rootNodes) =>
+            !isCreatingNewDataset ? OpenProjectCaption.ChooseStoredDataset
+                : rootNodes.Length == 0 ? OpenProjectCaption.ChooseFiles : OpenProjectCaption.ReviewRevisions;
+
+        /// <summary>
+        /// The dialog over the given files, idle: the counts are of their projects (a duplicate has
+        /// the project id and data date of an earlier one), numFatalErrors the files the last read
+        /// could not open (processingMessage names them).
+        /// </summary>
+        internal static OpenProjectModel withNodes(OpenProjectModel model, IOpenedDatasetNode[] rootNodes, FSharpValueOption<int> selectedNodeId,
+            FSharpOption<string> processingMessage, int numFatalErrors)
+        {
+            var snapshots = rootNodes.OfType<OpenedXerFile>().SelectMany(file => file.snapshots).ToArray();
+            int numDistinct = snapshots.Select(s => (s.projectInfo.projectId, s.projectInfo.dataDate)).Distinct().Count();
+            return new OpenProjectModel(false, false, true, rootNodes, selectedNodeId, processingMessage, snapshots.Length, snapshots.Length - numDistinct,
+                numFatalErrors, model.numNonFatalErrors, captionOf(model.isCreatingNewDataset, rootNodes), model.storedDatasets, model.isCreatingNewDataset,
+                model.selectedStoredDatasetIdx, model.analysisSetName);
+        }
+
+        /// <summary>The dialog with the given stored sets and choice (an index out of range: none).</summary>
+        internal static OpenProjectModel withStoredDatasets(OpenProjectModel model, StoredDataset[] storedDatasets, int selectedStoredDatasetIdx, bool isCreatingNewDataset) =>
+            new OpenProjectModel(model.isProcessing, model.isProcessing, model.canSubmit, model.rootNodes, model.selectedNodeId, model.processingMessage,
+                model.numSnapshots, model.numDuplicateSnapshots, model.numFatalErrors, model.numNonFatalErrors,
+                model.isProcessing ? model.caption : captionOf(isCreatingNewDataset, model.rootNodes), storedDatasets, isCreatingNewDataset,
+                selectedStoredDatasetIdx >= 0 && selectedStoredDatasetIdx < storedDatasets.Length ? selectedStoredDatasetIdx : -1, model.analysisSetName);
+
+        /// <summary>The dialog while work runs: commands off, the message shown.</summary>
+        internal static OpenProjectModel processing(OpenProjectModel model, string message, OpenProjectCaption caption) =>
+            new OpenProjectModel(true, true, false, model.rootNodes, model.selectedNodeId, FSharpOption<string>.Some(message),
+                model.numSnapshots, model.numDuplicateSnapshots, model.numFatalErrors, model.numNonFatalErrors, caption,
+                model.storedDatasets, model.isCreatingNewDataset, model.selectedStoredDatasetIdx, model.analysisSetName);
+
+        /// <summary>An exception from a command, as the External error that closes the dialog and shows it.</summary>
+        internal static readonly FSharpFunc<Exception, Msg> errorOccurred = FuncConvert.FromFunc((Exception ex) =>
+            Msg.NewExternal(ExternalMsg.NewErrorOccurred(ex is AggregateException { InnerExceptions.Count: 1 } aggregate ? aggregate.InnerException : ex)));
+
+        /// <summary>A command that runs work where the command runs (the UI thread) and sends its result.</summary>
+        internal static FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>> onUiThread<TResult>(Func<TResult> work, Func<TResult, Msg> toMsg) =>
+            Cmd.OfFunc.either(FuncConvert.FromFunc((Unit _) => work()), null, FuncConvert.FromFunc(toMsg), errorOccurred);
+
+        /// <summary>A command that runs work on the thread pool and sends its result.</summary>
+        internal static FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>> onThreadPool<TResult>(Func<TResult> work, Func<TResult, Msg> toMsg) =>
+            Cmd.OfTask.either(FuncConvert.FromFunc((Unit _) => Task.Run(work)), null, FuncConvert.FromFunc(toMsg), errorOccurred);
 
         /// <summary>Whether the node is the dialog's selected node.</summary>
         internal static bool isSelectedNode(OpenProjectModel model, int nodeId) =>

@@ -434,6 +434,7 @@ public static class Types
         internal readonly DateTime _dan;
         internal readonly UnifiedScheduleNames _dao;
         internal readonly TypedIndexArray<TCalendar> _dap;
+        internal readonly TypedIndexArray<UnifiedCalendarVersion> _daq;
 
         /// <summary>The base date: instants are minutes after it (Calendars.dateTimeToMin).</summary>
         [CompilationMapping(SourceConstructFlags.Field, 0)] public DateTime dan => _dan;
@@ -443,26 +444,38 @@ public static class Types
         /// <summary>The calendars, indexed by calendar version id.</summary>
         [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<TCalendar> dap => _dap;
 
-        public UnifiedSchedule(DateTime dan, UnifiedScheduleNames dao, TypedIndexArray<TCalendar> dap)
+        /// <summary>
+        /// The calendar versions, indexed like dap: a calendar (by name) has a new version in each
+        /// revision where its working time differs from all its earlier versions.
+        /// </summary>
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public TypedIndexArray<UnifiedCalendarVersion> daq => _daq;
+
+        public UnifiedSchedule(DateTime dan, UnifiedScheduleNames dao, TypedIndexArray<TCalendar> dap, TypedIndexArray<UnifiedCalendarVersion> daq)
         {
             _dan = dan;
             _dao = dao;
             _dap = dap;
+            _daq = daq;
         }
     }
 
     /// <summary>
     /// One revision of the dataset in the unified id space. Per-activity arrays are indexed by
     /// unified activity id; int.MaxValue stands for "none". Only the fields that callers read are
-    /// declared, under their short names (das, dat, dav..dbb, dbe, dbk are positions no caller
-    /// reads). Large and shared: kept by reference.
+    /// declared, under their short names (daw..dbb, dbe, dbk are positions no caller reads). Large
+    /// and shared: kept by reference. The load step (DatasetManagement.loadDataset) fills dar, das,
+    /// dat, dau, dav, dbc, dbf, dbg and dbj; dbd, dbh, dbi (their meaning) and the WBS fields dbl,
+    /// dbm (a unified WBS id space) are left null for the analysis to settle (issue 9).
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ScheduleSnapshot
     {
         internal readonly int _dar;
+        internal readonly Drarotro.Schedule _das;
+        internal readonly TypedIndexArray<int> _dat;
         internal readonly int _dau;
+        internal readonly TypedIndexArray<int> _dav;
         internal readonly TypedIndexArray<Drarotro.ActivityConstraint> _dbc;
         internal readonly TypedIndexArray<int> _dbd;
         internal readonly TypedIndexArray<int> _dbf;
@@ -476,39 +489,52 @@ public static class Types
         /// <summary>The snapshot's id: its index among the dataset's snapshots.</summary>
         [CompilationMapping(SourceConstructFlags.Field, 0)] public int dar => _dar;
 
+        /// <summary>The revision as XerParser.ParseSchedule read it (its own activity and calendar ids).</summary>
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public Drarotro.Schedule das => _das;
+
+        /// <summary>The unified id of each of das's activities (activities are unified by their code).</summary>
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<int> dat => _dat;
+
         /// <summary>The data date, in minutes after the unified base date.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public int dau => _dau;
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public int dau => _dau;
+
+        /// <summary>The calendar version id (UnifiedSchedule.dap / daq) of each of das's calendars.</summary>
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public TypedIndexArray<int> dav => _dav;
 
         /// <summary>Each activity's constraint.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<Drarotro.ActivityConstraint> dbc => _dbc;
+        [CompilationMapping(SourceConstructFlags.Field, 5)] public TypedIndexArray<Drarotro.ActivityConstraint> dbc => _dbc;
 
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public TypedIndexArray<int> dbd => _dbd;
+        [CompilationMapping(SourceConstructFlags.Field, 6)] public TypedIndexArray<int> dbd => _dbd;
 
         /// <summary>Each activity's actual start (int.MaxValue: not started).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 4)] public TypedIndexArray<int> dbf => _dbf;
+        [CompilationMapping(SourceConstructFlags.Field, 7)] public TypedIndexArray<int> dbf => _dbf;
 
         /// <summary>Each activity's actual finish (int.MaxValue: not finished).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 5)] public TypedIndexArray<int> dbg => _dbg;
+        [CompilationMapping(SourceConstructFlags.Field, 8)] public TypedIndexArray<int> dbg => _dbg;
 
-        [CompilationMapping(SourceConstructFlags.Field, 6)] public TypedIndexArray<int> dbh => _dbh;
+        [CompilationMapping(SourceConstructFlags.Field, 9)] public TypedIndexArray<int> dbh => _dbh;
 
-        [CompilationMapping(SourceConstructFlags.Field, 7)] public TypedIndexArray<int> dbi => _dbi;
+        [CompilationMapping(SourceConstructFlags.Field, 10)] public TypedIndexArray<int> dbi => _dbi;
 
         /// <summary>Suspend and resume dates by activity id (ScheduleInputs.activitySuspendResumeDates).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 8)] public System.Collections.Generic.Dictionary<int, (int, int)> dbj => _dbj;
+        [CompilationMapping(SourceConstructFlags.Field, 11)] public System.Collections.Generic.Dictionary<int, (int, int)> dbj => _dbj;
 
         /// <summary>Whether each WBS node exists in this revision (ScheduleInputs.wbsNodeExists).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 9)] public TypedIndexArray<bool> dbl => _dbl;
+        [CompilationMapping(SourceConstructFlags.Field, 12)] public TypedIndexArray<bool> dbl => _dbl;
 
         /// <summary>Each WBS node's name id (ScheduleInputs.wbsNodeNames).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 10)] public TypedIndexArray<int> dbm => _dbm;
+        [CompilationMapping(SourceConstructFlags.Field, 13)] public TypedIndexArray<int> dbm => _dbm;
 
-        public ScheduleSnapshot(int dar, int dau, TypedIndexArray<Drarotro.ActivityConstraint> dbc, TypedIndexArray<int> dbd,
+        public ScheduleSnapshot(int dar, Drarotro.Schedule das, TypedIndexArray<int> dat, int dau, TypedIndexArray<int> dav,
+            TypedIndexArray<Drarotro.ActivityConstraint> dbc, TypedIndexArray<int> dbd,
             TypedIndexArray<int> dbf, TypedIndexArray<int> dbg, TypedIndexArray<int> dbh, TypedIndexArray<int> dbi,
             System.Collections.Generic.Dictionary<int, (int, int)> dbj, TypedIndexArray<bool> dbl, TypedIndexArray<int> dbm)
         {
             _dar = dar;
+            _das = das;
+            _dat = dat;
             _dau = dau;
+            _dav = dav;
             _dbc = dbc;
             _dbd = dbd;
             _dbf = dbf;
