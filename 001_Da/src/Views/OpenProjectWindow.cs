@@ -1,5 +1,6 @@
-// Da.Views.OpenProjectWindow: the open-project dialog's window (code only; its XAML content comes with issue 8).
+// Da.Views.OpenProjectWindow: the open-project dialog's window; its content is OpenProjectWindow.xaml.
 using System.Windows;
+using System.Windows.Input;
 
 namespace Da.Views
 {
@@ -7,14 +8,19 @@ namespace Da.Views
     /// The window that the OpenProjectWindow binding (Program.8.cs) creates, owns by the main window
     /// and shows over DatasetManagement's bindings, which are its DataContext.
     /// </summary>
-    public class OpenProjectWindow : Window
+    public partial class OpenProjectWindow : Window
     {
         public OpenProjectWindow()
         {
-            Title = "Open Project";
-            Width = 800;
-            Height = 600;
-            WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            InitializeComponent();
+        }
+
+        /// <summary>Files and folders dropped on the window go to DropFilesCommand as a string[].</summary>
+        void OnDrop(object sender, DragEventArgs e)
+        {
+            var command = (ICommand)((dynamic)DataContext).DropFilesCommand;
+            if (e.Data.GetData(DataFormats.FileDrop) is string[] paths && command.CanExecute(paths))
+                command.Execute(paths);
         }
     }
 }
