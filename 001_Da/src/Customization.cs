@@ -11,9 +11,10 @@ namespace Da
     {
         /// <summary>
         /// The changes from one revision (csf) to the next (cse): period_id the diff's (and period's) index, csg the
-        /// structure, csh / csi the actual starts / finishes that happened between them, csj the activities in progress
-        /// at the older revision (DelayCalculation.afu), csk the revisions (synthetic events) between them, csl a
-        /// description for logs (DelayCalculation.simulateDataset).
+        /// newer revision's structure, csh / csi the actual starts / finishes that the newer revision records and the older
+        /// one lacks (by instant), csj the activities in progress at the newer revision (DelayCalculation.afu), csk the
+        /// revisions (synthetic events) between them, by kind then target (DelayCalculation.revisionsBetween), csl a
+        /// description for logs (DelayCalculation.simulateDataset). DelayCalculation.customizeDataset makes them.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]

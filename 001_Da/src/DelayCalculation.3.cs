@@ -3,7 +3,10 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
+using Array = System.Array;
 using Microsoft.FSharp.Core;
+using Drarotro;
 using Drarotro.Scheduling;
 using UtilFs.Collections;
 using Da.Shared;
@@ -310,43 +313,232 @@ namespace Da
 
         public partial class ScheduleInputsOutputsCache
         {
-            /// <summary>An empty cache: nothing checked out, no WBS outputs yet.</summary>
+            /// <summary>
+            /// An empty cache: nothing checked out, no WBS outputs yet. The dictionaries are concurrent: the parallel
+            /// simulations and the timeline's check-outs reach them from several threads.
+            /// </summary>
             public ScheduleInputsOutputsCache() {
                 diffLocks = new ConcurrentDictionary<int, object>();
-                inputsCache = new Dictionary<int, (ScheduleInputs<Types.UnifiedCalendarVersion>, int, FSharpValueOption<SimulationPtr>)>();
-                outputsCache = new Dictionary<int, (ScheduleCalculationOutputs, Engine.BackwardPassTarget, FSharpValueOption<SimulationPtr>)>();
-                initialRemLagsCache = new Dictionary<int, (TypedIndexArray<int>, CustomizedDiff)>();
+                inputsCache = new ConcurrentDictionary<int, (ScheduleInputs<Types.UnifiedCalendarVersion>, int, FSharpValueOption<SimulationPtr>)>();
+                outputsCache = new ConcurrentDictionary<int, (ScheduleCalculationOutputs, Engine.BackwardPassTarget, FSharpValueOption<SimulationPtr>)>();
+                initialRemLagsCache = new ConcurrentDictionary<int, (TypedIndexArray<int>, CustomizedDiff)>();
                 cachedWbsOutputs = FSharpValueOption<WbsOutputs>.ValueNone;
                 cachedWbsOutputsPtr = FSharpValueOption<SimulationPtr>.ValueNone;
             }
         }
 
-        /// <summary>Checks out the diff's inputs at its start and its outputs (simulateDataset's form of the check-out).</summary>
-        internal static CachedScheduleInputsAndOutputs checkOutInputsAndOutputs(this ScheduleInputsOutputsCache @this, CustomizedDataset dataset, CustomizedDiff diff, Engine.BackwardPassTarget target) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+        /// <summary>
+        /// simulateDataset's form of the check-out: the diff's inputs at its start (the cache's, rewound, when it holds them
+        /// and nobody has them out; else new ones, kept for the timeline's check-outs when the cache has none), its outputs
+        /// after a forward pass and the schedule to the target, and WBS outputs of its own. The parallel simulations share
+        /// the cache's dictionaries, so they are read and written under the cache's lock.
+        /// </summary>
+        internal static CachedScheduleInputsAndOutputs checkOutInputsAndOutputs(this ScheduleInputsOutputsCache @this, CustomizedDataset dataset, CustomizedDiff diff, Engine.BackwardPassTarget target) {
+            int diffId = diff.period_id;
+            bool reuse, keep;
+            lock (@this) {
+                reuse = @this.inputsCache.TryGetValue(diffId, out var cached) && cached.Item2 == 0;
+                keep = reuse || !@this.inputsCache.ContainsKey(diffId);
+                if (reuse) { @this.inputsCache[diffId] = (cached.Item1, 1, FSharpValueOption<SimulationPtr>.ValueNone); }
+            }
+            ScheduleInputs<Types.UnifiedCalendarVersion> inputs;
+            ScheduleCalculationOutputs outputs;
+            if (reuse) {
+                inputs = @this.inputsCache[diffId].Item1;
+                outputs = @this.outputsCache[diffId].Item1;
+                rewindScheduleInputs(dataset, FSharpValueOption<TypedIndexArray<int>>.ValueNone, diffId, inputs);
+            } else {
+                inputs = createScheduleInputs(dataset, diffId);
+                outputs = createScheduleOutputs(inputs);
+            }
+            Engine.forwardPass(false, inputs, outputs.buffers, outputs.forwardPass, Impulse.None, ImpulseDataModule.empty);
+            var remLags = new TypedIndexArray<int>((int[])inputs.remLags.rawArrayUnsafe.Clone());
+            Engine.schedule(target, inputs, outputs.buffers, outputs.forwardPass, outputs.backwardPass);
+            var schedule = dataset.bzk.bzf.bzc.byz;
+            var wbsOutputs = createWbsOutputs(schedule);
+            calculateWbsOutputs(inputs, outputs, schedule, null, wbsOutputs);
+            if (!keep) {
+                return new CachedScheduleInputsAndOutputs(inputs, outputs, wbsOutputs, new CheckInOnDispose(null));
+            }
+            lock (@this) {
+                @this.inputsCache[diffId] = (inputs, 1, FSharpValueOption<SimulationPtr>.ValueNone);
+                @this.outputsCache[diffId] = (outputs, target, FSharpValueOption<SimulationPtr>.ValueNone);
+                @this.initialRemLagsCache[diffId] = (remLags, diff);
+            }
+            return new CachedScheduleInputsAndOutputs(inputs, outputs, wbsOutputs, syncOnDispose(@this, new TimelineEventPtr(diffId, 0)));
+        }
+
+        /// <summary>Runs its release once, on the first Dispose (none: nothing to release).</summary>
+        internal sealed class CheckInOnDispose : IDisposable {
+            internal FSharpFunc<Unit, Unit> release;
+            internal CheckInOnDispose(FSharpFunc<Unit, Unit> release) { this.release = release; }
+            public void Dispose() {
+                var r = release;
+                release = null;
+                r?.Invoke(null);
+            }
+        }
 
         /// <summary>A releaser that checks the inputs of ptr's diff back in when disposed.</summary>
         internal static IDisposable syncOnDispose(ScheduleInputsOutputsCache @this, TimelineEventPtr ptr) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+            new CheckInOnDispose(new aga { @this = @this, ptr = ptr });
 
-        /// <summary>The schedule inputs of diff diffId at its older revision.</summary>
-        internal static ScheduleInputs<Types.UnifiedCalendarVersion> createScheduleInputs(CustomizedDataset dataset, int diffId) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+        /// <summary>
+        /// The schedule inputs of diff diffId at its older revision, in the unified id space: an entry per activity of the
+        /// dataset (those the revision lacks excluded: flags 0) and per link of unifiedRelationships (a link the revision
+        /// lacks inactive), the calendars and versions of the unified schedule; see rewindScheduleInputs for the values.
+        /// </summary>
+        internal static ScheduleInputs<Types.UnifiedCalendarVersion> createScheduleInputs(CustomizedDataset dataset, int diffId) {
+            var schedule = dataset.bzk.bzf.bzc.byz;
+            var snapshot = dataset.diffs.rawArrayUnsafe[diffId].csf;
+            var links = unifiedRelationships(dataset.bzn);
+            int n = schedule.dao.daj.rawArrayUnsafe.Length, m = links.Length;
+            int payload(int link, bool last) => link | ((int)links[link].type << 25) | (last ? 0x8000000 : 0);
+            var firstPred = Enumerable.Repeat(-1, n).ToArray();
+            var firstSucc = Enumerable.Repeat(-1, n).ToArray();
+            var preds = new RelationshipInputs[m];
+            for (int link = m - 1; link >= 0; link--) {
+                preds[link] = new RelationshipInputs(payload(link, link == m - 1 || links[link + 1].succ != links[link].succ), links[link].pred);
+                firstPred[links[link].succ] = link;
+            }
+            var bySucc = Enumerable.Range(0, m).OrderBy(link => links[link].pred).ThenBy(link => links[link].succ).ThenBy(link => links[link].type).ToArray();
+            var succs = new RelationshipInputs[m];
+            for (int i = m - 1; i >= 0; i--) {
+                int link = bySucc[i];
+                succs[i] = new RelationshipInputs(payload(link, i == m - 1 || links[bySucc[i + 1]].pred != links[link].pred), links[link].succ);
+                firstSucc[links[link].pred] = i;
+            }
+            int numWbsNodes = snapshot.dbl.rawArrayUnsafe.Length;
+            var inputs = new ScheduleInputs<Types.UnifiedCalendarVersion>(snapshot.dau,
+                new TypedIndexArray<ActivityInputs>(Enumerable.Range(0, n).Select(id => new ActivityInputs(id, 0, 0, firstPred[id] << 3, firstSucc[id], 0, 0, int.MaxValue, int.MaxValue)).ToArray()),
+                new TypedIndexArray<int>(new int[n]), new TypedIndexArray<int>(new int[n]), new TypedIndexArray<ActivityConstraint>(new ActivityConstraint[n]),
+                new Dictionary<int, ValueTuple<int, int>>(), schedule.dap, schedule.daq, new TypedIndexArray<RelationshipInputs>(preds), succs,
+                new TypedIndexArray<int>(new int[m]), new TypedIndexArray<int>(new int[m]), new TypedIndexArray<bool>(new bool[numWbsNodes]),
+                new TypedIndexArray<int>(new int[numWbsNodes]), snapshot.dar, new int[n], new List<int>(), 0, ForwardPassMode.P6);
+            rewindScheduleInputs(dataset, FSharpValueOption<TypedIndexArray<int>>.ValueNone, diffId, inputs);
+            return inputs;
+        }
 
         /// <summary>Outputs (buffers, forward and backward pass) sized for inputs.</summary>
-        internal static ScheduleCalculationOutputs createScheduleOutputs(ScheduleInputs<Types.UnifiedCalendarVersion> inputs) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+        internal static ScheduleCalculationOutputs createScheduleOutputs(ScheduleInputs<Types.UnifiedCalendarVersion> inputs) {
+            int n = inputs.activities.rawArrayUnsafe.Length, m = inputs.lags.rawArrayUnsafe.Length;
+            TypedIndexArray<T> array<T>(int length) => new TypedIndexArray<T>(new T[length]);
+            return new ScheduleCalculationOutputs(new ScheduleCalculationBuffers(array<int>(n), new List<int>(), new Stack<int>()),
+                new ForwardPassOutput(inputs.dataDate, array<int>(n), array<int>(n), array<int>(n), array<int>(m), array<bool>(m), array<bool>(m), array<bool>(n), array<bool>(n),
+                    array<ActivityStatus>(n), new Dictionary<int, int>(), 0, 0),
+                new BackwardPassOutput(inputs.dataDate, array<InstantWithStability>(n), array<InstantWithStability>(n), array<InstantWithStability>(n), array<int>(n), array<int>(n),
+                    array<int>(n), array<int>(m), array<int>(m), array<bool>(n), array<bool>(n), array<bool>(n)));
+        }
 
-        /// <summary>Resets inputs to diff diffId's start; remLags, when given, are its initial remaining lags.</summary>
-        internal static void rewindScheduleInputs(CustomizedDataset dataset, FSharpValueOption<TypedIndexArray<int>> remLags, int diffId, ScheduleInputs<Types.UnifiedCalendarVersion> inputs) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+        /// <summary>
+        /// Resets inputs to diff diffId's start, its older revision: the data date; each activity of the revision included
+        /// (flags 128, 64 more when suspended) with its calendar version, type, constraint (packed from the base date),
+        /// remaining duration (0 once finished) and actual dates, the others excluded; the names, WBS nodes, constraints,
+        /// suspend/resume dates and WBS arrays of the snapshot; each link active (bits 31-30 10, bit 29 for a non-zero lag)
+        /// with its lag where the revision has it, inactive with lag 0 where not; the remaining lags given, else the lags;
+        /// structure = the revision's snapshot id, its topological order, its ALAP activities in that order, the P6 mode.
+        /// </summary>
+        internal static void rewindScheduleInputs(CustomizedDataset dataset, FSharpValueOption<TypedIndexArray<int>> remLags, int diffId, ScheduleInputs<Types.UnifiedCalendarVersion> inputs) {
+            var snapshot = dataset.diffs.rawArrayUnsafe[diffId].csf;
+            var baseDate = dataset.bzk.bzf.bzc.byz.dan;
+            inputs.dataDate = snapshot.dau;
+            var activities = inputs.activities.rawArrayUnsafe;
+            for (int id = 0; id < activities.Length; id++) {
+                var a = activities[id];
+                activities[id] = new ActivityInputs(id, 0, a.calendarId, a.numericPayloadX3 & ~7, a.firstSuccessorRelationship, 0, 0, int.MaxValue, int.MaxValue);
+            }
+            foreach (var act in snapshot.das.Activities.rawArrayUnsafe) {
+                int id = snapshot.dat.rawArrayUnsafe[act.Id];
+                var a = activities[id];
+                int actualFinish = snapshot.dbg.rawArrayUnsafe[id];
+                activities[id] = new ActivityInputs(id, (byte)(128 + (act.SuspendResume.IsSome ? 64 : 0)), snapshot.dav.rawArrayUnsafe[act.CalendarId],
+                    (a.numericPayloadX3 & ~7) | (int)act.ActivityType, a.firstSuccessorRelationship, Drarotro.Helpers.mapActivityConstraint(baseDate, act.ActivityConstraint),
+                    actualFinish < int.MaxValue ? 0 : act.RemainingDuration, snapshot.dbf.rawArrayUnsafe[id], actualFinish);
+            }
+            Array.Copy(snapshot.dbh.rawArrayUnsafe, inputs.activityNames.rawArrayUnsafe, activities.Length);
+            Array.Copy(snapshot.dbd.rawArrayUnsafe, inputs.activityWbsNodes.rawArrayUnsafe, activities.Length);
+            Array.Copy(snapshot.dbc.rawArrayUnsafe, inputs.activityConstraints.rawArrayUnsafe, activities.Length);
+            Array.Copy(snapshot.dbl.rawArrayUnsafe, inputs.wbsNodeExists.rawArrayUnsafe, inputs.wbsNodeExists.rawArrayUnsafe.Length);
+            Array.Copy(snapshot.dbm.rawArrayUnsafe, inputs.wbsNodeNames.rawArrayUnsafe, inputs.wbsNodeNames.rawArrayUnsafe.Length);
+            inputs.activitySuspendResumeDates.Clear();
+            foreach (var entry in snapshot.dbj) { inputs.activitySuspendResumeDates[entry.Key] = entry.Value; }
+            var lags = snapshot.dbi.rawArrayUnsafe;
+            void relink(RelationshipInputs[] links) {
+                for (int i = 0; i < links.Length; i++) {
+                    int lag = lags[links[i].numericPayloadX1 & 0x1FFFFFF];
+                    links[i].numericPayloadX1 = (links[i].numericPayloadX1 & 0x0FFFFFFF) | (lag == int.MinValue ? 0 : unchecked((int)0x80000000) | (lag != 0 ? 0x20000000 : 0));
+                }
+            }
+            relink(inputs.predecessorRelationships.rawArrayUnsafe);
+            relink(inputs.successorRelationships);
+            for (int link = 0; link < lags.Length; link++) { inputs.lags.rawArrayUnsafe[link] = lags[link] == int.MinValue ? 0 : lags[link]; }
+            Array.Copy(remLags.IsSome ? remLags.Item.rawArrayUnsafe : inputs.lags.rawArrayUnsafe, inputs.remLags.rawArrayUnsafe, lags.Length);
+            inputs.structure = snapshot.dar;
+            var position = dataset.bzk.bzh.rawArrayUnsafe[snapshot.dar].cuo.rawArrayUnsafe;
+            for (int id = 0; id < activities.Length; id++) { inputs.topoSortedActivityIds[position[id]] = id; }
+            inputs.topoSortedAlapActivityIds.Clear();
+            inputs.topoSortedAlapActivityIds.AddRange(inputs.topoSortedActivityIds.Where(id => (activities[id].flags & 128) != 0 && inputs.activityConstraints.rawArrayUnsafe[id].Tag == 7));
+            inputs.activeActivityOffset = 0;
+            inputs.currentForwardPassMode = ForwardPassMode.P6;
+        }
 
-        /// <summary>WBS outputs sized for the schedule's WBS nodes.</summary>
+        /// <summary>WBS outputs, sized for the WBS nodes by calculateWbsOutputs (the unified schedule does not count them).</summary>
         internal static WbsOutputs createWbsOutputs(Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+            new WbsOutputs(TypedIndexArray<int>.Empty, TypedIndexArray<int>.Empty, TypedIndexArray<int>.Empty, TypedIndexArray<int>.Empty,
+                TypedIndexArray<List<CriticalInterval>>.Empty, new List<CriticalInterval>());
 
-        /// <summary>Fills wbsOutputs from the activities' inputs and outputs at simulation point ptr.</summary>
-        internal static void calculateWbsOutputs<TCal>(ScheduleInputs<TCal> inputs, ScheduleCalculationOutputs outputs, Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule, SimulationPtr ptr, WbsOutputs wbsOutputs) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+        /// <summary>
+        /// Fills wbsOutputs from the included activities of each WBS node (its own activities): the earliest remaining early
+        /// start and latest remaining early finish of its unfinished ones (int.MaxValue when all are finished), its earliest
+        /// actual start, its latest actual finish once all are finished (else int.MaxValue), and the merged early intervals
+        /// of its critical unfinished activities (total float 0 or less). ptr is not read: inputs stand at its point.
+        /// </summary>
+        internal static void calculateWbsOutputs<TCal>(ScheduleInputs<TCal> inputs, ScheduleCalculationOutputs outputs, Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule, SimulationPtr ptr, WbsOutputs wbsOutputs) {
+            int numNodes = inputs.wbsNodeExists.rawArrayUnsafe.Length;
+            if (wbsOutputs.remStarts.rawArrayUnsafe.Length != numNodes) {
+                wbsOutputs.remStarts = new TypedIndexArray<int>(new int[numNodes]);
+                wbsOutputs.remFinishes = new TypedIndexArray<int>(new int[numNodes]);
+                wbsOutputs.actualStarts = new TypedIndexArray<int>(new int[numNodes]);
+                wbsOutputs.actualFinishes = new TypedIndexArray<int>(new int[numNodes]);
+                wbsOutputs.criticalityBuffers = new TypedIndexArray<List<CriticalInterval>>(Enumerable.Range(0, numNodes).Select(_ => new List<CriticalInterval>()).ToArray());
+            }
+            var (remStarts, remFinishes, starts, finishes) = (wbsOutputs.remStarts.rawArrayUnsafe, wbsOutputs.remFinishes.rawArrayUnsafe, wbsOutputs.actualStarts.rawArrayUnsafe, wbsOutputs.actualFinishes.rawArrayUnsafe);
+            Array.Fill(remStarts, int.MaxValue);
+            Array.Fill(remFinishes, int.MinValue);
+            Array.Fill(starts, int.MaxValue);
+            Array.Fill(finishes, int.MinValue);
+            var unfinished = new bool[numNodes];
+            foreach (var buffer in wbsOutputs.criticalityBuffers.rawArrayUnsafe) { buffer.Clear(); }
+            var forward = outputs.forwardPass;
+            foreach (var a in inputs.activities.rawArrayUnsafe) {
+                int node = inputs.activityWbsNodes.rawArrayUnsafe[a.id];
+                if ((a.flags & 128) == 0 || node < 0 || node >= numNodes) { continue; }
+                starts[node] = Math.Min(starts[node], a.actualStart);
+                if (a.actualFinish < int.MaxValue) { finishes[node] = Math.Max(finishes[node], a.actualFinish); continue; }
+                unfinished[node] = true;
+                remStarts[node] = Math.Min(remStarts[node], forward.actEarlyStarts.rawArrayUnsafe[a.id]);
+                remFinishes[node] = Math.Max(remFinishes[node], forward.actEarlyFinishes.rawArrayUnsafe[a.id]);
+                if (outputs.backwardPass.actFinishTotalFloats.rawArrayUnsafe[a.id] <= 0) {
+                    wbsOutputs.criticalityBuffers.rawArrayUnsafe[node].Add(new CriticalInterval(forward.actEarlyStarts.rawArrayUnsafe[a.id], forward.actEarlyFinishes.rawArrayUnsafe[a.id]));
+                }
+            }
+            var merged = wbsOutputs.tempCriticalityBuffer;
+            for (int node = 0; node < numNodes; node++) {
+                if (unfinished[node] || finishes[node] == int.MinValue) { finishes[node] = int.MaxValue; }
+                if (!unfinished[node]) { remFinishes[node] = int.MaxValue; }
+                var buffer = wbsOutputs.criticalityBuffers.rawArrayUnsafe[node];
+                buffer.Sort(afx.Invoke);
+                merged.Clear();
+                foreach (var interval in buffer) {
+                    if (merged.Count > 0 && interval.Start <= merged[merged.Count - 1].Finish) {
+                        merged[merged.Count - 1] = new CriticalInterval(merged[merged.Count - 1].Start, Math.Max(merged[merged.Count - 1].Finish, interval.Finish));
+                    } else {
+                        merged.Add(interval);
+                    }
+                }
+                buffer.Clear();
+                buffer.AddRange(merged);
+            }
+        }
     }
 }

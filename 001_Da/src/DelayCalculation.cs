@@ -48,9 +48,11 @@ namespace Da {
       int diffId, Unit _u = null
     ) {
       var @this_ = @this;
+      lock (@this_) {
       (var inputs, var refcount, var cachedSimPtr) = @this_.inputsCache[diffId];
       if (refcount == 0) { throw new Exception("attempting to check in for a diff that is not checked out"); }
       @this_.inputsCache[diffId] = (inputs, refcount - 1, cachedSimPtr);
+      }
     }
 
     internal static FSharpFunc<double, Unit> periodFractionReporter(

@@ -309,10 +309,10 @@ namespace Da
                 UtilFs.Collections.TypedIndexArray<Simulation.DiffSimulation> sims = dataset.bzy.bzw;
                 CustomizedDiff initialDiff = sims.rawArrayUnsafe[ptr.art].diff;
                 SimulationPtr freshPtrSim = TimelineModule.convertToSimPtr(dataset.bzy.bzw, ptr);
+                initialRemLagsCache.Add(diffId, (new TypedIndexArray<int>(ArrayModule.Copy(freshInputs.remLags.rawArrayUnsafe)), initialDiff));
                 Simulation.playBackSimulation(schedule, snapshots, structures, freshPtrSim, freshInputs);
                 inputsCache.Add(diffId, (freshInputs, 1, FSharpValueOption<SimulationPtr>.NewValueSome(freshPtrSim)));
                 outputsCache.Add(diffId, (freshOutputs, BackwardPassTarget.ProjectFinish, FSharpValueOption<SimulationPtr>.ValueNone));
-                initialRemLagsCache.Add(diffId, (new TypedIndexArray<int>(ArrayModule.Copy(freshInputs.remLags.rawArrayUnsafe)), initialDiff));
                 return freshInputs;
             }
         }

@@ -940,9 +940,15 @@ namespace Da
         public static Unit sortRevisionKind(Controls.SuperListBoxController listBox, SyntheticEventKind kind, RevisionSortKeys keys, Timeline timeline) =>
             throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (sortRevisionKind)");
 
-        /// <summary>The point of the diff's simulation that a timeline event pointer stands for.</summary>
-        public static Simulation.SimulationPtr convertToSimPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineEventPtr ptr) =>
-            throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (convertToSimPtr)");
+        /// <summary>
+        /// The point of the diff's simulation that a timeline event pointer stands for: its first eventIdx events played
+        /// back, the schedule standing at the last one's instant (at the older revision's data date before any).
+        /// </summary>
+        public static Simulation.SimulationPtr convertToSimPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineEventPtr ptr)
+        {
+            var sim = diffSims.rawArrayUnsafe[ptr.art];
+            return new Simulation.SimulationPtr(sim, ptr.eventIdx, ptr.eventIdx == 0 ? sim.diff.csf.dau : sim.events.rawArrayUnsafe[ptr.eventIdx - 1].cqs);
+        }
 
         /// <summary>The node the list shows for a node: the node itself, or its nearest collapsed ancestor.</summary>
         public static TimelineNode bubbleUpCollapsed(Timeline timeline, TimelineNode node) =>

@@ -243,7 +243,9 @@ namespace ScheduleStructure
 
     /// <summary>A revision's schedule structure: cum its drawable network (ValueNone when the
     /// network is not drawn; Program.15 ff and Program.14 IsNetworksStructure test Tag 1), cuo a
-    /// per-id map (Delaycalculation.2 afv/afw read cuo[id]).</summary>
+    /// per-id map (Delaycalculation.2 afv/afw read cuo[id]): each unified activity's position in
+    /// the revision's topological order, the activities it lacks first (ScheduleInputs.
+    /// topoSortedActivityIds sorts by it; DelayCalculation.analyzeRevisionStructure).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class alc : IEquatable<alc>, IStructuralEquatable

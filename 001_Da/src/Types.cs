@@ -464,8 +464,10 @@ public static class Types
     /// unified activity id; int.MaxValue stands for "none". Only the fields that callers read are
     /// declared, under their short names (daw..dbb, dbe, dbk are positions no caller reads). Large
     /// and shared: kept by reference. The load step (DatasetManagement.loadDataset) fills dar, das,
-    /// dat, dau, dav, dbc, dbf, dbg and dbj; dbd, dbh, dbi (their meaning) and the WBS fields dbl,
-    /// dbm (a unified WBS id space) are left null for the analysis to settle (issue 9).
+    /// dat, dau, dav, dbc, dbf, dbg and dbj; structure analysis (DelayCalculation.analyzeStructure)
+    /// makes the snapshots the analysis uses, with dbd, dbh, dbi, dbl and dbm filled too. WBS nodes
+    /// are unified by their code path, links (DelayCalculation.unifiedRelationships) by predecessor,
+    /// successor and type.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -504,6 +506,7 @@ public static class Types
         /// <summary>Each activity's constraint.</summary>
         [CompilationMapping(SourceConstructFlags.Field, 5)] public TypedIndexArray<Drarotro.ActivityConstraint> dbc => _dbc;
 
+        /// <summary>Each activity's WBS node (unified WBS id; ScheduleInputs.activityWbsNodes).</summary>
         [CompilationMapping(SourceConstructFlags.Field, 6)] public TypedIndexArray<int> dbd => _dbd;
 
         /// <summary>Each activity's actual start (int.MaxValue: not started).</summary>
@@ -512,8 +515,10 @@ public static class Types
         /// <summary>Each activity's actual finish (int.MaxValue: not finished).</summary>
         [CompilationMapping(SourceConstructFlags.Field, 8)] public TypedIndexArray<int> dbg => _dbg;
 
+        /// <summary>Each activity's name id (UnifiedSchedule.dao.dal; ScheduleInputs.activityNames).</summary>
         [CompilationMapping(SourceConstructFlags.Field, 9)] public TypedIndexArray<int> dbh => _dbh;
 
+        /// <summary>Each link's lag in minutes, by unified link id (int.MinValue: the revision lacks the link).</summary>
         [CompilationMapping(SourceConstructFlags.Field, 10)] public TypedIndexArray<int> dbi => _dbi;
 
         /// <summary>Suspend and resume dates by activity id (ScheduleInputs.activitySuspendResumeDates).</summary>
@@ -522,7 +527,7 @@ public static class Types
         /// <summary>Whether each WBS node exists in this revision (ScheduleInputs.wbsNodeExists).</summary>
         [CompilationMapping(SourceConstructFlags.Field, 12)] public TypedIndexArray<bool> dbl => _dbl;
 
-        /// <summary>Each WBS node's name id (ScheduleInputs.wbsNodeNames).</summary>
+        /// <summary>Each WBS node's id in das.WbsNodes (its name and code are there; ScheduleInputs.wbsNodeNames).</summary>
         [CompilationMapping(SourceConstructFlags.Field, 13)] public TypedIndexArray<int> dbm => _dbm;
 
         public ScheduleSnapshot(int dar, Drarotro.Schedule das, TypedIndexArray<int> dat, int dau, TypedIndexArray<int> dav,

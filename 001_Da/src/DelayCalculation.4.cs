@@ -1,0 +1,217 @@
+// DelayCalculation's analysis stages around the simulation: structure analysis (the revisions' relationships in one id
+// space, each revision's structure, the snapshot fields the load leaves null), customization (a CustomizedDiff per pair of
+// consecutive revisions with the revisions it carries) and the schedule inputs of a diff in the unified id space.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.FSharp.Core;
+using Drarotro;
+using Drarotro.Scheduling;
+using UtilFs.Collections;
+using Da.Shared;
+using static Da.Customization;
+
+#nullable disable
+
+namespace Da
+{
+    public static partial class DelayCalculation
+    {
+        /// <summary>
+        /// The relationships of all revisions in one id space: a link is (predecessor, successor, type) in unified activity
+        /// ids; its id is its index here, in (successor, predecessor, type) order, so each activity's predecessor links are
+        /// one run of ScheduleInputs.predecessorRelationships. Links from or to a level-of-effort or WBS-summary activity are
+        /// left out, as the engine's schedules leave them out.
+        /// </summary>
+        internal static (int pred, int succ, RelationshipType type)[] unifiedRelationships(TypedIndexArray<global::Types.ScheduleSnapshot> snapshots)
+        {
+            var links = new SortedSet<(int succ, int pred, int type)>();
+            foreach (var snapshot in snapshots.rawArrayUnsafe)
+                foreach (var (pred, succ, type, _) in linksOf(snapshot))
+                    links.Add((succ, pred, (int)type));
+            return links.Select(l => (l.pred, l.succ, (RelationshipType)l.type)).ToArray();
+        }
+
+        /// <summary>A revision's links in unified activity ids, with their lags (minutes).</summary>
+        internal static IEnumerable<(int pred, int succ, RelationshipType type, int lag)> linksOf(global::Types.ScheduleSnapshot snapshot)
+        {
+            var activities = snapshot.das.Activities.rawArrayUnsafe;
+            bool drawn(int id) => activities[id].ActivityType != ActivityType.LevelOfEffort && activities[id].ActivityType != ActivityType.WBSSummary;
+            foreach (var preds in snapshot.das.Predecessors.rawArrayUnsafe)
+                foreach (var link in preds)
+                    if (drawn(link.PredecessorId) && drawn(link.SuccessorId))
+                        yield return (snapshot.dat.rawArrayUnsafe[link.PredecessorId], snapshot.dat.rawArrayUnsafe[link.SuccessorId], link.Type, link.Lag);
+        }
+
+        /// <summary>
+        /// The WBS nodes of all revisions in one id space, unified by their code path (the short codes from the root down,
+        /// joined by '.'), in order of first appearance; and, per revision, the unified id of each of its nodes.
+        /// </summary>
+        internal static (List<string> paths, int[][] ids) unifiedWbsNodes(TypedIndexArray<global::Types.ScheduleSnapshot> snapshots)
+        {
+            var unified = new Dictionary<string, int>();
+            var paths = new List<string>();
+            var ids = snapshots.rawArrayUnsafe.Select(snapshot =>
+            {
+                var nodes = snapshot.das.WbsNodes.rawArrayUnsafe;
+                string path(WbsNode node) => node.ParentNodeId.IsSome ? path(nodes[node.ParentNodeId.Item]) + "." + node.ShortCode : node.ShortCode;
+                return nodes.Select(node =>
+                {
+                    string p = path(node);
+                    if (!unified.TryGetValue(p, out int id)) { unified[p] = id = paths.Count; paths.Add(p); }
+                    return id;
+                }).ToArray();
+            }).ToArray();
+            return (paths, ids);
+        }
+
+        /// <summary>
+        /// A revision's structure: cuo gives each activity its position in the revision's topological order (the activities
+        /// the revision lacks first, by id, then its own in an order where every link runs forward); cum draws the network as
+        /// one vertex per activity of the revision and one for the project finish.
+        /// </summary>
+        internal static ScheduleStructure.alc analyzeRevisionStructure(global::Types.ScheduleSnapshot snapshot, int numActivities)
+        {
+            var present = new bool[numActivities];
+            foreach (int id in snapshot.dat.rawArrayUnsafe) present[id] = true;
+            var succs = Enumerable.Range(0, numActivities).Select(_ => new List<int>()).ToArray();
+            var numPreds = new int[numActivities];
+            foreach (var (pred, succ, _, _) in linksOf(snapshot)) { succs[pred].Add(succ); numPreds[succ]++; }
+            var order = Enumerable.Range(0, numActivities).Where(id => !present[id]).ToList();
+            var ready = new Queue<int>(Enumerable.Range(0, numActivities).Where(id => present[id] && numPreds[id] == 0));
+            while (ready.Count > 0)
+            {
+                int id = ready.Dequeue();
+                order.Add(id);
+                foreach (int succ in succs[id]) if (--numPreds[succ] == 0) ready.Enqueue(succ);
+            }
+            if (order.Count < numActivities)
+                throw new Exception("the links of revision " + snapshot.das.ProjectInfo.ProjectId + " (" + snapshot.das.ProjectInfo.DataDate.ToString("g") + ") form a loop");
+            var position = new int[numActivities];
+            for (int i = 0; i < order.Count; i++) position[order[i]] = i;
+            var vertices = order.Where(id => present[id]).Select(id => new Trees.TreeNode(Trees.NodeType.NewActivity(id)))
+                .Append(new Trees.TreeNode(Trees.NodeType.ProjectFinish)).ToArray();
+            var visual = new ScheduleStructure.VisualStructure(new Trees.Tree(new TypedIndexArray<Trees.TreeNode>(vertices)),
+                new NetworkRenderInputs(vertices.Select(_ => new VertexData(0, "")).ToArray()));
+            return new ScheduleStructure.alc(FSharpValueOption<ScheduleStructure.VisualStructure>.NewValueSome(visual), new TypedIndexArray<int>(position));
+        }
+
+        /// <summary>
+        /// Structure analysis: the snapshots completed with the fields the load leaves null (dbd, dbh, dbi, dbl, dbm; see
+        /// Types.ScheduleSnapshot), cut into periods, and each revision's structure.
+        /// </summary>
+        public static StructureAnalyzedDataset analyzeStructure(LoadedDataset loaded)
+        {
+            if (loaded.bza.rawArrayUnsafe.Length < 2) throw new Exception("a dataset needs at least two revisions to be analyzed");
+            var schedule = loaded.byz;
+            int numActivities = schedule.dao.daj.rawArrayUnsafe.Length;
+            var links = unifiedRelationships(loaded.bza);
+            var linkIds = new Dictionary<(int, int, RelationshipType), int>();
+            for (int i = 0; i < links.Length; i++) linkIds[links[i]] = i;
+            var nameIds = new Dictionary<string, int>();
+            var names = schedule.dao.dal.rawArrayUnsafe;
+            for (int i = names.Length - 1; i >= 0; i--) nameIds[names[i]] = i;
+            var (wbsPaths, wbsIds) = unifiedWbsNodes(loaded.bza);
+            var snapshots = loaded.bza.rawArrayUnsafe.Select(s =>
+            {
+                var wbs = Enumerable.Repeat(int.MaxValue, numActivities).ToArray();
+                var nameOf = Enumerable.Repeat(int.MaxValue, numActivities).ToArray();
+                foreach (var activity in s.das.Activities.rawArrayUnsafe)
+                {
+                    int id = s.dat.rawArrayUnsafe[activity.Id];
+                    wbs[id] = wbsIds[s.dar][activity.WbsId];
+                    nameOf[id] = nameIds[activity.Name];
+                }
+                var lags = Enumerable.Repeat(int.MinValue, links.Length).ToArray();
+                foreach (var (pred, succ, type, lag) in linksOf(s)) lags[linkIds[(pred, succ, type)]] = lag;
+                var wbsExists = new bool[wbsPaths.Count];
+                var wbsNodes = Enumerable.Repeat(int.MaxValue, wbsPaths.Count).ToArray();
+                for (int node = 0; node < wbsIds[s.dar].Length; node++) { wbsExists[wbsIds[s.dar][node]] = true; wbsNodes[wbsIds[s.dar][node]] = node; }
+                return new global::Types.ScheduleSnapshot(s.dar, s.das, s.dat, s.dau, s.dav, s.dbc, new TypedIndexArray<int>(wbs), s.dbf, s.dbg,
+                    new TypedIndexArray<int>(nameOf), new TypedIndexArray<int>(lags), s.dbj, new TypedIndexArray<bool>(wbsExists), new TypedIndexArray<int>(wbsNodes));
+            }).ToArray();
+            var completed = new LoadedDataset(loaded.byy, schedule, new TypedIndexArray<global::Types.ScheduleSnapshot>(snapshots), loaded.bzb);
+            var periods = new PeriodizedDataset(completed, new TypedIndexArray<Period>(snapshots.Skip(1).Select((s, i) => new Period(snapshots[i], s)).ToArray()));
+            return new StructureAnalyzedDataset(periods, completed, new TypedIndexArray<ScheduleStructure.alc>(snapshots.Select(s => analyzeRevisionStructure(s, numActivities)).ToArray()));
+        }
+
+        /// <summary>
+        /// The revisions between two consecutive snapshots, by kind then target (see AnnotatedSyntheticEvent): a link added
+        /// or removed (StructureChanged, the link id) or whose lag changed (LagChanged, the link id); a calendar whose working
+        /// time changed (CalendarEdited, its new version id); and, for an activity in both, a calendar of another name
+        /// (CalendarReassigned), another type (ActivityTypeChanged), constraint (ConstraintChanged), an actual start or finish
+        /// the older revision had that the newer one changes or drops (Actual...ImproperlyChanged), a remaining duration other
+        /// than the older one less the working time spent since (ForecastDurationChanged, unfinished activities only), other
+        /// suspend/resume dates (SuspendResumeChanged), WBS node (ActivityWbsNodeChanged) or name (ActivityNameChanged); the
+        /// targets of these are activity ids. An activity added or removed changes the structure through its links.
+        /// </summary>
+        internal static AnnotatedSyntheticEvent[] revisionsBetween(global::Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule, global::Types.ScheduleSnapshot older, global::Types.ScheduleSnapshot newer)
+        {
+            var revisions = new List<AnnotatedSyntheticEvent>();
+            void add(SyntheticEventKind kind, int target) => revisions.Add(new AnnotatedSyntheticEvent(kind, target));
+            for (int link = 0; link < older.dbi.rawArrayUnsafe.Length; link++)
+            {
+                int lag0 = older.dbi.rawArrayUnsafe[link], lag1 = newer.dbi.rawArrayUnsafe[link];
+                if ((lag0 == int.MinValue) != (lag1 == int.MinValue)) add(SyntheticEventKind.StructureChangedKind, link);
+                else if (lag0 != lag1) add(SyntheticEventKind.LagChangedKind, link);
+            }
+            var versions = schedule.daq.rawArrayUnsafe;
+            var olderVersionOfName = older.dav.rawArrayUnsafe.GroupBy(v => versions[v].czb).ToDictionary(g => g.Key, g => g.First());
+            foreach (int version in newer.dav.rawArrayUnsafe.Distinct())
+                if (olderVersionOfName.TryGetValue(versions[version].czb, out int olderVersion) && olderVersion != version) add(SyntheticEventKind.CalendarEditedKind, version);
+            var olderActivities = new Dictionary<int, Activity>();
+            foreach (var activity in older.das.Activities.rawArrayUnsafe) olderActivities[older.dat.rawArrayUnsafe[activity.Id]] = activity;
+            foreach (var a1 in newer.das.Activities.rawArrayUnsafe)
+            {
+                int id = newer.dat.rawArrayUnsafe[a1.Id];
+                if (!olderActivities.TryGetValue(id, out var a0)) continue;
+                var calendar1 = schedule.dap.rawArrayUnsafe[newer.dav.rawArrayUnsafe[a1.CalendarId]];
+                if (versions[older.dav.rawArrayUnsafe[a0.CalendarId]].czb != versions[newer.dav.rawArrayUnsafe[a1.CalendarId]].czb) add(SyntheticEventKind.CalendarReassignedKind, id);
+                if (a0.ActivityType != a1.ActivityType) add(SyntheticEventKind.ActivityTypeChangedKind, id);
+                if (!older.dbc.rawArrayUnsafe[id].Equals(newer.dbc.rawArrayUnsafe[id])) add(SyntheticEventKind.ConstraintChangedKind, id);
+                int start0 = older.dbf.rawArrayUnsafe[id], start1 = newer.dbf.rawArrayUnsafe[id];
+                if (start0 < int.MaxValue && start0 != start1) add(SyntheticEventKind.ActualStartImproperlyChangedKind, id);
+                if (older.dbg.rawArrayUnsafe[id] < int.MaxValue && older.dbg.rawArrayUnsafe[id] != newer.dbg.rawArrayUnsafe[id]) add(SyntheticEventKind.ActualFinishImproperlyChangedKind, id);
+                if (newer.dbg.rawArrayUnsafe[id] == int.MaxValue)
+                {
+                    int remaining0 = older.dbg.rawArrayUnsafe[id] < int.MaxValue ? 0 : a0.RemainingDuration;
+                    int from = Math.Max(start1, older.dau);
+                    int spent = start1 < int.MaxValue && from < newer.dau ? calendar1.GetWorkingMinutesBetween(from, newer.dau) : 0;
+                    if (a0.OriginalDuration != a1.OriginalDuration || a1.RemainingDuration != Math.Max(remaining0 - spent, 0)) add(SyntheticEventKind.ForecastDurationChangedKind, id);
+                }
+                bool suspended0 = older.dbj.TryGetValue(id, out var dates0), suspended1 = newer.dbj.TryGetValue(id, out var dates1);
+                if (suspended0 != suspended1 || dates0 != dates1) add(SyntheticEventKind.SuspendResumeChangedKind, id);
+                if (older.dbd.rawArrayUnsafe[id] != newer.dbd.rawArrayUnsafe[id]) add(SyntheticEventKind.ActivityWbsNodeChangedKind, id);
+                if (older.dbh.rawArrayUnsafe[id] != newer.dbh.rawArrayUnsafe[id]) add(SyntheticEventKind.ActivityNameChangedKind, id);
+            }
+            revisions.Sort();
+            return revisions.ToArray();
+        }
+
+        /// <summary>
+        /// Customization: a diff per period (csf its older snapshot, cse its newer one, csg the newer one's structure), with
+        /// the actual starts and finishes the newer revision records and the older one lacks (csh, csi, by instant), the
+        /// activities in progress (csj, afu), the revisions between them (csk) and a description; the synthetic project info
+        /// and the scheduling options are the latest revision's.
+        /// </summary>
+        public static CustomizedDataset customizeDataset(StructureAnalyzedDataset analyzed)
+        {
+            var loaded = analyzed.bzg;
+            var inProgress = new afu(analyzed);
+            var diffs = analyzed.bzf.bzd.rawArrayUnsafe.Select((period, i) =>
+            {
+                var (older, newer) = (period.aoo, period.aop);
+                var started = Enumerable.Range(0, newer.dbf.rawArrayUnsafe.Length).Where(id => newer.dbf.rawArrayUnsafe[id] < int.MaxValue && older.dbf.rawArrayUnsafe[id] == int.MaxValue);
+                var finished = Enumerable.Range(0, newer.dbg.rawArrayUnsafe.Length).Where(id => newer.dbg.rawArrayUnsafe[id] < int.MaxValue && older.dbg.rawArrayUnsafe[id] == int.MaxValue);
+                var info = older.das.ProjectInfo;
+                string desc = $"period {i + 1}: {info.ProjectId} {info.DataDate:yyyy-MM-dd HH:mm} -> {newer.das.ProjectInfo.ProjectId} {newer.das.ProjectInfo.DataDate:yyyy-MM-dd HH:mm}";
+                return inProgress.Invoke(new CustomizedDiff(i, newer, older, analyzed.bzh.rawArrayUnsafe[newer.dar],
+                    started.Select(id => new global::Types.ActivityStartedEvent(id, newer.dbf.rawArrayUnsafe[id])).OrderBy(e => e.instant).ToArray(),
+                    finished.Select(id => new global::Types.ActivityFinishedEvent(id, newer.dbg.rawArrayUnsafe[id])).OrderBy(e => e.instant).ToArray(),
+                    null, revisionsBetween(loaded.byz, older, newer), desc));
+            }).ToArray();
+            var latest = loaded.bza.rawArrayUnsafe[loaded.bza.rawArrayUnsafe.Length - 1];
+            return new CustomizedDataset(analyzed, new TypedIndexArray<CustomizedDiff>(diffs), loaded.bzb[loaded.bzb.Length - 1], loaded.bza, latest.das.SchedulingOptions, analyzed.bzf);
+        }
+    }
+}
