@@ -1,5 +1,6 @@
 // Module Database: the two SQLite files (sda: global settings and stored datasets; cache: cached simulations), their schema and migrations, global settings, and the simulation cache's entry points.
 using System;
+using System.Linq;
 using System.Threading;
 using Microsoft.Data.Sqlite;
 using Microsoft.FSharp.Core;
@@ -286,21 +287,199 @@ namespace Da
             DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
 
         /// <summary>
+        /// The key a dataset's simulations are saved under: a SHA-256 over each revision's file content, project id and data
+        /// date, in the dataset's order (a simulation's ids and instants depend on all the revisions). Computed once per
+        /// loaded dataset.
+        /// </summary>
+        internal static string datasetKey(DelayCalculation.LoadedDataset dataset) =>
+            datasetKeys.GetValue(dataset, loaded =>
+            {
+                using var sha = System.Security.Cryptography.SHA256.Create();
+                using var text = new System.IO.MemoryStream();
+                using (var writer = new System.IO.BinaryWriter(text, System.Text.Encoding.UTF8, true))
+                {
+                    writer.Write(simulationFormat);
+                    foreach (var revision in loaded.bzb)
+                    {
+                        writer.Write(sha.ComputeHash(System.IO.File.ReadAllBytes(revision.containingFile)));
+                        writer.Write(revision.projectId ?? "");
+                        writer.Write(revision.dataDate.Ticks);
+                    }
+                }
+                return Convert.ToHexString(sha.ComputeHash(text.ToArray()));
+            });
+
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<DelayCalculation.LoadedDataset, string> datasetKeys =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<DelayCalculation.LoadedDataset, string>();
+
+        /// <summary>The version of the saved simulation's form (writeSimulation); part of the dataset key.</summary>
+        const int simulationFormat = 1;
+
+        static string targetText(Drarotro.Scheduling.Engine.BackwardPassTarget target) =>
+            target is Drarotro.Scheduling.Engine.BackwardPassTarget.Activity activity ? "activity " + activity.Item : "project finish";
+
+        static SqliteCommand simulationQuery(SqliteConnection connection, string sql, string key, Simulation.SimulationParameters simParams, int diffId)
+        {
+            var command = connection.CreateCommand();
+            command.CommandText = sql;
+            command.Parameters.AddWithValue("$key", key);
+            command.Parameters.AddWithValue("$target", targetText(simParams.target));
+            command.Parameters.AddWithValue("$max", simParams.nearCriticalMax);
+            command.Parameters.AddWithValue("$diff", diffId);
+            return command;
+        }
+
+        /// <summary>
         /// The simulation of diff under simParams saved by an earlier run of the same dataset, or
         /// None (null) when there is none or cacheMode says not to read. dbRead accumulates the
         /// milliseconds spent reading.
         /// </summary>
         public static FSharpOption<Simulation.DiffSimulation> tryLoadSimulation(Types.ApplicationContext appCtx, CancellationToken token,
             DelayCalculation.CacheMode cacheMode, Customization.CustomizedDataset dataset, Simulation.SimulationParameters simParams,
-            FSharpRef<long> dbRead, Customization.CustomizedDiff diff) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+            FSharpRef<long> dbRead, Customization.CustomizedDiff diff)
+        {
+            if (cacheMode.IsDisabled) return null;
+            token.ThrowIfCancellationRequested();
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            try
+            {
+                using var connection = openConnection(appCtx.database.connectionStrings.cache);
+                using var command = simulationQuery(connection, "SELECT file_name FROM simulations " +
+                    "WHERE dataset_key = $key AND target = $target AND near_critical_max = $max AND diff_id = $diff", datasetKey(dataset.bzk.bzg), simParams, diff.period_id);
+                string file = command.ExecuteScalar() is string name ? System.IO.Path.Combine(appCtx.database.savedSimDirectory, name) : null;
+                if (file == null || !System.IO.File.Exists(file)) return null;
+                using var reader = new System.IO.BinaryReader(System.IO.File.OpenRead(file));
+                return FSharpOption<Simulation.DiffSimulation>.Some(readSimulation(reader, diff));
+            }
+            catch (Exception ex) when (!(ex is OperationCanceledException))
+            {
+                Serilog.Log.Warning(ex, "could not read the saved simulation of {diff}", diff.csl);
+                return null;
+            }
+            finally
+            {
+                lock (dbRead) { dbRead.contents += watch.ElapsedMilliseconds; }
+            }
+        }
 
         /// <summary>
-        /// Saves the simulations of a dataset (identified by schedule) under simParams, those not
-        /// saved yet, into the `cache` file and cache-bin/sim.
+        /// Saves the simulations of a dataset under simParams, those not saved yet, into the `cache` file (a row each) and
+        /// cache-bin/sim (a file each, writeSimulation). A simulation that cannot be saved is logged and left out.
         /// </summary>
-        public static void cacheSimulationsIfNeeded<TSchedule>(Types.DatabaseMetadata database, TSchedule schedule,
-            Simulation.SimulationParameters simParams, Simulation.DiffSimulation[] simulations) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+        public static void cacheSimulationsIfNeeded(Types.DatabaseMetadata database, DelayCalculation.LoadedDataset dataset,
+            Simulation.SimulationParameters simParams, Simulation.DiffSimulation[] simulations)
+        {
+            string key = datasetKey(dataset);
+            System.IO.Directory.CreateDirectory(database.savedSimDirectory);
+            using var connection = openConnection(database.connectionStrings.cache);
+            foreach (var simulation in simulations)
+            {
+                try
+                {
+                    using (var exists = simulationQuery(connection, "SELECT COUNT(*) FROM simulations " +
+                        "WHERE dataset_key = $key AND target = $target AND near_critical_max = $max AND diff_id = $diff", key, simParams, simulation.diff.period_id))
+                    {
+                        if (Convert.ToInt32(exists.ExecuteScalar()) > 0) continue;
+                    }
+                    string name = Guid.NewGuid().ToString("N") + ".sim";
+                    using (var writer = new System.IO.BinaryWriter(System.IO.File.Create(System.IO.Path.Combine(database.savedSimDirectory, name))))
+                    {
+                        writeSimulation(writer, simulation);
+                    }
+                    using var insert = simulationQuery(connection, "INSERT OR IGNORE INTO simulations (dataset_key, target, near_critical_max, diff_id, file_name, created_utc) " +
+                        "VALUES ($key, $target, $max, $diff, $file, $created)", key, simParams, simulation.diff.period_id);
+                    insert.Parameters.AddWithValue("$file", name);
+                    insert.Parameters.AddWithValue("$created", formatStoredDate(DateTime.UtcNow));
+                    insert.ExecuteNonQuery();
+                }
+                catch (Exception ex)
+                {
+                    Serilog.Log.Warning(ex, "could not save the simulation of {diff}", simulation.diff.csl);
+                }
+            }
+        }
+
+        /// <summary>A simulation in the compact form the cache saves: every field but the diff, in declaration order.</summary>
+        internal static void writeSimulation(System.IO.BinaryWriter w, Simulation.DiffSimulation sim)
+        {
+            void write<T>(T[] items, Action<T> item) { w.Write(items.Length); foreach (var x in items) item(x); }
+            write(sim.events.rawArrayUnsafe, e =>
+            {
+                w.Write(e.cqs);
+                w.Write((byte)e.cqt.Tag);
+                switch (e.cqt)
+                {
+                    case Simulation.SimulationEventDetail.ScheduleRevised d: w.Write(d.Item); break;
+                    case Simulation.SimulationEventDetail.SyntheticActualStart d: w.Write(d.Item.activityId); w.Write(d.Item.instant); break;
+                    case Simulation.SimulationEventDetail.SyntheticActualFinish d: w.Write(d.Item.activityId); w.Write(d.Item.instant); break;
+                    case Simulation.SimulationEventDetail.DataDateAdvanced d: w.Write(d.Item); break;
+                    case Simulation.SimulationEventDetail.StartJump d: w.Write(d.Item.activityId); w.Write(d.Item.isPostponement); w.Write(d.Item.isPartialDriver); break;
+                    case Simulation.SimulationEventDetail.FinishJump d: w.Write(d.Item.activityId); w.Write(d.Item.isPostponement); w.Write(d.Item.isPartialDriver); break;
+                    case Simulation.SimulationEventDetail.EarlyActual d:
+                        w.Write(d.Item.activityId); w.Write(d.Item.forecast); w.Write(d.Item.workingTimeDelta);
+                        w.Write(d.Item.isStart); w.Write(d.Item.forcedStart); w.Write(d.Item.hasImpact); break;
+                    case Simulation.SimulationEventDetail.Interval d:
+                        w.Write(d.Item.activityId); w.Write((byte)d.Item.status); w.Write((byte)d.Item.criticality.Tag);
+                        w.Write(d.Item.criticality is Simulation.Criticality.NearCritical near ? near.Item : 0); break;
+                }
+            });
+            w.Write(sim.firstGoEventIdx);
+            w.Write(sim.numGoEvents);
+            write(sim.scheduleRevisionEvents, e =>
+            {
+                w.Write(e.Item1);
+                write(e.Item2.revisions, r => { w.Write((byte)r.kind.Tag); w.Write(r.target); });
+                w.Write(e.Item2.targetFinish);
+            });
+            write(sim.syntheticActualStarts, e => { w.Write(e.activityId); w.Write(e.instant); });
+            write(sim.syntheticActualFinishes, e => { w.Write(e.activityId); w.Write(e.instant); });
+            foreach (int figure in new[] { sim.switchToSDAModeEventIdx, sim.switchToP6ModeEventIdx, sim.initialTargetFinish, sim.targetFinishAfterGo, sim.finalTargetFinish,
+                sim.totalNumRevisions, sim.revisionImpact, sim.maxProjectFinish, sim.maxActivityFloat })
+                w.Write(figure);
+            write(sim.consumptionIntervals, c => { w.Write(c.activityId); w.Write(c.start); w.Write(c.finish); });
+        }
+
+        /// <summary>A simulation as writeSimulation saved it, for diff.</summary>
+        internal static Simulation.DiffSimulation readSimulation(System.IO.BinaryReader r, Customization.CustomizedDiff diff)
+        {
+            T[] read<T>(Func<T> item) { var items = new T[r.ReadInt32()]; for (int i = 0; i < items.Length; i++) items[i] = item(); return items; }
+            var kinds = new[] { SyntheticEventKind.StructureChangedKind, SyntheticEventKind.CalendarEditedKind, SyntheticEventKind.CalendarReassignedKind,
+                SyntheticEventKind.ActivityTypeChangedKind, SyntheticEventKind.ConstraintChangedKind, SyntheticEventKind.ActualStartImproperlyChangedKind,
+                SyntheticEventKind.ActualFinishImproperlyChangedKind, SyntheticEventKind.ForecastDurationChangedKind, SyntheticEventKind.SuspendResumeChangedKind,
+                SyntheticEventKind.ActivityWbsNodeChangedKind, SyntheticEventKind.ActivityNameChangedKind, SyntheticEventKind.LagChangedKind };
+            var events = read(() =>
+            {
+                int instant = r.ReadInt32();
+                Simulation.SimulationEventDetail detail;
+                switch (r.ReadByte())
+                {
+                    case 0: detail = Simulation.SimulationEventDetail.NewScheduleRevised(r.ReadInt32()); break;
+                    case 1: detail = Simulation.SimulationEventDetail.NewSyntheticActualStart(new Types.ActivityStartedEvent(r.ReadInt32(), r.ReadInt32())); break;
+                    case 2: detail = Simulation.SimulationEventDetail.NewSyntheticActualFinish(new Types.ActivityFinishedEvent(r.ReadInt32(), r.ReadInt32())); break;
+                    case 3: detail = Simulation.SimulationEventDetail.NewDataDateAdvanced(r.ReadInt32()); break;
+                    case 4: detail = Simulation.SimulationEventDetail.SwitchToSDAMode; break;
+                    case 5: detail = Simulation.SimulationEventDetail.SwitchToP6Mode; break;
+                    case 6: detail = Simulation.SimulationEventDetail.NewStartJump(new Simulation.StartJump(r.ReadInt32(), r.ReadBoolean(), r.ReadBoolean())); break;
+                    case 7: detail = Simulation.SimulationEventDetail.NewFinishJump(new Simulation.FinishJump(r.ReadInt32(), r.ReadBoolean(), r.ReadBoolean())); break;
+                    case 8: detail = Simulation.SimulationEventDetail.NewEarlyActual(new Simulation.EarlyActual(r.ReadInt32(), r.ReadInt32(), r.ReadInt32(), r.ReadBoolean(), r.ReadBoolean(), r.ReadBoolean())); break;
+                    default:
+                        int activityId = r.ReadInt32();
+                        var status = (Simulation.IntervalStatus)r.ReadByte();
+                        int tag = r.ReadByte(), near = r.ReadInt32();
+                        detail = Simulation.SimulationEventDetail.NewInterval(new Simulation.ActivityInterval(activityId, status,
+                            tag == 0 ? Simulation.Criticality.Critical : tag == 1 ? Simulation.Criticality.NewNearCritical(near) : Simulation.Criticality.NonCritical));
+                        break;
+                }
+                return new Simulation.SimulationEvent(instant, detail);
+            });
+            int firstGo = r.ReadInt32(), numGo = r.ReadInt32();
+            var batches = read(() => (r.ReadInt32(), new Simulation.ScheduleRevisionBatch(read(() => new AnnotatedSyntheticEvent(kinds[r.ReadByte()], r.ReadInt32())), r.ReadInt32())));
+            var starts = read(() => new Types.ActivityStartedEvent(r.ReadInt32(), r.ReadInt32()));
+            var finishes = read(() => new Types.ActivityFinishedEvent(r.ReadInt32(), r.ReadInt32()));
+            var figures = Enumerable.Range(0, 9).Select(_ => r.ReadInt32()).ToArray();
+            var intervals = read(() => new Simulation.DurationConsumptionInterval(r.ReadInt32(), r.ReadInt32(), r.ReadInt32()));
+            return new Simulation.DiffSimulation(diff, new UtilFs.Collections.TypedIndexArray<Simulation.SimulationEvent>(events), firstGo, numGo, batches, starts, finishes,
+                figures[0], figures[1], figures[2], figures[3], figures[4], figures[5], figures[6], figures[7], figures[8], intervals);
+        }
     }
 }

@@ -213,5 +213,48 @@ namespace Da
             var latest = loaded.bza.rawArrayUnsafe[loaded.bza.rawArrayUnsafe.Length - 1];
             return new CustomizedDataset(analyzed, new TypedIndexArray<CustomizedDiff>(diffs), loaded.bzb[loaded.bzb.Length - 1], loaded.bza, latest.das.SchedulingOptions, analyzed.bzf);
         }
+
+        /// <summary>The stages of an analysis, in order (CalculationProgress.StageName); a reanalysis runs the last two.</summary>
+        internal static readonly string[] analysisStages = { "Analyzing the schedule structure", "Preparing the revisions", "Simulating the revisions", "Building the timeline" };
+
+        /// <summary>The near-critical maximum (minutes) a dataset is first simulated with: a week of 8-hour days.</summary>
+        internal const int defaultNearCriticalMax = 5 * 8 * 60;
+
+        static void reportStage(IProgress<CalculationProgress> progress, int stage, int percent) =>
+            progress?.Report(new CalculationProgress(stage + 1, analysisStages.Length, analysisStages[stage], percent));
+
+        /// <summary>The partitioned dataset of a simulated one: its timeline by the scheme.</summary>
+        public static PartitionedDataset partitionDataset(SimulatedDataset simulated, TimelinePartitionScheme scheme) =>
+            new PartitionedDataset(simulated, simulated.bzs, simulated.bzt, simulated.bzu, simulated.bzu.bzc, TimelineModule.create(simulated, scheme));
+
+        /// <summary>
+        /// The analysis of a loaded dataset: structure analysis, customization, then simulateAndPartition; each stage is
+        /// reported to progress, and a cancelled token ends it with an OperationCanceledException between stages (and within
+        /// the simulation).
+        /// </summary>
+        public static PartitionedDataset analyzeDataset(global::Types.ApplicationContext appCtx, System.Threading.CancellationToken token, ScheduleInputsOutputsCache cache,
+            Simulation.SimulationParameters simParams, CacheMode cacheMode, TimelinePartitionScheme scheme, IProgress<CalculationProgress> progress, LoadedDataset loaded)
+        {
+            reportStage(progress, 0, 0);
+            var analyzed = analyzeStructure(loaded);
+            token.ThrowIfCancellationRequested();
+            reportStage(progress, 1, 0);
+            var customized = customizeDataset(analyzed);
+            token.ThrowIfCancellationRequested();
+            return simulateAndPartition(appCtx, token, cache, simParams, cacheMode, scheme, progress, customized);
+        }
+
+        /// <summary>The last stages of an analysis, which a reanalysis (another target or near-critical maximum) runs alone: the simulation and the timeline.</summary>
+        public static PartitionedDataset simulateAndPartition(global::Types.ApplicationContext appCtx, System.Threading.CancellationToken token, ScheduleInputsOutputsCache cache,
+            Simulation.SimulationParameters simParams, CacheMode cacheMode, TimelinePartitionScheme scheme, IProgress<CalculationProgress> progress, CustomizedDataset customized)
+        {
+            reportStage(progress, 2, 0);
+            var simulated = simulateDataset(appCtx, token, cache, simParams.target, simParams.nearCriticalMax, cacheMode, FuncConvert.FromAction<int>(percent => reportStage(progress, 2, percent)), customized);
+            token.ThrowIfCancellationRequested();
+            reportStage(progress, 3, 0);
+            var partitioned = partitionDataset(simulated, scheme);
+            reportStage(progress, 3, 100);
+            return partitioned;
+        }
     }
 }

@@ -95,7 +95,7 @@ namespace Da {
       Serilog.Log.Verbose("read cached simulations in {ms} ms", dbRead.contents);
       reportPercent.Invoke(99);
       if (!cacheMode.IsDisabled) {
-        Database.cacheSimulationsIfNeeded(appCtx.database, dataset.forTimeline.bzc.byz, simParams, diffSims.rawArrayUnsafe);
+        Database.cacheSimulationsIfNeeded(appCtx.database, dataset.forTimeline.bzc, simParams, diffSims.rawArrayUnsafe);
       }
       reportPercent.Invoke(100);
       return new SimulatedDataset(dataset, dataset.projectInfoSynthetic, dataset.scheduleOptions, dataset.forTimeline, simParams, diffSims, stopwatch.Elapsed);

@@ -199,7 +199,7 @@ public static partial class Program
 
         internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
         {
-            throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (fi: reanalysis for a backward-pass target)");
+            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(newTarget, dataset.bum.bzy.bzv.nearCriticalMax), progress);
         }
     }
 
@@ -387,7 +387,7 @@ public static partial class Program
 
         internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
         {
-            throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (fr: reanalysis for a near-critical maximum)");
+            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(dataset.bum.bzy.bzv.target, nearCriticalMaxMinutes), progress);
         }
     }
 

@@ -11,7 +11,6 @@ namespace Da
 {
     public static partial class Program
     {
-        const string Issue9 = "issue 9: Desktop program: analyze a dataset";
         const string Issue10 = "issue 10: Desktop program: timeline, revision sorting, report, annotation pages";
         const string Issue11 = "issue 11: Desktop program: network and Gantt views, near-critical, target activity, WBS tree, find";
 
@@ -27,10 +26,6 @@ namespace Da
             internal bl(CancellationSessionManager manager) { this.manager = manager; }
             public override Unit Invoke(Unit unitVar) { ash(manager, null); return null; }
         }
-
-        /// <summary>DatasetInitialized: builds the DatasetModel from the analysed dataset and selects a timeline node.</summary>
-        internal static Tuple<Model, Cmd> applyProcessedDataset(Msg msg, Model model, Unit unitVar) =>
-            throw new NotImplementedException(Issue9 + " (applyProcessedDataset)");
 
         /// <summary>ApplySelection's step for a given selection: the list box, the selected node pointer and its details.</summary>
         internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar) =>

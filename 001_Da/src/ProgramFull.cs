@@ -91,7 +91,7 @@ namespace Da {
         this.partitioned = partitioned;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        throw new System.NotImplementedException("issue 9: Desktop program: analyze a dataset (fz: ReanalysisCompletedAfterTargetChanged)");
+        return Program.applyReanalysis(model, dataset, partitioned);
       }
     }
 
@@ -107,7 +107,7 @@ namespace Da {
         this.partitioned = partitioned;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        throw new System.NotImplementedException("issue 9: Desktop program: analyze a dataset (ga: ReanalysisCompletedAfterNearCriticalEdit)");
+        return Program.applyReanalysis(model, dataset, partitioned);
       }
     }
 

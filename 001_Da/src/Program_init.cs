@@ -617,7 +617,9 @@ namespace Da
 
             internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
             {
-                throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (DatasetPartitioning: the runner)");
+                return runCancellable(model.cancellationSessionManager, token => DelayCalculation.analyzeDataset(appCtx, token, inputsOutputsCache,
+                    new Simulation.SimulationParameters(Drarotro.Scheduling.Engine.BackwardPassTarget.ProjectFinish, DelayCalculation.defaultNearCriticalMax),
+                    DelayCalculation.CacheMode.Enabled, defaultPartitionScheme, progress, loadedDataset));
             }
         }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Da.Shared;
 using Microsoft.FSharp.Core;
@@ -939,6 +940,98 @@ namespace Da
         /// <summary>Reorders the revision rows of a kind in the timeline list by the sort keys.</summary>
         public static Unit sortRevisionKind(Controls.SuperListBoxController listBox, SyntheticEventKind kind, RevisionSortKeys keys, Timeline timeline) =>
             throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (sortRevisionKind)");
+
+        /// <summary>
+        /// The timeline of a simulated dataset (the partitioning of the analysis). Per period, under its root: the data-date
+        /// instant, the progress phase as progress intervals that tile [older data date, newer data date], cut at the engine
+        /// events the scheme shows (OneRow none; TwoRow the start and finish jumps and early actuals; ThreeRow every go event
+        /// with a tag of 5 and up), each shown event's node at its instant between them, then a schedule-revised event per
+        /// revision batch at the newer data date, holding a group per kind of its revisions, each holding its revisions.
+        /// Ids run depth first in that order; a progress interval's aph is its first go event at or after its start.
+        /// maxPushPullSize is the largest move of the target finish over a period's progress phase or one batch.
+        /// </summary>
+        public static Timeline create(DelayCalculation.SimulatedDataset simulated, TimelinePartitionScheme scheme)
+        {
+            var nodes = new List<TimelineNode>();
+            var roots = new List<TimelineNode>();
+            var periods = new List<TimelineEventNodes>();
+            int maxPushPull = 0;
+            var sims = simulated.bzw.rawArrayUnsafe;
+            for (int p = 0; p < sims.Length; p++)
+            {
+                var sim = sims[p];
+                var events = sim.events.rawArrayUnsafe;
+                int d0 = sim.diff.csf.dau, d1 = sim.diff.cse.dau, firstGo = sim.firstGoEventIdx, endGo = firstGo + sim.numGoEvents;
+                int rootId = nodes.Count;
+                nodes.Add(null);
+                var top = new List<TimelineNode>();
+                TimelineNode add(TimelineNodeType type, int start, int finish, int parent, Func<int, TimelineNode[]> children)
+                {
+                    int id = nodes.Count;
+                    nodes.Add(null);
+                    var node = new TimelineNode(id, type, p, start, finish, FSharpValueOption<int>.NewValueSome(parent), children(id));
+                    nodes[id] = node;
+                    return node;
+                }
+                TimelineNode[] none(int id) => System.Array.Empty<TimelineNode>();
+                int firstAtOrAfter(int instant)
+                {
+                    int i = firstGo;
+                    while (i < endGo && events[i].cqs < instant) i++;
+                    return i;
+                }
+                void progress(int start, int finish) =>
+                    top.Add(add(TimelineNodeType.NewProgressInterval(new ProgressIntervalProps(new SimulationEventPartition(start, finish, firstAtOrAfter(start)))), start, finish, rootId, none));
+                top.Add(add(TimelineNodeType.NewTimelineInstant(new TimelineInstantProps(d0)), d0, d0, rootId, none));
+                bool shows(int tag) => scheme.IsThreeRow ? tag >= 5 : scheme.IsTwoRow && tag >= 6 && tag <= 8;
+                var shown = Enumerable.Range(firstGo, endGo - firstGo).Where(i => shows(events[i].cqt.Tag)).ToArray();
+                int cut = d0;
+                foreach (int i in shown)
+                {
+                    int at = Math.Min(Math.Max(events[i].cqs, d0), d1);
+                    if (at > cut) { progress(cut, at); cut = at; }
+                    top.Add(add(TimelineNodeType.NewEngineEvent(new EngineEventProps(new SimulationEventPartition(at, at, i))), at, at, rootId, none));
+                }
+                if (cut < d1 || !top.Any(n => n.arg.IsProgressInterval)) progress(cut, d1);
+                int targetFinish = sim.targetFinishAfterGo;
+                maxPushPull = Math.Max(maxPushPull, Math.Abs(sim.targetFinishAfterGo - sim.initialTargetFinish));
+                for (int b = 0; b < sim.scheduleRevisionEvents.Length; b++)
+                {
+                    var (eventIdx, batch) = sim.scheduleRevisionEvents[b];
+                    maxPushPull = Math.Max(maxPushPull, Math.Abs(batch.targetFinish - targetFinish));
+                    targetFinish = batch.targetFinish;
+                    int batchId = b;
+                    top.Add(add(TimelineNodeType.NewScheduleRevisedEvent(new ScheduleRevisedEventProps(b, new SimulationEventPartition(d1, d1, eventIdx))), d1, d1, rootId,
+                        revisedId => batch.revisions.GroupBy(r => r.kind.Tag).OrderBy(g => g.Key).Select(g =>
+                            add(TimelineNodeType.NewScheduleRevisionGroup(new ScheduleRevisionGroupProps(g.First().kind, batchId)), d1, d1, revisedId,
+                                groupId => g.Select(r => add(TimelineNodeType.NewScheduleRevision(new ScheduleRevisionProps(r, batchId)), d1, d1, groupId, none)).ToArray())).ToArray()));
+                }
+                var children = top.ToArray();
+                nodes[rootId] = new TimelineNode(rootId, TimelineNodeType.PeriodRoot, p, d0, d1, FSharpValueOption<int>.ValueNone, children);
+                roots.Add(nodes[rootId]);
+                periods.Add(new TimelineEventNodes(new TypedIndexArray<TimelineNode>(children), children.Where(n => n.arg.IsTimelineInstant).ToArray(),
+                    children.Where(n => n.arg.IsProgressInterval).ToArray(), children.Where(n => n.arg.IsScheduleRevisedEvent).ToArray(), children.Where(n => n.arg.IsEngineEvent).ToArray()));
+            }
+            return new Timeline(new TypedIndexArray<TimelineNode>(nodes.ToArray()), new TypedIndexArray<TimelineNode>(roots.ToArray()),
+                new TypedIndexArray<TimelineEventNodes>(periods.ToArray()), maxPushPull, scheme);
+        }
+
+        /// <summary>
+        /// The simulation point a selected timeline point stands for: in the progress phase (a period root, an instant, a
+        /// progress interval), the events before the go phase and the go events up to the selected instant; at an engine
+        /// event, the events up to it; at a revised event (or a group or revision under it), the events up to its batch.
+        /// </summary>
+        public static TimelineEventPtr toEventPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineNodePtr ptr)
+        {
+            var node = ptr.Node;
+            var sim = diffSims.rawArrayUnsafe[node.periodId];
+            var batchId = tryGetBatchId(node);
+            if (batchId.IsSome) return new TimelineEventPtr(node.periodId, sim.scheduleRevisionEvents[batchId.Item].Item1 + 1);
+            if (node.arg is TimelineNodeType.EngineEvent engine) return new TimelineEventPtr(node.periodId, engine.item.aqw.aph + 1);
+            int i = sim.firstGoEventIdx, endGo = sim.firstGoEventIdx + sim.numGoEvents;
+            while (i < endGo && sim.events.rawArrayUnsafe[i].cqs <= ptr.arr) i++;
+            return new TimelineEventPtr(node.periodId, i);
+        }
 
         /// <summary>
         /// The point of the diff's simulation that a timeline event pointer stands for: its first eventIdx events played
