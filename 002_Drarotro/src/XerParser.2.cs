@@ -519,12 +519,20 @@ namespace Drarotro
                 foreach (XerTable row in resources.RowsWhere(row => activityIds.TryGet(parseId(row["task_id"])).Tag != 0)) resourceCounts[activityIds[parseId(row["task_id"])]]++;
             }
 
-            return new Schedule(projectInfo, new ScheduleStatistics(n, numRelationships), new TypedIndexArray<Activity>(activities.ToArray()),
+            var parsed = new Schedule(projectInfo, new ScheduleStatistics(n, numRelationships), new TypedIndexArray<Activity>(activities.ToArray()),
                 new TypedIndexArray<ActivityCalculatedFields>(calculatedFields.ToArray()), new TypedIndexArray<int>(resourceCounts),
                 new TypedIndexArray<Relationship[]>(predecessors.Select(l => l.ToArray()).ToArray()), new TypedIndexArray<Relationship[]>(successors.Select(l => l.ToArray()).ToArray()),
                 externalPredecessors, externalSuccessors, new TypedIndexArray<Calendar>(calendars), new TypedIndexArray<WbsNode>(wbsNodes.ToArray()), wbsRootNodeId,
                 new TypedIndexArray<ActivityCode>(codes.Select((c, id) => new ActivityCode(id, c.seqNum, c.name, new TypedIndexArray<ActivityCodeValue>(c.values.ToArray()))).ToArray()),
                 new TypedIndexArray<TypedIndexArray<int>>(assignments.Select(a => new TypedIndexArray<int>(a)).ToArray()), schedulingOptions);
+            calendarModes.AddOrUpdate(parsed, options.CalendarMode);
+            return parsed;
         }
+
+        /// <summary>The calendar mode each schedule was read in (Basic and Full look alike when a file has no exceptions).</summary>
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Schedule, CalendarMode> calendarModes = new System.Runtime.CompilerServices.ConditionalWeakTable<Schedule, CalendarMode>();
+
+        /// <summary>Whether this parser read the schedule with full calendar data, exceptions included, as a calculation needs.</summary>
+        internal static bool wasReadWithFullCalendarData(Schedule schedule) => calendarModes.TryGetValue(schedule, out CalendarMode mode) && mode.IsFullCalendarData;
     }
 }

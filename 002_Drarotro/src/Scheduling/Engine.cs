@@ -822,7 +822,7 @@ public static partial class Engine
                 relTotalFloats.rawArrayUnsafe[relId] = totalFloat;
                 // Driving float adds the successor's own float to this link's free float. Example:
                 // successor float 60 plus free float 30 gives 90.
-                relDrivingFloats.rawArrayUnsafe[relId] = succFloat + freeFloat;
+                relDrivingFloats.rawArrayUnsafe[relId] = succFloat == int.MaxValue ? int.MaxValue : succFloat + freeFloat;
             }
 
             relPosition++;
@@ -1073,7 +1073,7 @@ public static partial class Engine
                 }
 
                 relTotalFloats.rawArrayUnsafe[relId] = totalFloat;
-                relDrivingFloats.rawArrayUnsafe[relId] = succFloat + freeFloat;
+                relDrivingFloats.rawArrayUnsafe[relId] = succFloat == int.MaxValue ? int.MaxValue : succFloat + freeFloat;
             }
 
             relPosition++;
