@@ -87,7 +87,7 @@ namespace Da {
         }
         (var inputs, var outputs, var wbsOutputs, var cacheReleaser) = inputsCache.checkOutInputsAndOutputs(dataset, diff, target);
         using (cacheReleaser) {
-          return Vers.simulate<UnifiedCalendarVersion>(diff.csl.ToString()!, inputs, wbsOutputs, outputs, simParams, reportDiffFraction);
+          return Vers.simulate<UnifiedCalendarVersion>(diff, inputs, wbsOutputs, outputs, simParams, reportDiffFraction);
         }
       }).ToArray());
       Serilog.Log.Verbose("read cached simulations in {ms} ms", dbRead.contents);

@@ -18,7 +18,10 @@ namespace Da
         internal static int hash<T>(IEqualityComparer comp, T x) => LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<T>(comp, x);
         internal static int comb(int acc, int h) => -1640531527 + (h + ((acc << 6) + (acc >> 2)));
 
-        /// <summary>Whether an activity's progress interval is in progress, stalled or suspended (compared with ==, so an enum).</summary>
+        /// <summary>
+        /// Whether an activity's progress interval is in progress (consuming remaining duration), stalled (started, no
+        /// duration left, not finished) or suspended (compared with ==, so an enum).
+        /// </summary>
         public enum IntervalStatus
         {
             InProgress = 0,
@@ -26,7 +29,10 @@ namespace Da
             Suspended = 2
         }
 
-        /// <summary>An activity's start moved later (postponed) or earlier during the simulation.</summary>
+        /// <summary>
+        /// The data date reached an activity's forecast start and it did not start: isPostponement, it starts later in the
+        /// period; isPartialDriver, it drove the target then (see Vers).
+        /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class StartJump : IEquatable<StartJump>, IStructuralEquatable, IComparable<StartJump>, IComparable, IStructuralComparable
@@ -63,7 +69,10 @@ namespace Da
             public override bool Equals(object obj) => Equals(obj as StartJump);
         }
 
-        /// <summary>An activity's finish moved later (postponed) or earlier during the simulation.</summary>
+        /// <summary>
+        /// The data date reached an activity's forecast finish and it did not finish: isPostponement, it finishes later in
+        /// the period; isPartialDriver, it drove the target then (see Vers).
+        /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class FinishJump : IEquatable<FinishJump>, IStructuralEquatable, IComparable<FinishJump>, IComparable, IStructuralComparable
@@ -102,7 +111,7 @@ namespace Da
 
         /// <summary>
         /// An actual start or finish that came before its forecast: the forecast instant, the working time between, whether it
-        /// is a start, whether the start was forced, and whether it moved anything.
+        /// is a start, whether the start was forced (ahead of its logic or constraint), and whether it moved the target finish.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -220,7 +229,7 @@ namespace Da
             public override bool Equals(object obj) => Equals(obj as Criticality);
         }
 
-        /// <summary>An activity entered a progress interval with this status and criticality.</summary>
+        /// <summary>An activity entered a progress interval with this status and criticality (from its total finish float).</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class ActivityInterval : IEquatable<ActivityInterval>, IStructuralEquatable, IComparable<ActivityInterval>, IComparable, IStructuralComparable
@@ -259,7 +268,7 @@ namespace Da
             public override bool Equals(object obj) => Equals(obj as ActivityInterval);
         }
 
-        /// <summary>An interval [start, finish) in which an activity consumed remaining duration.</summary>
+        /// <summary>An interval [start, finish) in which an activity consumed remaining duration at its calendar's working rate.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class DurationConsumptionInterval : IEquatable<DurationConsumptionInterval>, IStructuralEquatable, IComparable<DurationConsumptionInterval>, IComparable, IStructuralComparable
@@ -575,13 +584,28 @@ namespace Da
 
         internal sealed partial class akd
         {
-            /// <summary>Whether two events of two simulations are equivalent, looking up sim 1's payloads by activity id.</summary>
-            public override bool Invoke(Tuple<SimulationEvent, SimulationEvent> tupledArg) =>
-                throw new NotImplementedException("issue 9: analyze a dataset");
+            /// <summary>
+            /// Whether two events of two simulations are equivalent: both comparable (IsComparableEvent) and of one case; a
+            /// jump, early actual or interval of the same activity whose payload in sim 1 (looked up by its activity id)
+            /// matches the second event's; any other case by structural equality.
+            /// </summary>
+            public override bool Invoke(Tuple<SimulationEvent, SimulationEvent> tupledArg)
+            {
+                var (detail1, detail2) = (tupledArg.Item1.cqt, tupledArg.Item2.cqt);
+                if (!IsComparableEvent.Instance.Invoke(tupledArg.Item1) || !IsComparableEvent.Instance.Invoke(tupledArg.Item2) || detail1.Tag != detail2.Tag) { return false; }
+                switch (detail2)
+                {
+                    case SimulationEventDetail.StartJump j: return j.Item.activityId == ((SimulationEventDetail.StartJump)detail1).Item.activityId && new StartJumpMatches(startJumps1ByActId).Invoke(j.Item);
+                    case SimulationEventDetail.FinishJump j: return j.Item.activityId == ((SimulationEventDetail.FinishJump)detail1).Item.activityId && new FinishJumpMatches(finishJumps1ByActId).Invoke(j.Item);
+                    case SimulationEventDetail.EarlyActual a: return a.Item.activityId == ((SimulationEventDetail.EarlyActual)detail1).Item.activityId && new EarlyActualMatches(actuals1ByActId).Invoke(a.Item);
+                    case SimulationEventDetail.Interval i: return i.Item.activityId == ((SimulationEventDetail.Interval)detail1).Item.activityId && new IntervalMatches(intervals1ByActId).Invoke(i.Item);
+                    default: return detail1.Equals(detail2);
+                }
+            }
         }
 
         /// <summary>Replays ptr.csa's events up to ptr onto inputs (set to the diff's start), as the simulation produced them.</summary>
         public static void playBackSimulation(Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule, TypedIndexArray<Types.ScheduleSnapshot> snapshots, TypedIndexArray<ScheduleStructure.alc> structures, SimulationPtr ptr, ScheduleInputs<Types.UnifiedCalendarVersion> inputs) =>
-            throw new NotImplementedException("issue 9: analyze a dataset");
+            Vers.playBack(ptr, inputs);
     }
 }
