@@ -136,6 +136,10 @@ namespace Da
             new Annotations.NetworkViewState(false, ColorsMode.NoColors, LabelsMode.ActivityIds, false, partitioned.bzy.bzv.nearCriticalMax, partitioned.bzy.bzv.nearCriticalMax,
                 new Annotations.AnnotationState(false, false, new[] { AnnotationPage.empty }, 0, new Dictionary<int, int>()), new Controls.NetworkControl(), new(), new());
 
+        /// <summary>The network state with another near-critical maximum, the threshold kept within it. Names the WPF control.</summary>
+        internal static Annotations.NetworkViewState withNearCriticalMax(Annotations.NetworkViewState n, int max) =>
+            new Annotations.NetworkViewState(n.bsi, n.bsj, n.bsk, n.bsl, Math.Min(n.bsm, max), max, n.bso, n.bsp, n.bsq, n.bsr);
+
         /// <summary>
         /// DatasetInitialized: the DatasetModel of the analysed dataset (new network and Gantt controls), the progress
         /// display off, the network screen enabled when a revision's network is drawn, and the first node of the first
@@ -166,8 +170,7 @@ namespace Da
             var simParams = partitioned.bzy.bzv;
             var selected = getCorrespondingNodeInNewTimeline(dataset, partitioned);
             var settings = new Annotations.SimulationSettings(simParams.target, dataset.buk.bue, false, simParams.nearCriticalMax / 60.0);
-            var n = dataset.buq;
-            var network = n == null ? null : new Annotations.NetworkViewState(n.bsi, n.bsj, n.bsk, n.bsl, Math.Min(n.bsm, simParams.nearCriticalMax), simParams.nearCriticalMax, n.bso, n.bsp, n.bsq, n.bsr);
+            var network = dataset.buq == null ? null : withNearCriticalMax(dataset.buq, simParams.nearCriticalMax);
             var timeline = new Annotations.TimelineState(selected, dataset.bun.btr, dataset.bun.bts, dataset.bun.btt, dataset.bun.btu);
             var updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, settings, dataset.bul, partitioned, timeline, dataset.buo, dataset.bup, network, dataset.bur, dataset.bus, dataset.but);
             return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated),

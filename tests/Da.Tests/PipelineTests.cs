@@ -1,0 +1,165 @@
+using Da;
+using Da.Shared;
+using Drarotro.Scheduling;
+using Microsoft.FSharp.Core;
+using static Da.DelayCalculation;
+
+/// <summary>
+/// The analysis of rev1-3 as Program runs it: the timeline of its periods (period 0: data dates 480 -> 3360; period 1:
+/// 3360 -> 4800 with rev3's three revisions), the simulation cache, cancelling, and reanalyses.
+/// </summary>
+public class PipelineTests
+{
+    static readonly Simulation.SimulationParameters ProjectFinish = new(Engine.BackwardPassTarget.ProjectFinish, defaultNearCriticalMax);
+
+    static PartitionedDataset Analyze(TestApp app, ScheduleInputsOutputsCache cache, CacheMode mode = null, TimelinePartitionScheme scheme = null) =>
+        analyzeDataset(app.Context, CancellationToken.None, cache, ProjectFinish, mode ?? CacheMode.Enabled, scheme ?? TimelinePartitionScheme.OneRow, null, Revisions.Load());
+
+    static string Describe(TimelineNode n) => n.arg switch
+    {
+        TimelineNodeType.TimelineInstant i => $"instant {i.Item.aqd}",
+        TimelineNodeType.ProgressInterval p => $"progress {p.Item.aqk.apf}-{p.Item.aqk.apg}",
+        TimelineNodeType.ScheduleRevisedEvent r => $"revised {r.Item.aqo} at {r.Item.aqr.apf}",
+        TimelineNodeType.ScheduleRevisionGroup g => $"group {g.Item.ara}",
+        TimelineNodeType.ScheduleRevision r => $"revision {r.Item.ard.kind} {r.Item.ard.target}",
+        TimelineNodeType.EngineEvent e => $"engine {e.Item.aqw.aph} at {e.Item.aqw.apf}",
+        _ => $"period {n.periodId} {n.startInstant}-{n.finishInstant}",
+    };
+
+    static IEnumerable<string> DepthFirst(TimelineNode n) => new[] { Describe(n) }.Concat(n.children.SelectMany(DepthFirst));
+
+    [Fact]
+    public void TheTimelineHasPerPeriodItsDataDateProgressAndRevisionBatches()
+    {
+        using var app = new TestApp();
+        var timeline = Analyze(app, new ScheduleInputsOutputsCache()).cad;
+        Assert.Equal(new[]
+        {
+            "period 0 480-3360", "instant 480", "progress 480-3360",
+            "period 1 3360-4800", "instant 3360", "progress 3360-4800",
+            "revised 0 at 4800", "group StructureChangedKind", "revision StructureChangedKind 2",
+            "revised 1 at 4800", "group ConstraintChangedKind", "revision ConstraintChangedKind 3",
+            "revised 2 at 4800", "group ForecastDurationChangedKind", "revision ForecastDurationChangedKind 2",
+        }, timeline.periodRoots.SelectMany(DepthFirst));
+        Assert.Equal(timeline.periodRoots.SelectMany(DepthFirst), timeline.nodes.Select(Describe));
+        Assert.All(timeline.nodes.rawArrayUnsafe.Select((n, i) => (n, i)), x => Assert.Equal(x.i, x.n.arf));
+        Assert.Equal(new[] { 2, 2 }, timeline.timelineEventNodesByPeriod.Select(p => p.ark.rawArrayUnsafe.Length - p.arn.Length));
+        // Period 1's progress moved the target finish by none; the constraint batch by 4500 minutes (rev3's MEOA Jan 11 16:00).
+        Assert.Equal(4500, timeline.maxPushPullSize);
+    }
+
+    [Fact]
+    public void TwoRowsCutTheProgressAtTheJumpsAndEarlyActualsIntoIntervalsThatTileEachPeriod()
+    {
+        using var app = new TestApp();
+        var partitioned = Analyze(app, new ScheduleInputsOutputsCache(), scheme: TimelinePartitionScheme.TwoRow);
+        var sims = partitioned.bzy.bzw.rawArrayUnsafe;
+        foreach (var period in partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe.Select((nodes, p) => (nodes, p)))
+        {
+            var progress = period.nodes.arm;
+            Assert.Equal(sims[period.p].diff.csf.dau, progress[0].startInstant);
+            Assert.Equal(sims[period.p].diff.cse.dau, progress[^1].finishInstant);
+            Assert.All(progress.Zip(progress.Skip(1)), pair => Assert.Equal(pair.First.finishInstant, pair.Second.startInstant));
+            var events = period.nodes.aro.Select(n => sims[period.p].events.rawArrayUnsafe[((TimelineNodeType.EngineEvent)n.arg).Item.aqw.aph]).ToArray();
+            Assert.All(events, e => Assert.InRange(e.cqt.Tag, 6, 8));
+            Assert.Equal(period.nodes.aro.Select(n => n.startInstant), events.Select(e => e.cqs));
+        }
+        Assert.NotEmpty(partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[0].aro);
+    }
+
+    [Fact]
+    public void TheSecondRunIsACacheHitUnlessTheCacheIsDisabled()
+    {
+        using var app = new TestApp();
+        var first = Analyze(app, new ScheduleInputsOutputsCache());
+        Assert.Equal(2, Directory.GetFiles(app.Context.database.savedSimDirectory).Length);
+        // A hit checks nothing out of the schedule cache: no diff is simulated again.
+        var cache = new ScheduleInputsOutputsCache();
+        var second = Analyze(app, cache);
+        Assert.Empty(cache.inputsCache);
+        Assert.All(first.bzy.bzw.Zip(second.bzy.bzw, second.bzy.bzr.diffs), read =>
+        {
+            Assert.Equal(read.First.events, read.Second.events);
+            Assert.Equal((read.First.finalTargetFinish, read.First.scheduleRevisionEvents.Length), (read.Second.finalTargetFinish, read.Second.scheduleRevisionEvents.Length));
+            Assert.Same(read.Third, read.Second.diff);
+        });
+        cache = new ScheduleInputsOutputsCache();
+        Analyze(app, cache, CacheMode.Disabled);
+        Assert.Equal(2, cache.inputsCache.Count);
+    }
+
+    sealed class Inline : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback d, object state) => d(state);
+    }
+
+    [Fact]
+    public void ACancelledRunEndsCanceledAndAsksForThePreviousTitle()
+    {
+        using var app = new TestApp();
+        var model = Program.init(app.Context).Item1;
+        var stages = new List<int>();
+        SynchronizationContext.SetSynchronizationContext(new Inline());
+        var progress = new Progress<CalculationProgress>(p =>
+        {
+            stages.Add(p.StageNum);
+            if (p.StageNum == 2) model.cancellationSessionManager.TryCancelCurrentSession();
+        });
+        SynchronizationContext.SetSynchronizationContext(null);
+        var result = new Program.DatasetPartitioning(app.Context, model, Revisions.Load(), Guid.NewGuid(), new ScheduleInputsOutputsCache(), progress).Invoke();
+        Assert.True(result.IsCanceled);
+        Assert.Equal(new[] { 1, 2 }, stages);
+        Assert.False(model.cancellationSessionManager.IsSessionActive);
+        var msg = new Program.DatasetPartitionedMsg(model, null, "Tower", Guid.Empty, null).Invoke(result);
+        Assert.Equal(Program.RestorationStep.NewRestorePrevTitle(model.title), Assert.IsType<Program.Msg.CancelDatasetProcessing>(msg).Item);
+    }
+
+    /// <summary>An analysed rev1-3 as DatasetInitialized leaves it (no network or Gantt state: they name WPF controls), rev3's constraint batch selected.</summary>
+    static (Program.Model, Annotations.DatasetModel) Analyzed(TestApp app)
+    {
+        var model = Program.init(app.Context).Item1;
+        var cache = new ScheduleInputsOutputsCache();
+        var partitioned = ((Types.Cancellable<PartitionedDataset>.Complete)new Program.DatasetPartitioning(app.Context, model, Revisions.Load(), Guid.NewGuid(), cache,
+            new Progress<CalculationProgress>()).Invoke()).Item;
+        var d = Program.newDatasetModel(Guid.NewGuid(), "Tower", cache, partitioned, null, null);
+        var selected = TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 1, partitioned.cad).Value;
+        var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(partitioned.cad, selected.arf, 4800)), d.bun.btr, d.bun.bts, d.bun.btt, d.bun.btu);
+        return (model, new Annotations.DatasetModel(d.bui, d.buj, d.buk, d.bul, d.bum, timeline, d.buo, d.bup, d.buq, d.bur, d.bus, d.but));
+    }
+
+    [Fact]
+    public void AReanalysisForATargetActivityTakesItsFinishAsTheTargetFinishAndKeepsTheSelection()
+    {
+        using var app = new TestApp();
+        var (model, dataset) = Analyzed(app);
+        Assert.Equal(5280, dataset.bum.bzy.bzw.rawArrayUnsafe[0].initialTargetFinish);
+        var design = Engine.BackwardPassTarget.NewActivity(1);
+        var result = new Program.fi(app.Context, model, dataset, design, new Progress<CalculationProgress>()).Invoke();
+        var partitioned = ((Types.Cancellable<PartitionedDataset>.Complete)result).Item;
+        var updated = new Program.fz(app.Context, model, partitioned).Invoke(dataset).Item1.dataset.Value;
+        Assert.Same(partitioned, updated.bum);
+        Assert.Equal((design, defaultNearCriticalMax), (updated.bum.bzy.bzv.target, updated.bum.bzy.bzv.nearCriticalMax));
+        Assert.Equal(design, updated.buk.bud);
+        // Design's early finish at rev1 (16:00 on the 5th), and its actual finish (12:00 on the 5th) from rev2 on.
+        Assert.Equal(new[] { 2400, 2160 }, partitioned.bzy.bzw.Select(s => s.initialTargetFinish));
+        var selected = updated.bun.btq.Value;
+        Assert.Same(partitioned.cad, selected.timeline);
+        Assert.Equal((1, 4800), (TimelineModule.tryGetBatchId(selected.Node).Value, selected.arr));
+    }
+
+    [Fact]
+    public void AReanalysisForANearCriticalMaximumRatesDesignsFloatAgainstIt()
+    {
+        using var app = new TestApp();
+        var (model, dataset) = Analyzed(app);
+        Simulation.Criticality designInProgress(PartitionedDataset p) => p.bzy.bzw.rawArrayUnsafe[0].events.Select(e => e.cqt)
+            .OfType<Simulation.SimulationEventDetail.Interval>().First(i => i.Item.activityId == 1).Item.criticality;
+        // Design has 16h (960 minutes) of float at rev1.
+        Assert.Equal(Simulation.Criticality.NewNearCritical(960), designInProgress(dataset.bum));
+        var result = new Program.fr(app.Context, model, dataset, 480, new Progress<CalculationProgress>()).Invoke();
+        var updated = new Program.ga(app.Context, model, ((Types.Cancellable<PartitionedDataset>.Complete)result).Item).Invoke(dataset).Item1.dataset.Value;
+        Assert.Equal((480, 8.0), (updated.bum.bzy.bzv.nearCriticalMax, updated.buk.buh));
+        Assert.Equal(Engine.BackwardPassTarget.ProjectFinish, updated.bum.bzy.bzv.target);
+        Assert.Equal(Simulation.Criticality.NonCritical, designInProgress(updated.bum));
+    }
+}
