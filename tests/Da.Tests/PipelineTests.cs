@@ -88,6 +88,32 @@ public class PipelineTests
         Assert.Equal(2, cache.inputsCache.Count);
     }
 
+    [Fact]
+    public void ATimelinePointChecksOutItsDiffsScheduleReplayedToIt()
+    {
+        using var app = new TestApp();
+        var cache = new ScheduleInputsOutputsCache();
+        var partitioned = Analyze(app, cache);
+        var sim = partitioned.bzy.bzw.rawArrayUnsafe[1];
+        CachedScheduleInputsAndOutputs at(TimelineNode node) =>
+            cache.checkOutInputsAndOutputs(TimelineModule.toEventPtr(partitioned.bzy.bzw, new TimelineNodePtr(partitioned.cad, node.arf, node.startInstant)), partitioned, ProjectFinish.target, null);
+        var (inputs, outputs, _, releaser) = at(TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 2, partitioned.cad).Value);
+        using (releaser)
+        {
+            // After rev3's batches: the new link active, the target finish the simulation's final one.
+            Assert.Equal(4, (int)((uint)inputs.predecessorRelationships.rawArrayUnsafe[2].numericPayloadX1 >> 29));
+            Assert.Equal(sim.finalTargetFinish, outputs.forwardPass.projectFinish);
+            Assert.Throws<Exception>(() => at(partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[1].arl[0]));
+        }
+        var (rewound, outputs2, _, releaser2) = at(partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[1].arl[0]);
+        using (releaser2)
+        {
+            Assert.Same(inputs, rewound);
+            Assert.Equal(0, (int)((uint)rewound.predecessorRelationships.rawArrayUnsafe[2].numericPayloadX1 >> 29));
+            Assert.Equal(sim.initialTargetFinish, outputs2.forwardPass.projectFinish);
+        }
+    }
+
     sealed class Inline : SynchronizationContext
     {
         public override void Post(SendOrPostCallback d, object state) => d(state);
