@@ -364,17 +364,17 @@ namespace Da
 
         /// <summary>
         /// Saves the simulations of a dataset under simParams, those not saved yet, into the `cache` file (a row each) and
-        /// cache-bin/sim (a file each, writeSimulation). A simulation that cannot be saved is logged and left out.
+        /// cache-bin/sim (a file each, writeSimulation). What cannot be saved is logged and left out: the analysis goes on.
         /// </summary>
         public static void cacheSimulationsIfNeeded(Types.DatabaseMetadata database, DelayCalculation.LoadedDataset dataset,
             Simulation.SimulationParameters simParams, Simulation.DiffSimulation[] simulations)
         {
-            string key = datasetKey(dataset);
-            System.IO.Directory.CreateDirectory(database.savedSimDirectory);
-            using var connection = openConnection(database.connectionStrings.cache);
-            foreach (var simulation in simulations)
+            try
             {
-                try
+                string key = datasetKey(dataset);
+                System.IO.Directory.CreateDirectory(database.savedSimDirectory);
+                using var connection = openConnection(database.connectionStrings.cache);
+                foreach (var simulation in simulations)
                 {
                     using (var exists = simulationQuery(connection, "SELECT COUNT(*) FROM simulations " +
                         "WHERE dataset_key = $key AND target = $target AND near_critical_max = $max AND diff_id = $diff", key, simParams, simulation.diff.period_id))
@@ -392,10 +392,10 @@ namespace Da
                     insert.Parameters.AddWithValue("$created", formatStoredDate(DateTime.UtcNow));
                     insert.ExecuteNonQuery();
                 }
-                catch (Exception ex)
-                {
-                    Serilog.Log.Warning(ex, "could not save the simulation of {diff}", simulation.diff.csl);
-                }
+            }
+            catch (Exception ex)
+            {
+                Serilog.Log.Warning(ex, "could not save the simulations");
             }
         }
 

@@ -81,9 +81,10 @@ namespace Da
                     if (node.ParentNodeId.IsSome) parentOf[id] = wbsIds[snapshot.dar][node.ParentNodeId.Item];
                 }
             var wbsViews = new WbsTrees.WbsNodeView[paths.Count];
+            var childrenOf = Enumerable.Range(0, paths.Count).ToLookup(id => parentOf[id]);
             WbsTrees.WbsNodeView wbsView(int id, int depth) => wbsViews[id] = new WbsTrees.WbsNodeView(id, codeOf[id], false, new WbsTrees.WbsNodeViewModel(palette[id % palette.Length]), depth,
-                ListModule.OfSeq(Enumerable.Range(0, paths.Count).Where(child => parentOf[child] == id).Select(child => wbsView(child, depth + 1)).ToArray()));
-            var roots = Enumerable.Range(0, paths.Count).Where(id => parentOf[id] < 0).Select(id => wbsView(id, 0)).ToArray();
+                ListModule.OfSeq(childrenOf[id].Select(child => wbsView(child, depth + 1)).ToArray()));
+            var roots = childrenOf[-1].Select(id => wbsView(id, 0)).ToArray();
             int lastYear = Drarotro.Scheduling.Calendars.minToDateTime(schedule.dan, loaded.bza.rawArrayUnsafe[loaded.bza.rawArrayUnsafe.Length - 1].dau).Year + 2;
             var years = Enumerable.Range(schedule.dan.Year, lastYear - schedule.dan.Year + 1).Select((year, i) =>
                 new Annotations.TimeRangeView(year.ToString(), new DateTime(year, 1, 1), new DateTime(year + 1, 1, 1), palette[i % palette.Length])).ToArray();
