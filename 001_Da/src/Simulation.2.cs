@@ -229,7 +229,7 @@ namespace Da
             public override bool Equals(object obj) => Equals(obj as Criticality);
         }
 
-        /// <summary>An activity entered a progress interval with this status and criticality (from its total finish float).</summary>
+        /// <summary>An activity entered a progress interval with this status and criticality (from its total float, see Vers).</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class ActivityInterval : IEquatable<ActivityInterval>, IStructuralEquatable, IComparable<ActivityInterval>, IComparable, IStructuralComparable

@@ -23,8 +23,9 @@
 //      still lacks it; isPartialDriver: it drives the target at that instant (total float 0 or less), so the move pushes
 //      the target finish, with whatever else drives it;
 //    - Interval: an activity enters a progress interval: InProgress (consuming), Stalled (no duration left, unfinished),
-//      Suspended, with its criticality from its total finish float (Critical up to 0, NearCritical up to
-//      SimulationParameters.nearCriticalMax minutes, else NonCritical).
+//      Suspended, with its criticality from its total float (Critical up to 0, NearCritical up to
+//      SimulationParameters.nearCriticalMax minutes, else NonCritical); an activity's total float is its finish float
+//      once started, else the less of its start and finish floats.
 //    The stretches [start, finish) in which each activity consumed duration are the consumption intervals: the remaining
 //    durations at any instant follow from them, so playBackSimulation restores any point of the phase from them and the
 //    actuals alone, without replaying the steps.
@@ -32,8 +33,8 @@
 //    tag order; each batch takes the newer revision's values for its targets (applyRevisions), is calculated, and is
 //    recorded as a ScheduleRevised event with the target finish after it.
 // Figures: the target finish at D0 (initial), at D1 before the revisions (after go), after the last batch (final; after go
-// when there is none); revision impact = final - after go; the largest project finish and finite activity total float of
-// any calculation. The target finish is the project finish, or the target activity's finish (actual, else early).
+// when there is none); revision impact = final - after go; the largest project finish and finite total float of an unfinished
+// activity in any calculation. The target finish is the project finish, or the target activity's finish (actual, else early).
 // The inputs are left at the simulation's end; the outputs hold its last calculation.
 using System;
 using System.Collections.Generic;
@@ -59,6 +60,7 @@ namespace Da
             var run = new Run<TCal>(diff, inputs, outputs, simParams);
             int d0 = inputs.dataDate, d1 = Math.Max(d0, diff.cse.dau);
             run.calc();
+            run.keepForecasts();
             int initialTargetFinish = run.targetFinish();
             int switchToSDA = run.add(d0, SimulationEventDetail.SwitchToSDAMode);
             inputs.currentForwardPassMode = ForwardPassMode.SDA;
@@ -305,16 +307,14 @@ namespace Da
 
             bool included(int id) => (activities[id].flags & 128) != 0;
 
-            /// <summary>Calculates the schedule to the target and keeps the largest project finish and activity float.</summary>
+            /// <summary>Calculates the schedule to the target and keeps the largest project finish and unfinished activity float.</summary>
             internal void calc()
             {
                 computeRemainingLags(inputs);
                 Engine.schedule(target, inputs, outputs.buffers, outputs.forwardPass, outputs.backwardPass);
                 maxProjectFinish = Math.Max(maxProjectFinish, outputs.forwardPass.projectFinish);
                 for (int id = 0; id < activities.Length; id++)
-                    if (included(id))
-                        foreach (int f in new[] { outputs.backwardPass.actStartTotalFloats.rawArrayUnsafe[id], outputs.backwardPass.actFinishTotalFloats.rawArrayUnsafe[id] })
-                            if (f < int.MaxValue) maxActivityFloat = Math.Max(maxActivityFloat, f);
+                    if (included(id) && activities[id].actualFinish == int.MaxValue && floatOf(id) < int.MaxValue) maxActivityFloat = Math.Max(maxActivityFloat, floatOf(id));
             }
 
             internal int targetFinish()
@@ -324,11 +324,16 @@ namespace Da
                 return outputs.forwardPass.projectFinish;
             }
 
-            int floatOf(int id, bool start) => (start ? outputs.backwardPass.actStartTotalFloats : outputs.backwardPass.actFinishTotalFloats).rawArrayUnsafe[id];
+            /// <summary>An activity's total float: its finish float once started, else the less of its start and finish floats.</summary>
+            int floatOf(int id)
+            {
+                int f = outputs.backwardPass.actFinishTotalFloats.rawArrayUnsafe[id];
+                return activities[id].actualStart < int.MaxValue ? f : Math.Min(f, outputs.backwardPass.actStartTotalFloats.rawArrayUnsafe[id]);
+            }
 
             Criticality criticality(int id)
             {
-                int f = floatOf(id, false);
+                int f = floatOf(id);
                 return f <= 0 ? Criticality.Critical : f <= nearCriticalMax ? Criticality.NewNearCritical(f) : Criticality.NonCritical;
             }
 
@@ -351,8 +356,7 @@ namespace Da
                 {
                     calc();
                     targetBefore = targetFinish();
-                    outputs.forwardPass.actEarlyStarts.rawArrayUnsafe.CopyTo(forecastStarts, 0);
-                    outputs.forwardPass.actEarlyFinishes.rawArrayUnsafe.CopyTo(forecastFinishes, 0);
+                    keepForecasts();
                     foreach (var e in starts)
                     {
                         activities[e.activityId].actualStart = e.instant;
@@ -382,12 +386,12 @@ namespace Da
                     if (type != ActivityType.FinishMilestone && a.actualStart == int.MaxValue && !startJumped[id] && forecastStartsBefore[id] <= t)
                     {
                         startJumped[id] = true;
-                        add(t, SimulationEventDetail.NewStartJump(new StartJump(id, startsAt.TryGetValue(id, out int s) && s > t, floatOf(id, true) <= 0)));
+                        add(t, SimulationEventDetail.NewStartJump(new StartJump(id, startsAt.TryGetValue(id, out int s) && s > t, floatOf(id) <= 0)));
                     }
                     if (type != ActivityType.StartMilestone && (a.actualStart < int.MaxValue || type == ActivityType.FinishMilestone) && !finishJumped[id] && forecastFinishesBefore[id] <= t)
                     {
                         finishJumped[id] = true;
-                        add(t, SimulationEventDetail.NewFinishJump(new FinishJump(id, finishesAt.TryGetValue(id, out int f) && f > t, floatOf(id, false) <= 0)));
+                        add(t, SimulationEventDetail.NewFinishJump(new FinishJump(id, finishesAt.TryGetValue(id, out int f) && f > t, floatOf(id) <= 0)));
                     }
                 }
                 for (int id = 0; id < activities.Length; id++)
@@ -401,6 +405,12 @@ namespace Da
                     if (now >= 0) add(t, SimulationEventDetail.NewInterval(new ActivityInterval(id, (IntervalStatus)now, criticality(id))));
                     status[id] = now;
                 }
+                keepForecasts();
+            }
+
+            /// <summary>The early dates of the last calculation, as the forecasts that the next step compares with.</summary>
+            internal void keepForecasts()
+            {
                 outputs.forwardPass.actEarlyStarts.rawArrayUnsafe.CopyTo(forecastStarts, 0);
                 outputs.forwardPass.actEarlyFinishes.rawArrayUnsafe.CopyTo(forecastFinishes, 0);
             }
