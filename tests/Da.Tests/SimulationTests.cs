@@ -15,9 +15,10 @@ public class SimulationTests
 {
     static readonly Customization.CustomizedDataset Customized = Revisions.Customized();
 
-    static DiffSimulation Simulate(int diffId, Engine.BackwardPassTarget target)
+    static DiffSimulation Simulate(int diffId, Engine.BackwardPassTarget target, Action<ScheduleInputs<Types.UnifiedCalendarVersion>> change = null)
     {
         var inputs = createScheduleInputs(Customized, diffId);
+        change?.Invoke(inputs);
         var outputs = createScheduleOutputs(inputs);
         Engine.schedule(target, inputs, outputs.buffers, outputs.forwardPass, outputs.backwardPass);
         return Vers.simulate(Customized.diffs.rawArrayUnsafe[diffId], inputs, null, outputs, new SimulationParameters(target, 960), FuncConvert.FromAction<double>(_ => { }));
@@ -125,5 +126,35 @@ public class SimulationTests
         // Build's interval differ (criticality, driver, impact), the data date moves do not.
         Assert.Equal(new[] { false, true, true, true, true, true, true, true, true, false }, match(sim1));
         Assert.Equal(new[] { false, false, true, false, true, false, true, false, true, false }, match(sim2));
+    }
+
+    [Fact]
+    public void ActualsDatedBeforeTheOlderDataDateAreSyntheticAndHappenAtIt()
+    {
+        // rev1 -> rev2 as if rev1 stood at Tuesday 12:30: Start and Design started, and Design finished, before it.
+        var sim = Simulate(0, Engine.BackwardPassTarget.ProjectFinish, inputs => inputs.dataDate = 2190);
+        // Design's 16h from Tuesday 12:30 would end Thursday 12:30 (5070); its finish lets Build start at the data date.
+        Assert.Equal(new[] {
+            (2190, Detail.SwitchToSDAMode),
+            (2190, Detail.NewSyntheticActualStart(new Types.ActivityStartedEvent(0, 480))), (2190, Detail.NewSyntheticActualStart(new Types.ActivityStartedEvent(1, 480))),
+            (2190, Detail.NewSyntheticActualFinish(new Types.ActivityFinishedEvent(0, 480))), (2190, Detail.NewSyntheticActualFinish(new Types.ActivityFinishedEvent(1, 2160))),
+            (2190, Detail.NewEarlyActual(new EarlyActual(1, 5070, 960, false, false, true))) }, Events(sim).Take(6));
+        Assert.Equal(new[] { (0, 480), (1, 480) }, sim.syntheticActualStarts.Select(e => (e.activityId, e.instant)));
+        Assert.Equal(new[] { (0, 480), (1, 2160) }, sim.syntheticActualFinishes.Select(e => (e.activityId, e.instant)));
+    }
+
+    [Fact]
+    public void AnActivityThatRunsOutOfDurationUnfinishedStallsWithAFinishJump()
+    {
+        // rev2 -> rev3 with only 4h left on Build at rev2: they run out Wednesday 12:00 and rev3 has Build unfinished.
+        var sim = Simulate(1, Engine.BackwardPassTarget.ProjectFinish, inputs => inputs.activities.rawArrayUnsafe[2].remainingDuration = 240);
+        var events = Events(sim);
+        // 12h of float to A1030's constraint (Thursday 16:00) throughout.
+        Assert.Contains(Interval(3360, 2, IntervalStatus.InProgress, Criticality.NewNearCritical(720)), events);
+        Assert.Contains((3600, Detail.NewFinishJump(new FinishJump(2, false, false))), events);
+        Assert.Contains(Interval(3600, 2, IntervalStatus.Stalled, Criticality.NewNearCritical(720)), events);
+        Assert.Equal(new[] { (2, 3360, 3600) }, sim.consumptionIntervals.Select(i => (i.activityId, i.start, i.finish)));
+        // The stalled Build at Thursday 08:00 ends within the constraint; the forecast change gives it its 21h back.
+        Assert.Equal((5280, 5280, 11040), (sim.initialTargetFinish, sim.targetFinishAfterGo, sim.finalTargetFinish));
     }
 }
