@@ -48,9 +48,11 @@ namespace Da {
       int diffId, Unit _u = null
     ) {
       var @this_ = @this;
+      lock (@this_) {
       (var inputs, var refcount, var cachedSimPtr) = @this_.inputsCache[diffId];
       if (refcount == 0) { throw new Exception("attempting to check in for a diff that is not checked out"); }
       @this_.inputsCache[diffId] = (inputs, refcount - 1, cachedSimPtr);
+      }
     }
 
     internal static FSharpFunc<double, Unit> periodFractionReporter(
@@ -87,13 +89,13 @@ namespace Da {
         }
         (var inputs, var outputs, var wbsOutputs, var cacheReleaser) = inputsCache.checkOutInputsAndOutputs(dataset, diff, target);
         using (cacheReleaser) {
-          return Vers.simulate<UnifiedCalendarVersion>(diff.csl.ToString()!, inputs, wbsOutputs, outputs, simParams, reportDiffFraction);
+          return Vers.simulate<UnifiedCalendarVersion>(diff, inputs, wbsOutputs, outputs, simParams, reportDiffFraction);
         }
       }).ToArray());
       Serilog.Log.Verbose("read cached simulations in {ms} ms", dbRead.contents);
       reportPercent.Invoke(99);
       if (!cacheMode.IsDisabled) {
-        Database.cacheSimulationsIfNeeded(appCtx.database, dataset.forTimeline.bzc.byz, simParams, diffSims.rawArrayUnsafe);
+        Database.cacheSimulationsIfNeeded(appCtx.database, dataset.forTimeline.bzc, simParams, diffSims.rawArrayUnsafe);
       }
       reportPercent.Invoke(100);
       return new SimulatedDataset(dataset, dataset.projectInfoSynthetic, dataset.scheduleOptions, dataset.forTimeline, simParams, diffSims, stopwatch.Elapsed);

@@ -11,7 +11,6 @@ namespace Da
 {
     public static partial class Program
     {
-        const string Issue9 = "issue 9: Desktop program: analyze a dataset";
         const string Issue11 = "issue 11: Desktop program: network and Gantt views, near-critical, target activity, WBS tree, find";
 
         /// <summary>ifDatasetExists for a C# lambda: the same step, with the lambda made an F# function.</summary>
@@ -26,10 +25,6 @@ namespace Da
             internal bl(CancellationSessionManager manager) { this.manager = manager; }
             public override Unit Invoke(Unit unitVar) { ash(manager, null); return null; }
         }
-
-        /// <summary>DatasetInitialized: builds the DatasetModel from the analysed dataset and selects a timeline node.</summary>
-        internal static Tuple<Model, Cmd> applyProcessedDataset(Msg msg, Model model, Unit unitVar) =>
-            throw new NotImplementedException(Issue9 + " (applyProcessedDataset)");
 
         /// <summary>
         /// ApplySelection's step for a given selection: points at the node at the instant (ValueNone keeps
@@ -108,22 +103,24 @@ namespace Da
         internal sealed partial class SetPartitionScheme
         {
             /// <summary>
-            /// Partitions the dataset's timeline again by the scheme (nothing to do when it is the scheme
-            /// in use), orders its revisions by the sort keys, and selects in it the node that corresponds
-            /// to the one selected (getCorrespondingNodeInNewTimeline).
+            /// Partitions the dataset's timeline again by the scheme (nothing to do when it is the scheme in
+            /// use), orders its revisions by the sort keys, points at the node that corresponds to the one
+            /// selected (getCorrespondingNodeInNewTimeline) and selects it (SelectTimelineNode).
             /// </summary>
             public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset)
             {
-                DelayCalculation.PartitionedDataset partitioned = dataset.bum;
-                if (scheme.Equals(partitioned.cad.partitionScheme)) return new Tuple<Model, Cmd>(model, Cmd.Empty);
-                var repartitioned = new DelayCalculation.PartitionedDataset(partitioned.bzy, partitioned.bzz, partitioned.caa, partitioned.cab, partitioned.cac,
-                    TimelineModule.create(partitioned.bzy, scheme));
+                if (scheme.Equals(dataset.bum.cad.partitionScheme)) return new Tuple<Model, Cmd>(model, Cmd.Empty);
+                var repartitioned = DelayCalculation.partitionDataset(dataset.bum.bzy, scheme);
                 TimelineModule.sortRevisions(model.timelineListBox, dataset.bun.btt, repartitioned.cad);
                 FSharpValueOption<TimelineNodePtr> selected = getCorrespondingNodeInNewTimeline(dataset, repartitioned);
-                var withTimeline = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, repartitioned,
-                    new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, dataset.bun.btr, dataset.bun.bts, dataset.bun.btt, dataset.bun.btu),
+                var updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, repartitioned,
+                    new Annotations.TimelineState(selected, dataset.bun.btr, dataset.bun.bts, dataset.bun.btt, dataset.bun.btu),
                     dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
-                return new ApplySelection(model, ValueOption.Map(NodePtrToSelection.Instance, selected)).Invoke(withTimeline);
+                return new Tuple<Model, Cmd>(
+                    new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated),
+                        model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,
+                        model.cancellationSessionManager, model.calculationProgressVM),
+                    selected.IsSome ? Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(ValueOption.Map(NodePtrToSelection.Instance, selected))) : Cmd.Empty);
             }
         }
 

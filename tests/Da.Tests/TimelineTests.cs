@@ -5,6 +5,12 @@ using Microsoft.FSharp.Core;
 using Mode = Controls.SuperListBoxSelectionOffsetMode;
 using static TimelineFixture;
 
+/// <summary>
+/// Timeline, sorting and report jobs on rev1-3 analysed (two rows): period 0 is node 0 (480-3360) with 1 its data-date
+/// instant, progress 2 [480,1920], 3 a jump at 1920, progress 4 [1920,2160], 5 a jump at 2160, progress 6 [2160,3360];
+/// period 1 is node 7 (3360-4800) with 8 its instant, progress 9, and at 4800 the revised events 10, 13, 16 of rev3's
+/// structure, constraint and duration batches, each holding a group (11, 14, 17) of one revision (12, 15, 18).
+/// </summary>
 public class TimelineTests
 {
     static Program.Msg.SelectTimelineNode AsSelection(Program.Msg msg) => Assert.IsType<Program.Msg.SelectTimelineNode>(msg);
@@ -12,84 +18,106 @@ public class TimelineTests
     [Fact]
     public void SelectingANodePointsAtItsInstantSelectsItsRowAndShowsItsDetails()
     {
-        var model = Model(Dataset());
+        var (app, model) = Analyzed();
+        using var _ = app;
         var listBox = model.timelineListBox;
         Program.Msg sent = null;
         new Program.SubscribeTimelineSelection(listBox).Invoke(FuncConvert.FromAction<Program.Msg>(m => sent = m));
 
-        model = Select(model, 200, 2);
-        Assert.Equal((2, 200), (Pointer(model).arq, Pointer(model).arr));
-        Assert.Equal(BaseDate.AddMinutes(200), model.dataset.Item.bun.btr);
-        Assert.Equal(2, listBox.SelectedId);
-        Assert.True(model.dataset.Item.bun.btu.SelectedState.IsHasEventNode);
+        model = model.Select(Selection(1000, 2, Mode.FromTop));
+        Assert.Equal((2, 1000), (model.Pointer().arq, model.Pointer().arr));
+        Assert.Equal(model.D().bul.dan.AddMinutes(1000), model.D().bun.btr);
+        Assert.Equal((2, Mode.FromTop), (listBox.SelectedId, listBox.OffsetMode));
+        Assert.True(model.D().bun.btu.SelectedState.IsHasEventNode);
         Assert.Null(sent); // the program's own selection is not sent back
 
-        // A row chosen in the list comes as a selection without an instant: the instant on show is kept, within the node.
+        // A row chosen in the list comes without an instant: the instant on show is kept, within the node.
         listBox.Select(4, Mode.None, Controls.SuperListBoxInteractionSource.DataEntry);
-        model = Select(model, AsSelection(sent).Item.Item);
-        Assert.Equal((4, 400), (Pointer(model).arq, Pointer(model).arr));
+        model = model.Apply(sent);
+        Assert.Equal((4, 1920), (model.Pointer().arq, model.Pointer().arr));
+        Assert.True(model.Select(null, 0).D().bun.btu.SelectedState.IsNoEventNode);
 
-        // A revision under a folded revised event: the list shows the revised event's row.
-        model.dataset.Item.bum.cad.nodes.rawArrayUnsafe[5].isCollapsed = true;
-        model = Select(model, null, 8);
-        Assert.Equal((8, 1000, 5), (Pointer(model).arq, Pointer(model).arr, listBox.SelectedId.Value));
-        Assert.Equal("ConstraintChangedKind 10", ((Annotations.TimelineNodeDetailsModule.NodeDetails)model.dataset.Item.bun.btu).Kind);
+        // The constraint revision under its folded revised event: the list shows the revised event's row.
+        model.Node(13).isCollapsed = true;
+        model = model.Select(null, 15);
+        Assert.Equal((15, 4800, 13), (model.Pointer().arq, model.Pointer().arr, listBox.SelectedId.Value));
+        Assert.Equal("ConstraintChangedKind 3", ((Annotations.TimelineNodeDetailsModule.NodeDetails)model.D().bun.btu).Kind);
     }
 
     [Fact]
     public void SetCurrentInstantSelectsTheNodeAtTheInstantOrStaysWithinTheSelectedNode()
     {
-        var model = Model(Dataset());
-        var at700 = AsSelection(Program.atr(new SetCurrentInstantParameter(700, false), model.dataset.Item, null)).Item.Item;
-        Assert.Equal((700, 4, Mode.UseExplicitSelection), (at700.Item1.Item, at700.Item3, at700.Item4));
-        Assert.Equal(1, AsSelection(Program.atr(new SetCurrentInstantParameter(0, false), model.dataset.Item, null)).Item.Item.Item3);
-        Assert.Equal(5, AsSelection(Program.atr(new SetCurrentInstantParameter(1000, false), model.dataset.Item, null)).Item.Item.Item3);
+        var (app, model) = Analyzed();
+        using var _ = app;
+        rw<FSharpValueOption<int>, bool, int, Mode> At(int instant, bool restricted) =>
+            AsSelection(Program.atr(new SetCurrentInstantParameter(instant, restricted), model.D(), null)).Item.Item;
+        Assert.Equal((3000, 6, Mode.UseExplicitSelection), (At(3000, false).Item1.Item, At(3000, false).Item3, At(3000, false).Item4));
+        Assert.Equal(1, At(480, false).Item3); // the first data date: its instant
+        Assert.Equal(16, At(4800, false).Item3); // the last revised event there
 
-        model = Select(model, 100, 2);
-        var clamped = AsSelection(Program.atr(new SetCurrentInstantParameter(700, true), model.dataset.Item, null)).Item.Item;
-        Assert.Equal((400, 2), (clamped.Item1.Item, clamped.Item3));
-        Assert.True(Program.atr(new SetCurrentInstantParameter(100, true), model.dataset.Item, null).IsNoOp);
+        model = model.Apply(Program.atr(new SetCurrentInstantParameter(2000, false), model.D(), null));
+        Assert.Equal((4, 2000), (model.Pointer().arq, model.Pointer().arr));
+        Assert.Equal((2160, 4), (At(3000, true).Item1.Item, At(3000, true).Item3));
+        Assert.True(Program.atr(new SetCurrentInstantParameter(2000, true), model.D(), null).IsNoOp);
     }
 
     [Fact]
     public void StepBackAndForwardWalkTheListRowsAndStopAtTheEnds()
     {
-        var model = Model(Dataset());
-        int[] Ids(FSharpValueOption<TimelineNode[]> rows) => rows.IsSome ? rows.Item.Select(n => n.arf).ToArray() : null;
-        Assert.True(Program.getTwoNextNodes(model.timelineListBox, model.dataset.Item).IsNone); // nothing selected
+        var (app, model) = Analyzed();
+        using var _ = app;
+        int[] Prev(Program.Model m) => Program.getTwoPrevNodes(m.timelineListBox, m.D()) is { IsSome: true } r ? r.Item.Select(n => n.arf).ToArray() : null;
+        int[] Next(Program.Model m) => Program.getTwoNextNodes(m.timelineListBox, m.D()) is { IsSome: true } r ? r.Item.Select(n => n.arf).ToArray() : null;
+        Assert.Null(Next(model)); // nothing selected
 
-        model = Select(model, 500, 4);
-        Assert.Equal(new[] { 3, 4 }, Ids(Program.getTwoPrevNodes(model.timelineListBox, model.dataset.Item)));
-        Assert.Equal(new[] { 4, 5 }, Ids(Program.getTwoNextNodes(model.timelineListBox, model.dataset.Item)));
-        model = Select(model, null, 5);
-        Assert.Equal(new[] { 5, 6 }, Ids(Program.getTwoNextNodes(model.timelineListBox, model.dataset.Item)));
-        model.dataset.Item.bum.cad.nodes.rawArrayUnsafe[5].isCollapsed = true; // its revisions are folded away
-        Assert.Equal(new[] { 5, 10 }, Ids(Program.getTwoNextNodes(model.timelineListBox, model.dataset.Item)));
-
-        model = Select(model, null, 0);
-        Assert.Null(Ids(Program.getTwoPrevNodes(model.timelineListBox, model.dataset.Item)));
-        model = Select(model, null, 12);
-        Assert.Null(Ids(Program.getTwoNextNodes(model.timelineListBox, model.dataset.Item)));
-        Assert.Equal(new[] { 11, 12 }, Ids(Program.getTwoPrevNodes(model.timelineListBox, model.dataset.Item)));
+        model = model.Select(2000, 4);
+        Assert.Equal(new[] { 3, 4 }, Prev(model));
+        Assert.Equal(new[] { 4, 5 }, Next(model));
+        Assert.Equal(new[] { 6, 7 }, Next(model.Select(null, 6))); // into the next period
+        model = model.Select(null, 13);
+        Assert.Equal(new[] { 13, 14 }, Next(model));
+        model.Node(13).isCollapsed = true;
+        Assert.Equal(new[] { 13, 16 }, Next(model));
+        Assert.Null(Prev(model.Select(null, 0)));
+        Assert.Null(Next(model.Select(null, 18)));
+        Assert.Equal(new[] { 17, 18 }, Prev(model.Select(null, 18)));
     }
 
     [Fact]
     public void GoingToAPeriodsRevisionsOrToAReportSection()
     {
-        var model = Model(Dataset());
-        var go = Assert.IsType<Program.Msg.CompoundMsg>(Program.atq(1, model, null)).Item.ToArray();
-        Assert.Equal(Screen.Gantt, Assert.IsType<Program.Msg.SelectScreen>(go[0]).Item);
-        var toRevised = AsSelection(go[1]).Item.Item;
-        Assert.Equal((1000, true, 5, Mode.EnforceTimeWindowLimits), (toRevised.Item1.Item, toRevised.Item2, toRevised.Item3, toRevised.Item4));
-        Assert.True(Program.atq(0, model, null).IsNoOp); // the summary has no revisions
+        var (app, model) = Analyzed();
+        using var _ = app;
+        var go = Assert.IsType<Program.Msg.CompoundMsg>(Program.atq(2, model, null));
+        Assert.Equal(Screen.Gantt, Assert.IsType<Program.Msg.SelectScreen>(go.Item.First()).Item);
+        model = model.Apply(go);
+        Assert.Equal((10, 4800, 10, Mode.EnforceTimeWindowLimits), (model.Pointer().arq, model.Pointer().arr, model.timelineListBox.SelectedId, model.timelineListBox.OffsetMode));
+        Assert.True(Program.atq(1, model, null).IsNoOp); // period 0 has no revisions
+        Assert.True(Program.atq(0, model, null).IsNoOp); // nor the summary
 
-        model = new Program.GoToSection(model, 2).Invoke(model.dataset.Item).Item1;
-        Assert.Equal(LoadedReportSection(1), model.dataset.Item.bup.bxj.rawArrayUnsafe[model.dataset.Item.bup.bxi]);
+        model = model.Apply(Program.Msg.NewGoToReportSection(2));
+        Assert.Equal(Report.LoadedReportSection.NewPeriod(1), model.D().bup.bxj.rawArrayUnsafe[model.D().bup.bxi]);
         Assert.Equal(2, model.reportTableOfContentsListBox.SelectedId);
-        Assert.Same(model.dataset.Item.bup, Report.goToSection(model.reportTableOfContentsListBox, model.dataset.Item.bup, 3));
+        Assert.Same(model.D().bup, model.Apply(Program.Msg.NewGoToReportSection(3)).D().bup); // no such section
     }
 
-    static Report.LoadedReportSection LoadedReportSection(int period) => Report.LoadedReportSection.NewPeriod(period);
+    [Fact]
+    public void ChangingThePartitionSchemeKeepsTheSelection()
+    {
+        var (app, model) = Analyzed();
+        using var _ = app;
+        Assert.Equal(Array.IndexOf(Program.partitionSchemes, TimelinePartitionScheme.TwoRow), Program.SelectedPartitionSchemeIndex.Instance.Invoke(Tuple.Create(model, model.D())));
+        Assert.Same(model, model.Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.TwoRow)));
+
+        var oneRow = model.Select(2000, 4).Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.OneRow));
+        Assert.Equal(TimelinePartitionScheme.OneRow, oneRow.D().bum.cad.partitionScheme);
+        Assert.Same(oneRow.D().bum.cad, oneRow.Pointer().timeline);
+        Assert.Equal((2, 480, 3360, 2000), (oneRow.Pointer().arq, oneRow.Pointer().Node.startInstant, oneRow.Pointer().Node.finishInstant, oneRow.Pointer().arr));
+        Assert.Equal(2, oneRow.timelineListBox.SelectedId);
+
+        var revision = model.Select(null, 15).Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.ThreeRow)).Pointer().Node.arg;
+        Assert.Equal((SyntheticEventKind.ConstraintChangedKind, 3), (((TimelineNodeType.ScheduleRevision)revision).Item.ard.kind, ((TimelineNodeType.ScheduleRevision)revision).Item.ard.target));
+    }
 
     sealed class Get(string name) : GetMemberBinder(name, false)
     {
@@ -104,25 +132,26 @@ public class TimelineTests
     [Fact]
     public void EachSortLevelRoundTripsThroughItsBindingsAndReordersTheRevisions()
     {
-        var model = Model(Dataset());
-        int rowsShownAgain = 0;
-        model.timelineListBox.RowsChanged += () => rowsShownAgain++;
+        var (app, model) = Analyzed();
+        using var _ = app;
+        var d = model.D();
+        // Three constraint revisions in one group (rev1-3 has no group of more than one revision, nor sort values).
+        var p = d.bum;
+        model = With(model, new Annotations.DatasetModel(d.bui, d.buj, d.buk, d.bul, new DelayCalculation.PartitionedDataset(p.bzy, p.bzz, p.caa, p.cab, p.cac, ThreeRevisions()),
+            d.bun, d.buo, d.bup, d.buq, d.bur, d.bus, d.but));
+        int shownAgain = 0;
+        model.timelineListBox.RowsChanged += () => shownAgain++;
         Program.Msg sent = null;
-        var keys = Elmish.WPF.ViewModel.Of(Tuple.Create(Context(model), model.dataset.Item.bun.btt),
+        var keys = Elmish.WPF.ViewModel.Of(Tuple.Create(Tuple.Create(model, model.D()), model.D().bun.btt),
             Program.revisionSortKeyBindings<Program.Model, Annotations.DatasetModel>(), m => sent = (Program.Msg)m);
         object Read(string name) { keys.TryGetMember(new Get(name), out var v); return v; }
         void Write(string name, object v)
         {
             keys.TrySetMember(new Set(name), v);
-            var d = model.dataset.Item;
-            model = sent switch
-            {
-                Program.Msg.ChangeRevisionSortKey k => new Program.gl(model, k.Item1, k.keyNumber, k.Item3).Invoke(d).Item1,
-                Program.Msg.ChangeRevisionSortKeyDirection k => new Program.gm(model, k.Item1, k.keyNumber, k.Item3).Invoke(d).Item1,
-                _ => throw new InvalidOperationException()
-            };
-            keys.Update(Tuple.Create(Context(model), model.dataset.Item.bun.btt));
+            model = model.Apply(sent);
+            keys.Update(Tuple.Create(Tuple.Create(model, model.D()), model.D().bun.btt));
         }
+        int[] Revisions() => model.Node(2).children.Select(n => n.arf).ToArray();
 
         var levels = new[] { ("NetworkRevised", 3), ("CalendarDefinitionRevised", 1), ("CalendarAssignmentRevised", 2), ("ActivityTypeRevised", 2),
             ("ConstraintRevised", 2), ("ActualStartRevised", 2), ("ActualFinishRevised", 2), ("ForecastDurationChanged", 3),
@@ -138,36 +167,14 @@ public class TimelineTests
                 Assert.False((bool)Read($"{name}{n}IsAscending"));
             }
         }
+        Assert.Equal(2 * 26, shownAgain);
 
-        // Constraint revisions: early start ascending at first (8 and 9 tie, by target), then by total float, descending.
-        var group = model.dataset.Item.bum.cad.nodes.rawArrayUnsafe[6];
-        TimelineModule.sortRevisionKind(model.timelineListBox, SyntheticEventKind.ConstraintChangedKind, TimelineModule.defaultRevisionSortKeys, model.dataset.Item.bum.cad);
-        Assert.Equal(new[] { 8, 9, 7 }, group.children.Select(n => n.arf));
+        // Constraint revisions by early start ascending (4 and 5 tie: level 2, now total float descending), then by total float descending.
+        Write("ConstraintRevised1Index", Array.IndexOf(Program.activityBeforeAfterFloatKeys, RevisionKey.EarlyStart));
+        Write("ConstraintRevised1IsAscending", true);
+        Assert.Equal(new[] { 4, 5, 3 }, Revisions());
         Write("ConstraintRevised1Index", Array.IndexOf(Program.activityBeforeAfterFloatKeys, RevisionKey.TotalFloat));
-        Assert.Equal(new[] { 8, 7, 9 }, group.children.Select(n => n.arf));
-        Assert.Equal(2 * 26 + 2, rowsShownAgain);
-    }
-
-    [Fact]
-    public void TheSelectionIsKeptInARepartitionedTimeline()
-    {
-        var model = Model(Dataset());
-        var next = Partitioned(Timeline(cut: 300, scheme: TimelinePartitionScheme.ThreeRow));
-        (int, int) Kept(int nodeId, int instant)
-        {
-            var ptr = Program.getCorrespondingNodeInNewTimeline(Select(model, instant, nodeId).dataset.Item, next).Item;
-            Assert.Same(next.cad, ptr.timeline);
-            return (ptr.arq, ptr.arr);
-        }
-        Assert.Equal((0, 50), Kept(0, 50));
-        Assert.Equal((1, 0), Kept(1, 0));
-        Assert.Equal((4, 700), Kept(4, 700)); // [400,1000] is now [300,1000]: the progress at the instant
-        Assert.Equal((11, 1500), Kept(11, 1500));
-        Assert.Equal((5, 1000), Kept(5, 1000));
-        Assert.Equal((6, 1000), Kept(6, 1000));
-        Assert.Equal((9, 1000), Kept(9, 1000));
-        Assert.True(Program.getCorrespondingNodeInNewTimeline(model.dataset.Item, next).IsNone);
-
-        Assert.Same(model, new Program.SetPartitionScheme(model, TimelinePartitionScheme.TwoRow).Invoke(model.dataset.Item).Item1);
+        Write("ConstraintRevised1IsAscending", false);
+        Assert.Equal(new[] { 4, 3, 5 }, Revisions());
     }
 }
