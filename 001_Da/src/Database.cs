@@ -313,7 +313,7 @@ namespace Da
             new System.Runtime.CompilerServices.ConditionalWeakTable<DelayCalculation.LoadedDataset, string>();
 
         /// <summary>The version of the saved simulation's form (writeSimulation); part of the dataset key.</summary>
-        const int simulationFormat = 1;
+        const int simulationFormat = 2;
 
         static string targetText(Drarotro.Scheduling.Engine.BackwardPassTarget target) =>
             target is Drarotro.Scheduling.Engine.BackwardPassTarget.Activity activity ? "activity " + activity.Item : "project finish";
@@ -428,7 +428,7 @@ namespace Da
             write(sim.scheduleRevisionEvents, e =>
             {
                 w.Write(e.Item1);
-                write(e.Item2.revisions, r => { w.Write((byte)r.kind.Tag); w.Write(r.target); });
+                write(e.Item2.revisions, r => { w.Write((byte)r.kind.Tag); w.Write(r.target); write(r.sortValues, w.Write); });
                 w.Write(e.Item2.targetFinish);
             });
             write(sim.syntheticActualStarts, e => { w.Write(e.activityId); w.Write(e.instant); });
@@ -473,7 +473,7 @@ namespace Da
                 return new Simulation.SimulationEvent(instant, detail);
             });
             int firstGo = r.ReadInt32(), numGo = r.ReadInt32();
-            var batches = read(() => (r.ReadInt32(), new Simulation.ScheduleRevisionBatch(read(() => new AnnotatedSyntheticEvent(kinds[r.ReadByte()], r.ReadInt32())), r.ReadInt32())));
+            var batches = read(() => (r.ReadInt32(), new Simulation.ScheduleRevisionBatch(read(() => new AnnotatedSyntheticEvent(kinds[r.ReadByte()], r.ReadInt32(), read(r.ReadInt32))), r.ReadInt32())));
             var starts = read(() => new Types.ActivityStartedEvent(r.ReadInt32(), r.ReadInt32()));
             var finishes = read(() => new Types.ActivityFinishedEvent(r.ReadInt32(), r.ReadInt32()));
             var figures = Enumerable.Range(0, 9).Select(_ => r.ReadInt32()).ToArray();

@@ -84,9 +84,10 @@ namespace Da
             foreach (var batch in diff.csk.GroupBy(r => r.kind.Tag).OrderBy(g => g.Key))
             {
                 applyRevisions(inputs, diff, batch);
+                var revised = batch.Select(run.annotate).ToArray();
                 run.calc();
                 targetFinish = run.targetFinish();
-                batches.Add((run.add(d1, SimulationEventDetail.NewScheduleRevised(batches.Count)), new ScheduleRevisionBatch(batch.ToArray(), targetFinish)));
+                batches.Add((run.add(d1, SimulationEventDetail.NewScheduleRevised(batches.Count)), new ScheduleRevisionBatch(revised, targetFinish)));
             }
             reportFraction.Invoke(1.0);
             return new DiffSimulation(diff, new TypedIndexArray<SimulationEvent>(run.events.ToArray()), switchToSDA + 1, switchToP6 - switchToSDA - 1, batches.ToArray(),
@@ -329,6 +330,32 @@ namespace Da
             {
                 int f = outputs.backwardPass.actFinishTotalFloats.rawArrayUnsafe[id];
                 return activities[id].actualStart < int.MaxValue ? f : Math.Min(f, outputs.backwardPass.actStartTotalFloats.rawArrayUnsafe[id]);
+            }
+
+            /// <summary>
+            /// A revision with its sort values (AnnotatedSyntheticEvent.sortValues, by RevisionKey tag), taken once its batch is
+            /// applied and before it is calculated: an activity's Early Start, Late Finish and Total Float (floatOf) in the
+            /// schedule before the batch; a forecast duration's Remaining (the newer revision's) and Actual (working time from
+            /// its actual start to the data date). Left 0, their meaning not evident from the label: Network / Reference Point
+            /// (Principle), Schedule Data Type, Phantom Activities, Diagram Options, Calendars, Manual, Not Started
+            /// (AllDurations), Forecast Regression and Query (the lag keys).
+            /// </summary>
+            internal AnnotatedSyntheticEvent annotate(AnnotatedSyntheticEvent revision)
+            {
+                var values = new int[Shared.RevisionKey.Tags.Query + 1];
+                int id = revision.target, kind = revision.kind.Tag;
+                if (kind >= SyntheticEventKind.Tags.CalendarReassignedKind && kind <= SyntheticEventKind.Tags.ActivityNameChangedKind)
+                {
+                    values[Shared.RevisionKey.Tags.EarlyStart] = outputs.forwardPass.actEarlyStarts.rawArrayUnsafe[id];
+                    values[Shared.RevisionKey.Tags.LateFinish] = (outputs.backwardPass.actLateFinishes.rawArrayUnsafe[id].data >> 1) & int.MaxValue;
+                    values[Shared.RevisionKey.Tags.TotalFloat] = floatOf(id);
+                }
+                if (kind == SyntheticEventKind.Tags.ForecastDurationChangedKind)
+                {
+                    values[Shared.RevisionKey.Tags.RemainingDuration] = activities[id].remainingDuration;
+                    values[Shared.RevisionKey.Tags.ActualDuration] = activities[id].actualStart < int.MaxValue ? calendars[id].GetWorkingMinutesBetween(activities[id].actualStart, inputs.dataDate) : 0;
+                }
+                return new AnnotatedSyntheticEvent(revision.kind, id, values);
             }
 
             Criticality criticality(int id)

@@ -89,6 +89,20 @@ public class PipelineTests
     }
 
     [Fact]
+    public void Rev3sRevisionsCarryTheirSortValuesFromTheSimulationAndTheCache()
+    {
+        using var app = new TestApp();
+        // Each taken before its batch, at Thursday 08:00: the link has no key of evident meaning; A1030 stands at Build's
+        // finish, Friday 13:00, without float; Build, in progress (its early start the data date), must finish by Monday 16:00
+        // once A1030 waits for it: 11h of float, 21h left (rev3), 11h worked since its start (Tuesday 13:00-16:00, Wednesday).
+        var expected = new[] { (SyntheticEventKind.StructureChangedKind, 0, 0, 0, 0, 0), (SyntheticEventKind.ConstraintChangedKind, 6540, 6540, 0, 0, 0),
+            (SyntheticEventKind.ForecastDurationChangedKind, 4800, 11040, 660, 1260, 660) };
+        foreach (var partitioned in new[] { Analyze(app, new()), Analyze(app, new()) })
+            Assert.Equal(expected, partitioned.cad.nodes.rawArrayUnsafe.Select(n => n.arg).OfType<TimelineNodeType.ScheduleRevision>().Select(r => r.Item.ard).Select(r => (r.kind,
+                r.valueOf(RevisionKey.EarlyStart), r.valueOf(RevisionKey.LateFinish), r.valueOf(RevisionKey.TotalFloat), r.valueOf(RevisionKey.RemainingDuration), r.valueOf(RevisionKey.ActualDuration))));
+    }
+
+    [Fact]
     public void ATimelinePointChecksOutItsDiffsScheduleReplayedToIt()
     {
         using var app = new TestApp();

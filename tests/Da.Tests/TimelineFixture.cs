@@ -63,7 +63,7 @@ public static class TimelineFixture
 
     /// <summary>
     /// A period whose revised event holds three constraint revisions (targets 30, 10, 20) with early starts 5, 3, 3 and
-    /// total floats 1, 2, 0: the analysis of rev1-3 gives no group of more than one revision, nor sort values.
+    /// total floats 1, 2, 0: the analysis of rev1-3 gives no group of more than one revision.
     /// </summary>
     public static Timeline ThreeRevisions()
     {
