@@ -11,8 +11,6 @@ namespace Da
 {
     public static partial class Program
     {
-        const string Issue9 = "issue 9: Desktop program: analyze a dataset";
-        const string Issue10 = "issue 10: Desktop program: timeline, revision sorting, report, annotation pages";
 
         /// <summary>ifDatasetExists for a C# lambda: the same step, with the lambda made an F# function.</summary>
         public static Tuple<Model, Cmd> ifDatasetExists(Func<Annotations.DatasetModel, Tuple<Model, Cmd>> f, Model model) =>
@@ -27,13 +25,43 @@ namespace Da
             public override Unit Invoke(Unit unitVar) { ash(manager, null); return null; }
         }
 
-        /// <summary>DatasetInitialized: builds the DatasetModel from the analysed dataset and selects a timeline node.</summary>
-        internal static Tuple<Model, Cmd> applyProcessedDataset(Msg msg, Model model, Unit unitVar) =>
-            throw new NotImplementedException(Issue9 + " (applyProcessedDataset)");
+        /// <summary>
+        /// ApplySelection's step for a given selection: points at the node at the instant (ValueNone keeps
+        /// the instant on show; either is brought within the node), selects the node's row in the list box
+        /// (its collapsed ancestor's when folded) with the selection's offset mode, and shows the instant and
+        /// the node's details. The annotation pages are left to the annotation view (SetAnnotationPages) and
+        /// the target finish on show to the schedule at the pointer.
+        /// </summary>
+        internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
+        {
+            var selection = props.Item;
+            Timeline timeline = dataset.bum.cad;
+            TimelineNode node = timeline.nodes.rawArrayUnsafe[selection.Item3];
+            FSharpValueOption<TimelineNodePtr> current = dataset.bun.btq;
+            int wanted = selection.Item1.IsSome ? selection.Item1.Item : current.IsSome ? current.Item.arr : node.startInstant;
+            var nodePtr = new TimelineNodePtr(timeline, node.arf, Math.Min(Math.Max(wanted, node.startInstant), node.finishInstant));
+            model.timelineListBox.Select(TimelineModule.bubbleUpCollapsed(timeline, node).arf, selection.Item4);
+            var timelineState = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(nodePtr),
+                Drarotro.Scheduling.Calendars.minToDateTime(dataset.bul.dan, nodePtr.arr), dataset.bun.bts, dataset.bun.btt,
+                Annotations.TimelineNodeDetailsModule.ofNode(node, dataset.bul.dan));
+            return new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, timelineState, dataset.buo, dataset.bup,
+                dataset.buq, dataset.bur, dataset.bus, dataset.but);
+        }
 
-        /// <summary>ApplySelection's step for a given selection: the list box, the selected node pointer and its details.</summary>
-        internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar) =>
-            throw new NotImplementedException(Issue10 + " (asv: select a timeline node)");
+        /// <summary>
+        /// The rows either side of the pointer's row in the timeline list (its collapsed ancestor's when
+        /// folded): step -1 gives the row before and it, +1 it and the row after; empty at either end.
+        /// </summary>
+        static TimelineNode[] adjacentRows(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int step)
+        {
+            Timeline timeline = dataset.bum.cad;
+            TimelineNode[] rows = TimelineModule.getVisibleRows(timeline);
+            int shown = TimelineModule.bubbleUpCollapsed(timeline, nodePtr.Node).arf;
+            int at = Array.FindIndex(rows, row => row.arf == shown);
+            int other = at + step;
+            if (at < 0 || other < 0 || other >= rows.Length) return new TimelineNode[] { };
+            return step < 0 ? new[] { rows[other], rows[at] } : new[] { rows[at], rows[other] };
+        }
 
         /// <summary>SetActivityToFind with a handle at a selected timeline node: the activity's vertex in the
         /// network shown there and its bar in the Gantt (the row under its WBS node at that point, else any
@@ -141,48 +169,26 @@ namespace Da
             }
         }
 
-        /// <summary>
-        /// The point of the simulation a selected timeline point stands for: the node's period (diff) and the
-        /// number of its simulation events played back. An engine event includes its own event, a
-        /// schedule-revised event (and the revision groups and revisions under it) the event its batch
-        /// stands at; any other node the events up to the selected instant.
-        /// </summary>
-        internal static TimelineEventPtr eventPtrAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
-        {
-            TimelineNode node = nodePtr.Node;
-            int periodId = TimelineModule.getPeriodId(node);
-            if (node.arg is TimelineNodeType.EngineEvent engineEvent)
-            {
-                return new TimelineEventPtr(periodId, engineEvent.item.aqw.aph + 1);
-            }
-
-            FSharpValueOption<int> batchId = TimelineModule.tryGetBatchId(node);
-            FSharpValueOption<TimelineNode> revised = batchId.IsSome
-                ? TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(periodId, batchId.Item, nodePtr.timeline)
-                : FSharpValueOption<TimelineNode>.ValueNone;
-            if (revised.IsSome && revised.Item.arg is TimelineNodeType.ScheduleRevisedEvent revisedEvent)
-            {
-                return new TimelineEventPtr(periodId, revisedEvent.item.aqr.aph + 1);
-            }
-
-            Simulation.SimulationEvent[] events = dataset.bum.bzy.bzw.rawArrayUnsafe[periodId].events.rawArrayUnsafe;
-            int played = 0;
-            while (played < events.Length && events[played].cqs <= nodePtr.arr)
-            {
-                played++;
-            }
-
-            return new TimelineEventPtr(periodId, played);
-        }
-
         /// <summary>The schedule's inputs and outputs at a selected timeline point, for the dataset's
         /// backward-pass target; dispose the releaser to check them back in.</summary>
         internal static DelayCalculation.CachedScheduleInputsAndOutputs checkOutAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr) =>
-            DelayCalculation.checkOutInputsAndOutputs(dataset.buo, eventPtrAt(dataset, nodePtr), dataset.bum, dataset.buk.bud, null);
+            DelayCalculation.checkOutInputsAndOutputs(dataset.buo, TimelineModule.toEventPtr(dataset.bum.bzy.bzw, nodePtr), dataset.bum, dataset.buk.bud, null);
 
-        /// <summary>The structure (and drawable network) of the period a selected timeline point lies in.</summary>
-        internal static ScheduleStructure.alc structureAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr) =>
-            dataset.bum.bzy.bzr.diffs.rawArrayUnsafe[TimelineModule.getPeriodId(nodePtr.Node)].csg;
+        /// <summary>The structure (and drawable network) at a selected timeline point: the period's older revision's,
+        /// or the newer one's once a revision batch is played (the structure batch, when there is one, comes first).</summary>
+        internal static ScheduleStructure.alc structureAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
+        {
+            TimelineEventPtr eventPtr = TimelineModule.toEventPtr(dataset.bum.bzy.bzw, nodePtr);
+            Simulation.DiffSimulation sim = dataset.bum.bzy.bzw.rawArrayUnsafe[eventPtr.art];
+            bool revised = sim.scheduleRevisionEvents.Length > 0 && sim.scheduleRevisionEvents[0].Item1 < eventPtr.eventIdx;
+            return revised ? sim.diff.csg : dataset.bum.bzy.bzr.bzk.bzh.rawArrayUnsafe[sim.diff.csf.dar];
+        }
+
+        /// <summary>The Gantt state with its rows when it has none: the WBS tree's nodes, each with the activities that
+        /// stand under it in any revision (the analysed snapshots' dbd).</summary>
+        internal static Annotations.GanttViewState withGanttRows(Annotations.GanttViewState gantt, Annotations.ScheduleElementViews views, DelayCalculation.PartitionedDataset partitioned) =>
+            gantt == null || gantt.bsy != null || views.body == null ? gantt
+            : new Annotations.GanttViewState(gantt.bsx, GanttRenderInputs.ofWbsTree(views.body, System.Linq.Enumerable.Select(partitioned.cac.bza.rawArrayUnsafe, s => s.dbd)), gantt.bsz, gantt.DisplayAnnotations);
 
         /// <summary>The activity's WBS node at a selected timeline point.</summary>
         internal static int currentWbsNodeOf(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int actId)
@@ -337,20 +343,38 @@ namespace Da
 
         internal sealed partial class SetPartitionScheme
         {
-            public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset) =>
-                throw new NotImplementedException(Issue10 + " (SetPartitionScheme)");
+            /// <summary>
+            /// Partitions the dataset's timeline again by the scheme (nothing to do when it is the scheme in
+            /// use), orders its revisions by the sort keys, points at the node that corresponds to the one
+            /// selected (getCorrespondingNodeInNewTimeline) and selects it (SelectTimelineNode).
+            /// </summary>
+            public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset)
+            {
+                if (scheme.Equals(dataset.bum.cad.partitionScheme)) return new Tuple<Model, Cmd>(model, Cmd.Empty);
+                var repartitioned = DelayCalculation.partitionDataset(dataset.bum.bzy, scheme);
+                TimelineModule.sortRevisions(model.timelineListBox, dataset.bun.btt, repartitioned.cad);
+                FSharpValueOption<TimelineNodePtr> selected = getCorrespondingNodeInNewTimeline(dataset, repartitioned);
+                var updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, repartitioned,
+                    new Annotations.TimelineState(selected, dataset.bun.btr, dataset.bun.bts, dataset.bun.btt, dataset.bun.btu),
+                    dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+                return new Tuple<Model, Cmd>(
+                    new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated),
+                        model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,
+                        model.cancellationSessionManager, model.calculationProgressVM),
+                    selected.IsSome ? Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(ValueOption.Map(NodePtrToSelection.Instance, selected))) : Cmd.Empty);
+            }
         }
 
         internal sealed partial class TimelineNodeRows
         {
-            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) =>
-                throw new NotImplementedException(Issue10 + " (TimelineNodeRows: step back)");
+            /// <summary>The row before the pointer's row, and that row (getTwoPrevNodes).</summary>
+            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) => adjacentRows(datasetModel, nodePtr, -1);
         }
 
         internal sealed partial class TimelineNodeRows2
         {
-            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) =>
-                throw new NotImplementedException(Issue10 + " (TimelineNodeRows2: step forward)");
+            /// <summary>The pointer's row, and the row after it (getTwoNextNodes).</summary>
+            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) => adjacentRows(datasetModel, nodePtr, 1);
         }
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Da.Shared;
 using Microsoft.FSharp.Core;
@@ -118,7 +119,9 @@ namespace Da
     /// One schedule revision as the timeline shows it: its kind and the id of the element it revises
     /// (an activity, relationship or calendar id, by kind). Two revisions of two timelines are "the same
     /// revision" when kind and target are equal (TimelineModule.getScheduleRevisionNodeWithKindAndTarget).
-    /// Structural equality and ordering, kind first.
+    /// sortValues are its annotations: its value for each RevisionKey, by the key's tag (the timeline list
+    /// sorts a kind's revisions by them, TimelineModule.sortRevisionKind; a key past the end counts 0).
+    /// Structural equality and ordering on kind and target, kind first; sortValues take no part.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -126,12 +129,21 @@ namespace Da
     {
         [CompilationMapping(SourceConstructFlags.Field, 0)] public SyntheticEventKind kind { get; }
         [CompilationMapping(SourceConstructFlags.Field, 1)] public int target { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public int[] sortValues { get; }
 
-        public AnnotatedSyntheticEvent(SyntheticEventKind kind, int target)
+        public AnnotatedSyntheticEvent(SyntheticEventKind kind, int target) : this(kind, target, System.Array.Empty<int>())
+        {
+        }
+
+        public AnnotatedSyntheticEvent(SyntheticEventKind kind, int target, int[] sortValues)
         {
             this.kind = kind;
             this.target = target;
+            this.sortValues = sortValues;
         }
+
+        /// <summary>The revision's value for a sort key (0 when it has none).</summary>
+        public int valueOf(RevisionKey key) => key.Tag < this.sortValues.Length ? this.sortValues[key.Tag] : 0;
 
         public int CompareTo(object obj, IComparer comp)
         {
@@ -542,12 +554,17 @@ namespace Da
     /// selects), arg what it shows, the period it belongs to, the instants it spans (equal for an event;
     /// for a progress interval or revised event the same as its payload's apf/apg), its parent's id
     /// (ValueNone for a period root) and its children in timeline order (a revised event's children are
-    /// its revision groups, a group's children its revisions). Structural equality.
+    /// its revision groups, a group's children its revisions; TimelineModule.sortRevisionKind reorders a
+    /// group's children in place). isCollapsed is the row's state in the timeline list, set by the list
+    /// when the row is folded (its descendants then show as it, TimelineModule.bubbleUpCollapsed); it takes
+    /// no part in equality. Structural equality.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TimelineNode : IEquatable<TimelineNode>, IStructuralEquatable
     {
+        public bool isCollapsed { get; set; }
+
         [CompilationMapping(SourceConstructFlags.Field, 0)] public int arf { get; }
         [CompilationMapping(SourceConstructFlags.Field, 1)] public TimelineNodeType arg { get; }
         [CompilationMapping(SourceConstructFlags.Field, 2)] public int periodId { get; }
@@ -789,7 +806,7 @@ namespace Da
             {
             }
 
-            private RevisionSortKeys(ValueTuple<RevisionKey, RevisionKeyDirection>[] levels)
+            internal RevisionSortKeys(ValueTuple<RevisionKey, RevisionKeyDirection>[] levels)
             {
                 this.levels = levels;
             }
@@ -936,17 +953,214 @@ namespace Da
         public static RevisionSortKeys updateRevisionKeyDirection(SyntheticEventKind kind, int keyNum, RevisionKeyDirection dir, RevisionSortKeys keys) =>
             keys.withLevel(kind, keyNum, level => (level.Item1, dir));
 
-        /// <summary>Reorders the revision rows of a kind in the timeline list by the sort keys.</summary>
-        public static Unit sortRevisionKind(Controls.SuperListBoxController listBox, SyntheticEventKind kind, RevisionSortKeys keys, Timeline timeline) =>
-            throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (sortRevisionKind)");
+        /// <summary>
+        /// The sort keys the timeline list starts with: level n of each kind sorts ascending by the kind's
+        /// n-th key (Program.networkRevisedKeys and the other key arrays; lags have three levels and two
+        /// keys, so their level 3 repeats the last).
+        /// </summary>
+        public static RevisionSortKeys defaultRevisionSortKeys { get; } = new RevisionSortKeys(defaultLevels());
 
-        /// <summary>The point of the diff's simulation that a timeline event pointer stands for.</summary>
-        public static Simulation.SimulationPtr convertToSimPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineEventPtr ptr) =>
-            throw new NotImplementedException("issue 9: Desktop program: analyze a dataset (convertToSimPtr)");
+        private static ValueTuple<RevisionKey, RevisionKeyDirection>[] defaultLevels()
+        {
+            RevisionKey[][] keysOfKind =
+            {
+                Program.networkRevisedKeys, Program.calendarDefinitionRevisedKeys, Program.activityBeforeAfterFloatKeys,
+                Program.activityBeforeAfterFloatKeys, Program.activityBeforeAfterFloatKeys, Program.activityBeforeAfterFloatKeys,
+                Program.activityBeforeAfterFloatKeys, Program.forecastDurationChangedKeys, Program.activityBeforeAfterFloatKeys,
+                Program.activityBeforeAfterFloatKeys, Program.activityBeforeAfterFloatKeys, Program.lagChangedKeys
+            };
+            var levels = new List<ValueTuple<RevisionKey, RevisionKeyDirection>>();
+            for (int tag = 0; tag < keysOfKind.Length; tag++)
+            {
+                for (int n = 0; n < RevisionSortKeys.levelsOfKind[tag]; n++)
+                {
+                    levels.Add((keysOfKind[tag][Math.Min(n, keysOfKind[tag].Length - 1)], RevisionKeyDirection.Ascending));
+                }
+            }
+            return levels.ToArray();
+        }
 
-        /// <summary>The node the list shows for a node: the node itself, or its nearest collapsed ancestor.</summary>
-        public static TimelineNode bubbleUpCollapsed(Timeline timeline, TimelineNode node) =>
-            throw new NotImplementedException("issue 10: Desktop program: timeline, revision sorting, report, annotation pages (bubbleUpCollapsed)");
+        /// <summary>
+        /// Reorders the revision rows of a kind in the timeline list by the sort keys: under every revision
+        /// group of the kind, the revisions by their value for the kind's level 1 key, then level 2..., each
+        /// in its direction, ties by target (TimelineNode.children is sorted in place); then the list shows
+        /// its rows again.
+        /// </summary>
+        public static Unit sortRevisionKind(Controls.SuperListBoxController listBox, SyntheticEventKind kind, RevisionSortKeys keys, Timeline timeline)
+        {
+            int first = RevisionSortKeys.firstLevelOfKind[kind.Tag];
+            var levels = new ArraySegment<ValueTuple<RevisionKey, RevisionKeyDirection>>(keys.levels, first, RevisionSortKeys.levelsOfKind[kind.Tag]);
+            Comparison<TimelineNode> byKeys = (a, b) =>
+            {
+                var x = ((TimelineNodeType.ScheduleRevision)a.arg).item.ard;
+                var y = ((TimelineNodeType.ScheduleRevision)b.arg).item.ard;
+                foreach (var level in levels)
+                {
+                    int c = x.valueOf(level.Item1).CompareTo(y.valueOf(level.Item1));
+                    if (c != 0) return level.Item2.IsAscending ? c : -c;
+                }
+                int t = x.target.CompareTo(y.target);
+                return t != 0 ? t : a.arf.CompareTo(b.arf);
+            };
+            foreach (var period in timeline.timelineEventNodesByPeriod.rawArrayUnsafe)
+            {
+                foreach (var revised in period.arn)
+                {
+                    var group = getScheduleRevisionGroupNodeOfKind(kind, revised);
+                    if (group.IsSome) System.Array.Sort(group.Item.children, byKeys);
+                }
+            }
+            listBox.Refresh();
+            return null;
+        }
+
+        /// <summary>sortRevisionKind for every kind: the order a timeline's list shows its revisions in.</summary>
+        public static Unit sortRevisions(Controls.SuperListBoxController listBox, RevisionSortKeys keys, Timeline timeline)
+        {
+            for (int tag = 0; tag < RevisionSortKeys.levelsOfKind.Length; tag++)
+            {
+                sortRevisionKind(listBox, new SyntheticEventKind(tag), keys, timeline);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The rows of the timeline list in order: each period root, then depth first its descendants in
+        /// children order, leaving out the descendants of a collapsed row.
+        /// </summary>
+        public static TimelineNode[] getVisibleRows(Timeline timeline)
+        {
+            var rows = new List<TimelineNode>();
+            var pending = new Stack<TimelineNode>();
+            var roots = timeline.periodRoots.rawArrayUnsafe;
+            for (int p = roots.Length - 1; p >= 0; p--) pending.Push(roots[p]);
+            while (pending.Count > 0)
+            {
+                var node = pending.Pop();
+                rows.Add(node);
+                if (node.isCollapsed) continue;
+                for (int i = node.children.Length - 1; i >= 0; i--) pending.Push(node.children[i]);
+            }
+            return rows.ToArray();
+        }
+
+        /// <summary>
+        /// The timeline of a simulated dataset (the partitioning of the analysis). Per period, under its root: the data-date
+        /// instant, the progress phase as progress intervals that tile [older data date, newer data date], cut at the engine
+        /// events the scheme shows (OneRow none; TwoRow the start and finish jumps and early actuals; ThreeRow every go event
+        /// with a tag of 5 and up), each shown event's node at its instant between them, then a schedule-revised event per
+        /// revision batch at the newer data date, holding a group per kind of its revisions, each holding its revisions.
+        /// Ids run depth first in that order; a progress interval's aph is its first go event at or after its start.
+        /// maxPushPullSize is the largest move of the target finish over a period's progress phase or one batch.
+        /// </summary>
+        public static Timeline create(DelayCalculation.SimulatedDataset simulated, TimelinePartitionScheme scheme)
+        {
+            var nodes = new List<TimelineNode>();
+            var roots = new List<TimelineNode>();
+            var periods = new List<TimelineEventNodes>();
+            int maxPushPull = 0;
+            var sims = simulated.bzw.rawArrayUnsafe;
+            for (int p = 0; p < sims.Length; p++)
+            {
+                var sim = sims[p];
+                var events = sim.events.rawArrayUnsafe;
+                int d0 = sim.diff.csf.dau, d1 = sim.diff.cse.dau, firstGo = sim.firstGoEventIdx, endGo = firstGo + sim.numGoEvents;
+                int rootId = nodes.Count;
+                nodes.Add(null);
+                var top = new List<TimelineNode>();
+                TimelineNode add(TimelineNodeType type, int start, int finish, int parent, Func<int, TimelineNode[]> children)
+                {
+                    int id = nodes.Count;
+                    nodes.Add(null);
+                    var node = new TimelineNode(id, type, p, start, finish, FSharpValueOption<int>.NewValueSome(parent), children(id));
+                    nodes[id] = node;
+                    return node;
+                }
+                TimelineNode[] none(int id) => System.Array.Empty<TimelineNode>();
+                int firstAtOrAfter(int instant)
+                {
+                    int i = firstGo;
+                    while (i < endGo && events[i].cqs < instant) i++;
+                    return i;
+                }
+                void progress(int start, int finish) =>
+                    top.Add(add(TimelineNodeType.NewProgressInterval(new ProgressIntervalProps(new SimulationEventPartition(start, finish, firstAtOrAfter(start)))), start, finish, rootId, none));
+                top.Add(add(TimelineNodeType.NewTimelineInstant(new TimelineInstantProps(d0)), d0, d0, rootId, none));
+                bool shows(int tag) => scheme.IsThreeRow ? tag >= 5 : scheme.IsTwoRow && tag >= 6 && tag <= 8;
+                var shown = Enumerable.Range(firstGo, endGo - firstGo).Where(i => shows(events[i].cqt.Tag)).ToArray();
+                int cut = d0;
+                foreach (int i in shown)
+                {
+                    int at = Math.Min(Math.Max(events[i].cqs, d0), d1);
+                    if (at > cut) { progress(cut, at); cut = at; }
+                    top.Add(add(TimelineNodeType.NewEngineEvent(new EngineEventProps(new SimulationEventPartition(at, at, i))), at, at, rootId, none));
+                }
+                if (cut < d1 || !top.Any(n => n.arg.IsProgressInterval)) progress(cut, d1);
+                int targetFinish = sim.targetFinishAfterGo;
+                maxPushPull = Math.Max(maxPushPull, Math.Abs(sim.targetFinishAfterGo - sim.initialTargetFinish));
+                for (int b = 0; b < sim.scheduleRevisionEvents.Length; b++)
+                {
+                    var (eventIdx, batch) = sim.scheduleRevisionEvents[b];
+                    maxPushPull = Math.Max(maxPushPull, Math.Abs(batch.targetFinish - targetFinish));
+                    targetFinish = batch.targetFinish;
+                    int batchId = b;
+                    top.Add(add(TimelineNodeType.NewScheduleRevisedEvent(new ScheduleRevisedEventProps(b, new SimulationEventPartition(d1, d1, eventIdx))), d1, d1, rootId,
+                        revisedId => batch.revisions.GroupBy(r => r.kind.Tag).OrderBy(g => g.Key).Select(g =>
+                            add(TimelineNodeType.NewScheduleRevisionGroup(new ScheduleRevisionGroupProps(g.First().kind, batchId)), d1, d1, revisedId,
+                                groupId => g.Select(r => add(TimelineNodeType.NewScheduleRevision(new ScheduleRevisionProps(r, batchId)), d1, d1, groupId, none)).ToArray())).ToArray()));
+                }
+                var children = top.ToArray();
+                nodes[rootId] = new TimelineNode(rootId, TimelineNodeType.PeriodRoot, p, d0, d1, FSharpValueOption<int>.ValueNone, children);
+                roots.Add(nodes[rootId]);
+                periods.Add(new TimelineEventNodes(new TypedIndexArray<TimelineNode>(children), children.Where(n => n.arg.IsTimelineInstant).ToArray(),
+                    children.Where(n => n.arg.IsProgressInterval).ToArray(), children.Where(n => n.arg.IsScheduleRevisedEvent).ToArray(), children.Where(n => n.arg.IsEngineEvent).ToArray()));
+            }
+            return new Timeline(new TypedIndexArray<TimelineNode>(nodes.ToArray()), new TypedIndexArray<TimelineNode>(roots.ToArray()),
+                new TypedIndexArray<TimelineEventNodes>(periods.ToArray()), maxPushPull, scheme);
+        }
+
+        /// <summary>
+        /// The simulation point a selected timeline point stands for: in the progress phase (a period root, an instant, a
+        /// progress interval), the events before the go phase and the go events up to the selected instant; at an engine
+        /// event, the events up to it; at a revised event (or a group or revision under it), the events up to its batch.
+        /// </summary>
+        public static TimelineEventPtr toEventPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineNodePtr ptr)
+        {
+            var node = ptr.Node;
+            var sim = diffSims.rawArrayUnsafe[node.periodId];
+            var batchId = tryGetBatchId(node);
+            if (batchId.IsSome) return new TimelineEventPtr(node.periodId, sim.scheduleRevisionEvents[batchId.Item].Item1 + 1);
+            if (node.arg is TimelineNodeType.EngineEvent engine) return new TimelineEventPtr(node.periodId, engine.item.aqw.aph + 1);
+            int i = sim.firstGoEventIdx, endGo = sim.firstGoEventIdx + sim.numGoEvents;
+            while (i < endGo && sim.events.rawArrayUnsafe[i].cqs <= ptr.arr) i++;
+            return new TimelineEventPtr(node.periodId, i);
+        }
+
+        /// <summary>
+        /// The point of the diff's simulation that a timeline event pointer stands for: its first eventIdx events played
+        /// back, the schedule standing at the last one's instant (at the older revision's data date before any).
+        /// </summary>
+        public static Simulation.SimulationPtr convertToSimPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineEventPtr ptr)
+        {
+            var sim = diffSims.rawArrayUnsafe[ptr.art];
+            return new Simulation.SimulationPtr(sim, ptr.eventIdx, ptr.eventIdx == 0 ? sim.diff.csf.dau : sim.events.rawArrayUnsafe[ptr.eventIdx - 1].cqs);
+        }
+
+        /// <summary>
+        /// The row the list shows for a node: the node itself, or, when it lies under collapsed rows, the
+        /// outermost of them (the one row of them the list shows).
+        /// </summary>
+        public static TimelineNode bubbleUpCollapsed(Timeline timeline, TimelineNode node)
+        {
+            var shown = node;
+            for (var parent = node.parentId; parent.IsSome; )
+            {
+                var ancestor = timeline.nodes.rawArrayUnsafe[parent.Item];
+                if (ancestor.isCollapsed) shown = ancestor;
+                parent = ancestor.parentId;
+            }
+            return shown;
+        }
 
         public static int getStartInstant(TimelineNode node) => node.startInstant;
 

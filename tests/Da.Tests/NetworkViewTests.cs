@@ -19,7 +19,7 @@ public class NetworkViewTests
     static readonly Color red = new Color(200, 0, 0), blue = new Color(0, 0, 200);
 
     static readonly Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule =
-        new(new DateTime(2024, 1, 1), new Types.UnifiedScheduleNames(A("A100", "A101", "A102", "A103"), A("First", "Second", "Third", "Fourth")), null);
+        new(new DateTime(2024, 1, 1), new Types.UnifiedScheduleNames(A("A100", "A101", "A102", "A103"), A("First", "Second", "Third", "Fourth")), null, null);
 
     static ActivityInputs Act(int id, int calendarId, int actualStart) => new ActivityInputs(id, 0, calendarId, 0, 0, 0, 0, actualStart, int.MaxValue);
 
