@@ -141,7 +141,7 @@ namespace Drarotro.Scheduling
             foreach (Activity act in schedule.Activities)
             {
                 earliest = new[] { earliest, UtilFs.ValueOption.getOrElse(earliest, act.ActualStart), UtilFs.ValueOption.getOrElse(earliest, act.ActualFinish),
-                    dataDate.AddMinutes(Math.Min(0, Helpers.mapActivityConstraint(dataDate, act.ActivityConstraint) >> 3)),
+                    minToDateTime(dataDate, Math.Min(0, Helpers.mapActivityConstraint(dataDate, act.ActivityConstraint) >> 3)),
                     act.SuspendResume.Tag == 0 ? earliest : act.SuspendResume.Item.Item1,
                     act.SuspendResume.Tag == 0 ? earliest : UtilFs.ValueOption.getOrElse(earliest, act.SuspendResume.Item.Item2) }.Min();
             }

@@ -20,8 +20,8 @@ namespace Drarotro.Scheduling
             int n0 = current == null ? 0 : current._toWorkingTime.Length;
             int w0 = current == null ? 0 : current._toRealTimeStart.Length - 1;
             // The first build starts at the midnight on or before baseDateTime, so dayStart can be negative.
-            DateTime firstDay = baseDateTime.AddMinutes((double)n0).Date;
-            int dayStart = (int)(firstDay - baseDateTime).TotalMinutes;
+            DateTime firstDay = minToDateTime(baseDateTime, n0).Date;
+            int dayStart = dateTimeToMin(baseDateTime, firstDay);
             int target = Math.Max(Math.Max(requestedMaxRealTimeMinute + 1, n0 + n0 / 2), n0 + 1);
             int numDays = (target - dayStart + 1439) / 1440;
             int n = dayStart + 1440 * numDays;

@@ -178,7 +178,7 @@ public static class Helpers {
   /// </summary>
   [CompilationArgumentCounts(new int[] { 1, 1 })]
   public static int mapActivityConstraint(DateTime baseDate, ActivityConstraint constraint) {
-    int pack(DateTime date, ActivityConstraintType type) => ((int) (date - baseDate).TotalMinutes << 3) | (int) type;
+    int pack(DateTime date, ActivityConstraintType type) => (Calendars.dateTimeToMin(baseDate, date) << 3) | (int) type;
     int packEarly(EarlyDateConstraint early) => early is EarlyDateConstraint.StartOnOrAfter s
       ? pack(s.Item, ActivityConstraintType.SOOA)
       : pack(((EarlyDateConstraint.FinishOnOrAfter) early).Item, ActivityConstraintType.FOOA);
