@@ -13,7 +13,7 @@ namespace Drarotro
     public static partial class XerParser
     {
         /// <summary>An XER id: a plain integer, parsed as parseInt does.</summary>
-        internal static int parseId(ReadOnlySpan<char> entry) => int.Parse(entry);
+        internal static int parseId(ReadOnlySpan<char> entry) => parseInt(entry);
 
         /// <summary>Compares fields 2 to 8 of the statistics; the caller has compared the first.</summary>
         internal static int jn(XerParser.AdvancedScheduleFeatureStats @this, XerParser.AdvancedScheduleFeatureStats obj, Unit unitVar)
