@@ -5,6 +5,7 @@ using Microsoft.FSharp.Core;
 using Drarotro.Scheduling;
 using UtilFs.Collections;
 using Da.Shared;
+using static Types;
 
 #nullable disable
 
@@ -12,11 +13,10 @@ namespace Da
 {
     public static partial class Simulation
     {
-        // Field helpers in the F# compiler's pattern: generic comparison/equality/hash with the comparer, and the hash combiner.
+        // Field helpers in the F# compiler's pattern: generic comparison/equality/hash with the comparer (the hash combiner is Types.combineHash).
         internal static int cmp<T>(IComparer comp, T x, T y) => LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<T>(comp, x, y);
         internal static bool eq<T>(IEqualityComparer comp, T x, T y) => LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<T>(comp, x, y);
         internal static int hash<T>(IEqualityComparer comp, T x) => LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<T>(comp, x);
-        internal static int comb(int acc, int h) => -1640531527 + (h + ((acc << 6) + (acc >> 2)));
 
         /// <summary>
         /// Whether an activity's progress interval is in progress (consuming remaining duration), stalled (started, no
@@ -61,7 +61,7 @@ namespace Da
             public int CompareTo(StartJump obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => comb(comb(comb(0, isPartialDriver ? 1 : 0), isPostponement ? 1 : 0), activityId);
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, isPartialDriver ? 1 : 0), isPostponement ? 1 : 0), activityId);
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as StartJump);
@@ -101,7 +101,7 @@ namespace Da
             public int CompareTo(FinishJump obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => comb(comb(comb(0, isPartialDriver ? 1 : 0), isPostponement ? 1 : 0), activityId);
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, isPartialDriver ? 1 : 0), isPostponement ? 1 : 0), activityId);
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as FinishJump);
@@ -155,12 +155,12 @@ namespace Da
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) {
-                int num = comb(0, hasImpact ? 1 : 0);
-                num = comb(num, forcedStart ? 1 : 0);
-                num = comb(num, isStart ? 1 : 0);
-                num = comb(num, workingTimeDelta);
-                num = comb(num, forecast);
-                return comb(num, activityId);
+                int num = combineHash(0, hasImpact ? 1 : 0);
+                num = combineHash(num, forcedStart ? 1 : 0);
+                num = combineHash(num, isStart ? 1 : 0);
+                num = combineHash(num, workingTimeDelta);
+                num = combineHash(num, forecast);
+                return combineHash(num, activityId);
             }
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -220,7 +220,7 @@ namespace Da
             public int CompareTo(Criticality obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => this is NearCritical n ? comb(1, n.item) : Tag;
+            public int GetHashCode(IEqualityComparer comp) => this is NearCritical n ? combineHash(1, n.item) : Tag;
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as Criticality);
@@ -258,7 +258,7 @@ namespace Da
             public int CompareTo(ActivityInterval obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => comb(comb(comb(0, hash(comp, criticality)), (int)status), activityId);
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, hash(comp, criticality)), (int)status), activityId);
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) =>
@@ -297,7 +297,7 @@ namespace Da
             public int CompareTo(DurationConsumptionInterval obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => comb(comb(comb(0, finish), start), activityId);
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, finish), start), activityId);
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as DurationConsumptionInterval);
@@ -468,7 +468,7 @@ namespace Da
             public int CompareTo(SimulationEventDetail obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => itemObj == null ? _tag : comb(_tag, hash(comp, itemObj));
+            public int GetHashCode(IEqualityComparer comp) => itemObj == null ? _tag : combineHash(_tag, hash(comp, itemObj));
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) =>
@@ -502,7 +502,7 @@ namespace Da
             public int CompareTo(SimulationEvent obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => comb(comb(0, hash(comp, cqt)), cqs);
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, hash(comp, cqt)), cqs);
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) => obj is SimulationEvent other && cqs == other.cqs && eq(comp, cqt, other.cqt);
@@ -574,7 +574,7 @@ namespace Da
 
             public override string ToString() => $"{{ csa = {csa?.diff}\n  csb = {csb}\n  csc = {csc} }}";
 
-            public int GetHashCode(IEqualityComparer comp) => comb(comb(comb(0, csc), csb), LanguagePrimitives.PhysicalHash(csa));
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, csc), csb), LanguagePrimitives.PhysicalHash(csa));
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as SimulationPtr);
