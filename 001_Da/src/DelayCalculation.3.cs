@@ -419,13 +419,18 @@ namespace Da
             return inputs;
         }
 
+        static TypedIndexArray<T> array<T>(int length) => new TypedIndexArray<T>(new T[length]);
+
+        /// <summary>A forward pass output at dataDate for n activities and m links (the simulation's impulse pass makes one too).</summary>
+        internal static ForwardPassOutput createForwardPassOutput(int dataDate, int n, int m) =>
+            new ForwardPassOutput(dataDate, array<int>(n), array<int>(n), array<int>(n), array<int>(m), array<bool>(m), array<bool>(m), array<bool>(n), array<bool>(n),
+                array<ActivityStatus>(n), new Dictionary<int, int>(), 0, 0);
+
         /// <summary>Outputs (buffers, forward and backward pass) sized for inputs.</summary>
         internal static ScheduleCalculationOutputs createScheduleOutputs(ScheduleInputs<Types.UnifiedCalendarVersion> inputs) {
             int n = inputs.activities.rawArrayUnsafe.Length, m = inputs.lags.rawArrayUnsafe.Length;
-            TypedIndexArray<T> array<T>(int length) => new TypedIndexArray<T>(new T[length]);
             return new ScheduleCalculationOutputs(new ScheduleCalculationBuffers(array<int>(n), new List<int>(), new Stack<int>()),
-                new ForwardPassOutput(inputs.dataDate, array<int>(n), array<int>(n), array<int>(n), array<int>(m), array<bool>(m), array<bool>(m), array<bool>(n), array<bool>(n),
-                    array<ActivityStatus>(n), new Dictionary<int, int>(), 0, 0),
+                createForwardPassOutput(inputs.dataDate, n, m),
                 new BackwardPassOutput(inputs.dataDate, array<InstantWithStability>(n), array<InstantWithStability>(n), array<InstantWithStability>(n), array<int>(n), array<int>(n),
                     array<int>(n), array<int>(m), array<int>(m), array<bool>(n), array<bool>(n), array<bool>(n)));
         }
@@ -466,7 +471,7 @@ namespace Da
             void relink(RelationshipInputs[] links) {
                 for (int i = 0; i < links.Length; i++) {
                     int lag = lags[links[i].numericPayloadX1 & 0x1FFFFFF];
-                    links[i].numericPayloadX1 = (links[i].numericPayloadX1 & 0x0FFFFFFF) | (lag == int.MinValue ? 0 : unchecked((int)0x80000000) | (lag != 0 ? 0x20000000 : 0));
+                    links[i].numericPayloadX1 = (links[i].numericPayloadX1 & 0x0FFFFFFF) | activeLinkBits(lag);
                 }
             }
             relink(inputs.predecessorRelationships.rawArrayUnsafe);
@@ -476,10 +481,19 @@ namespace Da
             inputs.structure = snapshot.dar;
             var position = dataset.bzk.bzh.rawArrayUnsafe[snapshot.dar].cuo.rawArrayUnsafe;
             for (int id = 0; id < activities.Length; id++) { inputs.topoSortedActivityIds[position[id]] = id; }
-            inputs.topoSortedAlapActivityIds.Clear();
-            inputs.topoSortedAlapActivityIds.AddRange(inputs.topoSortedActivityIds.Where(id => (activities[id].flags & 128) != 0 && inputs.activityConstraints.rawArrayUnsafe[id].Tag == 7));
+            collectAlapActivities(inputs);
             inputs.activeActivityOffset = 0;
             inputs.currentForwardPassMode = ForwardPassMode.P6;
+        }
+
+        /// <summary>A link's active bits for its lag in a revision: bits 31-30 10, bit 29 for a non-zero lag; none (inactive) for int.MinValue, a link the revision lacks.</summary>
+        internal static int activeLinkBits(int lag) => lag == int.MinValue ? 0 : unchecked((int)0x80000000) | (lag != 0 ? 0x20000000 : 0);
+
+        /// <summary>The included activities with an ALAP constraint (tag 7), in topological order.</summary>
+        internal static void collectAlapActivities<TCal>(ScheduleInputs<TCal> inputs) {
+            var activities = inputs.activities.rawArrayUnsafe;
+            inputs.topoSortedAlapActivityIds.Clear();
+            inputs.topoSortedAlapActivityIds.AddRange(inputs.topoSortedActivityIds.Where(id => (activities[id].flags & 128) != 0 && inputs.activityConstraints.rawArrayUnsafe[id].Tag == 7));
         }
 
         /// <summary>WBS outputs, sized for the WBS nodes by calculateWbsOutputs (the unified schedule does not count them).</summary>

@@ -212,7 +212,7 @@ namespace Da
             {
                 int lag = newer.dbi.rawArrayUnsafe[link];
                 inputs.lags.rawArrayUnsafe[link] = lag == int.MinValue ? 0 : lag;
-                int bits = lag == int.MinValue ? 0 : unchecked((int)0x80000000) | (lag != 0 ? 0x20000000 : 0);
+                int bits = DelayCalculation.activeLinkBits(lag);
                 ref var pred = ref inputs.predecessorRelationships.rawArrayUnsafe[link];
                 pred.numericPayloadX1 = (pred.numericPayloadX1 & 0x0FFFFFFF) | bits;
                 ref var succ = ref Drarotro.Helpers.getSuccessorRelationshipWithId(inputs, activities[pred.linkedActivityId], link);
@@ -248,8 +248,7 @@ namespace Da
                 for (int id = 0; id < activities.Length; id++) inputs.topoSortedActivityIds[position[id]] = id;
                 inputs.structure = newer.dar;
             }
-            inputs.topoSortedAlapActivityIds.Clear();
-            inputs.topoSortedAlapActivityIds.AddRange(inputs.topoSortedActivityIds.Where(id => (activities[id].flags & 128) != 0 && inputs.activityConstraints.rawArrayUnsafe[id].Tag == 7));
+            DelayCalculation.collectAlapActivities(inputs);
             computeRemainingLags(inputs);
         }
 
@@ -288,8 +287,7 @@ namespace Da
                 foreach (var e in diff.csh) startsAt[e.activityId] = e.instant;
                 foreach (var e in diff.csi) finishesAt[e.activityId] = e.instant;
                 TypedIndexArray<T> array<T>(int length) => new TypedIndexArray<T>(new T[length]);
-                impulseOutput = new ForwardPassOutput(d0, array<int>(n), array<int>(n), array<int>(n), array<int>(m), array<bool>(m), array<bool>(m), array<bool>(n), array<bool>(n),
-                    array<ActivityStatus>(n), new Dictionary<int, int>(), 0, 0);
+                impulseOutput = DelayCalculation.createForwardPassOutput(d0, n, m);
                 impulseData = new Engine.ImpulseData(int.MaxValue, int.MaxValue, int.MaxValue, new Dictionary<int, int>(), array<bool>(n), array<bool>(n), array<bool>(n), array<bool>(n),
                     new HashSet<int>(), TypedIndexArray<bool>.Empty);
                 forecastStarts = new int[n];
