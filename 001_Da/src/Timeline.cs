@@ -10,11 +10,9 @@ using UtilFs.Collections;
 
 namespace Da
 {
-    /// <summary>Hash folding shared by the timeline types, the same shift-and-add step the F# compiler emits.</summary>
+    /// <summary>Generic hash, equality and comparison with a comparer for the timeline types (their hash step is Types.combineHash).</summary>
     internal static class TimelineHash
     {
-        internal static int Combine(int seed, int hash) => -1640531527 + (hash + ((seed << 6) + (seed >> 2)));
-
         internal static int Of<T>(IEqualityComparer comp, T value) =>
             LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<T>(comp, value);
 
@@ -157,7 +155,7 @@ namespace Da
 
         public int CompareTo(object obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, this.target), TimelineHash.Of(comp, this.kind));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.target), TimelineHash.Of(comp, this.kind));
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -220,10 +218,10 @@ namespace Da
 
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = TimelineHash.Combine(0, TimelineHash.Of(comp, this.item4));
-            h = TimelineHash.Combine(h, TimelineHash.Of(comp, this.item3));
-            h = TimelineHash.Combine(h, TimelineHash.Of(comp, this.item2));
-            return TimelineHash.Combine(h, TimelineHash.Of(comp, this.item1));
+            int h = Types.combineHash(0, TimelineHash.Of(comp, this.item4));
+            h = Types.combineHash(h, TimelineHash.Of(comp, this.item3));
+            h = Types.combineHash(h, TimelineHash.Of(comp, this.item2));
+            return Types.combineHash(h, TimelineHash.Of(comp, this.item1));
         }
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -271,7 +269,7 @@ namespace Da
 
         public int CompareTo(object obj, IComparer comp) => this.CompareTo((SimulationEventPartition)obj);
 
-        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(TimelineHash.Combine(0, this.aph), this.apg), this.apf);
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(Types.combineHash(0, this.aph), this.apg), this.apf);
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -294,7 +292,7 @@ namespace Da
             this.aqd = aqd;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(0, this.aqd);
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, this.aqd);
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
         public bool Equals(TimelineInstantProps obj) => obj != null && this.aqd == obj.aqd;
         public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as TimelineInstantProps);
@@ -313,7 +311,7 @@ namespace Da
             this.aqk = aqk;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(0, TimelineHash.Of(comp, this.aqk));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, TimelineHash.Of(comp, this.aqk));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
         public bool Equals(object obj, IEqualityComparer comp) => obj is ProgressIntervalProps that && TimelineHash.Eq(comp, this.aqk, that.aqk);
         public bool Equals(ProgressIntervalProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
@@ -339,7 +337,7 @@ namespace Da
             this.aqr = aqr;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, TimelineHash.Of(comp, this.aqr)), this.aqo);
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, TimelineHash.Of(comp, this.aqr)), this.aqo);
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
         public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisedEventProps that && this.aqo == that.aqo && TimelineHash.Eq(comp, this.aqr, that.aqr);
         public bool Equals(ScheduleRevisedEventProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
@@ -361,7 +359,7 @@ namespace Da
             this.aqw = aqw;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(0, TimelineHash.Of(comp, this.aqw));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, TimelineHash.Of(comp, this.aqw));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
         public bool Equals(object obj, IEqualityComparer comp) => obj is EngineEventProps that && TimelineHash.Eq(comp, this.aqw, that.aqw);
         public bool Equals(EngineEventProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
@@ -385,7 +383,7 @@ namespace Da
             this.batchId = batchId;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, this.batchId), TimelineHash.Of(comp, this.ara));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), TimelineHash.Of(comp, this.ara));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
         public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionGroupProps that && TimelineHash.Eq(comp, this.ara, that.ara) && this.batchId == that.batchId;
         public bool Equals(ScheduleRevisionGroupProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
@@ -409,7 +407,7 @@ namespace Da
             this.batchId = batchId;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, this.batchId), TimelineHash.Of(comp, this.ard));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), TimelineHash.Of(comp, this.ard));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
         public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionProps that && TimelineHash.Eq(comp, this.ard, that.ard) && this.batchId == that.batchId;
         public bool Equals(ScheduleRevisionProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
@@ -477,7 +475,7 @@ namespace Da
         internal virtual object Payload => null;
 
         public int GetHashCode(IEqualityComparer comp) =>
-            this.Payload == null ? this._tag : TimelineHash.Combine(this._tag, TimelineHash.Of(comp, this.Payload));
+            this.Payload == null ? this._tag : Types.combineHash(this._tag, TimelineHash.Of(comp, this.Payload));
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -586,13 +584,13 @@ namespace Da
 
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = TimelineHash.Combine(0, TimelineHash.Of(comp, this.children));
-            h = TimelineHash.Combine(h, this.parentId.GetHashCode(comp));
-            h = TimelineHash.Combine(h, this.finishInstant);
-            h = TimelineHash.Combine(h, this.startInstant);
-            h = TimelineHash.Combine(h, this.periodId);
-            h = TimelineHash.Combine(h, TimelineHash.Of(comp, this.arg));
-            return TimelineHash.Combine(h, this.arf);
+            int h = Types.combineHash(0, TimelineHash.Of(comp, this.children));
+            h = Types.combineHash(h, this.parentId.GetHashCode(comp));
+            h = Types.combineHash(h, this.finishInstant);
+            h = Types.combineHash(h, this.startInstant);
+            h = Types.combineHash(h, this.periodId);
+            h = Types.combineHash(h, TimelineHash.Of(comp, this.arg));
+            return Types.combineHash(h, this.arf);
         }
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -684,7 +682,7 @@ namespace Da
         public TimelineNode Node => this.timeline.nodes.rawArrayUnsafe[this.arq];
 
         public int GetHashCode(IEqualityComparer comp) =>
-            TimelineHash.Combine(TimelineHash.Combine(TimelineHash.Combine(0, this.arr), this.arq), this.timeline == null ? 0 : RuntimeHelpers.GetHashCode(this.timeline));
+            Types.combineHash(Types.combineHash(Types.combineHash(0, this.arr), this.arq), this.timeline == null ? 0 : RuntimeHelpers.GetHashCode(this.timeline));
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -725,7 +723,7 @@ namespace Da
 
         public int CompareTo(object obj, IComparer comp) => this.CompareTo((TimelineEventPtr)obj);
 
-        public int GetHashCode(IEqualityComparer comp) => TimelineHash.Combine(TimelineHash.Combine(0, this.eventIdx), this.art);
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.eventIdx), this.art);
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -923,7 +921,7 @@ namespace Da
                 int h = 0;
                 for (int i = this.levels.Length - 1; i >= 0; i--)
                 {
-                    h = TimelineHash.Combine(h, TimelineHash.Combine(TimelineHash.Of(comp, this.levels[i].Item2), TimelineHash.Of(comp, this.levels[i].Item1)));
+                    h = Types.combineHash(h, Types.combineHash(TimelineHash.Of(comp, this.levels[i].Item2), TimelineHash.Of(comp, this.levels[i].Item1)));
                 }
                 return h;
             }
