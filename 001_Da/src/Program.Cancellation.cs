@@ -16,9 +16,6 @@ namespace Da
             /// <summary>Opens a session (throws while one is still open); dispose it to end it.</summary>
             public CancellationSession StartSession() => asi(this, null);
 
-            /// <summary>Ends the running session (throws when none is open).</summary>
-            public void EndSession() => ash(this, null);
-
             /// <summary>Asks the running session, if any, to cancel; the session still has to end.</summary>
             public void TryCancelCurrentSession() => asj(this, null);
 
