@@ -10,7 +10,7 @@ namespace Da.Shared
     /// field equality and hashing, and the hash fold the F# compiler emits.</summary>
     internal static class Structural
     {
-        internal static int Combine(int acc, int h) => -1640531527 + (h + ((acc << 6) + (acc >> 2)));
+        internal static int Combine(int acc, int h) => global::Types.combineHash(acc, h);
         internal static bool Eq<T>(IEqualityComparer comp, T a, T b) => LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, a, b);
         internal static int Hash<T>(IEqualityComparer comp, T x) => LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, x);
         internal static int Cmp<T>(IComparer comp, T a, T b) => LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(comp, a, b);
