@@ -182,15 +182,13 @@ namespace Annotations
     [Serializable]
     public sealed class TimeColorer
     {
-        private static readonly Color gray = new Color(128, 128, 128);
-
         public TimeColorer(TimeRangeView[] yearViews) { this.yearViews = yearViews; }
 
         public TimeRangeView[] yearViews { get; }
 
         public Color GetColor(DateTime date)
         {
-            if (yearViews.Length == 0) return gray;
+            if (yearViews.Length == 0) return Da.Helpers.Colors.gray;
             if (date < yearViews[0].start) return yearViews[0].color;
             foreach (TimeRangeView view in yearViews)
             {
