@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Microsoft.FSharp.Core;
+using static Types;
 using UtilFs.Collections;
 using Da;
 using Da.Shared;
@@ -33,11 +34,11 @@ namespace Annotations
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = Structural.Combine(0, Structural.Hash(comp, bsh));
-            h = Structural.Combine(h, bsg);
-            h = Structural.Combine(h, Structural.Hash(comp, bsf));
-            h = Structural.Combine(h, bse ? 1 : 0);
-            return Structural.Combine(h, bsd ? 1 : 0);
+            int h = combineHash(0, Structural.Hash(comp, bsh));
+            h = combineHash(h, bsg);
+            h = combineHash(h, Structural.Hash(comp, bsf));
+            h = combineHash(h, bse ? 1 : 0);
+            return combineHash(h, bsd ? 1 : 0);
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
@@ -78,13 +79,13 @@ namespace Annotations
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = Structural.Combine(0, Structural.Hash(comp, bso));
-            h = Structural.Combine(h, bsn);
-            h = Structural.Combine(h, bsm);
-            h = Structural.Combine(h, bsl ? 1 : 0);
-            h = Structural.Combine(h, Structural.Hash(comp, bsk));
-            h = Structural.Combine(h, Structural.Hash(comp, bsj));
-            return Structural.Combine(h, bsi ? 1 : 0);
+            int h = combineHash(0, Structural.Hash(comp, bso));
+            h = combineHash(h, bsn);
+            h = combineHash(h, bsm);
+            h = combineHash(h, bsl ? 1 : 0);
+            h = combineHash(h, Structural.Hash(comp, bsk));
+            h = combineHash(h, Structural.Hash(comp, bsj));
+            return combineHash(h, bsi ? 1 : 0);
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
@@ -103,7 +104,7 @@ namespace Annotations
         public bool Equals(ActivityOrWbsNode obj) => obj != null && bst == obj.bst && bsu == obj.bsu;
         public override bool Equals(object obj) => Equals(obj as ActivityOrWbsNode);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ActivityOrWbsNode);
-        public override int GetHashCode() => Structural.Combine(Structural.Combine(0, bsu), bst);
+        public override int GetHashCode() => combineHash(combineHash(0, bsu), bst);
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
@@ -127,7 +128,7 @@ namespace Annotations
             obj is GanttViewState o && ReferenceEquals(bsx, o.bsx) && ReferenceEquals(bsy, o.bsy) && bsz == o.bsz && DisplayAnnotations == o.DisplayAnnotations;
         public bool Equals(GanttViewState obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
-        public int GetHashCode(IEqualityComparer comp) => Structural.Combine(Structural.Combine(0, DisplayAnnotations ? 1 : 0), bsz ? 1 : 0);
+        public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, DisplayAnnotations ? 1 : 0), bsz ? 1 : 0);
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
@@ -144,7 +145,7 @@ namespace Annotations
         public bool Equals(ActivityConstraintView obj) => obj != null && string.Equals(name, obj.name) && object.Equals(color, obj.color);
         public override bool Equals(object obj) => Equals(obj as ActivityConstraintView);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ActivityConstraintView);
-        public override int GetHashCode() => Structural.Combine(Structural.Combine(0, color?.GetHashCode() ?? 0), name?.GetHashCode() ?? 0);
+        public override int GetHashCode() => combineHash(combineHash(0, color?.GetHashCode() ?? 0), name?.GetHashCode() ?? 0);
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
@@ -169,10 +170,10 @@ namespace Annotations
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as TimeRangeView);
         public override int GetHashCode()
         {
-            int h = Structural.Combine(0, color?.GetHashCode() ?? 0);
-            h = Structural.Combine(h, finish.GetHashCode());
-            h = Structural.Combine(h, start.GetHashCode());
-            return Structural.Combine(h, label?.GetHashCode() ?? 0);
+            int h = combineHash(0, color?.GetHashCode() ?? 0);
+            h = combineHash(h, finish.GetHashCode());
+            h = combineHash(h, start.GetHashCode());
+            return combineHash(h, label?.GetHashCode() ?? 0);
         }
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
@@ -268,9 +269,9 @@ namespace Annotations
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = Structural.Combine(0, Structural.Hash(comp, body));
-            h = Structural.Combine(h, Structural.Hash(comp, ConstraintViews));
-            return Structural.Combine(h, Structural.Hash(comp, cvs));
+            int h = combineHash(0, Structural.Hash(comp, body));
+            h = combineHash(h, Structural.Hash(comp, ConstraintViews));
+            return combineHash(h, Structural.Hash(comp, cvs));
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
@@ -343,11 +344,11 @@ namespace Annotations
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = Structural.Combine(0, Structural.Hash(comp, btu));
-            h = Structural.Combine(h, Structural.Hash(comp, btt));
-            h = Structural.Combine(h, bts.GetHashCode());
-            h = Structural.Combine(h, btr.GetHashCode());
-            return Structural.Combine(h, Structural.Hash(comp, btq));
+            int h = combineHash(0, Structural.Hash(comp, btu));
+            h = combineHash(h, Structural.Hash(comp, btt));
+            h = combineHash(h, bts.GetHashCode());
+            h = combineHash(h, btr.GetHashCode());
+            return combineHash(h, Structural.Hash(comp, btq));
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
@@ -371,7 +372,7 @@ namespace Annotations
         public override bool Equals(object obj) => Equals(obj as ActivityToFind);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ActivityToFind);
         public override int GetHashCode() =>
-            Structural.Combine(Structural.Combine(Structural.Combine(0, btz.GetHashCode()), bty.GetHashCode()), handle?.GetHashCode() ?? 0);
+            combineHash(combineHash(combineHash(0, btz.GetHashCode()), bty.GetHashCode()), handle?.GetHashCode() ?? 0);
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
@@ -390,7 +391,7 @@ namespace Annotations
         public bool Equals(ActivityFindState obj) => obj != null && bua == obj.bua && bub == obj.bub && buc.Equals(obj.buc);
         public override bool Equals(object obj) => Equals(obj as ActivityFindState);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ActivityFindState);
-        public override int GetHashCode() => Structural.Combine(Structural.Combine(Structural.Combine(0, buc.GetHashCode()), bub ? 1 : 0), bua ? 1 : 0);
+        public override int GetHashCode() => combineHash(combineHash(combineHash(0, buc.GetHashCode()), bub ? 1 : 0), bua ? 1 : 0);
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
@@ -417,10 +418,10 @@ namespace Annotations
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = Structural.Combine(0, Structural.Hash(comp, buh));
-            h = Structural.Combine(h, bug ? 1 : 0);
-            h = Structural.Combine(h, bue?.GetHashCode() ?? 0);
-            return Structural.Combine(h, Structural.Hash(comp, bud));
+            int h = combineHash(0, Structural.Hash(comp, buh));
+            h = combineHash(h, bug ? 1 : 0);
+            h = combineHash(h, bue?.GetHashCode() ?? 0);
+            return combineHash(h, Structural.Hash(comp, bud));
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
@@ -466,13 +467,13 @@ namespace Annotations
         /// and the report are left out); equal models still hash alike.</summary>
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = Structural.Combine(0, Structural.Hash(comp, but));
-            h = Structural.Combine(h, Structural.Hash(comp, bur));
-            h = Structural.Combine(h, Structural.Hash(comp, buq));
-            h = Structural.Combine(h, Structural.Hash(comp, bun));
-            h = Structural.Combine(h, Structural.Hash(comp, buk));
-            h = Structural.Combine(h, buj?.GetHashCode() ?? 0);
-            return Structural.Combine(h, bui.GetHashCode());
+            int h = combineHash(0, Structural.Hash(comp, but));
+            h = combineHash(h, Structural.Hash(comp, bur));
+            h = combineHash(h, Structural.Hash(comp, buq));
+            h = combineHash(h, Structural.Hash(comp, bun));
+            h = combineHash(h, Structural.Hash(comp, buk));
+            h = combineHash(h, buj?.GetHashCode() ?? 0);
+            return combineHash(h, bui.GetHashCode());
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }

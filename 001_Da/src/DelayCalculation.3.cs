@@ -52,8 +52,8 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp) {
                 int num = 0;
-                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, aop) + ((num << 6) + (num >> 2)));
-                return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, aoo) + ((num << 6) + (num >> 2)));
+                num = Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, aop));
+                return Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, aoo));
             }
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -267,7 +267,7 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp) {
                 int num = Tag;
-                return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, itemObj) + ((num << 6) + (num >> 2)));
+                return Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, itemObj));
             }
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -301,8 +301,8 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp) {
                 int num = 0;
-                num = -1640531527 + (Finish + ((num << 6) + (num >> 2)));
-                return -1640531527 + (Start + ((num << 6) + (num >> 2)));
+                num = Types.combineHash(num, Finish);
+                return Types.combineHash(num, Start);
             }
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 

@@ -1,4 +1,4 @@
-// Program helpers that callers elsewhere name but no file declared; bodies of later issues throw naming the issue.
+// Program helpers that callers elsewhere name but no file declared.
 using System;
 using System.Collections.Generic;
 using Microsoft.FSharp.Core;

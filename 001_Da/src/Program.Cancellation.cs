@@ -18,8 +18,6 @@ namespace Da
 
             /// <summary>Asks the running session, if any, to cancel; the session still has to end.</summary>
             public void TryCancelCurrentSession() => asj(this, null);
-
-            public bool IsSessionActive => cts != null;
         }
 
         [Serializable]

@@ -405,8 +405,8 @@ namespace Da
                                             activityIds.rawArrayUnsafe[lastActId],
                                         },
                                         null));
-                                // The new label is stored under the same pair key that was looked
-                                // up, so the next redraw takes the cache-hit path.
+                                // The new label is stored under the key that was looked up (first,
+                                // length, last), so the next redraw takes the cache-hit path.
                                 networkCompoundLabelsLookup[
                                         new ValueTuple<int, int, int>(firstActId, cl.Length, lastActId)]
                                     =

@@ -588,7 +588,7 @@ namespace Da
 
         /// <summary>
         /// Holds the same six inputs as StartDatasetPartitioning; its Invoke is the runner that Program.asq
-        /// starts on the thread pool (the analysis pipeline, issue 9).
+        /// starts on the thread pool (the analysis pipeline).
         /// </summary>
         internal sealed class DatasetPartitioning
         {

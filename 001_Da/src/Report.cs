@@ -44,7 +44,7 @@ namespace Da
             public bool IsPeriod => this._tag == 1;
 
             public int GetHashCode(IEqualityComparer comp) =>
-                this is Period period ? -1640531527 + (period.item + ((1 << 6) + (1 >> 2))) : this._tag;
+                this is Period period ? Types.combineHash(1, period.item) : this._tag;
 
             public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -88,9 +88,9 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp)
             {
-                int h = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle) + 0);
-                h = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.bxj) + ((h << 6) + (h >> 2)));
-                return -1640531527 + (this.bxi + ((h << 6) + (h >> 2)));
+                int h = Types.combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle));
+                h = Types.combineHash(h, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.bxj));
+                return Types.combineHash(h, this.bxi);
             }
 
             public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);

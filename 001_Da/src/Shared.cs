@@ -3,14 +3,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Microsoft.FSharp.Core;
+using static Types;
 
 namespace Da.Shared
 {
-    /// <summary>The F# record/union equality helpers the declarations below share: comparer-aware
-    /// field equality and hashing, and the hash fold the F# compiler emits.</summary>
+    /// <summary>The F# record/union equality helpers the declarations share: comparer-aware field
+    /// equality, hashing and comparison (the hash fold is Types.combineHash).</summary>
     internal static class Structural
     {
-        internal static int Combine(int acc, int h) => global::Types.combineHash(acc, h);
         internal static bool Eq<T>(IEqualityComparer comp, T a, T b) => LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, a, b);
         internal static int Hash<T>(IEqualityComparer comp, T x) => LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, x);
         internal static int Cmp<T>(IComparer comp, T a, T b) => LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic(comp, a, b);
@@ -31,7 +31,7 @@ namespace Da.Shared
         public bool Equals(Color obj) => obj != null && r == obj.r && g == obj.g && b == obj.b;
         public override bool Equals(object obj) => Equals(obj as Color);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as Color);
-        public override int GetHashCode() => Structural.Combine(Structural.Combine(Structural.Combine(0, b), g), r);
+        public override int GetHashCode() => combineHash(combineHash(combineHash(0, b), g), r);
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
         public int CompareTo(Color obj) => obj == null ? 1 : ((r << 16) | (g << 8) | b).CompareTo((obj.r << 16) | (obj.g << 8) | obj.b);
         public int CompareTo(object obj) => CompareTo((Color)obj);
@@ -53,7 +53,7 @@ namespace Da.Shared
         public bool Equals(ElementHandle obj) => obj != null && id.Equals(obj.id) && string.Equals(code, obj.code);
         public override bool Equals(object obj) => Equals(obj as ElementHandle);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ElementHandle);
-        public override int GetHashCode() => Structural.Combine(Structural.Combine(0, code?.GetHashCode() ?? 0), id.GetHashCode());
+        public override int GetHashCode() => combineHash(combineHash(0, code?.GetHashCode() ?? 0), id.GetHashCode());
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
         public int CompareTo(ElementHandle obj)
         {
@@ -114,7 +114,7 @@ namespace Da.Shared
         public override bool Equals(object obj) => Equals(obj as ScreenPaneState);
         public bool Equals(object obj, IEqualityComparer comp) => obj is ScreenPaneState o && isExpanded == o.isExpanded && Structural.Eq(comp, size, o.size);
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public int GetHashCode(IEqualityComparer comp) => Structural.Combine(Structural.Combine(0, Structural.Hash(comp, size)), isExpanded ? 1 : 0);
+        public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, Structural.Hash(comp, size)), isExpanded ? 1 : 0);
         public int CompareTo(ScreenPaneState obj)
         {
             if (obj == null) return 1;
@@ -143,7 +143,7 @@ namespace Da.Shared
         public bool Equals(object obj, IEqualityComparer comp) => obj is GanttColumn o && string.Equals(name, o.name) && Structural.Eq(comp, width, o.width) && isVisible == o.isVisible;
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
         public int GetHashCode(IEqualityComparer comp) =>
-            Structural.Combine(Structural.Combine(Structural.Combine(0, isVisible ? 1 : 0), Structural.Hash(comp, width)), name?.GetHashCode() ?? 0);
+            combineHash(combineHash(combineHash(0, isVisible ? 1 : 0), Structural.Hash(comp, width)), name?.GetHashCode() ?? 0);
         public int CompareTo(GanttColumn obj)
         {
             if (obj == null) return 1;
@@ -173,7 +173,7 @@ namespace Da.Shared
         public bool Equals(AnnotationPage obj) => obj != null && string.Equals(title, obj.title) && string.Equals(text, obj.text);
         public override bool Equals(object obj) => Equals(obj as AnnotationPage);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as AnnotationPage);
-        public override int GetHashCode() => Structural.Combine(Structural.Combine(0, text?.GetHashCode() ?? 0), title?.GetHashCode() ?? 0);
+        public override int GetHashCode() => combineHash(combineHash(0, text?.GetHashCode() ?? 0), title?.GetHashCode() ?? 0);
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
         public int CompareTo(AnnotationPage obj)
         {
@@ -492,9 +492,6 @@ namespace Da.Shared
 
         public VertexData[] VertexData { get; }
 
-        /// <summary>The registered colour sets; a vertex's colorSetId is an index into it.</summary>
-        public IReadOnlyList<Color[]> ColorSets => colorSets;
-
         public void ClearRegisteredColors() => colorSets.Clear();
 
         /// <summary>Registers a one-colour set and returns its id (the id of an equal set registered before).</summary>
@@ -729,7 +726,7 @@ namespace Da.Shared
         public bool Equals(TimescaleRange obj) => obj != null && start.Equals(obj.start) && finish.Equals(obj.finish);
         public override bool Equals(object obj) => Equals(obj as TimescaleRange);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as TimescaleRange);
-        public override int GetHashCode() => Structural.Combine(Structural.Combine(0, finish.GetHashCode()), start.GetHashCode());
+        public override int GetHashCode() => combineHash(combineHash(0, finish.GetHashCode()), start.GetHashCode());
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
         public int CompareTo(TimescaleRange obj)
         {

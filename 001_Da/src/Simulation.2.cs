@@ -13,11 +13,6 @@ namespace Da
 {
     public static partial class Simulation
     {
-        // Field helpers in the F# compiler's pattern: generic comparison/equality/hash with the comparer (the hash combiner is Types.combineHash).
-        internal static int cmp<T>(IComparer comp, T x, T y) => LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<T>(comp, x, y);
-        internal static bool eq<T>(IEqualityComparer comp, T x, T y) => LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<T>(comp, x, y);
-        internal static int hash<T>(IEqualityComparer comp, T x) => LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<T>(comp, x);
-
         /// <summary>
         /// Whether an activity's progress interval is in progress (consuming remaining duration), stalled (started, no
         /// duration left, not finished) or suspended (compared with ==, so an enum).
@@ -253,18 +248,18 @@ namespace Da
                 if (c != 0) { return c; }
                 c = status.CompareTo(other.status);
                 if (c != 0) { return c; }
-                return cmp(comp, criticality, other.criticality);
+                return Structural.Cmp(comp, criticality, other.criticality);
             }
             public int CompareTo(ActivityInterval obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, hash(comp, criticality)), (int)status), activityId);
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, Structural.Hash(comp, criticality)), (int)status), activityId);
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) =>
-                obj is ActivityInterval other && activityId == other.activityId && status == other.status && eq(comp, criticality, other.criticality);
+                obj is ActivityInterval other && activityId == other.activityId && status == other.status && Structural.Eq(comp, criticality, other.criticality);
             public bool Equals(ActivityInterval obj) =>
-                obj != null && activityId == obj.activityId && status == obj.status && eq(LanguagePrimitives.GenericEqualityERComparer, criticality, obj.criticality);
+                obj != null && activityId == obj.activityId && status == obj.status && Structural.Eq(LanguagePrimitives.GenericEqualityERComparer, criticality, obj.criticality);
             public override bool Equals(object obj) => Equals(obj as ActivityInterval);
         }
 
@@ -463,16 +458,16 @@ namespace Da
                 var other = (SimulationEventDetail)obj;
                 if (other == null) { return 1; }
                 if (_tag != other._tag) { return _tag - other._tag; }
-                return itemObj == null ? 0 : cmp(comp, itemObj, other.itemObj);
+                return itemObj == null ? 0 : Structural.Cmp(comp, itemObj, other.itemObj);
             }
             public int CompareTo(SimulationEventDetail obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => itemObj == null ? _tag : combineHash(_tag, hash(comp, itemObj));
+            public int GetHashCode(IEqualityComparer comp) => itemObj == null ? _tag : combineHash(_tag, Structural.Hash(comp, itemObj));
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) =>
-                obj is SimulationEventDetail other && _tag == other._tag && (itemObj == null || eq(comp, itemObj, other.itemObj));
+                obj is SimulationEventDetail other && _tag == other._tag && (itemObj == null || Structural.Eq(comp, itemObj, other.itemObj));
             public bool Equals(SimulationEventDetail obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
             public override bool Equals(object obj) => Equals(obj as SimulationEventDetail);
         }
@@ -497,15 +492,15 @@ namespace Da
                 if (other == null) { return 1; }
                 int c = cqs.CompareTo(other.cqs);
                 if (c != 0) { return c; }
-                return cmp(comp, cqt, other.cqt);
+                return Structural.Cmp(comp, cqt, other.cqt);
             }
             public int CompareTo(SimulationEvent obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, hash(comp, cqt)), cqs);
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, Structural.Hash(comp, cqt)), cqs);
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
-            public bool Equals(object obj, IEqualityComparer comp) => obj is SimulationEvent other && cqs == other.cqs && eq(comp, cqt, other.cqt);
+            public bool Equals(object obj, IEqualityComparer comp) => obj is SimulationEvent other && cqs == other.cqs && Structural.Eq(comp, cqt, other.cqt);
             public bool Equals(SimulationEvent obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
             public override bool Equals(object obj) => Equals(obj as SimulationEvent);
         }
@@ -546,11 +541,11 @@ namespace Da
                 if (c != 0) { return c; }
                 c = @this.cra.CompareTo(other.cra);
                 if (c != 0) { return c; }
-                c = cmp(comp, @this.crb, other.crb);
+                c = Structural.Cmp(comp, @this.crb, other.crb);
                 if (c != 0) { return c; }
-                c = cmp(comp, @this.crc, other.crc);
+                c = Structural.Cmp(comp, @this.crc, other.crc);
                 if (c != 0) { return c; }
-                return cmp(comp, @this.crd, other.crd);
+                return Structural.Cmp(comp, @this.crd, other.crd);
             }
         }
 

@@ -10,19 +10,6 @@ using UtilFs.Collections;
 
 namespace Da
 {
-    /// <summary>Generic hash, equality and comparison with a comparer for the timeline types (their hash step is Types.combineHash).</summary>
-    internal static class TimelineHash
-    {
-        internal static int Of<T>(IEqualityComparer comp, T value) =>
-            LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<T>(comp, value);
-
-        internal static bool Eq<T>(IEqualityComparer comp, T a, T b) =>
-            LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<T>(comp, a, b);
-
-        internal static int Cmp<T>(IComparer comp, T a, T b) =>
-            LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<T>(comp, a, b);
-    }
-
     /// <summary>
     /// The kind of a schedule revision (a change between two revisions that the simulation applies in
     /// batches), tags in this order: StructureChangedKind 0, CalendarEditedKind 1, CalendarReassignedKind 2,
@@ -147,7 +134,7 @@ namespace Da
         {
             var that = (AnnotatedSyntheticEvent)obj;
             if (that == null) return 1;
-            int c = TimelineHash.Cmp(comp, this.kind, that.kind);
+            int c = Structural.Cmp(comp, this.kind, that.kind);
             return c != 0 ? c : this.target.CompareTo(that.target);
         }
 
@@ -155,12 +142,12 @@ namespace Da
 
         public int CompareTo(object obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.target), TimelineHash.Of(comp, this.kind));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.target), Structural.Hash(comp, this.kind));
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is AnnotatedSyntheticEvent that && TimelineHash.Eq(comp, this.kind, that.kind) && this.target == that.target;
+            obj is AnnotatedSyntheticEvent that && Structural.Eq(comp, this.kind, that.kind) && this.target == that.target;
 
         public bool Equals(AnnotatedSyntheticEvent obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
 
@@ -204,12 +191,12 @@ namespace Da
         {
             var that = (rw<a, b, c, d>)obj;
             if (that == null) return 1;
-            int r = TimelineHash.Cmp(comp, this.item1, that.item1);
+            int r = Structural.Cmp(comp, this.item1, that.item1);
             if (r != 0) return r;
-            r = TimelineHash.Cmp(comp, this.item2, that.item2);
+            r = Structural.Cmp(comp, this.item2, that.item2);
             if (r != 0) return r;
-            r = TimelineHash.Cmp(comp, this.item3, that.item3);
-            return r != 0 ? r : TimelineHash.Cmp(comp, this.item4, that.item4);
+            r = Structural.Cmp(comp, this.item3, that.item3);
+            return r != 0 ? r : Structural.Cmp(comp, this.item4, that.item4);
         }
 
         public int CompareTo(rw<a, b, c, d> obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
@@ -218,18 +205,18 @@ namespace Da
 
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = Types.combineHash(0, TimelineHash.Of(comp, this.item4));
-            h = Types.combineHash(h, TimelineHash.Of(comp, this.item3));
-            h = Types.combineHash(h, TimelineHash.Of(comp, this.item2));
-            return Types.combineHash(h, TimelineHash.Of(comp, this.item1));
+            int h = Types.combineHash(0, Structural.Hash(comp, this.item4));
+            h = Types.combineHash(h, Structural.Hash(comp, this.item3));
+            h = Types.combineHash(h, Structural.Hash(comp, this.item2));
+            return Types.combineHash(h, Structural.Hash(comp, this.item1));
         }
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
         public bool Equals(object obj, IEqualityComparer comp) =>
             obj is rw<a, b, c, d> that
-            && TimelineHash.Eq(comp, this.item1, that.item1) && TimelineHash.Eq(comp, this.item2, that.item2)
-            && TimelineHash.Eq(comp, this.item3, that.item3) && TimelineHash.Eq(comp, this.item4, that.item4);
+            && Structural.Eq(comp, this.item1, that.item1) && Structural.Eq(comp, this.item2, that.item2)
+            && Structural.Eq(comp, this.item3, that.item3) && Structural.Eq(comp, this.item4, that.item4);
 
         public bool Equals(rw<a, b, c, d> obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
 
@@ -311,9 +298,9 @@ namespace Da
             this.aqk = aqk;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, TimelineHash.Of(comp, this.aqk));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, Structural.Hash(comp, this.aqk));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is ProgressIntervalProps that && TimelineHash.Eq(comp, this.aqk, that.aqk);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ProgressIntervalProps that && Structural.Eq(comp, this.aqk, that.aqk);
         public bool Equals(ProgressIntervalProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -337,9 +324,9 @@ namespace Da
             this.aqr = aqr;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, TimelineHash.Of(comp, this.aqr)), this.aqo);
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, Structural.Hash(comp, this.aqr)), this.aqo);
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisedEventProps that && this.aqo == that.aqo && TimelineHash.Eq(comp, this.aqr, that.aqr);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisedEventProps that && this.aqo == that.aqo && Structural.Eq(comp, this.aqr, that.aqr);
         public bool Equals(ScheduleRevisedEventProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -359,9 +346,9 @@ namespace Da
             this.aqw = aqw;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, TimelineHash.Of(comp, this.aqw));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, Structural.Hash(comp, this.aqw));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is EngineEventProps that && TimelineHash.Eq(comp, this.aqw, that.aqw);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is EngineEventProps that && Structural.Eq(comp, this.aqw, that.aqw);
         public bool Equals(EngineEventProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -383,9 +370,9 @@ namespace Da
             this.batchId = batchId;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), TimelineHash.Of(comp, this.ara));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), Structural.Hash(comp, this.ara));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionGroupProps that && TimelineHash.Eq(comp, this.ara, that.ara) && this.batchId == that.batchId;
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionGroupProps that && Structural.Eq(comp, this.ara, that.ara) && this.batchId == that.batchId;
         public bool Equals(ScheduleRevisionGroupProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -407,9 +394,9 @@ namespace Da
             this.batchId = batchId;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), TimelineHash.Of(comp, this.ard));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), Structural.Hash(comp, this.ard));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionProps that && TimelineHash.Eq(comp, this.ard, that.ard) && this.batchId == that.batchId;
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionProps that && Structural.Eq(comp, this.ard, that.ard) && this.batchId == that.batchId;
         public bool Equals(ScheduleRevisionProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -475,12 +462,12 @@ namespace Da
         internal virtual object Payload => null;
 
         public int GetHashCode(IEqualityComparer comp) =>
-            this.Payload == null ? this._tag : Types.combineHash(this._tag, TimelineHash.Of(comp, this.Payload));
+            this.Payload == null ? this._tag : Types.combineHash(this._tag, Structural.Hash(comp, this.Payload));
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is TimelineNodeType that && that._tag == this._tag && TimelineHash.Eq(comp, this.Payload, that.Payload);
+            obj is TimelineNodeType that && that._tag == this._tag && Structural.Eq(comp, this.Payload, that.Payload);
 
         public bool Equals(TimelineNodeType obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
 
@@ -584,12 +571,12 @@ namespace Da
 
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = Types.combineHash(0, TimelineHash.Of(comp, this.children));
+            int h = Types.combineHash(0, Structural.Hash(comp, this.children));
             h = Types.combineHash(h, this.parentId.GetHashCode(comp));
             h = Types.combineHash(h, this.finishInstant);
             h = Types.combineHash(h, this.startInstant);
             h = Types.combineHash(h, this.periodId);
-            h = Types.combineHash(h, TimelineHash.Of(comp, this.arg));
+            h = Types.combineHash(h, Structural.Hash(comp, this.arg));
             return Types.combineHash(h, this.arf);
         }
 
@@ -597,9 +584,9 @@ namespace Da
 
         public bool Equals(object obj, IEqualityComparer comp) =>
             obj is TimelineNode that
-            && this.arf == that.arf && TimelineHash.Eq(comp, this.arg, that.arg) && this.periodId == that.periodId
+            && this.arf == that.arf && Structural.Eq(comp, this.arg, that.arg) && this.periodId == that.periodId
             && this.startInstant == that.startInstant && this.finishInstant == that.finishInstant
-            && this.parentId.Equals(that.parentId, comp) && TimelineHash.Eq(comp, this.children, that.children);
+            && this.parentId.Equals(that.parentId, comp) && Structural.Eq(comp, this.children, that.children);
 
         public bool Equals(TimelineNode obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
 
@@ -921,7 +908,7 @@ namespace Da
                 int h = 0;
                 for (int i = this.levels.Length - 1; i >= 0; i--)
                 {
-                    h = Types.combineHash(h, Types.combineHash(TimelineHash.Of(comp, this.levels[i].Item2), TimelineHash.Of(comp, this.levels[i].Item1)));
+                    h = Types.combineHash(h, Types.combineHash(Structural.Hash(comp, this.levels[i].Item2), Structural.Hash(comp, this.levels[i].Item1)));
                 }
                 return h;
             }
@@ -933,7 +920,7 @@ namespace Da
                 if (!(obj is RevisionSortKeys that)) return false;
                 for (int i = 0; i < this.levels.Length; i++)
                 {
-                    if (!TimelineHash.Eq(comp, this.levels[i].Item1, that.levels[i].Item1) || !TimelineHash.Eq(comp, this.levels[i].Item2, that.levels[i].Item2)) return false;
+                    if (!Structural.Eq(comp, this.levels[i].Item1, that.levels[i].Item1) || !Structural.Eq(comp, this.levels[i].Item2, that.levels[i].Item2)) return false;
                 }
                 return true;
             }

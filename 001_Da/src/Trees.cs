@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
+using static Types;
 using UtilFs.Collections;
 using Da.Shared;
 
@@ -86,8 +87,8 @@ namespace Trees
         {
             switch (this)
             {
-                case Activity a: return Structural.Combine(0, a.item);
-                case SimpleChain c: return Structural.Combine(1, Structural.Hash(comp, c.item));
+                case Activity a: return combineHash(0, a.item);
+                case SimpleChain c: return combineHash(1, Structural.Hash(comp, c.item));
                 default: return Tag;
             }
         }
@@ -213,10 +214,10 @@ namespace WbsTrees
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = Structural.Combine(0, cxg);
-            h = Structural.Combine(h, cxd ? 1 : 0);
-            h = Structural.Combine(h, cxc?.GetHashCode() ?? 0);
-            return Structural.Combine(h, cxb);
+            int h = combineHash(0, cxg);
+            h = combineHash(h, cxd ? 1 : 0);
+            h = combineHash(h, cxc?.GetHashCode() ?? 0);
+            return combineHash(h, cxb);
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
@@ -258,7 +259,7 @@ namespace ScheduleStructure
         public bool Equals(object obj, IEqualityComparer comp) => obj is alc o && Structural.Eq(comp, cum, o.cum) && Structural.Eq(comp, cuo, o.cuo);
         public bool Equals(alc obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
-        public int GetHashCode(IEqualityComparer comp) => Structural.Combine(Structural.Combine(0, Structural.Hash(comp, cuo)), Structural.Hash(comp, cum));
+        public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, Structural.Hash(comp, cuo)), Structural.Hash(comp, cum));
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 

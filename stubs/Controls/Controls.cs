@@ -17,10 +17,6 @@ public sealed class SuperListBoxController
     public int? SelectedId { get; private set; }
     public SuperListBoxSelectionOffsetMode OffsetMode { get; private set; }
 
-    /// <summary>The row item the list shows as current, set by the list view. It is one of Da's types
-    /// (Da reads its edgeName and nodeIndex), which this library cannot name, hence dynamic.</summary>
-    public dynamic currentNode { get; set; }
-
     public event Action<SuperListBoxInteractionSource> SelectionChanged;
 
     /// <summary>Raised by Refresh: the program reordered rows (Da's TimelineNode children), so the list shows them again.</summary>
@@ -41,14 +37,8 @@ public class NetworkControl
 {
     public FSharpValueOption<int> HighlightedVertex { get; private set; }
     public int? FocusedVertex { get; private set; }
-    /// <summary>How many times the drawing was asked to refresh.</summary>
-    public int Refreshes { get; private set; }
 
-    public void SetHighlightedVertex(FSharpValueOption<int> vertexId, bool refresh)
-    {
-        HighlightedVertex = vertexId;
-        if (refresh) Refreshes++;
-    }
+    public void SetHighlightedVertex(FSharpValueOption<int> vertexId, bool refresh) => HighlightedVertex = vertexId;
 
     public void FocusOnVertex(int vertexId) => FocusedVertex = vertexId;
 }
@@ -66,14 +56,7 @@ public class GanttControl
     /// <summary>The instants the chart spans.</summary>
     public InstantBounds CurrentInstantBounds { get; set; }
 
-    /// <summary>How many times the drawing was asked to refresh.</summary>
-    public int Refreshes { get; private set; }
-
-    public void SetHighlightedBar(FSharpValueOption<int> barId, bool refresh)
-    {
-        HighlightedBar = barId;
-        if (refresh) Refreshes++;
-    }
+    public void SetHighlightedBar(FSharpValueOption<int> barId, bool refresh) => HighlightedBar = barId;
 
     public void FocusOnBar(int barId, object behavior)
     {

@@ -100,14 +100,13 @@ internal sealed class ViewModel : DynamicObject, INotifyPropertyChanged
         new(m, bs.Select(b => (b.Name, b.Make)), d);
 }
 
-/// <summary>Union: Tag 0 Closed, 1 Hidden of T, 2 Visible of T.</summary>
+/// <summary>Union: Tag 0 Closed, 2 Visible of T.</summary>
 public sealed class WindowState<T>
 {
     public int Tag { get; }
     public T Item { get; }
     WindowState(int tag, T item) { Tag = tag; Item = item; }
     public static WindowState<T> Closed { get; } = new(0, default);
-    public static WindowState<T> NewHidden(T item) => new(1, item);
     public static WindowState<T> NewVisible(T item) => new(2, item);
 }
 
@@ -169,9 +168,6 @@ public static class Binding
 
     public static FSharpFunc<string, Binding<M, G>> cmdIf<M, G>(FSharpFunc<M, G> exec, FSharpFunc<M, bool> canExec, object unused) =>
         Cmd<M, G>((p, m) => Some(exec.Invoke(m)), (p, m) => canExec.Invoke(m));
-
-    public static FSharpFunc<string, Binding<M, G>> cmdParam<M, G>(FSharpFunc<object, FSharpFunc<M, G>> exec, object unused) =>
-        Cmd<M, G>((p, m) => Some(exec.Invoke(p).Invoke(m)), (p, m) => true);
 
     /// <summary>Executable when exec gives a message for the parameter.</summary>
     public static FSharpFunc<string, Binding<M, G>> cmdParamIf<M, G>(FSharpFunc<object, FSharpFunc<M, FSharpValueOption<G>>> exec, FSharpOption<bool> unused1, object unused2) =>
@@ -280,8 +276,7 @@ public static class Binding
                             if (onCloseRequested != null) nw.Dispatcher.InvokeAsync(() => d(onCloseRequested.Value));
                         };
                     }
-                    if (st.Tag == 1) w.Hide();
-                    else if (!w.IsVisible)
+                    if (!w.IsVisible)
                     {
                         var cw = w;
                         if (isModal?.Value != true) cw.Show();

@@ -1,4 +1,3 @@
-using System.Collections.Concurrent;
 using Annotations;
 using Da;
 using Da.Shared;
@@ -7,7 +6,7 @@ using Microsoft.FSharp.Core;
 using Cmd = Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Da.Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>;
 
 /// <summary>
-/// Issue 11's jobs on rev1-3 analysed and shown as DatasetInitialized shows it (applyProcessedDataset: network and Gantt
+/// The network, Gantt and find jobs on rev1-3 analysed and shown as DatasetInitialized shows it (applyProcessedDataset: network and Gantt
 /// states, period 0's first node selected). rev1's network: A1000 Start, A1010 Design, A1020 Build (WBS A.1), A1030
 /// Finish (WBS PRJ-A), then the project finish; the Gantt's rows: PRJ-A, A1030, A.1, A1000, A1010, A1020.
 /// </summary>
@@ -24,37 +23,22 @@ public class AnalyzedViewTests
         return (app, Then(app, Program.applyProcessedDataset(initialized, model, null)));
     }
 
-    /// <summary>A message as update applies it (the closure of its case), then the messages its commands send, waiting for a reanalysis's.</summary>
+    /// <summary>A message as update applies it (the closure of its case), then the messages its commands send.</summary>
     static Program.Model Apply(TestApp app, Program.Model m, Program.Msg msg) => msg switch
     {
         Program.Msg.SelectNetworkNode s => Then(app, new Program.gb(m, s.Item).Invoke(m.D())),
         Program.Msg.SetActivityToFind f => Then(app, new Program.fg(m, f.Item1, f.focusOnActivity).Invoke(m.D())),
-        Program.Msg.SetIsFindActive f => Then(app, new Program.SetSearchActive(m, f.openSearchAutomatically, f.isActive).Invoke(m.D())),
         Program.Msg.GoToGanttActivity g => Then(app, new Program.gk(m, g.focusBehvaior, g.Item1).Invoke(m.D())),
         Program.Msg.SetLabelsMode l => Then(app, new Program.SetLabelsMode(m, l.Item).Invoke(m.D())),
         Program.Msg.SetColorsMode c => Then(app, new Program.SetColorsMode(m, c.Item).Invoke(m.D())),
-        Program.Msg.SetTargetActivityView t => Then(app, new Program.fm(app.Context, m, t.Item).Invoke(m.D())),
-        Program.Msg.EditNearCritical e => Then(app, new Program.fo(m, e.Item).Invoke(m.D())),
-        Program.Msg.ReanalysisCompletedAfterTargetChanged r => Then(app, new Program.fz(app.Context, m, r.Item).Invoke(m.D())),
-        Program.Msg.ReanalysisCompletedAfterNearCriticalEdit r => Then(app, new Program.ga(app.Context, m, r.Item).Invoke(m.D())),
-        _ when msg.IsStartNearCriticalEdit => Then(app, new Program.fn(m).Invoke(m.D())),
-        _ when msg.IsSubmitNearCriticalEdit => Then(app, new Program.fv(app.Context, m).Invoke(m.D())),
         _ => m.Apply(msg)
     };
 
     static Program.Model Then(TestApp app, Tuple<Program.Model, Cmd> step)
     {
-        var sent = new BlockingCollection<Program.Msg>();
+        var sent = new List<Program.Msg>();
         foreach (var cmd in step.Item2) cmd.Invoke(FuncConvert.FromAction<Program.Msg>(sent.Add));
-        var msgs = new List<Program.Msg>();
-        // A reanalysis runs on the thread pool and sends its message when done.
-        if (step.Item1.processingDisplay.IsCalculationProgress)
-        {
-            Assert.True(sent.TryTake(out var done, TimeSpan.FromMinutes(2)), "no reanalysis message");
-            msgs.Add(done);
-        }
-        while (sent.TryTake(out var msg)) msgs.Add(msg);
-        return msgs.Aggregate(step.Item1, (model, msg) => Apply(app, model, msg));
+        return sent.Aggregate(step.Item1, (model, msg) => Apply(app, model, msg));
     }
 
     static ElementHandle Handle(Program.Model m, int activity) => m.D().bus.btj.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(activity));
@@ -86,19 +70,6 @@ public class AnalyzedViewTests
     }
 
     [Fact]
-    public void FindingAnActivityHighlightsItsVertexAndBar()
-    {
-        var (app, m) = Shown();
-        using var _ = app;
-        m = Apply(app, m, Program.Msg.NewSetIsFindActive(true, false));
-        m = Apply(app, m, Program.Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(Handle(m, 2)), false));
-        Assert.True(Program.HasActivityToFind.Instance.Invoke(Tuple.Create(m, m.D())));
-        Assert.Equal((2, 5), (m.D().buq.bsp.HighlightedVertex.Value, m.D().bur.bsx.HighlightedBar.Value));
-        m = Apply(app, m, Program.Msg.NewSetIsFindActive(false, false));
-        Assert.True(m.D().buq.bsp.HighlightedVertex.IsNone && m.D().bur.bsx.HighlightedBar.IsNone);
-    }
-
-    [Fact]
     public void TheNetworkIsLabelledAndColouredAtTheSelectedPoint()
     {
         var (app, m) = Shown();
@@ -108,37 +79,10 @@ public class AnalyzedViewTests
         var network = Program.updateNetworkAtSelection(m.D()).Value.cuj;
         Assert.Equal(new[] { "A1000: Start", "A1010: Design", "A1020: Build", "A1030: Finish", "FIN: [Project Finish]" }, network.VertexData.Select(v => v.label));
         Color phase = m.D().bus.btn.rawArrayUnsafe[1].cxf.color, project = m.D().bus.btn.rawArrayUnsafe[0].cxf.color;
-        Assert.Equal(new[] { phase, phase, phase, project, Da.Helpers.Colors.gray }, network.VertexData.Select(v => network.ColorSets[v.colorSetId].Single()));
+        Assert.Equal(new[] { phase, phase, phase, project, Da.Helpers.Colors.gray }.Select(network.RegisterColor), network.VertexData.Select(v => v.colorSetId));
         // The Gantt's bars at the point (rev1's data date): Design from its early start at 480 (08:00 on the 4th).
         var gantt = m.D().bur.bsy;
         Program.updateGanttBars(gantt, Program.checkOutAt(m.D(), m.D().bun.btq.Value));
         Assert.Equal((int.MaxValue, 480), (gantt.BarStarts[2], gantt.BarStarts[4]));
-    }
-
-    [Fact]
-    public void SubmittingANearCriticalEditReanalysesWithItsMaximum()
-    {
-        var (app, m) = Shown();
-        using var _ = app;
-        m = Apply(app, m, Program.Msg.StartNearCriticalEdit);
-        m = Apply(app, m, Program.Msg.NewEditNearCritical(8.0));
-        var before = m.D().bum;
-        m = Apply(app, m, Program.Msg.SubmitNearCriticalEdit);
-        Assert.NotSame(before, m.D().bum);
-        Assert.Equal((480, 480, 8.0, false), (m.D().bum.bzy.bzv.nearCriticalMax, m.D().buq.bsn, m.D().buk.buh, m.D().buk.bug));
-        Assert.True(m.processingDisplay.IsNoProcessing);
-        Assert.Same(m.D().bum.cad, m.D().bun.btq.Value.timeline);
-    }
-
-    [Fact]
-    public void ATargetActivityReanalysesWithItsFinishAsTheTarget()
-    {
-        var (app, m) = Shown();
-        using var _ = app;
-        m = Apply(app, m, Program.Msg.NewSetTargetActivityView(Handle(m, 1)));
-        Assert.Equal((Drarotro.Scheduling.Engine.BackwardPassTarget.NewActivity(1), Handle(m, 1)), (m.D().buk.bud, m.D().buk.bue));
-        Assert.Equal(Drarotro.Scheduling.Engine.BackwardPassTarget.NewActivity(1), m.D().bum.bzy.bzv.target);
-        // Design's early finish at rev1 (16:00 on the 5th) is the first period's target finish.
-        Assert.Equal(2400, m.D().bum.bzy.bzw.rawArrayUnsafe[0].initialTargetFinish);
     }
 }

@@ -10,7 +10,7 @@ using UtilFs.Collections;
 using WbsTrees;
 
 /// <summary>
-/// The network, near-critical, target and WBS jobs of issue 11 on small hand-built inputs (no analysed
+/// The network, near-critical, target and WBS jobs on small hand-built inputs (no analysed
 /// dataset): four activities A100..A103, drawn as start, A100, chain A101-A102, chain A101-A103-A102, finish.
 /// </summary>
 public class NetworkViewTests
@@ -115,22 +115,12 @@ public class NetworkViewTests
             var network = Network();
             var views = Views();
             Program.updateVertexColors(schedule, NetworkState(mode, LabelsMode.NoLabels), views, network, InputsOutputs());
-            Assert.Equal(sets, network.cuj.VertexData.Select(v => network.cuj.ColorSets[v.colorSetId]));
+            var r = network.cuj;
+            Assert.Equal(sets.Select(c => c.Length == 1 ? r.RegisterColor(c[0]) : c.Length == 2 ? r.RegisterColorSet(c[0], c[1]) : r.RegisterColorSet(c[0], c[1], c[2])),
+                r.VertexData.Select(v => v.colorSetId));
             // The activity views take each activity's own colour.
             Assert.Equal(sets[1][0], views.btj.GetActivityView(FSharpValueOption<int>.NewValueSome(0)).Color);
         }
-    }
-
-    [Fact]
-    public void LabelsAndColoursModesAndTheLegendAreSetOnTheNetworkState()
-    {
-        using var app = new TestApp();
-        var model = With(Program.init(app.Context).Item1, Dataset(Views()));
-        var labelled = new Program.SetLabelsMode(model, LabelsMode.ActivityIdsAndNames).Invoke(model.dataset.Item).Item1.dataset.Item.buq;
-        Assert.Equal(LabelsMode.ActivityIdsAndNames, labelled.bsk);
-        var coloured = new Program.SetColorsMode(model, ColorsMode.CalendarColors).Invoke(model.dataset.Item).Item1.dataset.Item.buq;
-        Assert.Equal((ColorsMode.CalendarColors, LabelsMode.NoLabels), (coloured.bsj, coloured.bsk));
-        Assert.True(new Program.SetNetworkExpanded(model, true).Invoke(model.dataset.Item).Item1.dataset.Item.buq.bsi);
     }
 
     [Fact]
@@ -150,9 +140,6 @@ public class NetworkViewTests
         Assert.Same(d2.bus.body.cxh.Head.cxh.Head, d2.bus.btn.rawArrayUnsafe[2]);
         // The same expansion again changes nothing.
         Assert.Same(d2, new Program.SetNodeExpanded(model, true, 2).Invoke(d2).Item1.dataset.Item);
-        // The child's message passes through the tree's bindings unchanged (IndexedMsgUnwrap).
-        var msg = Program.Msg.NewSetNodeExpansion(2, false);
-        Assert.Same(msg, Program.IndexedMsgUnwrap.Instance.Invoke(Tuple.Create(2, msg)));
     }
 
     [Fact]

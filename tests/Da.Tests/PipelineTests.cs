@@ -149,7 +149,7 @@ public class PipelineTests
         var result = new Program.DatasetPartitioning(app.Context, model, Revisions.Load(), Guid.NewGuid(), new ScheduleInputsOutputsCache(), progress).Invoke();
         Assert.True(result.IsCanceled);
         Assert.Equal(new[] { 1, 2 }, stages);
-        Assert.False(model.cancellationSessionManager.IsSessionActive);
+        model.cancellationSessionManager.StartSession().Dispose(); // the cancelled run ended its session
         var msg = new Program.DatasetPartitionedMsg(model, null, "Tower", Guid.Empty, null).Invoke(result);
         Assert.Equal(Program.RestorationStep.NewRestorePrevTitle(model.title), Assert.IsType<Program.Msg.CancelDatasetProcessing>(msg).Item);
     }

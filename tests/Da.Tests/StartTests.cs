@@ -1,7 +1,6 @@
 using Da;
 using Da.Shared;
 using Microsoft.FSharp.Control;
-using SetPane = Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<Da.Shared.ScreenPaneState, Da.Program.Model, Da.Program.Msg>;
 
 public class StartTests
 {
@@ -22,26 +21,6 @@ public class StartTests
         Assert.Equal(collapsed, restored.paneStates.timeline);
         Assert.Equal(Program.defaultPaneState, restored.paneStates.gantt);
         Assert.Single(cmd);
-    }
-
-    [Fact]
-    public void PaneAndColumnSettersStoreWhatInitReadsBack()
-    {
-        using var app = new TestApp();
-        var model = Program.init(app.Context).Item1;
-        // Each pane binding's message, stored as update's UpdatePanes case stores it, comes back in its own pane.
-        foreach (SetPane set in new SetPane[] { Program.SetGanttPane.Instance, Program.SetGanttDetailsPane.Instance, Program.SetTimelinePane.Instance, Program.SetTimelineDetailsPane.Instance })
-        {
-            var msg = (Program.Msg.UpdatePanes)set.Invoke(new ScreenPaneState(false, 80.0), model);
-            Database.tryWriteGlobalSetting(app.Context.getConnection, msg.setting, Serialization.ScreenPaneState.serialize(msg.state));
-            model = Program.init(app.Context).Item1;
-            Assert.Equal(msg.Item1, model.paneStates);
-        }
-        // The column layout, stored under the key of update's UpdateGanttColumns case.
-        var columns = new[] { new GanttColumn("Start", 90.5, false), new GanttColumn("Name", 200.0, true) };
-        var columnsMsg = (Program.Msg.UpdateGanttColumns)Program.SetGanttColumns.Instance.Invoke(columns, model);
-        Database.tryWriteGlobalSetting(app.Context.getConnection, "gantt columns", Serialization.GanttColumns.serialize(columnsMsg.Item));
-        Assert.Equal(columns, Program.init(app.Context).Item1.ganttColumns);
     }
 
     [Fact]

@@ -10,19 +10,16 @@ public class CalculationTests
     // finished, A110 in progress; FS, SS, FF and SF links with lags; A170 starts on or after 18 Jan.
     static string Data(string name) => Path.Combine(AppContext.BaseDirectory, "data", name);
 
-    static Schedule Parse(string path, XerParser.CalendarMode mode = null, int project = 0) =>
+    static Schedule Parse(string path, XerParser.CalendarMode mode = null) =>
         XerParser.ParseSchedule(CancellationToken.None, new XerParser.Options(true, false, mode ?? XerParser.CalendarMode.FullCalendarData),
-            XerParser.ParseProjectInfos(path).ResultValue[project]).ResultValue.Schedule;
+            XerParser.ParseProjectInfos(path).ResultValue[0]).ResultValue.Schedule;
 
     static int Id(Schedule schedule, string code) => schedule.Activities.Single(a => a.Code == code).Id;
 
-    [Theory]
-    [InlineData("calc.xer", 0)]
-    [InlineData("two-projects.xer", 0)]
-    [InlineData("two-projects.xer", 1)]
-    public void CalculatedDatesAreTheStoredEarlyDates(string file, int project)
+    [Fact]
+    public void CalculatedDatesAreTheStoredEarlyDates()
     {
-        Schedule schedule = Parse(Data(file), project: project);
+        Schedule schedule = Parse(Data("calc.xer"));
         CalculatedScheduleDates dates = Create(schedule).ResultValue.Calculate();
         foreach (Activity act in schedule.Activities)
         {

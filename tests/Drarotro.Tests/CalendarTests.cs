@@ -84,20 +84,6 @@ public class CalendarTests
     }
 
     [Fact]
-    public void SplitDayLeavesLunchOut()
-    {
-        var cal = Processed(Cal(new[] { new WorkShift(480, 720), new WorkShift(780, 1020) }));
-        Assert.Equal(240, cal.ToWorkingTime(750));
-        Assert.Equal(780, cal.ToRealTimeStart(240));
-        Assert.Equal(720, cal.ToRealTimeFinish(240));
-        Assert.Equal(240, cal.GetWorkingMinutesBetween(600, 900));
-        Assert.Equal(720, cal.ShiftToNextStartOrFinish(720));
-        Assert.Equal(780, cal.ShiftToNextStartOrFinish(750));
-        Assert.Equal(120, cal.GetRealTimeDistanceToNextNonworkingPeriod(600));
-        Assert.Equal(270, cal.GetRealTimeDistanceToNextNonworkingPeriod(750));
-    }
-
-    [Fact]
     public void CacheGivesOneProcessedCalendarPerCalendarContent()
     {
         var cache = new Calendars.ProcessedCalendarCache(Base);

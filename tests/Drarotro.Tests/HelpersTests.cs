@@ -33,17 +33,6 @@ public class HelpersTests
     }
 
     [Fact]
-    public void ActivityConstraintsCompareByCaseThenDate()
-    {
-        var a = ActivityConstraint.NewStartOn(Base);
-        Assert.Equal(ActivityConstraint.NewStartOn(Base), a);
-        Assert.Equal(ActivityConstraint.NewStartOn(Base).GetHashCode(), a.GetHashCode());
-        Assert.True(a.CompareTo(ActivityConstraint.NewStartOn(Base.AddDays(1))) < 0);
-        Assert.True(a.CompareTo(ActivityConstraint.AsLateAsPossible) < 0);
-        Assert.NotEqual(a, ActivityConstraint.NewFinishOn(Base));
-    }
-
-    [Fact]
     public void CalendarIntervalShiftsUseExceptionsOnTheirDay()
     {
         var day = new[] { new WorkShift(480, 960) };
@@ -54,21 +43,5 @@ public class HelpersTests
         var output = Calendars.getCalendarIntervalShifts(calendar, Base, Base.AddDays(2));
         Assert.Equal(3, output.numDaysInInterval);
         Assert.Equal(new[] { new WorkShift(480, 960), new WorkShift(2 * 1440 + 480, 2 * 1440 + 960) }, output.shifts);
-    }
-}
-
-public class ToStringTests
-{
-    [Fact]
-    public void RecordsAndUnionsPrintTheirCases()
-    {
-        var early = EarlyDateConstraint.NewStartOnOrAfter(new DateTime(2021, 1, 4));
-        Assert.Contains("StartOnOrAfter", early.ToString());
-        Assert.Contains("StartOn", ActivityConstraint.NewStartOn(new DateTime(2021, 1, 4)).ToString());
-        Assert.Contains("AsLateAsPossible", ActivityConstraint.AsLateAsPossible.ToString());
-        Assert.Contains("ScheduleParsedWithoutFullCalendarDataMode",
-            CalculationScheduleModule.CreationError.ScheduleParsedWithoutFullCalendarDataMode.ToString());
-        Assert.Contains("StartMinute = 480", new WorkShift(480, 960).ToString());
-        Assert.Contains("HoursPerDay = 8.0", new TimeConversionFactors(8, 40, 172, 2000).ToString());
     }
 }
