@@ -68,7 +68,9 @@ namespace Da
         /// <summary>
         /// A revision's structure: cuo gives each activity its position in the revision's topological order (the activities
         /// the revision lacks first, by id, then its own in an order where every link runs forward); cum draws the network as
-        /// one vertex per activity of the revision and one for the project finish.
+        /// one vertex per activity of the revision, a run of two or more joined by links that are each their predecessor's
+        /// only successor link and their successor's only predecessor link being one chain vertex, and one for the project
+        /// finish.
         /// </summary>
         internal static ScheduleStructure.alc analyzeRevisionStructure(global::Types.ScheduleSnapshot snapshot, int numActivities)
         {
@@ -77,6 +79,7 @@ namespace Da
             var succs = Enumerable.Range(0, numActivities).Select(_ => new List<int>()).ToArray();
             var numPreds = new int[numActivities];
             foreach (var (pred, succ, _, _) in linksOf(snapshot)) { succs[pred].Add(succ); numPreds[succ]++; }
+            var numPredLinks = (int[])numPreds.Clone();
             var order = Enumerable.Range(0, numActivities).Where(id => !present[id]).ToList();
             var ready = new Queue<int>(Enumerable.Range(0, numActivities).Where(id => present[id] && numPreds[id] == 0));
             while (ready.Count > 0)
@@ -89,8 +92,21 @@ namespace Da
                 throw new Exception("the links of revision " + snapshot.das.ProjectInfo.ProjectId + " (" + snapshot.das.ProjectInfo.DataDate.ToString("g") + ") form a loop");
             var position = new int[numActivities];
             for (int i = 0; i < order.Count; i++) position[order[i]] = i;
-            var vertices = order.Where(id => present[id]).Select(id => new Trees.TreeNode(Trees.NodeType.NewActivity(id)))
-                .Append(new Trees.TreeNode(Trees.NodeType.ProjectFinish)).ToArray();
+            var folded = new bool[numActivities];
+            var nodes = new List<Trees.TreeNode>();
+            foreach (int id in order.Where(id => present[id]))
+            {
+                if (folded[id]) continue;
+                var chain = new List<int> { id };
+                for (int last = id; succs[last].Count == 1 && numPredLinks[succs[last][0]] == 1; )
+                {
+                    last = succs[last][0];
+                    folded[last] = true;
+                    chain.Add(last);
+                }
+                nodes.Add(new Trees.TreeNode(chain.Count > 1 ? Trees.NodeType.NewSimpleChain(chain.Select(a => new Trees.ChainLink(a)).ToArray()) : Trees.NodeType.NewActivity(id)));
+            }
+            var vertices = nodes.Append(new Trees.TreeNode(Trees.NodeType.ProjectFinish)).ToArray();
             var visual = new ScheduleStructure.VisualStructure(new Trees.Tree(new TypedIndexArray<Trees.TreeNode>(vertices)),
                 new NetworkRenderInputs(vertices.Select(_ => new VertexData(0, "")).ToArray()));
             return new ScheduleStructure.alc(FSharpValueOption<ScheduleStructure.VisualStructure>.NewValueSome(visual), new TypedIndexArray<int>(position));

@@ -2,13 +2,13 @@ using Da;
 using Drarotro.Scheduling;
 using static Da.DelayCalculation;
 
-/// <summary>The revisions of tests/Da.Tests/data rev1-3 loaded, and the analysis stages run on them.</summary>
+/// <summary>The revisions of tests/Da.Tests/data rev1-3 (or the files named) loaded, and the analysis stages run on them.</summary>
 public static class Revisions
 {
     static readonly string Data = Path.Combine(AppContext.BaseDirectory, "data");
 
-    public static LoadedDataset Load() =>
-        DatasetManagement.loadDataset(CancellationToken.None, new[] { "rev1.xer", "rev2.xer", "rev3.xer" }.Select((name, i) =>
+    public static LoadedDataset Load(params string[] names) =>
+        DatasetManagement.loadDataset(CancellationToken.None, (names.Length > 0 ? names : new[] { "rev1.xer", "rev2.xer", "rev3.xer" }).Select((name, i) =>
             new SnapshotToLoad(i, i, Types.ProjectInfoSDA.ofProjectInfo(Drarotro.XerParser.ParseProjectInfos(Path.Combine(Data, name)).ResultValue.Single()))).ToArray(), false);
 
     public static Customization.CustomizedDataset Customized() => customizeDataset(analyzeStructure(Load()));

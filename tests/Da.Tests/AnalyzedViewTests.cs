@@ -8,17 +8,17 @@ using Cmd = Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharp
 
 /// <summary>
 /// Issue 11's jobs on rev1-3 analysed and shown as DatasetInitialized shows it (applyProcessedDataset: network and Gantt
-/// states, period 0's first node selected). rev1's network: A1000 Start, A1010 Design, A1020 Build (WBS A.1), A1030
-/// Finish (WBS PRJ-A), then the project finish; the Gantt's rows: PRJ-A, A1030, A.1, A1000, A1010, A1020.
+/// states, period 0's first node selected). rev1's network: one chain, A1000 Start, A1010 Design, A1020 Build (WBS A.1),
+/// A1030 Finish (WBS PRJ-A), then the project finish; the Gantt's rows: PRJ-A, A1030, A.1, A1000, A1010, A1020.
 /// </summary>
 public class AnalyzedViewTests
 {
-    static (TestApp, Program.Model) Shown()
+    static (TestApp, Program.Model) Shown(params string[] files)
     {
         var app = new TestApp();
         var model = Program.init(app.Context).Item1;
         var cache = new DelayCalculation.ScheduleInputsOutputsCache();
-        var partitioned = ((Types.Cancellable<DelayCalculation.PartitionedDataset>.Complete)new Program.DatasetPartitioning(app.Context, model, Revisions.Load(),
+        var partitioned = ((Types.Cancellable<DelayCalculation.PartitionedDataset>.Complete)new Program.DatasetPartitioning(app.Context, model, Revisions.Load(files),
             Guid.NewGuid(), cache, new Progress<DelayCalculation.CalculationProgress>()).Invoke()).Item;
         var initialized = Program.Msg.NewDatasetInitialized(TimeSpan.Zero, Guid.NewGuid(), "Tower", cache, partitioned);
         return (app, Then(app, Program.applyProcessedDataset(initialized, model, null)));
@@ -64,12 +64,12 @@ public class AnalyzedViewTests
     {
         var (app, m) = Shown();
         using var _ = app;
-        // Clicking Design's vertex (1): Design is found there, at its vertex and its bar (row 4, under A.1).
-        var selected = Apply(app, m, Program.Msg.NewSelectNetworkNode(1)).D().but.buc.Value;
-        Assert.Equal((Handle(m, 1), 1, 4), (selected.handle, selected.bty.Value, selected.btz.Value));
+        // Clicking the chain's vertex (0): its first activity, Start, is found there, at its vertex and its bar (row 3, under A.1).
+        var selected = Apply(app, m, Program.Msg.NewSelectNetworkNode(0)).D().but.buc.Value;
+        Assert.Equal((Handle(m, 0), 0, 3), (selected.handle, selected.bty.Value, selected.btz.Value));
         // A right click asks for the activity on the Gantt screen; the project start and a missing vertex for nothing.
-        Assert.Equal(Program.Msg.NewGoToGanttActivity(FSharpValueOption<int>.NewValueSome(1), ActivityFocusBehavior.ZoomToBar),
-            Program.att(m.D(), new NodeClickParameters(1, NodeClickType.RightClick), m.D().bun.btq, null).Value);
+        Assert.Equal(Program.Msg.NewGoToGanttActivity(FSharpValueOption<int>.NewValueSome(0), ActivityFocusBehavior.ZoomToBar),
+            Program.att(m.D(), new NodeClickParameters(0, NodeClickType.RightClick), m.D().bun.btq, null).Value);
         Assert.True(Program.att(m.D(), new NodeClickParameters(9, NodeClickType.RightClick), m.D().bun.btq, null).IsNone);
 
         // Going to Build on the Gantt: the Gantt screen, Build's bar (row 5) zoomed to, Build found.
@@ -78,11 +78,11 @@ public class AnalyzedViewTests
         Assert.Equal((5, BarFocusBehavior.ZoomToBar), (gantt.D().bur.bsx.FocusedBar.Value, gantt.D().bur.bsx.FocusBehavior));
         Assert.Equal(Handle(m, 2), gantt.D().but.buc.Value.handle);
 
-        // Finding Finish with focus on the Network screen (GoToNetworkActivity's message) focuses its vertex (3).
+        // Finding Finish with focus on the Network screen (GoToNetworkActivity's message) focuses its chain's vertex (0).
         var network = TimelineFixture.With(new Program.Model(m.title, m.paneStates, m.ganttColumns, m.processingDisplay, m.dataset, m.timelineListBox,
             m.reportTableOfContentsListBox, Screen.Network, m.isNetworkScreenEnabled, m.openProjectModel, m.isShuttingDown, m.cancellationSessionManager, m.calculationProgressVM), m.D());
         Apply(app, network, Program.Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(Handle(m, 3)), true));
-        Assert.Equal(3, m.D().buq.bsp.FocusedVertex);
+        Assert.Equal(0, m.D().buq.bsp.FocusedVertex);
     }
 
     [Fact]
@@ -93,9 +93,20 @@ public class AnalyzedViewTests
         m = Apply(app, m, Program.Msg.NewSetIsFindActive(true, false));
         m = Apply(app, m, Program.Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(Handle(m, 2)), false));
         Assert.True(Program.HasActivityToFind.Instance.Invoke(Tuple.Create(m, m.D())));
-        Assert.Equal((2, 5), (m.D().buq.bsp.HighlightedVertex.Value, m.D().bur.bsx.HighlightedBar.Value));
+        Assert.Equal((0, 5), (m.D().buq.bsp.HighlightedVertex.Value, m.D().bur.bsx.HighlightedBar.Value));
         m = Apply(app, m, Program.Msg.NewSetIsFindActive(false, false));
         Assert.True(m.D().buq.bsp.HighlightedVertex.IsNone && m.D().bur.bsx.HighlightedBar.IsNone);
+    }
+
+    [Fact]
+    public void AChainIsOneVertexThatFindsItsActivities()
+    {
+        var (app, m) = Shown("net-p/rev1.xer", "net-p/rev2.xer");
+        using var _ = app;
+        Assert.Equal(new[] { "N100", "N110 ... 1 ... N130", "N160", "N140 ... 1 ... N170", "FIN" }, Program.updateNetworkAtSelection(m.D()).Value.cuj.VertexData.Select(v => v.label));
+        m = Apply(app, m, Program.Msg.NewSetIsFindActive(true, false));
+        m = Apply(app, m, Program.Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(Handle(m, Array.IndexOf(m.D().bul.dao.daj.rawArrayUnsafe, "N120"))), false));
+        Assert.Equal(1, m.D().buq.bsp.HighlightedVertex.Value);
     }
 
     [Fact]
@@ -106,9 +117,9 @@ public class AnalyzedViewTests
         m = Apply(app, m, Program.Msg.NewSetLabelsMode(LabelsMode.ActivityIdsAndNames));
         m = Apply(app, m, Program.Msg.NewSetColorsMode(ColorsMode.WbsColors));
         var network = Program.updateNetworkAtSelection(m.D()).Value.cuj;
-        Assert.Equal(new[] { "A1000: Start", "A1010: Design", "A1020: Build", "A1030: Finish", "FIN: [Project Finish]" }, network.VertexData.Select(v => v.label));
+        Assert.Equal(new[] { "A1000: Start ... 2 ... A1030: Finish", "FIN: [Project Finish]" }, network.VertexData.Select(v => v.label));
         Color phase = m.D().bus.btn.rawArrayUnsafe[1].cxf.color, project = m.D().bus.btn.rawArrayUnsafe[0].cxf.color;
-        Assert.Equal(new[] { phase, phase, phase, project, Da.Helpers.Colors.gray }, network.VertexData.Select(v => network.ColorSets[v.colorSetId].Single()));
+        Assert.Equal(new[] { new[] { phase, project }, new[] { Da.Helpers.Colors.gray } }, network.VertexData.Select(v => network.ColorSets[v.colorSetId]));
         // The Gantt's bars at the point (rev1's data date): Design from its early start at 480 (08:00 on the 4th).
         var gantt = m.D().bur.bsy;
         Program.updateGanttBars(gantt, Program.checkOutAt(m.D(), m.D().bun.btq.Value));
