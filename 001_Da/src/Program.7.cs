@@ -40,7 +40,7 @@ namespace Da
 
                 Binding.oneWay<DatasetContext, Report.ReportData, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bup)).Invoke("ReportData"),
                 Binding.oneWay<DatasetContext, ReportSectionType, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bup.bxj.rawArrayUnsafe[m.Item2.bup.bxi].IsPeriod ? ReportSectionType.Period : ReportSectionType.Summary)).Invoke("LoadedSectionType"),
-                Binding.oneWay<DatasetContext, object, Msg>(FuncConvert.FromFunc((DatasetContext m) => (object)m.Item2.bup.bxj.rawArrayUnsafe[m.Item2.bup.bxi])).Invoke("LoadedSectionData"),
+                Binding.oneWay<DatasetContext, Report.SectionFigures, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bup.sectionFigures.rawArrayUnsafe[m.Item2.bup.bxi])).Invoke("LoadedSectionData"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) =>
                         !(p is int handle) || m.Item2.bup == null || !m.Item2.bup.normalizedSectionHandleOfHandle.ContainsKey(handle)
                             ? FSharpValueOption<Msg>.None

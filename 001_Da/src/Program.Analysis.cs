@@ -110,7 +110,7 @@ namespace Da
             var firstSim = partitioned.bzy.bzw.rawArrayUnsafe[0];
             var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, Drarotro.Scheduling.Calendars.minToDateTime(schedule.dan, partitioned.cac.bza.rawArrayUnsafe[0].dau),
                 Drarotro.Scheduling.Calendars.minToDateTime(schedule.dan, firstSim.initialTargetFinish), TimelineModule.defaultRevisionSortKeys, Annotations.TimelineNodeDetailsModule.dcd);
-            var report = Report.create(partitioned.cab.bzd.rawArrayUnsafe.Length);
+            var report = Report.create(partitioned, 0);
             return new Annotations.DatasetModel(id, name, new Annotations.SimulationSettings(simParams.target, targetElement, false, simParams.nearCriticalMax / 60.0), schedule, partitioned,
                 timeline, cache, report, network, withGanttRows(gantt, views, partitioned), views, new Annotations.ActivityFindState(false, false, FSharpValueOption<Annotations.ActivityToFind>.ValueNone));
         }
@@ -148,7 +148,7 @@ namespace Da
         /// A reanalysis in place of the analysis before: the dataset's partitioned dataset replaced, its settings taking the
         /// simulation's target and maximum, the network's near-critical maximum the simulation's (the threshold kept within
         /// it), the progress display off, and the node matching the one selected before (getCorrespondingNodeInNewTimeline)
-        /// selected again.
+        /// selected again; the report's figures are the new analysis's, on the same section.
         /// </summary>
         internal static Tuple<Model, Cmd> applyReanalysis(Model model, Annotations.DatasetModel dataset, DelayCalculation.PartitionedDataset partitioned)
         {
@@ -158,7 +158,7 @@ namespace Da
             var settings = new Annotations.SimulationSettings(simParams.target, dataset.buk.bue, false, simParams.nearCriticalMax / 60.0);
             var network = dataset.buq == null ? null : withNearCriticalMax(dataset.buq, simParams.nearCriticalMax);
             var timeline = new Annotations.TimelineState(selected, dataset.bun.btr, dataset.bun.bts, dataset.bun.btt, dataset.bun.btu);
-            var updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, settings, dataset.bul, partitioned, timeline, dataset.buo, dataset.bup, network, dataset.bur, dataset.bus, dataset.but);
+            var updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, settings, dataset.bul, partitioned, timeline, dataset.buo, Report.create(partitioned, dataset.bup.bxi), network, dataset.bur, dataset.bus, dataset.but);
             return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated),
                 model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,
                 model.cancellationSessionManager, model.calculationProgressVM),

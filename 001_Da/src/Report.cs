@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.FSharp.Core;
 using UtilFs.Collections;
 
@@ -66,10 +67,61 @@ namespace Da
         }
 
         /// <summary>
+        /// A period's row of the report: its number (from 1), its data dates, the target finish at its start and end, and
+        /// the finish's movement (minutes) from progress and from the revision batches.
+        /// </summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class PeriodRow
+        {
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public int period { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public DateTime startDataDate { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public DateTime endDataDate { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public DateTime startTargetFinish { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 4)] public DateTime endTargetFinish { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 5)] public int progressMovement { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 6)] public int revisionsMovement { get; }
+
+            public PeriodRow(int period, DateTime startDataDate, DateTime endDataDate, DateTime startTargetFinish, DateTime endTargetFinish, int progressMovement, int revisionsMovement)
+            {
+                this.period = period; this.startDataDate = startDataDate; this.endDataDate = endDataDate; this.startTargetFinish = startTargetFinish;
+                this.endTargetFinish = endTargetFinish; this.progressMovement = progressMovement; this.revisionsMovement = revisionsMovement;
+            }
+        }
+
+        /// <summary>A revision batch's row: its kind, how many revisions it holds, the target finish before and after it, and the movement (minutes).</summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class BatchRow
+        {
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public SyntheticEventKind kind { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public int revisions { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public DateTime targetFinishBefore { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public DateTime targetFinishAfter { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 4)] public int movement { get; }
+
+            public BatchRow(SyntheticEventKind kind, int revisions, DateTime targetFinishBefore, DateTime targetFinishAfter, int movement)
+            {
+                this.kind = kind; this.revisions = revisions; this.targetFinishBefore = targetFinishBefore; this.targetFinishAfter = targetFinishAfter; this.movement = movement;
+            }
+        }
+
+        /// <summary>What a section shows: the summary one row per period and no batches, a period section its row and its revision batches.</summary>
+        [Serializable]
+        [CompilationMapping(SourceConstructFlags.RecordType)]
+        public sealed class SectionFigures
+        {
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public PeriodRow[] periods { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public BatchRow[] batches { get; }
+
+            public SectionFigures(PeriodRow[] periods, BatchRow[] batches) { this.periods = periods; this.batches = batches; }
+        }
+
+        /// <summary>
         /// The report of a dataset (DatasetModel.bup): bxi the index of the section shown, bxj the sections in
-        /// table-of-contents order, and normalizedSectionHandleOfHandle, which maps each handle the report view
+        /// table-of-contents order, normalizedSectionHandleOfHandle, which maps each handle the report view
         /// may send for a section (an entry or sub-entry of the table of contents) to the index in bxj of the
-        /// section it belongs to. Structural equality.
+        /// section it belongs to, and sectionFigures what each section of bxj shows. Structural equality.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -78,17 +130,20 @@ namespace Da
             [CompilationMapping(SourceConstructFlags.Field, 0)] public int bxi { get; }
             [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<LoadedReportSection> bxj { get; }
             [CompilationMapping(SourceConstructFlags.Field, 2)] public Dictionary<int, int> normalizedSectionHandleOfHandle { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public TypedIndexArray<SectionFigures> sectionFigures { get; }
 
-            public ReportData(int bxi, TypedIndexArray<LoadedReportSection> bxj, Dictionary<int, int> normalizedSectionHandleOfHandle)
+            public ReportData(int bxi, TypedIndexArray<LoadedReportSection> bxj, Dictionary<int, int> normalizedSectionHandleOfHandle, TypedIndexArray<SectionFigures> sectionFigures)
             {
                 this.bxi = bxi;
                 this.bxj = bxj;
                 this.normalizedSectionHandleOfHandle = normalizedSectionHandleOfHandle;
+                this.sectionFigures = sectionFigures;
             }
 
             public int GetHashCode(IEqualityComparer comp)
             {
-                int h = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle) + 0);
+                int h = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.sectionFigures) + 0);
+                h = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle) + ((h << 6) + (h >> 2)));
                 h = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.bxj) + ((h << 6) + (h >> 2)));
                 return -1640531527 + (this.bxi + ((h << 6) + (h >> 2)));
             }
@@ -98,7 +153,8 @@ namespace Da
             public bool Equals(object obj, IEqualityComparer comp) =>
                 obj is ReportData that && this.bxi == that.bxi
                 && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.bxj, that.bxj)
-                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle, that.normalizedSectionHandleOfHandle);
+                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle, that.normalizedSectionHandleOfHandle)
+                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.sectionFigures, that.sectionFigures);
 
             public bool Equals(ReportData obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
 
@@ -106,21 +162,35 @@ namespace Da
         }
 
         /// <summary>
-        /// The report of an analysed dataset of numPeriods periods, the summary on show: the summary, then one
-        /// section per period in period order; each section's table-of-contents handle is its index.
+        /// The report of an analysed dataset, the section of index shown on show: the summary, then one section per period in
+        /// period order, each with its figures from the partitioned dataset's periods and simulations; each
+        /// section's table-of-contents handle is its index.
         /// </summary>
-        public static ReportData create(int numPeriods)
+        public static ReportData create(DelayCalculation.PartitionedDataset partitioned, int shown)
         {
-            var sections = new LoadedReportSection[numPeriods + 1];
+            var sims = partitioned.bzy.bzw.rawArrayUnsafe;
+            var periods = partitioned.cab.bzd.rawArrayUnsafe;
+            DateTime at(int min) => Drarotro.Scheduling.Calendars.minToDateTime(partitioned.cac.byz.dan, min);
+            var rows = sims.Select((sim, p) => new PeriodRow(p + 1, at(periods[p].aoo.dau), at(periods[p].aop.dau), at(sim.initialTargetFinish), at(sim.finalTargetFinish),
+                sim.targetFinishAfterGo - sim.initialTargetFinish, sim.revisionImpact)).ToArray();
+            var sections = new LoadedReportSection[sims.Length + 1];
+            var figures = new SectionFigures[sims.Length + 1];
             var handles = new Dictionary<int, int>();
             sections[0] = LoadedReportSection.Summary;
+            figures[0] = new SectionFigures(rows, new BatchRow[0]);
             handles[0] = 0;
-            for (int p = 0; p < numPeriods; p++)
+            for (int p = 0; p < sims.Length; p++)
             {
+                var batches = sims[p].scheduleRevisionEvents;
                 sections[p + 1] = LoadedReportSection.NewPeriod(p);
+                figures[p + 1] = new SectionFigures(new[] { rows[p] }, batches.Select((e, b) =>
+                {
+                    int before = b == 0 ? sims[p].targetFinishAfterGo : batches[b - 1].Item2.targetFinish;
+                    return new BatchRow(e.Item2.revisions[0].kind, e.Item2.revisions.Length, at(before), at(e.Item2.targetFinish), e.Item2.targetFinish - before);
+                }).ToArray());
                 handles[p + 1] = p + 1;
             }
-            return new ReportData(0, new TypedIndexArray<LoadedReportSection>(sections), handles);
+            return new ReportData(shown, new TypedIndexArray<LoadedReportSection>(sections), handles, new TypedIndexArray<SectionFigures>(figures));
         }
 
         /// <summary>
@@ -131,7 +201,7 @@ namespace Da
         {
             if (sectionIdx < 0 || sectionIdx >= report.bxj.rawArrayUnsafe.Length) return report;
             tableOfContents.Select(sectionIdx, Controls.SuperListBoxSelectionOffsetMode.KeepSelectionInView);
-            return new ReportData(sectionIdx, report.bxj, report.normalizedSectionHandleOfHandle);
+            return new ReportData(sectionIdx, report.bxj, report.normalizedSectionHandleOfHandle, report.sectionFigures);
         }
     }
 }

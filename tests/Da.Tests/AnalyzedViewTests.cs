@@ -110,6 +110,23 @@ public class AnalyzedViewTests
     }
 
     [Fact]
+    public void AReportSectionShowsItsPeriodsAndRevisionBatches()
+    {
+        var (app, m) = Shown("plant-b/rev1.xer", "plant-b/rev2.xer", "plant-b/rev3.xer");
+        using var _ = app;
+        Report.SectionFigures Shows(Program.Model model)
+        {
+            Elmish.WPF.ViewModel.Of(Tuple.Create(model, model.D()), Program.datasetBindings(), _ => { }).TryGetMember(new TimelineTests.Get("LoadedSectionData"), out var v);
+            return (Report.SectionFigures)v;
+        }
+        DateTime at16(int day) => new DateTime(2024, 3, day, 16, 0, 0);
+        Assert.Equal(new[] { (at16(15), at16(20)), (at16(20), at16(27)) }, Shows(m).periods.Select(r => (r.startTargetFinish, r.endTargetFinish)));
+        var period2 = Shows(Apply(app, m, Program.Msg.NewGoToReportSection(2)));
+        Assert.Equal(1440, period2.periods.Single().progressMovement);
+        Assert.Equal(new[] { (SyntheticEventKind.StructureChangedKind, 1440), (SyntheticEventKind.ConstraintChangedKind, 7200) }, period2.batches.Select(b => (b.kind, b.movement)));
+    }
+
+    [Fact]
     public void TheNetworkIsLabelledAndColouredAtTheSelectedPoint()
     {
         var (app, m) = Shown();

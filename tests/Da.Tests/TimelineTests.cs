@@ -119,7 +119,7 @@ public class TimelineTests
         Assert.Equal((SyntheticEventKind.ConstraintChangedKind, 3), (((TimelineNodeType.ScheduleRevision)revision).Item.ard.kind, ((TimelineNodeType.ScheduleRevision)revision).Item.ard.target));
     }
 
-    sealed class Get(string name) : GetMemberBinder(name, false)
+    internal sealed class Get(string name) : GetMemberBinder(name, false)
     {
         public override DynamicMetaObject FallbackGetMember(DynamicMetaObject target, DynamicMetaObject error) => throw new MissingMemberException(Name);
     }
