@@ -14,7 +14,7 @@
 //    (DataDateAdvanced), the schedule is calculated to the target (Engine.schedule) before and after the step's actuals,
 //    and the step's events are recorded, each group in activity id order:
 //    - SyntheticActualStart / SyntheticActualFinish (at D0 only);
-//    - EarlyActual: an actual start (finish) before its forecast as of that instant: the forecast, the working time
+//    - EarlyActual: an actual start (finish) with working time before its forecast as of that instant: the forecast, the working time
 //      between, whether a start, whether the start was forced (still before the forecast once moved to its calendar's next
 //      working minute, so its logic or constraint held it), and whether the actuals of the step moved the target finish;
 //    - StartJump / FinishJump: the data date reached an activity's forecast start (an unstarted one; for a finish
@@ -399,7 +399,7 @@ namespace Da
                 {
                     int forecast = (isStart ? forecastStarts : forecastFinishes)[id];
                     var calendar = inputs.calendars.rawArrayUnsafe[activities[id].calendarId];
-                    if (t < forecast)
+                    if (t < forecast && calendar.GetWorkingMinutesBetween(t, forecast) > 0)
                         add(t, SimulationEventDetail.NewEarlyActual(new EarlyActual(id, forecast, calendar.GetWorkingMinutesBetween(t, forecast), isStart,
                             isStart && calendar.ToRealTimeStart(calendar.ToWorkingTime(t)) < forecast, hasImpact)));
                 }

@@ -2,14 +2,17 @@ using Da;
 using Drarotro.Scheduling;
 using static Da.DelayCalculation;
 
-/// <summary>The revisions of tests/Da.Tests/data rev1-3 loaded, and the analysis stages run on them.</summary>
+/// <summary>Revisions of tests/Da.Tests/data loaded (rev1-3 unless named), and the analysis stages run on rev1-3.</summary>
 public static class Revisions
 {
     static readonly string Data = Path.Combine(AppContext.BaseDirectory, "data");
 
-    public static LoadedDataset Load() =>
-        DatasetManagement.loadDataset(CancellationToken.None, new[] { "rev1.xer", "rev2.xer", "rev3.xer" }.Select((name, i) =>
+    public static LoadedDataset Load(params string[] names) =>
+        DatasetManagement.loadDataset(CancellationToken.None, (names.Length > 0 ? names : new[] { "rev1.xer", "rev2.xer", "rev3.xer" }).Select((name, i) =>
             new SnapshotToLoad(i, i, Types.ProjectInfoSDA.ofProjectInfo(Drarotro.XerParser.ParseProjectInfos(Path.Combine(Data, name)).ResultValue.Single()))).ToArray(), false);
+
+    /// <summary>plant-b's three weekly revisions (data dates Mon 2024-03-04, 03-11, 03-18; minutes from Mon 03-04 00:00).</summary>
+    public static LoadedDataset PlantB() => Load("plant-b/rev1.xer", "plant-b/rev2.xer", "plant-b/rev3.xer");
 
     public static Customization.CustomizedDataset Customized() => customizeDataset(analyzeStructure(Load()));
 }

@@ -49,6 +49,18 @@ public class PipelineTests
     }
 
     [Fact]
+    public void AnActualIsEarlyOnlyWithWorkingTimeBeforeItsForecast()
+    {
+        using var app = new TestApp();
+        var sims = analyzeDataset(app.Context, CancellationToken.None, new ScheduleInputsOutputsCache(), ProjectFinish, CacheMode.Enabled, TimelinePartitionScheme.TwoRow, null,
+            Revisions.PlantB()).bzy.bzw;
+        // plant-b: only Procure's (2) start, a working day before its forecast; its and Paint's finishes at 16:00 on their forecast
+        // days, whose forecasts read as the next working day's 08:00, and Design's late finish are not early.
+        Assert.Equal(new[] { (2, true, 480) }, sims.SelectMany(s => s.events).Select(e => e.cqt).OfType<Simulation.SimulationEventDetail.EarlyActual>()
+            .Select(e => (e.Item.activityId, e.Item.isStart, e.Item.workingTimeDelta)));
+    }
+
+    [Fact]
     public void TwoRowsCutTheProgressAtTheJumpsAndEarlyActualsIntoIntervalsThatTileEachPeriod()
     {
         using var app = new TestApp();
