@@ -28,9 +28,9 @@ namespace Da
         /// <summary>
         /// ApplySelection's step for a given selection: points at the node at the instant (ValueNone keeps
         /// the instant on show; either is brought within the node), selects the node's row in the list box
-        /// (its collapsed ancestor's when folded) with the selection's offset mode, and shows the instant and
-        /// the node's details. The annotation pages are left to the annotation view (SetAnnotationPages) and
-        /// the target finish on show to the schedule at the pointer.
+        /// (its collapsed ancestor's when folded) with the selection's offset mode, and shows the instant, the
+        /// target finish of the schedule at the pointer (targetFinishAt) and the node's details. The annotation
+        /// pages are left to the annotation view (SetAnnotationPages).
         /// </summary>
         internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
         {
@@ -42,7 +42,7 @@ namespace Da
             var nodePtr = new TimelineNodePtr(timeline, node.arf, Math.Min(Math.Max(wanted, node.startInstant), node.finishInstant));
             model.timelineListBox.Select(TimelineModule.bubbleUpCollapsed(timeline, node).arf, selection.Item4);
             var timelineState = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(nodePtr),
-                Drarotro.Scheduling.Calendars.minToDateTime(dataset.bul.dan, nodePtr.arr), dataset.bun.bts, dataset.bun.btt,
+                Drarotro.Scheduling.Calendars.minToDateTime(dataset.bul.dan, nodePtr.arr), targetFinishAt(dataset, nodePtr), dataset.bun.btt,
                 Annotations.TimelineNodeDetailsModule.ofNode(node, dataset.bul.dan));
             return new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, timelineState, dataset.buo, dataset.bup,
                 dataset.buq, dataset.bur, dataset.bus, dataset.but);
@@ -173,6 +173,21 @@ namespace Da
         /// backward-pass target; dispose the releaser to check them back in.</summary>
         internal static DelayCalculation.CachedScheduleInputsAndOutputs checkOutAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr) =>
             DelayCalculation.checkOutInputsAndOutputs(dataset.buo, TimelineModule.toEventPtr(dataset.bum.bzy.bzw, nodePtr), dataset.bum, dataset.buk.bud, null);
+
+        /// <summary>The target finish of the schedule at a selected timeline point: the target activity's finish (actual,
+        /// else early) when the schedule there holds it, else the project finish.</summary>
+        internal static DateTime targetFinishAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
+        {
+            DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(dataset, nodePtr);
+            using (inputsOutputs.releaser)
+            {
+                var activities = inputsOutputs.inputs.activities.rawArrayUnsafe;
+                int finish = dataset.buk.bud is Drarotro.Scheduling.Engine.BackwardPassTarget.Activity target && (activities[target.Item].flags & 128) != 0
+                    ? activities[target.Item].actualFinish < int.MaxValue ? activities[target.Item].actualFinish : inputsOutputs.outputs.forwardPass.actEarlyFinishes.rawArrayUnsafe[target.Item]
+                    : inputsOutputs.outputs.forwardPass.projectFinish;
+                return Drarotro.Scheduling.Calendars.minToDateTime(dataset.bul.dan, finish);
+            }
+        }
 
         /// <summary>The structure (and drawable network) at a selected timeline point: the period's older revision's,
         /// or the newer one's once a revision batch is played (the structure batch, when there is one, comes first).</summary>

@@ -10,15 +10,16 @@ using Cmd = Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharp
 /// Issue 11's jobs on rev1-3 analysed and shown as DatasetInitialized shows it (applyProcessedDataset: network and Gantt
 /// states, period 0's first node selected). rev1's network: A1000 Start, A1010 Design, A1020 Build (WBS A.1), A1030
 /// Finish (WBS PRJ-A), then the project finish; the Gantt's rows: PRJ-A, A1030, A.1, A1000, A1010, A1020.
+/// The tests that name plant-b show its revisions instead.
 /// </summary>
 public class AnalyzedViewTests
 {
-    static (TestApp, Program.Model) Shown()
+    static (TestApp, Program.Model) Shown(DelayCalculation.LoadedDataset loaded = null)
     {
         var app = new TestApp();
         var model = Program.init(app.Context).Item1;
         var cache = new DelayCalculation.ScheduleInputsOutputsCache();
-        var partitioned = ((Types.Cancellable<DelayCalculation.PartitionedDataset>.Complete)new Program.DatasetPartitioning(app.Context, model, Revisions.Load(),
+        var partitioned = ((Types.Cancellable<DelayCalculation.PartitionedDataset>.Complete)new Program.DatasetPartitioning(app.Context, model, loaded ?? Revisions.Load(),
             Guid.NewGuid(), cache, new Progress<DelayCalculation.CalculationProgress>()).Invoke()).Item;
         var initialized = Program.Msg.NewDatasetInitialized(TimeSpan.Zero, Guid.NewGuid(), "Tower", cache, partitioned);
         return (app, Then(app, Program.applyProcessedDataset(initialized, model, null)));
@@ -140,5 +141,18 @@ public class AnalyzedViewTests
         Assert.Equal(Drarotro.Scheduling.Engine.BackwardPassTarget.NewActivity(1), m.D().bum.bzy.bzv.target);
         // Design's early finish at rev1 (16:00 on the 5th) is the first period's target finish.
         Assert.Equal(2400, m.D().bum.bzy.bzw.rawArrayUnsafe[0].initialTargetFinish);
+    }
+
+    [Fact]
+    public void TheTargetFinishOnShowIsThatOfTheScheduleAtTheSelectedPoint()
+    {
+        var (app, m) = Shown(Revisions.PlantB());
+        using var _ = app;
+        // plant-b after period 2's structure batch: the project finishes Fri 03-22 16:00; with Design (1) as the target, the
+        // reanalysis shows Design's actual finish, Fri 03-08 16:00.
+        m = m.Select(null, TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 0, m.D().bum.cad).Value.arf);
+        Assert.Equal(new DateTime(2024, 3, 22, 16, 0, 0), m.D().bun.bts);
+        m = Apply(app, m, Program.Msg.NewSetTargetActivityView(Handle(m, 1)));
+        Assert.Equal(new DateTime(2024, 3, 8, 16, 0, 0), m.D().bun.bts);
     }
 }
