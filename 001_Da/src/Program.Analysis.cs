@@ -125,16 +125,17 @@ namespace Da
             new Annotations.NetworkViewState(n.bsi, n.bsj, n.bsk, n.bsl, Math.Min(n.bsm, max), max, n.bso, n.bsp, n.bsq, n.bsr);
 
         /// <summary>
-        /// DatasetInitialized: the DatasetModel of the analysed dataset (new network and Gantt controls), the progress
-        /// display off, the network screen enabled when a revision's network is drawn, and the first node of the first
+        /// DatasetInitialized: the DatasetModel of the analysed dataset (new network and Gantt controls, the Gantt's time
+        /// cursor bounded by the timeline's span), the progress display off, the network screen enabled when a revision's network is drawn, and the first node of the first
         /// period (its data-date instant) selected.
         /// </summary>
         internal static Tuple<Model, Cmd> applyProcessedDataset(Msg msg, Model model, Unit unitVar)
         {
             var initialized = (Msg.DatasetInitialized)msg;
             var partitioned = initialized.item5;
-            var dataset = newDatasetModel(initialized.item2, initialized.item3, initialized.item4, partitioned, newNetworkViewState(partitioned),
-                new Annotations.GanttViewState(new Controls.GanttControl(), null, false, false));
+            var roots = partitioned.cad.periodRoots.rawArrayUnsafe;
+            var dataset = newDatasetModel(initialized.item2, initialized.item3, initialized.item4, partitioned, newNetworkViewState(partitioned), new Annotations.GanttViewState(
+                new Controls.GanttControl { CurrentInstantBounds = new Controls.InstantBounds(roots[0].startInstant, roots[roots.Length - 1].finishInstant) }, null, false, false));
             TimelineModule.sortRevisions(model.timelineListBox, dataset.bun.btt, partitioned.cad);
             var first = partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[0].ark.rawArrayUnsafe[0];
             return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(dataset),
