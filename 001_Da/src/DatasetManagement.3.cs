@@ -92,7 +92,7 @@ namespace Da
         /// activities unified by their code, names by their text, calendars by name and working time
         /// (a version per distinct definition, one ProcessedCalendar per definition). The base date
         /// is the midnight before the earliest project start, data date or actual start. Throws, with
-        /// every revision's failure in the message, when any revision cannot be read.
+        /// every revision's failure in the message, when any revision cannot be read or calculated (a loop in its links).
         /// </summary>
         internal static DelayCalculation.LoadedDataset loadDataset(CancellationToken token, DelayCalculation.SnapshotToLoad[] revisions, bool findInFiles)
         {
@@ -107,7 +107,9 @@ namespace Da
                 FSharpResult<XerParser.Output, XerParser.ParseScheduleError> parsed = info.IsOk
                     ? XerParser.ParseSchedule(token, loadOptions, info.ResultValue.toProjectInfo())
                     : FSharpResult<XerParser.Output, XerParser.ParseScheduleError>.NewError(info.ErrorValue);
-                if (parsed.IsOk)
+                if (parsed.IsOk && CalculationScheduleModule.Create(parsed.ResultValue.Schedule) is { IsError: true } created)
+                    failures.Add(Tuple.Create(revision, DelayCalculation.LoadFailure.NewScheduleCreationError(created.ErrorValue)));
+                else if (parsed.IsOk)
                     schedules.Add(parsed.ResultValue.Schedule);
                 else
                     failures.Add(Tuple.Create(revision, DelayCalculation.LoadFailure.NewParseError(parsed.ErrorValue)));

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using static Da.DatasetManagement;
 using Cmd = Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Da.DatasetManagement.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>;
 
-/// <summary>The open-project dialog's update over tests/Da.Tests/data (rev1-3: one project's revisions; broken.xer: a bad calendar).</summary>
+/// <summary>The open-project dialog's update over tests/Da.Tests/data (rev1-3: one project's revisions; broken.xer: a bad calendar; loop/: a revision whose links form a loop).</summary>
 public class OpenDatasetTests
 {
     static readonly string Data = Path.Combine(AppContext.BaseDirectory, "data");
@@ -92,6 +92,14 @@ public class OpenDatasetTests
         using var app = new TestApp();
         var error = Assert.IsType<ExternalMsg.ErrorOccurred>(Load(app, Open(app, "broken.xer"), Msg.LoadDataset));
         Assert.Contains("calendar Standard 5x8", error.Item.Message);
+    }
+
+    [Fact]
+    public void ARevisionWhoseLinksFormALoopIsRefusedWithErrorOccurred()
+    {
+        using var app = new TestApp();
+        var error = Assert.IsType<ExternalMsg.ErrorOccurred>(Load(app, Open(app, "loop/harb7-loop-2022-03-14.xer"), Msg.LoadDataset));
+        Assert.Contains("CycleDetected", error.Item.Message);
     }
 
     [Fact]
