@@ -14,7 +14,7 @@
 //    (DataDateAdvanced), the schedule is calculated to the target (Engine.schedule) before and after the step's actuals,
 //    and the step's events are recorded, each group in activity id order:
 //    - SyntheticActualStart / SyntheticActualFinish (at D0 only);
-//    - EarlyActual: an actual start (finish) before its forecast as of that instant: the forecast, the working time
+//    - EarlyActual: an actual start (finish) with working time before its forecast as of that instant: the forecast, the working time
 //      between, whether a start, whether the start was forced (still before the forecast once moved to its calendar's next
 //      working minute, so its logic or constraint held it), and whether the actuals of the step moved the target finish;
 //    - StartJump / FinishJump: the data date reached an activity's forecast start (an unstarted one; for a finish
@@ -253,6 +253,15 @@ namespace Da
         }
 
         /// <summary>The state of one simulation: its inputs and outputs, the events so far and the figures it keeps.</summary>
+        /// <summary>The target finish of a calculated schedule: the target activity's finish (actual, else early) when the
+        /// schedule holds it, else the project finish.</summary>
+        internal static int targetFinishOf(Engine.BackwardPassTarget target, ActivityInputs[] activities, ForwardPassOutput forwardPass)
+        {
+            if (target is Engine.BackwardPassTarget.Activity t && (activities[t.Item].flags & 128) != 0)
+                return activities[t.Item].actualFinish < int.MaxValue ? activities[t.Item].actualFinish : forwardPass.actEarlyFinishes.rawArrayUnsafe[t.Item];
+            return forwardPass.projectFinish;
+        }
+
         sealed class Run<TCal>
         {
             readonly Customization.CustomizedDiff diff;
@@ -316,12 +325,7 @@ namespace Da
                     if (included(id) && activities[id].actualFinish == int.MaxValue && floatOf(id) < int.MaxValue) maxActivityFloat = Math.Max(maxActivityFloat, floatOf(id));
             }
 
-            internal int targetFinish()
-            {
-                if (target is Engine.BackwardPassTarget.Activity t && included(t.Item))
-                    return activities[t.Item].actualFinish < int.MaxValue ? activities[t.Item].actualFinish : outputs.forwardPass.actEarlyFinishes.rawArrayUnsafe[t.Item];
-                return outputs.forwardPass.projectFinish;
-            }
+            internal int targetFinish() => targetFinishOf(target, activities, outputs.forwardPass);
 
             /// <summary>An activity's total float: its finish float once started, else the less of its start and finish floats.</summary>
             int floatOf(int id)
@@ -399,7 +403,7 @@ namespace Da
                 {
                     int forecast = (isStart ? forecastStarts : forecastFinishes)[id];
                     var calendar = inputs.calendars.rawArrayUnsafe[activities[id].calendarId];
-                    if (t < forecast)
+                    if (t < forecast && calendar.GetWorkingMinutesBetween(t, forecast) > 0)
                         add(t, SimulationEventDetail.NewEarlyActual(new EarlyActual(id, forecast, calendar.GetWorkingMinutesBetween(t, forecast), isStart,
                             isStart && calendar.ToRealTimeStart(calendar.ToWorkingTime(t)) < forecast, hasImpact)));
                 }

@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using Annotations;
 using Da;
 using Da.Shared;
@@ -6,9 +7,10 @@ using Microsoft.FSharp.Core;
 using Cmd = Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Da.Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>;
 
 /// <summary>
-/// The network, Gantt, find and report jobs on rev1-3 analysed and shown as DatasetInitialized shows it (applyProcessedDataset: network and Gantt
+/// The network, Gantt, find, report and time-cursor jobs on rev1-3 analysed and shown as DatasetInitialized shows it (applyProcessedDataset: network and Gantt
 /// states, period 0's first node selected). rev1's network: one chain, A1000 Start, A1010 Design, A1020 Build (WBS A.1),
 /// A1030 Finish (WBS PRJ-A), then the project finish; the Gantt's rows: PRJ-A, A1030, A.1, A1000, A1010, A1020.
+/// The tests that name other revisions (net-p, plant-b) show those instead.
 /// </summary>
 public class AnalyzedViewTests
 {
@@ -23,7 +25,7 @@ public class AnalyzedViewTests
         return (app, Then(app, Program.applyProcessedDataset(initialized, model, null)));
     }
 
-    /// <summary>A message as update applies it (the closure of its case), then the messages its commands send.</summary>
+    /// <summary>A message as update applies it (the closure of its case), then the messages its commands send, waiting for a reanalysis's.</summary>
     static Program.Model Apply(TestApp app, Program.Model m, Program.Msg msg) => msg switch
     {
         Program.Msg.SelectNetworkNode s => Then(app, new Program.gb(m, s.Item).Invoke(m.D())),
@@ -32,14 +34,24 @@ public class AnalyzedViewTests
         Program.Msg.GoToGanttActivity g => Then(app, new Program.gk(m, g.focusBehvaior, g.Item1).Invoke(m.D())),
         Program.Msg.SetLabelsMode l => Then(app, new Program.SetLabelsMode(m, l.Item).Invoke(m.D())),
         Program.Msg.SetColorsMode c => Then(app, new Program.SetColorsMode(m, c.Item).Invoke(m.D())),
+        Program.Msg.SetTargetActivityView t => Then(app, new Program.fm(app.Context, m, t.Item).Invoke(m.D())),
+        Program.Msg.ReanalysisCompletedAfterTargetChanged r => Then(app, new Program.fz(app.Context, m, r.Item).Invoke(m.D())),
         _ => m.Apply(msg)
     };
 
     static Program.Model Then(TestApp app, Tuple<Program.Model, Cmd> step)
     {
-        var sent = new List<Program.Msg>();
+        var sent = new BlockingCollection<Program.Msg>();
         foreach (var cmd in step.Item2) cmd.Invoke(FuncConvert.FromAction<Program.Msg>(sent.Add));
-        return sent.Aggregate(step.Item1, (model, msg) => Apply(app, model, msg));
+        var msgs = new List<Program.Msg>();
+        // A reanalysis runs on the thread pool and sends its message when done.
+        if (step.Item1.processingDisplay.IsCalculationProgress)
+        {
+            Assert.True(sent.TryTake(out var done, TimeSpan.FromMinutes(2)), "no reanalysis message");
+            msgs.Add(done);
+        }
+        while (sent.TryTake(out var msg)) msgs.Add(msg);
+        return msgs.Aggregate(step.Item1, (model, msg) => Apply(app, model, msg));
     }
 
     static ElementHandle Handle(Program.Model m, int activity) => m.D().bus.btj.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(activity));
@@ -84,7 +96,7 @@ public class AnalyzedViewTests
     [Fact]
     public void AReportSectionShowsItsPeriodsAndRevisionBatches()
     {
-        var (app, m) = Shown("plant-b/rev1.xer", "plant-b/rev2.xer", "plant-b/rev3.xer");
+        var (app, m) = Shown(Revisions.PlantB);
         using var _ = app;
         Report.SectionFigures Shows(Program.Model model)
         {
@@ -113,5 +125,29 @@ public class AnalyzedViewTests
         var gantt = m.D().bur.bsy;
         Program.updateGanttBars(gantt, Program.checkOutAt(m.D(), m.D().bun.btq.Value));
         Assert.Equal((int.MaxValue, 480), (gantt.BarStarts[2], gantt.BarStarts[4]));
+    }
+
+    [Fact]
+    public void TheTargetFinishOnShowIsThatOfTheScheduleAtTheSelectedPoint()
+    {
+        var (app, m) = Shown(Revisions.PlantB);
+        using var _ = app;
+        // plant-b after period 2's structure batch: the project finishes Fri 03-22 16:00; with Design (1) as the target, the
+        // reanalysis shows Design's actual finish, Fri 03-08 16:00.
+        m = m.Select(null, TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 0, m.D().bum.cad).Value.arf);
+        Assert.Equal(new DateTime(2024, 3, 22, 16, 0, 0), m.D().bun.bts);
+        m = Apply(app, m, Program.Msg.NewSetTargetActivityView(Handle(m, 1)));
+        Assert.Equal(new DateTime(2024, 3, 8, 16, 0, 0), m.D().bun.bts);
+    }
+
+    [Fact]
+    public void MovingTheTimeCursorStepsItByAnHourOrADay()
+    {
+        var (app, m) = Shown(Revisions.PlantB);
+        using var _ = app;
+        // plant-b with the cursor at Wed 03-06 12:00 (3600): an hour on is Wed 13:00, a day on Thu 12:00.
+        m = m.Apply(Program.atr(new SetCurrentInstantParameter(3600, false), m.D(), null));
+        int Moved(bool day) => Assert.IsType<Program.Msg.SelectTimelineNode>(Program.ats(new MoveCurrentInstantParameter(false, day, false), m.D(), null)).Item.Item.Item1.Item;
+        Assert.Equal((3660, 5040), (Moved(false), Moved(true)));
     }
 }
