@@ -35,11 +35,9 @@ namespace Da
         /// <summary>A revision's links in unified activity ids, with their lags (minutes).</summary>
         internal static IEnumerable<(int pred, int succ, RelationshipType type, int lag)> linksOf(global::Types.ScheduleSnapshot snapshot)
         {
-            var activities = snapshot.das.Activities.rawArrayUnsafe;
-            bool drawn(int id) => activities[id].ActivityType != ActivityType.LevelOfEffort && activities[id].ActivityType != ActivityType.WBSSummary;
             foreach (var preds in snapshot.das.Predecessors.rawArrayUnsafe)
                 foreach (var link in preds)
-                    if (drawn(link.PredecessorId) && drawn(link.SuccessorId))
+                    if (!CalculationScheduleModule.isSummary(snapshot.das, link.PredecessorId) && !CalculationScheduleModule.isSummary(snapshot.das, link.SuccessorId))
                         yield return (snapshot.dat.rawArrayUnsafe[link.PredecessorId], snapshot.dat.rawArrayUnsafe[link.SuccessorId], link.Type, link.Lag);
         }
 
@@ -79,17 +77,8 @@ namespace Da
             var succs = Enumerable.Range(0, numActivities).Select(_ => new List<int>()).ToArray();
             var numPreds = new int[numActivities];
             foreach (var (pred, succ, _, _) in linksOf(snapshot)) { succs[pred].Add(succ); numPreds[succ]++; }
-            var numPredLinks = (int[])numPreds.Clone();
-            var order = Enumerable.Range(0, numActivities).Where(id => !present[id]).ToList();
-            var ready = new Queue<int>(Enumerable.Range(0, numActivities).Where(id => present[id] && numPreds[id] == 0));
-            while (ready.Count > 0)
-            {
-                int id = ready.Dequeue();
-                order.Add(id);
-                foreach (int succ in succs[id]) if (--numPreds[succ] == 0) ready.Enqueue(succ);
-            }
-            if (order.Count < numActivities)
-                throw new Exception("the links of revision " + snapshot.das.ProjectInfo.ProjectId + " (" + snapshot.das.ProjectInfo.DataDate.ToString("g") + ") form a loop");
+            var order = Enumerable.Range(0, numActivities).Where(id => !present[id])
+                .Concat(CalculationScheduleModule.topologicalOrder(snapshot.das).Select(id => snapshot.dat.rawArrayUnsafe[id])).ToList();
             var position = new int[numActivities];
             for (int i = 0; i < order.Count; i++) position[order[i]] = i;
             var folded = new bool[numActivities];
@@ -98,7 +87,7 @@ namespace Da
             {
                 if (folded[id]) continue;
                 var chain = new List<int> { id };
-                for (int last = id; succs[last].Count == 1 && numPredLinks[succs[last][0]] == 1; )
+                for (int last = id; succs[last].Count == 1 && numPreds[succs[last][0]] == 1; )
                 {
                     last = succs[last][0];
                     folded[last] = true;

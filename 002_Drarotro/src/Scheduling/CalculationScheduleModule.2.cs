@@ -72,7 +72,7 @@ namespace Drarotro.Scheduling
             }
         }
 
-        static bool isSummary(Schedule schedule, int actId)
+        public static bool isSummary(Schedule schedule, int actId)
         {
             ActivityType type = schedule.Activities.rawArrayUnsafe[actId].ActivityType;
             return type == ActivityType.LevelOfEffort || type == ActivityType.WBSSummary;
@@ -82,7 +82,7 @@ namespace Drarotro.Scheduling
         /// Schedule activity ids with every predecessor before its successors (a depth-first walk over
         /// predecessors). Throws CycleDetectedExn with the activities of a cycle, in link order.
         /// </summary>
-        internal static int[] topologicalOrder(Schedule schedule)
+        public static int[] topologicalOrder(Schedule schedule)
         {
             int n = schedule.Activities.rawArrayUnsafe.Length;
             var states = new EngineHelpers.VisitState[n];
