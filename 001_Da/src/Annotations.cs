@@ -62,10 +62,10 @@ namespace Annotations
         [CompilationMapping(SourceConstructFlags.Field, 6)] public AnnotationState bso { get; }
         [CompilationMapping(SourceConstructFlags.Field, 7)] public Controls.NetworkControl bsp { get; }
         [CompilationMapping(SourceConstructFlags.Field, 8)] public Dictionary<ValueTuple<int, int, int>, string> bsq { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 9)] public Dictionary<ValueTuple<int, int, int>, string> bsr { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 9)] public Dictionary<ValueTuple<int, int, int, int, int>, string> bsr { get; }
 
         public NetworkViewState(bool bsi, ColorsMode bsj, LabelsMode bsk, bool bsl, int bsm, int bsn, AnnotationState bso,
-            Controls.NetworkControl bsp, Dictionary<ValueTuple<int, int, int>, string> bsq, Dictionary<ValueTuple<int, int, int>, string> bsr)
+            Controls.NetworkControl bsp, Dictionary<ValueTuple<int, int, int>, string> bsq, Dictionary<ValueTuple<int, int, int, int, int>, string> bsr)
         {
             this.bsi = bsi; this.bsj = bsj; this.bsk = bsk; this.bsl = bsl; this.bsm = bsm;
             this.bsn = bsn; this.bso = bso; this.bsp = bsp; this.bsq = bsq; this.bsr = bsr;

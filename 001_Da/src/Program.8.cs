@@ -237,9 +237,10 @@ public static partial class Program
         global::Da.Cs.Program.State = 0;
         var test = global::Da.Cs.Program.State;
 
-        // The date check runs to the end before the notice is printed, so the notice appears only
-        // after every project has been compared.
-        primaveraTest(@"C:\Users\Demo\Downloads\U001_SCH_Progress Schedule_RevB.xer");
+        // The date check reports only through Debugger.Break, so it runs only under a debugger, and
+        // then to the end before the notice is printed.
+        if (Debugger.IsAttached)
+            primaveraTest(@"C:\Users\Demo\Downloads\U001_SCH_Progress Schedule_RevB.xer");
 
         Console.WriteLine("The entry point for SDA is now the Da.App project.\nRight click on that project in solution explorer and select Set as Startup Project.");
         // Waits for one character of console input so the message stays on screen before the

@@ -420,12 +420,12 @@ namespace Da
                                 // index the schedule's name table.
                                 var firstNameId = inputActivityNames.rawArrayUnsafe[firstActId];
                                 var lastNameId = inputActivityNames.rawArrayUnsafe[lastActId];
-                                // Mode 2 labels are cached by first name id, chain length and last
-                                // name id, not by activity ids.
+                                // Mode 2 labels are cached by both end activities with their name
+                                // ids and the chain length, since the label shows ids and names.
                                 var valueOption2 = UtilFs.General
-                                    .__neced109b72586d28fcac4bd5<(int, int, int), string>(
+                                    .__neced109b72586d28fcac4bd5<(int, int, int, int, int), string>(
                                     networkCompoundLabelsLookup2,
-                                    (firstNameId, cl.Length, lastNameId));
+                                    (firstActId, firstNameId, cl.Length, lastActId, lastNameId));
                                 if (valueOption2.Tag != 0)
                                 {
                                     st = valueOption2.Item;
@@ -467,9 +467,11 @@ namespace Da
                                         null));
 
                                 networkCompoundLabelsLookup2[
-                                        new ValueTuple<int, int, int>(
+                                        new ValueTuple<int, int, int, int, int>(
+                                            firstActId,
                                             firstNameId,
                                             cl.Length,
+                                            lastActId,
                                             lastNameId)] =
                                     empty2;
 

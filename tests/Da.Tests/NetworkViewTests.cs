@@ -23,10 +23,10 @@ public class NetworkViewTests
 
     static ActivityInputs Act(int id, int calendarId, int actualStart) => new ActivityInputs(id, 0, calendarId, 0, 0, 0, 0, actualStart, int.MaxValue);
 
-    static DelayCalculation.CachedScheduleInputsAndOutputs InputsOutputs()
+    static DelayCalculation.CachedScheduleInputsAndOutputs InputsOutputs(TypedIndexArray<int> names = null)
     {
         var inputs = new ScheduleInputs<Types.UnifiedCalendarVersion>(0,
-            A(Act(0, 0, 0), Act(1, 1, int.MaxValue), Act(2, 1, int.MaxValue), Act(3, 0, int.MaxValue)), A(0, 1, 2, 3), A(0, 1, 1, 0),
+            A(Act(0, 0, 0), Act(1, 1, int.MaxValue), Act(2, 1, int.MaxValue), Act(3, 0, int.MaxValue)), names ?? A(0, 1, 2, 3), A(0, 1, 1, 0),
             A(ActivityConstraint.AsSoonAsPossible, ActivityConstraint.NewStartOn(new DateTime(2024, 2, 1)), ActivityConstraint.AsSoonAsPossible, ActivityConstraint.AsLateAsPossible),
             null, null, A(new Types.UnifiedCalendarVersion(0, "Std", 0), new Types.UnifiedCalendarVersion(1, "Night", 1)),
             null, null, null, null, null, null, 0, null, null, 0, null);
@@ -93,6 +93,12 @@ public class NetworkViewTests
                 Assert.Equal(labels, network.cuj.VertexData.Select(v => v.label));
             }
         }
+        // Chains whose end activities share names keep their own ids (A103 is named "Second" here).
+        var twins = new ScheduleStructure.VisualStructure(new Tree(A(new TreeNode(NodeType.NewSimpleChain(new[] { new ChainLink(1), new ChainLink(2) })),
+                new TreeNode(NodeType.NewSimpleChain(new[] { new ChainLink(3), new ChainLink(2) })))),
+            new NetworkRenderInputs(new[] { new VertexData(-1, "?"), new VertexData(-1, "?") }));
+        Program.updateVertexLabels(schedule, NetworkState(ColorsMode.NoColors, LabelsMode.ActivityIdsAndNames), twins, InputsOutputs(A(0, 1, 2, 1)));
+        Assert.Equal(new[] { "A101: Second and A102: Third", "A103: Second and A102: Third" }, twins.cuj.VertexData.Select(v => v.label));
     }
 
     [Fact]

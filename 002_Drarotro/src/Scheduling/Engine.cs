@@ -382,7 +382,7 @@ public static partial class Engine
                                 result = (
                                     lagged,
                                     lagged > dataDate || actOutputStartHasImpulse.rawArrayUnsafe[predId],
-                                    predEarlyStart > pred.actualStart || (lagged == dataDate && actOutputHasImpulse.rawArrayUnsafe[predId]));
+                                    predEarlyStart > pred.actualStart || (lagged == dataDate && actOutputStartHasImpulse.rawArrayUnsafe[predId]));
                             }
                         }
                     }

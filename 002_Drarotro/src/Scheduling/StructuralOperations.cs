@@ -219,12 +219,12 @@ namespace Drarotro.Scheduling
         }
 
         /// <summary>
-        /// A positive prior result is returned unchanged. Any other prior value is ignored, and the
-        /// full field comparison runs from fm onward.
+        /// A non-zero prior result is returned unchanged. A zero prior means the earlier fields tie,
+        /// and the full field comparison runs from fm onward.
         /// </summary>
         internal static int CompareActivityInputsFrom(ActivityInputs @this, ActivityInputs objTemp, int prior, Unit unitVar)
         {
-            if (prior > 0)
+            if (prior != 0)
             {
                 return prior;
             }
