@@ -1,4 +1,4 @@
-// Annotations: the loaded dataset's model (DatasetModel, 12 fields bui..but) and its parts: simulation settings, timeline, network, Gantt and find states, the schedule element views and their colours.
+// Annotations: the loaded dataset's model (DatasetModel, 12 fields id..find) and its parts: simulation settings, timeline, network, Gantt and find states, the schedule element views and their colours.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,42 +10,42 @@ using Da.Shared;
 
 namespace Annotations
 {
-    /// <summary>The delay annotations of the network view: bsd show them, bse (only ever copied),
-    /// bsf the pages, bsg the page on show, bsh the page chosen per timeline node (node id to page
+    /// <summary>The delay annotations of the network view: showAnnotations show them, unusedFlag (only ever copied),
+    /// pages the pages, currentPageIndex the page on show, pageIndexByNode the page chosen per timeline node (node id to page
     /// index; edited in place, Program.2). Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class AnnotationState : IEquatable<AnnotationState>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public bool bsd { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public bool bse { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public AnnotationPage[] bsf { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public int bsg { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 4)] public Dictionary<int, int> bsh { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public bool showAnnotations { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public bool unusedFlag { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public AnnotationPage[] pages { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public int currentPageIndex { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public Dictionary<int, int> pageIndexByNode { get; }
 
-        public AnnotationState(bool bsd, bool bse, AnnotationPage[] bsf, int bsg, Dictionary<int, int> bsh)
+        public AnnotationState(bool showAnnotations, bool unusedFlag, AnnotationPage[] pages, int currentPageIndex, Dictionary<int, int> pageIndexByNode)
         {
-            this.bsd = bsd; this.bse = bse; this.bsf = bsf; this.bsg = bsg; this.bsh = bsh;
+            this.showAnnotations = showAnnotations; this.unusedFlag = unusedFlag; this.pages = pages; this.currentPageIndex = currentPageIndex; this.pageIndexByNode = pageIndexByNode;
         }
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is AnnotationState o && bsd == o.bsd && bse == o.bse && Structural.Eq(comp, bsf, o.bsf) && bsg == o.bsg && Structural.Eq(comp, bsh, o.bsh);
+            obj is AnnotationState o && showAnnotations == o.showAnnotations && unusedFlag == o.unusedFlag && Structural.Eq(comp, pages, o.pages) && currentPageIndex == o.currentPageIndex && Structural.Eq(comp, pageIndexByNode, o.pageIndexByNode);
         public bool Equals(AnnotationState obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = combineHash(0, Structural.Hash(comp, bsh));
-            h = combineHash(h, bsg);
-            h = combineHash(h, Structural.Hash(comp, bsf));
-            h = combineHash(h, bse ? 1 : 0);
-            return combineHash(h, bsd ? 1 : 0);
+            int h = combineHash(0, Structural.Hash(comp, pageIndexByNode));
+            h = combineHash(h, currentPageIndex);
+            h = combineHash(h, Structural.Hash(comp, pages));
+            h = combineHash(h, unusedFlag ? 1 : 0);
+            return combineHash(h, showAnnotations ? 1 : 0);
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
-    /// <summary>The network screen's state: bsi legend pane expanded, bsj colours mode, bsk labels
-    /// mode, bsl show near-critical, bsm near-critical threshold (minutes), bsn its maximum
-    /// (minutes), bso the delay annotations, bsp the drawing control, bsq/bsr the chain labels
+    /// <summary>The network screen's state: isLegendPaneExpanded legend pane expanded, colorsMode colours mode, labelsMode labels
+    /// mode, showNearCritical show near-critical, nearCriticalThreshold near-critical threshold (minutes), nearCriticalMax its maximum
+    /// (minutes), annotations the delay annotations, control the drawing control, chainIdLabels/chainIdAndNameLabels the chain labels
     /// already made for labels modes 1 and 2, keyed by first id, chain length and last id (filled
     /// in place, Program.updateVertexLabels).
     /// Record; structural equality (the control and the memos by reference).</summary>
@@ -53,82 +53,82 @@ namespace Annotations
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class NetworkViewState : IEquatable<NetworkViewState>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public bool bsi { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public ColorsMode bsj { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public LabelsMode bsk { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public bool bsl { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 4)] public int bsm { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 5)] public int bsn { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 6)] public AnnotationState bso { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 7)] public Controls.NetworkControl bsp { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 8)] public Dictionary<ValueTuple<int, int, int>, string> bsq { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 9)] public Dictionary<ValueTuple<int, int, int, int, int>, string> bsr { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public bool isLegendPaneExpanded { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public ColorsMode colorsMode { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public LabelsMode labelsMode { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public bool showNearCritical { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public int nearCriticalThreshold { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 5)] public int nearCriticalMax { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 6)] public AnnotationState annotations { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 7)] public Controls.NetworkControl control { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 8)] public Dictionary<ValueTuple<int, int, int>, string> chainIdLabels { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 9)] public Dictionary<ValueTuple<int, int, int, int, int>, string> chainIdAndNameLabels { get; }
 
-        public NetworkViewState(bool bsi, ColorsMode bsj, LabelsMode bsk, bool bsl, int bsm, int bsn, AnnotationState bso,
-            Controls.NetworkControl bsp, Dictionary<ValueTuple<int, int, int>, string> bsq, Dictionary<ValueTuple<int, int, int, int, int>, string> bsr)
+        public NetworkViewState(bool isLegendPaneExpanded, ColorsMode colorsMode, LabelsMode labelsMode, bool showNearCritical, int nearCriticalThreshold, int nearCriticalMax, AnnotationState annotations,
+            Controls.NetworkControl control, Dictionary<ValueTuple<int, int, int>, string> chainIdLabels, Dictionary<ValueTuple<int, int, int, int, int>, string> chainIdAndNameLabels)
         {
-            this.bsi = bsi; this.bsj = bsj; this.bsk = bsk; this.bsl = bsl; this.bsm = bsm;
-            this.bsn = bsn; this.bso = bso; this.bsp = bsp; this.bsq = bsq; this.bsr = bsr;
+            this.isLegendPaneExpanded = isLegendPaneExpanded; this.colorsMode = colorsMode; this.labelsMode = labelsMode; this.showNearCritical = showNearCritical; this.nearCriticalThreshold = nearCriticalThreshold;
+            this.nearCriticalMax = nearCriticalMax; this.annotations = annotations; this.control = control; this.chainIdLabels = chainIdLabels; this.chainIdAndNameLabels = chainIdAndNameLabels;
         }
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is NetworkViewState o && bsi == o.bsi && Structural.Eq(comp, bsj, o.bsj) && Structural.Eq(comp, bsk, o.bsk)
-            && bsl == o.bsl && bsm == o.bsm && bsn == o.bsn && Structural.Eq(comp, bso, o.bso)
-            && ReferenceEquals(bsp, o.bsp) && ReferenceEquals(bsq, o.bsq) && ReferenceEquals(bsr, o.bsr);
+            obj is NetworkViewState o && isLegendPaneExpanded == o.isLegendPaneExpanded && Structural.Eq(comp, colorsMode, o.colorsMode) && Structural.Eq(comp, labelsMode, o.labelsMode)
+            && showNearCritical == o.showNearCritical && nearCriticalThreshold == o.nearCriticalThreshold && nearCriticalMax == o.nearCriticalMax && Structural.Eq(comp, annotations, o.annotations)
+            && ReferenceEquals(control, o.control) && ReferenceEquals(chainIdLabels, o.chainIdLabels) && ReferenceEquals(chainIdAndNameLabels, o.chainIdAndNameLabels);
         public bool Equals(NetworkViewState obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = combineHash(0, Structural.Hash(comp, bso));
-            h = combineHash(h, bsn);
-            h = combineHash(h, bsm);
-            h = combineHash(h, bsl ? 1 : 0);
-            h = combineHash(h, Structural.Hash(comp, bsk));
-            h = combineHash(h, Structural.Hash(comp, bsj));
-            return combineHash(h, bsi ? 1 : 0);
+            int h = combineHash(0, Structural.Hash(comp, annotations));
+            h = combineHash(h, nearCriticalMax);
+            h = combineHash(h, nearCriticalThreshold);
+            h = combineHash(h, showNearCritical ? 1 : 0);
+            h = combineHash(h, Structural.Hash(comp, labelsMode));
+            h = combineHash(h, Structural.Hash(comp, colorsMode));
+            return combineHash(h, isLegendPaneExpanded ? 1 : 0);
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
-    /// <summary>One entry of a list the find searches: bst the WBS node, bsu the activity
+    /// <summary>One entry of a list the find searches: wbsNodeId the WBS node, activityId the activity
     /// (int.MinValue when the entry is a WBS node).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ActivityOrWbsNode : IEquatable<ActivityOrWbsNode>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int bst { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public int bsu { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int wbsNodeId { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public int activityId { get; }
 
-        public ActivityOrWbsNode(int bst, int bsu) { this.bst = bst; this.bsu = bsu; }
+        public ActivityOrWbsNode(int wbsNodeId, int activityId) { this.wbsNodeId = wbsNodeId; this.activityId = activityId; }
 
-        public bool Equals(ActivityOrWbsNode obj) => obj != null && bst == obj.bst && bsu == obj.bsu;
+        public bool Equals(ActivityOrWbsNode obj) => obj != null && wbsNodeId == obj.wbsNodeId && activityId == obj.activityId;
         public override bool Equals(object obj) => Equals(obj as ActivityOrWbsNode);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ActivityOrWbsNode);
-        public override int GetHashCode() => combineHash(combineHash(0, bsu), bst);
+        public override int GetHashCode() => combineHash(combineHash(0, activityId), wbsNodeId);
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
-    /// <summary>The Gantt screen's state: bsx the drawing control, bsy what it draws, bsz show bar
+    /// <summary>The Gantt screen's state: control the drawing control, renderInputs what it draws, showBarHistory show bar
     /// history, DisplayAnnotations show delay annotations. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class GanttViewState : IEquatable<GanttViewState>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public Controls.GanttControl bsx { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public GanttRenderInputs bsy { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public bool bsz { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public Controls.GanttControl control { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public GanttRenderInputs renderInputs { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public bool showBarHistory { get; }
         [CompilationMapping(SourceConstructFlags.Field, 3)] public bool DisplayAnnotations { get; }
 
-        public GanttViewState(Controls.GanttControl bsx, GanttRenderInputs bsy, bool bsz, bool DisplayAnnotations)
+        public GanttViewState(Controls.GanttControl control, GanttRenderInputs renderInputs, bool showBarHistory, bool DisplayAnnotations)
         {
-            this.bsx = bsx; this.bsy = bsy; this.bsz = bsz; this.DisplayAnnotations = DisplayAnnotations;
+            this.control = control; this.renderInputs = renderInputs; this.showBarHistory = showBarHistory; this.DisplayAnnotations = DisplayAnnotations;
         }
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is GanttViewState o && ReferenceEquals(bsx, o.bsx) && ReferenceEquals(bsy, o.bsy) && bsz == o.bsz && DisplayAnnotations == o.DisplayAnnotations;
+            obj is GanttViewState o && ReferenceEquals(control, o.control) && ReferenceEquals(renderInputs, o.renderInputs) && showBarHistory == o.showBarHistory && DisplayAnnotations == o.DisplayAnnotations;
         public bool Equals(GanttViewState obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
-        public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, DisplayAnnotations ? 1 : 0), bsz ? 1 : 0);
+        public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, DisplayAnnotations ? 1 : 0), showBarHistory ? 1 : 0);
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
@@ -238,45 +238,45 @@ namespace Annotations
         public Types.GlobalActivityView GetActivityView(FSharpValueOption<int> activityId) => viewsByHandle[GetActivityElementHandle(activityId)];
     }
 
-    /// <summary>The views of the schedule's elements: btj the activity views, btk the calendar
-    /// version views (by version view id), cvs the calendar views listed, ConstraintViews the
-    /// constraint legend, btn the WBS node views (by node id), body the WBS tree's root, btp the
+    /// <summary>The views of the schedule's elements: activityViews the activity views, calendarViews the calendar
+    /// version views (by version view id), sortedCalendarViews the calendar views listed, ConstraintViews the
+    /// constraint legend, wbsNodeViews the WBS node views (by node id), wbsRoot the WBS tree's root, timeColorer the
     /// date colourer. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ScheduleElementViews : IEquatable<ScheduleElementViews>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public GlobalActivityViews btj { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<Types.CalendarView> btk { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public Types.CalendarView[] cvs { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public GlobalActivityViews activityViews { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<Types.CalendarView> calendarViews { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public Types.CalendarView[] sortedCalendarViews { get; }
         [CompilationMapping(SourceConstructFlags.Field, 3)] public ActivityConstraintView[] ConstraintViews { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 4)] public TypedIndexArray<WbsTrees.WbsNodeView> btn { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 5)] public WbsTrees.WbsNodeView body { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 6)] public TimeColorer btp { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public TypedIndexArray<WbsTrees.WbsNodeView> wbsNodeViews { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 5)] public WbsTrees.WbsNodeView wbsRoot { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 6)] public TimeColorer timeColorer { get; }
 
-        public ScheduleElementViews(GlobalActivityViews btj, TypedIndexArray<Types.CalendarView> btk, Types.CalendarView[] cvs,
-            ActivityConstraintView[] ConstraintViews, TypedIndexArray<WbsTrees.WbsNodeView> btn, WbsTrees.WbsNodeView body, TimeColorer btp)
+        public ScheduleElementViews(GlobalActivityViews activityViews, TypedIndexArray<Types.CalendarView> calendarViews, Types.CalendarView[] sortedCalendarViews,
+            ActivityConstraintView[] ConstraintViews, TypedIndexArray<WbsTrees.WbsNodeView> wbsNodeViews, WbsTrees.WbsNodeView wbsRoot, TimeColorer timeColorer)
         {
-            this.btj = btj; this.btk = btk; this.cvs = cvs; this.ConstraintViews = ConstraintViews;
-            this.btn = btn; this.body = body; this.btp = btp;
+            this.activityViews = activityViews; this.calendarViews = calendarViews; this.sortedCalendarViews = sortedCalendarViews; this.ConstraintViews = ConstraintViews;
+            this.wbsNodeViews = wbsNodeViews; this.wbsRoot = wbsRoot; this.timeColorer = timeColorer;
         }
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is ScheduleElementViews o && ReferenceEquals(btj, o.btj) && Structural.Eq(comp, btk, o.btk) && Structural.Eq(comp, cvs, o.cvs)
-            && Structural.Eq(comp, ConstraintViews, o.ConstraintViews) && Structural.Eq(comp, btn, o.btn) && Structural.Eq(comp, body, o.body)
-            && ReferenceEquals(btp, o.btp);
+            obj is ScheduleElementViews o && ReferenceEquals(activityViews, o.activityViews) && Structural.Eq(comp, calendarViews, o.calendarViews) && Structural.Eq(comp, sortedCalendarViews, o.sortedCalendarViews)
+            && Structural.Eq(comp, ConstraintViews, o.ConstraintViews) && Structural.Eq(comp, wbsNodeViews, o.wbsNodeViews) && Structural.Eq(comp, wbsRoot, o.wbsRoot)
+            && ReferenceEquals(timeColorer, o.timeColorer);
         public bool Equals(ScheduleElementViews obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = combineHash(0, Structural.Hash(comp, body));
+            int h = combineHash(0, Structural.Hash(comp, wbsRoot));
             h = combineHash(h, Structural.Hash(comp, ConstraintViews));
-            return combineHash(h, Structural.Hash(comp, cvs));
+            return combineHash(h, Structural.Hash(comp, sortedCalendarViews));
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
-    /// <summary>Makes the details of a selected timeline node; dcd is the details when no node is
+    /// <summary>Makes the details of a selected timeline node; noNodeSelected is the details when no node is
     /// selected.</summary>
     public static class TimelineNodeDetailsModule
     {
@@ -286,7 +286,7 @@ namespace Annotations
             public SelectedTimelineNodeDetailsState SelectedState => SelectedTimelineNodeDetailsState.NoEventNode;
         }
 
-        public static ITimelineNodeDetails dcd { get; } = new NoNodeDetails();
+        public static ITimelineNodeDetails noNodeSelected { get; } = new NoNodeDetails();
 
         /// <summary>A selected node's details: the node, and the dates it spans (from the schedule's base
         /// date). Every node but a period root is an event node.</summary>
@@ -319,147 +319,147 @@ namespace Annotations
                 Drarotro.Scheduling.Calendars.minToDateTime(baseDate, node.finishInstant));
     }
 
-    /// <summary>The timeline's state: btq the selected node (pointer), btr/bts the instant on show
-    /// and the target finish on show, btt the revision sort keys, btu the selected node's details.
+    /// <summary>The timeline's state: selectedNode the selected node (pointer), renderedInstant/renderedTargetFinish the instant on show
+    /// and the target finish on show, revisionSortKeys the revision sort keys, selectedNodeDetails the selected node's details.
     /// Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TimelineState : IEquatable<TimelineState>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public FSharpValueOption<TimelineNodePtr> btq { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public DateTime btr { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public DateTime bts { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public TimelineModule.RevisionSortKeys btt { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 4)] public ITimelineNodeDetails btu { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public FSharpValueOption<TimelineNodePtr> selectedNode { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public DateTime renderedInstant { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public DateTime renderedTargetFinish { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public TimelineModule.RevisionSortKeys revisionSortKeys { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public ITimelineNodeDetails selectedNodeDetails { get; }
 
-        public TimelineState(FSharpValueOption<TimelineNodePtr> btq, DateTime btr, DateTime bts, TimelineModule.RevisionSortKeys btt, ITimelineNodeDetails btu)
+        public TimelineState(FSharpValueOption<TimelineNodePtr> selectedNode, DateTime renderedInstant, DateTime renderedTargetFinish, TimelineModule.RevisionSortKeys revisionSortKeys, ITimelineNodeDetails selectedNodeDetails)
         {
-            this.btq = btq; this.btr = btr; this.bts = bts; this.btt = btt; this.btu = btu;
+            this.selectedNode = selectedNode; this.renderedInstant = renderedInstant; this.renderedTargetFinish = renderedTargetFinish; this.revisionSortKeys = revisionSortKeys; this.selectedNodeDetails = selectedNodeDetails;
         }
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is TimelineState o && Structural.Eq(comp, btq, o.btq) && btr == o.btr && bts == o.bts
-            && Structural.Eq(comp, btt, o.btt) && Structural.Eq(comp, btu, o.btu);
+            obj is TimelineState o && Structural.Eq(comp, selectedNode, o.selectedNode) && renderedInstant == o.renderedInstant && renderedTargetFinish == o.renderedTargetFinish
+            && Structural.Eq(comp, revisionSortKeys, o.revisionSortKeys) && Structural.Eq(comp, selectedNodeDetails, o.selectedNodeDetails);
         public bool Equals(TimelineState obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = combineHash(0, Structural.Hash(comp, btu));
-            h = combineHash(h, Structural.Hash(comp, btt));
-            h = combineHash(h, bts.GetHashCode());
-            h = combineHash(h, btr.GetHashCode());
-            return combineHash(h, Structural.Hash(comp, btq));
+            int h = combineHash(0, Structural.Hash(comp, selectedNodeDetails));
+            h = combineHash(h, Structural.Hash(comp, revisionSortKeys));
+            h = combineHash(h, renderedTargetFinish.GetHashCode());
+            h = combineHash(h, renderedInstant.GetHashCode());
+            return combineHash(h, Structural.Hash(comp, selectedNode));
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
-    /// <summary>The activity the find shows: handle its element, bty its network vertex, btz its
+    /// <summary>The activity the find shows: handle its element, vertexId its network vertex, barId its
     /// Gantt bar. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ActivityToFind : IEquatable<ActivityToFind>, IStructuralEquatable
     {
         [CompilationMapping(SourceConstructFlags.Field, 0)] public ElementHandle handle { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public FSharpValueOption<int> bty { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public FSharpValueOption<int> btz { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public FSharpValueOption<int> vertexId { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public FSharpValueOption<int> barId { get; }
 
-        public ActivityToFind(ElementHandle handle, FSharpValueOption<int> bty, FSharpValueOption<int> btz)
+        public ActivityToFind(ElementHandle handle, FSharpValueOption<int> vertexId, FSharpValueOption<int> barId)
         {
-            this.handle = handle; this.bty = bty; this.btz = btz;
+            this.handle = handle; this.vertexId = vertexId; this.barId = barId;
         }
 
-        public bool Equals(ActivityToFind obj) => obj != null && object.Equals(handle, obj.handle) && bty.Equals(obj.bty) && btz.Equals(obj.btz);
+        public bool Equals(ActivityToFind obj) => obj != null && object.Equals(handle, obj.handle) && vertexId.Equals(obj.vertexId) && barId.Equals(obj.barId);
         public override bool Equals(object obj) => Equals(obj as ActivityToFind);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ActivityToFind);
         public override int GetHashCode() =>
-            combineHash(combineHash(combineHash(0, btz.GetHashCode()), bty.GetHashCode()), handle?.GetHashCode() ?? 0);
+            combineHash(combineHash(combineHash(0, barId.GetHashCode()), vertexId.GetHashCode()), handle?.GetHashCode() ?? 0);
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
-    /// <summary>The find's state: bua active, bub open the search box when the find becomes
-    /// visible, buc the activity found. Record; structural equality.</summary>
+    /// <summary>The find's state: isActive active, openSearchWhenGainingVisibility open the search box when the find becomes
+    /// visible, activityToFind the activity found. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ActivityFindState : IEquatable<ActivityFindState>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public bool bua { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public bool bub { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public FSharpValueOption<ActivityToFind> buc { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public bool isActive { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public bool openSearchWhenGainingVisibility { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public FSharpValueOption<ActivityToFind> activityToFind { get; }
 
-        public ActivityFindState(bool bua, bool bub, FSharpValueOption<ActivityToFind> buc) { this.bua = bua; this.bub = bub; this.buc = buc; }
+        public ActivityFindState(bool isActive, bool openSearchWhenGainingVisibility, FSharpValueOption<ActivityToFind> activityToFind) { this.isActive = isActive; this.openSearchWhenGainingVisibility = openSearchWhenGainingVisibility; this.activityToFind = activityToFind; }
 
-        public bool Equals(ActivityFindState obj) => obj != null && bua == obj.bua && bub == obj.bub && buc.Equals(obj.buc);
+        public bool Equals(ActivityFindState obj) => obj != null && isActive == obj.isActive && openSearchWhenGainingVisibility == obj.openSearchWhenGainingVisibility && activityToFind.Equals(obj.activityToFind);
         public override bool Equals(object obj) => Equals(obj as ActivityFindState);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ActivityFindState);
-        public override int GetHashCode() => combineHash(combineHash(combineHash(0, buc.GetHashCode()), bub ? 1 : 0), bua ? 1 : 0);
+        public override int GetHashCode() => combineHash(combineHash(combineHash(0, activityToFind.GetHashCode()), openSearchWhenGainingVisibility ? 1 : 0), isActive ? 1 : 0);
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
-    /// <summary>The settings the dataset was simulated with: bud the backward-pass target, bue the
-    /// element it names, bug near-critical edit in progress, buh the near-critical hours being
+    /// <summary>The settings the dataset was simulated with: target the backward-pass target, targetElement the
+    /// element it names, isEditingNearCritical near-critical edit in progress, nearCriticalHours the near-critical hours being
     /// edited. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class SimulationSettings : IEquatable<SimulationSettings>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public Drarotro.Scheduling.Engine.BackwardPassTarget bud { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public ElementHandle bue { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public bool bug { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public double buh { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public Drarotro.Scheduling.Engine.BackwardPassTarget target { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public ElementHandle targetElement { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public bool isEditingNearCritical { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public double nearCriticalHours { get; }
 
-        public SimulationSettings(Drarotro.Scheduling.Engine.BackwardPassTarget bud, ElementHandle bue, bool bug, double buh)
+        public SimulationSettings(Drarotro.Scheduling.Engine.BackwardPassTarget target, ElementHandle targetElement, bool isEditingNearCritical, double nearCriticalHours)
         {
-            this.bud = bud; this.bue = bue; this.bug = bug; this.buh = buh;
+            this.target = target; this.targetElement = targetElement; this.isEditingNearCritical = isEditingNearCritical; this.nearCriticalHours = nearCriticalHours;
         }
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is SimulationSettings o && Structural.Eq(comp, bud, o.bud) && object.Equals(bue, o.bue) && bug == o.bug && Structural.Eq(comp, buh, o.buh);
+            obj is SimulationSettings o && Structural.Eq(comp, target, o.target) && object.Equals(targetElement, o.targetElement) && isEditingNearCritical == o.isEditingNearCritical && Structural.Eq(comp, nearCriticalHours, o.nearCriticalHours);
         public bool Equals(SimulationSettings obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = combineHash(0, Structural.Hash(comp, buh));
-            h = combineHash(h, bug ? 1 : 0);
-            h = combineHash(h, bue?.GetHashCode() ?? 0);
-            return combineHash(h, Structural.Hash(comp, bud));
+            int h = combineHash(0, Structural.Hash(comp, nearCriticalHours));
+            h = combineHash(h, isEditingNearCritical ? 1 : 0);
+            h = combineHash(h, targetElement?.GetHashCode() ?? 0);
+            return combineHash(h, Structural.Hash(comp, target));
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
-    /// <summary>A loaded and analysed dataset: bui id, buj name, buk simulation settings, bul the
-    /// unified schedule, bum the partitioned dataset, bun the timeline state, buo the schedule
-    /// inputs/outputs cache, bup the report, buq the network state, bur the Gantt state, bus the
-    /// element views, but the find state. Record; structural equality.</summary>
+    /// <summary>A loaded and analysed dataset: id id, name name, simulationSettings simulation settings, schedule the
+    /// unified schedule, partitioned the partitioned dataset, timeline the timeline state, cache the schedule
+    /// inputs/outputs cache, report the report, network the network state, gantt the Gantt state, elementViews the
+    /// element views, find the find state. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class DatasetModel : IEquatable<DatasetModel>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public Guid bui { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public string buj { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public SimulationSettings buk { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> bul { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 4)] public DelayCalculation.PartitionedDataset bum { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 5)] public TimelineState bun { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 6)] public DelayCalculation.ScheduleInputsOutputsCache buo { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 7)] public Report.ReportData bup { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 8)] public NetworkViewState buq { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 9)] public GanttViewState bur { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 10)] public ScheduleElementViews bus { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 11)] public ActivityFindState but { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public Guid id { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public string name { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public SimulationSettings simulationSettings { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public DelayCalculation.PartitionedDataset partitioned { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 5)] public TimelineState timeline { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 6)] public DelayCalculation.ScheduleInputsOutputsCache cache { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 7)] public Report.ReportData report { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 8)] public NetworkViewState network { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 9)] public GanttViewState gantt { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 10)] public ScheduleElementViews elementViews { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 11)] public ActivityFindState find { get; }
 
-        public DatasetModel(Guid bui, string buj, SimulationSettings buk, Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> bul,
-            DelayCalculation.PartitionedDataset bum, TimelineState bun, DelayCalculation.ScheduleInputsOutputsCache buo, Report.ReportData bup,
-            NetworkViewState buq, GanttViewState bur, ScheduleElementViews bus, ActivityFindState but)
+        public DatasetModel(Guid id, string name, SimulationSettings simulationSettings, Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule,
+            DelayCalculation.PartitionedDataset partitioned, TimelineState timeline, DelayCalculation.ScheduleInputsOutputsCache cache, Report.ReportData report,
+            NetworkViewState network, GanttViewState gantt, ScheduleElementViews elementViews, ActivityFindState find)
         {
-            this.bui = bui; this.buj = buj; this.buk = buk; this.bul = bul; this.bum = bum; this.bun = bun;
-            this.buo = buo; this.bup = bup; this.buq = buq; this.bur = bur; this.bus = bus; this.but = but;
+            this.id = id; this.name = name; this.simulationSettings = simulationSettings; this.schedule = schedule; this.partitioned = partitioned; this.timeline = timeline;
+            this.cache = cache; this.report = report; this.network = network; this.gantt = gantt; this.elementViews = elementViews; this.find = find;
         }
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is DatasetModel o && bui == o.bui && string.Equals(buj, o.buj) && Structural.Eq(comp, buk, o.buk)
-            && Structural.Eq(comp, bul, o.bul) && Structural.Eq(comp, bum, o.bum) && Structural.Eq(comp, bun, o.bun)
-            && Structural.Eq(comp, buo, o.buo) && Structural.Eq(comp, bup, o.bup) && Structural.Eq(comp, buq, o.buq)
-            && Structural.Eq(comp, bur, o.bur) && Structural.Eq(comp, bus, o.bus) && Structural.Eq(comp, but, o.but);
+            obj is DatasetModel o && id == o.id && string.Equals(name, o.name) && Structural.Eq(comp, simulationSettings, o.simulationSettings)
+            && Structural.Eq(comp, schedule, o.schedule) && Structural.Eq(comp, partitioned, o.partitioned) && Structural.Eq(comp, timeline, o.timeline)
+            && Structural.Eq(comp, cache, o.cache) && Structural.Eq(comp, report, o.report) && Structural.Eq(comp, network, o.network)
+            && Structural.Eq(comp, gantt, o.gantt) && Structural.Eq(comp, elementViews, o.elementViews) && Structural.Eq(comp, find, o.find);
         public bool Equals(DatasetModel obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
 
@@ -467,13 +467,13 @@ namespace Annotations
         /// and the report are left out); equal models still hash alike.</summary>
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = combineHash(0, Structural.Hash(comp, but));
-            h = combineHash(h, Structural.Hash(comp, bur));
-            h = combineHash(h, Structural.Hash(comp, buq));
-            h = combineHash(h, Structural.Hash(comp, bun));
-            h = combineHash(h, Structural.Hash(comp, buk));
-            h = combineHash(h, buj?.GetHashCode() ?? 0);
-            return combineHash(h, bui.GetHashCode());
+            int h = combineHash(0, Structural.Hash(comp, find));
+            h = combineHash(h, Structural.Hash(comp, gantt));
+            h = combineHash(h, Structural.Hash(comp, network));
+            h = combineHash(h, Structural.Hash(comp, timeline));
+            h = combineHash(h, Structural.Hash(comp, simulationSettings));
+            h = combineHash(h, name?.GetHashCode() ?? 0);
+            return combineHash(h, id.GetHashCode());
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }

@@ -10,10 +10,10 @@ namespace Da
     public static class Customization
     {
         /// <summary>
-        /// The changes from one revision (csf) to the next (cse): period_id the diff's (and period's) index, csg the
-        /// newer revision's structure, csh / csi the actual starts / finishes that the newer revision records and the older
-        /// one lacks (by instant), csj the activities in progress at the newer revision (DelayCalculation.afu), csk the
-        /// revisions (synthetic events) between them, by kind then target (DelayCalculation.revisionsBetween), csl a
+        /// The changes from one revision (oldSnapshot) to the next (newSnapshot): period_id the diff's (and period's) index, newStructure the
+        /// newer revision's structure, actualStarts / actualFinishes the actual starts / finishes that the newer revision records and the older
+        /// one lacks (by instant), activitiesInProgress the activities in progress at the newer revision (DelayCalculation.afu), revisions the
+        /// revisions (synthetic events) between them, by kind then target (DelayCalculation.revisionsBetween), description a
         /// description for logs (DelayCalculation.simulateDataset). DelayCalculation.customizeDataset makes them.
         /// </summary>
         [Serializable]
@@ -21,51 +21,51 @@ namespace Da
         public sealed class CustomizedDiff
         {
             [CompilationMapping(SourceConstructFlags.Field, 0)] public int period_id { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.ScheduleSnapshot cse { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 2)] public Types.ScheduleSnapshot csf { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 3)] public ScheduleStructure.alc csg { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 4)] public Types.ActivityStartedEvent[] csh { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 5)] public Types.ActivityFinishedEvent[] csi { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 6)] public int[] csj { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 7)] public AnnotatedSyntheticEvent[] csk { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 8)] public string csl { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.ScheduleSnapshot newSnapshot { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public Types.ScheduleSnapshot oldSnapshot { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public ScheduleStructure.RevisionStructure newStructure { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 4)] public Types.ActivityStartedEvent[] actualStarts { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 5)] public Types.ActivityFinishedEvent[] actualFinishes { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 6)] public int[] activitiesInProgress { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 7)] public AnnotatedSyntheticEvent[] revisions { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 8)] public string description { get; }
 
-            public CustomizedDiff(int period_id, Types.ScheduleSnapshot cse, Types.ScheduleSnapshot csf, ScheduleStructure.alc csg, Types.ActivityStartedEvent[] csh, Types.ActivityFinishedEvent[] csi, int[] csj, AnnotatedSyntheticEvent[] csk, string csl) {
+            public CustomizedDiff(int period_id, Types.ScheduleSnapshot newSnapshot, Types.ScheduleSnapshot oldSnapshot, ScheduleStructure.RevisionStructure newStructure, Types.ActivityStartedEvent[] actualStarts, Types.ActivityFinishedEvent[] actualFinishes, int[] activitiesInProgress, AnnotatedSyntheticEvent[] revisions, string description) {
                 this.period_id = period_id;
-                this.cse = cse;
-                this.csf = csf;
-                this.csg = csg;
-                this.csh = csh;
-                this.csi = csi;
-                this.csj = csj;
-                this.csk = csk;
-                this.csl = csl;
+                this.newSnapshot = newSnapshot;
+                this.oldSnapshot = oldSnapshot;
+                this.newStructure = newStructure;
+                this.actualStarts = actualStarts;
+                this.actualFinishes = actualFinishes;
+                this.activitiesInProgress = activitiesInProgress;
+                this.revisions = revisions;
+                this.description = description;
             }
 
-            public override string ToString() => $"CustomizedDiff {period_id}: {csl}";
+            public override string ToString() => $"CustomizedDiff {period_id}: {description}";
         }
 
         /// <summary>
-        /// The dataset prepared for simulation: bzk the structure-analyzed dataset, the diffs, a synthetic project info
-        /// standing for the whole dataset, bzn the customized snapshots, the scheduling options, and the periodized
+        /// The dataset prepared for simulation: structureAnalyzed the structure-analyzed dataset, the diffs, a synthetic project info
+        /// standing for the whole dataset, snapshots the customized snapshots, the scheduling options, and the periodized
         /// dataset that the timeline is built on.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class CustomizedDataset
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public DelayCalculation.StructureAnalyzedDataset bzk { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public DelayCalculation.StructureAnalyzedDataset structureAnalyzed { get; }
             [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<CustomizedDiff> diffs { get; }
             [CompilationMapping(SourceConstructFlags.Field, 2)] public Types.ProjectInfoSDA projectInfoSynthetic { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 3)] public TypedIndexArray<Types.ScheduleSnapshot> bzn { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public TypedIndexArray<Types.ScheduleSnapshot> snapshots { get; }
             [CompilationMapping(SourceConstructFlags.Field, 4)] public Drarotro.SchedulingOptions scheduleOptions { get; }
             [CompilationMapping(SourceConstructFlags.Field, 5)] public DelayCalculation.PeriodizedDataset forTimeline { get; }
 
-            public CustomizedDataset(DelayCalculation.StructureAnalyzedDataset bzk, TypedIndexArray<CustomizedDiff> diffs, Types.ProjectInfoSDA projectInfoSynthetic, TypedIndexArray<Types.ScheduleSnapshot> bzn, Drarotro.SchedulingOptions scheduleOptions, DelayCalculation.PeriodizedDataset forTimeline) {
-                this.bzk = bzk;
+            public CustomizedDataset(DelayCalculation.StructureAnalyzedDataset structureAnalyzed, TypedIndexArray<CustomizedDiff> diffs, Types.ProjectInfoSDA projectInfoSynthetic, TypedIndexArray<Types.ScheduleSnapshot> snapshots, Drarotro.SchedulingOptions scheduleOptions, DelayCalculation.PeriodizedDataset forTimeline) {
+                this.structureAnalyzed = structureAnalyzed;
                 this.diffs = diffs;
                 this.projectInfoSynthetic = projectInfoSynthetic;
-                this.bzn = bzn;
+                this.snapshots = snapshots;
                 this.scheduleOptions = scheduleOptions;
                 this.forTimeline = forTimeline;
             }

@@ -345,7 +345,7 @@ namespace Da
             {
                 using var connection = openConnection(appCtx.database.connectionStrings.cache);
                 using var command = simulationQuery(connection, "SELECT file_name FROM simulations " +
-                    "WHERE dataset_key = $key AND target = $target AND near_critical_max = $max AND diff_id = $diff", datasetKey(dataset.bzk.bzg), simParams, diff.period_id);
+                    "WHERE dataset_key = $key AND target = $target AND near_critical_max = $max AND diff_id = $diff", datasetKey(dataset.structureAnalyzed.bzg), simParams, diff.period_id);
                 string file = command.ExecuteScalar() is string name ? System.IO.Path.Combine(appCtx.database.savedSimDirectory, name) : null;
                 if (file == null || !System.IO.File.Exists(file)) return null;
                 using var reader = new System.IO.BinaryReader(System.IO.File.OpenRead(file));
@@ -353,7 +353,7 @@ namespace Da
             }
             catch (Exception ex) when (!(ex is OperationCanceledException))
             {
-                Serilog.Log.Warning(ex, "could not read the saved simulation of {diff}", diff.csl);
+                Serilog.Log.Warning(ex, "could not read the saved simulation of {diff}", diff.description);
                 return null;
             }
             finally

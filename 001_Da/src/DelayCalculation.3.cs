@@ -86,9 +86,9 @@ namespace Da
         {
             [CompilationMapping(SourceConstructFlags.Field, 0)] public PeriodizedDataset bzf { get; }
             [CompilationMapping(SourceConstructFlags.Field, 1)] public LoadedDataset bzg { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<ScheduleStructure.alc> bzh { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<ScheduleStructure.RevisionStructure> bzh { get; }
 
-            public StructureAnalyzedDataset(PeriodizedDataset bzf, LoadedDataset bzg, TypedIndexArray<ScheduleStructure.alc> bzh) {
+            public StructureAnalyzedDataset(PeriodizedDataset bzf, LoadedDataset bzg, TypedIndexArray<ScheduleStructure.RevisionStructure> bzh) {
                 this.bzf = bzf;
                 this.bzg = bzg;
                 this.bzh = bzh;
@@ -354,7 +354,7 @@ namespace Da
             Engine.forwardPass(false, inputs, outputs.buffers, outputs.forwardPass, Impulse.None, ImpulseDataModule.empty);
             var remLags = new TypedIndexArray<int>((int[])inputs.remLags.rawArrayUnsafe.Clone());
             Engine.schedule(target, inputs, outputs.buffers, outputs.forwardPass, outputs.backwardPass);
-            var schedule = dataset.bzk.bzf.bzc.byz;
+            var schedule = dataset.structureAnalyzed.bzf.bzc.byz;
             var wbsOutputs = createWbsOutputs(schedule);
             calculateWbsOutputs(inputs, outputs, schedule, null, wbsOutputs);
             if (!keep) {
@@ -389,10 +389,10 @@ namespace Da
         /// lacks inactive), the calendars and versions of the unified schedule; see rewindScheduleInputs for the values.
         /// </summary>
         internal static ScheduleInputs<Types.UnifiedCalendarVersion> createScheduleInputs(CustomizedDataset dataset, int diffId) {
-            var schedule = dataset.bzk.bzf.bzc.byz;
-            var snapshot = dataset.diffs.rawArrayUnsafe[diffId].csf;
-            var links = unifiedRelationships(dataset.bzn);
-            int n = schedule.dao.daj.rawArrayUnsafe.Length, m = links.Length;
+            var schedule = dataset.structureAnalyzed.bzf.bzc.byz;
+            var snapshot = dataset.diffs.rawArrayUnsafe[diffId].oldSnapshot;
+            var links = unifiedRelationships(dataset.snapshots);
+            int n = schedule.names.activityCodes.rawArrayUnsafe.Length, m = links.Length;
             int payload(int link, bool last) => link | ((int)links[link].type << 25) | (last ? 0x8000000 : 0);
             var firstPred = Enumerable.Repeat(-1, n).ToArray();
             var firstSucc = Enumerable.Repeat(-1, n).ToArray();
@@ -408,13 +408,13 @@ namespace Da
                 succs[i] = new RelationshipInputs(payload(link, i == m - 1 || links[bySucc[i + 1]].pred != links[link].pred), links[link].succ);
                 firstSucc[links[link].pred] = i;
             }
-            int numWbsNodes = snapshot.dbl.rawArrayUnsafe.Length;
-            var inputs = new ScheduleInputs<Types.UnifiedCalendarVersion>(snapshot.dau,
+            int numWbsNodes = snapshot.wbsNodeExists.rawArrayUnsafe.Length;
+            var inputs = new ScheduleInputs<Types.UnifiedCalendarVersion>(snapshot.dataDate,
                 new TypedIndexArray<ActivityInputs>(Enumerable.Range(0, n).Select(id => new ActivityInputs(id, 0, 0, firstPred[id] << 3, firstSucc[id], 0, 0, int.MaxValue, int.MaxValue)).ToArray()),
                 new TypedIndexArray<int>(new int[n]), new TypedIndexArray<int>(new int[n]), new TypedIndexArray<ActivityConstraint>(new ActivityConstraint[n]),
-                new Dictionary<int, ValueTuple<int, int>>(), schedule.dap, schedule.daq, new TypedIndexArray<RelationshipInputs>(preds), succs,
+                new Dictionary<int, ValueTuple<int, int>>(), schedule.calendars, schedule.calendarVersions, new TypedIndexArray<RelationshipInputs>(preds), succs,
                 new TypedIndexArray<int>(new int[m]), new TypedIndexArray<int>(new int[m]), new TypedIndexArray<bool>(new bool[numWbsNodes]),
-                new TypedIndexArray<int>(new int[numWbsNodes]), snapshot.dar, new int[n], new List<int>(), 0, ForwardPassMode.P6);
+                new TypedIndexArray<int>(new int[numWbsNodes]), snapshot.id, new int[n], new List<int>(), 0, ForwardPassMode.P6);
             rewindScheduleInputs(dataset, FSharpValueOption<TypedIndexArray<int>>.ValueNone, diffId, inputs);
             return inputs;
         }
@@ -444,30 +444,30 @@ namespace Da
         /// structure = the revision's snapshot id, its topological order, its ALAP activities in that order, the P6 mode.
         /// </summary>
         internal static void rewindScheduleInputs(CustomizedDataset dataset, FSharpValueOption<TypedIndexArray<int>> remLags, int diffId, ScheduleInputs<Types.UnifiedCalendarVersion> inputs) {
-            var snapshot = dataset.diffs.rawArrayUnsafe[diffId].csf;
-            var baseDate = dataset.bzk.bzf.bzc.byz.dan;
-            inputs.dataDate = snapshot.dau;
+            var snapshot = dataset.diffs.rawArrayUnsafe[diffId].oldSnapshot;
+            var baseDate = dataset.structureAnalyzed.bzf.bzc.byz.baseDate;
+            inputs.dataDate = snapshot.dataDate;
             var activities = inputs.activities.rawArrayUnsafe;
             for (int id = 0; id < activities.Length; id++) {
                 var a = activities[id];
                 activities[id] = new ActivityInputs(id, 0, a.calendarId, a.numericPayloadX3 & ~7, a.firstSuccessorRelationship, 0, 0, int.MaxValue, int.MaxValue);
             }
-            foreach (var act in snapshot.das.Activities.rawArrayUnsafe) {
-                int id = snapshot.dat.rawArrayUnsafe[act.Id];
+            foreach (var act in snapshot.parsedSchedule.Activities.rawArrayUnsafe) {
+                int id = snapshot.unifiedActivityIds.rawArrayUnsafe[act.Id];
                 var a = activities[id];
-                int actualFinish = snapshot.dbg.rawArrayUnsafe[id];
-                activities[id] = new ActivityInputs(id, (byte)(128 + (act.SuspendResume.IsSome ? 64 : 0)), snapshot.dav.rawArrayUnsafe[act.CalendarId],
+                int actualFinish = snapshot.actualFinishes.rawArrayUnsafe[id];
+                activities[id] = new ActivityInputs(id, (byte)(128 + (act.SuspendResume.IsSome ? 64 : 0)), snapshot.calendarVersionIds.rawArrayUnsafe[act.CalendarId],
                     (a.numericPayloadX3 & ~7) | (int)act.ActivityType, a.firstSuccessorRelationship, Drarotro.Helpers.mapActivityConstraint(baseDate, act.ActivityConstraint),
-                    actualFinish < int.MaxValue ? 0 : act.RemainingDuration, snapshot.dbf.rawArrayUnsafe[id], actualFinish);
+                    actualFinish < int.MaxValue ? 0 : act.RemainingDuration, snapshot.actualStarts.rawArrayUnsafe[id], actualFinish);
             }
-            Array.Copy(snapshot.dbh.rawArrayUnsafe, inputs.activityNames.rawArrayUnsafe, activities.Length);
-            Array.Copy(snapshot.dbd.rawArrayUnsafe, inputs.activityWbsNodes.rawArrayUnsafe, activities.Length);
-            Array.Copy(snapshot.dbc.rawArrayUnsafe, inputs.activityConstraints.rawArrayUnsafe, activities.Length);
-            Array.Copy(snapshot.dbl.rawArrayUnsafe, inputs.wbsNodeExists.rawArrayUnsafe, inputs.wbsNodeExists.rawArrayUnsafe.Length);
-            Array.Copy(snapshot.dbm.rawArrayUnsafe, inputs.wbsNodeNames.rawArrayUnsafe, inputs.wbsNodeNames.rawArrayUnsafe.Length);
+            Array.Copy(snapshot.activityNames.rawArrayUnsafe, inputs.activityNames.rawArrayUnsafe, activities.Length);
+            Array.Copy(snapshot.activityWbsNodes.rawArrayUnsafe, inputs.activityWbsNodes.rawArrayUnsafe, activities.Length);
+            Array.Copy(snapshot.activityConstraints.rawArrayUnsafe, inputs.activityConstraints.rawArrayUnsafe, activities.Length);
+            Array.Copy(snapshot.wbsNodeExists.rawArrayUnsafe, inputs.wbsNodeExists.rawArrayUnsafe, inputs.wbsNodeExists.rawArrayUnsafe.Length);
+            Array.Copy(snapshot.wbsNodeNames.rawArrayUnsafe, inputs.wbsNodeNames.rawArrayUnsafe, inputs.wbsNodeNames.rawArrayUnsafe.Length);
             inputs.activitySuspendResumeDates.Clear();
-            foreach (var entry in snapshot.dbj) { inputs.activitySuspendResumeDates[entry.Key] = entry.Value; }
-            var lags = snapshot.dbi.rawArrayUnsafe;
+            foreach (var entry in snapshot.activitySuspendResumeDates) { inputs.activitySuspendResumeDates[entry.Key] = entry.Value; }
+            var lags = snapshot.lags.rawArrayUnsafe;
             void relink(RelationshipInputs[] links) {
                 for (int i = 0; i < links.Length; i++) {
                     int lag = lags[links[i].numericPayloadX1 & 0x1FFFFFF];
@@ -478,8 +478,8 @@ namespace Da
             relink(inputs.successorRelationships);
             for (int link = 0; link < lags.Length; link++) { inputs.lags.rawArrayUnsafe[link] = lags[link] == int.MinValue ? 0 : lags[link]; }
             Array.Copy(remLags.IsSome ? remLags.Item.rawArrayUnsafe : inputs.lags.rawArrayUnsafe, inputs.remLags.rawArrayUnsafe, lags.Length);
-            inputs.structure = snapshot.dar;
-            var position = dataset.bzk.bzh.rawArrayUnsafe[snapshot.dar].cuo.rawArrayUnsafe;
+            inputs.structure = snapshot.id;
+            var position = dataset.structureAnalyzed.bzh.rawArrayUnsafe[snapshot.id].topologicalPositions.rawArrayUnsafe;
             for (int id = 0; id < activities.Length; id++) { inputs.topoSortedActivityIds[position[id]] = id; }
             collectAlapActivities(inputs);
             inputs.activeActivityOffset = 0;

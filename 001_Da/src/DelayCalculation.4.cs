@@ -35,10 +35,10 @@ namespace Da
         /// <summary>A revision's links in unified activity ids, with their lags (minutes).</summary>
         internal static IEnumerable<(int pred, int succ, RelationshipType type, int lag)> linksOf(global::Types.ScheduleSnapshot snapshot)
         {
-            foreach (var preds in snapshot.das.Predecessors.rawArrayUnsafe)
+            foreach (var preds in snapshot.parsedSchedule.Predecessors.rawArrayUnsafe)
                 foreach (var link in preds)
-                    if (!CalculationScheduleModule.isSummary(snapshot.das, link.PredecessorId) && !CalculationScheduleModule.isSummary(snapshot.das, link.SuccessorId))
-                        yield return (snapshot.dat.rawArrayUnsafe[link.PredecessorId], snapshot.dat.rawArrayUnsafe[link.SuccessorId], link.Type, link.Lag);
+                    if (!CalculationScheduleModule.isSummary(snapshot.parsedSchedule, link.PredecessorId) && !CalculationScheduleModule.isSummary(snapshot.parsedSchedule, link.SuccessorId))
+                        yield return (snapshot.unifiedActivityIds.rawArrayUnsafe[link.PredecessorId], snapshot.unifiedActivityIds.rawArrayUnsafe[link.SuccessorId], link.Type, link.Lag);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Da
             var paths = new List<string>();
             var ids = snapshots.rawArrayUnsafe.Select(snapshot =>
             {
-                var nodes = snapshot.das.WbsNodes.rawArrayUnsafe;
+                var nodes = snapshot.parsedSchedule.WbsNodes.rawArrayUnsafe;
                 string path(WbsNode node) => node.ParentNodeId.IsSome ? path(nodes[node.ParentNodeId.Item]) + "." + node.ShortCode : node.ShortCode;
                 return nodes.Select(node =>
                 {
@@ -64,21 +64,21 @@ namespace Da
         }
 
         /// <summary>
-        /// A revision's structure: cuo gives each activity its position in the revision's topological order (the activities
-        /// the revision lacks first, by id, then its own in an order where every link runs forward); cum draws the network as
+        /// A revision's structure: topologicalPositions gives each activity its position in the revision's topological order (the activities
+        /// the revision lacks first, by id, then its own in an order where every link runs forward); visualStructure draws the network as
         /// one vertex per activity of the revision, a run of two or more joined by links that are each their predecessor's
         /// only successor link and their successor's only predecessor link being one chain vertex, and one for the project
         /// finish.
         /// </summary>
-        internal static ScheduleStructure.alc analyzeRevisionStructure(global::Types.ScheduleSnapshot snapshot, int numActivities)
+        internal static ScheduleStructure.RevisionStructure analyzeRevisionStructure(global::Types.ScheduleSnapshot snapshot, int numActivities)
         {
             var present = new bool[numActivities];
-            foreach (int id in snapshot.dat.rawArrayUnsafe) present[id] = true;
+            foreach (int id in snapshot.unifiedActivityIds.rawArrayUnsafe) present[id] = true;
             var succs = Enumerable.Range(0, numActivities).Select(_ => new List<int>()).ToArray();
             var numPreds = new int[numActivities];
             foreach (var (pred, succ, _, _) in linksOf(snapshot)) { succs[pred].Add(succ); numPreds[succ]++; }
             var order = Enumerable.Range(0, numActivities).Where(id => !present[id])
-                .Concat(CalculationScheduleModule.topologicalOrder(snapshot.das).Select(id => snapshot.dat.rawArrayUnsafe[id])).ToList();
+                .Concat(CalculationScheduleModule.topologicalOrder(snapshot.parsedSchedule).Select(id => snapshot.unifiedActivityIds.rawArrayUnsafe[id])).ToList();
             var position = new int[numActivities];
             for (int i = 0; i < order.Count; i++) position[order[i]] = i;
             var folded = new bool[numActivities];
@@ -98,46 +98,46 @@ namespace Da
             var vertices = nodes.Append(new Trees.TreeNode(Trees.NodeType.ProjectFinish)).ToArray();
             var visual = new ScheduleStructure.VisualStructure(new Trees.Tree(new TypedIndexArray<Trees.TreeNode>(vertices)),
                 new NetworkRenderInputs(vertices.Select(_ => new VertexData(0, "")).ToArray()));
-            return new ScheduleStructure.alc(FSharpValueOption<ScheduleStructure.VisualStructure>.NewValueSome(visual), new TypedIndexArray<int>(position));
+            return new ScheduleStructure.RevisionStructure(FSharpValueOption<ScheduleStructure.VisualStructure>.NewValueSome(visual), new TypedIndexArray<int>(position));
         }
 
         /// <summary>
-        /// Structure analysis: the snapshots completed with the fields the load leaves null (dbd, dbh, dbi, dbl, dbm; see
+        /// Structure analysis: the snapshots completed with the fields the load leaves null (activityWbsNodes, activityNames, lags, wbsNodeExists, wbsNodeNames; see
         /// Types.ScheduleSnapshot), cut into periods, and each revision's structure.
         /// </summary>
         public static StructureAnalyzedDataset analyzeStructure(LoadedDataset loaded)
         {
             if (loaded.bza.rawArrayUnsafe.Length < 2) throw new Exception("a dataset needs at least two revisions to be analyzed");
             var schedule = loaded.byz;
-            int numActivities = schedule.dao.daj.rawArrayUnsafe.Length;
+            int numActivities = schedule.names.activityCodes.rawArrayUnsafe.Length;
             var links = unifiedRelationships(loaded.bza);
             var linkIds = new Dictionary<(int, int, RelationshipType), int>();
             for (int i = 0; i < links.Length; i++) linkIds[links[i]] = i;
             var nameIds = new Dictionary<string, int>();
-            var names = schedule.dao.dal.rawArrayUnsafe;
+            var names = schedule.names.activityNames.rawArrayUnsafe;
             for (int i = names.Length - 1; i >= 0; i--) nameIds[names[i]] = i;
             var (wbsPaths, wbsIds) = unifiedWbsNodes(loaded.bza);
             var snapshots = loaded.bza.rawArrayUnsafe.Select(s =>
             {
                 var wbs = Enumerable.Repeat(int.MaxValue, numActivities).ToArray();
                 var nameOf = Enumerable.Repeat(int.MaxValue, numActivities).ToArray();
-                foreach (var activity in s.das.Activities.rawArrayUnsafe)
+                foreach (var activity in s.parsedSchedule.Activities.rawArrayUnsafe)
                 {
-                    int id = s.dat.rawArrayUnsafe[activity.Id];
-                    wbs[id] = wbsIds[s.dar][activity.WbsId];
+                    int id = s.unifiedActivityIds.rawArrayUnsafe[activity.Id];
+                    wbs[id] = wbsIds[s.id][activity.WbsId];
                     nameOf[id] = nameIds[activity.Name];
                 }
                 var lags = Enumerable.Repeat(int.MinValue, links.Length).ToArray();
                 foreach (var (pred, succ, type, lag) in linksOf(s)) lags[linkIds[(pred, succ, type)]] = lag;
                 var wbsExists = new bool[wbsPaths.Count];
                 var wbsNodes = Enumerable.Repeat(int.MaxValue, wbsPaths.Count).ToArray();
-                for (int node = 0; node < wbsIds[s.dar].Length; node++) { wbsExists[wbsIds[s.dar][node]] = true; wbsNodes[wbsIds[s.dar][node]] = node; }
-                return new global::Types.ScheduleSnapshot(s.dar, s.das, s.dat, s.dau, s.dav, s.dbc, new TypedIndexArray<int>(wbs), s.dbf, s.dbg,
-                    new TypedIndexArray<int>(nameOf), new TypedIndexArray<int>(lags), s.dbj, new TypedIndexArray<bool>(wbsExists), new TypedIndexArray<int>(wbsNodes));
+                for (int node = 0; node < wbsIds[s.id].Length; node++) { wbsExists[wbsIds[s.id][node]] = true; wbsNodes[wbsIds[s.id][node]] = node; }
+                return new global::Types.ScheduleSnapshot(s.id, s.parsedSchedule, s.unifiedActivityIds, s.dataDate, s.calendarVersionIds, s.activityConstraints, new TypedIndexArray<int>(wbs), s.actualStarts, s.actualFinishes,
+                    new TypedIndexArray<int>(nameOf), new TypedIndexArray<int>(lags), s.activitySuspendResumeDates, new TypedIndexArray<bool>(wbsExists), new TypedIndexArray<int>(wbsNodes));
             }).ToArray();
             var completed = new LoadedDataset(loaded.byy, schedule, new TypedIndexArray<global::Types.ScheduleSnapshot>(snapshots), loaded.bzb);
             var periods = new PeriodizedDataset(completed, new TypedIndexArray<Period>(snapshots.Skip(1).Select((s, i) => new Period(snapshots[i], s)).ToArray()));
-            return new StructureAnalyzedDataset(periods, completed, new TypedIndexArray<ScheduleStructure.alc>(snapshots.Select(s => analyzeRevisionStructure(s, numActivities)).ToArray()));
+            return new StructureAnalyzedDataset(periods, completed, new TypedIndexArray<ScheduleStructure.RevisionStructure>(snapshots.Select(s => analyzeRevisionStructure(s, numActivities)).ToArray()));
         }
 
         /// <summary>
@@ -154,49 +154,49 @@ namespace Da
         {
             var revisions = new List<AnnotatedSyntheticEvent>();
             void add(SyntheticEventKind kind, int target) => revisions.Add(new AnnotatedSyntheticEvent(kind, target));
-            for (int link = 0; link < older.dbi.rawArrayUnsafe.Length; link++)
+            for (int link = 0; link < older.lags.rawArrayUnsafe.Length; link++)
             {
-                int lag0 = older.dbi.rawArrayUnsafe[link], lag1 = newer.dbi.rawArrayUnsafe[link];
+                int lag0 = older.lags.rawArrayUnsafe[link], lag1 = newer.lags.rawArrayUnsafe[link];
                 if ((lag0 == int.MinValue) != (lag1 == int.MinValue)) add(SyntheticEventKind.StructureChangedKind, link);
                 else if (lag0 != lag1) add(SyntheticEventKind.LagChangedKind, link);
             }
-            var versions = schedule.daq.rawArrayUnsafe;
-            var olderVersionOfName = older.dav.rawArrayUnsafe.GroupBy(v => versions[v].czb).ToDictionary(g => g.Key, g => g.First());
-            foreach (int version in newer.dav.rawArrayUnsafe.Distinct())
-                if (olderVersionOfName.TryGetValue(versions[version].czb, out int olderVersion) && olderVersion != version) add(SyntheticEventKind.CalendarEditedKind, version);
+            var versions = schedule.calendarVersions.rawArrayUnsafe;
+            var olderVersionOfName = older.calendarVersionIds.rawArrayUnsafe.GroupBy(v => versions[v].calendarName).ToDictionary(g => g.Key, g => g.First());
+            foreach (int version in newer.calendarVersionIds.rawArrayUnsafe.Distinct())
+                if (olderVersionOfName.TryGetValue(versions[version].calendarName, out int olderVersion) && olderVersion != version) add(SyntheticEventKind.CalendarEditedKind, version);
             var olderActivities = new Dictionary<int, Activity>();
-            foreach (var activity in older.das.Activities.rawArrayUnsafe) olderActivities[older.dat.rawArrayUnsafe[activity.Id]] = activity;
-            foreach (var a1 in newer.das.Activities.rawArrayUnsafe)
+            foreach (var activity in older.parsedSchedule.Activities.rawArrayUnsafe) olderActivities[older.unifiedActivityIds.rawArrayUnsafe[activity.Id]] = activity;
+            foreach (var a1 in newer.parsedSchedule.Activities.rawArrayUnsafe)
             {
-                int id = newer.dat.rawArrayUnsafe[a1.Id];
+                int id = newer.unifiedActivityIds.rawArrayUnsafe[a1.Id];
                 if (!olderActivities.TryGetValue(id, out var a0)) continue;
-                var calendar1 = schedule.dap.rawArrayUnsafe[newer.dav.rawArrayUnsafe[a1.CalendarId]];
-                if (versions[older.dav.rawArrayUnsafe[a0.CalendarId]].czb != versions[newer.dav.rawArrayUnsafe[a1.CalendarId]].czb) add(SyntheticEventKind.CalendarReassignedKind, id);
+                var calendar1 = schedule.calendars.rawArrayUnsafe[newer.calendarVersionIds.rawArrayUnsafe[a1.CalendarId]];
+                if (versions[older.calendarVersionIds.rawArrayUnsafe[a0.CalendarId]].calendarName != versions[newer.calendarVersionIds.rawArrayUnsafe[a1.CalendarId]].calendarName) add(SyntheticEventKind.CalendarReassignedKind, id);
                 if (a0.ActivityType != a1.ActivityType) add(SyntheticEventKind.ActivityTypeChangedKind, id);
-                if (!older.dbc.rawArrayUnsafe[id].Equals(newer.dbc.rawArrayUnsafe[id])) add(SyntheticEventKind.ConstraintChangedKind, id);
-                int start0 = older.dbf.rawArrayUnsafe[id], start1 = newer.dbf.rawArrayUnsafe[id];
+                if (!older.activityConstraints.rawArrayUnsafe[id].Equals(newer.activityConstraints.rawArrayUnsafe[id])) add(SyntheticEventKind.ConstraintChangedKind, id);
+                int start0 = older.actualStarts.rawArrayUnsafe[id], start1 = newer.actualStarts.rawArrayUnsafe[id];
                 if (start0 < int.MaxValue && start0 != start1) add(SyntheticEventKind.ActualStartImproperlyChangedKind, id);
-                if (older.dbg.rawArrayUnsafe[id] < int.MaxValue && older.dbg.rawArrayUnsafe[id] != newer.dbg.rawArrayUnsafe[id]) add(SyntheticEventKind.ActualFinishImproperlyChangedKind, id);
-                if (newer.dbg.rawArrayUnsafe[id] == int.MaxValue)
+                if (older.actualFinishes.rawArrayUnsafe[id] < int.MaxValue && older.actualFinishes.rawArrayUnsafe[id] != newer.actualFinishes.rawArrayUnsafe[id]) add(SyntheticEventKind.ActualFinishImproperlyChangedKind, id);
+                if (newer.actualFinishes.rawArrayUnsafe[id] == int.MaxValue)
                 {
-                    int remaining0 = older.dbg.rawArrayUnsafe[id] < int.MaxValue ? 0 : a0.RemainingDuration;
-                    int from = Math.Max(start1, older.dau);
-                    int spent = start1 < int.MaxValue && from < newer.dau ? calendar1.GetWorkingMinutesBetween(from, newer.dau) : 0;
+                    int remaining0 = older.actualFinishes.rawArrayUnsafe[id] < int.MaxValue ? 0 : a0.RemainingDuration;
+                    int from = Math.Max(start1, older.dataDate);
+                    int spent = start1 < int.MaxValue && from < newer.dataDate ? calendar1.GetWorkingMinutesBetween(from, newer.dataDate) : 0;
                     if (a0.OriginalDuration != a1.OriginalDuration || a1.RemainingDuration != Math.Max(remaining0 - spent, 0)) add(SyntheticEventKind.ForecastDurationChangedKind, id);
                 }
-                bool suspended0 = older.dbj.TryGetValue(id, out var dates0), suspended1 = newer.dbj.TryGetValue(id, out var dates1);
+                bool suspended0 = older.activitySuspendResumeDates.TryGetValue(id, out var dates0), suspended1 = newer.activitySuspendResumeDates.TryGetValue(id, out var dates1);
                 if (suspended0 != suspended1 || dates0 != dates1) add(SyntheticEventKind.SuspendResumeChangedKind, id);
-                if (older.dbd.rawArrayUnsafe[id] != newer.dbd.rawArrayUnsafe[id]) add(SyntheticEventKind.ActivityWbsNodeChangedKind, id);
-                if (older.dbh.rawArrayUnsafe[id] != newer.dbh.rawArrayUnsafe[id]) add(SyntheticEventKind.ActivityNameChangedKind, id);
+                if (older.activityWbsNodes.rawArrayUnsafe[id] != newer.activityWbsNodes.rawArrayUnsafe[id]) add(SyntheticEventKind.ActivityWbsNodeChangedKind, id);
+                if (older.activityNames.rawArrayUnsafe[id] != newer.activityNames.rawArrayUnsafe[id]) add(SyntheticEventKind.ActivityNameChangedKind, id);
             }
             revisions.Sort();
             return revisions.ToArray();
         }
 
         /// <summary>
-        /// Customization: a diff per period (csf its older snapshot, cse its newer one, csg the newer one's structure), with
-        /// the actual starts and finishes the newer revision records and the older one lacks (csh, csi, by instant), the
-        /// activities in progress (csj, afu), the revisions between them (csk) and a description; the synthetic project info
+        /// Customization: a diff per period (oldSnapshot its older snapshot, newSnapshot its newer one, newStructure the newer one's structure), with
+        /// the actual starts and finishes the newer revision records and the older one lacks (actualStarts, actualFinishes, by instant), the
+        /// activities in progress (activitiesInProgress, afu), the revisions between them (revisions) and a description; the synthetic project info
         /// and the scheduling options are the latest revision's.
         /// </summary>
         public static CustomizedDataset customizeDataset(StructureAnalyzedDataset analyzed)
@@ -206,17 +206,17 @@ namespace Da
             var diffs = analyzed.bzf.bzd.rawArrayUnsafe.Select((period, i) =>
             {
                 var (older, newer) = (period.aoo, period.aop);
-                var started = Enumerable.Range(0, newer.dbf.rawArrayUnsafe.Length).Where(id => newer.dbf.rawArrayUnsafe[id] < int.MaxValue && older.dbf.rawArrayUnsafe[id] == int.MaxValue);
-                var finished = Enumerable.Range(0, newer.dbg.rawArrayUnsafe.Length).Where(id => newer.dbg.rawArrayUnsafe[id] < int.MaxValue && older.dbg.rawArrayUnsafe[id] == int.MaxValue);
-                var info = older.das.ProjectInfo;
-                string desc = $"period {i + 1}: {info.ProjectId} {info.DataDate:yyyy-MM-dd HH:mm} -> {newer.das.ProjectInfo.ProjectId} {newer.das.ProjectInfo.DataDate:yyyy-MM-dd HH:mm}";
-                return inProgress.Invoke(new CustomizedDiff(i, newer, older, analyzed.bzh.rawArrayUnsafe[newer.dar],
-                    started.Select(id => new global::Types.ActivityStartedEvent(id, newer.dbf.rawArrayUnsafe[id])).OrderBy(e => e.instant).ToArray(),
-                    finished.Select(id => new global::Types.ActivityFinishedEvent(id, newer.dbg.rawArrayUnsafe[id])).OrderBy(e => e.instant).ToArray(),
+                var started = Enumerable.Range(0, newer.actualStarts.rawArrayUnsafe.Length).Where(id => newer.actualStarts.rawArrayUnsafe[id] < int.MaxValue && older.actualStarts.rawArrayUnsafe[id] == int.MaxValue);
+                var finished = Enumerable.Range(0, newer.actualFinishes.rawArrayUnsafe.Length).Where(id => newer.actualFinishes.rawArrayUnsafe[id] < int.MaxValue && older.actualFinishes.rawArrayUnsafe[id] == int.MaxValue);
+                var info = older.parsedSchedule.ProjectInfo;
+                string desc = $"period {i + 1}: {info.ProjectId} {info.DataDate:yyyy-MM-dd HH:mm} -> {newer.parsedSchedule.ProjectInfo.ProjectId} {newer.parsedSchedule.ProjectInfo.DataDate:yyyy-MM-dd HH:mm}";
+                return inProgress.Invoke(new CustomizedDiff(i, newer, older, analyzed.bzh.rawArrayUnsafe[newer.id],
+                    started.Select(id => new global::Types.ActivityStartedEvent(id, newer.actualStarts.rawArrayUnsafe[id])).OrderBy(e => e.instant).ToArray(),
+                    finished.Select(id => new global::Types.ActivityFinishedEvent(id, newer.actualFinishes.rawArrayUnsafe[id])).OrderBy(e => e.instant).ToArray(),
                     null, revisionsBetween(loaded.byz, older, newer), desc));
             }).ToArray();
             var latest = loaded.bza.rawArrayUnsafe[loaded.bza.rawArrayUnsafe.Length - 1];
-            return new CustomizedDataset(analyzed, new TypedIndexArray<CustomizedDiff>(diffs), loaded.bzb[loaded.bzb.Length - 1], loaded.bza, latest.das.SchedulingOptions, analyzed.bzf);
+            return new CustomizedDataset(analyzed, new TypedIndexArray<CustomizedDiff>(diffs), loaded.bzb[loaded.bzb.Length - 1], loaded.bza, latest.parsedSchedule.SchedulingOptions, analyzed.bzf);
         }
 
         /// <summary>The stages of an analysis, in order (CalculationProgress.StageName); a reanalysis runs the last two.</summary>

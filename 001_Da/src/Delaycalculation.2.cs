@@ -294,7 +294,7 @@ namespace Da
                                 initialRemLagsCache[diffId] = (new TypedIndexArray<int>(ArrayModule.Copy(inputs.remLags.rawArrayUnsafe)), desiredPtrSim.csa.diff);
                                 outputsCache[diffId] = (outputs, BackwardPassTarget.ProjectFinish, FSharpValueOption<SimulationPtr>.ValueNone);
                             }
-                            Simulation.playBackSimulation(customized.bzk.bzf.bzc.byz, customized.bzn, customized.bzk.bzh, desiredPtrSim, inputs);
+                            Simulation.playBackSimulation(customized.structureAnalyzed.bzf.bzc.byz, customized.snapshots, customized.structureAnalyzed.bzh, desiredPtrSim, inputs);
                         }
                     }
                     inputsCache[diffId] = (inputs, num + 1, FSharpValueOption<SimulationPtr>.NewValueSome(desiredPtrSim));
@@ -303,9 +303,9 @@ namespace Da
                 ScheduleInputs<UnifiedCalendarVersion> freshInputs = DelayCalculation.createScheduleInputs(dataset.bzy.bzr, diffId);
                 ScheduleCalculationOutputs freshOutputs = DelayCalculation.createScheduleOutputs(freshInputs);
                 Drarotro.Scheduling.Engine.forwardPass(false, freshInputs, freshOutputs.buffers, freshOutputs.forwardPass, Impulse.None, ImpulseDataModule.empty);
-                UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bzy.bzr.bzk.bzf.bzc.byz;
-                UtilFs.Collections.TypedIndexArray<ScheduleSnapshot> snapshots = dataset.bzy.bzr.bzn;
-                UtilFs.Collections.TypedIndexArray<ScheduleStructure.alc> structures = dataset.bzy.bzr.bzk.bzh;
+                UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bzy.bzr.structureAnalyzed.bzf.bzc.byz;
+                UtilFs.Collections.TypedIndexArray<ScheduleSnapshot> snapshots = dataset.bzy.bzr.snapshots;
+                UtilFs.Collections.TypedIndexArray<ScheduleStructure.RevisionStructure> structures = dataset.bzy.bzr.structureAnalyzed.bzh;
                 UtilFs.Collections.TypedIndexArray<Simulation.DiffSimulation> sims = dataset.bzy.bzw;
                 CustomizedDiff initialDiff = sims.rawArrayUnsafe[ptr.art].diff;
                 SimulationPtr freshPtrSim = TimelineModule.convertToSimPtr(dataset.bzy.bzw, ptr);
@@ -321,7 +321,7 @@ namespace Da
         {
             public override TypedIndexArray<ActivityConstraint> Invoke(ScheduleSnapshot snapshot)
             {
-                return snapshot.dbc;
+                return snapshot.activityConstraints;
             }
 
             internal static readonly afk cbi = new afk();
@@ -337,7 +337,7 @@ namespace Da
 
             public override TypedIndexArray<int> Invoke(ScheduleSnapshot snapshot)
             {
-                return snapshot.dbd;
+                return snapshot.activityWbsNodes;
             }
 
             internal static readonly afl cbj = new afl();
@@ -353,7 +353,7 @@ namespace Da
 
             public override TypedIndexArray<int> Invoke(ScheduleSnapshot snapshot)
             {
-                return snapshot.dbf;
+                return snapshot.actualStarts;
             }
 
             internal static readonly afm cbk = new afm();
@@ -369,7 +369,7 @@ namespace Da
 
             public override TypedIndexArray<int> Invoke(ScheduleSnapshot snapshot)
             {
-                return snapshot.dbg;
+                return snapshot.actualFinishes;
             }
 
             internal static readonly afn cbl = new afn();
@@ -385,7 +385,7 @@ namespace Da
 
             public override TypedIndexArray<int> Invoke(ScheduleSnapshot snapshot)
             {
-                return snapshot.dbh;
+                return snapshot.activityNames;
             }
 
             internal static readonly afo cbm = new afo();
@@ -401,7 +401,7 @@ namespace Da
 
             public override TypedIndexArray<int> Invoke(ScheduleSnapshot snapshot)
             {
-                return snapshot.dbi;
+                return snapshot.lags;
             }
 
             internal static readonly afp cbn = new afp();
@@ -417,7 +417,7 @@ namespace Da
 
             public override Dictionary<int, (int, int)> Invoke(ScheduleSnapshot snapshot)
             {
-                return snapshot.dbj;
+                return snapshot.activitySuspendResumeDates;
             }
 
             internal static readonly afq cbo = new afq();
@@ -433,7 +433,7 @@ namespace Da
 
             public override TypedIndexArray<bool> Invoke(ScheduleSnapshot snapshot)
             {
-                return snapshot.dbl;
+                return snapshot.wbsNodeExists;
             }
 
             internal static readonly afr cbp = new afr();
@@ -449,7 +449,7 @@ namespace Da
 
             public override TypedIndexArray<int> Invoke(ScheduleSnapshot snapshot)
             {
-                return snapshot.dbm;
+                return snapshot.wbsNodeNames;
             }
 
             internal static readonly afs cbq = new afs();
@@ -465,7 +465,7 @@ namespace Da
 
             public override int Invoke(ActualStartImproperlyChangedEvent evt)
             {
-                return evt.ana;
+                return evt.activityId;
             }
 
             internal static readonly aft cbr = new aft();
@@ -485,30 +485,30 @@ namespace Da
             public override CustomizedDiff Invoke(CustomizedDiff diff)
             {
                 int diffId = diff.period_id;
-                ScheduleSnapshot newSnapshot = diff.cse;
-                ScheduleSnapshot oldSnapshot = diff.csf;
-                ScheduleStructure.alc structure = diff.csg;
-                ActivityStartedEvent[] starts = diff.csh;
-                ActivityFinishedEvent[] finishes = diff.csi;
+                ScheduleSnapshot newSnapshot = diff.newSnapshot;
+                ScheduleSnapshot oldSnapshot = diff.oldSnapshot;
+                ScheduleStructure.RevisionStructure structure = diff.newStructure;
+                ActivityStartedEvent[] starts = diff.actualStarts;
+                ActivityFinishedEvent[] finishes = diff.actualFinishes;
                 List<int> phaseShifts = new List<int>();
-                ScheduleSnapshot baseSnapshot = this.dataset.bzg.bza.rawArrayUnsafe[diff.cse.dar];
+                ScheduleSnapshot baseSnapshot = this.dataset.bzg.bza.rawArrayUnsafe[diff.newSnapshot.id];
                 ActivityFinishedEvent[] loopFinishes = finishes;
                 ActivityStartedEvent[] loopStarts = starts;
-                ScheduleStructure.alc loopStructure = structure;
+                ScheduleStructure.RevisionStructure loopStructure = structure;
                 ScheduleSnapshot loopOldSnapshot = oldSnapshot;
                 ScheduleSnapshot loopNewSnapshot = newSnapshot;
                 int loopDiffId = diffId;
                 int loopUpperBound;
                 int wpA = 0;
-                TypedIndexArray<int> snapshotA = baseSnapshot.dbf;
+                TypedIndexArray<int> snapshotA = baseSnapshot.actualStarts;
                 loopUpperBound = snapshotA.rawArrayUnsafe.Length - 1;
                 while (wpA <= loopUpperBound)
                 {
                     int wpB = wpA * 1;
-                    snapshotA = baseSnapshot.dbf;
+                    snapshotA = baseSnapshot.actualStarts;
                     if (snapshotA.rawArrayUnsafe[wpB] < 2147483647)
                     {
-                        snapshotA = baseSnapshot.dbg;
+                        snapshotA = baseSnapshot.actualFinishes;
                         if (snapshotA.rawArrayUnsafe[wpB] == 2147483647)
                         {
                             phaseShifts.Add(wpB);
@@ -516,24 +516,24 @@ namespace Da
                     }
                     wpA++;
                 }
-                return new CustomizedDiff(loopDiffId, loopNewSnapshot, loopOldSnapshot, loopStructure, loopStarts, loopFinishes, phaseShifts.ToArray(), diff.csk, diff.csl);
+                return new CustomizedDiff(loopDiffId, loopNewSnapshot, loopOldSnapshot, loopStructure, loopStarts, loopFinishes, phaseShifts.ToArray(), diff.revisions, diff.description);
             }
         }
 
         [Serializable]
         internal sealed class afv : FSharpFunc<int, int>
         {
-            public ScheduleStructure.alc structure;
+            public ScheduleStructure.RevisionStructure structure;
 
             [DebuggerNonUserCode]
-            internal afv(ScheduleStructure.alc structure)
+            internal afv(ScheduleStructure.RevisionStructure structure)
             {
                 this.structure = structure;
             }
 
             public override int Invoke(int id)
             {
-                TypedIndexArray<int> a = this.structure.cuo;
+                TypedIndexArray<int> a = this.structure.topologicalPositions;
                 return a.rawArrayUnsafe[id];
             }
         }
@@ -541,17 +541,17 @@ namespace Da
         [Serializable]
         internal sealed class afw : FSharpFunc<int, int>
         {
-            public ScheduleStructure.alc structure;
+            public ScheduleStructure.RevisionStructure structure;
 
             [DebuggerNonUserCode]
-            internal afw(ScheduleStructure.alc structure)
+            internal afw(ScheduleStructure.RevisionStructure structure)
             {
                 this.structure = structure;
             }
 
             public override int Invoke(int id)
             {
-                TypedIndexArray<int> a = this.structure.cuo;
+                TypedIndexArray<int> a = this.structure.topologicalPositions;
                 return a.rawArrayUnsafe[id];
             }
         }

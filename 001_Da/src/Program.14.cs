@@ -41,7 +41,7 @@ namespace Da
             internal FirstVersionId()
             {
             }
-            public override Int32 Invoke(IEnumerable<Types.CalendarView> versions) { return SeqModule.Head<Types.CalendarView>(versions).dbn.czd; }
+            public override Int32 Invoke(IEnumerable<Types.CalendarView> versions) { return SeqModule.Head<Types.CalendarView>(versions).version.versionId; }
             internal static readonly FirstVersionId Instance = new FirstVersionId();
         }
         [Serializable]
@@ -51,7 +51,7 @@ namespace Da
             internal CalendarViewId()
             {
             }
-            public override Int32 Invoke(Types.CalendarView view) { return view.dbn.czd; }
+            public override Int32 Invoke(Types.CalendarView view) { return view.version.versionId; }
             internal static readonly CalendarViewId Instance = new CalendarViewId();
         }
         [Serializable]
@@ -75,7 +75,7 @@ namespace Da
             internal CalendarViewName()
             {
             }
-            public override string Invoke(Types.CalendarView view) { return view.dbn.czb; }
+            public override string Invoke(Types.CalendarView view) { return view.version.calendarName; }
             internal static readonly CalendarViewName Instance = new CalendarViewName();
         }
         [Serializable]
@@ -99,13 +99,13 @@ namespace Da
             internal static readonly SimulationSecondIndex Instance = new SimulationSecondIndex();
         }
         [Serializable]
-        internal sealed class IsNetworksStructure : FSharpFunc<ScheduleStructure.alc, Boolean>
+        internal sealed class IsNetworksStructure : FSharpFunc<ScheduleStructure.RevisionStructure, Boolean>
         {
             [DebuggerNonUserCode]
             internal IsNetworksStructure()
             {
             }
-            public override Boolean Invoke(ScheduleStructure.alc structure) { return structure.cum.Tag == 1; }
+            public override Boolean Invoke(ScheduleStructure.RevisionStructure structure) { return structure.visualStructure.Tag == 1; }
             internal static readonly IsNetworksStructure Instance = new IsNetworksStructure();
         }
         [Serializable]
@@ -125,7 +125,7 @@ namespace Da
             internal NetworkInputsOf()
             {
             }
-            public override Da.Shared.NetworkRenderInputs Invoke(ScheduleStructure.VisualStructure visual) { return visual.cuj; }
+            public override Da.Shared.NetworkRenderInputs Invoke(ScheduleStructure.VisualStructure visual) { return visual.renderInputs; }
             internal static readonly NetworkInputsOf Instance = new NetworkInputsOf();
         }
         [Serializable]
@@ -146,16 +146,16 @@ namespace Da
                 if (props.IsNone)
                 {
                     model.timelineListBox.Select(selection, Controls.SuperListBoxSelectionOffsetMode.FromBottom);
-                    Guid id = dataset.bui;
-                    string name = dataset.buj;
-                    Annotations.SimulationSettings settings = dataset.buk;
-                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
-                    DelayCalculation.PartitionedDataset partitions = dataset.bum;
-                    Annotations.TimelineState timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, DateTime.MinValue, DateTime.MinValue, dataset.bun.btt, Annotations.TimelineNodeDetailsModule.dcd);
-                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
-                    Report.ReportData report = dataset.bup;
-                    Annotations.NetworkViewState network = dataset.buq;
-                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, network.bsm, network.bsn, new Annotations.AnnotationState(dataset.buq.bso.bsd, dataset.buq.bso.bse, new Da.Shared.AnnotationPage[] { }, -1, dataset.buq.bso.bsh), network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                    Guid id = dataset.id;
+                    string name = dataset.name;
+                    Annotations.SimulationSettings settings = dataset.simulationSettings;
+                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
+                    DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
+                    Annotations.TimelineState timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, DateTime.MinValue, DateTime.MinValue, dataset.timeline.revisionSortKeys, Annotations.TimelineNodeDetailsModule.noNodeSelected);
+                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
+                    Report.ReportData report = dataset.report;
+                    Annotations.NetworkViewState network = dataset.network;
+                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, network.nearCriticalThreshold, network.nearCriticalMax, new Annotations.AnnotationState(dataset.network.annotations.showAnnotations, dataset.network.annotations.unusedFlag, new Da.Shared.AnnotationPage[] { }, -1, dataset.network.annotations.pageIndexByNode), network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                 }
                 else
                 {
@@ -178,8 +178,8 @@ namespace Da
             }
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                    Report.ReportData report = Report.goToSection(model.reportTableOfContentsListBox, dataset.bup, sectionId * 1);
-                    return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, report, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+                    Report.ReportData report = Report.goToSection(model.reportTableOfContentsListBox, dataset.report, sectionId * 1);
+                    return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]
@@ -195,8 +195,8 @@ namespace Da
             }
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                    Annotations.NetworkViewState network = dataset.buq;
-                    Annotations.DatasetModel updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(network.bsi, network.bsj, mode, network.bsl, network.bsm, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                    Annotations.NetworkViewState network = dataset.network;
+                    Annotations.DatasetModel updated = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, mode, network.showNearCritical, network.nearCriticalThreshold, network.nearCriticalMax, network.annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                     // The shown network is labelled anew at the selected timeline point.
                     Program.updateNetworkAtSelection(updated);
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
@@ -216,9 +216,9 @@ namespace Da
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
                     Annotations.NetworkViewState network;
-                    Annotations.NetworkViewState current = dataset.buq;
-                    network = new Annotations.NetworkViewState(isExpanded, current.bsj, current.bsk, current.bsl, current.bsm, current.bsn, current.bso, current.bsp, current.bsq, current.bsr);
-                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, network, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+                    Annotations.NetworkViewState current = dataset.network;
+                    network = new Annotations.NetworkViewState(isExpanded, current.colorsMode, current.labelsMode, current.showNearCritical, current.nearCriticalThreshold, current.nearCriticalMax, current.annotations, current.control, current.chainIdLabels, current.chainIdAndNameLabels);
+                return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
         [Serializable]
@@ -234,8 +234,8 @@ namespace Da
             }
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                    Annotations.NetworkViewState network = dataset.buq;
-                    Annotations.DatasetModel updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(network.bsi, mode, network.bsk, network.bsl, network.bsm, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                    Annotations.NetworkViewState network = dataset.network;
+                    Annotations.DatasetModel updated = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, mode, network.labelsMode, network.showNearCritical, network.nearCriticalThreshold, network.nearCriticalMax, network.annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                     // The shown network (and the activity views) are coloured anew at the selected timeline point.
                     Program.updateNetworkAtSelection(updated);
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
@@ -282,33 +282,33 @@ namespace Da
                         case Da.Shared.Screen.Tags.Network:
                         {
                             Annotations.AnnotationState annotations;
-                            Annotations.AnnotationState current = dataset.buq.bso;
-                            annotations = new Annotations.AnnotationState(show, current.bse, current.bsf, current.bsg, current.bsh);
-                            Guid id = dataset.bui;
-                            string name = dataset.buj;
-                            Annotations.SimulationSettings settings = dataset.buk;
-                            Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
-                            DelayCalculation.PartitionedDataset partitions = dataset.bum;
-                            Annotations.TimelineState timeline = dataset.bun;
-                            DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
-                            Report.ReportData report = dataset.bup;
-                            Annotations.NetworkViewState network = dataset.buq;
-                            updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, network.bsm, network.bsn, annotations, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                            Annotations.AnnotationState current = dataset.network.annotations;
+                            annotations = new Annotations.AnnotationState(show, current.unusedFlag, current.pages, current.currentPageIndex, current.pageIndexByNode);
+                            Guid id = dataset.id;
+                            string name = dataset.name;
+                            Annotations.SimulationSettings settings = dataset.simulationSettings;
+                            Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
+                            DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
+                            Annotations.TimelineState timeline = dataset.timeline;
+                            DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
+                            Report.ReportData report = dataset.report;
+                            Annotations.NetworkViewState network = dataset.network;
+                            updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, network.nearCriticalThreshold, network.nearCriticalMax, annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                             break;
                         }
                         case Da.Shared.Screen.Tags.Gantt:
                         {
-                            Guid id = dataset.bui;
-                            string name = dataset.buj;
-                            Annotations.SimulationSettings settings = dataset.buk;
-                            Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
-                            DelayCalculation.PartitionedDataset partitions = dataset.bum;
-                            Annotations.TimelineState timeline = dataset.bun;
-                            DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
-                            Report.ReportData report = dataset.bup;
-                            Annotations.NetworkViewState network = dataset.buq;
-                            Annotations.GanttViewState gantt = dataset.bur;
-                            updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, network, new Annotations.GanttViewState(gantt.bsx, gantt.bsy, gantt.bsz, show), dataset.bus, dataset.but);
+                            Guid id = dataset.id;
+                            string name = dataset.name;
+                            Annotations.SimulationSettings settings = dataset.simulationSettings;
+                            Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
+                            DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
+                            Annotations.TimelineState timeline = dataset.timeline;
+                            DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
+                            Report.ReportData report = dataset.report;
+                            Annotations.NetworkViewState network = dataset.network;
+                            Annotations.GanttViewState gantt = dataset.gantt;
+                            updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, network, new Annotations.GanttViewState(gantt.control, gantt.renderInputs, gantt.showBarHistory, show), dataset.elementViews, dataset.find);
                             break;
                         }
                         default:
@@ -331,17 +331,17 @@ namespace Da
             }
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                    Guid id = dataset.bui;
-                    string name = dataset.buj;
-                    Annotations.SimulationSettings settings = dataset.buk;
-                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
-                    DelayCalculation.PartitionedDataset partitions = dataset.bum;
-                    Annotations.TimelineState timeline = dataset.bun;
-                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
-                    Report.ReportData report = dataset.bup;
+                    Guid id = dataset.id;
+                    string name = dataset.name;
+                    Annotations.SimulationSettings settings = dataset.simulationSettings;
+                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
+                    DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
+                    Annotations.TimelineState timeline = dataset.timeline;
+                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
+                    Report.ReportData report = dataset.report;
                     Annotations.DatasetModel updated;
-                    Annotations.NetworkViewState network = dataset.buq;
-                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, show, network.bsm, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                    Annotations.NetworkViewState network = dataset.network;
+                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, show, network.nearCriticalThreshold, network.nearCriticalMax, network.annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
@@ -369,7 +369,7 @@ namespace Da
                     }
                     int level;
                     int requested = nonNegative;
-                    int maximum = dataset.buq.bsn;
+                    int maximum = dataset.network.nearCriticalMax;
                     Int32 clamped;
                     if (requested < maximum)
                     {
@@ -380,17 +380,17 @@ namespace Da
                         clamped = maximum;
                     }
                     level = clamped;
-                    Guid id = dataset.bui;
-                    string name = dataset.buj;
-                    Annotations.SimulationSettings settings = dataset.buk;
-                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
-                    DelayCalculation.PartitionedDataset partitions = dataset.bum;
-                    Annotations.TimelineState timeline = dataset.bun;
-                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.buo;
-                    Report.ReportData report = dataset.bup;
+                    Guid id = dataset.id;
+                    string name = dataset.name;
+                    Annotations.SimulationSettings settings = dataset.simulationSettings;
+                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
+                    DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
+                    Annotations.TimelineState timeline = dataset.timeline;
+                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
+                    Report.ReportData report = dataset.report;
                     Annotations.DatasetModel updated;
-                    Annotations.NetworkViewState network = dataset.buq;
-                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.bsi, network.bsj, network.bsk, network.bsl, level, network.bsn, network.bso, network.bsp, network.bsq, network.bsr), dataset.bur, dataset.bus, dataset.but);
+                    Annotations.NetworkViewState network = dataset.network;
+                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, level, network.nearCriticalMax, network.annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
@@ -410,10 +410,10 @@ namespace Da
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
                     // The node views are records: the node and its ancestors are made anew, in the tree and by id.
-                    Annotations.ScheduleElementViews views = dataset.bus;
-                    WbsTrees.WbsNodeView[] byId = (WbsTrees.WbsNodeView[])views.btn.rawArrayUnsafe.Clone();
-                    WbsTrees.WbsNodeView root = Program.setWbsNodeExpanded(views.body, id, isExpanded, byId);
-                    Annotations.DatasetModel updated = ReferenceEquals(root, views.body) ? dataset : new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, new Annotations.ScheduleElementViews(views.btj, views.btk, views.cvs, views.ConstraintViews, new UtilFs.Collections.TypedIndexArray<WbsTrees.WbsNodeView>(byId), root, views.btp), dataset.but);
+                    Annotations.ScheduleElementViews views = dataset.elementViews;
+                    WbsTrees.WbsNodeView[] byId = (WbsTrees.WbsNodeView[])views.wbsNodeViews.rawArrayUnsafe.Clone();
+                    WbsTrees.WbsNodeView root = Program.setWbsNodeExpanded(views.wbsRoot, id, isExpanded, byId);
+                    Annotations.DatasetModel updated = ReferenceEquals(root, views.wbsRoot) ? dataset : new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, new Annotations.ScheduleElementViews(views.activityViews, views.calendarViews, views.sortedCalendarViews, views.ConstraintViews, new UtilFs.Collections.TypedIndexArray<WbsTrees.WbsNodeView>(byId), root, views.timeColorer), dataset.find);
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }

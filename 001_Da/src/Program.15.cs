@@ -14,29 +14,29 @@ public static partial class Program
     {
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            if (dataset.but.bua && !isActive)
+            if (dataset.find.isActive && !isActive)
             {
-                dataset.buq.bsp.SetHighlightedVertex(FSharpValueOption<int>.ValueNone, true);
-                dataset.bur.bsx.SetHighlightedBar(FSharpValueOption<int>.ValueNone, true);
+                dataset.network.control.SetHighlightedVertex(FSharpValueOption<int>.ValueNone, true);
+                dataset.gantt.control.SetHighlightedBar(FSharpValueOption<int>.ValueNone, true);
             }
-            else if (!dataset.but.bua && isActive)
+            else if (!dataset.find.isActive && isActive)
             {
-                FSharpValueOption<Annotations.ActivityToFind> activityToFind = dataset.but.buc;
+                FSharpValueOption<Annotations.ActivityToFind> activityToFind = dataset.find.activityToFind;
                 if (activityToFind.Tag != 0)
                 {
                     Annotations.ActivityToFind item = activityToFind.Item;
                     if (model.isNetworkScreenEnabled)
                     {
-                        dataset.buq.bsp.SetHighlightedVertex(item.bty, true);
+                        dataset.network.control.SetHighlightedVertex(item.vertexId, true);
                     }
 
-                    dataset.bur.bsx.SetHighlightedBar(item.btz, true);
+                    dataset.gantt.control.SetHighlightedBar(item.barId, true);
                 }
             }
 
-            Annotations.ActivityFindState previousFindState = dataset.but;
-            Annotations.ActivityFindState findState = new Annotations.ActivityFindState(isActive, openSearchAutomatically, previousFindState.buc);
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, findState)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            Annotations.ActivityFindState previousFindState = dataset.find;
+            Annotations.ActivityFindState findState = new Annotations.ActivityFindState(isActive, openSearchAutomatically, previousFindState.activityToFind);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, findState)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
 
     }
@@ -50,7 +50,7 @@ public static partial class Program
 
         public override int Invoke(Trees.ActivityGeometry geom)
         {
-            return geom.cwf;
+            return geom.drawingId;
         }
 
         internal static readonly fc avf =
@@ -70,7 +70,7 @@ public static partial class Program
 
         public override bool Invoke(Annotations.ActivityOrWbsNode wbsNodeOrAct)
         {
-            return ((wbsNodeOrAct.bsu != int.MinValue) && (wbsNodeOrAct.bsu == id)) && (wbsNodeOrAct.bst == currentWbsNode);
+            return ((wbsNodeOrAct.activityId != int.MinValue) && (wbsNodeOrAct.activityId == id)) && (wbsNodeOrAct.wbsNodeId == currentWbsNode);
         }
 
     }
@@ -86,7 +86,7 @@ public static partial class Program
 
         public override bool Invoke(Annotations.ActivityOrWbsNode wbsNodeOrAct)
         {
-            return (wbsNodeOrAct.bsu != int.MinValue) && (wbsNodeOrAct.bsu == id);
+            return (wbsNodeOrAct.activityId != int.MinValue) && (wbsNodeOrAct.activityId == id);
         }
 
     }
@@ -95,10 +95,10 @@ public static partial class Program
     {
         public Model model;
         public Annotations.DatasetModel dataset;
-        public ScheduleStructure.alc structure;
+        public ScheduleStructure.RevisionStructure structure;
         public FSharpValueOption<int> vertexId;
         public FSharpValueOption<int> barId;
-        public ff(Model model, Annotations.DatasetModel dataset, ScheduleStructure.alc structure, FSharpValueOption<int> vertexId, FSharpValueOption<int> barId)
+        public ff(Model model, Annotations.DatasetModel dataset, ScheduleStructure.RevisionStructure structure, FSharpValueOption<int> vertexId, FSharpValueOption<int> barId)
         {
             this.model = model;
             this.dataset = dataset;
@@ -115,9 +115,9 @@ public static partial class Program
                     if (vertexId.Tag != 0)
                     {
                         int vertex = vertexId.Item;
-                        if (structure.cum.Tag == 1)
+                        if (structure.visualStructure.Tag == 1)
                         {
-                            dataset.buq.bsp.FocusOnVertex(vertex);
+                            dataset.network.control.FocusOnVertex(vertex);
                         }
                     }
                     break;
@@ -125,7 +125,7 @@ public static partial class Program
                     if (barId.Tag != 0)
                     {
                         int bar = barId.Item;
-                        dataset.bur.bsx.FocusOnBar(bar, BarFocusBehavior.FocusOnBar);
+                        dataset.gantt.control.FocusOnBar(bar, BarFocusBehavior.FocusOnBar);
                     }
                     break;
             }
@@ -147,7 +147,7 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            FSharpValueOption<TimelineNodePtr> timelineNode = dataset.bun.btq;
+            FSharpValueOption<TimelineNodePtr> timelineNode = dataset.timeline.selectedNode;
             if (timelineNode.Tag == 1 && handle.Tag == 1)
             {
                 TimelineNodePtr node = timelineNode.Item;
@@ -155,15 +155,15 @@ public static partial class Program
                 return Program.asw(model, focusOnActivity, dataset, node, elementHandle, null);
             }
 
-            if (dataset.but.bua)
+            if (dataset.find.isActive)
             {
-                dataset.buq.bsp.SetHighlightedVertex(FSharpValueOption<int>.ValueNone, true);
-                dataset.bur.bsx.SetHighlightedBar(FSharpValueOption<int>.ValueNone, true);
+                dataset.network.control.SetHighlightedVertex(FSharpValueOption<int>.ValueNone, true);
+                dataset.gantt.control.SetHighlightedBar(FSharpValueOption<int>.ValueNone, true);
             }
 
-            Annotations.ActivityFindState previousFindState = dataset.but;
-            Annotations.ActivityFindState findState = new Annotations.ActivityFindState(previousFindState.bua, previousFindState.bub, FSharpValueOption<Annotations.ActivityToFind>.ValueNone);
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, findState)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            Annotations.ActivityFindState previousFindState = dataset.find;
+            Annotations.ActivityFindState findState = new Annotations.ActivityFindState(previousFindState.isActive, previousFindState.openSearchWhenGainingVisibility, FSharpValueOption<Annotations.ActivityToFind>.ValueNone);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, findState)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -199,7 +199,7 @@ public static partial class Program
 
         internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
         {
-            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(newTarget, dataset.bum.bzy.bzv.nearCriticalMax), progress);
+            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(newTarget, dataset.partitioned.bzy.bzv.nearCriticalMax), progress);
         }
     }
 
@@ -240,7 +240,7 @@ public static partial class Program
                 return Msg.NewReanalysisCompletedAfterTargetChanged(complete.Item);
             }
 
-            return Msg.NewCancelDatasetProcessing(RestorationStep.NewRestoreBackwardPassTarget(dataset.buk.bud, dataset.buk.bue));
+            return Msg.NewCancelDatasetProcessing(RestorationStep.NewRestoreBackwardPassTarget(dataset.simulationSettings.target, dataset.simulationSettings.targetElement));
         }
     }
 
@@ -275,12 +275,12 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            Types.GlobalActivityView activityView = dataset.bus.btj.GetActivityView(handle);
+            Types.GlobalActivityView activityView = dataset.elementViews.activityViews.GetActivityView(handle);
             FSharpValueOption<int> activityId = activityView.id;
             Drarotro.Scheduling.Engine.BackwardPassTarget newTarget = (activityId.Tag != 0) ? Drarotro.Scheduling.Engine.BackwardPassTarget.NewActivity(activityId.Item) : Drarotro.Scheduling.Engine.BackwardPassTarget.ProjectFinish;
-            Annotations.SimulationSettings previousSettings = dataset.buk;
-            Annotations.SimulationSettings settings = new Annotations.SimulationSettings(newTarget, handle, previousSettings.bug, previousSettings.buh);
-            Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, settings, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+            Annotations.SimulationSettings previousSettings = dataset.simulationSettings;
+            Annotations.SimulationSettings settings = new Annotations.SimulationSettings(newTarget, handle, previousSettings.isEditingNearCritical, previousSettings.nearCriticalHours);
+            Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(dataset.id, dataset.name, settings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
             return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.CalculationProgress, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Cmd.OfAsync.either<Unit, Types.Cancellable<DelayCalculation.PartitionedDataset>, Msg>(new fj(appCtx, model, dataset, newTarget), null, new fk(dataset), fl.avg));
         }
 
@@ -301,10 +301,10 @@ public static partial class Program
             PaneStates panes = model.paneStates;
             GanttColumn[] columns = model.ganttColumns;
             ProcessingDisplay processing = model.processingDisplay;
-            Guid datasetId = dataset.bui;
-            string datasetName = dataset.buj;
-            Annotations.SimulationSettings settings = dataset.buk;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.bud, settings.bue, true, settings.buh), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            Guid datasetId = dataset.id;
+            string datasetName = dataset.name;
+            Annotations.SimulationSettings settings = dataset.simulationSettings;
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, true, settings.nearCriticalHours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -325,10 +325,10 @@ public static partial class Program
             PaneStates panes = model.paneStates;
             GanttColumn[] columns = model.ganttColumns;
             ProcessingDisplay processing = model.processingDisplay;
-            Guid datasetId = dataset.bui;
-            string datasetName = dataset.buj;
-            Annotations.SimulationSettings settings = dataset.buk;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.bud, settings.bue, settings.bug, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            Guid datasetId = dataset.id;
+            string datasetName = dataset.name;
+            Annotations.SimulationSettings settings = dataset.simulationSettings;
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, settings.isEditingNearCritical, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -343,15 +343,15 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            double hours = (double)dataset.bum.bzy.bzv.nearCriticalMax / 60.0;
+            double hours = (double)dataset.partitioned.bzy.bzv.nearCriticalMax / 60.0;
             string name = model.title;
             PaneStates panes = model.paneStates;
             GanttColumn[] columns = model.ganttColumns;
             ProcessingDisplay processing = model.processingDisplay;
-            Guid datasetId = dataset.bui;
-            string datasetName = dataset.buj;
-            Annotations.SimulationSettings settings = dataset.buk;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.bud, settings.bue, false, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            Guid datasetId = dataset.id;
+            string datasetName = dataset.name;
+            Annotations.SimulationSettings settings = dataset.simulationSettings;
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, false, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -387,7 +387,7 @@ public static partial class Program
 
         internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
         {
-            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(dataset.bum.bzy.bzv.target, nearCriticalMaxMinutes), progress);
+            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(dataset.partitioned.bzy.bzv.target, nearCriticalMaxMinutes), progress);
         }
     }
 

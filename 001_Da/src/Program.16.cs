@@ -36,7 +36,7 @@ namespace Da
             /// </summary>
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                var ok = dataset.bun.btt;
+                var ok = dataset.timeline.revisionSortKeys;
                 // keyNum chooses which sort key changes. The bindings below send 1, 2 and 3, which
                 // match the RevisionSortKeys items ckv, ckw and ckx that they read back.
                 var sort_keys = TimelineModule.updateRevisionKeyDirection(kind, keyNum, keyDir, ok);
@@ -45,28 +45,28 @@ namespace Da
                 // fourth argument of TimelineState. Moving or dropping an argument would shift
                 // values into the wrong fields.
                 var data = new Annotations.DatasetModel(
-                    dataset.bui
-                    , dataset.buj
-                    , dataset.buk
-                    ,dataset.bul
-                    ,dataset.bum
+                    dataset.id
+                    , dataset.name
+                    , dataset.simulationSettings
+                    ,dataset.schedule
+                    ,dataset.partitioned
                     , new Annotations.TimelineState
-                    (dataset.bun.btq
-                    , dataset.bun.btr
-                    , dataset.bun.bts
+                    (dataset.timeline.selectedNode
+                    , dataset.timeline.renderedInstant
+                    , dataset.timeline.renderedTargetFinish
                     , sort_keys
-                    , dataset.bun.btu)
-                    , dataset.buo
-                    , dataset.bup
-                    , dataset.buq
-                    , dataset.bur
-                    , dataset.bus
-                    , dataset.but);
+                    , dataset.timeline.selectedNodeDetails)
+                    , dataset.cache
+                    , dataset.report
+                    , dataset.network
+                    , dataset.gantt
+                    , dataset.elementViews
+                    , dataset.find);
 
 
                 // Its return value is not used. It gets the new keys and this.model.timelineListBox, and that
                 // same aue object goes unchanged into the returned Model.
-                TimelineModule.sortRevisionKind(this.model.timelineListBox, this.kind, sort_keys, dataset.bum.cad);
+                TimelineModule.sortRevisionKind(this.model.timelineListBox, this.kind, sort_keys, dataset.partitioned.cad);
                 // Copies all thirteen Model fields in order and replaces only the fifth with
                 // ValueSome(data). Even a dataset that was present before ends up wrapped in a new
                 // ValueSome.
@@ -302,7 +302,7 @@ namespace Da
         #region [rgba(0, 26, 200, 0.03)] [WBS] View Definitions
         /// <summary>
         /// WBS node bindings get a (T, WbsNodeView) pair. This one ignores T and returns the view's
-        /// cxc string.
+        /// code string.
         /// </summary>
         [Serializable]
         internal sealed class WbsNodeDisplayName<T> : FSharpFunc<Tuple<T, WbsTrees.WbsNodeView>, string>
@@ -314,14 +314,14 @@ namespace Da
             public override string Invoke(Tuple<T, WbsTrees.WbsNodeView> tupledArg)
             {
                 var view = tupledArg.Item2;
-                return view.cxc;
+                return view.code;
             }
 
             internal static readonly WbsNodeDisplayName<T> Instance = new WbsNodeDisplayName<T>();
         }
 
         /// <summary>
-        /// Returns the node's cxd flag. ToggleWbsNodeExpansion reads and inverts this same flag, so
+        /// Returns the node's isExpanded flag. ToggleWbsNodeExpansion reads and inverts this same flag, so
         /// the displayed state and the toggle always agree.
         /// </summary>
         [Serializable]
@@ -334,16 +334,16 @@ namespace Da
             public override bool Invoke(Tuple<T, WbsTrees.WbsNodeView> tupledArg)
             {
                 var view = tupledArg.Item2;
-                return view.cxd;
+                return view.isExpanded;
             }
 
             internal static readonly WbsNodeIsExpanded<T> Instance = new WbsNodeIsExpanded<T>();
         }
 
         /// <summary>
-        /// The setter half of a two-way binding. It sends SetNodeExpansion with the node's cxb id
-        /// and the value the control supplies. The current cxd is not compared, so a value equal to
-        /// cxd still produces a message.
+        /// The setter half of a two-way binding. It sends SetNodeExpansion with the node's id id
+        /// and the value the control supplies. The current isExpanded is not compared, so a value equal to
+        /// isExpanded still produces a message.
         /// </summary>
         [Serializable]
         internal sealed class SetWbsNodeExpansion<T> : OptimizedClosures.FSharpFunc<bool, Tuple<T, WbsTrees.WbsNodeView>, Program.Msg>
@@ -361,15 +361,15 @@ namespace Da
                 {
                     Debugger.Break();
                 }
-                return Program.Msg.NewSetNodeExpansion(view.cxb, isExpanded);
+                return Program.Msg.NewSetNodeExpansion(view.id, isExpanded);
             }
 
             internal static readonly SetWbsNodeExpansion<T> Instance = new SetWbsNodeExpansion<T>();
         }
 
         /// <summary>
-        /// Builds the same message as SetWbsNodeExpansion, but from the node's own state: if cxd is
-        /// true the message carries false, and if cxd is false it carries true.
+        /// Builds the same message as SetWbsNodeExpansion, but from the node's own state: if isExpanded is
+        /// true the message carries false, and if isExpanded is false it carries true.
         /// </summary>
         [Serializable]
         internal sealed class ToggleWbsNodeExpansion<T> : FSharpFunc<Tuple<T, WbsTrees.WbsNodeView>, Program.Msg>
@@ -381,14 +381,14 @@ namespace Da
             public override Program.Msg Invoke(Tuple<T, WbsTrees.WbsNodeView> tupledArg)
             {
                 var view = tupledArg.Item2;
-                return Program.Msg.NewSetNodeExpansion(view.cxb, !view.cxd);
+                return Program.Msg.NewSetNodeExpansion(view.id, !view.isExpanded);
             }
 
             internal static readonly ToggleWbsNodeExpansion<T> Instance = new ToggleWbsNodeExpansion<T>();
         }
 
         /// <summary>
-        /// Returns the WbsNodeViewModel stored in the node view's cxf field. The rest of the tuple
+        /// Returns the WbsNodeViewModel stored in the node view's viewModel field. The rest of the tuple
         /// is not used.
         /// </summary>
         [Serializable]
@@ -401,14 +401,14 @@ namespace Da
             public override WbsTrees.WbsNodeViewModel Invoke(Tuple<T, WbsTrees.WbsNodeView> tupledArg)
             {
                 var view = tupledArg.Item2;
-                return view.cxf;
+                return view.viewModel;
             }
 
             internal static readonly WbsNodeViewModelSelector<T> Instance = new WbsNodeViewModelSelector<T>();
         }
 
         /// <summary>
-        /// Returns the cxh list of child views. An empty list gives a node with no child rows.
+        /// Returns the children list of child views. An empty list gives a node with no child rows.
         /// </summary>
         [Serializable]
         internal sealed class WbsNodeChildren<T> : FSharpFunc<Tuple<T, WbsTrees.WbsNodeView>, FSharpList<WbsTrees.WbsNodeView>>
@@ -420,7 +420,7 @@ namespace Da
             public override FSharpList<WbsTrees.WbsNodeView> Invoke(Tuple<T, WbsTrees.WbsNodeView> tupledArg)
             {
                 var view = tupledArg.Item2;
-                return view.cxh;
+                return view.children;
             }
 
             internal static readonly WbsNodeChildren<T> Instance = new WbsNodeChildren<T>();
@@ -448,7 +448,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Returns cxb, the same int that the expansion messages use to name the node.
+        /// Returns id, the same int that the expansion messages use to name the node.
         /// </summary>
         [Serializable]
         internal sealed class WbsNodeDirectIndex<T> : FSharpFunc<Tuple<T, WbsTrees.WbsNodeView>, int>
@@ -460,7 +460,7 @@ namespace Da
             public override int Invoke(Tuple<T, WbsTrees.WbsNodeView> tupledArg)
             {
                 var view = tupledArg.Item2;
-                return view.cxb;
+                return view.id;
             }
 
             internal static readonly WbsNodeDirectIndex<T> Instance = new WbsNodeDirectIndex<T>();
@@ -505,7 +505,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Returns cxg, a separate field from the cxb used by WbsNodeDirectIndex and by the
+        /// Returns depth, a separate field from the id used by WbsNodeDirectIndex and by the
         /// expansion messages.
         /// </summary>
         [Serializable]
@@ -518,7 +518,7 @@ namespace Da
             public override int Invoke(Tuple<T, WbsTrees.WbsNodeView> tupledArg)
             {
                 var view = tupledArg.Item2;
-                return view.cxg;
+                return view.depth;
             }
 
             internal static readonly WbsNodeAltIndex<T> Instance = new WbsNodeAltIndex<T>();

@@ -15,9 +15,9 @@ namespace Da {
       FSharpValueOption<Annotations.DatasetModel> current = model.dataset;
       if (current.IsSome) {
         Annotations.DatasetModel dataset = current.Item;
-        Annotations.SimulationSettings settings = dataset.buk;
-        var newSettings = new Annotations.SimulationSettings(target, element, settings.bug, settings.buh);
-        var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, newSettings, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+        Annotations.SimulationSettings settings = dataset.simulationSettings;
+        var newSettings = new Annotations.SimulationSettings(target, element, settings.isEditingNearCritical, settings.nearCriticalHours);
+        var newDataset = new Annotations.DatasetModel(dataset.id, dataset.name, newSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
         return new Tuple<Model, Cmd>(
           new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
           Cmd.Empty);
@@ -31,10 +31,10 @@ namespace Da {
       FSharpValueOption<Annotations.DatasetModel> current = model.dataset;
       if (current.IsSome) {
         Annotations.DatasetModel dataset = current.Item;
-        int minutes = dataset.bum.bzy.bzv.nearCriticalMax;
+        int minutes = dataset.partitioned.bzy.bzv.nearCriticalMax;
         double hours = minutes / 60d;
-        Annotations.SimulationSettings settings = dataset.buk;
-        var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, new Annotations.SimulationSettings(settings.bud, settings.bue, settings.bug, hours), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+        Annotations.SimulationSettings settings = dataset.simulationSettings;
+        var newDataset = new Annotations.DatasetModel(dataset.id, dataset.name, new Annotations.SimulationSettings(settings.target, settings.targetElement, settings.isEditingNearCritical, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
         return new Tuple<Model, Cmd>(
           new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
           Cmd.Empty);
@@ -56,18 +56,18 @@ namespace Da {
 
     internal static Tuple<Model, Cmd> SelectPreviousAnnotation(Model model, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> matchValue, Unit unitVar) {
       TimelineNodePtr node = matchValue.Item;
-      Annotations.AnnotationState state = dataset.buq.bso;
-      int index = state.bsg - 1 < 0 ? state.bsf.Length - 1 : state.bsg - 1;
-      var newState = new Annotations.AnnotationState(state.bsd, state.bse, state.bsf, index, state.bsh);
+      Annotations.AnnotationState state = dataset.network.annotations;
+      int index = state.currentPageIndex - 1 < 0 ? state.pages.Length - 1 : state.currentPageIndex - 1;
+      var newState = new Annotations.AnnotationState(state.showAnnotations, state.unusedFlag, state.pages, index, state.pageIndexByNode);
       if (index == 0) {
-        if (newState.bsh.ContainsKey(node.arq)) {
-          newState.bsh.Remove(node.arq);
+        if (newState.pageIndexByNode.ContainsKey(node.arq)) {
+          newState.pageIndexByNode.Remove(node.arq);
         }
       } else {
-        newState.bsh[node.arq] = index;
+        newState.pageIndexByNode[node.arq] = index;
       }
-      Annotations.NetworkViewState view = dataset.buq;
-      var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(view.bsi, view.bsj, view.bsk, view.bsl, view.bsm, view.bsn, newState, view.bsp, view.bsq, view.bsr), dataset.bur, dataset.bus, dataset.but);
+      Annotations.NetworkViewState view = dataset.network;
+      var newDataset = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(view.isLegendPaneExpanded, view.colorsMode, view.labelsMode, view.showNearCritical, view.nearCriticalThreshold, view.nearCriticalMax, newState, view.control, view.chainIdLabels, view.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
       return new Tuple<Model, Cmd>(
         new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
         Cmd.Empty);
@@ -75,18 +75,18 @@ namespace Da {
 
     internal static Tuple<Model, Cmd> SelectNextAnnotation(Model model, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> matchValue, Unit unitVar) {
       TimelineNodePtr node = matchValue.Item;
-      Annotations.AnnotationState state = dataset.buq.bso;
-      int index = (state.bsg + 1) % state.bsf.Length;
-      var newState = new Annotations.AnnotationState(state.bsd, state.bse, state.bsf, index, state.bsh);
+      Annotations.AnnotationState state = dataset.network.annotations;
+      int index = (state.currentPageIndex + 1) % state.pages.Length;
+      var newState = new Annotations.AnnotationState(state.showAnnotations, state.unusedFlag, state.pages, index, state.pageIndexByNode);
       if (index == 0) {
-        if (newState.bsh.ContainsKey(node.arq)) {
-          newState.bsh.Remove(node.arq);
+        if (newState.pageIndexByNode.ContainsKey(node.arq)) {
+          newState.pageIndexByNode.Remove(node.arq);
         }
       } else {
-        newState.bsh[node.arq] = index;
+        newState.pageIndexByNode[node.arq] = index;
       }
-      Annotations.NetworkViewState view = dataset.buq;
-      var newDataset = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, new Annotations.NetworkViewState(view.bsi, view.bsj, view.bsk, view.bsl, view.bsm, view.bsn, newState, view.bsp, view.bsq, view.bsr), dataset.bur, dataset.bus, dataset.but);
+      Annotations.NetworkViewState view = dataset.network;
+      var newDataset = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(view.isLegendPaneExpanded, view.colorsMode, view.labelsMode, view.showNearCritical, view.nearCriticalThreshold, view.nearCriticalMax, newState, view.control, view.chainIdLabels, view.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
       return new Tuple<Model, Cmd>(
         new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(newDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
         Cmd.Empty);

@@ -519,7 +519,7 @@ namespace Da
             {
                 Program.Model item = tupledArg.Item1;
                 Annotations.DatasetModel model = tupledArg.Item2;
-                return model.bun.btr;
+                return model.timeline.renderedInstant;
             }
 
             internal static readonly Program.DatasetRangeStart Instance = new Program.DatasetRangeStart();
@@ -537,7 +537,7 @@ namespace Da
             {
                 Program.Model item = tupledArg.Item1;
                 Annotations.DatasetModel model = tupledArg.Item2;
-                return model.bun.bts;
+                return model.timeline.renderedTargetFinish;
             }
 
             internal static readonly Program.DatasetRangeEnd Instance = new Program.DatasetRangeEnd();
@@ -555,11 +555,11 @@ namespace Da
             {
                 Program.Model item = tupledArg.Item1;
                 Annotations.DatasetModel model = tupledArg.Item2;
-                if (model.bum.cad.maxPushPullSize == 0)
+                if (model.partitioned.cad.maxPushPullSize == 0)
                 {
                     return 1.0;
                 }
-                return 1.0 / model.bum.cad.maxPushPullSize;
+                return 1.0 / model.partitioned.cad.maxPushPullSize;
             }
 
             internal static readonly Program.PushPullScale Instance = new Program.PushPullScale();
@@ -594,7 +594,7 @@ namespace Da
 
             public override bool Invoke(global::Da.Shared.TimelinePartitionScheme mode)
             {
-                return mode.Equals((object)d.bum.cad.partitionScheme, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return mode.Equals((object)d.partitioned.cad.partitionScheme, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 

@@ -70,7 +70,7 @@ public static partial class Program
                         return FSharpValueOption<Msg>.NewValueSome(Msg.NewSelectNetworkNode(nodeClickParameters2.nodeId));
                     }
 
-                    FSharpValueOption<TimelineNodePtr> sourceForAssumptions = item2.bun.btq;
+                    FSharpValueOption<TimelineNodePtr> sourceForAssumptions = item2.timeline.selectedNode;
                     int tag2 = sourceForAssumptions.Tag;
                     if (tag2 != 0)
                     {
@@ -143,7 +143,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.buq.bsl;
+            return item2.network.showNearCritical;
         }
 
         internal static readonly op bbz = new op();
@@ -177,9 +177,9 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            if (item2.buq.bsl)
+            if (item2.network.showNearCritical)
             {
-                return (double)item2.buq.bsm / 1440.0;
+                return (double)item2.network.nearCriticalThreshold / 1440.0;
             }
 
             return 0.0;
@@ -216,7 +216,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return Math.Ceiling((double)item2.buq.bsn / 1440.0);
+            return Math.Ceiling((double)item2.network.nearCriticalMax / 1440.0);
         }
 
         internal static readonly ou bcd = new ou();
@@ -234,7 +234,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.buq.bsj;
+            ColorsMode colorsMode = item2.network.colorsMode;
             ColorsMode wbsColors = ColorsMode.WbsColors;
             return colorsMode.Equals(wbsColors, LanguagePrimitives.GenericEqualityComparer);
         }
@@ -254,7 +254,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.buq.bsj;
+            ColorsMode colorsMode = item2.network.colorsMode;
             ColorsMode calendarColors = ColorsMode.CalendarColors;
             return colorsMode.Equals(calendarColors, LanguagePrimitives.GenericEqualityComparer);
         }
@@ -274,7 +274,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.buq.bsj;
+            ColorsMode colorsMode = item2.network.colorsMode;
             ColorsMode constraintColors = ColorsMode.ConstraintColors;
             return colorsMode.Equals(constraintColors, LanguagePrimitives.GenericEqualityComparer);
         }
@@ -294,14 +294,14 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.buq.bsj;
+            ColorsMode colorsMode = item2.network.colorsMode;
             ColorsMode startDateColors = ColorsMode.StartDateColors;
             if (colorsMode.Equals(startDateColors, LanguagePrimitives.GenericEqualityComparer))
             {
                 return true;
             }
 
-            colorsMode = item2.buq.bsj;
+            colorsMode = item2.network.colorsMode;
             ColorsMode finishDateColors = ColorsMode.FinishDateColors;
             return colorsMode.Equals(finishDateColors, LanguagePrimitives.GenericEqualityComparer);
         }
@@ -325,14 +325,14 @@ public static partial class Program
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
-                return item2.buq.bso.bsd;
+                return item2.network.annotations.showAnnotations;
             }
 
             currentScreen = item.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
-                return item2.bur.DisplayAnnotations;
+                return item2.gantt.DisplayAnnotations;
             }
 
             return false;
@@ -389,14 +389,14 @@ public static partial class Program
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
-                return Msg.NewSetShowDelayAnnotations(!item2.buq.bso.bsd);
+                return Msg.NewSetShowDelayAnnotations(!item2.network.annotations.showAnnotations);
             }
 
             currentScreen = item.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
-                return Msg.NewSetShowDelayAnnotations(!item2.bur.DisplayAnnotations);
+                return Msg.NewSetShowDelayAnnotations(!item2.gantt.DisplayAnnotations);
             }
 
             return Msg.NoOp;
@@ -417,7 +417,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return FSharpValueOption<AnnotationPage[]>.NewValueSome(item2.buq.bso.bsf);
+            return FSharpValueOption<AnnotationPage[]>.NewValueSome(item2.network.annotations.pages);
         }
 
         internal static readonly pd bcl = new pd();
@@ -458,7 +458,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.buq.bso.bsg;
+            return item2.network.annotations.currentPageIndex;
         }
 
         internal static readonly pf bcn = new pf();
@@ -476,7 +476,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.buq.bso.bsg + 1;
+            return item2.network.annotations.currentPageIndex + 1;
         }
 
         internal static readonly pg bco = new pg();
@@ -494,11 +494,11 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            AnnotationState annotations = item2.buq.bso;
+            AnnotationState annotations = item2.network.annotations;
 
-            if (0 <= annotations.bsg && annotations.bsg < annotations.bsf.Length)
+            if (0 <= annotations.currentPageIndex && annotations.currentPageIndex < annotations.pages.Length)
             {
-                return annotations.bsf[annotations.bsg];
+                return annotations.pages[annotations.currentPageIndex];
             }
             else
             {
@@ -553,7 +553,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.buk.bue;
+            return item2.simulationSettings.targetElement;
         }
 
         internal static readonly pk bcs = new pk();
@@ -587,7 +587,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.buk.bug;
+            return item2.simulationSettings.isEditingNearCritical;
         }
 
         internal static readonly pm bcu = new pm();
@@ -605,7 +605,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.buk.buh;
+            return item2.simulationSettings.nearCriticalHours;
         }
 
         internal static readonly pn bcv = new pn();
@@ -707,7 +707,7 @@ public static partial class Program
             DatasetModel item2 = tupledArg.Item2;
             return new WbsNodeView[1]
             {
-                item2.bus.body
+                item2.elementViews.wbsRoot
             };
         }
 
@@ -724,7 +724,7 @@ public static partial class Program
 
         public override int Invoke(WbsNodeView node)
         {
-            return node.cxb;
+            return node.id;
         }
 
         internal static readonly pu bdc = new pu();
@@ -758,7 +758,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.bus.ConstraintViews;
+            return item2.elementViews.ConstraintViews;
         }
 
         internal static readonly pw bde = new pw();
@@ -776,7 +776,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.bus.cvs;
+            return item2.elementViews.sortedCalendarViews;
         }
 
         internal static readonly px bdf = new px();
@@ -794,7 +794,7 @@ public static partial class Program
         {
             Model item = tupledArg.Item1;
             DatasetModel item2 = tupledArg.Item2;
-            return item2.bus.btp.yearViews;
+            return item2.elementViews.timeColorer.yearViews;
         }
 
         internal static readonly py bdg = new py();

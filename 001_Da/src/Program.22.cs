@@ -32,7 +32,7 @@ namespace Da {
       {
         var m = tupledArg.Item1;
         var d = tupledArg.Item2;
-        return d.bus.btj;
+        return d.elementViews.activityViews;
       }
 
       /// <summary>
@@ -56,7 +56,7 @@ namespace Da {
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         var   m = tupledArg.Item1;
         var   d = tupledArg.Item2;
-        return d.but.bub;
+        return d.find.openSearchWhenGainingVisibility;
       }
 
       internal static readonly GetFindEnabled Instance = new GetFindEnabled();
@@ -75,7 +75,7 @@ namespace Da {
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         var m = tupledArg.Item1;
         var d = tupledArg.Item2;
-        return   d.but.bua;
+        return   d.find.isActive;
       }
 
       internal static readonly GetFindActive Instance = new GetFindActive();
@@ -113,7 +113,7 @@ namespace Da {
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         var m = tupledArg.Item1;
         var d = tupledArg.Item2;
-        return   ((d.but.bua  &&  d.but.buc.Tag == 1));
+        return   ((d.find.isActive  &&  d.find.activityToFind.Tag == 1));
       }
 
       internal static readonly HasActivityToFind Instance = new HasActivityToFind();
@@ -135,7 +135,7 @@ namespace Da {
         var m = tupledArg.Item1;
         var d = tupledArg.Item2;
         return ((m.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer))
-                ? Msg.NewSetIsFindActive(!d.but.bua
+                ? Msg.NewSetIsFindActive(!d.find.isActive
                                         , true)
                 : Msg.NoOp)
         ;
@@ -173,7 +173,7 @@ namespace Da {
         // ValueSome activity maps to ValueSome of its handle and ValueNone passes through
         // unchanged, so a view with no activity to find receives ValueNone rather than a handle
         // from an empty value.
-        return (ValueOption.Map<Annotations.ActivityToFind, Da.Shared.ElementHandle>(Program.GetActivityHandle.Instance, d.but.buc));
+        return (ValueOption.Map<Annotations.ActivityToFind, Da.Shared.ElementHandle>(Program.GetActivityHandle.Instance, d.find.activityToFind));
       }
 
       internal static readonly GetActivityToFindHandle Instance = new GetActivityToFindHandle();
@@ -462,7 +462,7 @@ namespace Da {
       {}
 
       public override string Invoke(Annotations.DatasetModel d) {
-        return (d.buj);
+        return (d.name);
       }
 
       internal static readonly GetDatasetPath Instance = new GetDatasetPath();

@@ -35,17 +35,17 @@ namespace Da
         internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
         {
             var selection = props.Item;
-            Timeline timeline = dataset.bum.cad;
+            Timeline timeline = dataset.partitioned.cad;
             TimelineNode node = timeline.nodes.rawArrayUnsafe[selection.Item3];
-            FSharpValueOption<TimelineNodePtr> current = dataset.bun.btq;
+            FSharpValueOption<TimelineNodePtr> current = dataset.timeline.selectedNode;
             int wanted = selection.Item1.IsSome ? selection.Item1.Item : current.IsSome ? current.Item.arr : node.startInstant;
             var nodePtr = new TimelineNodePtr(timeline, node.arf, Math.Min(Math.Max(wanted, node.startInstant), node.finishInstant));
             model.timelineListBox.Select(TimelineModule.bubbleUpCollapsed(timeline, node).arf, selection.Item4);
             var timelineState = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(nodePtr),
-                Drarotro.Scheduling.Calendars.minToDateTime(dataset.bul.dan, nodePtr.arr), targetFinishAt(dataset, nodePtr), dataset.bun.btt,
-                Annotations.TimelineNodeDetailsModule.ofNode(node, dataset.bul.dan));
-            return new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, timelineState, dataset.buo, dataset.bup,
-                dataset.buq, dataset.bur, dataset.bus, dataset.but);
+                Drarotro.Scheduling.Calendars.minToDateTime(dataset.schedule.baseDate, nodePtr.arr), targetFinishAt(dataset, nodePtr), dataset.timeline.revisionSortKeys,
+                Annotations.TimelineNodeDetailsModule.ofNode(node, dataset.schedule.baseDate));
+            return new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, timelineState, dataset.cache, dataset.report,
+                dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace Da
         /// </summary>
         static TimelineNode[] adjacentRows(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int step)
         {
-            Timeline timeline = dataset.bum.cad;
+            Timeline timeline = dataset.partitioned.cad;
             TimelineNode[] rows = TimelineModule.getVisibleRows(timeline);
             int shown = TimelineModule.bubbleUpCollapsed(timeline, nodePtr.Node).arf;
             int at = Array.FindIndex(rows, row => row.arf == shown);
@@ -69,25 +69,25 @@ namespace Da
         /// focusOnActivity brings them into view on the screen shown (ff).</summary>
         internal static Tuple<Model, Cmd> asw(Model model, bool focusOnActivity, Annotations.DatasetModel dataset, TimelineNodePtr node, ElementHandle handle, Unit unitVar)
         {
-            FSharpValueOption<int> actId = dataset.bus.btj.GetActivityView(handle).id;
-            ScheduleStructure.alc structure = structureAt(dataset, node);
-            FSharpValueOption<int> vertexId = structure.cum.IsSome ? vertexOfActivity(structure.cum.Item, actId) : FSharpValueOption<int>.ValueNone;
+            FSharpValueOption<int> actId = dataset.elementViews.activityViews.GetActivityView(handle).id;
+            ScheduleStructure.RevisionStructure structure = structureAt(dataset, node);
+            FSharpValueOption<int> vertexId = structure.visualStructure.IsSome ? vertexOfActivity(structure.visualStructure.Item, actId) : FSharpValueOption<int>.ValueNone;
             FSharpValueOption<int> barId = FSharpValueOption<int>.ValueNone;
-            if (actId.IsSome && dataset.bur.bsy != null)
+            if (actId.IsSome && dataset.gantt.renderInputs != null)
             {
                 int currentWbsNode = currentWbsNodeOf(dataset, node, actId.Item);
-                barId = tryFindBar(dataset.bur.bsy, new fd(actId.Item, currentWbsNode), new fe(actId.Item));
+                barId = tryFindBar(dataset.gantt.renderInputs, new fd(actId.Item, currentWbsNode), new fe(actId.Item));
             }
 
             Annotations.ActivityToFind activityToFind = new Annotations.ActivityToFind(handle, vertexId, barId);
-            if (dataset.but.bua)
+            if (dataset.find.isActive)
             {
                 if (model.isNetworkScreenEnabled)
                 {
-                    dataset.buq.bsp.SetHighlightedVertex(vertexId, true);
+                    dataset.network.control.SetHighlightedVertex(vertexId, true);
                 }
 
-                dataset.bur.bsx.SetHighlightedBar(barId, true);
+                dataset.gantt.control.SetHighlightedBar(barId, true);
             }
 
             if (focusOnActivity)
@@ -95,9 +95,9 @@ namespace Da
                 new ff(model, dataset, structure, vertexId, barId).Invoke();
             }
 
-            Annotations.ActivityFindState previousFindState = dataset.but;
-            Annotations.ActivityFindState findState = new Annotations.ActivityFindState(previousFindState.bua, previousFindState.bub, FSharpValueOption<Annotations.ActivityToFind>.NewValueSome(activityToFind));
-            return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, findState)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Cmd.Empty);
+            Annotations.ActivityFindState previousFindState = dataset.find;
+            Annotations.ActivityFindState findState = new Annotations.ActivityFindState(previousFindState.isActive, previousFindState.openSearchWhenGainingVisibility, FSharpValueOption<Annotations.ActivityToFind>.NewValueSome(activityToFind));
+            return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, findState)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Cmd.Empty);
         }
 
         /// <summary>SelectNetworkNode at a selected timeline node: the activity the clicked vertex stands for
@@ -112,7 +112,7 @@ namespace Da
                 return new Tuple<Model, Cmd>(model, Cmd.Empty);
             }
 
-            ElementHandle handle = dataset.bus.btj.GetActivityElementHandle(activity.Item);
+            ElementHandle handle = dataset.elementViews.activityViews.GetActivityElementHandle(activity.Item);
             return new Tuple<Model, Cmd>(model, Elmish.Cmd.OfFunc.result<Msg>(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(handle), false)));
         }
 
@@ -121,13 +121,13 @@ namespace Da
         /// no bar was focused, so the find that follows must bring the activity into view itself.</summary>
         internal static bool atc(ActivityFocusBehavior focusBehavior, FSharpValueOption<int> actId, Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, Unit unitVar)
         {
-            if (actId.IsNone || dataset.bur.bsy == null)
+            if (actId.IsNone || dataset.gantt.renderInputs == null)
             {
                 return true;
             }
 
             int currentWbsNode = currentWbsNodeOf(dataset, nodePtr, actId.Item);
-            FSharpValueOption<int> barId = tryFindBar(dataset.bur.bsy, new gh(actId.Item, currentWbsNode), new gi(actId.Item));
+            FSharpValueOption<int> barId = tryFindBar(dataset.gantt.renderInputs, new gh(actId.Item, currentWbsNode), new gi(actId.Item));
             if (barId.IsNone)
             {
                 return true;
@@ -172,32 +172,32 @@ namespace Da
         /// <summary>The schedule's inputs and outputs at a selected timeline point, for the dataset's
         /// backward-pass target; dispose the releaser to check them back in.</summary>
         internal static DelayCalculation.CachedScheduleInputsAndOutputs checkOutAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr) =>
-            DelayCalculation.checkOutInputsAndOutputs(dataset.buo, TimelineModule.toEventPtr(dataset.bum.bzy.bzw, nodePtr), dataset.bum, dataset.buk.bud, null);
+            DelayCalculation.checkOutInputsAndOutputs(dataset.cache, TimelineModule.toEventPtr(dataset.partitioned.bzy.bzw, nodePtr), dataset.partitioned, dataset.simulationSettings.target, null);
 
         /// <summary>The target finish of the schedule at a selected timeline point (Vers.targetFinishOf).</summary>
         internal static DateTime targetFinishAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
         {
             DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(dataset, nodePtr);
             using (inputsOutputs.releaser)
-                return Drarotro.Scheduling.Calendars.minToDateTime(dataset.bul.dan,
-                    Vers.targetFinishOf(dataset.buk.bud, inputsOutputs.inputs.activities.rawArrayUnsafe, inputsOutputs.outputs.forwardPass));
+                return Drarotro.Scheduling.Calendars.minToDateTime(dataset.schedule.baseDate,
+                    Vers.targetFinishOf(dataset.simulationSettings.target, inputsOutputs.inputs.activities.rawArrayUnsafe, inputsOutputs.outputs.forwardPass));
         }
 
         /// <summary>The structure (and drawable network) at a selected timeline point: the period's older revision's,
         /// or the newer one's once a revision batch is played (the structure batch, when there is one, comes first).</summary>
-        internal static ScheduleStructure.alc structureAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
+        internal static ScheduleStructure.RevisionStructure structureAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
         {
-            TimelineEventPtr eventPtr = TimelineModule.toEventPtr(dataset.bum.bzy.bzw, nodePtr);
-            Simulation.DiffSimulation sim = dataset.bum.bzy.bzw.rawArrayUnsafe[eventPtr.art];
+            TimelineEventPtr eventPtr = TimelineModule.toEventPtr(dataset.partitioned.bzy.bzw, nodePtr);
+            Simulation.DiffSimulation sim = dataset.partitioned.bzy.bzw.rawArrayUnsafe[eventPtr.art];
             bool revised = sim.scheduleRevisionEvents.Length > 0 && sim.scheduleRevisionEvents[0].Item1 < eventPtr.eventIdx;
-            return revised ? sim.diff.csg : dataset.bum.bzy.bzr.bzk.bzh.rawArrayUnsafe[sim.diff.csf.dar];
+            return revised ? sim.diff.newStructure : dataset.partitioned.bzy.bzr.structureAnalyzed.bzh.rawArrayUnsafe[sim.diff.oldSnapshot.id];
         }
 
         /// <summary>The Gantt state with its rows when it has none: the WBS tree's nodes, each with the activities that
-        /// stand under it in any revision (the analysed snapshots' dbd).</summary>
+        /// stand under it in any revision (the analysed snapshots' activityWbsNodes).</summary>
         internal static Annotations.GanttViewState withGanttRows(Annotations.GanttViewState gantt, Annotations.ScheduleElementViews views, DelayCalculation.PartitionedDataset partitioned) =>
-            gantt == null || gantt.bsy != null || views.body == null ? gantt
-            : new Annotations.GanttViewState(gantt.bsx, GanttRenderInputs.ofWbsTree(views.body, System.Linq.Enumerable.Select(partitioned.cac.bza.rawArrayUnsafe, s => s.dbd)), gantt.bsz, gantt.DisplayAnnotations);
+            gantt == null || gantt.renderInputs != null || views.wbsRoot == null ? gantt
+            : new Annotations.GanttViewState(gantt.control, GanttRenderInputs.ofWbsTree(views.wbsRoot, System.Linq.Enumerable.Select(partitioned.cac.bza.rawArrayUnsafe, s => s.activityWbsNodes)), gantt.showBarHistory, gantt.DisplayAnnotations);
 
         /// <summary>The activity's WBS node at a selected timeline point.</summary>
         internal static int currentWbsNodeOf(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int actId)
@@ -225,14 +225,14 @@ namespace Da
         /// project finish (ValueNone); ValueNone when the network has none.</summary>
         internal static FSharpValueOption<int> vertexOfActivity(ScheduleStructure.VisualStructure visual, FSharpValueOption<int> actId)
         {
-            TreeNode[] nodes = visual.cui.cwj.rawArrayUnsafe;
+            TreeNode[] nodes = visual.tree.nodes.rawArrayUnsafe;
             for (int i = 0; i < nodes.Length; i++)
             {
-                NodeType type = nodes[i].cvr;
+                NodeType type = nodes[i].type;
                 bool found = actId.IsNone
                     ? type.IsProjectFinish
                     : type is NodeType.Activity a ? a.item == actId.Item
-                    : type is NodeType.SimpleChain c && Array.Exists(c.item, link => link.cvk == actId.Item);
+                    : type is NodeType.SimpleChain c && Array.Exists(c.item, link => link.activityId == actId.Item);
                 if (found)
                 {
                     return FSharpValueOption<int>.NewValueSome(i);
@@ -247,19 +247,19 @@ namespace Da
         /// project start or a vertex that network lacks.</summary>
         internal static FSharpValueOption<FSharpValueOption<int>> activityOfVertexAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int vertex)
         {
-            FSharpValueOption<ScheduleStructure.VisualStructure> visual = structureAt(dataset, nodePtr).cum;
-            if (visual.IsNone || vertex < 0 || vertex >= visual.Item.cui.cwj.rawArrayUnsafe.Length)
+            FSharpValueOption<ScheduleStructure.VisualStructure> visual = structureAt(dataset, nodePtr).visualStructure;
+            if (visual.IsNone || vertex < 0 || vertex >= visual.Item.tree.nodes.rawArrayUnsafe.Length)
             {
                 return FSharpValueOption<FSharpValueOption<int>>.ValueNone;
             }
 
-            NodeType type = visual.Item.cui.cwj.rawArrayUnsafe[vertex].cvr;
+            NodeType type = visual.Item.tree.nodes.rawArrayUnsafe[vertex].type;
             switch (type)
             {
                 case NodeType.Activity a:
                     return FSharpValueOption<FSharpValueOption<int>>.NewValueSome(FSharpValueOption<int>.NewValueSome(a.item));
                 case NodeType.SimpleChain c:
-                    return FSharpValueOption<FSharpValueOption<int>>.NewValueSome(FSharpValueOption<int>.NewValueSome(c.item[0].cvk));
+                    return FSharpValueOption<FSharpValueOption<int>>.NewValueSome(FSharpValueOption<int>.NewValueSome(c.item[0].activityId));
                 default:
                     return type.IsProjectFinish
                         ? FSharpValueOption<FSharpValueOption<int>>.NewValueSome(FSharpValueOption<int>.ValueNone)
@@ -274,20 +274,20 @@ namespace Da
         /// </summary>
         internal static FSharpValueOption<ScheduleStructure.VisualStructure> updateNetworkAtSelection(Annotations.DatasetModel dataset)
         {
-            if (dataset.bun.btq.IsNone)
+            if (dataset.timeline.selectedNode.IsNone)
             {
                 return FSharpValueOption<ScheduleStructure.VisualStructure>.ValueNone;
             }
 
-            TimelineNodePtr nodePtr = dataset.bun.btq.Item;
-            FSharpValueOption<ScheduleStructure.VisualStructure> visual = structureAt(dataset, nodePtr).cum;
+            TimelineNodePtr nodePtr = dataset.timeline.selectedNode.Item;
+            FSharpValueOption<ScheduleStructure.VisualStructure> visual = structureAt(dataset, nodePtr).visualStructure;
             if (visual.IsSome)
             {
                 DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(dataset, nodePtr);
                 using (inputsOutputs.releaser)
                 {
-                    updateVertexColors(dataset.bul, dataset.buq, dataset.bus, visual.Item, inputsOutputs);
-                    updateVertexLabels(dataset.bul, dataset.buq, visual.Item, inputsOutputs);
+                    updateVertexColors(dataset.schedule, dataset.network, dataset.elementViews, visual.Item, inputsOutputs);
+                    updateVertexLabels(dataset.schedule, dataset.network, visual.Item, inputsOutputs);
                 }
             }
 
@@ -302,7 +302,7 @@ namespace Da
             var forward = inputsOutputs.outputs.forwardPass;
             for (int row = 0; row < gantt.Rows.Length; row++)
             {
-                int a = gantt.Rows[row].bsu;
+                int a = gantt.Rows[row].activityId;
                 bool isActivity = a != int.MinValue;
                 gantt.BarStarts[row] = !isActivity ? int.MaxValue : activities[a].actualStart < int.MaxValue ? activities[a].actualStart : forward.actRemEarlyStarts.rawArrayUnsafe[a];
                 gantt.BarFinishes[row] = !isActivity ? int.MaxValue : activities[a].actualFinish < int.MaxValue ? activities[a].actualFinish : forward.actRemEarlyFinishes.rawArrayUnsafe[a];
@@ -314,20 +314,20 @@ namespace Da
         internal static WbsTrees.WbsNodeView setWbsNodeExpanded(WbsTrees.WbsNodeView node, int id, bool isExpanded, WbsTrees.WbsNodeView[] byId)
         {
             WbsTrees.WbsNodeView updated;
-            if (node.cxb == id)
+            if (node.id == id)
             {
-                if (node.cxd == isExpanded)
+                if (node.isExpanded == isExpanded)
                 {
                     return node;
                 }
 
-                updated = new WbsTrees.WbsNodeView(node.cxb, node.cxc, isExpanded, node.cxf, node.cxg, node.cxh);
+                updated = new WbsTrees.WbsNodeView(node.id, node.code, isExpanded, node.viewModel, node.depth, node.children);
             }
             else
             {
                 var children = new List<WbsTrees.WbsNodeView>();
                 bool changed = false;
-                foreach (WbsTrees.WbsNodeView child in node.cxh)
+                foreach (WbsTrees.WbsNodeView child in node.children)
                 {
                     WbsTrees.WbsNodeView updatedChild = setWbsNodeExpanded(child, id, isExpanded, byId);
                     changed |= !ReferenceEquals(updatedChild, child);
@@ -339,12 +339,12 @@ namespace Da
                     return node;
                 }
 
-                updated = new WbsTrees.WbsNodeView(node.cxb, node.cxc, node.cxd, node.cxf, node.cxg, ListModule.OfSeq(children));
+                updated = new WbsTrees.WbsNodeView(node.id, node.code, node.isExpanded, node.viewModel, node.depth, ListModule.OfSeq(children));
             }
 
-            if (node.cxb >= 0 && node.cxb < byId.Length && ReferenceEquals(byId[node.cxb], node))
+            if (node.id >= 0 && node.id < byId.Length && ReferenceEquals(byId[node.id], node))
             {
-                byId[node.cxb] = updated;
+                byId[node.id] = updated;
             }
 
             return updated;
@@ -359,13 +359,13 @@ namespace Da
             /// </summary>
             public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset)
             {
-                if (scheme.Equals(dataset.bum.cad.partitionScheme)) return new Tuple<Model, Cmd>(model, Cmd.Empty);
-                var repartitioned = DelayCalculation.partitionDataset(dataset.bum.bzy, scheme);
-                TimelineModule.sortRevisions(model.timelineListBox, dataset.bun.btt, repartitioned.cad);
+                if (scheme.Equals(dataset.partitioned.cad.partitionScheme)) return new Tuple<Model, Cmd>(model, Cmd.Empty);
+                var repartitioned = DelayCalculation.partitionDataset(dataset.partitioned.bzy, scheme);
+                TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, repartitioned.cad);
                 FSharpValueOption<TimelineNodePtr> selected = getCorrespondingNodeInNewTimeline(dataset, repartitioned);
-                var updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, dataset.buk, dataset.bul, repartitioned,
-                    new Annotations.TimelineState(selected, dataset.bun.btr, dataset.bun.bts, dataset.bun.btt, dataset.bun.btu),
-                    dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+                var updated = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, repartitioned,
+                    new Annotations.TimelineState(selected, dataset.timeline.renderedInstant, dataset.timeline.renderedTargetFinish, dataset.timeline.revisionSortKeys, dataset.timeline.selectedNodeDetails),
+                    dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
                 return new Tuple<Model, Cmd>(
                     new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated),
                         model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,

@@ -1,6 +1,6 @@
 /*
  * Holds the application's static option tables and two timeline helpers. The label, colour and
- * partition-mode arrays are sorted by descending `start()`, so their stored order can differ from
+ * partition-mode arrays are sorted by descending `rank()`, so their stored order can differ from
  * the order written in each initializer. `getTwoPrevNodes` and `getTwoNextNodes` turn the
  * dataset's current timeline pointer into an ordered pair of adjacent nodes. `wbsNodeBindings`
  * builds one recursive set of Elmish.WPF bindings that is reused at every level of the
@@ -31,7 +31,7 @@ namespace Da {
     /// </summary>
     public static Shared.LabelsMode[] labelModes { get; } =
       new Shared.LabelsMode[] { noLabels, activityIds, activityIdsAndNames }
-        .OrderByDescending(it => it.start())
+        .OrderByDescending(it => it.rank())
         .ToArray();
 
     /// <summary>
@@ -39,13 +39,13 @@ namespace Da {
     /// </summary>
     public static Shared.ColorsMode[] colorModes { get; } =
       new Shared.ColorsMode[] { noColors, wbsColors, calendarColors, constraintColors, startDateColors, finishDateColors }
-        .OrderByDescending(it => it.start())
+        .OrderByDescending(it => it.rank())
         .ToArray();
 
     /// <summary>Ranking is by order of the list, lowest to highest.</summary>
     public static Shared.TimelinePartitionScheme[] partitionSchemes { get; } =
       new Shared.TimelinePartitionScheme[] { threeRow, twoRow, oneRow }
-        .OrderByDescending(it => it.start())
+        .OrderByDescending(it => it.rank())
         .ToArray();
 
     /// <summary>
@@ -57,7 +57,7 @@ namespace Da {
     {
       // `ValueOption.Map` runs the closure only when a node is selected; it gives the row before the
       // selected node's row and that row, or nothing when the selected row is the first.
-      var rows = ValueOption.Map(new TimelineNodeRows(listBox, datasetModel), datasetModel.bun.btq);
+      var rows = ValueOption.Map(new TimelineNodeRows(listBox, datasetModel), datasetModel.timeline.selectedNode);
       return rows.IsSome && rows.Item.Length == 2 ? rows : FSharpValueOption<TimelineNode[]>.ValueNone;
     }
 
@@ -69,7 +69,7 @@ namespace Da {
                                                                     Annotations.DatasetModel datasetModel)
     {
       // Mirrors `getTwoPrevNodes`: the selected node's row and the row after it.
-      var rows = ValueOption.Map(new TimelineNodeRows2(listBox, datasetModel), datasetModel.bun.btq);
+      var rows = ValueOption.Map(new TimelineNodeRows2(listBox, datasetModel), datasetModel.timeline.selectedNode);
       return rows.IsSome && rows.Item.Length == 2 ? rows : FSharpValueOption<TimelineNode[]>.ValueNone;
     }
 
@@ -88,38 +88,38 @@ namespace Da {
       return ListModule.OfArray(new[]
       {
         Binding.oneWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, string, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, string>(m => m.Item2.cxc))
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, string>(m => m.Item2.code))
           .Invoke("Code"),
 
         Binding.twoWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool>(m => m.Item2.cxd),
-            FuncConvert.FromFunc<bool, Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>((isExpanded, m) => Msg.NewSetNodeExpansion(m.Item2.cxb, isExpanded)),
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, bool>(m => m.Item2.isExpanded),
+            FuncConvert.FromFunc<bool, Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>((isExpanded, m) => Msg.NewSetNodeExpansion(m.Item2.id, isExpanded)),
             null)
           .Invoke("IsExpanded"),
 
         Binding.cmd<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>(m => Msg.NewSetNodeExpansion(m.Item2.cxb, !m.Item2.cxd)),
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>(m => Msg.NewSetNodeExpansion(m.Item2.id, !m.Item2.isExpanded)),
             null)
           .Invoke("ToggleExpansionCommand"),
 
         // We don't need to bind the entire view anywhere.
 
         Binding.oneWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeViewModel, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeViewModel>(m => m.Item2.cxf))
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeViewModel>(m => m.Item2.viewModel))
           .Invoke("VM"),
 
         Binding.subModelSeq<Tuple<TChildVm, WbsTrees.WbsNodeView>, FSharpList<WbsTrees.WbsNodeView>, WbsTrees.WbsNodeView,
                             Tuple<TChildVm, WbsTrees.WbsNodeView>, int, Msg, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, FSharpList<WbsTrees.WbsNodeView>>(m => m.Item2.cxh),
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, FSharpList<WbsTrees.WbsNodeView>>(m => m.Item2.children),
             FuncConvert.FromFunc<Tuple<Tuple<TChildVm, WbsTrees.WbsNodeView>, WbsTrees.WbsNodeView>, Tuple<TChildVm, WbsTrees.WbsNodeView>>(
               parentAndChild => Tuple.Create(parentAndChild.Item1.Item1, parentAndChild.Item2)),
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.cxb),
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.id),
             FuncConvert.FromFunc<Tuple<int, Msg>, Msg>(idAndMsg => idAndMsg.Item2),
             FuncConvert.FromFunc<Unit, FSharpList<Binding<Tuple<TChildVm, WbsTrees.WbsNodeView>, Msg>>>(_ => wbsNodeBindings<TChildVm>()))
           .Invoke("Children"),
 
         Binding.oneWay<Tuple<TChildVm, WbsTrees.WbsNodeView>, int, Msg>(
-            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.cxg))
+            FuncConvert.FromFunc<Tuple<TChildVm, WbsTrees.WbsNodeView>, int>(m => m.Item2.depth))
           .Invoke("Depth")
       });
     }

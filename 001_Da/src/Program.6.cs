@@ -39,7 +39,7 @@ namespace Da
             Msg setActivityToFind() =>
                 Msg.NewSetActivityToFind(
                     FSharpValueOption<ElementHandle>.NewValueSome(
-                        d.bus.btj.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(i))),
+                        d.elementViews.activityViews.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(i))),
                     true);
 
             Msg goToGanttActivity() =>
@@ -53,17 +53,17 @@ namespace Da
                 }
 
                 Annotations.DatasetModel dataset = m.dataset.Item;
-                // Only a Period section at the index bxi can give a timeline position; any other
+                // Only a Period section at the index currentSectionIndex can give a timeline position; any other
                 // kind of section returns NoOp.
-                if (!(dataset.bup.bxj.rawArrayUnsafe[dataset.bup.bxi] is LoadedReportSection.Period _period)) {
+                if (!(dataset.report.sections.rawArrayUnsafe[dataset.report.currentSectionIndex] is LoadedReportSection.Period _period)) {
                     return Msg.NoOp;
                 }
 
                 int periodIndex = _period.item;
                 // The one period index reads both periodRoots and bzd, so the two arrays must be
                 // ordered by period in the same way.
-                TimelineNode root = dataset.bum.cad.periodRoots.rawArrayUnsafe[periodIndex];
-                int instant = dataset.bum.cab.bzd.rawArrayUnsafe[periodIndex].aoo.dau;
+                TimelineNode root = dataset.partitioned.cad.periodRoots.rawArrayUnsafe[periodIndex];
+                int instant = dataset.partitioned.cab.bzd.rawArrayUnsafe[periodIndex].aoo.dataDate;
                 // The screen switch, the node selection (using the period's instant, flag false
                 // and KeepSelectionInView) and the activity jump go into the compound list in this
                 // order.
@@ -88,12 +88,12 @@ namespace Da
             int i = idx * 1;
             if (m.dataset is { IsSome: true } valueSome) {
                 Annotations.DatasetModel d = valueSome.Item;
-                if (!(d.bup.bxj.rawArrayUnsafe[i] is LoadedReportSection.Period _period)) {
+                if (!(d.report.sections.rawArrayUnsafe[i] is LoadedReportSection.Period _period)) {
                     return Msg.NoOp;
                 }
 
                 int item = _period.item;
-                TimelineNode[] nodes = d.bum.cad.timelineEventNodesByPeriod.rawArrayUnsafe[item].arn;
+                TimelineNode[] nodes = d.partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[item].arn;
                 // A period with no event nodes gives NoOp. If the first node is not a
                 // ScheduleRevisedEvent, the code throws. This is the only selection that passes
                 // true and EnforceTimeWindowLimits.
@@ -117,7 +117,7 @@ namespace Da
 
         internal static Msg atr(object param, Annotations.DatasetModel d, Unit unitVar) {
             SetCurrentInstantParameter p = (SetCurrentInstantParameter)param;
-            (TimelineNode n, int i2) = (p.restrictedToCurrentInterval ? d.bun.btq switch {
+            (TimelineNode n, int i2) = (p.restrictedToCurrentInterval ? d.timeline.selectedNode switch {
                 { IsSome: true } _some =>
                     (_some.Item.Node,
                      Math.Min(Math.Max(p.instant, TimelineModule.getStartInstant(_some.Item.Node)),
@@ -128,7 +128,7 @@ namespace Da
 
             // If arq and arr already equal the target node and instant, the handler returns NoOp,
             // so an unchanged selection is never sent again.
-            return d.bun.btq switch {
+            return d.timeline.selectedNode switch {
                 { IsSome: true } _some1 when _some1.Item.arq == n.arf && _some1.Item.arr == i2 =>
                     Msg.NoOp,
                 _ =>
@@ -145,21 +145,21 @@ namespace Da
         internal static Msg ats(object param, Annotations.DatasetModel d, Unit unitVar) {
             MoveCurrentInstantParameter p1 = (MoveCurrentInstantParameter)param;
             // The primary unit steps by one day and the other unit by one hour, backward or
-            // forward from btr; the result is then turned into minutes using the calendar dan.
-            int target = Calendars.dateTimeToMin(d.bul.dan,
+            // forward from renderedInstant; the result is then turned into minutes using the calendar baseDate.
+            int target = Calendars.dateTimeToMin(d.schedule.baseDate,
                                                  (p1.goBackward, p1.usePrimaryUnit) switch {
-                                                     (true, true) => d.bun.btr.AddDays(-1),
-                                                     (true, false) => d.bun.btr.AddHours(-1),
-                                                     (false, true) => d.bun.btr.AddDays(1),
-                                                     (false, false) => d.bun.btr.AddHours(1)
+                                                     (true, true) => d.timeline.renderedInstant.AddDays(-1),
+                                                     (true, false) => d.timeline.renderedInstant.AddHours(-1),
+                                                     (false, true) => d.timeline.renderedInstant.AddDays(1),
+                                                     (false, false) => d.timeline.renderedInstant.AddHours(1)
                                                  });
             // Clamps the target to CurrentInstantBounds: with bounds 0 to 1000 and a target of
             // 1200, i becomes 1000. It is then restricted to the current interval in the same way
             // as in atr.
-            int i = Math.Max((int)d.bur.bsx.CurrentInstantBounds.Start,
-                             Math.Min((int)d.bur.bsx.CurrentInstantBounds.Finish, target));
+            int i = Math.Max((int)d.gantt.control.CurrentInstantBounds.Start,
+                             Math.Min((int)d.gantt.control.CurrentInstantBounds.Finish, target));
 
-            (TimelineNode n, int i2) = (p1.restrictedToCurrentInterval ? d.bun.btq switch {
+            (TimelineNode n, int i2) = (p1.restrictedToCurrentInterval ? d.timeline.selectedNode switch {
                 { IsSome: true } sp =>
                     (sp.Item.Node,
                      Math.Min(Math.Max(i, TimelineModule.getStartInstant(sp.Item.Node)),
@@ -170,7 +170,7 @@ namespace Da
 
             // Uses the same check as atr, so a step that stays at a bound and leaves the selection
             // unchanged gives NoOp.
-            return d.bun.btq switch {
+            return d.timeline.selectedNode switch {
                 { IsSome: true } sp when sp.Item.arq == n.arf && sp.Item.arr == i2 =>
                     Msg.NoOp,
                 _ =>

@@ -30,27 +30,27 @@ namespace Da
                 Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => stepTimeline(getTwoPrevNodes(m.Item1.timelineListBox, m.Item2), 0)), null).Invoke("StepBackCommand"),
                 Binding.cmd<DatasetContext, Msg>(FuncConvert.FromFunc((DatasetContext m) => stepTimeline(getTwoNextNodes(m.Item1.timelineListBox, m.Item2), 1)), null).Invoke("StepForwardCommand"),
                 Binding.subModel<DatasetContext, TimelineModule.RevisionSortKeys, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.bun.btt),
+                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.timeline.revisionSortKeys),
                     FuncConvert.FromFunc((Unit _) => revisionSortKeyBindings<Model, Annotations.DatasetModel>())).Invoke("RevisionSortKeys"),
                 Binding.oneWay<DatasetContext, GeometryCalloutData, Msg>(FuncConvert.FromFunc((DatasetContext m) => geometryCalloutData(m.Item2))).Invoke("GeometryCalloutData"),
 
-                Binding.oneWay<DatasetContext, ITimelineNodeDetails, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bun.btu)).Invoke("SelectedTimelineNodeDetails"),
+                Binding.oneWay<DatasetContext, ITimelineNodeDetails, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.timeline.selectedNodeDetails)).Invoke("SelectedTimelineNodeDetails"),
 
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => activateActivityVertex(m, p)), null, null).Invoke("ActivateActivityCommand"),
 
-                Binding.oneWay<DatasetContext, Report.ReportData, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bup)).Invoke("ReportData"),
-                Binding.oneWay<DatasetContext, ReportSectionType, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bup.bxj.rawArrayUnsafe[m.Item2.bup.bxi].IsPeriod ? ReportSectionType.Period : ReportSectionType.Summary)).Invoke("LoadedSectionType"),
-                Binding.oneWay<DatasetContext, Report.SectionFigures, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bup.sectionFigures.rawArrayUnsafe[m.Item2.bup.bxi])).Invoke("LoadedSectionData"),
+                Binding.oneWay<DatasetContext, Report.ReportData, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.report)).Invoke("ReportData"),
+                Binding.oneWay<DatasetContext, ReportSectionType, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.report.sections.rawArrayUnsafe[m.Item2.report.currentSectionIndex].IsPeriod ? ReportSectionType.Period : ReportSectionType.Summary)).Invoke("LoadedSectionType"),
+                Binding.oneWay<DatasetContext, Report.SectionFigures, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.report.sectionFigures.rawArrayUnsafe[m.Item2.report.currentSectionIndex])).Invoke("LoadedSectionData"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) =>
-                        !(p is int handle) || m.Item2.bup == null || !m.Item2.bup.normalizedSectionHandleOfHandle.ContainsKey(handle)
+                        !(p is int handle) || m.Item2.report == null || !m.Item2.report.normalizedSectionHandleOfHandle.ContainsKey(handle)
                             ? FSharpValueOption<Msg>.None
-                            : FSharpValueOption<Msg>.Some(Msg.NewGoToReportSection(m.Item2.bup.normalizedSectionHandleOfHandle[handle]))),
+                            : FSharpValueOption<Msg>.Some(Msg.NewGoToReportSection(m.Item2.report.normalizedSectionHandleOfHandle[handle]))),
                     null, null).Invoke("NavigateToSectionCommand"),
 
-                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is int i && i >= 0 && i < m.Item2.bup.bxj.rawArrayUnsafe.Length ? FSharpValueOption<Msg>.Some(atq(p, m.Item1, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("GoToRevisionsTimelineNodeCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is int i && i >= 0 && i < m.Item2.report.sections.rawArrayUnsafe.Length ? FSharpValueOption<Msg>.Some(atq(p, m.Item1, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("GoToRevisionsTimelineNodeCommand"),
 
                 Binding.oneWay<DatasetContext, GanttRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => ganttRenderInputs(m.Item2))).Invoke("GanttRenderInputs"),
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.bur.bsz)).Invoke("ShowBarHistory"),
+                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.gantt.showBarHistory)).Invoke("ShowBarHistory"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBar(m.Item2, p)), null, null).Invoke("FindNodeCommand"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBarByCode(m.Item2, p)), null, null).Invoke("FindActivityBarByCodeCommand"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindActiveGanttBarByInactiveBarId(m.Item2, p)), null, null).Invoke("FindActiveActivityBarByInactiveBarIdCommand"),
@@ -61,19 +61,19 @@ namespace Da
 
                 Binding.oneWay<DatasetContext, LabelsMode[], Msg>(FuncConvert.FromFunc((DatasetContext m) => labelModes)).Invoke("LabelModes"),
                 Binding.twoWay<DatasetContext, int, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => Array.IndexOf(labelModes, m.Item2.buq.bsk)),
+                    FuncConvert.FromFunc((DatasetContext m) => Array.IndexOf(labelModes, m.Item2.network.labelsMode)),
                     FuncConvert.FromFunc((int v, DatasetContext m) => v == -1 ? Msg.NoOp : Msg.NewSetLabelsMode(labelModes[v])),
                     null).Invoke("SelectedLabelModeIndex"),
 
                 Binding.twoWay<DatasetContext, bool, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.buq.bsi),
+                    FuncConvert.FromFunc((DatasetContext m) => m.Item2.network.isLegendPaneExpanded),
                     FuncConvert.FromFunc((bool v, DatasetContext m) => Msg.NewSetIsLegendPaneExpanded(v)),
                     null).Invoke("IsLegendPaneExpanded"),
 
-                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => !m.Item2.buq.bsj.IsNoColors)).Invoke("IsColorModeSet"),
+                Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => !m.Item2.network.colorsMode.IsNoColors)).Invoke("IsColorModeSet"),
                 Binding.oneWay<DatasetContext, ColorsMode[], Msg>(FuncConvert.FromFunc((DatasetContext m) => colorModes)).Invoke("ColorModes"),
                 Binding.twoWay<DatasetContext, int, Msg>(
-                    FuncConvert.FromFunc((DatasetContext m) => Array.IndexOf(colorModes, m.Item2.buq.bsj)),
+                    FuncConvert.FromFunc((DatasetContext m) => Array.IndexOf(colorModes, m.Item2.network.colorsMode)),
                     oj.bbu,
                     null).Invoke("SelectedColorModeIndex"),
 
@@ -183,22 +183,22 @@ namespace Da
         /// timeline point; none when nothing is found or selected.</summary>
         static GeometryCalloutData geometryCalloutData(Annotations.DatasetModel d)
         {
-            if (d.but.buc.IsNone || d.bun.btq.IsNone)
+            if (d.find.activityToFind.IsNone || d.timeline.selectedNode.IsNone)
             {
                 return null;
             }
 
-            FSharpValueOption<int> actId = d.bus.btj.GetActivityView(d.but.buc.Item.handle).id;
+            FSharpValueOption<int> actId = d.elementViews.activityViews.GetActivityView(d.find.activityToFind.Item.handle).id;
             if (actId.IsNone)
             {
                 return new GeometryCalloutData("FIN: [Project Finish]");
             }
 
-            DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(d, d.bun.btq.Item);
+            DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(d, d.timeline.selectedNode.Item);
             using (inputsOutputs.releaser)
             {
                 int nameId = inputsOutputs.inputs.activityNames.rawArrayUnsafe[actId.Item];
-                return new GeometryCalloutData(d.bul.dao.daj.rawArrayUnsafe[actId.Item] + ": " + d.bul.dao.dal.rawArrayUnsafe[nameId]);
+                return new GeometryCalloutData(d.schedule.names.activityCodes.rawArrayUnsafe[actId.Item] + ": " + d.schedule.names.activityNames.rawArrayUnsafe[nameId]);
             }
         }
 
@@ -207,16 +207,16 @@ namespace Da
         static NetworkRenderInputs networkRenderInputs(Annotations.DatasetModel d)
         {
             FSharpValueOption<ScheduleStructure.VisualStructure> visual = updateNetworkAtSelection(d);
-            return visual.IsSome ? visual.Item.cuj : null;
+            return visual.IsSome ? visual.Item.renderInputs : null;
         }
 
         /// <summary>The Gantt's rows with their bars written for the selected timeline point.</summary>
         static GanttRenderInputs ganttRenderInputs(Annotations.DatasetModel d)
         {
-            GanttRenderInputs gantt = d.bur.bsy;
-            if (gantt != null && d.bun.btq.IsSome)
+            GanttRenderInputs gantt = d.gantt.renderInputs;
+            if (gantt != null && d.timeline.selectedNode.IsSome)
             {
-                DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(d, d.bun.btq.Item);
+                DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(d, d.timeline.selectedNode.Item);
                 using (inputsOutputs.releaser)
                 {
                     updateGanttBars(gantt, inputsOutputs);
@@ -229,23 +229,23 @@ namespace Da
         // The Gantt bar look-ups. A bar id is a row of the Gantt's render inputs; without a parameter, or on
         // a WBS row, there is nothing to find.
         static FSharpValueOption<int> activityOfBar(Annotations.DatasetModel d, object p) =>
-            p is int bar && d.bur.bsy != null && bar >= 0 && bar < d.bur.bsy.Rows.Length && d.bur.bsy.Rows[bar].bsu != int.MinValue
-                ? FSharpValueOption<int>.NewValueSome(d.bur.bsy.Rows[bar].bsu)
+            p is int bar && d.gantt.renderInputs != null && bar >= 0 && bar < d.gantt.renderInputs.Rows.Length && d.gantt.renderInputs.Rows[bar].activityId != int.MinValue
+                ? FSharpValueOption<int>.NewValueSome(d.gantt.renderInputs.Rows[bar].activityId)
                 : FSharpValueOption<int>.ValueNone;
 
         /// <summary>The activity of the bar becomes the activity to find.</summary>
         static FSharpValueOption<Msg> tryFindGanttBar(Annotations.DatasetModel d, object p) =>
             activityOfBar(d, p) is { IsSome: true } actId
-                ? FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(d.bus.btj.GetActivityElementHandle(actId)), false))
+                ? FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(d.elementViews.activityViews.GetActivityElementHandle(actId)), false))
                 : FSharpValueOption<Msg>.ValueNone;
 
         /// <summary>The activity with this id (its code, e.g. "A100") becomes the activity to find, brought into view.</summary>
         static FSharpValueOption<Msg> tryFindGanttBarByCode(Annotations.DatasetModel d, object p)
         {
-            int actId = p is string code ? Array.IndexOf(d.bul.dao.daj.rawArrayUnsafe, code) : -1;
+            int actId = p is string code ? Array.IndexOf(d.schedule.names.activityCodes.rawArrayUnsafe, code) : -1;
             return actId < 0
                 ? FSharpValueOption<Msg>.ValueNone
-                : FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(d.bus.btj.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(actId))), true));
+                : FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(d.elementViews.activityViews.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(actId))), true));
         }
 
         /// <summary>An inactive bar (the activity's row under a WBS node it is not under at the selected point)

@@ -37,8 +37,8 @@ namespace Da
         /// <summary>A reanalysis of an analysed dataset with other simulation parameters (its customized revisions simulated again).</summary>
         internal static Types.Cancellable<DelayCalculation.PartitionedDataset> reanalyze(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset,
             Simulation.SimulationParameters simParams, IProgress<DelayCalculation.CalculationProgress> progress) =>
-            runCancellable(model.cancellationSessionManager, token => DelayCalculation.simulateAndPartition(appCtx, token, dataset.buo, simParams,
-                DelayCalculation.CacheMode.Enabled, dataset.bum.cad.partitionScheme, progress, dataset.bum.bzy.bzr));
+            runCancellable(model.cancellationSessionManager, token => DelayCalculation.simulateAndPartition(appCtx, token, dataset.cache, simParams,
+                DelayCalculation.CacheMode.Enabled, dataset.partitioned.cad.partitionScheme, progress, dataset.partitioned.bzy.bzr));
 
         static readonly Color[] palette =
         {
@@ -55,13 +55,13 @@ namespace Da
         internal static Annotations.ScheduleElementViews elementViews(DelayCalculation.LoadedDataset loaded)
         {
             var schedule = loaded.byz;
-            var codes = schedule.dao.daj.rawArrayUnsafe;
+            var codes = schedule.names.activityCodes.rawArrayUnsafe;
             var handles = codes.Select(code => new ElementHandle(Guid.NewGuid(), code)).ToArray();
             var finish = new ElementHandle(Guid.NewGuid(), "project finish");
             var views = handles.Select((handle, id) => (handle, new Types.GlobalActivityView(FSharpValueOption<int>.NewValueSome(id), Helpers.Colors.gray)))
                 .Append((finish, new Types.GlobalActivityView(FSharpValueOption<int>.ValueNone, Helpers.Colors.gray))).ToDictionary(v => v.Item1, v => v.Item2);
-            var calendarNames = schedule.daq.rawArrayUnsafe.Select(v => v.czb).Distinct().ToList();
-            var calendars = schedule.daq.rawArrayUnsafe.Select(v => new Types.CalendarView(v, palette[calendarNames.IndexOf(v.czb) % palette.Length])).ToArray();
+            var calendarNames = schedule.calendarVersions.rawArrayUnsafe.Select(v => v.calendarName).Distinct().ToList();
+            var calendars = schedule.calendarVersions.rawArrayUnsafe.Select(v => new Types.CalendarView(v, palette[calendarNames.IndexOf(v.calendarName) % palette.Length])).ToArray();
             var constraints = new[]
             {
                 ("As soon as possible", Annotations.ActivityConstraintColors.asap), ("As late as possible", Annotations.ActivityConstraintColors.alap),
@@ -74,22 +74,22 @@ namespace Da
             var codeOf = new string[paths.Count];
             var parentOf = Enumerable.Repeat(-1, paths.Count).ToArray();
             foreach (var snapshot in loaded.bza.rawArrayUnsafe)
-                foreach (var node in snapshot.das.WbsNodes.rawArrayUnsafe)
+                foreach (var node in snapshot.parsedSchedule.WbsNodes.rawArrayUnsafe)
                 {
-                    int id = wbsIds[snapshot.dar][node.Id];
+                    int id = wbsIds[snapshot.id][node.Id];
                     codeOf[id] = node.ShortCode;
-                    if (node.ParentNodeId.IsSome) parentOf[id] = wbsIds[snapshot.dar][node.ParentNodeId.Item];
+                    if (node.ParentNodeId.IsSome) parentOf[id] = wbsIds[snapshot.id][node.ParentNodeId.Item];
                 }
             var wbsViews = new WbsTrees.WbsNodeView[paths.Count];
             var childrenOf = Enumerable.Range(0, paths.Count).ToLookup(id => parentOf[id]);
             WbsTrees.WbsNodeView wbsView(int id, int depth) => wbsViews[id] = new WbsTrees.WbsNodeView(id, codeOf[id], false, new WbsTrees.WbsNodeViewModel(palette[id % palette.Length]), depth,
                 ListModule.OfSeq(childrenOf[id].Select(child => wbsView(child, depth + 1)).ToArray()));
             var roots = childrenOf[-1].Select(id => wbsView(id, 0)).ToArray();
-            int lastYear = Drarotro.Scheduling.Calendars.minToDateTime(schedule.dan, loaded.bza.rawArrayUnsafe[loaded.bza.rawArrayUnsafe.Length - 1].dau).Year + 2;
-            var years = Enumerable.Range(schedule.dan.Year, lastYear - schedule.dan.Year + 1).Select((year, i) =>
+            int lastYear = Drarotro.Scheduling.Calendars.minToDateTime(schedule.baseDate, loaded.bza.rawArrayUnsafe[loaded.bza.rawArrayUnsafe.Length - 1].dataDate).Year + 2;
+            var years = Enumerable.Range(schedule.baseDate.Year, lastYear - schedule.baseDate.Year + 1).Select((year, i) =>
                 new Annotations.TimeRangeView(year.ToString(), new DateTime(year, 1, 1), new DateTime(year + 1, 1, 1), palette[i % palette.Length])).ToArray();
             return new Annotations.ScheduleElementViews(new Annotations.GlobalActivityViews(views, new TypedIndexArray<ElementHandle>(handles), finish),
-                new TypedIndexArray<Types.CalendarView>(calendars), calendars.OrderBy(c => c.dbn.czb).ThenBy(c => c.dbn.czd).ToArray(), constraints,
+                new TypedIndexArray<Types.CalendarView>(calendars), calendars.OrderBy(c => c.version.calendarName).ThenBy(c => c.version.versionId).ToArray(), constraints,
                 new TypedIndexArray<WbsTrees.WbsNodeView>(wbsViews), roots.FirstOrDefault(), new Annotations.TimeColorer(years));
         }
 
@@ -105,11 +105,11 @@ namespace Da
             var schedule = partitioned.cac.byz;
             var simParams = partitioned.bzy.bzv;
             var views = elementViews(partitioned.cac);
-            var targetElement = views.btj.GetActivityElementHandle(simParams.target is Drarotro.Scheduling.Engine.BackwardPassTarget.Activity activity
+            var targetElement = views.activityViews.GetActivityElementHandle(simParams.target is Drarotro.Scheduling.Engine.BackwardPassTarget.Activity activity
                 ? FSharpValueOption<int>.NewValueSome(activity.Item) : FSharpValueOption<int>.ValueNone);
             var firstSim = partitioned.bzy.bzw.rawArrayUnsafe[0];
-            var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, Drarotro.Scheduling.Calendars.minToDateTime(schedule.dan, partitioned.cac.bza.rawArrayUnsafe[0].dau),
-                Drarotro.Scheduling.Calendars.minToDateTime(schedule.dan, firstSim.initialTargetFinish), TimelineModule.defaultRevisionSortKeys, Annotations.TimelineNodeDetailsModule.dcd);
+            var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, Drarotro.Scheduling.Calendars.minToDateTime(schedule.baseDate, partitioned.cac.bza.rawArrayUnsafe[0].dataDate),
+                Drarotro.Scheduling.Calendars.minToDateTime(schedule.baseDate, firstSim.initialTargetFinish), TimelineModule.defaultRevisionSortKeys, Annotations.TimelineNodeDetailsModule.noNodeSelected);
             var report = Report.create(partitioned, 0);
             return new Annotations.DatasetModel(id, name, new Annotations.SimulationSettings(simParams.target, targetElement, false, simParams.nearCriticalMax / 60.0), schedule, partitioned,
                 timeline, cache, report, network, withGanttRows(gantt, views, partitioned), views, new Annotations.ActivityFindState(false, false, FSharpValueOption<Annotations.ActivityToFind>.ValueNone));
@@ -122,7 +122,7 @@ namespace Da
 
         /// <summary>The network state with another near-critical maximum, the threshold kept within it. Names the WPF control.</summary>
         internal static Annotations.NetworkViewState withNearCriticalMax(Annotations.NetworkViewState n, int max) =>
-            new Annotations.NetworkViewState(n.bsi, n.bsj, n.bsk, n.bsl, Math.Min(n.bsm, max), max, n.bso, n.bsp, n.bsq, n.bsr);
+            new Annotations.NetworkViewState(n.isLegendPaneExpanded, n.colorsMode, n.labelsMode, n.showNearCritical, Math.Min(n.nearCriticalThreshold, max), max, n.annotations, n.control, n.chainIdLabels, n.chainIdAndNameLabels);
 
         /// <summary>
         /// DatasetInitialized: the DatasetModel of the analysed dataset (new network and Gantt controls, the Gantt's time
@@ -136,10 +136,10 @@ namespace Da
             var roots = partitioned.cad.periodRoots.rawArrayUnsafe;
             var dataset = newDatasetModel(initialized.item2, initialized.item3, initialized.item4, partitioned, newNetworkViewState(partitioned), new Annotations.GanttViewState(
                 new Controls.GanttControl { CurrentInstantBounds = new Controls.InstantBounds(roots[0].startInstant, roots[roots.Length - 1].finishInstant) }, null, false, false));
-            TimelineModule.sortRevisions(model.timelineListBox, dataset.bun.btt, partitioned.cad);
+            TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, partitioned.cad);
             var first = partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[0].ark.rawArrayUnsafe[0];
             return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(dataset),
-                model.timelineListBox, model.reportTableOfContentsListBox, model.screen, partitioned.bzy.bzr.bzk.bzh.Any(IsNetworksStructure.Instance.Invoke), model.openProjectModel,
+                model.timelineListBox, model.reportTableOfContentsListBox, model.screen, partitioned.bzy.bzr.structureAnalyzed.bzh.Any(IsNetworksStructure.Instance.Invoke), model.openProjectModel,
                 model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
                 Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(
                     fy.avk.Invoke(new TimelineNodePtr(partitioned.cad, first.arf, first.startInstant))))));
@@ -154,12 +154,12 @@ namespace Da
         internal static Tuple<Model, Cmd> applyReanalysis(Model model, Annotations.DatasetModel dataset, DelayCalculation.PartitionedDataset partitioned)
         {
             var simParams = partitioned.bzy.bzv;
-            TimelineModule.sortRevisions(model.timelineListBox, dataset.bun.btt, partitioned.cad);
+            TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, partitioned.cad);
             var selected = getCorrespondingNodeInNewTimeline(dataset, partitioned);
-            var settings = new Annotations.SimulationSettings(simParams.target, dataset.buk.bue, false, simParams.nearCriticalMax / 60.0);
-            var network = dataset.buq == null ? null : withNearCriticalMax(dataset.buq, simParams.nearCriticalMax);
-            var timeline = new Annotations.TimelineState(selected, dataset.bun.btr, dataset.bun.bts, dataset.bun.btt, dataset.bun.btu);
-            var updated = new Annotations.DatasetModel(dataset.bui, dataset.buj, settings, dataset.bul, partitioned, timeline, dataset.buo, Report.create(partitioned, dataset.bup.bxi), network, dataset.bur, dataset.bus, dataset.but);
+            var settings = new Annotations.SimulationSettings(simParams.target, dataset.simulationSettings.targetElement, false, simParams.nearCriticalMax / 60.0);
+            var network = dataset.network == null ? null : withNearCriticalMax(dataset.network, simParams.nearCriticalMax);
+            var timeline = new Annotations.TimelineState(selected, dataset.timeline.renderedInstant, dataset.timeline.renderedTargetFinish, dataset.timeline.revisionSortKeys, dataset.timeline.selectedNodeDetails);
+            var updated = new Annotations.DatasetModel(dataset.id, dataset.name, settings, dataset.schedule, partitioned, timeline, dataset.cache, Report.create(partitioned, dataset.report.currentSectionIndex), network, dataset.gantt, dataset.elementViews, dataset.find);
             return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated),
                 model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,
                 model.cancellationSessionManager, model.calculationProgressVM),

@@ -143,26 +143,26 @@ namespace Da
                 var node = treeNodesLookup.rawArrayUnsafe[0 + i * 1];
                 var vdr = vd;
                 int cf;
-                switch (node.cvr.Tag)
+                switch (node.type.Tag)
                 {
                     case 0:
                         // A single activity gets exactly the colour the function gives for its id.
-                        var activityId = ((NodeType.Activity)node.cvr).item;
+                        var activityId = ((NodeType.Activity)node.type).item;
                         var color = colorSetIdLookup.Invoke(activityId);
                         activityViews.GetActivityView(FSharpValueOption<int>.NewValueSome(activityId)).Color = color;
                         cf = rendering.RegisterColor(color);
                         break;
 
                     case 1:
-                        var cl = ((NodeType.SimpleChain)node.cvr).item;
+                        var cl = ((NodeType.SimpleChain)node.type).item;
                         var vdr2 = vdr;
                         // Every activity folded into the chain gets its own colour in the activity
                         // views, even though the vertex shows only a combined colour set.
                         for (var i2 = 0; i2 < cl.Length; ++i2)
                         {
                             var link = cl[i2];
-                            activityViews.GetActivityView(FSharpValueOption<int>.NewValueSome(link.cvk)).Color =
-                                colorSetIdLookup.Invoke(link.cvk);
+                            activityViews.GetActivityView(FSharpValueOption<int>.NewValueSome(link.activityId)).Color =
+                                colorSetIdLookup.Invoke(link.activityId);
                         }
 
                         vdr = vdr2;
@@ -170,8 +170,8 @@ namespace Da
                         // The vertex colour depends only on the first and last links and possibly
                         // one colour from the links after the first. A chain is assumed non-empty:
                         // with zero links cl[0] throws.
-                        var firstColor = colorSetIdLookup.Invoke(cl[0].cvk);
-                        var lastColor = colorSetIdLookup.Invoke(cl[cl.Length - 0 - 1].cvk);
+                        var firstColor = colorSetIdLookup.Invoke(cl[0].activityId);
+                        var lastColor = colorSetIdLookup.Invoke(cl[cl.Length - 0 - 1].activityId);
 
                         // F# structural equality decides whether the ends differ. For example,
                         // colours A then B give a two-colour set (A, B).
@@ -216,7 +216,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Picks the colour function from the tag of networkState.bsj and hands it to asl. Tag 1
+        /// Picks the colour function from the tag of networkState.colorsMode and hands it to asl. Tag 1
         /// builds it from activity WBS nodes and the WBS node view, 2 from activities, calendar
         /// versions and the calendar view, and 3 from activity constraints. Tags 4 and 5 build it
         /// from the schedule instant, the time colourer, activities and the forward-pass remaining
@@ -232,16 +232,16 @@ namespace Da
         {
             // The schedule instant is read here for every mode, but only the timing modes, tags 4
             // and 5, pass it on.
-            DateTime instant = unifiedSchedule.dan;
-            var rendering = visualStructure.cuj;
-            var treeNodesLookup = visualStructure.cui.cwj;
-            var activityViews = views.btj;
+            DateTime instant = unifiedSchedule.baseDate;
+            var rendering = visualStructure.renderInputs;
+            var treeNodesLookup = visualStructure.tree.nodes;
+            var activityViews = views.activityViews;
 
-            switch (networkState.bsj.Tag)
+            switch (networkState.colorsMode.Tag)
             {
                 case 1:
                     var inputActivityWbsNodes = inputsOutputs.inputs.activityWbsNodes;
-                    var wbsNodeView = views.btn;
+                    var wbsNodeView = views.wbsNodeViews;
                     Program.asl(
                         rendering,
                         treeNodesLookup,
@@ -254,7 +254,7 @@ namespace Da
                 case 2:
                     var inputActivities = inputsOutputs.inputs.activities;
                     var inputCalendarVersions = inputsOutputs.inputs.calendarVersions;
-                    var calendarView = views.btk;
+                    var calendarView = views.calendarViews;
                     Program.asl(
                         rendering,
                         treeNodesLookup,
@@ -272,7 +272,7 @@ namespace Da
                     return;
 
                 case 4:
-                    var timeColorer = views.btp;
+                    var timeColorer = views.timeColorer;
                     // The timing modes read forward-pass outputs from the cache, not only inputs,
                     // so the cache must already hold calculated outputs.
                     var forwardActStarts = inputsOutputs.outputs.forwardPass.actRemEarlyStarts;
@@ -285,7 +285,7 @@ namespace Da
                     return;
 
                 case 5:
-                    var timeColorer2 = views.btp;
+                    var timeColorer2 = views.timeColorer;
                     var forwardActFins = inputsOutputs.outputs.forwardPass.actRemEarlyFinishes;
                     var inputActs2 = inputsOutputs.inputs.activities;
                     Program.asl(
@@ -306,7 +306,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Sets the label of every vertex from the label mode in networkState.bsk. Tag 1 gives
+        /// Sets the label of every vertex from the label mode in networkState.labelsMode. Tag 1 gives
         /// short ids and tag 2 gives id-and-name text; any other tag clears labels. Like asl, it
         /// pairs vertex i with tree node i. Chain labels are memoised in two dictionaries held in
         /// the network state, one per mode, so repeated redraws reuse text instead of formatting it
@@ -318,16 +318,16 @@ namespace Da
             VisualStructure visualStructure,
             CachedScheduleInputsAndOutputs inputsOutputs)
         {
-            var rendering = visualStructure.cuj;
-            var treeNodesLookup = visualStructure.cui.cwj;
+            var rendering = visualStructure.renderInputs;
+            var treeNodesLookup = visualStructure.tree.nodes;
             var vertexData = rendering.VertexData;
-            var networkLabelsMode = networkState.bsk;
-            var schedule = unifiedSchedule.dao;
-            var activityIds = schedule.daj;
-            var activityNames = schedule.dal;
+            var networkLabelsMode = networkState.labelsMode;
+            var schedule = unifiedSchedule.names;
+            var activityIds = schedule.activityCodes;
+            var activityNames = schedule.activityNames;
             var inputActivityNames = inputsOutputs.inputs.activityNames;
-            var networkCompoundLabelsLookup = networkState.bsq;
-            var networkCompoundLabelsLookup2 = networkState.bsr;
+            var networkCompoundLabelsLookup = networkState.chainIdLabels;
+            var networkCompoundLabelsLookup2 = networkState.chainIdAndNameLabels;
 
             for (var i = 0; i < vertexData.Length; ++i)
             {
@@ -336,11 +336,11 @@ namespace Da
                 var vdr = vd;
 
                 string st;
-                switch (node.cvr.Tag)
+                switch (node.type.Tag)
                 {
                     case 0: // condensable task
 
-                        var activityId = ((NodeType.Activity)node.cvr).item;
+                        var activityId = ((NodeType.Activity)node.type).item;
                         // For a single activity mode 1 gives the activity id and mode 2 "id: name"
                         // (the name at the checked-out point); other modes leave the label empty.
                         switch (networkLabelsMode.Tag)
@@ -363,11 +363,11 @@ namespace Da
                     case 1: // condensable chain
                             // get first and last activity ids
 
-                        var cl = ((NodeType.SimpleChain)node.cvr).item;
+                        var cl = ((NodeType.SimpleChain)node.type).item;
                         // The last-link index expression is just Length - 1; a chain with no links
                         // throws here.
-                        var firstActId = cl[0].cvk;
-                        var lastActId = cl[cl.Length - 0 - 1].cvk;
+                        var firstActId = cl[0].activityId;
+                        var lastActId = cl[cl.Length - 0 - 1].activityId;
                         switch (networkLabelsMode.Tag)
                         {
                             case 1:
@@ -760,7 +760,7 @@ namespace Da
                     // through its aph index. It is then matched against the new dataset's events
                     // for the same period.
                     var simulationEvent =
-                        prevDatasetModel.bum.bzy.bzw.rawArrayUnsafe[periodId].events.rawArrayUnsafe[
+                        prevDatasetModel.partitioned.bzy.bzw.rawArrayUnsafe[periodId].events.rawArrayUnsafe[
                                 item4.aqw.aph]
                             .cqt;
                     switch (simulationEvent.Tag)
@@ -833,11 +833,11 @@ namespace Da
             DatasetModel prevDatasetModel,
             PartitionedDataset nextPartitionedDataset)
         {
-            return prevDatasetModel.bun.btq.Tag != 0
+            return prevDatasetModel.timeline.selectedNode.Tag != 0
                 ? Program.asp(
                     prevDatasetModel,
                     nextPartitionedDataset,
-                    prevDatasetModel.bun.btq,
+                    prevDatasetModel.timeline.selectedNode,
                     null)
                 : FSharpValueOption<TimelineNodePtr>.ValueNone;
         }
@@ -846,7 +846,7 @@ namespace Da
         /// Chooses the timeline node to show for an instant, which is later passed through
         /// bubbleUpCollapsed. It keeps the current selection when that node contains the instant
         /// (exclusive bounds), so moving within one node does not jump elsewhere. Otherwise, an
-        /// instant equal to the first entry's dau selects the first node of period 0's ark array.
+        /// instant equal to the first entry's dataDate selects the first node of period 0's ark array.
         /// Failing that, it takes the last revised-event node at the instant, then the progress
         /// node.
         /// </summary>
@@ -854,7 +854,7 @@ namespace Da
             DatasetModel datasetModel,
             int instant)
         {
-            var timelineNodePtr = datasetModel.bun.btq;
+            var timelineNodePtr = datasetModel.timeline.selectedNode;
             FSharpValueOption<TimelineNode> valueOption;
             // A tag of 1 is the ValueSome case here, the same test written as != 0 elsewhere.
             if (timelineNodePtr.Tag ==
@@ -876,7 +876,7 @@ namespace Da
                 valueOption = FSharpValueOption<TimelineNode>.ValueNone;
             }
 
-            var unifiedTimeline = datasetModel.bum.cad;
+            var unifiedTimeline = datasetModel.partitioned.cad;
             var timeline = unifiedTimeline;
             TimelineNode timelineNode;
             if (valueOption.Tag != 0)
@@ -884,7 +884,7 @@ namespace Da
                 timelineNode = valueOption.Item;
             }
             else if (instant ==
-                     datasetModel.bum.cac.bza.rawArrayUnsafe[0].dau)
+                     datasetModel.partitioned.cac.bza.rawArrayUnsafe[0].dataDate)
             {
                 timelineNode = unifiedTimeline.timelineEventNodesByPeriod.rawArrayUnsafe[0]
                     .ark.rawArrayUnsafe[0];

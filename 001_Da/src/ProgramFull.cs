@@ -6,18 +6,18 @@ namespace Da {
     internal sealed partial class fv : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
         int clampedMinutes;
-        int minutes = (int)Math.Ceiling(dataset.buk.buh * 60.0);
+        int minutes = (int)Math.Ceiling(dataset.simulationSettings.nearCriticalHours * 60.0);
 
         clampedMinutes = 0 < minutes ? minutes : 0;
 
         int durationMinutes = clampedMinutes;
-        System.Guid datasetId = dataset.bui;
-        string datasetName = dataset.buj;
-        Annotations.SimulationSettings simulationSettings = dataset.buk;
-        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(simulationSettings.bud, simulationSettings.bue, false,
-          durationMinutes / 60.0), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+        System.Guid datasetId = dataset.id;
+        string datasetName = dataset.name;
+        Annotations.SimulationSettings simulationSettings = dataset.simulationSettings;
+        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(simulationSettings.target, simulationSettings.targetElement, false,
+          durationMinutes / 60.0), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
 
-        if (durationMinutes == dataset.bum.bzy.bzv.nearCriticalMax) {
+        if (durationMinutes == dataset.partitioned.bzy.bzv.nearCriticalMax) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
             new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,
             model.cancellationSessionManager, model.calculationProgressVM), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
@@ -44,11 +44,11 @@ namespace Da {
         Program.PaneStates paneStates = model.paneStates;
         Da.Shared.GanttColumn[] ganttColumns = model.ganttColumns;
         Program.ProcessingDisplay processingDisplay = model.processingDisplay;
-        System.Guid datasetId = dataset.bui;
-        string datasetName = dataset.buj;
-        Annotations.SimulationSettings simulationSettings = dataset.buk;
-        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(simulationSettings.bud, simulationSettings.bue, simulationSettings.bug,
-          0.0), dataset.bul, dataset.bum, dataset.bun, dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+        System.Guid datasetId = dataset.id;
+        string datasetName = dataset.name;
+        Annotations.SimulationSettings simulationSettings = dataset.simulationSettings;
+        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(simulationSettings.target, simulationSettings.targetElement, simulationSettings.isEditingNearCritical,
+          0.0), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
 
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
           new Program.Model(name, paneStates, ganttColumns, processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
@@ -122,7 +122,7 @@ namespace Da {
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
         Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.bun.btq;
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.timeline.selectedNode;
 
         if (!fSharpValueOption.IsSome) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
@@ -142,7 +142,7 @@ namespace Da {
         this.dataset = dataset;
       }
       public override Microsoft.FSharp.Core.FSharpValueOption<int> Invoke(TimelineNodePtr nodePtr) {
-        return UtilFs.General.__neced109b72586d28fcac4bd5<int, int>(dataset.buq.bso.bsh, nodePtr.arq);
+        return UtilFs.General.__neced109b72586d28fcac4bd5<int, int>(dataset.network.annotations.pageIndexByNode, nodePtr.arq);
       }
     }
 
@@ -157,21 +157,21 @@ namespace Da {
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
         int currentPageIndex = UtilFs.ValueOption.getOrElse<int>(0, Microsoft.FSharp.Core.ValueOption.Bind<TimelineNodePtr, int>(
-          new Program.gc(dataset), dataset.bun.btq));
+          new Program.gc(dataset), dataset.timeline.selectedNode));
 
-        Annotations.AnnotationState annotationState = dataset.buq.bso;
-        Annotations.AnnotationState annotationState2 = new Annotations.AnnotationState(annotationState.bsd, annotationState.bse, annotationPages, currentPageIndex, annotationState.bsh);
-        System.Guid datasetId = dataset.bui;
-        string datasetName = dataset.buj;
-        Annotations.SimulationSettings simulationSettings = dataset.buk;
-        Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
-        DelayCalculation.PartitionedDataset partitioned = dataset.bum;
-        Annotations.TimelineState timelineState = dataset.bun;
-        DelayCalculation.ScheduleInputsOutputsCache scheduleCache = dataset.buo;
-        Report.ReportData reportData = dataset.bup;
-        Annotations.NetworkViewState netViewState = dataset.buq;
+        Annotations.AnnotationState annotationState = dataset.network.annotations;
+        Annotations.AnnotationState annotationState2 = new Annotations.AnnotationState(annotationState.showAnnotations, annotationState.unusedFlag, annotationPages, currentPageIndex, annotationState.pageIndexByNode);
+        System.Guid datasetId = dataset.id;
+        string datasetName = dataset.name;
+        Annotations.SimulationSettings simulationSettings = dataset.simulationSettings;
+        Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
+        DelayCalculation.PartitionedDataset partitioned = dataset.partitioned;
+        Annotations.TimelineState timelineState = dataset.timeline;
+        DelayCalculation.ScheduleInputsOutputsCache scheduleCache = dataset.cache;
+        Report.ReportData reportData = dataset.report;
+        Annotations.NetworkViewState netViewState = dataset.network;
         Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, simulationSettings, schedule, partitioned, timelineState, scheduleCache, reportData,
-          new Annotations.NetworkViewState(netViewState.bsi, netViewState.bsj, netViewState.bsk, netViewState.bsl, netViewState.bsm, netViewState.bsn, annotationState2, netViewState.bsp, netViewState.bsq, netViewState.bsr), dataset.bur, dataset.bus, dataset.but);
+          new Annotations.NetworkViewState(netViewState.isLegendPaneExpanded, netViewState.colorsMode, netViewState.labelsMode, netViewState.showNearCritical, netViewState.nearCriticalThreshold, netViewState.nearCriticalMax, annotationState2, netViewState.control, netViewState.chainIdLabels, netViewState.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
 
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
           new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled,
@@ -187,8 +187,8 @@ namespace Da {
         this.model = model;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.bun.btq;
-        if (!fSharpValueOption.IsSome || dataset.buq.bso.bsf.Length == 0) {
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.timeline.selectedNode;
+        if (!fSharpValueOption.IsSome || dataset.network.annotations.pages.Length == 0) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
             model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
         }
@@ -205,9 +205,9 @@ namespace Da {
         this.model = model;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.bun.btq;
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.timeline.selectedNode;
 
-        if (!fSharpValueOption.IsSome || dataset.buq.bso.bsf.Length == 0) {
+        if (!fSharpValueOption.IsSome || dataset.network.annotations.pages.Length == 0) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
             model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
         }
@@ -228,7 +228,7 @@ namespace Da {
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
         Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
         if (model.isNetworkScreenEnabled) {
-          Da.Shared.ElementHandle elmHandle = dataset.bus.btj.GetActivityElementHandle(actId);
+          Da.Shared.ElementHandle elmHandle = dataset.elementViews.activityViews.GetActivityElementHandle(actId);
 
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
             new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, model.dataset, model.timelineListBox, model.reportTableOfContentsListBox, Da.Shared.Screen.Network, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager,
@@ -252,8 +252,8 @@ namespace Da {
         this.currentWbsNode = currentWbsNode;
       }
       public override bool Invoke(Annotations.ActivityOrWbsNode wbsNodeOrAct) {
-        if (wbsNodeOrAct.bsu != int.MinValue && wbsNodeOrAct.bsu == actId) {
-          return wbsNodeOrAct.bst == currentWbsNode;
+        if (wbsNodeOrAct.activityId != int.MinValue && wbsNodeOrAct.activityId == actId) {
+          return wbsNodeOrAct.wbsNodeId == currentWbsNode;
         } else {
           return false;
         }
@@ -268,8 +268,8 @@ namespace Da {
         this.actId = actId;
       }
       public override bool Invoke(Annotations.ActivityOrWbsNode wbsNodeOrAct) {
-        if (wbsNodeOrAct.bsu != int.MinValue) {
-          return wbsNodeOrAct.bsu == actId;
+        if (wbsNodeOrAct.activityId != int.MinValue) {
+          return wbsNodeOrAct.activityId == actId;
         } else {
           return false;
         }
@@ -292,7 +292,7 @@ namespace Da {
         if (this.barId.IsSome) {
           System.Int32 id = this.barId.Value;
 
-          this.dataset.bur.bsx.FocusOnBar(id, this.behavior);
+          this.dataset.gantt.control.FocusOnBar(id, this.behavior);
         }
       }
     }
@@ -311,7 +311,7 @@ namespace Da {
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
         Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
         bool shouldRefreshMarker;
-        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.bun.btq;
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.timeline.selectedNode;
         TimelineNodePtr nodePtr;
 
         bool refreshForFocus;
@@ -332,7 +332,7 @@ namespace Da {
           shouldRefreshMarker = false;
         }
 
-        Da.Shared.ElementHandle elmHandle = dataset.bus.btj.GetActivityElementHandle(actId);
+        Da.Shared.ElementHandle elmHandle = dataset.elementViews.activityViews.GetActivityElementHandle(actId);
 
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
           Microsoft.FSharp.Core.Unit>>>(
@@ -357,17 +357,17 @@ namespace Da {
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
         Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        TimelineModule.RevisionSortKeys revisionSortKeys = TimelineModule.updateRevisionKey(this.kind, this.keyNum, this.key, dataset.bun.btt);
-        System.Guid datasetId = dataset.bui;
-        string datasetName = dataset.buj;
-        Annotations.SimulationSettings simulationSettings = dataset.buk;
-        Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bul;
-        DelayCalculation.PartitionedDataset partitioned = dataset.bum;
-        Annotations.TimelineState timelineState = dataset.bun;
-        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, simulationSettings, schedule, partitioned, new Annotations.TimelineState(timelineState.btq, timelineState.btr, timelineState.bts,
-          revisionSortKeys, timelineState.btu), dataset.buo, dataset.bup, dataset.buq, dataset.bur, dataset.bus, dataset.but);
+        TimelineModule.RevisionSortKeys revisionSortKeys = TimelineModule.updateRevisionKey(this.kind, this.keyNum, this.key, dataset.timeline.revisionSortKeys);
+        System.Guid datasetId = dataset.id;
+        string datasetName = dataset.name;
+        Annotations.SimulationSettings simulationSettings = dataset.simulationSettings;
+        Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
+        DelayCalculation.PartitionedDataset partitioned = dataset.partitioned;
+        Annotations.TimelineState timelineState = dataset.timeline;
+        Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, simulationSettings, schedule, partitioned, new Annotations.TimelineState(timelineState.selectedNode, timelineState.renderedInstant, timelineState.renderedTargetFinish,
+          revisionSortKeys, timelineState.selectedNodeDetails), dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
 
-        TimelineModule.sortRevisionKind(model.timelineListBox, kind, revisionSortKeys, dataset.bum.cad);
+        TimelineModule.sortRevisionKind(model.timelineListBox, kind, revisionSortKeys, dataset.partitioned.cad);
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
           new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled,
           model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);

@@ -122,7 +122,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Colours a chain link by passing its cvk value to the lookup supplied at construction.
+        /// Colours a chain link by passing its activityId value to the lookup supplied at construction.
         /// Any rule for choosing a colour lives in that lookup.
         /// </summary>
         internal sealed class ChainLinkColor : FSharpFunc<ChainLink, Color>
@@ -136,7 +136,7 @@ namespace Da
 
             public override Color Invoke(ChainLink chainLink)
             {
-                return colorSetIdLookup.Invoke(chainLink.cvk);
+                return colorSetIdLookup.Invoke(chainLink.activityId);
             }
         }
 
@@ -159,7 +159,7 @@ namespace Da
 
         /// <summary>
         /// Two-step lookup that colours an activity by its work breakdown node. The activity index
-        /// selects a node id, and that id selects the node view whose cxf.color is returned.
+        /// selects a node id, and that id selects the node view whose viewModel.color is returned.
         /// </summary>
         internal sealed class WbsNodeColor : FSharpFunc<int, Color>
         {
@@ -180,13 +180,13 @@ namespace Da
                 // Example: for actId 3 with wbsNodeIds[3] equal to 7, the next line reads
                 // wbsNodeViews[7]. The node id must therefore be a valid index into wbsNodeViews.
                 int wbsNodeId = wbsNodeIds.rawArrayUnsafe[actId];
-                return wbsNodeViews.rawArrayUnsafe[wbsNodeId].cxf.color;
+                return wbsNodeViews.rawArrayUnsafe[wbsNodeId].viewModel.color;
             }
         }
 
         /// <summary>
         /// Three-step lookup that colours an activity by its calendar. The activity's calendarId
-        /// selects a calendar version, that version's cyx selects a view, and the view's dbo is
+        /// selects a calendar version, that version's viewId selects a view, and the view's color is
         /// returned.
         /// </summary>
         internal sealed class CalendarColor : FSharpFunc<int, Color>
@@ -209,10 +209,10 @@ namespace Da
             public override Color Invoke(int actId)
             {
                 // Every activity must carry a calendarId that is in range for calendarVersions,
-                // and each version's cyx must be in range for calendarVersionViews.
+                // and each version's viewId must be in range for calendarVersionViews.
                 int calId = activities.rawArrayUnsafe[actId].calendarId;
-                int viewId = calendarVersions.rawArrayUnsafe[calId].cyx;
-                return calendarVersionViews.rawArrayUnsafe[viewId].dbo;
+                int viewId = calendarVersions.rawArrayUnsafe[calId].viewId;
+                return calendarVersionViews.rawArrayUnsafe[viewId].color;
             }
         }
 

@@ -118,24 +118,24 @@ namespace Da
         }
 
         /// <summary>
-        /// The report of a dataset (DatasetModel.bup): bxi the index of the section shown, bxj the sections in
+        /// The report of a dataset (DatasetModel.report): currentSectionIndex the index of the section shown, sections the sections in
         /// table-of-contents order, normalizedSectionHandleOfHandle, which maps each handle the report view
-        /// may send for a section (an entry or sub-entry of the table of contents) to the index in bxj of the
-        /// section it belongs to, and sectionFigures what each section of bxj shows. Structural equality.
+        /// may send for a section (an entry or sub-entry of the table of contents) to the index in sections of the
+        /// section it belongs to, and sectionFigures what each section of sections shows. Structural equality.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class ReportData : IEquatable<ReportData>, IStructuralEquatable
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public int bxi { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<LoadedReportSection> bxj { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public int currentSectionIndex { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<LoadedReportSection> sections { get; }
             [CompilationMapping(SourceConstructFlags.Field, 2)] public Dictionary<int, int> normalizedSectionHandleOfHandle { get; }
             [CompilationMapping(SourceConstructFlags.Field, 3)] public TypedIndexArray<SectionFigures> sectionFigures { get; }
 
-            public ReportData(int bxi, TypedIndexArray<LoadedReportSection> bxj, Dictionary<int, int> normalizedSectionHandleOfHandle, TypedIndexArray<SectionFigures> sectionFigures)
+            public ReportData(int currentSectionIndex, TypedIndexArray<LoadedReportSection> sections, Dictionary<int, int> normalizedSectionHandleOfHandle, TypedIndexArray<SectionFigures> sectionFigures)
             {
-                this.bxi = bxi;
-                this.bxj = bxj;
+                this.currentSectionIndex = currentSectionIndex;
+                this.sections = sections;
                 this.normalizedSectionHandleOfHandle = normalizedSectionHandleOfHandle;
                 this.sectionFigures = sectionFigures;
             }
@@ -144,15 +144,15 @@ namespace Da
             {
                 int h = Types.combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.sectionFigures));
                 h = Types.combineHash(h, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle));
-                h = Types.combineHash(h, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.bxj));
-                return Types.combineHash(h, this.bxi);
+                h = Types.combineHash(h, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.sections));
+                return Types.combineHash(h, this.currentSectionIndex);
             }
 
             public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) =>
-                obj is ReportData that && this.bxi == that.bxi
-                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.bxj, that.bxj)
+                obj is ReportData that && this.currentSectionIndex == that.currentSectionIndex
+                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.sections, that.sections)
                 && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.normalizedSectionHandleOfHandle, that.normalizedSectionHandleOfHandle)
                 && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.sectionFigures, that.sectionFigures);
 
@@ -170,8 +170,8 @@ namespace Da
         {
             var sims = partitioned.bzy.bzw.rawArrayUnsafe;
             var periods = partitioned.cab.bzd.rawArrayUnsafe;
-            DateTime at(int min) => Drarotro.Scheduling.Calendars.minToDateTime(partitioned.cac.byz.dan, min);
-            var rows = sims.Select((sim, p) => new PeriodRow(p + 1, at(periods[p].aoo.dau), at(periods[p].aop.dau), at(sim.initialTargetFinish), at(sim.finalTargetFinish),
+            DateTime at(int min) => Drarotro.Scheduling.Calendars.minToDateTime(partitioned.cac.byz.baseDate, min);
+            var rows = sims.Select((sim, p) => new PeriodRow(p + 1, at(periods[p].aoo.dataDate), at(periods[p].aop.dataDate), at(sim.initialTargetFinish), at(sim.finalTargetFinish),
                 sim.targetFinishAfterGo - sim.initialTargetFinish, sim.revisionImpact)).ToArray();
             var sections = new LoadedReportSection[sims.Length + 1];
             var figures = new SectionFigures[sims.Length + 1];
@@ -199,9 +199,9 @@ namespace Da
         /// </summary>
         public static ReportData goToSection(Controls.SuperListBoxController tableOfContents, ReportData report, int sectionIdx)
         {
-            if (sectionIdx < 0 || sectionIdx >= report.bxj.rawArrayUnsafe.Length) return report;
+            if (sectionIdx < 0 || sectionIdx >= report.sections.rawArrayUnsafe.Length) return report;
             tableOfContents.Select(sectionIdx, Controls.SuperListBoxSelectionOffsetMode.KeepSelectionInView);
-            return new ReportData(sectionIdx, report.bxj, report.normalizedSectionHandleOfHandle, report.sectionFigures);
+            return new ReportData(sectionIdx, report.sections, report.normalizedSectionHandleOfHandle, report.sectionFigures);
         }
     }
 }

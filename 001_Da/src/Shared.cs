@@ -186,7 +186,7 @@ namespace Da.Shared
     }
 
     /// <summary>Network vertex labels. Tags as Program.updateVertexLabels reads them: 1 activity ids,
-    /// 2 "id: name", 0 none. start() is the rank the option list (Program.labelModes) sorts by.</summary>
+    /// 2 "id: name", 0 none. rank() is the rank the option list (Program.labelModes) sorts by.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public sealed class LabelsMode : IEquatable<LabelsMode>, IStructuralEquatable, IComparable<LabelsMode>, IComparable, IStructuralComparable
@@ -204,7 +204,7 @@ namespace Da.Shared
         public bool IsActivityIds => _tag == 1;
         public bool IsActivityIdsAndNames => _tag == 2;
 
-        public int start() => _tag;
+        public int rank() => _tag;
 
         public override string ToString() => names[_tag];
         public bool Equals(LabelsMode obj) => obj != null && _tag == obj._tag;
@@ -218,7 +218,7 @@ namespace Da.Shared
     }
 
     /// <summary>Network vertex colours. Tags as Program.updateVertexColors reads them: 0 all gray,
-    /// 1 WBS node, 2 calendar, 3 constraint, 4 start date, 5 finish date. start() is the rank the
+    /// 1 WBS node, 2 calendar, 3 constraint, 4 start date, 5 finish date. rank() is the rank the
     /// option list (Program.colorModes) sorts by.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
@@ -247,7 +247,7 @@ namespace Da.Shared
         public bool IsStartDateColors => _tag == 4;
         public bool IsFinishDateColors => _tag == 5;
 
-        public int start() => _tag;
+        public int rank() => _tag;
 
         public override string ToString() => names[_tag];
         public bool Equals(ColorsMode obj) => obj != null && _tag == obj._tag;
@@ -260,7 +260,7 @@ namespace Da.Shared
         public int CompareTo(object obj, IComparer comp) => CompareTo((ColorsMode)obj);
     }
 
-    /// <summary>How many rows the timeline's events are partitioned into. start() is the rank the
+    /// <summary>How many rows the timeline's events are partitioned into. rank() is the rank the
     /// option list (Program.partitionSchemes) sorts by.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
@@ -279,7 +279,7 @@ namespace Da.Shared
         public bool IsTwoRow => _tag == 1;
         public bool IsThreeRow => _tag == 2;
 
-        public int start() => _tag;
+        public int rank() => _tag;
 
         public override string ToString() => names[_tag];
         public bool Equals(TimelinePartitionScheme obj) => obj != null && _tag == obj._tag;
@@ -552,10 +552,10 @@ namespace Da.Shared
             var rows = new List<Annotations.ActivityOrWbsNode>();
             void add(WbsTrees.WbsNodeView node)
             {
-                rows.Add(new Annotations.ActivityOrWbsNode(node.cxb, int.MinValue));
-                if (activitiesOfNode.TryGetValue(node.cxb, out var acts))
-                    foreach (int a in acts) rows.Add(new Annotations.ActivityOrWbsNode(node.cxb, a));
-                foreach (var child in node.cxh) add(child);
+                rows.Add(new Annotations.ActivityOrWbsNode(node.id, int.MinValue));
+                if (activitiesOfNode.TryGetValue(node.id, out var acts))
+                    foreach (int a in acts) rows.Add(new Annotations.ActivityOrWbsNode(node.id, a));
+                foreach (var child in node.children) add(child);
             }
             add(root);
             return new GanttRenderInputs(rows.ToArray());

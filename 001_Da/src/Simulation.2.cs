@@ -600,7 +600,7 @@ namespace Da
         }
 
         /// <summary>Replays ptr.csa's events up to ptr onto inputs (set to the diff's start), as the simulation produced them.</summary>
-        public static void playBackSimulation(Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule, TypedIndexArray<Types.ScheduleSnapshot> snapshots, TypedIndexArray<ScheduleStructure.alc> structures, SimulationPtr ptr, ScheduleInputs<Types.UnifiedCalendarVersion> inputs) =>
+        public static void playBackSimulation(Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule, TypedIndexArray<Types.ScheduleSnapshot> snapshots, TypedIndexArray<ScheduleStructure.RevisionStructure> structures, SimulationPtr ptr, ScheduleInputs<Types.UnifiedCalendarVersion> inputs) =>
             Vers.playBack(ptr, inputs);
     }
 }

@@ -1049,7 +1049,7 @@ namespace Da
             {
                 var sim = sims[p];
                 var events = sim.events.rawArrayUnsafe;
-                int d0 = sim.diff.csf.dau, d1 = sim.diff.cse.dau, firstGo = sim.firstGoEventIdx, endGo = firstGo + sim.numGoEvents;
+                int d0 = sim.diff.oldSnapshot.dataDate, d1 = sim.diff.newSnapshot.dataDate, firstGo = sim.firstGoEventIdx, endGo = firstGo + sim.numGoEvents;
                 int rootId = nodes.Count;
                 nodes.Add(null);
                 var top = new List<TimelineNode>();
@@ -1128,7 +1128,7 @@ namespace Da
         public static Simulation.SimulationPtr convertToSimPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineEventPtr ptr)
         {
             var sim = diffSims.rawArrayUnsafe[ptr.art];
-            return new Simulation.SimulationPtr(sim, ptr.eventIdx, ptr.eventIdx == 0 ? sim.diff.csf.dau : sim.events.rawArrayUnsafe[ptr.eventIdx - 1].cqs);
+            return new Simulation.SimulationPtr(sim, ptr.eventIdx, ptr.eventIdx == 0 ? sim.diff.oldSnapshot.dataDate : sim.events.rawArrayUnsafe[ptr.eventIdx - 1].cqs);
         }
 
         /// <summary>

@@ -9,20 +9,20 @@ using Da.Shared;
 
 namespace Trees
 {
-    /// <summary>One activity folded into a chain vertex; cvk is the activity.</summary>
+    /// <summary>One activity folded into a chain vertex; activityId is the activity.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ChainLink : IEquatable<ChainLink>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int cvk { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int activityId { get; }
 
-        public ChainLink(int cvk) { this.cvk = cvk; }
+        public ChainLink(int activityId) { this.activityId = activityId; }
 
-        public bool Equals(ChainLink obj) => obj != null && cvk == obj.cvk;
+        public bool Equals(ChainLink obj) => obj != null && activityId == obj.activityId;
         public override bool Equals(object obj) => Equals(obj as ChainLink);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ChainLink);
-        public override int GetHashCode() => cvk;
-        public int GetHashCode(IEqualityComparer comp) => cvk;
+        public override int GetHashCode() => activityId;
+        public int GetHashCode(IEqualityComparer comp) => activityId;
     }
 
     /// <summary>What a network vertex stands for. Tags as Program.asl and updateVertexLabels read
@@ -95,36 +95,36 @@ namespace Trees
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
-    /// <summary>A vertex of the condensed network; cvr says what it stands for.</summary>
+    /// <summary>A vertex of the condensed network; type says what it stands for.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TreeNode : IEquatable<TreeNode>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public NodeType cvr { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public NodeType type { get; }
 
-        public TreeNode(NodeType cvr) { this.cvr = cvr; }
+        public TreeNode(NodeType type) { this.type = type; }
 
-        public bool Equals(TreeNode obj) => obj != null && object.Equals(cvr, obj.cvr);
+        public bool Equals(TreeNode obj) => obj != null && object.Equals(type, obj.type);
         public override bool Equals(object obj) => Equals(obj as TreeNode);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is TreeNode o && Structural.Eq(comp, cvr, o.cvr);
-        public override int GetHashCode() => cvr?.GetHashCode() ?? 0;
-        public int GetHashCode(IEqualityComparer comp) => Structural.Hash(comp, cvr);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is TreeNode o && Structural.Eq(comp, type, o.type);
+        public override int GetHashCode() => type?.GetHashCode() ?? 0;
+        public int GetHashCode(IEqualityComparer comp) => Structural.Hash(comp, type);
     }
 
-    /// <summary>Where an activity is drawn; cwf is the id the drawing knows it by.</summary>
+    /// <summary>Where an activity is drawn; drawingId is the id the drawing knows it by.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ActivityGeometry : IEquatable<ActivityGeometry>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int cwf { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int drawingId { get; }
 
-        public ActivityGeometry(int cwf) { this.cwf = cwf; }
+        public ActivityGeometry(int drawingId) { this.drawingId = drawingId; }
 
-        public bool Equals(ActivityGeometry obj) => obj != null && cwf == obj.cwf;
+        public bool Equals(ActivityGeometry obj) => obj != null && drawingId == obj.drawingId;
         public override bool Equals(object obj) => Equals(obj as ActivityGeometry);
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as ActivityGeometry);
-        public override int GetHashCode() => cwf;
-        public int GetHashCode(IEqualityComparer comp) => cwf;
+        public override int GetHashCode() => drawingId;
+        public int GetHashCode(IEqualityComparer comp) => drawingId;
     }
 
     /// <summary>Where a relationship (edge) is drawn. Only the drawing reads it; Da keeps it by
@@ -160,20 +160,20 @@ namespace Trees
         public int GetHashCode(IEqualityComparer comp) => _tag;
     }
 
-    /// <summary>The condensed network as a tree; cwj holds its nodes, in vertex order (vertex i of
+    /// <summary>The condensed network as a tree; nodes holds its nodes, in vertex order (vertex i of
     /// the drawing is node i).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class Tree : IEquatable<Tree>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public TypedIndexArray<TreeNode> cwj { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public TypedIndexArray<TreeNode> nodes { get; }
 
-        public Tree(TypedIndexArray<TreeNode> cwj) { this.cwj = cwj; }
+        public Tree(TypedIndexArray<TreeNode> nodes) { this.nodes = nodes; }
 
-        public bool Equals(object obj, IEqualityComparer comp) => obj is Tree o && Structural.Eq(comp, cwj, o.cwj);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is Tree o && Structural.Eq(comp, nodes, o.nodes);
         public bool Equals(Tree obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
-        public int GetHashCode(IEqualityComparer comp) => Structural.Hash(comp, cwj);
+        public int GetHashCode(IEqualityComparer comp) => Structural.Hash(comp, nodes);
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 }
@@ -189,35 +189,35 @@ namespace WbsTrees
         public Color color { get; set; }
     }
 
-    /// <summary>A node of the WBS tree view: cxb id, cxc code, cxd expanded, cxf view model, cxg
-    /// depth, cxh children. Record; structural equality (the view model by reference).</summary>
+    /// <summary>A node of the WBS tree view: id id, code code, isExpanded expanded, viewModel view model, depth
+    /// depth, children children. Record; structural equality (the view model by reference).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class WbsNodeView : IEquatable<WbsNodeView>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int cxb { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public string cxc { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public bool cxd { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public WbsNodeViewModel cxf { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 4)] public int cxg { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 5)] public FSharpList<WbsNodeView> cxh { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int id { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public string code { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public bool isExpanded { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public WbsNodeViewModel viewModel { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public int depth { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 5)] public FSharpList<WbsNodeView> children { get; }
 
-        public WbsNodeView(int cxb, string cxc, bool cxd, WbsNodeViewModel cxf, int cxg, FSharpList<WbsNodeView> cxh)
+        public WbsNodeView(int id, string code, bool isExpanded, WbsNodeViewModel viewModel, int depth, FSharpList<WbsNodeView> children)
         {
-            this.cxb = cxb; this.cxc = cxc; this.cxd = cxd; this.cxf = cxf; this.cxg = cxg; this.cxh = cxh;
+            this.id = id; this.code = code; this.isExpanded = isExpanded; this.viewModel = viewModel; this.depth = depth; this.children = children;
         }
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is WbsNodeView o && cxb == o.cxb && string.Equals(cxc, o.cxc) && cxd == o.cxd && ReferenceEquals(cxf, o.cxf)
-            && cxg == o.cxg && Structural.Eq(comp, cxh, o.cxh);
+            obj is WbsNodeView o && id == o.id && string.Equals(code, o.code) && isExpanded == o.isExpanded && ReferenceEquals(viewModel, o.viewModel)
+            && depth == o.depth && Structural.Eq(comp, children, o.children);
         public bool Equals(WbsNodeView obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public int GetHashCode(IEqualityComparer comp)
         {
-            int h = combineHash(0, cxg);
-            h = combineHash(h, cxd ? 1 : 0);
-            h = combineHash(h, cxc?.GetHashCode() ?? 0);
-            return combineHash(h, cxb);
+            int h = combineHash(0, depth);
+            h = combineHash(h, isExpanded ? 1 : 0);
+            h = combineHash(h, code?.GetHashCode() ?? 0);
+            return combineHash(h, id);
         }
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
@@ -225,41 +225,41 @@ namespace WbsTrees
 
 namespace ScheduleStructure
 {
-    /// <summary>A revision's network as drawn: cui the condensed tree, cuj the drawing's inputs.</summary>
+    /// <summary>A revision's network as drawn: tree the condensed tree, renderInputs the drawing's inputs.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class VisualStructure : IEquatable<VisualStructure>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public Trees.Tree cui { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public NetworkRenderInputs cuj { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public Trees.Tree tree { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public NetworkRenderInputs renderInputs { get; }
 
-        public VisualStructure(Trees.Tree cui, NetworkRenderInputs cuj) { this.cui = cui; this.cuj = cuj; }
+        public VisualStructure(Trees.Tree tree, NetworkRenderInputs renderInputs) { this.tree = tree; this.renderInputs = renderInputs; }
 
-        public bool Equals(object obj, IEqualityComparer comp) => obj is VisualStructure o && Structural.Eq(comp, cui, o.cui) && ReferenceEquals(cuj, o.cuj);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is VisualStructure o && Structural.Eq(comp, tree, o.tree) && ReferenceEquals(renderInputs, o.renderInputs);
         public bool Equals(VisualStructure obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
-        public int GetHashCode(IEqualityComparer comp) => Structural.Hash(comp, cui);
+        public int GetHashCode(IEqualityComparer comp) => Structural.Hash(comp, tree);
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
-    /// <summary>A revision's schedule structure: cum its drawable network (ValueNone when the
-    /// network is not drawn; Program.15 ff and Program.14 IsNetworksStructure test Tag 1), cuo a
-    /// per-id map (Delaycalculation.2 afv/afw read cuo[id]): each unified activity's position in
+    /// <summary>A revision's schedule structure: visualStructure its drawable network (ValueNone when the
+    /// network is not drawn; Program.15 ff and Program.14 IsNetworksStructure test Tag 1), topologicalPositions a
+    /// per-id map (Delaycalculation.2 afv/afw read topologicalPositions[id]): each unified activity's position in
     /// the revision's topological order, the activities it lacks first (ScheduleInputs.
     /// topoSortedActivityIds sorts by it; DelayCalculation.analyzeRevisionStructure).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
-    public sealed class alc : IEquatable<alc>, IStructuralEquatable
+    public sealed class RevisionStructure : IEquatable<RevisionStructure>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public FSharpValueOption<VisualStructure> cum { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<int> cuo { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public FSharpValueOption<VisualStructure> visualStructure { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<int> topologicalPositions { get; }
 
-        public alc(FSharpValueOption<VisualStructure> cum, TypedIndexArray<int> cuo) { this.cum = cum; this.cuo = cuo; }
+        public RevisionStructure(FSharpValueOption<VisualStructure> visualStructure, TypedIndexArray<int> topologicalPositions) { this.visualStructure = visualStructure; this.topologicalPositions = topologicalPositions; }
 
-        public bool Equals(object obj, IEqualityComparer comp) => obj is alc o && Structural.Eq(comp, cum, o.cum) && Structural.Eq(comp, cuo, o.cuo);
-        public bool Equals(alc obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is RevisionStructure o && Structural.Eq(comp, visualStructure, o.visualStructure) && Structural.Eq(comp, topologicalPositions, o.topologicalPositions);
+        public bool Equals(RevisionStructure obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
-        public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, Structural.Hash(comp, cuo)), Structural.Hash(comp, cum));
+        public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, Structural.Hash(comp, topologicalPositions)), Structural.Hash(comp, visualStructure));
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 

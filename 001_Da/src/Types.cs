@@ -101,9 +101,9 @@ public static class Types
 
         public int GetHashCode(IEqualityComparer comp)
         {
-            int num = combineHash(0, _savedSimDirectory?.GetHashCode() ?? 0);
-            num = combineHash(num, _savedPsDirectory?.GetHashCode() ?? 0);
-            return combineHash(num, _connectionStrings?.GetHashCode(comp) ?? 0);
+            int h = combineHash(0, _savedSimDirectory?.GetHashCode() ?? 0);
+            h = combineHash(h, _savedPsDirectory?.GetHashCode() ?? 0);
+            return combineHash(h, _connectionStrings?.GetHashCode(comp) ?? 0);
         }
 
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -325,16 +325,16 @@ public static class Types
 
         public int GetHashCode(IEqualityComparer comp)
         {
-            int num = combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _criticalPathType));
-            num = combineHash(num, _defaultCalendarXerId.GetHashCode(comp));
-            num = combineHash(num, _mustFinishBy.GetHashCode(comp));
-            num = combineHash(num, _currentFinish.GetHashCode(comp));
-            num = combineHash(num, _plannedStart.GetHashCode());
-            num = combineHash(num, _dataDate.GetHashCode());
-            num = combineHash(num, _projectName?.GetHashCode() ?? 0);
-            num = combineHash(num, _projectId?.GetHashCode() ?? 0);
-            num = combineHash(num, _containingFile?.GetHashCode() ?? 0);
-            return combineHash(num, _xerId);
+            int h = combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _criticalPathType));
+            h = combineHash(h, _defaultCalendarXerId.GetHashCode(comp));
+            h = combineHash(h, _mustFinishBy.GetHashCode(comp));
+            h = combineHash(h, _currentFinish.GetHashCode(comp));
+            h = combineHash(h, _plannedStart.GetHashCode());
+            h = combineHash(h, _dataDate.GetHashCode());
+            h = combineHash(h, _projectName?.GetHashCode() ?? 0);
+            h = combineHash(h, _projectId?.GetHashCode() ?? 0);
+            h = combineHash(h, _containingFile?.GetHashCode() ?? 0);
+            return combineHash(h, _xerId);
         }
 
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -349,37 +349,37 @@ public static class Types
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class UnifiedCalendarVersion : IEquatable<UnifiedCalendarVersion>, IStructuralEquatable, IComparable<UnifiedCalendarVersion>, IComparable, IStructuralComparable
     {
-        internal readonly int _cyx;
-        internal readonly string _czb;
-        internal readonly int _czd;
+        internal readonly int _viewId;
+        internal readonly string _calendarName;
+        internal readonly int _versionId;
 
         /// <summary>Index of this version's CalendarView (its colour) in the dataset's calendar views.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int cyx => _cyx;
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int viewId => _viewId;
 
         /// <summary>The calendar's name; the versions of one calendar share it.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public string czb => _czb;
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public string calendarName => _calendarName;
 
         /// <summary>The version's id; the views of one calendar are listed in this order.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public int czd => _czd;
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public int versionId => _versionId;
 
-        public UnifiedCalendarVersion(int cyx, string czb, int czd)
+        public UnifiedCalendarVersion(int viewId, string calendarName, int versionId)
         {
-            _cyx = cyx;
-            _czb = czb;
-            _czd = czd;
+            _viewId = viewId;
+            _calendarName = calendarName;
+            _versionId = versionId;
         }
 
-        public override string ToString() => $"{{ cyx = {_cyx}\n  czb = {_czb}\n  czd = {_czd} }}";
+        public override string ToString() => $"{{ cyx = {_viewId}\n  czb = {_calendarName}\n  czd = {_versionId} }}";
 
         public int CompareTo(object obj, IComparer comp)
         {
             var other = (UnifiedCalendarVersion)obj;
             if (other == null)
                 return 1;
-            int c = _cyx.CompareTo(other._cyx);
+            int c = _viewId.CompareTo(other._viewId);
             if (c != 0) return c;
-            c = string.CompareOrdinal(_czb, other._czb);
-            return c != 0 ? c : _czd.CompareTo(other._czd);
+            c = string.CompareOrdinal(_calendarName, other._calendarName);
+            return c != 0 ? c : _versionId.CompareTo(other._versionId);
         }
 
         public int CompareTo(UnifiedCalendarVersion obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
@@ -387,39 +387,39 @@ public static class Types
         public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
         public bool Equals(UnifiedCalendarVersion obj) =>
-            obj != null && _cyx == obj._cyx && string.Equals(_czb, obj._czb) && _czd == obj._czd;
+            obj != null && _viewId == obj._viewId && string.Equals(_calendarName, obj._calendarName) && _versionId == obj._versionId;
 
         public override bool Equals(object obj) => obj is UnifiedCalendarVersion other && Equals(other);
 
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj);
 
         public int GetHashCode(IEqualityComparer comp) =>
-            combineHash(combineHash(combineHash(0, _czd), _czb?.GetHashCode() ?? 0), _cyx);
+            combineHash(combineHash(combineHash(0, _versionId), _calendarName?.GetHashCode() ?? 0), _viewId);
 
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
     /// <summary>
-    /// The text tables of the unified schedule (the type of UnifiedSchedule.dao), indexed by unified
+    /// The text tables of the unified schedule (the type of UnifiedSchedule.names), indexed by unified
     /// ids. Kept by reference.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class UnifiedScheduleNames
     {
-        internal readonly TypedIndexArray<string> _daj;
-        internal readonly TypedIndexArray<string> _dal;
+        internal readonly TypedIndexArray<string> _activityCodes;
+        internal readonly TypedIndexArray<string> _activityNames;
 
         /// <summary>Activity ids (codes such as "A100"), indexed by unified activity id.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public TypedIndexArray<string> daj => _daj;
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public TypedIndexArray<string> activityCodes => _activityCodes;
 
         /// <summary>Activity names, indexed by name id (ScheduleInputs.activityNames).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<string> dal => _dal;
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<string> activityNames => _activityNames;
 
-        public UnifiedScheduleNames(TypedIndexArray<string> daj, TypedIndexArray<string> dal)
+        public UnifiedScheduleNames(TypedIndexArray<string> activityCodes, TypedIndexArray<string> activityNames)
         {
-            _daj = daj;
-            _dal = dal;
+            _activityCodes = activityCodes;
+            _activityNames = activityNames;
         }
     }
 
@@ -431,31 +431,31 @@ public static class Types
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class UnifiedSchedule<TCalendar>
     {
-        internal readonly DateTime _dan;
-        internal readonly UnifiedScheduleNames _dao;
-        internal readonly TypedIndexArray<TCalendar> _dap;
-        internal readonly TypedIndexArray<UnifiedCalendarVersion> _daq;
+        internal readonly DateTime _baseDate;
+        internal readonly UnifiedScheduleNames _names;
+        internal readonly TypedIndexArray<TCalendar> _calendars;
+        internal readonly TypedIndexArray<UnifiedCalendarVersion> _calendarVersions;
 
         /// <summary>The base date: instants are minutes after it (Calendars.dateTimeToMin).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public DateTime dan => _dan;
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public DateTime baseDate => _baseDate;
 
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public UnifiedScheduleNames dao => _dao;
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public UnifiedScheduleNames names => _names;
 
         /// <summary>The calendars, indexed by calendar version id.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<TCalendar> dap => _dap;
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<TCalendar> calendars => _calendars;
 
         /// <summary>
-        /// The calendar versions, indexed like dap: a calendar (by name) has a new version in each
+        /// The calendar versions, indexed like calendars: a calendar (by name) has a new version in each
         /// revision where its working time differs from all its earlier versions.
         /// </summary>
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public TypedIndexArray<UnifiedCalendarVersion> daq => _daq;
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public TypedIndexArray<UnifiedCalendarVersion> calendarVersions => _calendarVersions;
 
-        public UnifiedSchedule(DateTime dan, UnifiedScheduleNames dao, TypedIndexArray<TCalendar> dap, TypedIndexArray<UnifiedCalendarVersion> daq)
+        public UnifiedSchedule(DateTime baseDate, UnifiedScheduleNames names, TypedIndexArray<TCalendar> calendars, TypedIndexArray<UnifiedCalendarVersion> calendarVersions)
         {
-            _dan = dan;
-            _dao = dao;
-            _dap = dap;
-            _daq = daq;
+            _baseDate = baseDate;
+            _names = names;
+            _calendars = calendars;
+            _calendarVersions = calendarVersions;
         }
     }
 
@@ -463,9 +463,9 @@ public static class Types
     /// One revision of the dataset in the unified id space. Per-activity arrays are indexed by
     /// unified activity id; int.MaxValue stands for "none". Only the fields that callers read are
     /// declared, under their short names (daw..dbb, dbe, dbk are positions no caller reads). Large
-    /// and shared: kept by reference. The load step (DatasetManagement.loadDataset) fills dar, das,
-    /// dat, dau, dav, dbc, dbf, dbg and dbj; structure analysis (DelayCalculation.analyzeStructure)
-    /// makes the snapshots the analysis uses, with dbd, dbh, dbi, dbl and dbm filled too. WBS nodes
+    /// and shared: kept by reference. The load step (DatasetManagement.loadDataset) fills id, parsedSchedule,
+    /// unifiedActivityIds, dataDate, calendarVersionIds, activityConstraints, actualStarts, actualFinishes and activitySuspendResumeDates; structure analysis (DelayCalculation.analyzeStructure)
+    /// makes the snapshots the analysis uses, with activityWbsNodes, activityNames, lags, wbsNodeExists and wbsNodeNames filled too. WBS nodes
     /// are unified by their code path, links (DelayCalculation.unifiedRelationships) by predecessor,
     /// successor and type.
     /// </summary>
@@ -473,82 +473,82 @@ public static class Types
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ScheduleSnapshot
     {
-        internal readonly int _dar;
-        internal readonly Drarotro.Schedule _das;
-        internal readonly TypedIndexArray<int> _dat;
-        internal readonly int _dau;
-        internal readonly TypedIndexArray<int> _dav;
-        internal readonly TypedIndexArray<Drarotro.ActivityConstraint> _dbc;
-        internal readonly TypedIndexArray<int> _dbd;
-        internal readonly TypedIndexArray<int> _dbf;
-        internal readonly TypedIndexArray<int> _dbg;
-        internal readonly TypedIndexArray<int> _dbh;
-        internal readonly TypedIndexArray<int> _dbi;
-        internal readonly System.Collections.Generic.Dictionary<int, (int, int)> _dbj;
-        internal readonly TypedIndexArray<bool> _dbl;
-        internal readonly TypedIndexArray<int> _dbm;
+        internal readonly int _id;
+        internal readonly Drarotro.Schedule _parsedSchedule;
+        internal readonly TypedIndexArray<int> _unifiedActivityIds;
+        internal readonly int _dataDate;
+        internal readonly TypedIndexArray<int> _calendarVersionIds;
+        internal readonly TypedIndexArray<Drarotro.ActivityConstraint> _activityConstraints;
+        internal readonly TypedIndexArray<int> _activityWbsNodes;
+        internal readonly TypedIndexArray<int> _actualStarts;
+        internal readonly TypedIndexArray<int> _actualFinishes;
+        internal readonly TypedIndexArray<int> _activityNames;
+        internal readonly TypedIndexArray<int> _lags;
+        internal readonly System.Collections.Generic.Dictionary<int, (int, int)> _activitySuspendResumeDates;
+        internal readonly TypedIndexArray<bool> _wbsNodeExists;
+        internal readonly TypedIndexArray<int> _wbsNodeNames;
 
         /// <summary>The snapshot's id: its index among the dataset's snapshots.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int dar => _dar;
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int id => _id;
 
         /// <summary>The revision as XerParser.ParseSchedule read it (its own activity and calendar ids).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public Drarotro.Schedule das => _das;
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public Drarotro.Schedule parsedSchedule => _parsedSchedule;
 
-        /// <summary>The unified id of each of das's activities (activities are unified by their code).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<int> dat => _dat;
+        /// <summary>The unified id of each of parsedSchedule's activities (activities are unified by their code).</summary>
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<int> unifiedActivityIds => _unifiedActivityIds;
 
         /// <summary>The data date, in minutes after the unified base date.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public int dau => _dau;
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public int dataDate => _dataDate;
 
-        /// <summary>The calendar version id (UnifiedSchedule.dap / daq) of each of das's calendars.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 4)] public TypedIndexArray<int> dav => _dav;
+        /// <summary>The calendar version id (UnifiedSchedule.calendars / calendarVersions) of each of parsedSchedule's calendars.</summary>
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public TypedIndexArray<int> calendarVersionIds => _calendarVersionIds;
 
         /// <summary>Each activity's constraint.</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 5)] public TypedIndexArray<Drarotro.ActivityConstraint> dbc => _dbc;
+        [CompilationMapping(SourceConstructFlags.Field, 5)] public TypedIndexArray<Drarotro.ActivityConstraint> activityConstraints => _activityConstraints;
 
         /// <summary>Each activity's WBS node (unified WBS id; ScheduleInputs.activityWbsNodes).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 6)] public TypedIndexArray<int> dbd => _dbd;
+        [CompilationMapping(SourceConstructFlags.Field, 6)] public TypedIndexArray<int> activityWbsNodes => _activityWbsNodes;
 
         /// <summary>Each activity's actual start (int.MaxValue: not started).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 7)] public TypedIndexArray<int> dbf => _dbf;
+        [CompilationMapping(SourceConstructFlags.Field, 7)] public TypedIndexArray<int> actualStarts => _actualStarts;
 
         /// <summary>Each activity's actual finish (int.MaxValue: not finished).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 8)] public TypedIndexArray<int> dbg => _dbg;
+        [CompilationMapping(SourceConstructFlags.Field, 8)] public TypedIndexArray<int> actualFinishes => _actualFinishes;
 
-        /// <summary>Each activity's name id (UnifiedSchedule.dao.dal; ScheduleInputs.activityNames).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 9)] public TypedIndexArray<int> dbh => _dbh;
+        /// <summary>Each activity's name id (UnifiedSchedule.names.activityNames; ScheduleInputs.activityNames).</summary>
+        [CompilationMapping(SourceConstructFlags.Field, 9)] public TypedIndexArray<int> activityNames => _activityNames;
 
         /// <summary>Each link's lag in minutes, by unified link id (int.MinValue: the revision lacks the link).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 10)] public TypedIndexArray<int> dbi => _dbi;
+        [CompilationMapping(SourceConstructFlags.Field, 10)] public TypedIndexArray<int> lags => _lags;
 
         /// <summary>Suspend and resume dates by activity id (ScheduleInputs.activitySuspendResumeDates).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 11)] public System.Collections.Generic.Dictionary<int, (int, int)> dbj => _dbj;
+        [CompilationMapping(SourceConstructFlags.Field, 11)] public System.Collections.Generic.Dictionary<int, (int, int)> activitySuspendResumeDates => _activitySuspendResumeDates;
 
         /// <summary>Whether each WBS node exists in this revision (ScheduleInputs.wbsNodeExists).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 12)] public TypedIndexArray<bool> dbl => _dbl;
+        [CompilationMapping(SourceConstructFlags.Field, 12)] public TypedIndexArray<bool> wbsNodeExists => _wbsNodeExists;
 
-        /// <summary>Each WBS node's id in das.WbsNodes (its name and code are there; ScheduleInputs.wbsNodeNames).</summary>
-        [CompilationMapping(SourceConstructFlags.Field, 13)] public TypedIndexArray<int> dbm => _dbm;
+        /// <summary>Each WBS node's id in parsedSchedule.WbsNodes (its name and code are there; ScheduleInputs.wbsNodeNames).</summary>
+        [CompilationMapping(SourceConstructFlags.Field, 13)] public TypedIndexArray<int> wbsNodeNames => _wbsNodeNames;
 
-        public ScheduleSnapshot(int dar, Drarotro.Schedule das, TypedIndexArray<int> dat, int dau, TypedIndexArray<int> dav,
-            TypedIndexArray<Drarotro.ActivityConstraint> dbc, TypedIndexArray<int> dbd,
-            TypedIndexArray<int> dbf, TypedIndexArray<int> dbg, TypedIndexArray<int> dbh, TypedIndexArray<int> dbi,
-            System.Collections.Generic.Dictionary<int, (int, int)> dbj, TypedIndexArray<bool> dbl, TypedIndexArray<int> dbm)
+        public ScheduleSnapshot(int id, Drarotro.Schedule parsedSchedule, TypedIndexArray<int> unifiedActivityIds, int dataDate, TypedIndexArray<int> calendarVersionIds,
+            TypedIndexArray<Drarotro.ActivityConstraint> activityConstraints, TypedIndexArray<int> activityWbsNodes,
+            TypedIndexArray<int> actualStarts, TypedIndexArray<int> actualFinishes, TypedIndexArray<int> activityNames, TypedIndexArray<int> lags,
+            System.Collections.Generic.Dictionary<int, (int, int)> activitySuspendResumeDates, TypedIndexArray<bool> wbsNodeExists, TypedIndexArray<int> wbsNodeNames)
         {
-            _dar = dar;
-            _das = das;
-            _dat = dat;
-            _dau = dau;
-            _dav = dav;
-            _dbc = dbc;
-            _dbd = dbd;
-            _dbf = dbf;
-            _dbg = dbg;
-            _dbh = dbh;
-            _dbi = dbi;
-            _dbj = dbj;
-            _dbl = dbl;
-            _dbm = dbm;
+            _id = id;
+            _parsedSchedule = parsedSchedule;
+            _unifiedActivityIds = unifiedActivityIds;
+            _dataDate = dataDate;
+            _calendarVersionIds = calendarVersionIds;
+            _activityConstraints = activityConstraints;
+            _activityWbsNodes = activityWbsNodes;
+            _actualStarts = actualStarts;
+            _actualFinishes = actualFinishes;
+            _activityNames = activityNames;
+            _lags = lags;
+            _activitySuspendResumeDates = activitySuspendResumeDates;
+            _wbsNodeExists = wbsNodeExists;
+            _wbsNodeNames = wbsNodeNames;
         }
     }
 
@@ -557,33 +557,33 @@ public static class Types
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class CalendarView : IEquatable<CalendarView>, IStructuralEquatable
     {
-        internal readonly UnifiedCalendarVersion _dbn;
-        internal readonly Da.Shared.Color _dbo;
+        internal readonly UnifiedCalendarVersion _version;
+        internal readonly Da.Shared.Color _color;
 
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public UnifiedCalendarVersion dbn => _dbn;
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public UnifiedCalendarVersion version => _version;
 
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public Da.Shared.Color dbo => _dbo;
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public Da.Shared.Color color => _color;
 
-        public CalendarView(UnifiedCalendarVersion dbn, Da.Shared.Color dbo)
+        public CalendarView(UnifiedCalendarVersion version, Da.Shared.Color color)
         {
-            _dbn = dbn;
-            _dbo = dbo;
+            _version = version;
+            _color = color;
         }
 
-        public override string ToString() => $"{{ dbn = {_dbn}\n  dbo = {_dbo} }}";
+        public override string ToString() => $"{{ dbn = {_version}\n  dbo = {_color} }}";
 
         public bool Equals(object obj, IEqualityComparer comp) =>
             obj is CalendarView other
-            && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, _dbn, other._dbn)
-            && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, _dbo, other._dbo);
+            && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, _version, other._version)
+            && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, _color, other._color);
 
         public bool Equals(CalendarView obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
 
         public override bool Equals(object obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
 
         public int GetHashCode(IEqualityComparer comp) =>
-            combineHash(combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _dbo)),
-                LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _dbn));
+            combineHash(combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _color)),
+                LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _version));
 
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
@@ -688,42 +688,42 @@ public static class Types
 
     /// <summary>
     /// A revision changed an activity's actual start (an ActualStartImproperlyChanged revision):
-    /// ana the activity id, then the actual start before and after, in minutes after the unified
+    /// activityId the activity id, then the actual start before and after, in minutes after the unified
     /// base date (int.MaxValue: none).
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ActualStartImproperlyChangedEvent : IEquatable<ActualStartImproperlyChangedEvent>, IStructuralEquatable
     {
-        internal readonly int _ana;
+        internal readonly int _activityId;
         internal readonly int _oldActualStart;
         internal readonly int _newActualStart;
 
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int ana => _ana;
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int activityId => _activityId;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)] public int oldActualStart => _oldActualStart;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)] public int newActualStart => _newActualStart;
 
-        public ActualStartImproperlyChangedEvent(int ana, int oldActualStart, int newActualStart)
+        public ActualStartImproperlyChangedEvent(int activityId, int oldActualStart, int newActualStart)
         {
-            _ana = ana;
+            _activityId = activityId;
             _oldActualStart = oldActualStart;
             _newActualStart = newActualStart;
         }
 
         public override string ToString() =>
-            $"{{ ana = {_ana}\n  oldActualStart = {_oldActualStart}\n  newActualStart = {_newActualStart} }}";
+            $"{{ ana = {_activityId}\n  oldActualStart = {_oldActualStart}\n  newActualStart = {_newActualStart} }}";
 
         public bool Equals(ActualStartImproperlyChangedEvent obj) =>
-            obj != null && _ana == obj._ana && _oldActualStart == obj._oldActualStart && _newActualStart == obj._newActualStart;
+            obj != null && _activityId == obj._activityId && _oldActualStart == obj._oldActualStart && _newActualStart == obj._newActualStart;
 
         public override bool Equals(object obj) => obj is ActualStartImproperlyChangedEvent other && Equals(other);
 
         public bool Equals(object obj, IEqualityComparer comp) => Equals(obj);
 
         public int GetHashCode(IEqualityComparer comp) =>
-            combineHash(combineHash(combineHash(0, _newActualStart), _oldActualStart), _ana);
+            combineHash(combineHash(combineHash(0, _newActualStart), _oldActualStart), _activityId);
 
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }

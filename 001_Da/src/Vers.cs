@@ -2,9 +2,9 @@
 //
 // The algorithm. The inputs come checked out at the diff's start: the older revision in the unified id space
 // (DelayCalculation.createScheduleInputs: every activity of the dataset, those the revision lacks excluded; every link of
-// every revision, those it lacks inactive), calculated, at its data date D0. The newer revision (diff.cse) has data date D1.
+// every revision, those it lacks inactive), calculated, at its data date D0. The newer revision (diff.newSnapshot) has data date D1.
 // 1. SwitchToSDAMode at D0; the go (progress) phase runs in the engine's SDA mode from D0 to D1. The newer revision's
-//    actual starts and finishes that the older one lacks (diff.csh, csi) happen at their instants; one dated before D0
+//    actual starts and finishes that the older one lacks (diff.actualStarts, actualFinishes) happen at their instants; one dated before D0
 //    (reported late) is a synthetic actual, applied at D0 with its own date. An activity in progress (started, not
 //    finished, not within its suspend/resume dates) consumes its remaining duration at the working rate of its calendar in
 //    the newer revision (the older one's when the newer lacks it), and stalls once it has none left; finishing sets it to 0.
@@ -29,7 +29,7 @@
 //    The stretches [start, finish) in which each activity consumed duration are the consumption intervals: the remaining
 //    durations at any instant follow from them, so playBackSimulation restores any point of the phase from them and the
 //    actuals alone, without replaying the steps.
-// 2. SwitchToP6Mode at D1, then the revision phase: the diff's revisions (diff.csk) in batches by SyntheticEventKind, in
+// 2. SwitchToP6Mode at D1, then the revision phase: the diff's revisions (diff.revisions) in batches by SyntheticEventKind, in
 //    tag order; each batch takes the newer revision's values for its targets (applyRevisions), is calculated, and is
 //    recorded as a ScheduleRevised event with the target finish after it.
 // Figures: the target finish at D0 (initial), at D1 before the revisions (after go), after the last batch (final; after go
@@ -58,7 +58,7 @@ namespace Da
         public static Simulation.DiffSimulation simulate<TCal>(Customization.CustomizedDiff diff, ScheduleInputs<TCal> inputs, DelayCalculation.WbsOutputs wbsOutputs, ScheduleCalculationOutputs outputs, Simulation.SimulationParameters simParams, FSharpFunc<double, Unit> reportFraction)
         {
             var run = new Run<TCal>(diff, inputs, outputs, simParams);
-            int d0 = inputs.dataDate, d1 = Math.Max(d0, diff.cse.dau);
+            int d0 = inputs.dataDate, d1 = Math.Max(d0, diff.newSnapshot.dataDate);
             run.calc();
             run.keepForecasts();
             int initialTargetFinish = run.targetFinish();
@@ -81,7 +81,7 @@ namespace Da
             run.calc();
             int targetFinishAfterGo = run.targetFinish(), targetFinish = targetFinishAfterGo;
             var batches = new List<(int, ScheduleRevisionBatch)>();
-            foreach (var batch in diff.csk.GroupBy(r => r.kind.Tag).OrderBy(g => g.Key))
+            foreach (var batch in diff.revisions.GroupBy(r => r.kind.Tag).OrderBy(g => g.Key))
             {
                 applyRevisions(inputs, diff, batch);
                 var revised = batch.Select(run.annotate).ToArray();
@@ -92,7 +92,7 @@ namespace Da
             reportFraction.Invoke(1.0);
             return new DiffSimulation(diff, new TypedIndexArray<SimulationEvent>(run.events.ToArray()), switchToSDA + 1, switchToP6 - switchToSDA - 1, batches.ToArray(),
                 run.syntheticStarts.ToArray(), run.syntheticFinishes.ToArray(), switchToSDA, switchToP6, initialTargetFinish, targetFinishAfterGo, targetFinish,
-                diff.csk.Length, targetFinish - targetFinishAfterGo, run.maxProjectFinish, run.maxActivityFloat, run.intervals.ToArray());
+                diff.revisions.Length, targetFinish - targetFinishAfterGo, run.maxProjectFinish, run.maxActivityFloat, run.intervals.ToArray());
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Da
             var diff = sim.diff;
             if (ptr.csb > sim.switchToSDAModeEventIdx)
             {
-                int d0 = diff.csf.dau, d1 = Math.Max(d0, diff.cse.dau);
+                int d0 = diff.oldSnapshot.dataDate, d1 = Math.Max(d0, diff.newSnapshot.dataDate);
                 bool inGo = ptr.csb <= sim.switchToP6ModeEventIdx;
                 int t = inGo ? Math.Clamp(ptr.csc, d0, d1) : d1;
                 var activities = inputs.activities.rawArrayUnsafe;
@@ -117,9 +117,9 @@ namespace Da
                         var a = activities[interval.activityId];
                         a.remainingDuration = Math.Max(0, a.remainingDuration - calendars[a.id].GetWorkingMinutesBetween(interval.start, Math.Min(interval.finish, t)));
                     }
-                foreach (var e in diff.csh)
+                foreach (var e in diff.actualStarts)
                     if (e.instant <= t && (activities[e.activityId].flags & 128) != 0) activities[e.activityId].actualStart = e.instant;
-                foreach (var e in diff.csi)
+                foreach (var e in diff.actualFinishes)
                     if (e.instant <= t && (activities[e.activityId].flags & 128) != 0) finish(activities[e.activityId], e.instant);
                 inputs.dataDate = t;
                 inputs.currentForwardPassMode = inGo ? ForwardPassMode.SDA : ForwardPassMode.P6;
@@ -141,8 +141,8 @@ namespace Da
         static Calendars.ProcessedCalendar[] consumptionCalendars<TCal>(Customization.CustomizedDiff diff, ScheduleInputs<TCal> inputs)
         {
             var calendars = inputs.activities.rawArrayUnsafe.Select(a => inputs.calendars.rawArrayUnsafe[a.calendarId]).ToArray();
-            foreach (var act in diff.cse.das.Activities.rawArrayUnsafe)
-                calendars[diff.cse.dat.rawArrayUnsafe[act.Id]] = inputs.calendars.rawArrayUnsafe[diff.cse.dav.rawArrayUnsafe[act.CalendarId]];
+            foreach (var act in diff.newSnapshot.parsedSchedule.Activities.rawArrayUnsafe)
+                calendars[diff.newSnapshot.unifiedActivityIds.rawArrayUnsafe[act.Id]] = inputs.calendars.rawArrayUnsafe[diff.newSnapshot.calendarVersionIds.rawArrayUnsafe[act.CalendarId]];
             return calendars;
         }
 
@@ -167,11 +167,11 @@ namespace Da
         /// </summary>
         internal static void applyRevisions<TCal>(ScheduleInputs<TCal> inputs, Customization.CustomizedDiff diff, IEnumerable<AnnotatedSyntheticEvent> revisions)
         {
-            var newer = diff.cse;
+            var newer = diff.newSnapshot;
             var activities = inputs.activities.rawArrayUnsafe;
             var acts = new Activity[activities.Length];
-            foreach (var act in newer.das.Activities.rawArrayUnsafe) acts[newer.dat.rawArrayUnsafe[act.Id]] = act;
-            var baseDate = newer.das.ProjectInfo.DataDate.AddMinutes(-newer.dau);
+            foreach (var act in newer.parsedSchedule.Activities.rawArrayUnsafe) acts[newer.unifiedActivityIds.rawArrayUnsafe[act.Id]] = act;
+            var baseDate = newer.parsedSchedule.ProjectInfo.DataDate.AddMinutes(-newer.dataDate);
             bool structure = false;
             void take(int kind, int id)
             {
@@ -185,32 +185,32 @@ namespace Da
                         else if (!included)
                             for (int k = SyntheticEventKind.Tags.CalendarReassignedKind; k <= SyntheticEventKind.Tags.ActivityNameChangedKind; k++) take(k, id);
                         break;
-                    case SyntheticEventKind.Tags.CalendarReassignedKind: a.calendarId = newer.dav.rawArrayUnsafe[act.CalendarId]; break;
+                    case SyntheticEventKind.Tags.CalendarReassignedKind: a.calendarId = newer.calendarVersionIds.rawArrayUnsafe[act.CalendarId]; break;
                     case SyntheticEventKind.Tags.ActivityTypeChangedKind: a.numericPayloadX3 = (a.numericPayloadX3 & ~7) | (int)act.ActivityType; break;
                     case SyntheticEventKind.Tags.ConstraintChangedKind:
                         inputs.activityConstraints.rawArrayUnsafe[id] = act.ActivityConstraint;
                         a.constraintPayload = Drarotro.Helpers.mapActivityConstraint(baseDate, act.ActivityConstraint);
                         break;
-                    case SyntheticEventKind.Tags.ActualStartImproperlyChangedKind: a.actualStart = newer.dbf.rawArrayUnsafe[id]; break;
+                    case SyntheticEventKind.Tags.ActualStartImproperlyChangedKind: a.actualStart = newer.actualStarts.rawArrayUnsafe[id]; break;
                     case SyntheticEventKind.Tags.ActualFinishImproperlyChangedKind:
                     case SyntheticEventKind.Tags.ForecastDurationChangedKind:
-                        if (kind == SyntheticEventKind.Tags.ActualFinishImproperlyChangedKind) a.actualFinish = newer.dbg.rawArrayUnsafe[id];
-                        a.remainingDuration = newer.dbg.rawArrayUnsafe[id] < int.MaxValue ? 0 : act.RemainingDuration;
+                        if (kind == SyntheticEventKind.Tags.ActualFinishImproperlyChangedKind) a.actualFinish = newer.actualFinishes.rawArrayUnsafe[id];
+                        a.remainingDuration = newer.actualFinishes.rawArrayUnsafe[id] < int.MaxValue ? 0 : act.RemainingDuration;
                         break;
                     case SyntheticEventKind.Tags.SuspendResumeChangedKind:
-                        bool suspended = newer.dbj.TryGetValue(id, out var dates);
+                        bool suspended = newer.activitySuspendResumeDates.TryGetValue(id, out var dates);
                         a.flags = (byte)(suspended ? a.flags | 64 : a.flags & ~64);
                         if (suspended) inputs.activitySuspendResumeDates[id] = dates;
                         else inputs.activitySuspendResumeDates.Remove(id);
                         break;
-                    case SyntheticEventKind.Tags.ActivityWbsNodeChangedKind: inputs.activityWbsNodes.rawArrayUnsafe[id] = newer.dbd.rawArrayUnsafe[id]; break;
-                    case SyntheticEventKind.Tags.ActivityNameChangedKind: inputs.activityNames.rawArrayUnsafe[id] = newer.dbh.rawArrayUnsafe[id]; break;
+                    case SyntheticEventKind.Tags.ActivityWbsNodeChangedKind: inputs.activityWbsNodes.rawArrayUnsafe[id] = newer.activityWbsNodes.rawArrayUnsafe[id]; break;
+                    case SyntheticEventKind.Tags.ActivityNameChangedKind: inputs.activityNames.rawArrayUnsafe[id] = newer.activityNames.rawArrayUnsafe[id]; break;
                 }
                 if (kind == SyntheticEventKind.Tags.StructureChangedKind && act != null) a.flags |= 128;
             }
             void relink(int link)
             {
-                int lag = newer.dbi.rawArrayUnsafe[link];
+                int lag = newer.lags.rawArrayUnsafe[link];
                 inputs.lags.rawArrayUnsafe[link] = lag == int.MinValue ? 0 : lag;
                 int bits = DelayCalculation.activeLinkBits(lag);
                 ref var pred = ref inputs.predecessorRelationships.rawArrayUnsafe[link];
@@ -232,11 +232,11 @@ namespace Da
                 else if (kind == SyntheticEventKind.Tags.LagChangedKind) relink(target);
                 else if (kind == SyntheticEventKind.Tags.CalendarEditedKind)
                 {
-                    string name = ((object)inputs.calendarVersions.rawArrayUnsafe[target] as Types.UnifiedCalendarVersion)?.czb;
-                    foreach (var act in newer.das.Activities.rawArrayUnsafe)
+                    string name = ((object)inputs.calendarVersions.rawArrayUnsafe[target] as Types.UnifiedCalendarVersion)?.calendarName;
+                    foreach (var act in newer.parsedSchedule.Activities.rawArrayUnsafe)
                     {
-                        var a = activities[newer.dat.rawArrayUnsafe[act.Id]];
-                        if (newer.dav.rawArrayUnsafe[act.CalendarId] == target && ((object)inputs.calendarVersions.rawArrayUnsafe[a.calendarId] as Types.UnifiedCalendarVersion)?.czb == name)
+                        var a = activities[newer.unifiedActivityIds.rawArrayUnsafe[act.Id]];
+                        if (newer.calendarVersionIds.rawArrayUnsafe[act.CalendarId] == target && ((object)inputs.calendarVersions.rawArrayUnsafe[a.calendarId] as Types.UnifiedCalendarVersion)?.calendarName == name)
                             a.calendarId = target;
                     }
                 }
@@ -244,9 +244,9 @@ namespace Da
             }
             if (structure)
             {
-                var position = diff.csg.cuo.rawArrayUnsafe;
+                var position = diff.newStructure.topologicalPositions.rawArrayUnsafe;
                 for (int id = 0; id < activities.Length; id++) inputs.topoSortedActivityIds[position[id]] = id;
-                inputs.structure = newer.dar;
+                inputs.structure = newer.id;
             }
             DelayCalculation.collectAlapActivities(inputs);
             computeRemainingLags(inputs);
@@ -293,8 +293,8 @@ namespace Da
                 activities = inputs.activities.rawArrayUnsafe;
                 int n = activities.Length, m = inputs.lags.rawArrayUnsafe.Length;
                 calendars = consumptionCalendars(diff, inputs);
-                foreach (var e in diff.csh) startsAt[e.activityId] = e.instant;
-                foreach (var e in diff.csi) finishesAt[e.activityId] = e.instant;
+                foreach (var e in diff.actualStarts) startsAt[e.activityId] = e.instant;
+                foreach (var e in diff.actualFinishes) finishesAt[e.activityId] = e.instant;
                 TypedIndexArray<T> array<T>(int length) => new TypedIndexArray<T>(new T[length]);
                 impulseOutput = DelayCalculation.createForwardPassOutput(d0, n, m);
                 impulseData = new Engine.ImpulseData(int.MaxValue, int.MaxValue, int.MaxValue, new Dictionary<int, int>(), array<bool>(n), array<bool>(n), array<bool>(n), array<bool>(n),
@@ -376,8 +376,8 @@ namespace Da
             internal void step(int t)
             {
                 bool due(int instant) => instant == t || (t == d0 && instant < d0);
-                var starts = diff.csh.Where(e => due(e.instant) && included(e.activityId) && activities[e.activityId].actualStart == int.MaxValue).ToArray();
-                var finishes = diff.csi.Where(e => due(e.instant) && included(e.activityId) && activities[e.activityId].actualFinish == int.MaxValue).ToArray();
+                var starts = diff.actualStarts.Where(e => due(e.instant) && included(e.activityId) && activities[e.activityId].actualStart == int.MaxValue).ToArray();
+                var finishes = diff.actualFinishes.Where(e => due(e.instant) && included(e.activityId) && activities[e.activityId].actualFinish == int.MaxValue).ToArray();
                 int targetBefore = targetFinish();
                 var forecastStartsBefore = (int[])forecastStarts.Clone();
                 var forecastFinishesBefore = (int[])forecastFinishes.Clone();
@@ -449,8 +449,8 @@ namespace Da
             {
                 int next = d1;
                 void consider(int instant) { if (instant > t && instant < next) next = instant; }
-                foreach (var e in diff.csh) if (included(e.activityId)) consider(e.instant);
-                foreach (var e in diff.csi) if (included(e.activityId)) consider(e.instant);
+                foreach (var e in diff.actualStarts) if (included(e.activityId)) consider(e.instant);
+                foreach (var e in diff.actualFinishes) if (included(e.activityId)) consider(e.instant);
                 for (int id = 0; id < activities.Length; id++)
                 {
                     var a = activities[id];

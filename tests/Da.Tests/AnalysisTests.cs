@@ -29,15 +29,15 @@ public class AnalysisTests
     {
         var diffs = Revisions.Customized().diffs.rawArrayUnsafe;
         // rev1 -> rev2: Start and Design start at 08:00 on the 4th, Build at 13:00 on the 5th; Design finishes at 12:00 on the 5th.
-        Assert.Equal(new[] { (0, 480), (1, 480), (2, 2220) }, diffs[0].csh.Select(e => (e.activityId, e.instant)));
-        Assert.Equal(new[] { (0, 480), (1, 2160) }, diffs[0].csi.Select(e => (e.activityId, e.instant)));
-        Assert.Equal(new[] { 2 }, diffs[0].csj);
+        Assert.Equal(new[] { (0, 480), (1, 480), (2, 2220) }, diffs[0].actualStarts.Select(e => (e.activityId, e.instant)));
+        Assert.Equal(new[] { (0, 480), (1, 2160) }, diffs[0].actualFinishes.Select(e => (e.activityId, e.instant)));
+        Assert.Equal(new[] { 2 }, diffs[0].activitiesInProgress);
         // Build's 21h left at rev2 is its 24h less the 3h worked since its start: no revision.
-        Assert.Empty(diffs[0].csk);
+        Assert.Empty(diffs[0].revisions);
         // rev2 -> rev3: the new link, A1030's constraint, Build's remaining 21h where a day's work leaves 13h.
-        Assert.Empty(diffs[1].csh);
+        Assert.Empty(diffs[1].actualStarts);
         Assert.Equal(new[] { (SyntheticEventKind.StructureChangedKind, 2), (SyntheticEventKind.ConstraintChangedKind, 3), (SyntheticEventKind.ForecastDurationChangedKind, 2) },
-            diffs[1].csk.Select(r => (r.kind, r.target)));
+            diffs[1].revisions.Select(r => (r.kind, r.target)));
     }
 
     [Fact]

@@ -54,7 +54,7 @@ public class AnalyzedViewTests
         return msgs.Aggregate(step.Item1, (model, msg) => Apply(app, model, msg));
     }
 
-    static ElementHandle Handle(Program.Model m, int activity) => m.D().bus.btj.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(activity));
+    static ElementHandle Handle(Program.Model m, int activity) => m.D().elementViews.activityViews.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(activity));
 
     [Fact]
     public void SelectingANodeFindsItsActivityAndGoingToAnActivityBringsItIntoView()
@@ -62,24 +62,24 @@ public class AnalyzedViewTests
         var (app, m) = Shown();
         using var _ = app;
         // Clicking the chain's vertex (0): its first activity, Start, is found there, at its vertex and its bar (row 3, under A.1).
-        var selected = Apply(app, m, Program.Msg.NewSelectNetworkNode(0)).D().but.buc.Value;
-        Assert.Equal((Handle(m, 0), 0, 3), (selected.handle, selected.bty.Value, selected.btz.Value));
+        var selected = Apply(app, m, Program.Msg.NewSelectNetworkNode(0)).D().find.activityToFind.Value;
+        Assert.Equal((Handle(m, 0), 0, 3), (selected.handle, selected.vertexId.Value, selected.barId.Value));
         // A right click asks for the activity on the Gantt screen; the project start and a missing vertex for nothing.
         Assert.Equal(Program.Msg.NewGoToGanttActivity(FSharpValueOption<int>.NewValueSome(0), ActivityFocusBehavior.ZoomToBar),
-            Program.att(m.D(), new NodeClickParameters(0, NodeClickType.RightClick), m.D().bun.btq, null).Value);
-        Assert.True(Program.att(m.D(), new NodeClickParameters(9, NodeClickType.RightClick), m.D().bun.btq, null).IsNone);
+            Program.att(m.D(), new NodeClickParameters(0, NodeClickType.RightClick), m.D().timeline.selectedNode, null).Value);
+        Assert.True(Program.att(m.D(), new NodeClickParameters(9, NodeClickType.RightClick), m.D().timeline.selectedNode, null).IsNone);
 
         // Going to Build on the Gantt: the Gantt screen, Build's bar (row 5) zoomed to, Build found.
         var gantt = Apply(app, m, Program.Msg.NewGoToGanttActivity(FSharpValueOption<int>.NewValueSome(2), ActivityFocusBehavior.ZoomToBar));
         Assert.Equal(Screen.Gantt, gantt.screen);
-        Assert.Equal((5, BarFocusBehavior.ZoomToBar), (gantt.D().bur.bsx.FocusedBar.Value, gantt.D().bur.bsx.FocusBehavior));
-        Assert.Equal(Handle(m, 2), gantt.D().but.buc.Value.handle);
+        Assert.Equal((5, BarFocusBehavior.ZoomToBar), (gantt.D().gantt.control.FocusedBar.Value, gantt.D().gantt.control.FocusBehavior));
+        Assert.Equal(Handle(m, 2), gantt.D().find.activityToFind.Value.handle);
 
         // Finding Finish with focus on the Network screen (GoToNetworkActivity's message) focuses its chain's vertex (0).
         var network = TimelineFixture.With(new Program.Model(m.title, m.paneStates, m.ganttColumns, m.processingDisplay, m.dataset, m.timelineListBox,
             m.reportTableOfContentsListBox, Screen.Network, m.isNetworkScreenEnabled, m.openProjectModel, m.isShuttingDown, m.cancellationSessionManager, m.calculationProgressVM), m.D());
         Apply(app, network, Program.Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(Handle(m, 3)), true));
-        Assert.Equal(0, m.D().buq.bsp.FocusedVertex);
+        Assert.Equal(0, m.D().network.control.FocusedVertex);
     }
 
     [Fact]
@@ -87,10 +87,10 @@ public class AnalyzedViewTests
     {
         var (app, m) = Shown("net-p/rev1.xer", "net-p/rev2.xer");
         using var _ = app;
-        Assert.Equal(new[] { "N100", "N110 ... 1 ... N130", "N160", "N140 ... 1 ... N170", "FIN" }, Program.updateNetworkAtSelection(m.D()).Value.cuj.VertexData.Select(v => v.label));
+        Assert.Equal(new[] { "N100", "N110 ... 1 ... N130", "N160", "N140 ... 1 ... N170", "FIN" }, Program.updateNetworkAtSelection(m.D()).Value.renderInputs.VertexData.Select(v => v.label));
         m = Apply(app, m, Program.Msg.NewSetIsFindActive(true, false));
-        m = Apply(app, m, Program.Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(Handle(m, Array.IndexOf(m.D().bul.dao.daj.rawArrayUnsafe, "N120"))), false));
-        Assert.Equal(1, m.D().buq.bsp.HighlightedVertex.Value);
+        m = Apply(app, m, Program.Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(Handle(m, Array.IndexOf(m.D().schedule.names.activityCodes.rawArrayUnsafe, "N120"))), false));
+        Assert.Equal(1, m.D().network.control.HighlightedVertex.Value);
     }
 
     [Fact]
@@ -117,13 +117,13 @@ public class AnalyzedViewTests
         using var _ = app;
         m = Apply(app, m, Program.Msg.NewSetLabelsMode(LabelsMode.ActivityIdsAndNames));
         m = Apply(app, m, Program.Msg.NewSetColorsMode(ColorsMode.WbsColors));
-        var network = Program.updateNetworkAtSelection(m.D()).Value.cuj;
+        var network = Program.updateNetworkAtSelection(m.D()).Value.renderInputs;
         Assert.Equal(new[] { "A1000: Start ... 2 ... A1030: Finish", "FIN: [Project Finish]" }, network.VertexData.Select(v => v.label));
-        Color phase = m.D().bus.btn.rawArrayUnsafe[1].cxf.color, project = m.D().bus.btn.rawArrayUnsafe[0].cxf.color;
+        Color phase = m.D().elementViews.wbsNodeViews.rawArrayUnsafe[1].viewModel.color, project = m.D().elementViews.wbsNodeViews.rawArrayUnsafe[0].viewModel.color;
         Assert.Equal(new[] { network.RegisterColorSet(phase, project), network.RegisterColor(Da.Helpers.Colors.gray) }, network.VertexData.Select(v => v.colorSetId));
         // The Gantt's bars at the point (rev1's data date): Design from its early start at 480 (08:00 on the 4th).
-        var gantt = m.D().bur.bsy;
-        Program.updateGanttBars(gantt, Program.checkOutAt(m.D(), m.D().bun.btq.Value));
+        var gantt = m.D().gantt.renderInputs;
+        Program.updateGanttBars(gantt, Program.checkOutAt(m.D(), m.D().timeline.selectedNode.Value));
         Assert.Equal((int.MaxValue, 480), (gantt.BarStarts[2], gantt.BarStarts[4]));
     }
 
@@ -134,10 +134,10 @@ public class AnalyzedViewTests
         using var _ = app;
         // plant-b after period 2's structure batch: the project finishes Fri 03-22 16:00; with Design (1) as the target, the
         // reanalysis shows Design's actual finish, Fri 03-08 16:00.
-        m = m.Select(null, TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 0, m.D().bum.cad).Value.arf);
-        Assert.Equal(new DateTime(2024, 3, 22, 16, 0, 0), m.D().bun.bts);
+        m = m.Select(null, TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 0, m.D().partitioned.cad).Value.arf);
+        Assert.Equal(new DateTime(2024, 3, 22, 16, 0, 0), m.D().timeline.renderedTargetFinish);
         m = Apply(app, m, Program.Msg.NewSetTargetActivityView(Handle(m, 1)));
-        Assert.Equal(new DateTime(2024, 3, 8, 16, 0, 0), m.D().bun.bts);
+        Assert.Equal(new DateTime(2024, 3, 8, 16, 0, 0), m.D().timeline.renderedTargetFinish);
     }
 
     [Fact]

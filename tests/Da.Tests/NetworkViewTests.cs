@@ -61,10 +61,10 @@ public class NetworkViewTests
     }
 
     static DatasetModel Dataset(ScheduleElementViews views, int nearCriticalMax = 120) =>
-        new(Guid.NewGuid(), "set", new SimulationSettings(Drarotro.Scheduling.Engine.BackwardPassTarget.ProjectFinish, views.btj.GetActivityElementHandle(FSharpValueOption<int>.ValueNone), false, nearCriticalMax / 60.0),
+        new(Guid.NewGuid(), "set", new SimulationSettings(Drarotro.Scheduling.Engine.BackwardPassTarget.ProjectFinish, views.activityViews.GetActivityElementHandle(FSharpValueOption<int>.ValueNone), false, nearCriticalMax / 60.0),
             schedule,
             new DelayCalculation.PartitionedDataset(new DelayCalculation.SimulatedDataset(null, null, null, null, new Simulation.SimulationParameters(Drarotro.Scheduling.Engine.BackwardPassTarget.ProjectFinish, nearCriticalMax), null, TimeSpan.Zero), null, null, null, null, null),
-            new TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, DateTime.MinValue, DateTime.MinValue, null, TimelineNodeDetailsModule.dcd),
+            new TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, DateTime.MinValue, DateTime.MinValue, null, TimelineNodeDetailsModule.noNodeSelected),
             null, null, NetworkState(ColorsMode.NoColors, LabelsMode.NoLabels), new GanttViewState(new Controls.GanttControl(), null, false, false), views,
             new ActivityFindState(false, false, FSharpValueOption<ActivityToFind>.ValueNone));
 
@@ -85,12 +85,12 @@ public class NetworkViewTests
         foreach (var (mode, labels) in expected)
         {
             var network = Network();
-            var withMode = new NetworkViewState(state.bsi, state.bsj, mode, state.bsl, state.bsm, state.bsn, state.bso, null, state.bsq, state.bsr);
+            var withMode = new NetworkViewState(state.isLegendPaneExpanded, state.colorsMode, mode, state.showNearCritical, state.nearCriticalThreshold, state.nearCriticalMax, state.annotations, null, state.chainIdLabels, state.chainIdAndNameLabels);
             // Twice: the second pass reads the memoised chain labels (shared dictionaries) and gives the same text.
             for (int pass = 0; pass < 2; pass++)
             {
                 Program.updateVertexLabels(schedule, withMode, network, InputsOutputs());
-                Assert.Equal(labels, network.cuj.VertexData.Select(v => v.label));
+                Assert.Equal(labels, network.renderInputs.VertexData.Select(v => v.label));
             }
         }
         // Chains whose end activities share names keep their own ids (A103 is named "Second" here).
@@ -98,7 +98,7 @@ public class NetworkViewTests
                 new TreeNode(NodeType.NewSimpleChain(new[] { new ChainLink(3), new ChainLink(2) })))),
             new NetworkRenderInputs(new[] { new VertexData(-1, "?"), new VertexData(-1, "?") }));
         Program.updateVertexLabels(schedule, NetworkState(ColorsMode.NoColors, LabelsMode.ActivityIdsAndNames), twins, InputsOutputs(A(0, 1, 2, 1)));
-        Assert.Equal(new[] { "A101: Second and A102: Third", "A103: Second and A102: Third" }, twins.cuj.VertexData.Select(v => v.label));
+        Assert.Equal(new[] { "A101: Second and A102: Third", "A103: Second and A102: Third" }, twins.renderInputs.VertexData.Select(v => v.label));
     }
 
     [Fact]
@@ -121,11 +121,11 @@ public class NetworkViewTests
             var network = Network();
             var views = Views();
             Program.updateVertexColors(schedule, NetworkState(mode, LabelsMode.NoLabels), views, network, InputsOutputs());
-            var r = network.cuj;
+            var r = network.renderInputs;
             Assert.Equal(sets.Select(c => c.Length == 1 ? r.RegisterColor(c[0]) : c.Length == 2 ? r.RegisterColorSet(c[0], c[1]) : r.RegisterColorSet(c[0], c[1], c[2])),
                 r.VertexData.Select(v => v.colorSetId));
             // The activity views take each activity's own colour.
-            Assert.Equal(sets[1][0], views.btj.GetActivityView(FSharpValueOption<int>.NewValueSome(0)).Color);
+            Assert.Equal(sets[1][0], views.activityViews.GetActivityView(FSharpValueOption<int>.NewValueSome(0)).Color);
         }
     }
 
@@ -135,15 +135,15 @@ public class NetworkViewTests
         using var app = new TestApp();
         var model = With(Program.init(app.Context).Item1, Dataset(Views()));
         var d1 = new Program.SetNodeExpanded(model, true, 1).Invoke(model.dataset.Item).Item1.dataset.Item;
-        var mid = d1.bus.body.cxh.Head;
-        Assert.True(mid.cxd);
-        Assert.False(d1.bus.body.cxd);
-        Assert.Same(mid, d1.bus.btn.rawArrayUnsafe[1]);
-        Assert.Same(model.dataset.Item.bus.body.cxh.Head.cxh.Head, mid.cxh.Head);
+        var mid = d1.elementViews.wbsRoot.children.Head;
+        Assert.True(mid.isExpanded);
+        Assert.False(d1.elementViews.wbsRoot.isExpanded);
+        Assert.Same(mid, d1.elementViews.wbsNodeViews.rawArrayUnsafe[1]);
+        Assert.Same(model.dataset.Item.elementViews.wbsRoot.children.Head.children.Head, mid.children.Head);
 
         var d2 = new Program.SetNodeExpanded(model, true, 2).Invoke(d1).Item1.dataset.Item;
-        Assert.True(d2.bus.body.cxh.Head.cxd && d2.bus.body.cxh.Head.cxh.Head.cxd);
-        Assert.Same(d2.bus.body.cxh.Head.cxh.Head, d2.bus.btn.rawArrayUnsafe[2]);
+        Assert.True(d2.elementViews.wbsRoot.children.Head.isExpanded && d2.elementViews.wbsRoot.children.Head.children.Head.isExpanded);
+        Assert.Same(d2.elementViews.wbsRoot.children.Head.children.Head, d2.elementViews.wbsNodeViews.rawArrayUnsafe[2]);
         // The same expansion again changes nothing.
         Assert.Same(d2, new Program.SetNodeExpanded(model, true, 2).Invoke(d2).Item1.dataset.Item);
     }
@@ -153,19 +153,19 @@ public class NetworkViewTests
     {
         using var app = new TestApp();
         var model = With(Program.init(app.Context).Item1, Dataset(Views(), nearCriticalMax: 120));
-        SimulationSettings Settings(Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>> r) => r.Item1.dataset.Item.buk;
+        SimulationSettings Settings(Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>> r) => r.Item1.dataset.Item.simulationSettings;
 
         // Start, edit, cancel: the hours go back to the analysed maximum (120 minutes).
         var started = new Program.fn(model).Invoke(model.dataset.Item);
-        Assert.True(Settings(started).bug);
+        Assert.True(Settings(started).isEditingNearCritical);
         var edited = new Program.fo(started.Item1, 3.5).Invoke(started.Item1.dataset.Item);
-        Assert.Equal((true, 3.5), (Settings(edited).bug, Settings(edited).buh));
+        Assert.Equal((true, 3.5), (Settings(edited).isEditingNearCritical, Settings(edited).nearCriticalHours));
         var cancelled = new Program.fp(edited.Item1).Invoke(edited.Item1.dataset.Item);
-        Assert.Equal((false, 2.0), (Settings(cancelled).bug, Settings(cancelled).buh));
+        Assert.Equal((false, 2.0), (Settings(cancelled).isEditingNearCritical, Settings(cancelled).nearCriticalHours));
 
         // Start, edit, submit: a new maximum starts the reanalysis (progress shown, one command); the same maximum does not.
         var submitted = new Program.fv(app.Context, edited.Item1).Invoke(edited.Item1.dataset.Item);
-        Assert.Equal((false, 3.5), (Settings(submitted).bug, Settings(submitted).buh));
+        Assert.Equal((false, 3.5), (Settings(submitted).isEditingNearCritical, Settings(submitted).nearCriticalHours));
         Assert.True(submitted.Item1.processingDisplay.IsCalculationProgress);
         Assert.Single(submitted.Item2);
         var unchanged = new Program.fv(app.Context, model).Invoke(model.dataset.Item);
@@ -174,11 +174,11 @@ public class NetworkViewTests
 
         // Clear: zero hours, then submitted.
         var cleared = new Program.fw(model).Invoke(model.dataset.Item);
-        Assert.Equal(0.0, Settings(cleared).buh);
+        Assert.Equal(0.0, Settings(cleared).nearCriticalHours);
         Assert.Single(cleared.Item2);
 
         // The threshold is kept within 0 and the maximum.
-        Assert.Equal(new[] { 0, 60, 2880 }, new[] { -5, 60, 9999 }.Select(t => new Program.SetThreshold(model, t).Invoke(model.dataset.Item).Item1.dataset.Item.buq.bsm));
+        Assert.Equal(new[] { 0, 60, 2880 }, new[] { -5, 60, 9999 }.Select(t => new Program.SetThreshold(model, t).Invoke(model.dataset.Item).Item1.dataset.Item.network.nearCriticalThreshold));
     }
 
     [Fact]
@@ -186,10 +186,10 @@ public class NetworkViewTests
     {
         using var app = new TestApp();
         var model = With(Program.init(app.Context).Item1, Dataset(Views()));
-        var handle = model.dataset.Item.bus.btj.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(2));
+        var handle = model.dataset.Item.elementViews.activityViews.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(2));
         var (next, cmd) = new Program.fm(app.Context, model, handle).Invoke(model.dataset.Item);
-        Assert.Equal(Drarotro.Scheduling.Engine.BackwardPassTarget.NewActivity(2), next.dataset.Item.buk.bud);
-        Assert.Equal(handle, next.dataset.Item.buk.bue);
+        Assert.Equal(Drarotro.Scheduling.Engine.BackwardPassTarget.NewActivity(2), next.dataset.Item.simulationSettings.target);
+        Assert.Equal(handle, next.dataset.Item.simulationSettings.targetElement);
         Assert.True(next.processingDisplay.IsCalculationProgress);
         Assert.Single(cmd);
     }
@@ -202,18 +202,18 @@ public class NetworkViewTests
         var model = new Program.Model(m.title, m.paneStates, m.ganttColumns, m.processingDisplay, m.dataset, m.timelineListBox,
             m.reportTableOfContentsListBox, m.screen, true, m.openProjectModel, m.isShuttingDown, m.cancellationSessionManager, m.calculationProgressVM);
         var d = Dataset(Views());
-        var found = new ActivityToFind(d.bus.btj.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(1)), FSharpValueOption<int>.NewValueSome(2), FSharpValueOption<int>.NewValueSome(4));
-        d = new DatasetModel(d.bui, d.buj, d.buk, d.bul, d.bum, d.bun, d.buo, d.bup, d.buq, d.bur, d.bus, new ActivityFindState(false, false, FSharpValueOption<ActivityToFind>.NewValueSome(found)));
+        var found = new ActivityToFind(d.elementViews.activityViews.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(1)), FSharpValueOption<int>.NewValueSome(2), FSharpValueOption<int>.NewValueSome(4));
+        d = new DatasetModel(d.id, d.name, d.simulationSettings, d.schedule, d.partitioned, d.timeline, d.cache, d.report, d.network, d.gantt, d.elementViews, new ActivityFindState(false, false, FSharpValueOption<ActivityToFind>.NewValueSome(found)));
 
         var active = new Program.SetSearchActive(model, true, true).Invoke(d).Item1.dataset.Item;
-        Assert.Equal((true, true), (active.but.bua, active.but.bub));
+        Assert.Equal((true, true), (active.find.isActive, active.find.openSearchWhenGainingVisibility));
         Assert.True(Program.HasActivityToFind.Instance.Invoke(Tuple.Create(model, active)));
-        Assert.Equal((2, 4), (d.buq.bsp.HighlightedVertex.Item, d.bur.bsx.HighlightedBar.Item));
+        Assert.Equal((2, 4), (d.network.control.HighlightedVertex.Item, d.gantt.control.HighlightedBar.Item));
 
         // Nothing to find (no timeline point selected, or no handle): the highlight goes, the find stays active.
         var cleared = new Program.fg(model, FSharpValueOption<ElementHandle>.ValueNone, true).Invoke(active).Item1.dataset.Item;
-        Assert.Equal((true, true), (cleared.but.bua, cleared.but.buc.IsNone));
-        Assert.True(d.buq.bsp.HighlightedVertex.IsNone && d.bur.bsx.HighlightedBar.IsNone);
+        Assert.Equal((true, true), (cleared.find.isActive, cleared.find.activityToFind.IsNone));
+        Assert.True(d.network.control.HighlightedVertex.IsNone && d.gantt.control.HighlightedBar.IsNone);
     }
 
     [Fact]
@@ -245,8 +245,8 @@ public class NetworkViewTests
                 m.reportTableOfContentsListBox, screen, m.isNetworkScreenEnabled, m.openProjectModel, m.isShuttingDown, m.cancellationSessionManager, m.calculationProgressVM);
             return new Program.SetShowForView(model, true).Invoke(Dataset(Views())).Item1.dataset.Item;
         }
-        Assert.Equal((true, false), (Show(Screen.Network).buq.bso.bsd, Show(Screen.Network).bur.DisplayAnnotations));
-        Assert.Equal((false, true), (Show(Screen.Gantt).buq.bso.bsd, Show(Screen.Gantt).bur.DisplayAnnotations));
-        Assert.Equal((false, false), (Show(Screen.Help).buq.bso.bsd, Show(Screen.Help).bur.DisplayAnnotations));
+        Assert.Equal((true, false), (Show(Screen.Network).network.annotations.showAnnotations, Show(Screen.Network).gantt.DisplayAnnotations));
+        Assert.Equal((false, true), (Show(Screen.Gantt).network.annotations.showAnnotations, Show(Screen.Gantt).gantt.DisplayAnnotations));
+        Assert.Equal((false, false), (Show(Screen.Help).network.annotations.showAnnotations, Show(Screen.Help).gantt.DisplayAnnotations));
     }
 }

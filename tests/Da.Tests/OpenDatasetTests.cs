@@ -73,17 +73,17 @@ public class OpenDatasetTests
         Assert.Equal("Tower", loaded.datasetName);
         var dataset = loaded.Item3;
         Assert.Equal(new[] { 4, 6, 7 }, dataset.bzb.Select(p => p.dataDate.Day));
-        Assert.Equal(new[] { 0, 1, 2 }, dataset.bza.Select(s => s.dar));
+        Assert.Equal(new[] { 0, 1, 2 }, dataset.bza.Select(s => s.id));
         var schedule = dataset.byz;
-        Assert.Equal(new DateTime(2021, 1, 4), schedule.dan);
-        Assert.Equal(new[] { "A1000", "A1010", "A1020", "A1030" }, schedule.dao.daj);
-        Assert.Equal("Standard 5x8", Assert.Single(schedule.daq).czb);
+        Assert.Equal(new DateTime(2021, 1, 4), schedule.baseDate);
+        Assert.Equal(new[] { "A1000", "A1010", "A1020", "A1030" }, schedule.names.activityCodes);
+        Assert.Equal("Standard 5x8", Assert.Single(schedule.calendarVersions).calendarName);
         var (rev1, rev2) = (dataset.bza.rawArrayUnsafe[0], dataset.bza.rawArrayUnsafe[1]);
-        Assert.Equal(2 * 1440 + 8 * 60, rev2.dau);
-        Assert.Equal(int.MaxValue, rev1.dbf.rawArrayUnsafe[2]);
-        Assert.Equal(1440 + 13 * 60, rev2.dbf.rawArrayUnsafe[2]);
-        Assert.Equal(1440 + 12 * 60, rev2.dbg.rawArrayUnsafe[1]);
-        Assert.NotEqual(rev2.dbc.rawArrayUnsafe[3], dataset.bza.rawArrayUnsafe[2].dbc.rawArrayUnsafe[3]);
+        Assert.Equal(2 * 1440 + 8 * 60, rev2.dataDate);
+        Assert.Equal(int.MaxValue, rev1.actualStarts.rawArrayUnsafe[2]);
+        Assert.Equal(1440 + 13 * 60, rev2.actualStarts.rawArrayUnsafe[2]);
+        Assert.Equal(1440 + 12 * 60, rev2.actualFinishes.rawArrayUnsafe[1]);
+        Assert.NotEqual(rev2.activityConstraints.rawArrayUnsafe[3], dataset.bza.rawArrayUnsafe[2].activityConstraints.rawArrayUnsafe[3]);
     }
 
     [Fact]

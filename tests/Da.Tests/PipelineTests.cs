@@ -69,8 +69,8 @@ public class PipelineTests
         foreach (var period in partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe.Select((nodes, p) => (nodes, p)))
         {
             var progress = period.nodes.arm;
-            Assert.Equal(sims[period.p].diff.csf.dau, progress[0].startInstant);
-            Assert.Equal(sims[period.p].diff.cse.dau, progress[^1].finishInstant);
+            Assert.Equal(sims[period.p].diff.oldSnapshot.dataDate, progress[0].startInstant);
+            Assert.Equal(sims[period.p].diff.newSnapshot.dataDate, progress[^1].finishInstant);
             Assert.All(progress.Zip(progress.Skip(1)), pair => Assert.Equal(pair.First.finishInstant, pair.Second.startInstant));
             var events = period.nodes.aro.Select(n => sims[period.p].events.rawArrayUnsafe[((TimelineNodeType.EngineEvent)n.arg).Item.aqw.aph]).ToArray();
             Assert.All(events, e => Assert.InRange(e.cqt.Tag, 6, 8));
@@ -175,8 +175,8 @@ public class PipelineTests
             new Progress<CalculationProgress>()).Invoke()).Item;
         var d = Program.newDatasetModel(Guid.NewGuid(), "Tower", cache, partitioned, null, null);
         var selected = TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 1, partitioned.cad).Value;
-        var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(partitioned.cad, selected.arf, 4800)), d.bun.btr, d.bun.bts, d.bun.btt, d.bun.btu);
-        return (model, new Annotations.DatasetModel(d.bui, d.buj, d.buk, d.bul, d.bum, timeline, d.buo, d.bup, d.buq, d.bur, d.bus, d.but));
+        var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(partitioned.cad, selected.arf, 4800)), d.timeline.renderedInstant, d.timeline.renderedTargetFinish, d.timeline.revisionSortKeys, d.timeline.selectedNodeDetails);
+        return (model, new Annotations.DatasetModel(d.id, d.name, d.simulationSettings, d.schedule, d.partitioned, timeline, d.cache, d.report, d.network, d.gantt, d.elementViews, d.find));
     }
 
     [Fact]
@@ -184,17 +184,17 @@ public class PipelineTests
     {
         using var app = new TestApp();
         var (model, dataset) = Analyzed(app);
-        Assert.Equal(5280, dataset.bum.bzy.bzw.rawArrayUnsafe[0].initialTargetFinish);
+        Assert.Equal(5280, dataset.partitioned.bzy.bzw.rawArrayUnsafe[0].initialTargetFinish);
         var design = Engine.BackwardPassTarget.NewActivity(1);
         var result = new Program.fi(app.Context, model, dataset, design, new Progress<CalculationProgress>()).Invoke();
         var partitioned = ((Types.Cancellable<PartitionedDataset>.Complete)result).Item;
         var updated = new Program.fz(app.Context, model, partitioned).Invoke(dataset).Item1.dataset.Value;
-        Assert.Same(partitioned, updated.bum);
-        Assert.Equal((design, defaultNearCriticalMax), (updated.bum.bzy.bzv.target, updated.bum.bzy.bzv.nearCriticalMax));
-        Assert.Equal(design, updated.buk.bud);
+        Assert.Same(partitioned, updated.partitioned);
+        Assert.Equal((design, defaultNearCriticalMax), (updated.partitioned.bzy.bzv.target, updated.partitioned.bzy.bzv.nearCriticalMax));
+        Assert.Equal(design, updated.simulationSettings.target);
         // Design's early finish at rev1 (16:00 on the 5th), and its actual finish (12:00 on the 5th) from rev2 on.
         Assert.Equal(new[] { 2400, 2160 }, partitioned.bzy.bzw.Select(s => s.initialTargetFinish));
-        var selected = updated.bun.btq.Value;
+        var selected = updated.timeline.selectedNode.Value;
         Assert.Same(partitioned.cad, selected.timeline);
         Assert.Equal((1, 4800), (TimelineModule.tryGetBatchId(selected.Node).Value, selected.arr));
     }
@@ -207,11 +207,11 @@ public class PipelineTests
         Simulation.Criticality designInProgress(PartitionedDataset p) => p.bzy.bzw.rawArrayUnsafe[0].events.Select(e => e.cqt)
             .OfType<Simulation.SimulationEventDetail.Interval>().First(i => i.Item.activityId == 1).Item.criticality;
         // Design has 16h (960 minutes) of float at rev1.
-        Assert.Equal(Simulation.Criticality.NewNearCritical(960), designInProgress(dataset.bum));
+        Assert.Equal(Simulation.Criticality.NewNearCritical(960), designInProgress(dataset.partitioned));
         var result = new Program.fr(app.Context, model, dataset, 480, new Progress<CalculationProgress>()).Invoke();
         var updated = new Program.ga(app.Context, model, ((Types.Cancellable<PartitionedDataset>.Complete)result).Item).Invoke(dataset).Item1.dataset.Value;
-        Assert.Equal((480, 8.0), (updated.bum.bzy.bzv.nearCriticalMax, updated.buk.buh));
-        Assert.Equal(Engine.BackwardPassTarget.ProjectFinish, updated.bum.bzy.bzv.target);
-        Assert.Equal(Simulation.Criticality.NonCritical, designInProgress(updated.bum));
+        Assert.Equal((480, 8.0), (updated.partitioned.bzy.bzv.nearCriticalMax, updated.simulationSettings.nearCriticalHours));
+        Assert.Equal(Engine.BackwardPassTarget.ProjectFinish, updated.partitioned.bzy.bzv.target);
+        Assert.Equal(Simulation.Criticality.NonCritical, designInProgress(updated.partitioned));
     }
 }

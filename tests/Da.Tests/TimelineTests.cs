@@ -26,22 +26,22 @@ public class TimelineTests
 
         model = model.Select(Selection(1000, 2, Mode.FromTop));
         Assert.Equal((2, 1000), (model.Pointer().arq, model.Pointer().arr));
-        Assert.Equal(model.D().bul.dan.AddMinutes(1000), model.D().bun.btr);
+        Assert.Equal(model.D().schedule.baseDate.AddMinutes(1000), model.D().timeline.renderedInstant);
         Assert.Equal((2, Mode.FromTop), (listBox.SelectedId, listBox.OffsetMode));
-        Assert.True(model.D().bun.btu.SelectedState.IsHasEventNode);
+        Assert.True(model.D().timeline.selectedNodeDetails.SelectedState.IsHasEventNode);
         Assert.Null(sent); // the program's own selection is not sent back
 
         // A row chosen in the list comes without an instant: the instant on show is kept, within the node.
         listBox.Select(4, Mode.None, Controls.SuperListBoxInteractionSource.DataEntry);
         model = model.Apply(sent);
         Assert.Equal((4, 1920), (model.Pointer().arq, model.Pointer().arr));
-        Assert.True(model.Select(null, 0).D().bun.btu.SelectedState.IsNoEventNode);
+        Assert.True(model.Select(null, 0).D().timeline.selectedNodeDetails.SelectedState.IsNoEventNode);
 
         // The constraint revision under its folded revised event: the list shows the revised event's row.
         model.Node(13).isCollapsed = true;
         model = model.Select(null, 15);
         Assert.Equal((15, 4800, 13), (model.Pointer().arq, model.Pointer().arr, listBox.SelectedId.Value));
-        Assert.Equal("ConstraintChangedKind 3", ((Annotations.TimelineNodeDetailsModule.NodeDetails)model.D().bun.btu).Kind);
+        Assert.Equal("ConstraintChangedKind 3", ((Annotations.TimelineNodeDetailsModule.NodeDetails)model.D().timeline.selectedNodeDetails).Kind);
     }
 
     [Fact]
@@ -96,9 +96,9 @@ public class TimelineTests
         Assert.True(Program.atq(0, model, null).IsNoOp); // nor the summary
 
         model = model.Apply(Program.Msg.NewGoToReportSection(2));
-        Assert.Equal(Report.LoadedReportSection.NewPeriod(1), model.D().bup.bxj.rawArrayUnsafe[model.D().bup.bxi]);
+        Assert.Equal(Report.LoadedReportSection.NewPeriod(1), model.D().report.sections.rawArrayUnsafe[model.D().report.currentSectionIndex]);
         Assert.Equal(2, model.reportTableOfContentsListBox.SelectedId);
-        Assert.Same(model.D().bup, model.Apply(Program.Msg.NewGoToReportSection(3)).D().bup); // no such section
+        Assert.Same(model.D().report, model.Apply(Program.Msg.NewGoToReportSection(3)).D().report); // no such section
     }
 
     [Fact]
@@ -110,8 +110,8 @@ public class TimelineTests
         Assert.Same(model, model.Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.TwoRow)));
 
         var oneRow = model.Select(2000, 4).Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.OneRow));
-        Assert.Equal(TimelinePartitionScheme.OneRow, oneRow.D().bum.cad.partitionScheme);
-        Assert.Same(oneRow.D().bum.cad, oneRow.Pointer().timeline);
+        Assert.Equal(TimelinePartitionScheme.OneRow, oneRow.D().partitioned.cad.partitionScheme);
+        Assert.Same(oneRow.D().partitioned.cad, oneRow.Pointer().timeline);
         Assert.Equal((2, 480, 3360, 2000), (oneRow.Pointer().arq, oneRow.Pointer().Node.startInstant, oneRow.Pointer().Node.finishInstant, oneRow.Pointer().arr));
         Assert.Equal(2, oneRow.timelineListBox.SelectedId);
 
@@ -136,20 +136,20 @@ public class TimelineTests
         using var _ = app;
         var d = model.D();
         // Three constraint revisions in one group (rev1-3 has no group of more than one revision, nor sort values).
-        var p = d.bum;
-        model = With(model, new Annotations.DatasetModel(d.bui, d.buj, d.buk, d.bul, new DelayCalculation.PartitionedDataset(p.bzy, p.bzz, p.caa, p.cab, p.cac, ThreeRevisions()),
-            d.bun, d.buo, d.bup, d.buq, d.bur, d.bus, d.but));
+        var p = d.partitioned;
+        model = With(model, new Annotations.DatasetModel(d.id, d.name, d.simulationSettings, d.schedule, new DelayCalculation.PartitionedDataset(p.bzy, p.bzz, p.caa, p.cab, p.cac, ThreeRevisions()),
+            d.timeline, d.cache, d.report, d.network, d.gantt, d.elementViews, d.find));
         int shownAgain = 0;
         model.timelineListBox.RowsChanged += () => shownAgain++;
         Program.Msg sent = null;
-        var keys = Elmish.WPF.ViewModel.Of(Tuple.Create(Tuple.Create(model, model.D()), model.D().bun.btt),
+        var keys = Elmish.WPF.ViewModel.Of(Tuple.Create(Tuple.Create(model, model.D()), model.D().timeline.revisionSortKeys),
             Program.revisionSortKeyBindings<Program.Model, Annotations.DatasetModel>(), m => sent = (Program.Msg)m);
         object Read(string name) { keys.TryGetMember(new Get(name), out var v); return v; }
         void Write(string name, object v)
         {
             keys.TrySetMember(new Set(name), v);
             model = model.Apply(sent);
-            keys.Update(Tuple.Create(Tuple.Create(model, model.D()), model.D().bun.btt));
+            keys.Update(Tuple.Create(Tuple.Create(model, model.D()), model.D().timeline.revisionSortKeys));
         }
         int[] Revisions() => model.Node(2).children.Select(n => n.arf).ToArray();
 
