@@ -375,7 +375,7 @@ namespace Da
                                 // and last activity (the length is in the label); a non-zero tag
                                 // means a cached label exists and is reused as is.
                                 var valueOption = UtilFs.General
-                                    .__neced109b72586d28fcac4bd5<(int, int, int), string>(
+                                    .tryGetDictionaryValue<(int, int, int), string>(
                                     networkCompoundLabelsLookup,
                                     (firstActId, cl.Length, lastActId));
                                 if (valueOption.Tag != 0)
@@ -423,7 +423,7 @@ namespace Da
                                 // Mode 2 labels are cached by both end activities with their name
                                 // ids and the chain length, since the label shows ids and names.
                                 var valueOption2 = UtilFs.General
-                                    .__neced109b72586d28fcac4bd5<(int, int, int, int, int), string>(
+                                    .tryGetDictionaryValue<(int, int, int, int, int), string>(
                                     networkCompoundLabelsLookup2,
                                     (firstActId, firstNameId, cl.Length, lastActId, lastNameId));
                                 if (valueOption2.Tag != 0)

@@ -142,7 +142,7 @@ namespace Da {
         this.dataset = dataset;
       }
       public override Microsoft.FSharp.Core.FSharpValueOption<int> Invoke(TimelineNodePtr nodePtr) {
-        return UtilFs.General.__neced109b72586d28fcac4bd5<int, int>(dataset.network.annotations.pageIndexByNode, nodePtr.arq);
+        return UtilFs.General.tryGetDictionaryValue<int, int>(dataset.network.annotations.pageIndexByNode, nodePtr.arq);
       }
     }
 

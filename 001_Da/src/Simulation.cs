@@ -544,7 +544,7 @@ namespace Da
             }
 
             public override bool Invoke(Simulation.StartJump jump2) {
-                FSharpValueOption<(bool isPostponement, bool isPartialDriver)> fSharpValueOption = UtilFs.General.__neced109b72586d28fcac4bd5<int, (bool isPostponement, bool isPartialDriver)>(startJumps1ByActId, jump2.activityId);
+                FSharpValueOption<(bool isPostponement, bool isPartialDriver)> fSharpValueOption = UtilFs.General.tryGetDictionaryValue<int, (bool isPostponement, bool isPartialDriver)>(startJumps1ByActId, jump2.activityId);
                 if (fSharpValueOption.IsNone) {
                     return false;
                 }
@@ -573,7 +573,7 @@ namespace Da
             }
 
             public override bool Invoke(Simulation.FinishJump jump2) {
-                FSharpValueOption<(bool isPostponement, bool isPartialDriver)> fSharpValueOption = UtilFs.General.__neced109b72586d28fcac4bd5<int, (bool isPostponement, bool isPartialDriver)>(finishJumps1ByActId, jump2.activityId);
+                FSharpValueOption<(bool isPostponement, bool isPartialDriver)> fSharpValueOption = UtilFs.General.tryGetDictionaryValue<int, (bool isPostponement, bool isPartialDriver)>(finishJumps1ByActId, jump2.activityId);
                 if (fSharpValueOption.IsNone) {
                     return false;
                 }
@@ -602,7 +602,7 @@ namespace Da
             }
 
             public override bool Invoke(Simulation.EarlyActual actual2) {
-                FSharpValueOption<(int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)> fSharpValueOption = UtilFs.General.__neced109b72586d28fcac4bd5<int, (int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)>(actuals1ByActId, actual2.activityId);
+                FSharpValueOption<(int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)> fSharpValueOption = UtilFs.General.tryGetDictionaryValue<int, (int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)>(actuals1ByActId, actual2.activityId);
                 if (fSharpValueOption.IsNone) {
                     return false;
                 }
@@ -649,7 +649,7 @@ namespace Da
             }
 
             public override bool Invoke(Simulation.ActivityInterval interval2) {
-                FSharpValueOption<(Simulation.IntervalStatus status, Simulation.Criticality criticality)> fSharpValueOption = UtilFs.General.__neced109b72586d28fcac4bd5<int, (Simulation.IntervalStatus status, Simulation.Criticality criticality)>(intervals1ByActId, interval2.activityId);
+                FSharpValueOption<(Simulation.IntervalStatus status, Simulation.Criticality criticality)> fSharpValueOption = UtilFs.General.tryGetDictionaryValue<int, (Simulation.IntervalStatus status, Simulation.Criticality criticality)>(intervals1ByActId, interval2.activityId);
                 if (fSharpValueOption.IsNone) {
                     return false;
                 }

@@ -20,8 +20,8 @@ namespace Drarotro
         someValue = default(a);
         return false;
       }
-      a obj = valueOption.Item;
-      someValue = obj;
+      a value = valueOption.Item;
+      someValue = value;
       return true;
     }
 
@@ -36,8 +36,8 @@ namespace Drarotro
         return false;
       }
       FSharpOption<a> fsharpOption = option;
-      a obj = fsharpOption.Value;
-      someValue = obj;
+      a value = fsharpOption.Value;
+      someValue = value;
       return true;
     }
 

@@ -18,12 +18,12 @@ namespace Drarotro.Scheduling
             // Inputs ids are handed out in call order from the shared counter, so the two lookup
             // arrays must be large enough for every activity id and every inputs id used. Both
             // directions are written together so they stay inverse.
-            int num = nextActInputsId.contents;
+            int inputsId = nextActInputsId.contents;
             nextActInputsId.contents = nextActInputsId.contents + 1;
-            actScheduleIdToInputsId[act.Id] = num;
-            actInputsIdToScheduleId[num] = act.Id;
-            int num2;
-            int num3 = 0;
+            actScheduleIdToInputsId[act.Id] = inputsId;
+            actInputsIdToScheduleId[inputsId] = act.Id;
+            int predCount;
+            int firstPredRel = 0;
             Relationship[] relationships = schedule.Predecessors.rawArrayUnsafe[act.Id];
             // Counts only predecessors that are neither level-of-effort nor WBS summary; those
             // links are left out of the relationship tables, so the offsets reserved here cover
@@ -31,88 +31,88 @@ namespace Drarotro.Scheduling
             for (int i = 0; i < relationships.Length; i++)
             {
               Relationship relationship = relationships[i];
-              ActivityType @ck = schedule.Activities.rawArrayUnsafe[relationship.PredecessorId].ActivityType;
-              bool oa;
-              if (@ck != ActivityType.LevelOfEffort ? !(@ck == ActivityType.WBSSummary) : false) { oa = true; } else { oa = false; }
-              if (oa)
+              ActivityType predType = schedule.Activities.rawArrayUnsafe[relationship.PredecessorId].ActivityType;
+              bool counted;
+              if (predType != ActivityType.LevelOfEffort ? !(predType == ActivityType.WBSSummary) : false) { counted = true; } else { counted = false; }
+              if (counted)
               {
-                num3++;
+                firstPredRel++;
               }
             }
-            num2 = num3;
-            int num4;
+            predCount = firstPredRel;
+            int predRelOffset;
             // An activity with no counted predecessors gets -1 instead of an offset, and the
             // shared cursor does not move. A value of -1 therefore means "no predecessor links",
             // never a position in the table.
-            if (num2 == 0) { num4 = -1; } else { num4 = nextPredRelOffset.contents; }
-            num3 = num4;
+            if (predCount == 0) { predRelOffset = -1; } else { predRelOffset = nextPredRelOffset.contents; }
+            firstPredRel = predRelOffset;
             // The cursor advances by the counted links only. For example, a cursor at 10 and three
             // counted predecessors give this activity offset 10 and leave the cursor at 13 for the
             // next activity.
-            nextPredRelOffset.contents += num2;
-            int num5 = 0;
+            nextPredRelOffset.contents += predCount;
+            int firstSuccRel = 0;
             relationships = schedule.Successors.rawArrayUnsafe[act.Id];
             // Successors use the same filter and the same -1 rule as predecessors, but against the
             // other relationship table and the other cursor.
             for (int j = 0; j < relationships.Length; j++)
             {
               Relationship relationship = relationships[j];
-              ActivityType @ck = schedule.Activities.rawArrayUnsafe[relationship.SuccessorId].ActivityType;
-              bool oc;
-              if (@ck != ActivityType.LevelOfEffort ? !(@ck == ActivityType.WBSSummary) : false) { oc = true; } else { oc = false; }
-              if (oc)
+              ActivityType succType = schedule.Activities.rawArrayUnsafe[relationship.SuccessorId].ActivityType;
+              bool counted;
+              if (succType != ActivityType.LevelOfEffort ? !(succType == ActivityType.WBSSummary) : false) { counted = true; } else { counted = false; }
+              if (counted)
               {
-                num5++;
+                firstSuccRel++;
               }
             }
-            int succCount = num5;
-            int num6;
-            if (succCount == 0) { num6 = -1; } else { num6 = nextSuccRelOffset.contents; }
-            num5 = num6;
+            int succCount = firstSuccRel;
+            int succRelOffset;
+            if (succCount == 0) { succRelOffset = -1; } else { succRelOffset = nextSuccRelOffset.contents; }
+            firstSuccRel = succRelOffset;
             nextSuccRelOffset.contents += succCount;
-            ValueTuple<int, int> tuple = Helpers.mapActualDates(baseDate, act);
+            ValueTuple<int, int> actualDates = Helpers.mapActualDates(baseDate, act);
             // The flag byte always has bit 128 set, and bit 64 is added when the activity has a
             // suspend period. The predecessor offset is shifted left by 3 with the activity type
             // in the low three bits, so the type must fit in 0..7. An offset of -1 still packs: -1
             // << 3 is -8, and the type is added to that.
-            activities.rawArrayUnsafe[num] = new ActivityInputs(
-                num,
+            activities.rawArrayUnsafe[inputsId] = new ActivityInputs(
+                inputsId,
                 (byte) (128 + (!(act.SuspendResume.Tag == 1) ? 0 : 64)),
                 act.CalendarId * 1,
-                (num3 << 3) + (int) act.ActivityType,
-                num5,
+                (firstPredRel << 3) + (int) act.ActivityType,
+                firstSuccRel,
                 Helpers.mapActivityConstraint(baseDate, act.ActivityConstraint),
-                !(tuple.Item2 >= 2147483647) ? 0 : act.RemainingDuration,
-                tuple.Item1,
-                tuple.Item2
+                !(actualDates.Item2 >= 2147483647) ? 0 : act.RemainingDuration,
+                actualDates.Item1,
+                actualDates.Item2
             );
-            activityConstraints.rawArrayUnsafe[num] = act.ActivityConstraint;
-            FSharpValueOption<ValueTuple<DateTime, FSharpValueOption<DateTime>>> cx = act.SuspendResume;
-            if (cx.Tag == 0) { } else {
-              ValueTuple<DateTime, FSharpValueOption<DateTime>> item = cx.Item;
-              DateTime item2 = item.Item1;
-              item = cx.Item;
-              FSharpValueOption<DateTime> item3 = item.Item2;
+            activityConstraints.rawArrayUnsafe[inputsId] = act.ActivityConstraint;
+            FSharpValueOption<ValueTuple<DateTime, FSharpValueOption<DateTime>>> suspendResume = act.SuspendResume;
+            if (suspendResume.Tag == 0) { } else {
+              ValueTuple<DateTime, FSharpValueOption<DateTime>> suspension = suspendResume.Item;
+              DateTime suspendDate = suspension.Item1;
+              suspension = suspendResume.Item;
+              FSharpValueOption<DateTime> resumeOption = suspension.Item2;
               // Suspend and resume are stored as whole minutes from baseDate. The cast truncates
               // toward zero, so a date 90.5 minutes after base becomes 90 and a date before base
               // becomes negative.
-              int item4 = (int) (item2 - baseDate).TotalMinutes;
-              int num7;
+              int suspendMinute = (int) (suspendDate - baseDate).TotalMinutes;
+              int resumeOrMarker;
               // A suspend period without a resume date stores int.MinValue as the resume marker.
-              if (item3.Tag == 0) { num7 = int.MinValue; } else { DateTime item5 = item3.Item;
-                TimeSpan timeSpan = item5 - baseDate;
-                num7 = (int) timeSpan.TotalMinutes * 1; }
-              int item7 = num7;
+              if (resumeOption.Tag == 0) { resumeOrMarker = int.MinValue; } else { DateTime resumeDate = resumeOption.Item;
+                TimeSpan timeSpan = resumeDate - baseDate;
+                resumeOrMarker = (int) timeSpan.TotalMinutes * 1; }
+              int resumeMinute = resumeOrMarker;
               // Dictionary.Add throws if this inputs id already has an entry, so each activity
               // must be added only once.
-              activitySuspendResume.Add(num, new ValueTuple<int, int>(item4, item7));
+              activitySuspendResume.Add(inputsId, new ValueTuple<int, int>(suspendMinute, resumeMinute));
             }
-            ActivityConstraint cl = act.ActivityConstraint;
+            ActivityConstraint constraint = act.ActivityConstraint;
             ActivityConstraint asLateAsPossible = ActivityConstraint.AsLateAsPossible;
             // As-late-as-possible activities are appended in call order. The list keeps its
             // topological order only if callers visit activities in topological order.
-            if (cl.Equals((object) asLateAsPossible, LanguagePrimitives.GenericEqualityComparer))
-            { topoSortedAlapActivityIds.Add(num); return; }
+            if (constraint.Equals((object) asLateAsPossible, LanguagePrimitives.GenericEqualityComparer))
+            { topoSortedAlapActivityIds.Add(inputsId); return; }
         }
         /// <summary>
         /// Exception that carries a CreationError. Equality and hashing compare only the carried
@@ -148,14 +148,14 @@ namespace Drarotro.Scheduling
             {
                 if (this != null)
                 {
-                    int num = 0;
+                    int hash = 0;
                     IEqualityComparer comp2 = comp;
                     CalculationScheduleModule.CreationError data = (this as CalculationScheduleModule.CreationFailedExn).Data0;
-                    int num2 = data.GetHashCode(comp2);
+                    int errorHash = data.GetHashCode(comp2);
                     // This is the F# structural hash combine applied to a single field, starting
                     // from 0.
-                    num = -1640531527 + (num2 + ((num << 6) + (num >> 2)));
-                    return num;
+                    hash = -1640531527 + (errorHash + ((hash << 6) + (hash >> 2)));
+                    return hash;
                 }
                 return 0;
             }
@@ -316,15 +316,15 @@ namespace Drarotro.Scheduling
             {
                 if (this != null)
                 {
-                    int num = 0;
+                    int hash = 0;
                     if (this is CalculationScheduleModule.CreationError.CycleDetected)
                     {
                         CalculationScheduleModule.CreationError.CycleDetected cycleDetected = (CalculationScheduleModule.CreationError.CycleDetected)this;
-                        num = 0;
+                        hash = 0;
                         // For a cycle, the hash comes from the activity array using structural
                         // array hashing with the given comparer.
-                        num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Activity[]>(comp, cycleDetected.item) + ((num << 6) + (num >> 2)));
-                        return num;
+                        hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Activity[]>(comp, cycleDetected.item) + ((hash << 6) + (hash >> 2)));
+                        return hash;
                     }
                     CalculationScheduleModule.CreationError creationError = this;
                     int tag;
@@ -359,25 +359,25 @@ namespace Drarotro.Scheduling
                     {
                         CalculationScheduleModule.CreationError creationError2 = this;
                         CalculationScheduleModule.CreationError creationError3 = creationError;
-                        int obj4;
+                        int thisTag;
                         if (creationError2 is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
                         {
-                            obj4 = 1;
+                            thisTag = 1;
                         }
                         else
                         {
-                            obj4 = 0;
+                            thisTag = 0;
                         }
-                        int obj5;
+                        int thatTag;
                         if (creationError3 is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
                         {
-                            obj5 = 1;
+                            thatTag = 1;
                         }
                         else
                         {
-                            obj5 = 0;
+                            thatTag = 0;
                         }
-                        if (obj4 == obj5)
+                        if (thisTag == thatTag)
                         {
                             if (this is CalculationScheduleModule.CreationError.CycleDetected)
                             {
@@ -402,25 +402,25 @@ namespace Drarotro.Scheduling
                     {
                         CalculationScheduleModule.CreationError creationError = this;
                         CalculationScheduleModule.CreationError creationError2 = obj;
-                        int obj5;
+                        int thisTag;
                         if (creationError is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
                         {
-                            obj5 = 1;
+                            thisTag = 1;
                         }
                         else
                         {
-                            obj5 = 0;
+                            thisTag = 0;
                         }
-                        int obj6;
+                        int thatTag;
                         if (creationError2 is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
                         {
-                            obj6 = 1;
+                            thatTag = 1;
                         }
                         else
                         {
-                            obj6 = 0;
+                            thatTag = 0;
                         }
-                        if (obj5 == obj6)
+                        if (thisTag == thatTag)
                         {
                             if (this is CalculationScheduleModule.CreationError.CycleDetected)
                             {
@@ -444,8 +444,8 @@ namespace Drarotro.Scheduling
             {
                 if (obj is CalculationScheduleModule.CreationError)
                 {
-                    CalculationScheduleModule.CreationError obj2 = (CalculationScheduleModule.CreationError)obj;
-                    return Equals(obj2);
+                    CalculationScheduleModule.CreationError other = (CalculationScheduleModule.CreationError)obj;
+                    return Equals(other);
                 }
                 return false;
             }

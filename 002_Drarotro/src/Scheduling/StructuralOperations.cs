@@ -11,12 +11,12 @@ namespace Drarotro.Scheduling
         /// Breaks ties on fp, fq, fr and fs, in that order, once the leading fields are equal. The
         /// first differing field decides, and the result is always -1, 0 or 1.
         /// </summary>
-        internal static int CompareActivityInputsTail(ActivityInputs @this, ActivityInputs obj, Unit unitVar)
+        internal static int CompareActivityInputsTail(ActivityInputs @this, ActivityInputs that, Unit unitVar)
         {
             // Uses explicit less-than and greater-than tests rather than subtraction, so extreme
             // values such as int.MinValue against 1 cannot overflow and flip the sign.
             int left = @this.constraintPayload;
-            int right = obj.constraintPayload;
+            int right = that.constraintPayload;
             int order;
             if (left < right)
             {
@@ -35,7 +35,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             left = @this.remainingDuration;
-            right = obj.remainingDuration;
+            right = that.remainingDuration;
             if (left < right)
             {
                 order = -1;
@@ -53,7 +53,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             left = @this.actualStart;
-            right = obj.actualStart;
+            right = that.actualStart;
             if (left < right)
             {
                 order = -1;
@@ -73,7 +73,7 @@ namespace Drarotro.Scheduling
             // This is the last field, so its comparison is returned directly, and equal values
             // yield 0.
             left = @this.actualFinish;
-            right = obj.actualFinish;
+            right = that.actualFinish;
             if (left < right)
             {
                 return -1;
@@ -86,10 +86,10 @@ namespace Drarotro.Scheduling
         /// CompareActivityInputsTail. Moving a field changes the sort order for every caller that
         /// relies on it.
         /// </summary>
-        internal static int CompareActivityInputs(ActivityInputs @this, ActivityInputs obj, Unit unitVar)
+        internal static int CompareActivityInputs(ActivityInputs @this, ActivityInputs that, Unit unitVar)
         {
             int left = @this.calendarId;
-            int right = obj.calendarId;
+            int right = that.calendarId;
             int order;
             if (left < right)
             {
@@ -108,7 +108,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             left = @this.numericPayloadX3;
-            right = obj.numericPayloadX3;
+            right = that.numericPayloadX3;
             if (left < right)
             {
                 order = -1;
@@ -126,7 +126,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             left = @this.firstSuccessorRelationship;
-            right = obj.firstSuccessorRelationship;
+            right = that.firstSuccessorRelationship;
             if (left < right)
             {
                 order = -1;
@@ -145,17 +145,17 @@ namespace Drarotro.Scheduling
             }
             // Reached only when fm, fn and fo all match. The Unit argument is passed as null,
             // which is how F# represents its unit value.
-            return CompareActivityInputsTail(@this, obj, null);
+            return CompareActivityInputsTail(@this, that, null);
         }
 
         /// <summary>
         /// Same field order and -1/0/1 results as CompareActivityInputsTail. The two must stay in
         /// step, or the two compare entry points will disagree on ties.
         /// </summary>
-        internal static int CompareActivityInputsTailUnchecked(ActivityInputs @this, ActivityInputs objTemp, Unit unitVar)
+        internal static int CompareActivityInputsTailUnchecked(ActivityInputs @this, ActivityInputs that, Unit unitVar)
         {
             int left = @this.constraintPayload;
-            int right = objTemp.constraintPayload;
+            int right = that.constraintPayload;
             int order;
             if (left < right)
             {
@@ -174,7 +174,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             left = @this.remainingDuration;
-            right = objTemp.remainingDuration;
+            right = that.remainingDuration;
             if (left < right)
             {
                 order = -1;
@@ -192,7 +192,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             left = @this.actualStart;
-            right = objTemp.actualStart;
+            right = that.actualStart;
             if (left < right)
             {
                 order = -1;
@@ -210,7 +210,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             left = @this.actualFinish;
-            right = objTemp.actualFinish;
+            right = that.actualFinish;
             if (left < right)
             {
                 return -1;
@@ -222,14 +222,14 @@ namespace Drarotro.Scheduling
         /// A non-zero prior result is returned unchanged. A zero prior means the earlier fields tie,
         /// and the full field comparison runs from fm onward.
         /// </summary>
-        internal static int CompareActivityInputsFrom(ActivityInputs @this, ActivityInputs objTemp, int prior, Unit unitVar)
+        internal static int CompareActivityInputsFrom(ActivityInputs @this, ActivityInputs that, int prior, Unit unitVar)
         {
             if (prior != 0)
             {
                 return prior;
             }
             int left = @this.calendarId;
-            int right = objTemp.calendarId;
+            int right = that.calendarId;
             int order;
             if (left < right)
             {
@@ -248,7 +248,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             left = @this.numericPayloadX3;
-            right = objTemp.numericPayloadX3;
+            right = that.numericPayloadX3;
             if (left < right)
             {
                 order = -1;
@@ -266,7 +266,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             left = @this.firstSuccessorRelationship;
-            right = objTemp.firstSuccessorRelationship;
+            right = that.firstSuccessorRelationship;
             if (left < right)
             {
                 order = -1;
@@ -284,7 +284,7 @@ namespace Drarotro.Scheduling
                 return order;
             }
             // Only reached when fm, fn and fo are equal, so the tail decides the rest.
-            return CompareActivityInputsTailUnchecked(@this, objTemp, null);
+            return CompareActivityInputsTailUnchecked(@this, that, null);
         }
 
         /// <summary>
@@ -295,19 +295,19 @@ namespace Drarotro.Scheduling
         internal static int HashActivityInputs(ActivityInputs @this, Unit unitVar)
         {
             // Seed is 0. With fs = 5, the first step gives -1640531527 + 5 + 0 = -1640531522.
-            int c = 0;
+            int hash = 0;
             // Integer arithmetic here wraps on overflow in the default unchecked context, which
-            // the mixing relies on. c >> 2 is an arithmetic shift, so a negative c stays negative.
-            c = -1640531527 + (@this.actualFinish + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.actualStart + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.remainingDuration + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.constraintPayload + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.firstSuccessorRelationship + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.numericPayloadX3 + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.calendarId + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.flags + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.id + ((c << 6) + (c >> 2)));
-            return c;
+            // the mixing relies on. hash >> 2 is an arithmetic shift, so a negative hash stays negative.
+            hash = -1640531527 + (@this.actualFinish + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.actualStart + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.remainingDuration + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.constraintPayload + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.firstSuccessorRelationship + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.numericPayloadX3 + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.calendarId + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.flags + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.id + ((hash << 6) + (hash >> 2)));
+            return hash;
         }
 
         /// <summary>
@@ -351,27 +351,27 @@ namespace Drarotro.Scheduling
             return false;
         }
 
-        internal static bool EqualsActivityInputsObject(ActivityInputs @this, ActivityInputs obj, Unit unitVar)
+        internal static bool EqualsActivityInputsObject(ActivityInputs @this, ActivityInputs that, Unit unitVar)
         {
-            if (obj != null)
+            if (that != null)
             {
-                if (@this.id == obj.id)
+                if (@this.id == that.id)
                 {
-                    if (@this.flags == obj.flags)
+                    if (@this.flags == that.flags)
                     {
-                        if (@this.calendarId == obj.calendarId)
+                        if (@this.calendarId == that.calendarId)
                         {
-                            if (@this.numericPayloadX3 == obj.numericPayloadX3)
+                            if (@this.numericPayloadX3 == that.numericPayloadX3)
                             {
-                                if (@this.firstSuccessorRelationship == obj.firstSuccessorRelationship)
+                                if (@this.firstSuccessorRelationship == that.firstSuccessorRelationship)
                                 {
-                                    if (@this.constraintPayload == obj.constraintPayload)
+                                    if (@this.constraintPayload == that.constraintPayload)
                                     {
-                                        if (@this.remainingDuration == obj.remainingDuration)
+                                        if (@this.remainingDuration == that.remainingDuration)
                                         {
-                                            if (@this.actualStart == obj.actualStart)
+                                            if (@this.actualStart == that.actualStart)
                                             {
-                                                return @this.actualFinish == obj.actualFinish;
+                                                return @this.actualFinish == that.actualFinish;
                                             }
                                             return false;
                                         }
@@ -399,22 +399,22 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static int HashForwardPassOutput(IEqualityComparer comp, ForwardPassOutput @this, Unit unitVar)
         {
-            int c = 0;
-            // Starting from c = 0, a hf of 1 yields -1640531526 after this step.
-            c = -1640531527 + (@this.postALAPProjectFinish + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.projectFinish + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actAlternativeFinishes) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStatuses) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStartHasImpulse) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actHasImpulse) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relDrivenByActual) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relHasImpulse) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relLogicalDates) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLogicalStarts) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actEarlyFinishes) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actEarlyStarts) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.inputDataDate + ((c << 6) + (c >> 2)));
-            return c;
+            int hash = 0;
+            // Starting from hash = 0, a hf of 1 yields -1640531526 after this step.
+            hash = -1640531527 + (@this.postALAPProjectFinish + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.projectFinish + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actAlternativeFinishes) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStatuses) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStartHasImpulse) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actHasImpulse) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relDrivenByActual) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relHasImpulse) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relLogicalDates) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLogicalStarts) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actEarlyFinishes) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actEarlyStarts) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.inputDataDate + ((hash << 6) + (hash >> 2)));
+            return hash;
         }
 
         /// <summary>
@@ -463,27 +463,27 @@ namespace Drarotro.Scheduling
         /// equal to themselves, so the check stays reflexive. It covers gw through hd, then he and
         /// hf by value.
         /// </summary>
-        internal static bool EqualsForwardPassOutput(ForwardPassOutput @this, ForwardPassOutput obj, Unit unitVar)
+        internal static bool EqualsForwardPassOutput(ForwardPassOutput @this, ForwardPassOutput that, Unit unitVar)
         {
-            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actLogicalStarts, obj.actLogicalStarts))
+            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actLogicalStarts, that.actLogicalStarts))
             {
-                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relLogicalDates, obj.relLogicalDates))
+                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relLogicalDates, that.relLogicalDates))
                 {
-                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relHasImpulse, obj.relHasImpulse))
+                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relHasImpulse, that.relHasImpulse))
                     {
-                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relDrivenByActual, obj.relDrivenByActual))
+                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.relDrivenByActual, that.relDrivenByActual))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actHasImpulse, obj.actHasImpulse))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actHasImpulse, that.actHasImpulse))
                             {
-                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actStartHasImpulse, obj.actStartHasImpulse))
+                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actStartHasImpulse, that.actStartHasImpulse))
                                 {
-                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actStatuses, obj.actStatuses))
+                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actStatuses, that.actStatuses))
                                     {
-                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actAlternativeFinishes, obj.actAlternativeFinishes))
+                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(@this.actAlternativeFinishes, that.actAlternativeFinishes))
                                         {
-                                            if (@this.projectFinish == obj.projectFinish)
+                                            if (@this.projectFinish == that.projectFinish)
                                             {
-                                                return @this.postALAPProjectFinish == obj.postALAPProjectFinish;
+                                                return @this.postALAPProjectFinish == that.postALAPProjectFinish;
                                             }
                                             return false;
                                         }
@@ -510,20 +510,20 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static int HashBackwardPassOutput(IEqualityComparer comp, BackwardPassOutput @this, Unit unitVar)
         {
-            int c = 0;
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actFinishIsDriving) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStartIsDriving) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actFloatIsFromProjectFinish) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relDrivingFloats) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relTotalFloats) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actDrivingDates) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actFinishTotalFloats) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStartTotalFloats) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLogicalLateStarts) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLateFinishes) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLateStarts) + ((c << 6) + (c >> 2)));
-            c = -1640531527 + (@this.inputDataDate + ((c << 6) + (c >> 2)));
-            return c;
+            int hash = 0;
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actFinishIsDriving) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStartIsDriving) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actFloatIsFromProjectFinish) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relDrivingFloats) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.relTotalFloats) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actDrivingDates) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actFinishTotalFloats) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actStartTotalFloats) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLogicalLateStarts) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLateFinishes) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actLateStarts) + ((hash << 6) + (hash >> 2)));
+            hash = -1640531527 + (@this.inputDataDate + ((hash << 6) + (hash >> 2)));
+            return hash;
         }
 
         /// <summary>

@@ -17,72 +17,72 @@ namespace Drarotro.Scheduling
         /// </summary>
         internal static Calendars.UncompressedCalendar extendUncompressed(Calendar calendar, int requestedMaxRealTimeMinute, DateTime baseDateTime, Calendars.UncompressedCalendar current)
         {
-            int n0 = current == null ? 0 : current._toWorkingTime.Length;
-            int w0 = current == null ? 0 : current._toRealTimeStart.Length - 1;
+            int oldRealCount = current == null ? 0 : current._toWorkingTime.Length;
+            int oldWorkingCount = current == null ? 0 : current._toRealTimeStart.Length - 1;
             // The first build starts at the midnight on or before baseDateTime, so dayStart can be negative.
-            DateTime firstDay = minToDateTime(baseDateTime, n0).Date;
+            DateTime firstDay = minToDateTime(baseDateTime, oldRealCount).Date;
             int dayStart = dateTimeToMin(baseDateTime, firstDay);
-            int target = Math.Max(Math.Max(requestedMaxRealTimeMinute + 1, n0 + n0 / 2), n0 + 1);
+            int target = Math.Max(Math.Max(requestedMaxRealTimeMinute + 1, oldRealCount + oldRealCount / 2), oldRealCount + 1);
             int numDays = (target - dayStart + 1439) / 1440;
-            int n = dayStart + 1440 * numDays;
+            int realCount = dayStart + 1440 * numDays;
             Calendars.GetCalendarIntervalShiftsOutput output = Calendars.getCalendarIntervalShifts(calendar, firstDay, firstDay.AddDays((double)(numDays - 1)));
             IReadOnlyList<WorkShift> shifts = output.shifts;
-            int w = w0;
+            int workingCount = oldWorkingCount;
             for (int i = 0; i < shifts.Count; i++)
             {
-                w += Math.Max(0, dayStart + shifts[i].FinishMinute - Math.Max(n0, dayStart + shifts[i].StartMinute));
+                workingCount += Math.Max(0, dayStart + shifts[i].FinishMinute - Math.Max(oldRealCount, dayStart + shifts[i].StartMinute));
             }
-            int[] toWorkingTime = new int[n];
-            int[] toRealTimeStart = new int[w + 1];
-            int[] shiftToNext = new int[n];
-            int[] distance = new int[n];
+            int[] toWorkingTime = new int[realCount];
+            int[] toRealTimeStart = new int[workingCount + 1];
+            int[] shiftToNext = new int[realCount];
+            int[] distance = new int[realCount];
             // The minute before the domain counts as nonworking.
             bool prevWorking = false;
             if (current != null)
             {
-                Array.Copy(current._toWorkingTime, toWorkingTime, n0);
-                Array.Copy(current._toRealTimeStart, toRealTimeStart, w0);
-                Array.Copy(current._shiftToNextStartOrFinish, shiftToNext, n0);
-                Array.Copy(current._realTimeDistanceToNextNonworkingPeriod, distance, n0);
-                prevWorking = w0 > 0 && current._toRealTimeStart[w0 - 1] == n0 - 1;
+                Array.Copy(current._toWorkingTime, toWorkingTime, oldRealCount);
+                Array.Copy(current._toRealTimeStart, toRealTimeStart, oldWorkingCount);
+                Array.Copy(current._shiftToNextStartOrFinish, shiftToNext, oldRealCount);
+                Array.Copy(current._realTimeDistanceToNextNonworkingPeriod, distance, oldRealCount);
+                prevWorking = oldWorkingCount > 0 && current._toRealTimeStart[oldWorkingCount - 1] == oldRealCount - 1;
             }
-            // state: the last minute filled and whether it was nonworking. p: where the distance
+            // state: the last minute filled and whether it was nonworking. distanceFrom: where the distance
             // fill resumes; its minutes all count down to the end of the next run of working time.
-            Calendars.FillState state = new Calendars.FillState(n0 - 1, !prevWorking);
-            int p = n0;
-            w = w0;
+            Calendars.FillState state = new Calendars.FillState(oldRealCount - 1, !prevWorking);
+            int distanceFrom = oldRealCount;
+            workingCount = oldWorkingCount;
             for (int i = 0; i < shifts.Count; i++)
             {
-                int s = Math.Max(n0, dayStart + shifts[i].StartMinute);
+                int s = Math.Max(oldRealCount, dayStart + shifts[i].StartMinute);
                 int f = dayStart + shifts[i].FinishMinute;
                 if (f <= s)
                 {
                     continue;
                 }
-                int r = state._lastSeenValue + 1;
-                Calendars.fillSubarray(toWorkingTime, r, s - r, w);
-                Calendars.fillSubarray(shiftToNext, r, s - r, s);
-                if (r < s && !state._lastSeenValueWasNonworking)
+                int gapStart = state._lastSeenValue + 1;
+                Calendars.fillSubarray(toWorkingTime, gapStart, s - gapStart, workingCount);
+                Calendars.fillSubarray(shiftToNext, gapStart, s - gapStart, s);
+                if (gapStart < s && !state._lastSeenValueWasNonworking)
                 {
                     // The minute right after a shift is that shift's finish.
-                    shiftToNext[r] = r;
+                    shiftToNext[gapStart] = gapStart;
                 }
-                Calendars.fillIncreasingSubarray(toWorkingTime, s, f - s, w);
-                Calendars.fillIncreasingSubarray(toRealTimeStart, w, f - s, s);
+                Calendars.fillIncreasingSubarray(toWorkingTime, s, f - s, workingCount);
+                Calendars.fillIncreasingSubarray(toRealTimeStart, workingCount, f - s, s);
                 Calendars.fillIncreasingSubarray(shiftToNext, s, f - s, s);
-                w += f - s;
+                workingCount += f - s;
                 // As in getNextNonworkingPeriodOffset, every shift end starts a nonworking period,
                 // unless the shift ends at midnight and the next day starts with a shift. A run
                 // reaching the domain's end is left to the look-ahead below.
-                if (f < n && (i == shifts.Count - 1 || shifts[i].FinishMinute % 1440 != 0 || shifts[i + 1].StartMinute != shifts[i].FinishMinute))
+                if (f < realCount && (i == shifts.Count - 1 || shifts[i].FinishMinute % 1440 != 0 || shifts[i + 1].StartMinute != shifts[i].FinishMinute))
                 {
-                    Calendars.fillDecreasingSubarray(distance, p, f - p, f - p);
-                    p = f;
+                    Calendars.fillDecreasingSubarray(distance, distanceFrom, f - distanceFrom, f - distanceFrom);
+                    distanceFrom = f;
                 }
                 state = new Calendars.FillState(f - 1, false);
             }
-            int idx = output.nextExceptionIdx;
-            Span<CalendarException> remExceptions = idx >= calendar.Exceptions.Length ? Span<CalendarException>.Empty : new Span<CalendarException>(calendar.Exceptions).Slice(idx);
+            int nextExceptionIdx = output.nextExceptionIdx;
+            Span<CalendarException> remExceptions = nextExceptionIdx >= calendar.Exceptions.Length ? Span<CalendarException>.Empty : new Span<CalendarException>(calendar.Exceptions).Slice(nextExceptionIdx);
             // Without working time ahead, the look-ahead helpers would never return.
             bool worksLater = false;
             for (int d = 0; d < 7; d++)
@@ -93,31 +93,31 @@ namespace Drarotro.Scheduling
             {
                 worksLater |= exception.Shifts.Length > 0;
             }
-            DateTime dayN = firstDay.AddDays((double)numDays);
-            int rest = state._lastSeenValue + 1;
-            bool lastNonworking = rest < n || state._lastSeenValueWasNonworking;
-            int nextStart = worksLater ? Calendars.getNextWorkingMinOffset(remExceptions, calendar.StandardShifts, dayN, n) : int.MaxValue;
-            Calendars.fillSubarray(toWorkingTime, rest, n - rest, w);
-            Calendars.fillSubarray(shiftToNext, rest, n - rest, nextStart);
-            if (rest < n && !state._lastSeenValueWasNonworking)
+            DateTime dayAfterDomain = firstDay.AddDays((double)numDays);
+            int tailStart = state._lastSeenValue + 1;
+            bool lastNonworking = tailStart < realCount || state._lastSeenValueWasNonworking;
+            int nextStart = worksLater ? Calendars.getNextWorkingMinOffset(remExceptions, calendar.StandardShifts, dayAfterDomain, realCount) : int.MaxValue;
+            Calendars.fillSubarray(toWorkingTime, tailStart, realCount - tailStart, workingCount);
+            Calendars.fillSubarray(shiftToNext, tailStart, realCount - tailStart, nextStart);
+            if (tailStart < realCount && !state._lastSeenValueWasNonworking)
             {
-                shiftToNext[rest] = rest;
+                shiftToNext[tailStart] = tailStart;
             }
-            toRealTimeStart[w] = nextStart;
-            int offset = worksLater ? Calendars.getNextNonworkingPeriodOffset(remExceptions, calendar.StandardShifts, dayN, lastNonworking) : (lastNonworking ? int.MaxValue : 0);
+            toRealTimeStart[workingCount] = nextStart;
+            int offset = worksLater ? Calendars.getNextNonworkingPeriodOffset(remExceptions, calendar.StandardShifts, dayAfterDomain, lastNonworking) : (lastNonworking ? int.MaxValue : 0);
             if (offset == int.MaxValue)
             {
-                Calendars.fillSubarray(distance, p, n - p, int.MaxValue);
+                Calendars.fillSubarray(distance, distanceFrom, realCount - distanceFrom, int.MaxValue);
             }
             else
             {
-                Calendars.fillDecreasingSubarray(distance, p, n - p, n + offset - p);
+                Calendars.fillDecreasingSubarray(distance, distanceFrom, realCount - distanceFrom, realCount + offset - distanceFrom);
             }
             return new Calendars.UncompressedCalendar(toWorkingTime, toRealTimeStart, shiftToNext, distance);
         }
 
         /// <summary>Field-by-field equality of two compressed calendars, the twin of hashCompressedCalendar.</summary>
-        internal static bool mc(Calendars.CompressedCalendar @this, Calendars.CompressedCalendar that, IEqualityComparer comp, Unit unitVar) =>
+        internal static bool equalsCompressedCalendar(Calendars.CompressedCalendar @this, Calendars.CompressedCalendar that, IEqualityComparer comp, Unit unitVar) =>
             LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this._toWorkingTimeIndex, that._toWorkingTimeIndex)
             && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this._toWorkingTimeTemplates, that._toWorkingTimeTemplates)
             && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, @this._toRealTimeStartIndex, that._toRealTimeStartIndex)

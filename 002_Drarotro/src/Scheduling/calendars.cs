@@ -20,16 +20,16 @@ namespace Drarotro.Scheduling
         {
             // Fields are folded in a fixed order, each shifting the running value. Reordering them
             // changes every hash, though equality stays the same.
-            int num = 0;
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<byte>>(comp, _this._shiftToNextStartOrFinishTemplates) + (num << 6) + (num >> 2));
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._shiftToNextStartOrFinishGapFinishes) + (num << 6) + (num >> 2));
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._shiftToNextStartOrFinishIndex) + (num << 6) + (num >> 2));
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<byte>>(comp, _this._toRealTimeStartTemplates) + (num << 6) + (num >> 2));
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._toRealTimeStartCumulativeGaps) + (num << 6) + (num >> 2));
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._toRealTimeStartIndex) + (num << 6) + (num >> 2));
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<byte>>(comp, _this._toWorkingTimeTemplates) + (num << 6) + (num >> 2));
-            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._toWorkingTimeIndex) + (num << 6) + (num >> 2));
-            return num;
+            int hash = 0;
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<byte>>(comp, _this._shiftToNextStartOrFinishTemplates) + (hash << 6) + (hash >> 2));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._shiftToNextStartOrFinishGapFinishes) + (hash << 6) + (hash >> 2));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._shiftToNextStartOrFinishIndex) + (hash << 6) + (hash >> 2));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<byte>>(comp, _this._toRealTimeStartTemplates) + (hash << 6) + (hash >> 2));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._toRealTimeStartCumulativeGaps) + (hash << 6) + (hash >> 2));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._toRealTimeStartIndex) + (hash << 6) + (hash >> 2));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<byte>>(comp, _this._toWorkingTimeTemplates) + (hash << 6) + (hash >> 2));
+            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ReadOnlyMemory<int>>(comp, _this._toWorkingTimeIndex) + (hash << 6) + (hash >> 2));
+            return hash;
         }
 
         [CompilationArgumentCounts(new int[] { 1, 1 })]
@@ -81,15 +81,15 @@ namespace Drarotro.Scheduling
         {
             // Each pass emits one working interval and jumps over the gap that follows it. The
             // first start is the real start of the working minute that holds start, so it lands on
-            // the next shift start when start falls in a gap. An interval ends at num plus the
+            // the next shift start when start falls in a gap. An interval ends at intervalStart plus the
             // distance to the next nonworking period, clamped to finish. int.MaxValue means no
-            // nonworking time lies ahead, so finish is used directly, and this also keeps num plus
+            // nonworking time lies ahead, so finish is used directly, and this also keeps intervalStart plus
             // distance from overflowing. The next start comes from mapping that end to working
             // time and back to a real start, which skips the nonworking gap. The loop ends once
             // the next start reaches finish.
-            for (int num = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[start]]; num < finish; num = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[uncompressedData._realTimeDistanceToNextNonworkingPeriod[num] == 2147483647 ? finish : ((finish < num + uncompressedData._realTimeDistanceToNextNonworkingPeriod[num]) ? finish : (num + uncompressedData._realTimeDistanceToNextNonworkingPeriod[num]))]])
+            for (int intervalStart = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[start]]; intervalStart < finish; intervalStart = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart] == 2147483647 ? finish : ((finish < intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]) ? finish : (intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]))]])
             {
-                output.Add(new WorkShift(num, uncompressedData._realTimeDistanceToNextNonworkingPeriod[num] == 2147483647 ? finish : ((finish < num + uncompressedData._realTimeDistanceToNextNonworkingPeriod[num]) ? finish : (num + uncompressedData._realTimeDistanceToNextNonworkingPeriod[num]))));
+                output.Add(new WorkShift(intervalStart, uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart] == 2147483647 ? finish : ((finish < intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]) ? finish : (intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]))));
             }
         }
 
@@ -120,14 +120,14 @@ namespace Drarotro.Scheduling
         {
             for (;;)
             {
-                bool flag = remExceptions.Length > 0 && remExceptions[0].Date == currDay;
-                WorkShift[] array = flag ? remExceptions[0].Shifts : standardShifts[(int)currDay.DayOfWeek];
-                bool flag2 = array.Length != 0;
-                if (flag2)
+                bool isExceptionDay = remExceptions.Length > 0 && remExceptions[0].Date == currDay;
+                WorkShift[] dayShifts = isExceptionDay ? remExceptions[0].Shifts : standardShifts[(int)currDay.DayOfWeek];
+                bool hasShifts = dayShifts.Length != 0;
+                if (hasShifts)
                 {
-                    return currOffset + array[0].StartMinute;
+                    return currOffset + dayShifts[0].StartMinute;
                 }
-                Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
+                Span<CalendarException> remExceptions2 = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
                 WorkShift[][] standardShifts2 = standardShifts;
                 DateTime currDay2 = currDay.AddDays(1.0);
                 int currOffset2 = currOffset + 1440;
@@ -150,17 +150,17 @@ namespace Drarotro.Scheduling
         {
             for (;;)
             {
-                bool flag = remExceptions.Length > 0 && remExceptions[0].Date == currDay;
-                WorkShift[] array = flag ? remExceptions[0].Shifts : standardShifts[(int)currDay.DayOfWeek];
-                bool flag2 = array.Length == 0;
-                if (flag2)
+                bool isExceptionDay = remExceptions.Length > 0 && remExceptions[0].Date == currDay;
+                WorkShift[] dayShifts = isExceptionDay ? remExceptions[0].Shifts : standardShifts[(int)currDay.DayOfWeek];
+                bool hasNoShifts = dayShifts.Length == 0;
+                if (hasNoShifts)
                 {
                     bool flag3 = inNonworkingPeriod;
                     if (!flag3)
                     {
                         return currOffset;
                     }
-                    Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
+                    Span<CalendarException> remExceptions2 = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
                     WorkShift[][] standardShifts2 = standardShifts;
                     DateTime currDay2 = currDay.AddDays(1.0);
                     int currOffset2 = currOffset + 1440;
@@ -173,33 +173,33 @@ namespace Drarotro.Scheduling
                 }
                 else
                 {
-                    bool flag4 = array.Length != 1;
-                    if (flag4)
+                    bool hasSeveralShifts = dayShifts.Length != 1;
+                    if (hasSeveralShifts)
                     {
                         // A day whose first shift starts after midnight begins with nonworking
                         // time. That counts as a new period only if the previous minute was
                         // working.
-                        bool flag7 = !inNonworkingPeriod && array[0].StartMinute > 0;
-                        if (flag7)
+                        bool newPeriodBeforeFirstShift = !inNonworkingPeriod && dayShifts[0].StartMinute > 0;
+                        if (newPeriodBeforeFirstShift)
                         {
                             return currOffset;
                         }
-                        return currOffset + array[0].FinishMinute;
+                        return currOffset + dayShifts[0].FinishMinute;
                     }
-                    bool flag5 = !inNonworkingPeriod && array[0].StartMinute > 0;
-                    if (flag5)
+                    bool newPeriodAtDayStart = !inNonworkingPeriod && dayShifts[0].StartMinute > 0;
+                    if (newPeriodAtDayStart)
                     {
                         return currOffset;
                     }
                     // A single shift that ends before midnight gives a nonworking period at its
                     // end. A single full-day shift carries working time into the next day, so the
                     // walk moves on with inNonworkingPeriod false.
-                    bool flag6 = array[0].FinishMinute < 1440;
-                    if (flag6)
+                    bool shiftEndsBeforeMidnight = dayShifts[0].FinishMinute < 1440;
+                    if (shiftEndsBeforeMidnight)
                     {
-                        return currOffset + array[0].FinishMinute;
+                        return currOffset + dayShifts[0].FinishMinute;
                     }
-                    Span<CalendarException> remExceptions3 = flag ? remExceptions.Slice(1) : remExceptions;
+                    Span<CalendarException> remExceptions3 = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
                     WorkShift[][] standardShifts3 = standardShifts;
                     DateTime currDay3 = currDay.AddDays(1.0);
                     int currOffset3 = currOffset + 1440;
@@ -222,56 +222,56 @@ namespace Drarotro.Scheduling
         [CompilationArgumentCounts(new int[] { 1, 1, 1, 1 })]
         internal static int getNextNonworkingPeriodOffset(Span<CalendarException> remExceptions, WorkShift[][] standardShifts, DateTime currDay, bool prevMinWasNonworking)
         {
-            bool flag = ArrayModule.Exists<WorkShift[]>(Calendars.NotSingleFullDayShift.Instance, standardShifts);
-            if (flag)
+            bool isNot24HrCal = ArrayModule.Exists<WorkShift[]>(Calendars.NotSingleFullDayShift.Instance, standardShifts);
+            if (isNot24HrCal)
             {
                 return getNextNonworkingPeriodOffsetIfNot24HrCal(remExceptions, standardShifts, currDay, 0, prevMinWasNonworking);
             }
-            FSharpValueOption<int> option = FSharpValueOption<int>.ValueNone;
-            // flag2 holds whether the day before the exception under test was nonworking. In that
+            FSharpValueOption<int> nextPeriodOffset = FSharpValueOption<int>.ValueNone;
+            // continuesNonworking holds whether the day before the exception under test was nonworking. In that
             // case an empty or late-starting exception day continues the same nonworking period
             // and does not start a new one.
-            bool flag2 = prevMinWasNonworking && remExceptions.Length > 0 && remExceptions[0].Date == currDay;
-            for (int i = 0; i < remExceptions.Length && option.IsValueNone; i++)
+            bool continuesNonworking = prevMinWasNonworking && remExceptions.Length > 0 && remExceptions[0].Date == currDay;
+            for (int i = 0; i < remExceptions.Length && nextPeriodOffset.IsValueNone; i++)
             {
                 CalendarException calendarException = remExceptions[i];
-                WorkShift[] ea = calendarException.Shifts;
+                WorkShift[] exceptionShifts = calendarException.Shifts;
                 int dayOffset = (int)(calendarException.Date - currDay).TotalMinutes;
-                if (ea.Length == 0)
+                if (exceptionShifts.Length == 0)
                 {
-                    if (!flag2)
+                    if (!continuesNonworking)
                     {
-                        option = FSharpValueOption<int>.NewValueSome(dayOffset);
+                        nextPeriodOffset = FSharpValueOption<int>.NewValueSome(dayOffset);
                     }
                 }
-                else if (ea.Length == 1)
+                else if (exceptionShifts.Length == 1)
                 {
-                    if (!flag2 && ea[0].StartMinute > 0)
+                    if (!continuesNonworking && exceptionShifts[0].StartMinute > 0)
                     {
-                        option = FSharpValueOption<int>.NewValueSome(dayOffset);
+                        nextPeriodOffset = FSharpValueOption<int>.NewValueSome(dayOffset);
                     }
-                    else if (ea[0].FinishMinute < 1440)
+                    else if (exceptionShifts[0].FinishMinute < 1440)
                     {
                         // A single shift that starts at midnight and ends before 1440 makes the
-                        // nonworking period begin at its end. A full-day shift here leaves option
+                        // nonworking period begin at its end. A full-day shift here leaves nextPeriodOffset
                         // empty, so the scan goes on to later exceptions.
-                        option = FSharpValueOption<int>.NewValueSome(dayOffset + ea[0].FinishMinute);
+                        nextPeriodOffset = FSharpValueOption<int>.NewValueSome(dayOffset + exceptionShifts[0].FinishMinute);
                     }
                 }
-                else if (!flag2 && ea[0].StartMinute > 0)
+                else if (!continuesNonworking && exceptionShifts[0].StartMinute > 0)
                 {
-                    option = FSharpValueOption<int>.NewValueSome(dayOffset);
+                    nextPeriodOffset = FSharpValueOption<int>.NewValueSome(dayOffset);
                 }
                 else
                 {
-                    option = FSharpValueOption<int>.NewValueSome(dayOffset + ea[0].FinishMinute);
+                    nextPeriodOffset = FSharpValueOption<int>.NewValueSome(dayOffset + exceptionShifts[0].FinishMinute);
                 }
                 // The carried nonworking state lasts only through empty exception days that follow
                 // each other with no gap. Any working or non-adjacent exception ends it.
-                bool flag3 = flag2 && ea.Length == 0 && i < remExceptions.Length - 1 && remExceptions[i + 1].Date == calendarException.Date.AddDays(1.0);
-                flag2 = flag3;
+                bool stillNonworking = continuesNonworking && exceptionShifts.Length == 0 && i < remExceptions.Length - 1 && remExceptions[i + 1].Date == calendarException.Date.AddDays(1.0);
+                continuesNonworking = stillNonworking;
             }
-            return UtilFs.ValueOption.getOrElse<int>(int.MaxValue, option);
+            return UtilFs.ValueOption.getOrElse<int>(int.MaxValue, nextPeriodOffset);
         }
 
         /// <summary>
@@ -282,35 +282,35 @@ namespace Drarotro.Scheduling
         internal static int getNextNonworkingPeriodOffsetPartial(Span<CalendarException> remExceptions, WorkShift[][] standardShifts, DateTime currDateTime, bool prevMinWasNonworking)
         {
             DateTime date = currDateTime.Date;
-            bool flag = remExceptions.Length > 0 && remExceptions[0].Date == date;
-            WorkShift[] array = flag ? remExceptions[0].Shifts : standardShifts[(int)date.DayOfWeek];
-            Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
-            bool flag2 = array.Length == 0;
+            bool isExceptionDay = remExceptions.Length > 0 && remExceptions[0].Date == date;
+            WorkShift[] dayShifts = isExceptionDay ? remExceptions[0].Shifts : standardShifts[(int)date.DayOfWeek];
+            Span<CalendarException> laterExceptions = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
+            bool hasNoShifts = dayShifts.Length == 0;
             int result;
             int currMin = (int)(currDateTime - date).TotalMinutes;
-            if (flag2)
+            if (hasNoShifts)
             {
                 // A day with no shifts is entirely nonworking, so the next day starts inside a
                 // nonworking period. The offset counts from the next midnight.
-                int offset = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), true);
+                int offset = getNextNonworkingPeriodOffset(laterExceptions, standardShifts, date.AddDays(1.0), true);
                 result = offset == int.MaxValue ? offset : 1440 - currMin + offset;
             }
             else
             {
-                FSharpOption<WorkShift> fsharpOption = ArrayModule.TryFind<WorkShift>(new Calendars.ShiftEndsAfterMinute(currMin), array);
-                bool flag3 = fsharpOption != null;
-                if (flag3)
+                FSharpOption<WorkShift> shiftEndingLater = ArrayModule.TryFind<WorkShift>(new Calendars.ShiftEndsAfterMinute(currMin), dayShifts);
+                bool hasShiftEndingLater = shiftEndingLater != null;
+                if (hasShiftEndingLater)
                 {
                     // The first shift ending after currMin gives the distance to that shift's end.
                     // A shift ending exactly at currMin is not counted.
-                    result = fsharpOption.Value.FinishMinute - currMin;
+                    result = shiftEndingLater.Value.FinishMinute - currMin;
                 }
                 else
                 {
                     // No shift on this day ends after currMin, so the search continues from the
                     // next midnight. The last shift ending before 1440 means the minute before
                     // midnight is nonworking.
-                    int offset = getNextNonworkingPeriodOffset(remExceptions2, standardShifts, date.AddDays(1.0), array[array.Length - 1].FinishMinute < 1440);
+                    int offset = getNextNonworkingPeriodOffset(laterExceptions, standardShifts, date.AddDays(1.0), dayShifts[dayShifts.Length - 1].FinishMinute < 1440);
                     result = offset == int.MaxValue ? offset : 1440 - currMin + offset;
                 }
             }
@@ -331,17 +331,17 @@ namespace Drarotro.Scheduling
         {
             for (;;)
             {
-                bool flag = remExceptions.Length > 0 && remExceptions[0].Date == currDay;
-                WorkShift[] array = flag ? remExceptions[0].Shifts : standardShifts[(int)currDay.DayOfWeek];
-                int num = remMinutes;
+                bool isExceptionDay = remExceptions.Length > 0 && remExceptions[0].Date == currDay;
+                WorkShift[] dayShifts = isExceptionDay ? remExceptions[0].Shifts : standardShifts[(int)currDay.DayOfWeek];
+                int remaining = remMinutes;
                 int i = 0;
-                while (i < array.Length)
+                while (i < dayShifts.Length)
                 {
-                    if (num >= 0)
+                    if (remaining >= 0)
                     {
-                        int num2 = num;
-                        ref WorkShift ptr = ref array[i];
-                        num = num2 - (ptr.FinishMinute - ptr.StartMinute);
+                        int num2 = remaining;
+                        ref WorkShift shift = ref dayShifts[i];
+                        remaining = num2 - (shift.FinishMinute - shift.StartMinute);
                         i++;
                     }
                     else
@@ -349,17 +349,17 @@ namespace Drarotro.Scheduling
                         break;
                     }
                 }
-                bool flag2 = num < 0;
-                if (flag2)
+                bool reachedOnThisDay = remaining < 0;
+                if (reachedOnThisDay)
                 {
-                    // num is negative here. Adding it to the end of the shift that went past zero
+                    // remaining is negative here. Adding it to the end of the shift that went past zero
                     // steps back into that shift.
-                    return currDay.AddMinutes((double)(array[i - 1].FinishMinute + num));
+                    return currDay.AddMinutes((double)(dayShifts[i - 1].FinishMinute + remaining));
                 }
-                Span<CalendarException> remExceptions2 = flag ? remExceptions.Slice(1) : remExceptions;
+                Span<CalendarException> remExceptions2 = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
                 WorkShift[][] standardShifts2 = standardShifts;
                 DateTime dateTime = currDay.AddDays(1.0);
-                int remMinutes2 = num;
+                int remMinutes2 = remaining;
                 currDay = dateTime;
                 standardShifts = standardShifts2;
                 remExceptions = remExceptions2;
@@ -375,8 +375,8 @@ namespace Drarotro.Scheduling
         })]
         public static DateTime getStartForward(Calendar calendar, DateTime day, int numMinutes)
         {
-            FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterDay(day), calendar.Exceptions);
-            return getStartForwardInternal(fsharpOption == null ? Span<CalendarException>.Empty : new Span<CalendarException>(calendar.Exceptions).Slice(fsharpOption.Value), calendar.StandardShifts, day, numMinutes);
+            FSharpOption<int> firstExceptionIdx = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterDay(day), calendar.Exceptions);
+            return getStartForwardInternal(firstExceptionIdx == null ? Span<CalendarException>.Empty : new Span<CalendarException>(calendar.Exceptions).Slice(firstExceptionIdx.Value), calendar.StandardShifts, day, numMinutes);
         }
 
         [CompilationArgumentCounts(new int[]
@@ -388,55 +388,55 @@ namespace Drarotro.Scheduling
         public static Calendars.GetCalendarIntervalShiftsOutput getCalendarIntervalShifts(Calendar calendar, DateTime firstDay, DateTime lastDay)
         {
             // Two shifts per day is only a capacity guess. The list grows if it is exceeded.
-            int num = 2;
-            List<WorkShift> list = new List<WorkShift>(num * (int)(lastDay - firstDay).TotalDays);
-            CalendarException[] em = calendar.Exceptions;
-            WorkShift[][] el = calendar.StandardShifts;
-            FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterFirstDay(firstDay), em);
-            int num2 = ((fsharpOption == null) ? int.MaxValue : fsharpOption.Value);
-            int num3;
-            if (num2 >= em.Length)
+            int shiftsPerDayGuess = 2;
+            List<WorkShift> list = new List<WorkShift>(shiftsPerDayGuess * (int)(lastDay - firstDay).TotalDays);
+            CalendarException[] exceptions = calendar.Exceptions;
+            WorkShift[][] standardShifts = calendar.StandardShifts;
+            FSharpOption<int> firstExceptionIdx = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterFirstDay(firstDay), exceptions);
+            int nextExceptionIdx = ((firstExceptionIdx == null) ? int.MaxValue : firstExceptionIdx.Value);
+            int firstExceptionDay;
+            if (nextExceptionIdx >= exceptions.Length)
             {
-                num3 = int.MaxValue;
+                firstExceptionDay = int.MaxValue;
             }
             else
             {
-                // num4 is the day index of the next exception relative to firstDay, or
+                // nextExceptionDay is the day index of the next exception relative to firstDay, or
                 // int.MaxValue when there are none left. A day uses that exception's shifts only
                 // when j matches it exactly.
-                num3 = (int)(em[num2].Date - firstDay).TotalDays;
+                firstExceptionDay = (int)(exceptions[nextExceptionIdx].Date - firstDay).TotalDays;
             }
-            int num4 = num3;
-            int num5 = 0;
+            int nextExceptionDay = firstExceptionDay;
+            int dayOffset = 0;
             TimeSpan timeSpan = lastDay - firstDay;
-            int num6 = (int)timeSpan.TotalDays + 1;
-            for (int j = 0; j < num6; j++)
+            int numDays = (int)timeSpan.TotalDays + 1;
+            for (int j = 0; j < numDays; j++)
             {
-                WorkShift[] dayShifts = (j == num4) ? em[num2].Shifts : el[(int)firstDay.AddDays((double)j).DayOfWeek];
+                WorkShift[] dayShifts = (j == nextExceptionDay) ? exceptions[nextExceptionIdx].Shifts : standardShifts[(int)firstDay.AddDays((double)j).DayOfWeek];
                 for (int k = 0; k < dayShifts.Length; k = k + 1)
                 {
                     WorkShift shift = dayShifts[k];
-                    list.Add(new WorkShift(num5 + shift.StartMinute, num5 + shift.FinishMinute));
+                    list.Add(new WorkShift(dayOffset + shift.StartMinute, dayOffset + shift.FinishMinute));
                 }
                 // Each day is 1440 minutes from the previous one. Shifts in the templates are
                 // offsets within their own day.
-                num5 = num5 + 1440;
-                if (j == num4)
+                dayOffset = dayOffset + 1440;
+                if (j == nextExceptionDay)
                 {
-                    num2++;
-                    int num7;
-                    if (num2 >= em.Length)
+                    nextExceptionIdx++;
+                    int followingExceptionDay;
+                    if (nextExceptionIdx >= exceptions.Length)
                     {
-                        num7 = int.MaxValue;
+                        followingExceptionDay = int.MaxValue;
                     }
                     else
                     {
-                        num7 = (int)(em[num2].Date - firstDay).TotalDays;
+                        followingExceptionDay = (int)(exceptions[nextExceptionIdx].Date - firstDay).TotalDays;
                     }
-                    num4 = num7;
+                    nextExceptionDay = followingExceptionDay;
                 }
             }
-            return new Calendars.GetCalendarIntervalShiftsOutput(list, num6, num2);
+            return new Calendars.GetCalendarIntervalShiftsOutput(list, numDays, nextExceptionIdx);
         }
 
         [CompilationArgumentCounts(new int[]
@@ -453,16 +453,16 @@ namespace Drarotro.Scheduling
             // array end.
             int count = Vector<int>.Count;
             Vector<int> vector = new Vector<int>(value);
-            int num = start;
-            while (num <= start + length - count)
+            int i = start;
+            while (i <= start + length - count)
             {
-                vector.CopyTo(array, num);
-                num += count;
+                vector.CopyTo(array, i);
+                i += count;
             }
-            while (num < start + length)
+            while (i < start + length)
             {
-                array[num] = value;
-                num++;
+                array[i] = value;
+                i++;
             }
         }
 
@@ -512,16 +512,16 @@ namespace Drarotro.Scheduling
         public static void fillIncreasingSubarray(int[] array, int start, int length, int startingValue)
         {
             int count = Vector<int>.Count;
-            Vector<int> vector = new Vector<int>(Vector<int>.Count);
+            Vector<int> step = new Vector<int>(Vector<int>.Count);
             // Lane k gets startingValue plus lane k of increasingVector. That vector must hold
             // lane offsets 0,1,2,… for the vector part to match the scalar tail,
             // startingValue+(i−start). Each block then adds Vector<int>.Count to every lane.
-            Vector<int> vector2 = new Vector<int>(startingValue) + Calendars.increasingVector;
+            Vector<int> lanes = new Vector<int>(startingValue) + Calendars.increasingVector;
             int i = start;
             while (i <= start + length - count)
             {
-                vector2.CopyTo(array, i);
-                vector2 += vector;
+                lanes.CopyTo(array, i);
+                lanes += step;
                 i += count;
             }
             while (i < start + length)
@@ -541,16 +541,16 @@ namespace Drarotro.Scheduling
         public static void fillDecreasingSubarray(int[] array, int start, int length, int startingValue)
         {
             int count = Vector<int>.Count;
-            Vector<int> vector = new Vector<int>(-1 * Vector<int>.Count);
+            Vector<int> step = new Vector<int>(-1 * Vector<int>.Count);
             // The mirror of the increasing fill. Lanes step down from startingValue by
             // decreasingVector, and each block subtracts Vector<int>.Count. The tail writes
             // startingValue−(i−start).
-            Vector<int> vector2 = new Vector<int>(startingValue) + Calendars.decreasingVector;
+            Vector<int> lanes = new Vector<int>(startingValue) + Calendars.decreasingVector;
             int i = start;
             while (i <= start + length - count)
             {
-                vector2.CopyTo(array, i);
-                vector2 += vector;
+                lanes.CopyTo(array, i);
+                lanes += step;
                 i += count;
             }
             while (i < start + length)
@@ -717,7 +717,7 @@ namespace Drarotro.Scheduling
 
             public bool Equals(object obj, IEqualityComparer comp)
             {
-                return this == null ? obj == null : ((obj is Calendars.CompressedCalendar obj2) && Calendars.mc(this, obj2, comp, null));
+                return this == null ? obj == null : ((obj is Calendars.CompressedCalendar that) && Calendars.equalsCompressedCalendar(this, that, comp, null));
             }
 
             public bool Equals(Calendars.CompressedCalendar obj)
@@ -828,42 +828,42 @@ namespace Drarotro.Scheduling
                     {
                         return 1;
                     }
-                    int num = LanguagePrimitives.HashCompare
+                    int workingTimeOrder = LanguagePrimitives.HashCompare
                         .GenericComparisonWithComparerIntrinsic<int[]>(LanguagePrimitives.GenericComparer, this._toWorkingTime,
                             obj._toWorkingTime);
-                    if (num >= 0)
+                    if (workingTimeOrder >= 0)
                     {
-                        if (num <= 0)
+                        if (workingTimeOrder <= 0)
                         {
-                            int num2 = LanguagePrimitives.HashCompare
+                            int realTimeStartOrder = LanguagePrimitives.HashCompare
                                 .GenericComparisonWithComparerIntrinsic<int[]>(LanguagePrimitives.GenericComparer,
                                     this._toRealTimeStart, obj._toRealTimeStart);
-                            if (num2 >= 0)
+                            if (realTimeStartOrder >= 0)
                             {
-                                if (num2 <= 0)
+                                if (realTimeStartOrder <= 0)
                                 {
-                                    int num3 = LanguagePrimitives.HashCompare
+                                    int shiftToNextOrder = LanguagePrimitives.HashCompare
                                         .GenericComparisonWithComparerIntrinsic<int[]>(
                                             LanguagePrimitives.GenericComparer, this._shiftToNextStartOrFinish, obj._shiftToNextStartOrFinish);
-                                    if (num3 >= 0)
+                                    if (shiftToNextOrder >= 0)
                                     {
-                                        if (num3 <= 0)
+                                        if (shiftToNextOrder <= 0)
                                         {
                                             return LanguagePrimitives.HashCompare
                                                 .GenericComparisonWithComparerIntrinsic<int[]>(
                                                     LanguagePrimitives.GenericComparer, this._realTimeDistanceToNextNonworkingPeriod, obj._realTimeDistanceToNextNonworkingPeriod);
                                         }
-                                        return num3;
+                                        return shiftToNextOrder;
                                     }
-                                    return num3;
+                                    return shiftToNextOrder;
                                 }
-                                return num2;
+                                return realTimeStartOrder;
                             }
-                            return num2;
+                            return realTimeStartOrder;
                         }
-                        return num;
+                        return workingTimeOrder;
                     }
-                    return num;
+                    return workingTimeOrder;
                 }
             }
 
@@ -874,7 +874,7 @@ namespace Drarotro.Scheduling
 
             public int CompareTo(object obj, IComparer comp)
             {
-                Calendars.UncompressedCalendar uncompressedCalendar =
+                Calendars.UncompressedCalendar that =
                     (Calendars.UncompressedCalendar) obj;
                 if (this == null)
                 {
@@ -890,41 +890,41 @@ namespace Drarotro.Scheduling
                     {
                         return 1;
                     }
-                    int num = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<int[]>(
-                        comp, this._toWorkingTime, uncompressedCalendar._toWorkingTime);
-                    if (num >= 0)
+                    int workingTimeOrder = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<int[]>(
+                        comp, this._toWorkingTime, that._toWorkingTime);
+                    if (workingTimeOrder >= 0)
                     {
-                        if (num <= 0)
+                        if (workingTimeOrder <= 0)
                         {
-                            int num2 = LanguagePrimitives.HashCompare
+                            int realTimeStartOrder = LanguagePrimitives.HashCompare
                                 .GenericComparisonWithComparerIntrinsic<int[]>(comp, this._toRealTimeStart,
-                                    uncompressedCalendar._toRealTimeStart);
-                            if (num2 >= 0)
+                                    that._toRealTimeStart);
+                            if (realTimeStartOrder >= 0)
                             {
-                                if (num2 <= 0)
+                                if (realTimeStartOrder <= 0)
                                 {
-                                    int num3 = LanguagePrimitives.HashCompare
+                                    int shiftToNextOrder = LanguagePrimitives.HashCompare
                                         .GenericComparisonWithComparerIntrinsic<int[]>(comp, this._shiftToNextStartOrFinish,
-                                            uncompressedCalendar._shiftToNextStartOrFinish);
-                                    if (num3 >= 0)
+                                            that._shiftToNextStartOrFinish);
+                                    if (shiftToNextOrder >= 0)
                                     {
-                                        if (num3 <= 0)
+                                        if (shiftToNextOrder <= 0)
                                         {
                                             return LanguagePrimitives.HashCompare
                                                 .GenericComparisonWithComparerIntrinsic<int[]>(comp, this._realTimeDistanceToNextNonworkingPeriod,
-                                                    uncompressedCalendar._realTimeDistanceToNextNonworkingPeriod);
+                                                    that._realTimeDistanceToNextNonworkingPeriod);
                                         }
-                                        return num3;
+                                        return shiftToNextOrder;
                                     }
-                                    return num3;
+                                    return shiftToNextOrder;
                                 }
-                                return num2;
+                                return realTimeStartOrder;
                             }
-                            return num2;
+                            return realTimeStartOrder;
                         }
-                        return num;
+                        return workingTimeOrder;
                     }
-                    return num;
+                    return workingTimeOrder;
                 }
             }
 
@@ -934,17 +934,17 @@ namespace Drarotro.Scheduling
                 {
                     return 0;
                 }
-                int num = 0;
+                int hash = 0;
                 // The fields are folded in reverse declaration order. Any change must still hash
                 // every field Equals compares.
-                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
-                                         comp, this._realTimeDistanceToNextNonworkingPeriod) + (num << 6) + (num >> 2));
-                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
-                                         comp, this._shiftToNextStartOrFinish) + (num << 6) + (num >> 2));
-                num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
-                                         comp, this._toRealTimeStart) + (num << 6) + (num >> 2));
+                hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
+                                         comp, this._realTimeDistanceToNextNonworkingPeriod) + (hash << 6) + (hash >> 2));
+                hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
+                                         comp, this._shiftToNextStartOrFinish) + (hash << 6) + (hash >> 2));
+                hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
+                                         comp, this._toRealTimeStart) + (hash << 6) + (hash >> 2));
                 return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<int[]>(
-                                          comp, this._toWorkingTime) + (num << 6) + (num >> 2));
+                                          comp, this._toWorkingTime) + (hash << 6) + (hash >> 2));
             }
 
             public override sealed int GetHashCode()
@@ -956,15 +956,15 @@ namespace Drarotro.Scheduling
             {
                 return this == null
                     ? obj == null
-                    : (obj is Calendars.UncompressedCalendar uncompressedCalendar
+                    : (obj is Calendars.UncompressedCalendar that
                         ? LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<int[]>(comp, this._toWorkingTime,
-                            uncompressedCalendar._toWorkingTime) && LanguagePrimitives.HashCompare
+                            that._toWorkingTime) && LanguagePrimitives.HashCompare
                             .GenericEqualityWithComparerIntrinsic<int[]>(comp, this._toRealTimeStart,
-                                uncompressedCalendar._toRealTimeStart) &&
+                                that._toRealTimeStart) &&
                           LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<int[]>(comp, this._shiftToNextStartOrFinish,
-                              uncompressedCalendar._shiftToNextStartOrFinish) && LanguagePrimitives.HashCompare
+                              that._shiftToNextStartOrFinish) && LanguagePrimitives.HashCompare
                               .GenericEqualityWithComparerIntrinsic<int[]>(comp, this._realTimeDistanceToNextNonworkingPeriod,
-                                  uncompressedCalendar._realTimeDistanceToNextNonworkingPeriod)
+                                  that._realTimeDistanceToNextNonworkingPeriod)
                         : false);
             }
 
@@ -1222,23 +1222,23 @@ namespace Drarotro.Scheduling
                 {
                     return 0;
                 }
-                int num = 0;
+                int tag = 0;
                 Calendars.ProcessedFormat processedFormat = this;
                 // The case tag is folded in with the payload hash, so an Uncompressed and a
                 // Compressed value with colliding payload hashes still tend to differ.
                 if (processedFormat is Calendars.ProcessedFormat.Uncompressed)
                 {
-                    num = 1;
+                    tag = 1;
                     return -1640531527 + (((Calendars.ProcessedFormat.Uncompressed) this).item.GetHashCode(comp) +
-                                          (num << 6) + (num >> 2));
+                                          (tag << 6) + (tag >> 2));
                 }
                 else
                 {
                     if (processedFormat is Calendars.ProcessedFormat.Compressed)
                     {
-                        num = 2;
+                        tag = 2;
                         return -1640531527 + (((Calendars.ProcessedFormat.Compressed) this).item.GetHashCode(comp) +
-                                              (num << 6) + (num >> 2));
+                                              (tag << 6) + (tag >> 2));
                     }
                     // Only NoNonworkingTime gets this far, so the result is 0.
                     Calendars.ProcessedFormat processedFormat2 = this;
@@ -1261,7 +1261,7 @@ namespace Drarotro.Scheduling
 
             public bool Equals(object obj, IEqualityComparer comp)
             {
-                Calendars.ProcessedFormat processedFormat = obj as Calendars.ProcessedFormat;
+                Calendars.ProcessedFormat that = obj as Calendars.ProcessedFormat;
                 if (this == null)
                 {
                     return obj == null;
@@ -1271,35 +1271,35 @@ namespace Drarotro.Scheduling
                     return false;
                 }
                 Calendars.ProcessedFormat processedFormat2 = this;
-                int num;
+                int thisTag;
                 if (processedFormat2 is Calendars.ProcessedFormat.Compressed)
                 {
-                    num = 2;
+                    thisTag = 2;
                 }
                 else if (processedFormat2 is Calendars.ProcessedFormat.Uncompressed)
                 {
-                    num = 1;
+                    thisTag = 1;
                 }
                 else
                 {
-                    num = 0;
+                    thisTag = 0;
                 }
 
-                Calendars.ProcessedFormat processedFormat3 = processedFormat;
-                int num2;
+                Calendars.ProcessedFormat processedFormat3 = that;
+                int thatTag;
                 if (processedFormat3 is Calendars.ProcessedFormat.Compressed)
                 {
-                    num2 = 2;
+                    thatTag = 2;
                 }
                 else if (processedFormat3 is Calendars.ProcessedFormat.Uncompressed)
                 {
-                    num2 = 1;
+                    thatTag = 1;
                 }
                 else
                 {
-                    num2 = 0;
+                    thatTag = 0;
                 }
-                if (num != num2)
+                if (thisTag != thatTag)
                 {
                     return false;
                 }
@@ -1310,9 +1310,9 @@ namespace Drarotro.Scheduling
                         (Calendars.ProcessedFormat.Uncompressed) this;
                     Calendars.ProcessedFormat.Uncompressed uncompressed2 =
                         (Calendars.ProcessedFormat.Uncompressed) obj;
-                    Calendars.UncompressedCalendar item = uncompressed.item;
-                    Calendars.UncompressedCalendar item2 = uncompressed2.item;
-                    return item.Equals(item2, comp);
+                    Calendars.UncompressedCalendar thisCalendar = uncompressed.item;
+                    Calendars.UncompressedCalendar thatCalendar = uncompressed2.item;
+                    return thisCalendar.Equals(thatCalendar, comp);
                 }
                 // With equal tags and neither being Uncompressed or Compressed, both sides are
                 // NoNonworkingTime, which carries no data.
@@ -1324,9 +1324,9 @@ namespace Drarotro.Scheduling
                     (Calendars.ProcessedFormat.Compressed) this;
                 Calendars.ProcessedFormat.Compressed compressed2 =
                     (Calendars.ProcessedFormat.Compressed) obj;
-                Calendars.CompressedCalendar item3 = compressed.item;
-                Calendars.CompressedCalendar item4 = compressed2.item;
-                return item3.Equals(item4, comp);
+                Calendars.CompressedCalendar thisCompressed = compressed.item;
+                Calendars.CompressedCalendar thatCompressed = compressed2.item;
+                return thisCompressed.Equals(thatCompressed, comp);
             }
 
             public bool Equals(Calendars.ProcessedFormat obj)
@@ -1340,35 +1340,35 @@ namespace Drarotro.Scheduling
                     return false;
                 }
                 Calendars.ProcessedFormat processedFormat = this;
-                int num;
+                int thisTag;
                 if (processedFormat is Calendars.ProcessedFormat.Compressed)
                 {
-                    num = 2;
+                    thisTag = 2;
                 }
                 else if (processedFormat is Calendars.ProcessedFormat.Uncompressed)
                 {
-                    num = 1;
+                    thisTag = 1;
                 }
                 else
                 {
-                    num = 0;
+                    thisTag = 0;
                 }
 
                 Calendars.ProcessedFormat processedFormat2 = obj;
-                int num2;
+                int thatTag;
                 if (processedFormat2 is Calendars.ProcessedFormat.Compressed)
                 {
-                    num2 = 2;
+                    thatTag = 2;
                 }
                 else if (processedFormat2 is Calendars.ProcessedFormat.Uncompressed)
                 {
-                    num2 = 1;
+                    thatTag = 1;
                 }
                 else
                 {
-                    num2 = 0;
+                    thatTag = 0;
                 }
-                if (num != num2)
+                if (thisTag != thatTag)
                 {
                     return false;
                 }
@@ -1521,10 +1521,10 @@ namespace Drarotro.Scheduling
 
             public int GetHashCode(IEqualityComparer comp)
             {
-                int num = 0;
-                num = -1640531527 + (this._nextExceptionIdx + (num << 6) + (num >> 2));
-                num = -1640531527 + (this._numDaysInInterval + (num << 6) + (num >> 2));
-                return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<IReadOnlyList<WorkShift>>(comp, this._shifts) + (num << 6) + (num >> 2));
+                int hash = 0;
+                hash = -1640531527 + (this._nextExceptionIdx + (hash << 6) + (hash >> 2));
+                hash = -1640531527 + (this._numDaysInInterval + (hash << 6) + (hash >> 2));
+                return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<IReadOnlyList<WorkShift>>(comp, this._shifts) + (hash << 6) + (hash >> 2));
             }
 
             public override int GetHashCode()
@@ -1538,8 +1538,8 @@ namespace Drarotro.Scheduling
                 {
                     return false;
                 }
-                Calendars.GetCalendarIntervalShiftsOutput getCalendarIntervalShiftsOutput = (Calendars.GetCalendarIntervalShiftsOutput)obj;
-                return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<IReadOnlyList<WorkShift>>(comp, this._shifts, getCalendarIntervalShiftsOutput._shifts) && this._numDaysInInterval == getCalendarIntervalShiftsOutput._numDaysInInterval && this._nextExceptionIdx == getCalendarIntervalShiftsOutput._nextExceptionIdx;
+                Calendars.GetCalendarIntervalShiftsOutput that = (Calendars.GetCalendarIntervalShiftsOutput)obj;
+                return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<IReadOnlyList<WorkShift>>(comp, this._shifts, that._shifts) && this._numDaysInInterval == that._numDaysInInterval && this._nextExceptionIdx == that._nextExceptionIdx;
             }
 
             public bool Equals(Calendars.GetCalendarIntervalShiftsOutput obj)
@@ -1621,41 +1621,41 @@ namespace Drarotro.Scheduling
             public int CompareTo(Calendars.FillState obj)
             {
                 IComparer comparer = LanguagePrimitives.GenericComparer;
-                int num = this._lastSeenValue;
-                int num2 = obj._lastSeenValue;
-                int num3;
-                if (num < num2)
+                int thisValue = this._lastSeenValue;
+                int thatValue = obj._lastSeenValue;
+                int valueOrder;
+                if (thisValue < thatValue)
                 {
-                    num3 = -1;
+                    valueOrder = -1;
                 }
                 else
                 {
-                    num3 = ((num > num2) ? 1 : 0);
+                    valueOrder = ((thisValue > thatValue) ? 1 : 0);
                 }
 
-                int num4 = num3;
-                if (num4 < 0)
+                int order = valueOrder;
+                if (order < 0)
                 {
-                    return num4;
+                    return order;
                 }
-                if (num4 > 0)
+                if (order > 0)
                 {
-                    return num4;
+                    return order;
                 }
                 comparer = LanguagePrimitives.GenericComparer;
-                bool b = this._lastSeenValueWasNonworking;
-                bool b2 = obj._lastSeenValueWasNonworking;
-                int num5;
-                if ((b ? 1 : 0) < (b2 ? 1 : 0))
+                bool thisNonworking = this._lastSeenValueWasNonworking;
+                bool thatNonworking = obj._lastSeenValueWasNonworking;
+                int nonworkingOrder;
+                if ((thisNonworking ? 1 : 0) < (thatNonworking ? 1 : 0))
                 {
-                    num5 = -1;
+                    nonworkingOrder = -1;
                 }
                 else
                 {
-                    num5 = (((b ? 1 : 0) > (b2 ? 1 : 0)) ? 1 : 0);
+                    nonworkingOrder = (((thisNonworking ? 1 : 0) > (thatNonworking ? 1 : 0)) ? 1 : 0);
                 }
 
-                return num5;
+                return nonworkingOrder;
             }
 
             public int CompareTo(object obj)
@@ -1665,48 +1665,48 @@ namespace Drarotro.Scheduling
 
             public int CompareTo(object obj, IComparer comp)
             {
-                Calendars.FillState fillState = (Calendars.FillState)obj;
-                int num = this._lastSeenValue;
-                int num2 = fillState._lastSeenValue;
-                int num3;
-                if (num < num2)
+                Calendars.FillState that = (Calendars.FillState)obj;
+                int thisValue = this._lastSeenValue;
+                int thatValue = that._lastSeenValue;
+                int valueOrder;
+                if (thisValue < thatValue)
                 {
-                    num3 = -1;
+                    valueOrder = -1;
                 }
                 else
                 {
-                    num3 = ((num > num2) ? 1 : 0);
+                    valueOrder = ((thisValue > thatValue) ? 1 : 0);
                 }
 
-                int num4 = num3;
-                if (num4 < 0)
+                int order = valueOrder;
+                if (order < 0)
                 {
-                    return num4;
+                    return order;
                 }
-                if (num4 > 0)
+                if (order > 0)
                 {
-                    return num4;
+                    return order;
                 }
-                bool b = this._lastSeenValueWasNonworking;
-                bool b2 = fillState._lastSeenValueWasNonworking;
-                int num5;
-                if ((b ? 1 : 0) < (b2 ? 1 : 0))
+                bool thisNonworking = this._lastSeenValueWasNonworking;
+                bool thatNonworking = that._lastSeenValueWasNonworking;
+                int nonworkingOrder;
+                if ((thisNonworking ? 1 : 0) < (thatNonworking ? 1 : 0))
                 {
-                    num5 = -1;
+                    nonworkingOrder = -1;
                 }
                 else
                 {
-                    num5 = (((b ? 1 : 0) > (b2 ? 1 : 0)) ? 1 : 0);
+                    nonworkingOrder = (((thisNonworking ? 1 : 0) > (thatNonworking ? 1 : 0)) ? 1 : 0);
                 }
 
-                return num5;
+                return nonworkingOrder;
             }
 
             public int GetHashCode(IEqualityComparer comp)
             {
-                int num = 0;
-                num = -1640531527 + ((this._lastSeenValueWasNonworking ? 1 : 0) + (num << 6) + (num >> 2));
-                return -1640531527 + (this._lastSeenValue + (num << 6) + (num >> 2));
+                int hash = 0;
+                hash = -1640531527 + ((this._lastSeenValueWasNonworking ? 1 : 0) + (hash << 6) + (hash >> 2));
+                return -1640531527 + (this._lastSeenValue + (hash << 6) + (hash >> 2));
             }
 
             public override int GetHashCode()
@@ -1720,8 +1720,8 @@ namespace Drarotro.Scheduling
                 {
                     return false;
                 }
-                Calendars.FillState fillState = (Calendars.FillState)obj;
-                return this._lastSeenValue == fillState._lastSeenValue && this._lastSeenValueWasNonworking == fillState._lastSeenValueWasNonworking;
+                Calendars.FillState that = (Calendars.FillState)obj;
+                return this._lastSeenValue == that._lastSeenValue && this._lastSeenValueWasNonworking == that._lastSeenValueWasNonworking;
             }
 
             public bool Equals(Calendars.FillState obj)
@@ -1757,7 +1757,7 @@ namespace Drarotro.Scheduling
 
             public void EnsureDomainRealTime(int maxValue)
             {
-                Calendars.UncompressedCalendar uncompressedCalendar;
+                Calendars.UncompressedCalendar snapshot;
                 // The buffers are extended without a lock. The snapshot is extended into a new
                 // instance, and the compare-exchange installs it only if this.buffers still holds
                 // the snapshot. CompareExchange returns the value that was there before. After a
@@ -1766,21 +1766,21 @@ namespace Drarotro.Scheduling
                 // enough table, that table is kept and this extension is discarded. The stored
                 // buffers object is always replaced whole and never changed in place, so readers
                 // see either the old table or the new one.
-                if (maxValue >= (uncompressedCalendar = this.buffers)._toWorkingTime.Length)
+                if (maxValue >= (snapshot = this.buffers)._toWorkingTime.Length)
                 {
-                    Calendars.UncompressedCalendar uncompressedCalendar2 = Calendars.extendUncompressed(this.calendar, maxValue, this.baseDateTime, uncompressedCalendar);
-                    Calendars.UncompressedCalendar value = uncompressedCalendar;
+                    Calendars.UncompressedCalendar extended = Calendars.extendUncompressed(this.calendar, maxValue, this.baseDateTime, snapshot);
+                    Calendars.UncompressedCalendar value = snapshot;
                     while (maxValue >= value._toWorkingTime.Length)
                     {
-                        value = Interlocked.CompareExchange(ref this.buffers, uncompressedCalendar2, value);
+                        value = Interlocked.CompareExchange(ref this.buffers, extended, value);
                     }
                 }
             }
 
             public void EnsureDomainWorkingTime(int maxValue)
             {
-                Calendars.UncompressedCalendar uncompressedCalendar;
-                if (maxValue >= (uncompressedCalendar = this.buffers)._toRealTimeStart.Length)
+                Calendars.UncompressedCalendar snapshot;
+                if (maxValue >= (snapshot = this.buffers)._toRealTimeStart.Length)
                 {
                     // numMinutes is how many working minutes are missing. Example: toRealTimeStart
                     // has 1000 entries and maxValue is 1099, so 100 more are needed. The search
@@ -1788,8 +1788,8 @@ namespace Drarotro.Scheduling
                     // _toWorkingTime.Length. The real minute reached after those working minutes
                     // becomes the new real-time domain. This assumes the real-time tables are at
                     // least as far along as the working-time table.
-                    int numMinutes = maxValue - uncompressedCalendar._toRealTimeStart.Length + 1;
-                    this.EnsureDomainRealTime((int)(Calendars.getStartForward(this.calendar, this.baseDateTime.AddMinutes((double)uncompressedCalendar._toWorkingTime.Length), numMinutes) - this.baseDateTime).TotalMinutes);
+                    int numMinutes = maxValue - snapshot._toRealTimeStart.Length + 1;
+                    this.EnsureDomainRealTime((int)(Calendars.getStartForward(this.calendar, this.baseDateTime.AddMinutes((double)snapshot._toWorkingTime.Length), numMinutes) - this.baseDateTime).TotalMinutes);
                 }
             }
 
@@ -1828,10 +1828,10 @@ namespace Drarotro.Scheduling
                 // Negative real minutes fall before the precomputed tables, so the distance is
                 // computed from the calendar itself. The minute before is treated as nonworking.
                 DateTime day = this.baseDateTime.AddMinutes(input);
-                FSharpOption<int> fsharpOption = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterInputDate(day), this.calendar.Exceptions);
+                FSharpOption<int> firstExceptionIdx = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterInputDate(day), this.calendar.Exceptions);
                 // Exceptions dated on the input's own day are included even when the input has a
                 // time of day, because the predicate compares against the date.
-                return Calendars.getNextNonworkingPeriodOffsetPartial((fsharpOption == null) ? Span<CalendarException>.Empty : new Span<CalendarException>(this.calendar.Exceptions).Slice(fsharpOption.Value), this.calendar.StandardShifts, day, true);
+                return Calendars.getNextNonworkingPeriodOffsetPartial((firstExceptionIdx == null) ? Span<CalendarException>.Empty : new Span<CalendarException>(this.calendar.Exceptions).Slice(firstExceptionIdx.Value), this.calendar.StandardShifts, day, true);
             }
 
             /// <summary>
@@ -1912,8 +1912,8 @@ namespace Drarotro.Scheduling
             /// </summary>
             public Calendars.ProcessedCalendar GetProcessedCalendar(Calendar calendar, int initialDomainMaxRealTime)
             {
-                Lazy<Calendars.ProcessedCalendar> orAdd = this.cache.GetOrAdd(calendar, LazyExtensions.Create<Calendars.ProcessedCalendar>(new Calendars.ProcessedCalendarFactory(this, calendar, initialDomainMaxRealTime)));
-                Calendars.ProcessedCalendar value = orAdd.Value;
+                Lazy<Calendars.ProcessedCalendar> lazyCalendar = this.cache.GetOrAdd(calendar, LazyExtensions.Create<Calendars.ProcessedCalendar>(new Calendars.ProcessedCalendarFactory(this, calendar, initialDomainMaxRealTime)));
+                Calendars.ProcessedCalendar value = lazyCalendar.Value;
                 // A cached entry may have been built for a smaller domain, so the domain is
                 // ensured again for this request.
                 value.EnsureDomainRealTime(initialDomainMaxRealTime);
@@ -1933,18 +1933,18 @@ namespace Drarotro.Scheduling
                 {
                     return false;
                 }
-                bool flag = true;
+                bool equal = true;
                 for (int i = 0; i < (shifts1).Length; i++)
                 {
-                    WorkShift workShift = (shifts1)[i];
-                    WorkShift workShift2 = (shifts2)[i];
-                    bool flag2 = workShift.StartMinute != workShift2.StartMinute || workShift.FinishMinute != workShift2.FinishMinute;
-                    if (flag2)
+                    WorkShift shift1 = (shifts1)[i];
+                    WorkShift shift2 = (shifts2)[i];
+                    bool differs = shift1.StartMinute != shift2.StartMinute || shift1.FinishMinute != shift2.FinishMinute;
+                    if (differs)
                     {
-                        flag = false;
+                        equal = false;
                     }
                 }
-                return flag;
+                return equal;
             }   
         }
 
@@ -1968,39 +1968,39 @@ namespace Drarotro.Scheduling
                 {
                     return false;
                 }
-                bool flag = true;
-                int num = 0;
-                // Exactly seven weekday entries are expected in el, indexed by DayOfWeek with
+                bool equal = true;
+                int i = 0;
+                // Exactly seven weekday entries are expected in standardShifts, indexed by DayOfWeek with
                 // Sunday as 0.
-                while (num < 7 && flag)
+                while (i < 7 && equal)
                 {
-                    bool b;
-                    if (flag)
+                    bool sameShifts;
+                    if (equal)
                     {
                         ProcessedCalendarCache @this = this.@this;
-                        WorkShift[] array = calendar.StandardShifts[num];
-                        WorkShift[] array2 = calendar2.StandardShifts[num];
-                        b = @this.areShiftsEqual(array, array2);
+                        WorkShift[] shifts1 = calendar.StandardShifts[i];
+                        WorkShift[] shifts2 = calendar2.StandardShifts[i];
+                        sameShifts = @this.areShiftsEqual(shifts1, shifts2);
                     }
                     else
                     {
-                        b = false;
+                        sameShifts = false;
                     }
-                    flag = b;
-                    num++;
+                    equal = sameShifts;
+                    i++;
                 }
-                num = 0;
-                while (flag && num < calendar.Exceptions.Length)
+                i = 0;
+                while (equal && i < calendar.Exceptions.Length)
                 {
-                    ref CalendarException ptr = ref calendar.Exceptions[num];
-                    ref CalendarException ptr2 = ref calendar2.Exceptions[num];
-                    if (ptr.Date != ptr2.Date || !this.@this.areShiftsEqual(ptr.Shifts, ptr2.Shifts))
+                    ref CalendarException exception1 = ref calendar.Exceptions[i];
+                    ref CalendarException exception2 = ref calendar2.Exceptions[i];
+                    if (exception1.Date != exception2.Date || !this.@this.areShiftsEqual(exception1.Shifts, exception2.Shifts))
                     {
-                        flag = false;
+                        equal = false;
                     }
-                    num++;
+                    i++;
                 }
-                return flag;
+                return equal;
             }
 
             /// <summary>
@@ -2011,19 +2011,19 @@ namespace Drarotro.Scheduling
             int IEqualityComparer<Calendar>.GetHashCode(Calendar cal)
             {
                 Calendar calendar = cal;
-                int num = calendar.Exceptions.Length;
+                int hash = calendar.Exceptions.Length;
                 for (int i = 0; i < 7; i++)
                 {
-                    WorkShift[] array = calendar.StandardShifts[i];
-                    int num2 = 1440 * i;
-                    for (int j = 0; j < array.Length; j++)
+                    WorkShift[] dayShifts = calendar.StandardShifts[i];
+                    int dayOffset = 1440 * i;
+                    for (int j = 0; j < dayShifts.Length; j++)
                     {
-                        WorkShift workShift = array[j];
-                        num = 31 * num + num2 + workShift.StartMinute;
-                        num = 31 * num + (num2 + workShift.FinishMinute);
+                        WorkShift shift = dayShifts[j];
+                        hash = 31 * hash + dayOffset + shift.StartMinute;
+                        hash = 31 * hash + (dayOffset + shift.FinishMinute);
                     }
                 }
-                return num;
+                return hash;
             }
         }
 
@@ -2040,8 +2040,8 @@ namespace Drarotro.Scheduling
             {
                 // Ids come from an Interlocked counter on the cache, so each processed calendar
                 // gets a distinct id. The first id is 1.
-                int num = Interlocked.Increment(ref this.@this.nextProcessedCalendarId);
-                return new Calendars.ProcessedCalendar(num * 1, this.calendar, this.initialDomainMaxRealTime, this.@this.baseDate);
+                int id = Interlocked.Increment(ref this.@this.nextProcessedCalendarId);
+                return new Calendars.ProcessedCalendar(id * 1, this.calendar, this.initialDomainMaxRealTime, this.@this.baseDate);
             }
         }
     }

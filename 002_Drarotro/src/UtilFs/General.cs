@@ -14,7 +14,7 @@ namespace UtilFs
     public static FSharpValueOption<V> tryGetValueOption<K, V>(IDictionary<K, V> dictionary, K key) =>
       dictionary.TryGetValue(key, out V value) ? VSome(value) : VNone<V>();
 
-    public static FSharpValueOption<V> __neced109b72586d28fcac4bd5<K, V>(Dictionary<K, V> dictionary, K key) =>
+    public static FSharpValueOption<V> tryGetDictionaryValue<K, V>(Dictionary<K, V> dictionary, K key) =>
       tryGetValueOption(dictionary, key);
   }
 

@@ -113,7 +113,7 @@ public static class Helpers {
     /// </summary>
     public int GetOrIncrement(TKey key) {
       FSharpValueOption<int> fsharpValueOption =
-        General.__neced109b72586d28fcac4bd5<TKey, int>(this.dictionary, key);
+        General.tryGetDictionaryValue<TKey, int>(this.dictionary, key);
       if (fsharpValueOption.Tag == 0) {
         int num = this.counter;
         this.counter = num + 1;
@@ -130,7 +130,7 @@ public static class Helpers {
     }
 
     public FSharpValueOption<int> TryGet(TKey key) {
-      return General.__neced109b72586d28fcac4bd5<TKey, int>(this.dictionary, key);
+      return General.tryGetDictionaryValue<TKey, int>(this.dictionary, key);
     }
 
     public int Count => this.dictionary.Count;
