@@ -12,7 +12,7 @@ namespace Da
         /// <summary>
         /// The changes from one revision (oldSnapshot) to the next (newSnapshot): period_id the diff's (and period's) index, newStructure the
         /// newer revision's structure, actualStarts / actualFinishes the actual starts / finishes that the newer revision records and the older
-        /// one lacks (by instant), activitiesInProgress the activities in progress at the newer revision (DelayCalculation.afu), revisions the
+        /// one lacks (by instant), activitiesInProgress the activities in progress at the newer revision (DelayCalculation.WithActivitiesInProgress), revisions the
         /// revisions (synthetic events) between them, by kind then target (DelayCalculation.revisionsBetween), description a
         /// description for logs (DelayCalculation.simulateDataset). DelayCalculation.customizeDataset makes them.
         /// </summary>

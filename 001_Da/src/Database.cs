@@ -246,7 +246,7 @@ namespace Da
             {
                 command.Transaction = transaction;
                 command.CommandText = "INSERT INTO stored_datasets (id, name, created_utc) VALUES ($id, $name, $created)";
-                command.Parameters.AddWithValue("$id", dataset.timestamp.ToString());
+                command.Parameters.AddWithValue("$id", dataset.id.ToString());
                 command.Parameters.AddWithValue("$name", dataset.name ?? "");
                 command.Parameters.AddWithValue("$created", formatStoredDate(dataset.created));
                 command.ExecuteNonQuery();
@@ -259,7 +259,7 @@ namespace Da
                 command.CommandText =
                     "INSERT INTO stored_dataset_snapshots (dataset_id, position, file_path, xer_project_id, project_id, project_name, data_date) " +
                     "VALUES ($id, $position, $file, $xerId, $projectId, $projectName, $dataDate)";
-                command.Parameters.AddWithValue("$id", dataset.timestamp.ToString());
+                command.Parameters.AddWithValue("$id", dataset.id.ToString());
                 command.Parameters.AddWithValue("$position", position);
                 command.Parameters.AddWithValue("$file", revision.containingFile);
                 command.Parameters.AddWithValue("$xerId", revision.xerId);
@@ -295,18 +295,18 @@ namespace Da
             datasetKeys.GetValue(dataset, loaded =>
             {
                 using var sha = System.Security.Cryptography.SHA256.Create();
-                using var text = new System.IO.MemoryStream();
-                using (var writer = new System.IO.BinaryWriter(text, System.Text.Encoding.UTF8, true))
+                using var hashInput = new System.IO.MemoryStream();
+                using (var writer = new System.IO.BinaryWriter(hashInput, System.Text.Encoding.UTF8, true))
                 {
                     writer.Write(simulationFormat);
-                    foreach (var revision in loaded.bzb)
+                    foreach (var revision in loaded.projectInfos)
                     {
                         writer.Write(sha.ComputeHash(System.IO.File.ReadAllBytes(revision.containingFile)));
                         writer.Write(revision.projectId ?? "");
                         writer.Write(revision.dataDate.Ticks);
                     }
                 }
-                return Convert.ToHexString(sha.ComputeHash(text.ToArray()));
+                return Convert.ToHexString(sha.ComputeHash(hashInput.ToArray()));
             });
 
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<DelayCalculation.LoadedDataset, string> datasetKeys =
@@ -345,7 +345,7 @@ namespace Da
             {
                 using var connection = openConnection(appCtx.database.connectionStrings.cache);
                 using var command = simulationQuery(connection, "SELECT file_name FROM simulations " +
-                    "WHERE dataset_key = $key AND target = $target AND near_critical_max = $max AND diff_id = $diff", datasetKey(dataset.structureAnalyzed.bzg), simParams, diff.period_id);
+                    "WHERE dataset_key = $key AND target = $target AND near_critical_max = $max AND diff_id = $diff", datasetKey(dataset.structureAnalyzed.loadedDataset), simParams, diff.period_id);
                 string file = command.ExecuteScalar() is string name ? System.IO.Path.Combine(appCtx.database.savedSimDirectory, name) : null;
                 if (file == null || !System.IO.File.Exists(file)) return null;
                 using var reader = new System.IO.BinaryReader(System.IO.File.OpenRead(file));

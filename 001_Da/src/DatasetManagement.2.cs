@@ -220,10 +220,10 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp)
             {
-                int num = _tag;
+                int hash = _tag;
                 foreach (var field in fields())
-                    num = Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, field));
-                return num;
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, field));
+                return hash;
             }
 
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -319,10 +319,10 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp)
             {
-                int num = _tag;
+                int hash = _tag;
                 foreach (var field in fields())
-                    num = Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, field));
-                return num;
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, field));
+                return hash;
             }
 
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -380,7 +380,7 @@ namespace Da
         }
 
         /// <summary>
-        /// A named set of revisions kept in the sda database. timestamp: the set's id, a Guid made
+        /// A named set of revisions kept in the sda database. id: the set's id, a Guid made
         /// when it was stored (the key of the stored-dataset list); created: when it was stored
         /// (UTC); snapshots: its revisions, each the project of a XER file, in their order.
         /// </summary>
@@ -388,19 +388,19 @@ namespace Da
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class StoredDataset : IEquatable<StoredDataset>, IStructuralEquatable
         {
-            internal readonly Guid _timestamp;
+            internal readonly Guid _id;
             internal readonly string _name;
             internal readonly DateTime _created;
             internal readonly global::Types.ProjectInfoSDA[] _snapshots;
 
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public Guid timestamp => _timestamp;
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public Guid id => _id;
             [CompilationMapping(SourceConstructFlags.Field, 1)] public string name => _name;
             [CompilationMapping(SourceConstructFlags.Field, 2)] public DateTime created => _created;
             [CompilationMapping(SourceConstructFlags.Field, 3)] public global::Types.ProjectInfoSDA[] snapshots => _snapshots;
 
-            public StoredDataset(Guid timestamp, string name, DateTime created, global::Types.ProjectInfoSDA[] snapshots)
+            public StoredDataset(Guid id, string name, DateTime created, global::Types.ProjectInfoSDA[] snapshots)
             {
-                _timestamp = timestamp;
+                _id = id;
                 _name = name;
                 _created = created;
                 _snapshots = snapshots;
@@ -411,7 +411,7 @@ namespace Da
 
             public bool Equals(object obj, IEqualityComparer comp) =>
                 obj is StoredDataset other
-                && _timestamp == other._timestamp
+                && _id == other._id
                 && string.Equals(_name, other._name)
                 && _created == other._created
                 && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, _snapshots, other._snapshots);
@@ -422,10 +422,10 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp)
             {
-                int num = Types.combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _snapshots));
-                num = Types.combineHash(num, _created.GetHashCode());
-                num = Types.combineHash(num, _name?.GetHashCode() ?? 0);
-                return Types.combineHash(num, _timestamp.GetHashCode());
+                int hash = Types.combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _snapshots));
+                hash = Types.combineHash(hash, _created.GetHashCode());
+                hash = Types.combineHash(hash, _name?.GetHashCode() ?? 0);
+                return Types.combineHash(hash, _id.GetHashCode());
             }
 
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -525,21 +525,21 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp)
             {
-                int num = Types.combineHash(0, _analysisSetName?.GetHashCode() ?? 0);
-                num = Types.combineHash(num, _selectedStoredDatasetIdx);
-                num = Types.combineHash(num, _isCreatingNewDataset ? 1 : 0);
-                num = Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _storedDatasets));
-                num = Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _caption));
-                num = Types.combineHash(num, _numNonFatalErrors);
-                num = Types.combineHash(num, _numFatalErrors);
-                num = Types.combineHash(num, _numDuplicateSnapshots);
-                num = Types.combineHash(num, _numSnapshots);
-                num = Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _processingMessage));
-                num = Types.combineHash(num, _selectedNodeId.GetHashCode(comp));
-                num = Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _rootNodes));
-                num = Types.combineHash(num, _canSubmit ? 1 : 0);
-                num = Types.combineHash(num, _isBusy ? 1 : 0);
-                return Types.combineHash(num, _isProcessing ? 1 : 0);
+                int hash = Types.combineHash(0, _analysisSetName?.GetHashCode() ?? 0);
+                hash = Types.combineHash(hash, _selectedStoredDatasetIdx);
+                hash = Types.combineHash(hash, _isCreatingNewDataset ? 1 : 0);
+                hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _storedDatasets));
+                hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _caption));
+                hash = Types.combineHash(hash, _numNonFatalErrors);
+                hash = Types.combineHash(hash, _numFatalErrors);
+                hash = Types.combineHash(hash, _numDuplicateSnapshots);
+                hash = Types.combineHash(hash, _numSnapshots);
+                hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _processingMessage));
+                hash = Types.combineHash(hash, _selectedNodeId.GetHashCode(comp));
+                hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _rootNodes));
+                hash = Types.combineHash(hash, _canSubmit ? 1 : 0);
+                hash = Types.combineHash(hash, _isBusy ? 1 : 0);
+                return Types.combineHash(hash, _isProcessing ? 1 : 0);
             }
 
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -632,7 +632,7 @@ namespace Da
                 {
                     if (model.selectedStoredDatasetIdx < 0 || model.selectedStoredDatasetIdx >= model.storedDatasets.Length)
                         return Tuple.Create(model, none);
-                    Guid id = model.storedDatasets[model.selectedStoredDatasetIdx].timestamp;
+                    Guid id = model.storedDatasets[model.selectedStoredDatasetIdx].id;
                     return Tuple.Create(withStoredDatasets(model, model.storedDatasets, -1, model.isCreatingNewDataset),
                         onUiThread(() =>
                         {
@@ -653,9 +653,9 @@ namespace Da
                         onThreadPool(() =>
                         {
                             var loaded = loadDataset(System.Threading.CancellationToken.None, revisions, false);
-                            var stored = new StoredDataset(Guid.NewGuid(), name, DateTime.UtcNow, loaded.bzb);
+                            var stored = new StoredDataset(Guid.NewGuid(), name, DateTime.UtcNow, loaded.projectInfos);
                             Database.storeDataset(appCtx.getConnection, stored);
-                            return ExternalMsg.NewDatasetLoaded(stored.name, stored.timestamp, loaded);
+                            return ExternalMsg.NewDatasetLoaded(stored.name, stored.id, loaded);
                         }, Msg.NewExternal));
                 }
 
@@ -666,7 +666,7 @@ namespace Da
                     var stored = model.storedDatasets[model.selectedStoredDatasetIdx];
                     var revisions = stored.snapshots.Select((info, position) => new DelayCalculation.SnapshotToLoad(-1, position, info)).ToArray();
                     return Tuple.Create(processing(model, "Loading " + revisions.Length + " revisions", OpenProjectCaption.Loading),
-                        onThreadPool(() => ExternalMsg.NewDatasetLoaded(stored.name, stored.timestamp, loadDataset(System.Threading.CancellationToken.None, revisions, true)),
+                        onThreadPool(() => ExternalMsg.NewDatasetLoaded(stored.name, stored.id, loadDataset(System.Threading.CancellationToken.None, revisions, true)),
                             Msg.NewExternal));
                 }
 
@@ -785,7 +785,7 @@ namespace Da
             return ListModule.OfArray(new[]
             {
                 Binding.oneWay<Tuple<Tuple<TRoot, OpenProjectModel>, StoredDataset>, Guid, Msg>(
-                    FuncConvert.FromFunc((Tuple<Tuple<TRoot, OpenProjectModel>, StoredDataset> x) => x.Item2.timestamp)).Invoke("Id"),
+                    FuncConvert.FromFunc((Tuple<Tuple<TRoot, OpenProjectModel>, StoredDataset> x) => x.Item2.id)).Invoke("Id"),
                 Binding.oneWay<Tuple<Tuple<TRoot, OpenProjectModel>, StoredDataset>, string, Msg>(
                     FuncConvert.FromFunc((Tuple<Tuple<TRoot, OpenProjectModel>, StoredDataset> x) => x.Item2.name)).Invoke("Name"),
                 Binding.oneWay<Tuple<Tuple<TRoot, OpenProjectModel>, StoredDataset>, DateTime, Msg>(
@@ -800,10 +800,10 @@ namespace Da
         {
             public int GetHashCode(IEqualityComparer comp)
             {
-                int num = Types.combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, snapshotsField));
-                num = Types.combineHash(num, displayPathField?.GetHashCode() ?? 0);
-                num = Types.combineHash(num, pathField?.GetHashCode() ?? 0);
-                return Types.combineHash(num, nodeIdField);
+                int hash = Types.combineHash(0, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, snapshotsField));
+                hash = Types.combineHash(hash, displayPathField?.GetHashCode() ?? 0);
+                hash = Types.combineHash(hash, pathField?.GetHashCode() ?? 0);
+                return Types.combineHash(hash, nodeIdField);
             }
 
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);

@@ -26,7 +26,7 @@ namespace Da
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, int, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, int>.FromConverter(x => x.Item2.numNonFatalErrors)).Invoke("NumNonFatalErrors"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, OpenProjectCaption, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, OpenProjectCaption>.FromConverter(x => x.Item2.caption)).Invoke("Caption"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, bool, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(x => x.Item2.canSubmit)).Invoke("CanSubmit"),
-                FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.subModelSeq<Tuple<TRoot, OpenProjectModel>, StoredDataset[], StoredDataset, Guid, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, StoredDataset[]>.FromConverter(x => x.Item2.storedDatasets), FSharpFunc<StoredDataset, Guid>.FromConverter(x => x.timestamp), FSharpFunc<Unit, FSharpList<Elmish.WPF.Binding<Tuple<Tuple<TRoot, OpenProjectModel>, StoredDataset>, Msg>>>.FromConverter(_ => storedDatasetBindings<TRoot>())).Invoke("StoredDatasets"),
+                FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.subModelSeq<Tuple<TRoot, OpenProjectModel>, StoredDataset[], StoredDataset, Guid, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, StoredDataset[]>.FromConverter(x => x.Item2.storedDatasets), FSharpFunc<StoredDataset, Guid>.FromConverter(x => x.id), FSharpFunc<Unit, FSharpList<Elmish.WPF.Binding<Tuple<Tuple<TRoot, OpenProjectModel>, StoredDataset>, Msg>>>.FromConverter(_ => storedDatasetBindings<TRoot>())).Invoke("StoredDatasets"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.cmdParamIf<Tuple<TRoot, OpenProjectModel>, Msg>(FuncConvert.FromFunc((object p, Tuple<TRoot, OpenProjectModel> x) => !x.Item2.isBusy ? FSharpValueOption<Msg>.NewValueSome(Msg.RemoveDatasetSelected) : FSharpValueOption<Msg>.ValueNone), (FSharpOption<bool>)null, null).Invoke("RemoveDatasetCommand"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, bool, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(x => x.Item2.storedDatasets.Length > 0)).Invoke("HasStoredDatasets"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.twoWay<Tuple<TRoot, OpenProjectModel>, bool, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(pm => pm.Item2.isCreatingNewDataset), FuncConvert.FromFunc((bool v, Tuple<TRoot, OpenProjectModel> pm) => Msg.NewIsCreatingNewDatasetChanged(v)), null).Invoke("IsCreatingNewDataset"),
@@ -178,9 +178,9 @@ namespace Da
             {
                 if ((object)this != null)
                 {
-                    int num = 0;
-                    num = -1640531527 + (this.projectInfoField.GetHashCode(comp) + (((num) << 6) + ((num) >> 2)));
-                    return -1640531527 + (this.nodeIdField + (((num) << 6) + ((num) >> 2)));
+                    int hash = 0;
+                    hash = -1640531527 + (this.projectInfoField.GetHashCode(comp) + (((hash) << 6) + ((hash) >> 2)));
+                    return -1640531527 + (this.nodeIdField + (((hash) << 6) + ((hash) >> 2)));
                 }
 
                 return 0;
@@ -196,13 +196,13 @@ namespace Da
             {
                 if ((object)this != null)
                 {
-                    Da.DatasetManagement.OpenedSnapshot dataset = obj as Da.DatasetManagement.OpenedSnapshot;
-                    if (dataset != null)
+                    Da.DatasetManagement.OpenedSnapshot other = obj as Da.DatasetManagement.OpenedSnapshot;
+                    if (other != null)
                     {
-                        if (this.nodeIdField == dataset.nodeIdField)
+                        if (this.nodeIdField == other.nodeIdField)
                         {
                             global::Types.ProjectInfoSDA thisProjectInfo = this.projectInfoField;
-                            global::Types.ProjectInfoSDA otherProjectInfo = dataset.projectInfoField;
+                            global::Types.ProjectInfoSDA otherProjectInfo = other.projectInfoField;
                             return thisProjectInfo.Equals((object)otherProjectInfo, comp);
                         }
                         return false;
@@ -232,10 +232,10 @@ namespace Da
 
             public override bool Equals(object obj)
             {
-                Da.DatasetManagement.OpenedSnapshot dataset = obj as Da.DatasetManagement.OpenedSnapshot;
-                if (dataset != null)
+                Da.DatasetManagement.OpenedSnapshot other = obj as Da.DatasetManagement.OpenedSnapshot;
+                if (other != null)
                 {
-                    return this.Equals((Da.DatasetManagement.OpenedSnapshot)dataset);
+                    return this.Equals((Da.DatasetManagement.OpenedSnapshot)other);
                 }
                 return false;
             }

@@ -19,131 +19,131 @@ namespace Da
 {
     public static partial class DelayCalculation
     {
-        /// <summary>The revisions as loaded: byy the time the load took, byz the unified schedule, bza the snapshots in data-date order, bzb their project infos.</summary>
+        /// <summary>The revisions as loaded: loadTime the time the load took, schedule the unified schedule, snapshots the snapshots in data-date order, projectInfos their project infos.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class LoadedDataset
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public TimeSpan byy { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.UnifiedSchedule<Calendars.ProcessedCalendar> byz { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<Types.ScheduleSnapshot> bza { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 3)] public Types.ProjectInfoSDA[] bzb { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public TimeSpan loadTime { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<Types.ScheduleSnapshot> snapshots { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public Types.ProjectInfoSDA[] projectInfos { get; }
 
-            public LoadedDataset(TimeSpan byy, Types.UnifiedSchedule<Calendars.ProcessedCalendar> byz, TypedIndexArray<Types.ScheduleSnapshot> bza, Types.ProjectInfoSDA[] bzb) {
-                this.byy = byy;
-                this.byz = byz;
-                this.bza = bza;
-                this.bzb = bzb;
+            public LoadedDataset(TimeSpan loadTime, Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule, TypedIndexArray<Types.ScheduleSnapshot> snapshots, Types.ProjectInfoSDA[] projectInfos) {
+                this.loadTime = loadTime;
+                this.schedule = schedule;
+                this.snapshots = snapshots;
+                this.projectInfos = projectInfos;
             }
         }
 
-        /// <summary>The time between two consecutive snapshots: aoo the older (its data date starts the period), aop the newer.</summary>
+        /// <summary>The time between two consecutive snapshots: older the older (its data date starts the period), newer the newer.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public struct Period : IEquatable<Period>, IStructuralEquatable
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public Types.ScheduleSnapshot aoo { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.ScheduleSnapshot aop { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public Types.ScheduleSnapshot older { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.ScheduleSnapshot newer { get; }
 
-            public Period(Types.ScheduleSnapshot aoo, Types.ScheduleSnapshot aop) {
-                this.aoo = aoo;
-                this.aop = aop;
+            public Period(Types.ScheduleSnapshot older, Types.ScheduleSnapshot newer) {
+                this.older = older;
+                this.newer = newer;
             }
 
             public int GetHashCode(IEqualityComparer comp) {
-                int num = 0;
-                num = Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, aop));
-                return Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, aoo));
+                int hash = 0;
+                hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, newer));
+                return Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, older));
             }
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) =>
                 obj is Period other
-                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, aoo, other.aoo)
-                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, aop, other.aop);
+                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, older, other.older)
+                && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, newer, other.newer);
             public bool Equals(Period obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
             public override bool Equals(object obj) => obj is Period other && Equals(other);
         }
 
-        /// <summary>A loaded dataset cut into periods: bzc the loaded dataset, bzd one period per pair of consecutive snapshots.</summary>
+        /// <summary>A loaded dataset cut into periods: loadedDataset the loaded dataset, periods one period per pair of consecutive snapshots.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class PeriodizedDataset
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public LoadedDataset bzc { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<Period> bzd { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public LoadedDataset loadedDataset { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public TypedIndexArray<Period> periods { get; }
 
-            public PeriodizedDataset(LoadedDataset bzc, TypedIndexArray<Period> bzd) {
-                this.bzc = bzc;
-                this.bzd = bzd;
+            public PeriodizedDataset(LoadedDataset loadedDataset, TypedIndexArray<Period> periods) {
+                this.loadedDataset = loadedDataset;
+                this.periods = periods;
             }
         }
 
-        /// <summary>After structure analysis: bzf the periodized dataset, bzg the loaded dataset whose snapshots serve as each diff's base (afu), bzh one structure per snapshot.</summary>
+        /// <summary>After structure analysis: periodizedDataset the periodized dataset, loadedDataset the loaded dataset whose snapshots serve as each diff's base (WithActivitiesInProgress), structures one structure per snapshot.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class StructureAnalyzedDataset
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public PeriodizedDataset bzf { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public LoadedDataset bzg { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<ScheduleStructure.RevisionStructure> bzh { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public PeriodizedDataset periodizedDataset { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public LoadedDataset loadedDataset { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public TypedIndexArray<ScheduleStructure.RevisionStructure> structures { get; }
 
-            public StructureAnalyzedDataset(PeriodizedDataset bzf, LoadedDataset bzg, TypedIndexArray<ScheduleStructure.RevisionStructure> bzh) {
-                this.bzf = bzf;
-                this.bzg = bzg;
-                this.bzh = bzh;
+            public StructureAnalyzedDataset(PeriodizedDataset periodizedDataset, LoadedDataset loadedDataset, TypedIndexArray<ScheduleStructure.RevisionStructure> structures) {
+                this.periodizedDataset = periodizedDataset;
+                this.loadedDataset = loadedDataset;
+                this.structures = structures;
             }
         }
 
         /// <summary>
-        /// After simulation: bzr the customized dataset, bzs its synthetic project info, bzt its scheduling options,
-        /// bzu its periodized dataset for the timeline, bzv the parameters, bzw one simulation per diff, bzx the time taken.
+        /// After simulation: customizedDataset the customized dataset, projectInfoSynthetic its synthetic project info, scheduleOptions its scheduling options,
+        /// periodizedDataset its periodized dataset for the timeline, simParams the parameters, diffSims one simulation per diff, simulationTime the time taken.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class SimulatedDataset
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public CustomizedDataset bzr { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.ProjectInfoSDA bzs { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 2)] public Drarotro.SchedulingOptions bzt { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 3)] public PeriodizedDataset bzu { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 4)] public SimulationParameters bzv { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 5)] public TypedIndexArray<DiffSimulation> bzw { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 6)] public TimeSpan bzx { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public CustomizedDataset customizedDataset { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.ProjectInfoSDA projectInfoSynthetic { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public Drarotro.SchedulingOptions scheduleOptions { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public PeriodizedDataset periodizedDataset { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 4)] public SimulationParameters simParams { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 5)] public TypedIndexArray<DiffSimulation> diffSims { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 6)] public TimeSpan simulationTime { get; }
 
-            public SimulatedDataset(CustomizedDataset bzr, Types.ProjectInfoSDA bzs, Drarotro.SchedulingOptions bzt, PeriodizedDataset bzu, SimulationParameters bzv, TypedIndexArray<DiffSimulation> bzw, TimeSpan bzx) {
-                this.bzr = bzr;
-                this.bzs = bzs;
-                this.bzt = bzt;
-                this.bzu = bzu;
-                this.bzv = bzv;
-                this.bzw = bzw;
-                this.bzx = bzx;
+            public SimulatedDataset(CustomizedDataset customizedDataset, Types.ProjectInfoSDA projectInfoSynthetic, Drarotro.SchedulingOptions scheduleOptions, PeriodizedDataset periodizedDataset, SimulationParameters simParams, TypedIndexArray<DiffSimulation> diffSims, TimeSpan simulationTime) {
+                this.customizedDataset = customizedDataset;
+                this.projectInfoSynthetic = projectInfoSynthetic;
+                this.scheduleOptions = scheduleOptions;
+                this.periodizedDataset = periodizedDataset;
+                this.simParams = simParams;
+                this.diffSims = diffSims;
+                this.simulationTime = simulationTime;
             }
         }
 
         /// <summary>
-        /// The analysed dataset as shown: bzy the simulated dataset, bzz / caa its synthetic project info and scheduling
-        /// options (carried on as SimulatedDataset carries them), cab the periodized dataset, cac the loaded dataset, cad the timeline.
+        /// The analysed dataset as shown: simulatedDataset the simulated dataset, projectInfoSynthetic / scheduleOptions its synthetic project info and scheduling
+        /// options (carried on as SimulatedDataset carries them), periodizedDataset the periodized dataset, loadedDataset the loaded dataset, timeline the timeline.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class PartitionedDataset
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulatedDataset bzy { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.ProjectInfoSDA bzz { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 2)] public Drarotro.SchedulingOptions caa { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 3)] public PeriodizedDataset cab { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 4)] public LoadedDataset cac { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 5)] public Timeline cad { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulatedDataset simulatedDataset { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public Types.ProjectInfoSDA projectInfoSynthetic { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public Drarotro.SchedulingOptions scheduleOptions { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public PeriodizedDataset periodizedDataset { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 4)] public LoadedDataset loadedDataset { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 5)] public Timeline timeline { get; }
 
-            public PartitionedDataset(SimulatedDataset bzy, Types.ProjectInfoSDA bzz, Drarotro.SchedulingOptions caa, PeriodizedDataset cab, LoadedDataset cac, Timeline cad) {
-                this.bzy = bzy;
-                this.bzz = bzz;
-                this.caa = caa;
-                this.cab = cab;
-                this.cac = cac;
-                this.cad = cad;
+            public PartitionedDataset(SimulatedDataset simulatedDataset, Types.ProjectInfoSDA projectInfoSynthetic, Drarotro.SchedulingOptions scheduleOptions, PeriodizedDataset periodizedDataset, LoadedDataset loadedDataset, Timeline timeline) {
+                this.simulatedDataset = simulatedDataset;
+                this.projectInfoSynthetic = projectInfoSynthetic;
+                this.scheduleOptions = scheduleOptions;
+                this.periodizedDataset = periodizedDataset;
+                this.loadedDataset = loadedDataset;
+                this.timeline = timeline;
             }
         }
 
@@ -266,8 +266,8 @@ namespace Da
             public override string ToString() => $"{(Tag == 0 ? "ParseError" : "ScheduleCreationError")} {itemObj}";
 
             public int GetHashCode(IEqualityComparer comp) {
-                int num = Tag;
-                return Types.combineHash(num, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, itemObj));
+                int hash = Tag;
+                return Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, itemObj));
             }
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -300,9 +300,9 @@ namespace Da
             public int CompareTo(object obj, IComparer comp) => CompareTo((CriticalInterval)obj);
 
             public int GetHashCode(IEqualityComparer comp) {
-                int num = 0;
-                num = Types.combineHash(num, Finish);
-                return Types.combineHash(num, Start);
+                int hash = 0;
+                hash = Types.combineHash(hash, Finish);
+                return Types.combineHash(hash, Start);
             }
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
@@ -354,7 +354,7 @@ namespace Da
             Engine.forwardPass(false, inputs, outputs.buffers, outputs.forwardPass, Impulse.None, ImpulseDataModule.empty);
             var remLags = new TypedIndexArray<int>((int[])inputs.remLags.rawArrayUnsafe.Clone());
             Engine.schedule(target, inputs, outputs.buffers, outputs.forwardPass, outputs.backwardPass);
-            var schedule = dataset.structureAnalyzed.bzf.bzc.byz;
+            var schedule = dataset.structureAnalyzed.periodizedDataset.loadedDataset.schedule;
             var wbsOutputs = createWbsOutputs(schedule);
             calculateWbsOutputs(inputs, outputs, schedule, null, wbsOutputs);
             if (!keep) {
@@ -381,7 +381,7 @@ namespace Da
 
         /// <summary>A releaser that checks the inputs of ptr's diff back in when disposed.</summary>
         internal static IDisposable syncOnDispose(ScheduleInputsOutputsCache @this, TimelineEventPtr ptr) =>
-            new CheckInOnDispose(new aga { @this = @this, ptr = ptr });
+            new CheckInOnDispose(new CheckInInputsOfPtrA { @this = @this, ptr = ptr });
 
         /// <summary>
         /// The schedule inputs of diff diffId at its older revision, in the unified id space: an entry per activity of the
@@ -389,7 +389,7 @@ namespace Da
         /// lacks inactive), the calendars and versions of the unified schedule; see rewindScheduleInputs for the values.
         /// </summary>
         internal static ScheduleInputs<Types.UnifiedCalendarVersion> createScheduleInputs(CustomizedDataset dataset, int diffId) {
-            var schedule = dataset.structureAnalyzed.bzf.bzc.byz;
+            var schedule = dataset.structureAnalyzed.periodizedDataset.loadedDataset.schedule;
             var snapshot = dataset.diffs.rawArrayUnsafe[diffId].oldSnapshot;
             var links = unifiedRelationships(dataset.snapshots);
             int n = schedule.names.activityCodes.rawArrayUnsafe.Length, m = links.Length;
@@ -445,7 +445,7 @@ namespace Da
         /// </summary>
         internal static void rewindScheduleInputs(CustomizedDataset dataset, FSharpValueOption<TypedIndexArray<int>> remLags, int diffId, ScheduleInputs<Types.UnifiedCalendarVersion> inputs) {
             var snapshot = dataset.diffs.rawArrayUnsafe[diffId].oldSnapshot;
-            var baseDate = dataset.structureAnalyzed.bzf.bzc.byz.baseDate;
+            var baseDate = dataset.structureAnalyzed.periodizedDataset.loadedDataset.schedule.baseDate;
             inputs.dataDate = snapshot.dataDate;
             var activities = inputs.activities.rawArrayUnsafe;
             for (int id = 0; id < activities.Length; id++) {
@@ -479,7 +479,7 @@ namespace Da
             for (int link = 0; link < lags.Length; link++) { inputs.lags.rawArrayUnsafe[link] = lags[link] == int.MinValue ? 0 : lags[link]; }
             Array.Copy(remLags.IsSome ? remLags.Item.rawArrayUnsafe : inputs.lags.rawArrayUnsafe, inputs.remLags.rawArrayUnsafe, lags.Length);
             inputs.structure = snapshot.id;
-            var position = dataset.structureAnalyzed.bzh.rawArrayUnsafe[snapshot.id].topologicalPositions.rawArrayUnsafe;
+            var position = dataset.structureAnalyzed.structures.rawArrayUnsafe[snapshot.id].topologicalPositions.rawArrayUnsafe;
             for (int id = 0; id < activities.Length; id++) { inputs.topoSortedActivityIds[position[id]] = id; }
             collectAlapActivities(inputs);
             inputs.activeActivityOffset = 0;
@@ -541,7 +541,7 @@ namespace Da
                 if (unfinished[node] || finishes[node] == int.MinValue) { finishes[node] = int.MaxValue; }
                 if (!unfinished[node]) { remFinishes[node] = int.MaxValue; }
                 var buffer = wbsOutputs.criticalityBuffers.rawArrayUnsafe[node];
-                buffer.Sort(afx.Invoke);
+                buffer.Sort(CompareByStart.Invoke);
                 merged.Clear();
                 foreach (var interval in buffer) {
                     if (merged.Count > 0 && interval.Start <= merged[merged.Count - 1].Finish) {

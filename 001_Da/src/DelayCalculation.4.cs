@@ -107,17 +107,17 @@ namespace Da
         /// </summary>
         public static StructureAnalyzedDataset analyzeStructure(LoadedDataset loaded)
         {
-            if (loaded.bza.rawArrayUnsafe.Length < 2) throw new Exception("a dataset needs at least two revisions to be analyzed");
-            var schedule = loaded.byz;
+            if (loaded.snapshots.rawArrayUnsafe.Length < 2) throw new Exception("a dataset needs at least two revisions to be analyzed");
+            var schedule = loaded.schedule;
             int numActivities = schedule.names.activityCodes.rawArrayUnsafe.Length;
-            var links = unifiedRelationships(loaded.bza);
+            var links = unifiedRelationships(loaded.snapshots);
             var linkIds = new Dictionary<(int, int, RelationshipType), int>();
             for (int i = 0; i < links.Length; i++) linkIds[links[i]] = i;
             var nameIds = new Dictionary<string, int>();
             var names = schedule.names.activityNames.rawArrayUnsafe;
             for (int i = names.Length - 1; i >= 0; i--) nameIds[names[i]] = i;
-            var (wbsPaths, wbsIds) = unifiedWbsNodes(loaded.bza);
-            var snapshots = loaded.bza.rawArrayUnsafe.Select(s =>
+            var (wbsPaths, wbsIds) = unifiedWbsNodes(loaded.snapshots);
+            var snapshots = loaded.snapshots.rawArrayUnsafe.Select(s =>
             {
                 var wbs = Enumerable.Repeat(int.MaxValue, numActivities).ToArray();
                 var nameOf = Enumerable.Repeat(int.MaxValue, numActivities).ToArray();
@@ -135,7 +135,7 @@ namespace Da
                 return new global::Types.ScheduleSnapshot(s.id, s.parsedSchedule, s.unifiedActivityIds, s.dataDate, s.calendarVersionIds, s.activityConstraints, new TypedIndexArray<int>(wbs), s.actualStarts, s.actualFinishes,
                     new TypedIndexArray<int>(nameOf), new TypedIndexArray<int>(lags), s.activitySuspendResumeDates, new TypedIndexArray<bool>(wbsExists), new TypedIndexArray<int>(wbsNodes));
             }).ToArray();
-            var completed = new LoadedDataset(loaded.byy, schedule, new TypedIndexArray<global::Types.ScheduleSnapshot>(snapshots), loaded.bzb);
+            var completed = new LoadedDataset(loaded.loadTime, schedule, new TypedIndexArray<global::Types.ScheduleSnapshot>(snapshots), loaded.projectInfos);
             var periods = new PeriodizedDataset(completed, new TypedIndexArray<Period>(snapshots.Skip(1).Select((s, i) => new Period(snapshots[i], s)).ToArray()));
             return new StructureAnalyzedDataset(periods, completed, new TypedIndexArray<ScheduleStructure.RevisionStructure>(snapshots.Select(s => analyzeRevisionStructure(s, numActivities)).ToArray()));
         }
@@ -196,27 +196,27 @@ namespace Da
         /// <summary>
         /// Customization: a diff per period (oldSnapshot its older snapshot, newSnapshot its newer one, newStructure the newer one's structure), with
         /// the actual starts and finishes the newer revision records and the older one lacks (actualStarts, actualFinishes, by instant), the
-        /// activities in progress (activitiesInProgress, afu), the revisions between them (revisions) and a description; the synthetic project info
+        /// activities in progress (activitiesInProgress, WithActivitiesInProgress), the revisions between them (revisions) and a description; the synthetic project info
         /// and the scheduling options are the latest revision's.
         /// </summary>
         public static CustomizedDataset customizeDataset(StructureAnalyzedDataset analyzed)
         {
-            var loaded = analyzed.bzg;
-            var inProgress = new afu(analyzed);
-            var diffs = analyzed.bzf.bzd.rawArrayUnsafe.Select((period, i) =>
+            var loaded = analyzed.loadedDataset;
+            var inProgress = new WithActivitiesInProgress(analyzed);
+            var diffs = analyzed.periodizedDataset.periods.rawArrayUnsafe.Select((period, i) =>
             {
-                var (older, newer) = (period.aoo, period.aop);
+                var (older, newer) = (period.older, period.newer);
                 var started = Enumerable.Range(0, newer.actualStarts.rawArrayUnsafe.Length).Where(id => newer.actualStarts.rawArrayUnsafe[id] < int.MaxValue && older.actualStarts.rawArrayUnsafe[id] == int.MaxValue);
                 var finished = Enumerable.Range(0, newer.actualFinishes.rawArrayUnsafe.Length).Where(id => newer.actualFinishes.rawArrayUnsafe[id] < int.MaxValue && older.actualFinishes.rawArrayUnsafe[id] == int.MaxValue);
                 var info = older.parsedSchedule.ProjectInfo;
                 string desc = $"period {i + 1}: {info.ProjectId} {info.DataDate:yyyy-MM-dd HH:mm} -> {newer.parsedSchedule.ProjectInfo.ProjectId} {newer.parsedSchedule.ProjectInfo.DataDate:yyyy-MM-dd HH:mm}";
-                return inProgress.Invoke(new CustomizedDiff(i, newer, older, analyzed.bzh.rawArrayUnsafe[newer.id],
+                return inProgress.Invoke(new CustomizedDiff(i, newer, older, analyzed.structures.rawArrayUnsafe[newer.id],
                     started.Select(id => new global::Types.ActivityStartedEvent(id, newer.actualStarts.rawArrayUnsafe[id])).OrderBy(e => e.instant).ToArray(),
                     finished.Select(id => new global::Types.ActivityFinishedEvent(id, newer.actualFinishes.rawArrayUnsafe[id])).OrderBy(e => e.instant).ToArray(),
-                    null, revisionsBetween(loaded.byz, older, newer), desc));
+                    null, revisionsBetween(loaded.schedule, older, newer), desc));
             }).ToArray();
-            var latest = loaded.bza.rawArrayUnsafe[loaded.bza.rawArrayUnsafe.Length - 1];
-            return new CustomizedDataset(analyzed, new TypedIndexArray<CustomizedDiff>(diffs), loaded.bzb[loaded.bzb.Length - 1], loaded.bza, latest.parsedSchedule.SchedulingOptions, analyzed.bzf);
+            var latest = loaded.snapshots.rawArrayUnsafe[loaded.snapshots.rawArrayUnsafe.Length - 1];
+            return new CustomizedDataset(analyzed, new TypedIndexArray<CustomizedDiff>(diffs), loaded.projectInfos[loaded.projectInfos.Length - 1], loaded.snapshots, latest.parsedSchedule.SchedulingOptions, analyzed.periodizedDataset);
         }
 
         /// <summary>The stages of an analysis, in order (CalculationProgress.StageName); a reanalysis runs the last two.</summary>
@@ -230,7 +230,7 @@ namespace Da
 
         /// <summary>The partitioned dataset of a simulated one: its timeline by the scheme.</summary>
         public static PartitionedDataset partitionDataset(SimulatedDataset simulated, TimelinePartitionScheme scheme) =>
-            new PartitionedDataset(simulated, simulated.bzs, simulated.bzt, simulated.bzu, simulated.bzu.bzc, TimelineModule.create(simulated, scheme));
+            new PartitionedDataset(simulated, simulated.projectInfoSynthetic, simulated.scheduleOptions, simulated.periodizedDataset, simulated.periodizedDataset.loadedDataset, TimelineModule.create(simulated, scheme));
 
         /// <summary>
         /// The analysis of a loaded dataset: structure analysis, customization, then simulateAndPartition; each stage is

@@ -21,7 +21,7 @@ namespace Da {
     ) {
       var inputs = @this.checkOutInputs(dataset, ptr);
       (var cachedOutputs, var cachedTarget, var cachedSimPtr) = @this.outputsCache[ptr.art];
-      var simPtr = TimelineModule.convertToSimPtr(dataset.bzy.bzw, ptr);
+      var simPtr = TimelineModule.convertToSimPtr(dataset.simulatedDataset.diffSims, ptr);
       var someSimPtr = FSharpValueOption<SimulationPtr>.NewValueSome(simPtr);
       if (!cachedTarget.Equals(backwardPassTarget) || !cachedSimPtr.Equals(someSimPtr)) {
         schedule<UnifiedCalendarVersion>(backwardPassTarget, inputs, cachedOutputs.buffers, cachedOutputs.forwardPass, cachedOutputs.backwardPass);
@@ -31,11 +31,11 @@ namespace Da {
       if (@this.cachedWbsOutputs.IsValueSome) {
         wbsOutputs = @this.cachedWbsOutputs.Value;
       } else {
-        wbsOutputs = createWbsOutputs(dataset.cac.byz);
+        wbsOutputs = createWbsOutputs(dataset.loadedDataset.schedule);
         @this.cachedWbsOutputs = FSharpValueOption<WbsOutputs>.NewValueSome(wbsOutputs);
       }
       if (!cachedTarget.Equals(backwardPassTarget) || !@this.cachedWbsOutputsPtr.Equals(someSimPtr)) {
-        calculateWbsOutputs<UnifiedCalendarVersion>(inputs, cachedOutputs, dataset.cac.byz, simPtr, wbsOutputs);
+        calculateWbsOutputs<UnifiedCalendarVersion>(inputs, cachedOutputs, dataset.loadedDataset.schedule, simPtr, wbsOutputs);
         @this.cachedWbsOutputsPtr = someSimPtr;
       }
       // else: cache hit
@@ -95,7 +95,7 @@ namespace Da {
       Serilog.Log.Verbose("read cached simulations in {ms} ms", dbRead.contents);
       reportPercent.Invoke(99);
       if (!cacheMode.IsDisabled) {
-        Database.cacheSimulationsIfNeeded(appCtx.database, dataset.forTimeline.bzc, simParams, diffSims.rawArrayUnsafe);
+        Database.cacheSimulationsIfNeeded(appCtx.database, dataset.forTimeline.loadedDataset, simParams, diffSims.rawArrayUnsafe);
       }
       reportPercent.Invoke(100);
       return new SimulatedDataset(dataset, dataset.projectInfoSynthetic, dataset.scheduleOptions, dataset.forTimeline, simParams, diffSims, stopwatch.Elapsed);

@@ -98,16 +98,16 @@ namespace Da
             }
             public int GetHashCode(IEqualityComparer comp)
             {
-                WbsOutputs compV = this;
-                if (((Object)(WbsOutputs)compV) != null)
+                WbsOutputs self = this;
+                if (((Object)(WbsOutputs)self) != null)
                 {
-                    int num = 0;
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, compV.tempBuffer) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, compV.criticalityBuffers) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, compV.actualFinishes) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, compV.actualStarts) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, compV.remFinishes) + ((num << 6) + (num >> 2)));
-                    return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, compV.remStarts) + ((num << 6) + (num >> 2)));
+                    int hash = 0;
+                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.tempBuffer) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.criticalityBuffers) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.actualFinishes) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.actualStarts) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.remFinishes) + ((hash << 6) + (hash >> 2)));
+                    return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.remStarts) + ((hash << 6) + (hash >> 2)));
                 }
                 else
                 {
@@ -120,24 +120,24 @@ namespace Da
             }
             public bool Equals(object obj, IEqualityComparer comp)
             {
-                WbsOutputs compV = this;
-                if (((Object)(WbsOutputs)compV) != null)
+                WbsOutputs self = this;
+                if (((Object)(WbsOutputs)self) != null)
                 {
-                    WbsOutputs oysValue = obj as WbsOutputs;
-                    if (oysValue != null)
+                    WbsOutputs otherOrNull = obj as WbsOutputs;
+                    if (otherOrNull != null)
                     {
-                        WbsOutputs oysV = oysValue;
-                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, compV.remStarts, oysV.remStarts))
+                        WbsOutputs other = otherOrNull;
+                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.remStarts, other.remStarts))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, compV.remFinishes, oysV.remFinishes))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.remFinishes, other.remFinishes))
                             {
-                                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, compV.actualStarts, oysV.actualStarts))
+                                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.actualStarts, other.actualStarts))
                                 {
-                                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, compV.actualFinishes, oysV.actualFinishes))
+                                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.actualFinishes, other.actualFinishes))
                                     {
-                                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, compV.criticalityBuffers, oysV.criticalityBuffers))
+                                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.criticalityBuffers, other.criticalityBuffers))
                                         {
-                                            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, compV.tempBuffer, oysV.tempBuffer);
+                                            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.tempBuffer, other.tempBuffer);
                                         }
                                         else
                                         {
@@ -176,23 +176,23 @@ namespace Da
             }
             public bool Equals(WbsOutputs obj)
             {
-                WbsOutputs compV = this;
-                if (((Object)(WbsOutputs)compV) != null)
+                WbsOutputs self = this;
+                if (((Object)(WbsOutputs)self) != null)
                 {
                     if (obj != null)
                     {
-                        WbsOutputs oysV = obj;
-                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(compV.remStarts, oysV.remStarts))
+                        WbsOutputs other = obj;
+                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.remStarts, other.remStarts))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(compV.remFinishes, oysV.remFinishes))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.remFinishes, other.remFinishes))
                             {
-                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(compV.actualStarts, oysV.actualStarts))
+                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.actualStarts, other.actualStarts))
                                 {
-                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(compV.actualFinishes, oysV.actualFinishes))
+                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.actualFinishes, other.actualFinishes))
                                     {
-                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(compV.criticalityBuffers, oysV.criticalityBuffers))
+                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.criticalityBuffers, other.criticalityBuffers))
                                         {
-                                            return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(compV.tempBuffer, oysV.tempBuffer);
+                                            return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.tempBuffer, other.tempBuffer);
                                         }
                                         else
                                         {
@@ -231,11 +231,11 @@ namespace Da
             }
             public sealed override bool Equals(object obj)
             {
-                WbsOutputs oysValue = obj as WbsOutputs;
-                if (oysValue != null)
+                WbsOutputs other = obj as WbsOutputs;
+                if (other != null)
                 {
-                    WbsOutputs compV = this;
-                    return Equals(oysValue);
+                    WbsOutputs self = this;
+                    return Equals(other);
                 }
                 else
                 {
@@ -263,22 +263,22 @@ namespace Da
             internal ScheduleInputs<UnifiedCalendarVersion> checkOutInputs(PartitionedDataset dataset, TimelineEventPtr ptr)
             {
                 int diffId = ptr.art;
-                FSharpValueOption<(ScheduleInputs<UnifiedCalendarVersion>, int, FSharpValueOption<SimulationPtr>)> vopt = UtilFs.General.tryGetValueOption(inputsCache, diffId);
-                if (vopt.Tag != 0)
+                FSharpValueOption<(ScheduleInputs<UnifiedCalendarVersion>, int, FSharpValueOption<SimulationPtr>)> cached = UtilFs.General.tryGetValueOption(inputsCache, diffId);
+                if (cached.Tag != 0)
                 {
-                    int num = vopt.Item.Item2;
-                    ScheduleInputs<UnifiedCalendarVersion> inputs = vopt.Item.Item1;
-                    FSharpValueOption<SimulationPtr> simPtrCached = vopt.Item.Item3;
-                    SimulationPtr desiredPtrSim = TimelineModule.convertToSimPtr(dataset.bzy.bzw, ptr);
+                    int refcount = cached.Item.Item2;
+                    ScheduleInputs<UnifiedCalendarVersion> inputs = cached.Item.Item1;
+                    FSharpValueOption<SimulationPtr> simPtrCached = cached.Item.Item3;
+                    SimulationPtr desiredPtrSim = TimelineModule.convertToSimPtr(dataset.simulatedDataset.diffSims, ptr);
                     if (!simPtrCached.Equals(FSharpValueOption<SimulationPtr>.NewValueSome(desiredPtrSim), LanguagePrimitives.GenericEqualityComparer))
                     {
-                        if (num > 0)
+                        if (refcount > 0)
                         {
                             throw new Exception("cannot check out at two different points in the simulation at once (in one period)");
                         }
                         else
                         {
-                            CustomizedDataset customized = dataset.bzy.bzr;
+                            CustomizedDataset customized = dataset.simulatedDataset.customizedDataset;
                             var remLagsEntry = initialRemLagsCache[diffId];
                             TypedIndexArray<int> remLagsInit = remLagsEntry.Item1;
                             CustomizedDiff baseDiff = remLagsEntry.Item2;
@@ -294,21 +294,21 @@ namespace Da
                                 initialRemLagsCache[diffId] = (new TypedIndexArray<int>(ArrayModule.Copy(inputs.remLags.rawArrayUnsafe)), desiredPtrSim.csa.diff);
                                 outputsCache[diffId] = (outputs, BackwardPassTarget.ProjectFinish, FSharpValueOption<SimulationPtr>.ValueNone);
                             }
-                            Simulation.playBackSimulation(customized.structureAnalyzed.bzf.bzc.byz, customized.snapshots, customized.structureAnalyzed.bzh, desiredPtrSim, inputs);
+                            Simulation.playBackSimulation(customized.structureAnalyzed.periodizedDataset.loadedDataset.schedule, customized.snapshots, customized.structureAnalyzed.structures, desiredPtrSim, inputs);
                         }
                     }
-                    inputsCache[diffId] = (inputs, num + 1, FSharpValueOption<SimulationPtr>.NewValueSome(desiredPtrSim));
+                    inputsCache[diffId] = (inputs, refcount + 1, FSharpValueOption<SimulationPtr>.NewValueSome(desiredPtrSim));
                     return inputs;
                 }
-                ScheduleInputs<UnifiedCalendarVersion> freshInputs = DelayCalculation.createScheduleInputs(dataset.bzy.bzr, diffId);
+                ScheduleInputs<UnifiedCalendarVersion> freshInputs = DelayCalculation.createScheduleInputs(dataset.simulatedDataset.customizedDataset, diffId);
                 ScheduleCalculationOutputs freshOutputs = DelayCalculation.createScheduleOutputs(freshInputs);
                 Drarotro.Scheduling.Engine.forwardPass(false, freshInputs, freshOutputs.buffers, freshOutputs.forwardPass, Impulse.None, ImpulseDataModule.empty);
-                UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.bzy.bzr.structureAnalyzed.bzf.bzc.byz;
-                UtilFs.Collections.TypedIndexArray<ScheduleSnapshot> snapshots = dataset.bzy.bzr.snapshots;
-                UtilFs.Collections.TypedIndexArray<ScheduleStructure.RevisionStructure> structures = dataset.bzy.bzr.structureAnalyzed.bzh;
-                UtilFs.Collections.TypedIndexArray<Simulation.DiffSimulation> sims = dataset.bzy.bzw;
+                UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.simulatedDataset.customizedDataset.structureAnalyzed.periodizedDataset.loadedDataset.schedule;
+                UtilFs.Collections.TypedIndexArray<ScheduleSnapshot> snapshots = dataset.simulatedDataset.customizedDataset.snapshots;
+                UtilFs.Collections.TypedIndexArray<ScheduleStructure.RevisionStructure> structures = dataset.simulatedDataset.customizedDataset.structureAnalyzed.structures;
+                UtilFs.Collections.TypedIndexArray<Simulation.DiffSimulation> sims = dataset.simulatedDataset.diffSims;
                 CustomizedDiff initialDiff = sims.rawArrayUnsafe[ptr.art].diff;
-                SimulationPtr freshPtrSim = TimelineModule.convertToSimPtr(dataset.bzy.bzw, ptr);
+                SimulationPtr freshPtrSim = TimelineModule.convertToSimPtr(dataset.simulatedDataset.diffSims, ptr);
                 initialRemLagsCache.Add(diffId, (new TypedIndexArray<int>(ArrayModule.Copy(freshInputs.remLags.rawArrayUnsafe)), initialDiff));
                 Simulation.playBackSimulation(schedule, snapshots, structures, freshPtrSim, freshInputs);
                 inputsCache.Add(diffId, (freshInputs, 1, FSharpValueOption<SimulationPtr>.NewValueSome(freshPtrSim)));
@@ -317,21 +317,21 @@ namespace Da
             }
         }
 
-        internal sealed partial class afk : FSharpFunc<ScheduleSnapshot, TypedIndexArray<ActivityConstraint>>
+        internal sealed partial class GetActivityConstraints : FSharpFunc<ScheduleSnapshot, TypedIndexArray<ActivityConstraint>>
         {
             public override TypedIndexArray<ActivityConstraint> Invoke(ScheduleSnapshot snapshot)
             {
                 return snapshot.activityConstraints;
             }
 
-            internal static readonly afk cbi = new afk();
+            internal static readonly GetActivityConstraints Instance = new GetActivityConstraints();
         }
 
         [Serializable]
-        internal sealed class afl : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
+        internal sealed class GetActivityWbsNodes : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
         {
             [DebuggerNonUserCode]
-            internal afl()
+            internal GetActivityWbsNodes()
             {
             }
 
@@ -340,14 +340,14 @@ namespace Da
                 return snapshot.activityWbsNodes;
             }
 
-            internal static readonly afl cbj = new afl();
+            internal static readonly GetActivityWbsNodes Instance = new GetActivityWbsNodes();
         }
 
         [Serializable]
-        internal sealed class afm : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
+        internal sealed class GetActualStarts : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
         {
             [DebuggerNonUserCode]
-            internal afm()
+            internal GetActualStarts()
             {
             }
 
@@ -356,14 +356,14 @@ namespace Da
                 return snapshot.actualStarts;
             }
 
-            internal static readonly afm cbk = new afm();
+            internal static readonly GetActualStarts Instance = new GetActualStarts();
         }
 
         [Serializable]
-        internal sealed class afn : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
+        internal sealed class GetActualFinishes : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
         {
             [DebuggerNonUserCode]
-            internal afn()
+            internal GetActualFinishes()
             {
             }
 
@@ -372,14 +372,14 @@ namespace Da
                 return snapshot.actualFinishes;
             }
 
-            internal static readonly afn cbl = new afn();
+            internal static readonly GetActualFinishes Instance = new GetActualFinishes();
         }
 
         [Serializable]
-        internal sealed class afo : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
+        internal sealed class GetActivityNameIds : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
         {
             [DebuggerNonUserCode]
-            internal afo()
+            internal GetActivityNameIds()
             {
             }
 
@@ -388,14 +388,14 @@ namespace Da
                 return snapshot.activityNames;
             }
 
-            internal static readonly afo cbm = new afo();
+            internal static readonly GetActivityNameIds Instance = new GetActivityNameIds();
         }
 
         [Serializable]
-        internal sealed class afp : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
+        internal sealed class GetLinkLags : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
         {
             [DebuggerNonUserCode]
-            internal afp()
+            internal GetLinkLags()
             {
             }
 
@@ -404,14 +404,14 @@ namespace Da
                 return snapshot.lags;
             }
 
-            internal static readonly afp cbn = new afp();
+            internal static readonly GetLinkLags Instance = new GetLinkLags();
         }
 
         [Serializable]
-        internal sealed class afq : FSharpFunc<ScheduleSnapshot, Dictionary<int, (int, int)>>
+        internal sealed class GetSuspendResumeDates : FSharpFunc<ScheduleSnapshot, Dictionary<int, (int, int)>>
         {
             [DebuggerNonUserCode]
-            internal afq()
+            internal GetSuspendResumeDates()
             {
             }
 
@@ -420,14 +420,14 @@ namespace Da
                 return snapshot.activitySuspendResumeDates;
             }
 
-            internal static readonly afq cbo = new afq();
+            internal static readonly GetSuspendResumeDates Instance = new GetSuspendResumeDates();
         }
 
         [Serializable]
-        internal sealed class afr : FSharpFunc<ScheduleSnapshot, TypedIndexArray<bool>>
+        internal sealed class GetWbsNodeExists : FSharpFunc<ScheduleSnapshot, TypedIndexArray<bool>>
         {
             [DebuggerNonUserCode]
-            internal afr()
+            internal GetWbsNodeExists()
             {
             }
 
@@ -436,14 +436,14 @@ namespace Da
                 return snapshot.wbsNodeExists;
             }
 
-            internal static readonly afr cbp = new afr();
+            internal static readonly GetWbsNodeExists Instance = new GetWbsNodeExists();
         }
 
         [Serializable]
-        internal sealed class afs : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
+        internal sealed class GetWbsNodeNames : FSharpFunc<ScheduleSnapshot, TypedIndexArray<int>>
         {
             [DebuggerNonUserCode]
-            internal afs()
+            internal GetWbsNodeNames()
             {
             }
 
@@ -452,14 +452,14 @@ namespace Da
                 return snapshot.wbsNodeNames;
             }
 
-            internal static readonly afs cbq = new afs();
+            internal static readonly GetWbsNodeNames Instance = new GetWbsNodeNames();
         }
 
         [Serializable]
-        internal sealed class aft : FSharpFunc<ActualStartImproperlyChangedEvent, int>
+        internal sealed class GetActualStartChangeActivityId : FSharpFunc<ActualStartImproperlyChangedEvent, int>
         {
             [DebuggerNonUserCode]
-            internal aft()
+            internal GetActualStartChangeActivityId()
             {
             }
 
@@ -468,16 +468,16 @@ namespace Da
                 return evt.activityId;
             }
 
-            internal static readonly aft cbr = new aft();
+            internal static readonly GetActualStartChangeActivityId Instance = new GetActualStartChangeActivityId();
         }
 
         [Serializable]
-        internal sealed class afu : FSharpFunc<CustomizedDiff, CustomizedDiff>
+        internal sealed class WithActivitiesInProgress : FSharpFunc<CustomizedDiff, CustomizedDiff>
         {
             public StructureAnalyzedDataset dataset;
 
             [DebuggerNonUserCode]
-            internal afu(StructureAnalyzedDataset dataset)
+            internal WithActivitiesInProgress(StructureAnalyzedDataset dataset)
             {
                 this.dataset = dataset;
             }
@@ -491,68 +491,68 @@ namespace Da
                 ActivityStartedEvent[] starts = diff.actualStarts;
                 ActivityFinishedEvent[] finishes = diff.actualFinishes;
                 List<int> phaseShifts = new List<int>();
-                ScheduleSnapshot baseSnapshot = this.dataset.bzg.bza.rawArrayUnsafe[diff.newSnapshot.id];
+                ScheduleSnapshot baseSnapshot = this.dataset.loadedDataset.snapshots.rawArrayUnsafe[diff.newSnapshot.id];
                 ActivityFinishedEvent[] loopFinishes = finishes;
                 ActivityStartedEvent[] loopStarts = starts;
                 ScheduleStructure.RevisionStructure loopStructure = structure;
                 ScheduleSnapshot loopOldSnapshot = oldSnapshot;
                 ScheduleSnapshot loopNewSnapshot = newSnapshot;
                 int loopDiffId = diffId;
-                int loopUpperBound;
-                int wpA = 0;
-                TypedIndexArray<int> snapshotA = baseSnapshot.actualStarts;
-                loopUpperBound = snapshotA.rawArrayUnsafe.Length - 1;
-                while (wpA <= loopUpperBound)
+                int lastId;
+                int i = 0;
+                TypedIndexArray<int> actualDates = baseSnapshot.actualStarts;
+                lastId = actualDates.rawArrayUnsafe.Length - 1;
+                while (i <= lastId)
                 {
-                    int wpB = wpA * 1;
-                    snapshotA = baseSnapshot.actualStarts;
-                    if (snapshotA.rawArrayUnsafe[wpB] < 2147483647)
+                    int id = i * 1;
+                    actualDates = baseSnapshot.actualStarts;
+                    if (actualDates.rawArrayUnsafe[id] < 2147483647)
                     {
-                        snapshotA = baseSnapshot.actualFinishes;
-                        if (snapshotA.rawArrayUnsafe[wpB] == 2147483647)
+                        actualDates = baseSnapshot.actualFinishes;
+                        if (actualDates.rawArrayUnsafe[id] == 2147483647)
                         {
-                            phaseShifts.Add(wpB);
+                            phaseShifts.Add(id);
                         }
                     }
-                    wpA++;
+                    i++;
                 }
                 return new CustomizedDiff(loopDiffId, loopNewSnapshot, loopOldSnapshot, loopStructure, loopStarts, loopFinishes, phaseShifts.ToArray(), diff.revisions, diff.description);
             }
         }
 
         [Serializable]
-        internal sealed class afv : FSharpFunc<int, int>
+        internal sealed class TopologicalPositionA : FSharpFunc<int, int>
         {
             public ScheduleStructure.RevisionStructure structure;
 
             [DebuggerNonUserCode]
-            internal afv(ScheduleStructure.RevisionStructure structure)
+            internal TopologicalPositionA(ScheduleStructure.RevisionStructure structure)
             {
                 this.structure = structure;
             }
 
             public override int Invoke(int id)
             {
-                TypedIndexArray<int> a = this.structure.topologicalPositions;
-                return a.rawArrayUnsafe[id];
+                TypedIndexArray<int> positions = this.structure.topologicalPositions;
+                return positions.rawArrayUnsafe[id];
             }
         }
 
         [Serializable]
-        internal sealed class afw : FSharpFunc<int, int>
+        internal sealed class TopologicalPositionB : FSharpFunc<int, int>
         {
             public ScheduleStructure.RevisionStructure structure;
 
             [DebuggerNonUserCode]
-            internal afw(ScheduleStructure.RevisionStructure structure)
+            internal TopologicalPositionB(ScheduleStructure.RevisionStructure structure)
             {
                 this.structure = structure;
             }
 
             public override int Invoke(int id)
             {
-                TypedIndexArray<int> a = this.structure.topologicalPositions;
-                return a.rawArrayUnsafe[id];
+                TypedIndexArray<int> positions = this.structure.topologicalPositions;
+                return positions.rawArrayUnsafe[id];
             }
         }
 
@@ -560,7 +560,7 @@ namespace Da
         [CompilationMapping(SourceConstructFlags.Closure)]
         [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
         [SpecialName]
-        internal static class afx
+        internal static class CompareByStart
         {
             internal static int Invoke(CriticalInterval a, CriticalInterval b)
             {
@@ -569,7 +569,7 @@ namespace Da
         }
 
         [Serializable]
-        internal sealed class afy : FSharpFunc<Unit, Unit>
+        internal sealed class CheckInInputsOfDiffA : FSharpFunc<Unit, Unit>
         {
             public ScheduleInputsOutputsCache @this;
             public int diffId;
@@ -582,7 +582,7 @@ namespace Da
         }
 
         [Serializable]
-        internal sealed class afz : FSharpFunc<Unit, Unit>
+        internal sealed class CheckInInputsOfDiffB : FSharpFunc<Unit, Unit>
         {
             public ScheduleInputsOutputsCache @this;
             public int diffId;
@@ -595,7 +595,7 @@ namespace Da
         }
 
         [Serializable]
-        internal sealed class aga : FSharpFunc<Unit, Unit>
+        internal sealed class CheckInInputsOfPtrA : FSharpFunc<Unit, Unit>
         {
             public ScheduleInputsOutputsCache @this;
             public TimelineEventPtr ptr;
@@ -608,7 +608,7 @@ namespace Da
         }
 
         [Serializable]
-        internal sealed class agb : FSharpFunc<Unit, Unit>
+        internal sealed class CheckInInputsOfPtrB : FSharpFunc<Unit, Unit>
         {
             public ScheduleInputsOutputsCache @this;
             public TimelineEventPtr ptr;

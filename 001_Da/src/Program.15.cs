@@ -199,7 +199,7 @@ public static partial class Program
 
         internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
         {
-            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(newTarget, dataset.partitioned.bzy.bzv.nearCriticalMax), progress);
+            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(newTarget, dataset.partitioned.simulatedDataset.simParams.nearCriticalMax), progress);
         }
     }
 
@@ -343,7 +343,7 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            double hours = (double)dataset.partitioned.bzy.bzv.nearCriticalMax / 60.0;
+            double hours = (double)dataset.partitioned.simulatedDataset.simParams.nearCriticalMax / 60.0;
             string name = model.title;
             PaneStates panes = model.paneStates;
             GanttColumn[] columns = model.ganttColumns;
@@ -387,7 +387,7 @@ public static partial class Program
 
         internal Types.Cancellable<DelayCalculation.PartitionedDataset> Invoke()
         {
-            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(dataset.partitioned.bzy.bzv.target, nearCriticalMaxMinutes), progress);
+            return Program.reanalyze(appCtx, model, dataset, new Simulation.SimulationParameters(dataset.partitioned.simulatedDataset.simParams.target, nearCriticalMaxMinutes), progress);
         }
     }
 

@@ -66,7 +66,7 @@ namespace Da
 
                 // Its return value is not used. It gets the new keys and this.model.timelineListBox, and that
                 // same aue object goes unchanged into the returned Model.
-                TimelineModule.sortRevisionKind(this.model.timelineListBox, this.kind, sort_keys, dataset.partitioned.cad);
+                TimelineModule.sortRevisionKind(this.model.timelineListBox, this.kind, sort_keys, dataset.partitioned.timeline);
                 // Copies all thirteen Model fields in order and replaces only the fifth with
                 // ValueSome(data). Even a dataset that was present before ends up wrapped in a new
                 // ValueSome.

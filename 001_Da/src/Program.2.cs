@@ -31,7 +31,7 @@ namespace Da {
       FSharpValueOption<Annotations.DatasetModel> current = model.dataset;
       if (current.IsSome) {
         Annotations.DatasetModel dataset = current.Item;
-        int minutes = dataset.partitioned.bzy.bzv.nearCriticalMax;
+        int minutes = dataset.partitioned.simulatedDataset.simParams.nearCriticalMax;
         double hours = minutes / 60d;
         Annotations.SimulationSettings settings = dataset.simulationSettings;
         var newDataset = new Annotations.DatasetModel(dataset.id, dataset.name, new Annotations.SimulationSettings(settings.target, settings.targetElement, settings.isEditingNearCritical, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);

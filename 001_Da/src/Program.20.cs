@@ -555,11 +555,11 @@ namespace Da
             {
                 Program.Model item = tupledArg.Item1;
                 Annotations.DatasetModel model = tupledArg.Item2;
-                if (model.partitioned.cad.maxPushPullSize == 0)
+                if (model.partitioned.timeline.maxPushPullSize == 0)
                 {
                     return 1.0;
                 }
-                return 1.0 / model.partitioned.cad.maxPushPullSize;
+                return 1.0 / model.partitioned.timeline.maxPushPullSize;
             }
 
             internal static readonly Program.PushPullScale Instance = new Program.PushPullScale();
@@ -594,7 +594,7 @@ namespace Da
 
             public override bool Invoke(global::Da.Shared.TimelinePartitionScheme mode)
             {
-                return mode.Equals((object)d.partitioned.cad.partitionScheme, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return mode.Equals((object)d.partitioned.timeline.partitionScheme, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 

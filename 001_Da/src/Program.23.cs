@@ -35,7 +35,7 @@ namespace Da
         internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
         {
             var selection = props.Item;
-            Timeline timeline = dataset.partitioned.cad;
+            Timeline timeline = dataset.partitioned.timeline;
             TimelineNode node = timeline.nodes.rawArrayUnsafe[selection.Item3];
             FSharpValueOption<TimelineNodePtr> current = dataset.timeline.selectedNode;
             int wanted = selection.Item1.IsSome ? selection.Item1.Item : current.IsSome ? current.Item.arr : node.startInstant;
@@ -54,7 +54,7 @@ namespace Da
         /// </summary>
         static TimelineNode[] adjacentRows(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int step)
         {
-            Timeline timeline = dataset.partitioned.cad;
+            Timeline timeline = dataset.partitioned.timeline;
             TimelineNode[] rows = TimelineModule.getVisibleRows(timeline);
             int shown = TimelineModule.bubbleUpCollapsed(timeline, nodePtr.Node).arf;
             int at = Array.FindIndex(rows, row => row.arf == shown);
@@ -172,7 +172,7 @@ namespace Da
         /// <summary>The schedule's inputs and outputs at a selected timeline point, for the dataset's
         /// backward-pass target; dispose the releaser to check them back in.</summary>
         internal static DelayCalculation.CachedScheduleInputsAndOutputs checkOutAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr) =>
-            DelayCalculation.checkOutInputsAndOutputs(dataset.cache, TimelineModule.toEventPtr(dataset.partitioned.bzy.bzw, nodePtr), dataset.partitioned, dataset.simulationSettings.target, null);
+            DelayCalculation.checkOutInputsAndOutputs(dataset.cache, TimelineModule.toEventPtr(dataset.partitioned.simulatedDataset.diffSims, nodePtr), dataset.partitioned, dataset.simulationSettings.target, null);
 
         /// <summary>The target finish of the schedule at a selected timeline point (Vers.targetFinishOf).</summary>
         internal static DateTime targetFinishAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
@@ -187,17 +187,17 @@ namespace Da
         /// or the newer one's once a revision batch is played (the structure batch, when there is one, comes first).</summary>
         internal static ScheduleStructure.RevisionStructure structureAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
         {
-            TimelineEventPtr eventPtr = TimelineModule.toEventPtr(dataset.partitioned.bzy.bzw, nodePtr);
-            Simulation.DiffSimulation sim = dataset.partitioned.bzy.bzw.rawArrayUnsafe[eventPtr.art];
+            TimelineEventPtr eventPtr = TimelineModule.toEventPtr(dataset.partitioned.simulatedDataset.diffSims, nodePtr);
+            Simulation.DiffSimulation sim = dataset.partitioned.simulatedDataset.diffSims.rawArrayUnsafe[eventPtr.art];
             bool revised = sim.scheduleRevisionEvents.Length > 0 && sim.scheduleRevisionEvents[0].Item1 < eventPtr.eventIdx;
-            return revised ? sim.diff.newStructure : dataset.partitioned.bzy.bzr.structureAnalyzed.bzh.rawArrayUnsafe[sim.diff.oldSnapshot.id];
+            return revised ? sim.diff.newStructure : dataset.partitioned.simulatedDataset.customizedDataset.structureAnalyzed.structures.rawArrayUnsafe[sim.diff.oldSnapshot.id];
         }
 
         /// <summary>The Gantt state with its rows when it has none: the WBS tree's nodes, each with the activities that
         /// stand under it in any revision (the analysed snapshots' activityWbsNodes).</summary>
         internal static Annotations.GanttViewState withGanttRows(Annotations.GanttViewState gantt, Annotations.ScheduleElementViews views, DelayCalculation.PartitionedDataset partitioned) =>
             gantt == null || gantt.renderInputs != null || views.wbsRoot == null ? gantt
-            : new Annotations.GanttViewState(gantt.control, GanttRenderInputs.ofWbsTree(views.wbsRoot, System.Linq.Enumerable.Select(partitioned.cac.bza.rawArrayUnsafe, s => s.activityWbsNodes)), gantt.showBarHistory, gantt.DisplayAnnotations);
+            : new Annotations.GanttViewState(gantt.control, GanttRenderInputs.ofWbsTree(views.wbsRoot, System.Linq.Enumerable.Select(partitioned.loadedDataset.snapshots.rawArrayUnsafe, s => s.activityWbsNodes)), gantt.showBarHistory, gantt.DisplayAnnotations);
 
         /// <summary>The activity's WBS node at a selected timeline point.</summary>
         internal static int currentWbsNodeOf(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int actId)
@@ -359,9 +359,9 @@ namespace Da
             /// </summary>
             public override Tuple<Model, Cmd> Invoke(Annotations.DatasetModel dataset)
             {
-                if (scheme.Equals(dataset.partitioned.cad.partitionScheme)) return new Tuple<Model, Cmd>(model, Cmd.Empty);
-                var repartitioned = DelayCalculation.partitionDataset(dataset.partitioned.bzy, scheme);
-                TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, repartitioned.cad);
+                if (scheme.Equals(dataset.partitioned.timeline.partitionScheme)) return new Tuple<Model, Cmd>(model, Cmd.Empty);
+                var repartitioned = DelayCalculation.partitionDataset(dataset.partitioned.simulatedDataset, scheme);
+                TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, repartitioned.timeline);
                 FSharpValueOption<TimelineNodePtr> selected = getCorrespondingNodeInNewTimeline(dataset, repartitioned);
                 var updated = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, repartitioned,
                     new Annotations.TimelineState(selected, dataset.timeline.renderedInstant, dataset.timeline.renderedTargetFinish, dataset.timeline.revisionSortKeys, dataset.timeline.selectedNodeDetails),

@@ -60,10 +60,10 @@ namespace Da
                 }
 
                 int periodIndex = _period.item;
-                // The one period index reads both periodRoots and bzd, so the two arrays must be
+                // The one period index reads both periodRoots and periods, so the two arrays must be
                 // ordered by period in the same way.
-                TimelineNode root = dataset.partitioned.cad.periodRoots.rawArrayUnsafe[periodIndex];
-                int instant = dataset.partitioned.cab.bzd.rawArrayUnsafe[periodIndex].aoo.dataDate;
+                TimelineNode root = dataset.partitioned.timeline.periodRoots.rawArrayUnsafe[periodIndex];
+                int instant = dataset.partitioned.periodizedDataset.periods.rawArrayUnsafe[periodIndex].older.dataDate;
                 // The screen switch, the node selection (using the period's instant, flag false
                 // and KeepSelectionInView) and the activity jump go into the compound list in this
                 // order.
@@ -93,7 +93,7 @@ namespace Da
                 }
 
                 int item = _period.item;
-                TimelineNode[] nodes = d.partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[item].arn;
+                TimelineNode[] nodes = d.partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[item].arn;
                 // A period with no event nodes gives NoOp. If the first node is not a
                 // ScheduleRevisedEvent, the code throws. This is the only selection that passes
                 // true and EnforceTimeWindowLimits.

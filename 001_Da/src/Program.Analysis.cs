@@ -38,7 +38,7 @@ namespace Da
         internal static Types.Cancellable<DelayCalculation.PartitionedDataset> reanalyze(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset,
             Simulation.SimulationParameters simParams, IProgress<DelayCalculation.CalculationProgress> progress) =>
             runCancellable(model.cancellationSessionManager, token => DelayCalculation.simulateAndPartition(appCtx, token, dataset.cache, simParams,
-                DelayCalculation.CacheMode.Enabled, dataset.partitioned.cad.partitionScheme, progress, dataset.partitioned.bzy.bzr));
+                DelayCalculation.CacheMode.Enabled, dataset.partitioned.timeline.partitionScheme, progress, dataset.partitioned.simulatedDataset.customizedDataset));
 
         static readonly Color[] palette =
         {
@@ -54,7 +54,7 @@ namespace Da
         /// </summary>
         internal static Annotations.ScheduleElementViews elementViews(DelayCalculation.LoadedDataset loaded)
         {
-            var schedule = loaded.byz;
+            var schedule = loaded.schedule;
             var codes = schedule.names.activityCodes.rawArrayUnsafe;
             var handles = codes.Select(code => new ElementHandle(Guid.NewGuid(), code)).ToArray();
             var finish = new ElementHandle(Guid.NewGuid(), "project finish");
@@ -70,10 +70,10 @@ namespace Da
                 ("Start on or after", Annotations.ActivityConstraintColors.startOnOrAfter), ("Finish on or after", Annotations.ActivityConstraintColors.finishOnOrAfter),
                 ("Start on or before", Annotations.ActivityConstraintColors.startOnOrBefore), ("Finish on or before", Annotations.ActivityConstraintColors.finishOnOrBefore)
             }.Select(c => new Annotations.ActivityConstraintView(c.Item1, c.Item2)).ToArray();
-            var (paths, wbsIds) = DelayCalculation.unifiedWbsNodes(loaded.bza);
+            var (paths, wbsIds) = DelayCalculation.unifiedWbsNodes(loaded.snapshots);
             var codeOf = new string[paths.Count];
             var parentOf = Enumerable.Repeat(-1, paths.Count).ToArray();
-            foreach (var snapshot in loaded.bza.rawArrayUnsafe)
+            foreach (var snapshot in loaded.snapshots.rawArrayUnsafe)
                 foreach (var node in snapshot.parsedSchedule.WbsNodes.rawArrayUnsafe)
                 {
                     int id = wbsIds[snapshot.id][node.Id];
@@ -85,7 +85,7 @@ namespace Da
             WbsTrees.WbsNodeView wbsView(int id, int depth) => wbsViews[id] = new WbsTrees.WbsNodeView(id, codeOf[id], false, new WbsTrees.WbsNodeViewModel(palette[id % palette.Length]), depth,
                 ListModule.OfSeq(childrenOf[id].Select(child => wbsView(child, depth + 1)).ToArray()));
             var roots = childrenOf[-1].Select(id => wbsView(id, 0)).ToArray();
-            int lastYear = Drarotro.Scheduling.Calendars.minToDateTime(schedule.baseDate, loaded.bza.rawArrayUnsafe[loaded.bza.rawArrayUnsafe.Length - 1].dataDate).Year + 2;
+            int lastYear = Drarotro.Scheduling.Calendars.minToDateTime(schedule.baseDate, loaded.snapshots.rawArrayUnsafe[loaded.snapshots.rawArrayUnsafe.Length - 1].dataDate).Year + 2;
             var years = Enumerable.Range(schedule.baseDate.Year, lastYear - schedule.baseDate.Year + 1).Select((year, i) =>
                 new Annotations.TimeRangeView(year.ToString(), new DateTime(year, 1, 1), new DateTime(year + 1, 1, 1), palette[i % palette.Length])).ToArray();
             return new Annotations.ScheduleElementViews(new Annotations.GlobalActivityViews(views, new TypedIndexArray<ElementHandle>(handles), finish),
@@ -102,13 +102,13 @@ namespace Da
         internal static Annotations.DatasetModel newDatasetModel(Guid id, string name, DelayCalculation.ScheduleInputsOutputsCache cache, DelayCalculation.PartitionedDataset partitioned,
             Annotations.NetworkViewState network, Annotations.GanttViewState gantt)
         {
-            var schedule = partitioned.cac.byz;
-            var simParams = partitioned.bzy.bzv;
-            var views = elementViews(partitioned.cac);
+            var schedule = partitioned.loadedDataset.schedule;
+            var simParams = partitioned.simulatedDataset.simParams;
+            var views = elementViews(partitioned.loadedDataset);
             var targetElement = views.activityViews.GetActivityElementHandle(simParams.target is Drarotro.Scheduling.Engine.BackwardPassTarget.Activity activity
                 ? FSharpValueOption<int>.NewValueSome(activity.Item) : FSharpValueOption<int>.ValueNone);
-            var firstSim = partitioned.bzy.bzw.rawArrayUnsafe[0];
-            var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, Drarotro.Scheduling.Calendars.minToDateTime(schedule.baseDate, partitioned.cac.bza.rawArrayUnsafe[0].dataDate),
+            var firstSim = partitioned.simulatedDataset.diffSims.rawArrayUnsafe[0];
+            var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, Drarotro.Scheduling.Calendars.minToDateTime(schedule.baseDate, partitioned.loadedDataset.snapshots.rawArrayUnsafe[0].dataDate),
                 Drarotro.Scheduling.Calendars.minToDateTime(schedule.baseDate, firstSim.initialTargetFinish), TimelineModule.defaultRevisionSortKeys, Annotations.TimelineNodeDetailsModule.noNodeSelected);
             var report = Report.create(partitioned, 0);
             return new Annotations.DatasetModel(id, name, new Annotations.SimulationSettings(simParams.target, targetElement, false, simParams.nearCriticalMax / 60.0), schedule, partitioned,
@@ -117,7 +117,7 @@ namespace Da
 
         /// <summary>The network state an analysed dataset starts with: no colours, activity ids, near-critical hidden at the simulation's maximum. Names the WPF control.</summary>
         internal static Annotations.NetworkViewState newNetworkViewState(DelayCalculation.PartitionedDataset partitioned) =>
-            new Annotations.NetworkViewState(false, ColorsMode.NoColors, LabelsMode.ActivityIds, false, partitioned.bzy.bzv.nearCriticalMax, partitioned.bzy.bzv.nearCriticalMax,
+            new Annotations.NetworkViewState(false, ColorsMode.NoColors, LabelsMode.ActivityIds, false, partitioned.simulatedDataset.simParams.nearCriticalMax, partitioned.simulatedDataset.simParams.nearCriticalMax,
                 new Annotations.AnnotationState(false, false, new[] { AnnotationPage.empty }, 0, new Dictionary<int, int>()), new Controls.NetworkControl(), new(), new());
 
         /// <summary>The network state with another near-critical maximum, the threshold kept within it. Names the WPF control.</summary>
@@ -133,16 +133,16 @@ namespace Da
         {
             var initialized = (Msg.DatasetInitialized)msg;
             var partitioned = initialized.item5;
-            var roots = partitioned.cad.periodRoots.rawArrayUnsafe;
+            var roots = partitioned.timeline.periodRoots.rawArrayUnsafe;
             var dataset = newDatasetModel(initialized.item2, initialized.item3, initialized.item4, partitioned, newNetworkViewState(partitioned), new Annotations.GanttViewState(
                 new Controls.GanttControl { CurrentInstantBounds = new Controls.InstantBounds(roots[0].startInstant, roots[roots.Length - 1].finishInstant) }, null, false, false));
-            TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, partitioned.cad);
-            var first = partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[0].ark.rawArrayUnsafe[0];
+            TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, partitioned.timeline);
+            var first = partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[0].ark.rawArrayUnsafe[0];
             return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(dataset),
-                model.timelineListBox, model.reportTableOfContentsListBox, model.screen, partitioned.bzy.bzr.structureAnalyzed.bzh.Any(IsNetworksStructure.Instance.Invoke), model.openProjectModel,
+                model.timelineListBox, model.reportTableOfContentsListBox, model.screen, partitioned.simulatedDataset.customizedDataset.structureAnalyzed.structures.Any(IsNetworksStructure.Instance.Invoke), model.openProjectModel,
                 model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
                 Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                    fy.avk.Invoke(new TimelineNodePtr(partitioned.cad, first.arf, first.startInstant))))));
+                    fy.avk.Invoke(new TimelineNodePtr(partitioned.timeline, first.arf, first.startInstant))))));
         }
 
         /// <summary>
@@ -153,8 +153,8 @@ namespace Da
         /// </summary>
         internal static Tuple<Model, Cmd> applyReanalysis(Model model, Annotations.DatasetModel dataset, DelayCalculation.PartitionedDataset partitioned)
         {
-            var simParams = partitioned.bzy.bzv;
-            TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, partitioned.cad);
+            var simParams = partitioned.simulatedDataset.simParams;
+            TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, partitioned.timeline);
             var selected = getCorrespondingNodeInNewTimeline(dataset, partitioned);
             var settings = new Annotations.SimulationSettings(simParams.target, dataset.simulationSettings.targetElement, false, simParams.nearCriticalMax / 60.0);
             var network = dataset.network == null ? null : withNearCriticalMax(dataset.network, simParams.nearCriticalMax);

@@ -577,7 +577,7 @@ namespace Da
                 TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(
                     periodId,
                     batchId,
-                    nextPartitionedDataset.cad);
+                    nextPartitionedDataset.timeline);
             TimelineNode timelineNode;
             FSharpValueOption<TimelineNodePtr> valueNone;
             // A non-zero tag means the batch-id lookup found a node.
@@ -590,7 +590,7 @@ namespace Da
                 valueNone =
                     FSharpValueOption<TimelineNodePtr>.NewValueSome(
                         new TimelineNodePtr(
-                            nextPartitionedDataset.cad,
+                            nextPartitionedDataset.timeline,
                             timelineNode.arf,
                             dataDate));
             }
@@ -599,7 +599,7 @@ namespace Da
                 var valueOption2 =
                     TimelineModule.getFirstScheduleRevisedEventNodeAtInstant(
                         dataDate,
-                        nextPartitionedDataset.cad);
+                        nextPartitionedDataset.timeline);
                 if (valueOption2.Tag !=
                     0)
                 {
@@ -609,7 +609,7 @@ namespace Da
                     valueNone =
                         FSharpValueOption<TimelineNodePtr>.NewValueSome(
                             new TimelineNodePtr(
-                                nextPartitionedDataset.cad,
+                                nextPartitionedDataset.timeline,
                                 timelineNode.arf,
                                 dataDate));
                 }
@@ -619,12 +619,12 @@ namespace Da
                     // covers dataDate.
                     timelineNode =
                         Program.pickProgressNodeAtInstant(
-                            nextPartitionedDataset.cad,
+                            nextPartitionedDataset.timeline,
                             dataDate);
                     valueNone =
                         FSharpValueOption<TimelineNodePtr>.NewValueSome(
                             new TimelineNodePtr(
-                                nextPartitionedDataset.cad,
+                                nextPartitionedDataset.timeline,
                                 timelineNode.arf,
                                 dataDate));
                 }
@@ -653,7 +653,7 @@ namespace Da
                     TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(
                         periodId,
                         batchId,
-                        nextPartitionedDataset.cad)));
+                        nextPartitionedDataset.timeline)));
             return valueOption.Tag != 0
                 ? valueOption
                 : Program.asn(nextPartitionedDataset, periodId, dataDate, batchId);
@@ -680,8 +680,8 @@ namespace Da
                 case 0:
                     // A period-level node maps to the root of the same period in the new timeline.
                     return FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
-                        nextPartitionedDataset.cad,
-                        nextPartitionedDataset.cad.periodRoots.rawArrayUnsafe[periodId].arf,
+                        nextPartitionedDataset.timeline,
+                        nextPartitionedDataset.timeline.periodRoots.rawArrayUnsafe[periodId].arf,
                         timeZonePtr.arr));
                 case 1:
                 {
@@ -696,20 +696,20 @@ namespace Da
                     var valueOption =
                         UtilFs.Collections.Array.tryFindv(
                             func,
-                            nextPartitionedDataset.cad.timelineEventNodesByPeriod
+                            nextPartitionedDataset.timeline.timelineEventNodesByPeriod
                                 .rawArrayUnsafe[
                                 periodId]
                                 .arl);
                     return valueOption.Tag == 0
                         ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
-                            nextPartitionedDataset.cad,
+                            nextPartitionedDataset.timeline,
                             Program.pickProgressNodeAtInstant(
-                                nextPartitionedDataset.cad,
+                                nextPartitionedDataset.timeline,
                                 timeZonePtr.arr)
                                 .arf,
                             timeZonePtr.arr))
                         : FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
-                            nextPartitionedDataset.cad,
+                            nextPartitionedDataset.timeline,
                             valueOption.Value.arf,
                             timeZonePtr.arr));
                 }
@@ -723,20 +723,20 @@ namespace Da
                         UtilFs.Collections.Array.tryFindv(
                             new Program.IsMatchingPartitionNode(
                                 item2.aqk),
-                            nextPartitionedDataset.cad.timelineEventNodesByPeriod
+                            nextPartitionedDataset.timeline.timelineEventNodesByPeriod
                                 .rawArrayUnsafe[
                                 periodId]
                                 .arm);
                     return valueOption2.Tag == 0
                         ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
-                            nextPartitionedDataset.cad,
+                            nextPartitionedDataset.timeline,
                             Program.pickProgressNodeAtInstant(
-                                nextPartitionedDataset.cad,
+                                nextPartitionedDataset.timeline,
                                 timeZonePtr.arr)
                                 .arf,
                             timeZonePtr.arr))
                         : FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
-                            nextPartitionedDataset.cad,
+                            nextPartitionedDataset.timeline,
                             valueOption2.Value.arf,
                             timeZonePtr.arr));
                 }
@@ -760,7 +760,7 @@ namespace Da
                     // through its aph index. It is then matched against the new dataset's events
                     // for the same period.
                     var simulationEvent =
-                        prevDatasetModel.partitioned.bzy.bzw.rawArrayUnsafe[periodId].events.rawArrayUnsafe[
+                        prevDatasetModel.partitioned.simulatedDataset.diffSims.rawArrayUnsafe[periodId].events.rawArrayUnsafe[
                                 item4.aqw.aph]
                             .cqt;
                     switch (simulationEvent.Tag)
@@ -776,12 +776,12 @@ namespace Da
 
                         default:
                             return FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
-                                nextPartitionedDataset.cad,
+                                nextPartitionedDataset.timeline,
                                 Microsoft.FSharp.Collections.ArrayModule.Find(
                                         new Program.IsMatchingEngineEvent(simulationEvent,
-                                            nextPartitionedDataset.bzy.bzw.rawArrayUnsafe[periodId]
+                                            nextPartitionedDataset.simulatedDataset.diffSims.rawArrayUnsafe[periodId]
                                                 .events),
-                                        nextPartitionedDataset.cad.timelineEventNodesByPeriod
+                                        nextPartitionedDataset.timeline.timelineEventNodesByPeriod
                                             .rawArrayUnsafe[periodId]
                                             .aro)
                                     .arf,
@@ -810,7 +810,7 @@ namespace Da
                     var valueOption3 = ValueOption.Map(
                         new Program.NodePtrKeepingDate(nextPartitionedDataset, timeZonePtr),
                         TimelineModule.getScheduleRevisionNodeWithKindAndTarget(item6.ard,
-                            nextPartitionedDataset.cad.periodRoots.rawArrayUnsafe[periodId]));
+                            nextPartitionedDataset.timeline.periodRoots.rawArrayUnsafe[periodId]));
                     // The batch id and kind are read only on the fallback path.
                     return valueOption3.Tag != 0
                         ? valueOption3
@@ -876,7 +876,7 @@ namespace Da
                 valueOption = FSharpValueOption<TimelineNode>.ValueNone;
             }
 
-            var unifiedTimeline = datasetModel.partitioned.cad;
+            var unifiedTimeline = datasetModel.partitioned.timeline;
             var timeline = unifiedTimeline;
             TimelineNode timelineNode;
             if (valueOption.Tag != 0)
@@ -884,7 +884,7 @@ namespace Da
                 timelineNode = valueOption.Item;
             }
             else if (instant ==
-                     datasetModel.partitioned.cac.bza.rawArrayUnsafe[0].dataDate)
+                     datasetModel.partitioned.loadedDataset.snapshots.rawArrayUnsafe[0].dataDate)
             {
                 timelineNode = unifiedTimeline.timelineEventNodesByPeriod.rawArrayUnsafe[0]
                     .ark.rawArrayUnsafe[0];

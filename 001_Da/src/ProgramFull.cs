@@ -17,7 +17,7 @@ namespace Da {
         Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(simulationSettings.target, simulationSettings.targetElement, false,
           durationMinutes / 60.0), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
 
-        if (durationMinutes == dataset.partitioned.bzy.bzv.nearCriticalMax) {
+        if (durationMinutes == dataset.partitioned.simulatedDataset.simParams.nearCriticalMax) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
             new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,
             model.cancellationSessionManager, model.calculationProgressVM), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
@@ -367,7 +367,7 @@ namespace Da {
         Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, simulationSettings, schedule, partitioned, new Annotations.TimelineState(timelineState.selectedNode, timelineState.renderedInstant, timelineState.renderedTargetFinish,
           revisionSortKeys, timelineState.selectedNodeDetails), dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
 
-        TimelineModule.sortRevisionKind(model.timelineListBox, kind, revisionSortKeys, dataset.partitioned.cad);
+        TimelineModule.sortRevisionKind(model.timelineListBox, kind, revisionSortKeys, dataset.partitioned.timeline);
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
           new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled,
           model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);

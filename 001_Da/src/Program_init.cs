@@ -392,7 +392,7 @@ namespace Da
 
         /// <summary>
         /// Builds a pointer to a node in the newly partitioned dataset. It combines that dataset's
-        /// cad and the node's arf with a fixed dataDate chosen when the closure was built.
+        /// timeline and the node's arf with a fixed dataDate chosen when the closure was built.
         /// </summary>
         internal sealed class NodePtrAtDataDate : FSharpFunc<TimelineNode, TimelineNodePtr>
         {
@@ -407,7 +407,7 @@ namespace Da
 
             public override TimelineNodePtr Invoke(TimelineNode newNode)
             {
-                return new TimelineNodePtr(nextPartitionedDataset.cad, newNode.arf, dataDate);
+                return new TimelineNodePtr(nextPartitionedDataset.timeline, newNode.arf, dataDate);
             }
         }
 
@@ -527,7 +527,7 @@ namespace Da
 
             public override TimelineNodePtr Invoke(TimelineNode newNode)
             {
-                return new TimelineNodePtr(nextPartitionedDataset.cad, newNode.arf, prevSelectedNodePtr.arr);
+                return new TimelineNodePtr(nextPartitionedDataset.timeline, newNode.arf, prevSelectedNodePtr.arr);
             }
         }
 
@@ -688,11 +688,11 @@ namespace Da
 
             public override Msg Invoke(Types.Cancellable<DelayCalculation.PartitionedDataset> partitioned)
             {
-                // Only a Complete result initializes the dataset, using loadedDataset.byy, the id,
+                // Only a Complete result initializes the dataset, using loadedDataset.loadTime, the id,
                 // name and cache, and the partitioned data.
                 if (partitioned is Types.Cancellable<DelayCalculation.PartitionedDataset>.Complete complete)
                 {
-                    return Msg.NewDatasetInitialized(loadedDataset.byy, datasetId, datasetName, inputsOutputsCache, complete.item);
+                    return Msg.NewDatasetInitialized(loadedDataset.loadTime, datasetId, datasetName, inputsOutputsCache, complete.item);
                 }
                 // Any result other than Complete becomes a cancel message that restores the
                 // previous title from model.title. The model is the one captured when this closure

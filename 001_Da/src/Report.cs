@@ -13,7 +13,7 @@ namespace Da
     {
         /// <summary>
         /// A section of the report, tags in this order: Summary 0 (the dataset-wide section), Period 1 (the
-        /// section of one period, with its period id, the index of PartitionedDataset.cab.bzd and of
+        /// section of one period, with its period id, the index of PartitionedDataset.periodizedDataset.periods and of
         /// Timeline.periodRoots). Structural equality.
         /// </summary>
         [Serializable]
@@ -168,10 +168,10 @@ namespace Da
         /// </summary>
         public static ReportData create(DelayCalculation.PartitionedDataset partitioned, int shown)
         {
-            var sims = partitioned.bzy.bzw.rawArrayUnsafe;
-            var periods = partitioned.cab.bzd.rawArrayUnsafe;
-            DateTime at(int min) => Drarotro.Scheduling.Calendars.minToDateTime(partitioned.cac.byz.baseDate, min);
-            var rows = sims.Select((sim, p) => new PeriodRow(p + 1, at(periods[p].aoo.dataDate), at(periods[p].aop.dataDate), at(sim.initialTargetFinish), at(sim.finalTargetFinish),
+            var sims = partitioned.simulatedDataset.diffSims.rawArrayUnsafe;
+            var periods = partitioned.periodizedDataset.periods.rawArrayUnsafe;
+            DateTime at(int min) => Drarotro.Scheduling.Calendars.minToDateTime(partitioned.loadedDataset.schedule.baseDate, min);
+            var rows = sims.Select((sim, p) => new PeriodRow(p + 1, at(periods[p].older.dataDate), at(periods[p].newer.dataDate), at(sim.initialTargetFinish), at(sim.finalTargetFinish),
                 sim.targetFinishAfterGo - sim.initialTargetFinish, sim.revisionImpact)).ToArray();
             var sections = new LoadedReportSection[sims.Length + 1];
             var figures = new SectionFigures[sims.Length + 1];

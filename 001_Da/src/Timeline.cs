@@ -619,7 +619,7 @@ namespace Da
     }
 
     /// <summary>
-    /// The timeline of a partitioned dataset (PartitionedDataset.cad): every node by id (nodes[i].arf == i),
+    /// The timeline of a partitioned dataset (PartitionedDataset.timeline): every node by id (nodes[i].arf == i),
     /// each period's root node and event nodes by period id, the largest push/pull of the target finish over
     /// its nodes (minutes; 0 when nothing moved it), and the partition scheme it was built with. Built once
     /// per analysis and compared by reference.
@@ -1044,7 +1044,7 @@ namespace Da
             var roots = new List<TimelineNode>();
             var periods = new List<TimelineEventNodes>();
             int maxPushPull = 0;
-            var sims = simulated.bzw.rawArrayUnsafe;
+            var sims = simulated.diffSims.rawArrayUnsafe;
             for (int p = 0; p < sims.Length; p++)
             {
                 var sim = sims[p];

@@ -72,18 +72,18 @@ public class OpenDatasetTests
         var loaded = Assert.IsType<ExternalMsg.DatasetLoaded>(Load(app, model, Msg.LoadDataset));
         Assert.Equal("Tower", loaded.datasetName);
         var dataset = loaded.Item3;
-        Assert.Equal(new[] { 4, 6, 7 }, dataset.bzb.Select(p => p.dataDate.Day));
-        Assert.Equal(new[] { 0, 1, 2 }, dataset.bza.Select(s => s.id));
-        var schedule = dataset.byz;
+        Assert.Equal(new[] { 4, 6, 7 }, dataset.projectInfos.Select(p => p.dataDate.Day));
+        Assert.Equal(new[] { 0, 1, 2 }, dataset.snapshots.Select(s => s.id));
+        var schedule = dataset.schedule;
         Assert.Equal(new DateTime(2021, 1, 4), schedule.baseDate);
         Assert.Equal(new[] { "A1000", "A1010", "A1020", "A1030" }, schedule.names.activityCodes);
         Assert.Equal("Standard 5x8", Assert.Single(schedule.calendarVersions).calendarName);
-        var (rev1, rev2) = (dataset.bza.rawArrayUnsafe[0], dataset.bza.rawArrayUnsafe[1]);
+        var (rev1, rev2) = (dataset.snapshots.rawArrayUnsafe[0], dataset.snapshots.rawArrayUnsafe[1]);
         Assert.Equal(2 * 1440 + 8 * 60, rev2.dataDate);
         Assert.Equal(int.MaxValue, rev1.actualStarts.rawArrayUnsafe[2]);
         Assert.Equal(1440 + 13 * 60, rev2.actualStarts.rawArrayUnsafe[2]);
         Assert.Equal(1440 + 12 * 60, rev2.actualFinishes.rawArrayUnsafe[1]);
-        Assert.NotEqual(rev2.activityConstraints.rawArrayUnsafe[3], dataset.bza.rawArrayUnsafe[2].activityConstraints.rawArrayUnsafe[3]);
+        Assert.NotEqual(rev2.activityConstraints.rawArrayUnsafe[3], dataset.snapshots.rawArrayUnsafe[2].activityConstraints.rawArrayUnsafe[3]);
     }
 
     [Fact]
@@ -112,13 +112,13 @@ public class OpenDatasetTests
 
         model = Step(app, emptyOpenProjectModel, Msg.LoadDialog);
         var stored = Assert.Single(model.storedDatasets);
-        Assert.Equal((first.datasetId, "Tower"), (stored.timestamp, stored.name));
+        Assert.Equal((first.datasetId, "Tower"), (stored.id, stored.name));
         Assert.Equal(new[] { 4, 6 }, stored.snapshots.Select(p => p.dataDate.Day));
 
         model = update(app.Context, Msg.NewSelectedStoredDatasetIdxChanged(0), model).Item1;
         Assert.True(model.caption.IsChooseStoredDataset);
         var again = Assert.IsType<ExternalMsg.DatasetLoaded>(Load(app, model, Msg.QuickSelectDataset));
-        Assert.Equal((first.datasetId, 2), (again.datasetId, again.Item3.bza.rawArrayUnsafe.Length));
+        Assert.Equal((first.datasetId, 2), (again.datasetId, again.Item3.snapshots.rawArrayUnsafe.Length));
 
         model = Step(app, model, Msg.RemoveDatasetSelected);
         Assert.Empty(model.storedDatasets);

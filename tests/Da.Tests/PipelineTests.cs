@@ -32,7 +32,7 @@ public class PipelineTests
     public void TheTimelineHasPerPeriodItsDataDateProgressAndRevisionBatches()
     {
         using var app = new TestApp();
-        var timeline = Analyze(app, new ScheduleInputsOutputsCache()).cad;
+        var timeline = Analyze(app, new ScheduleInputsOutputsCache()).timeline;
         Assert.Equal(new[]
         {
             "period 0 480-3360", "instant 480", "progress 480-3360",
@@ -53,7 +53,7 @@ public class PipelineTests
     {
         using var app = new TestApp();
         var sims = analyzeDataset(app.Context, CancellationToken.None, new ScheduleInputsOutputsCache(), ProjectFinish, CacheMode.Enabled, TimelinePartitionScheme.TwoRow, null,
-            Revisions.Load(Revisions.PlantB)).bzy.bzw;
+            Revisions.Load(Revisions.PlantB)).simulatedDataset.diffSims;
         // plant-b: only Procure's (2) start, a working day before its forecast; its and Paint's finishes at 16:00 on their forecast
         // days, whose forecasts read as the next working day's 08:00, and Design's late finish are not early.
         Assert.Equal(new[] { (2, true, 480) }, sims.SelectMany(s => s.events).Select(e => e.cqt).OfType<Simulation.SimulationEventDetail.EarlyActual>()
@@ -65,8 +65,8 @@ public class PipelineTests
     {
         using var app = new TestApp();
         var partitioned = Analyze(app, new ScheduleInputsOutputsCache(), scheme: TimelinePartitionScheme.TwoRow);
-        var sims = partitioned.bzy.bzw.rawArrayUnsafe;
-        foreach (var period in partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe.Select((nodes, p) => (nodes, p)))
+        var sims = partitioned.simulatedDataset.diffSims.rawArrayUnsafe;
+        foreach (var period in partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe.Select((nodes, p) => (nodes, p)))
         {
             var progress = period.nodes.arm;
             Assert.Equal(sims[period.p].diff.oldSnapshot.dataDate, progress[0].startInstant);
@@ -76,7 +76,7 @@ public class PipelineTests
             Assert.All(events, e => Assert.InRange(e.cqt.Tag, 6, 8));
             Assert.Equal(period.nodes.aro.Select(n => n.startInstant), events.Select(e => e.cqs));
         }
-        Assert.NotEmpty(partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[0].aro);
+        Assert.NotEmpty(partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[0].aro);
     }
 
     [Fact]
@@ -89,7 +89,7 @@ public class PipelineTests
         var cache = new ScheduleInputsOutputsCache();
         var second = Analyze(app, cache);
         Assert.Empty(cache.inputsCache);
-        Assert.All(first.bzy.bzw.Zip(second.bzy.bzw, second.bzy.bzr.diffs), read =>
+        Assert.All(first.simulatedDataset.diffSims.Zip(second.simulatedDataset.diffSims, second.simulatedDataset.customizedDataset.diffs), read =>
         {
             Assert.Equal(read.First.events, read.Second.events);
             Assert.Equal((read.First.finalTargetFinish, read.First.scheduleRevisionEvents.Length), (read.Second.finalTargetFinish, read.Second.scheduleRevisionEvents.Length));
@@ -110,7 +110,7 @@ public class PipelineTests
         var expected = new[] { (SyntheticEventKind.StructureChangedKind, 0, 0, 0, 0, 0), (SyntheticEventKind.ConstraintChangedKind, 6540, 6540, 0, 0, 0),
             (SyntheticEventKind.ForecastDurationChangedKind, 4800, 11040, 660, 1260, 660) };
         foreach (var partitioned in new[] { Analyze(app, new()), Analyze(app, new()) })
-            Assert.Equal(expected, partitioned.cad.nodes.rawArrayUnsafe.Select(n => n.arg).OfType<TimelineNodeType.ScheduleRevision>().Select(r => r.Item.ard).Select(r => (r.kind,
+            Assert.Equal(expected, partitioned.timeline.nodes.rawArrayUnsafe.Select(n => n.arg).OfType<TimelineNodeType.ScheduleRevision>().Select(r => r.Item.ard).Select(r => (r.kind,
                 r.valueOf(RevisionKey.EarlyStart), r.valueOf(RevisionKey.LateFinish), r.valueOf(RevisionKey.TotalFloat), r.valueOf(RevisionKey.RemainingDuration), r.valueOf(RevisionKey.ActualDuration))));
     }
 
@@ -120,18 +120,18 @@ public class PipelineTests
         using var app = new TestApp();
         var cache = new ScheduleInputsOutputsCache();
         var partitioned = Analyze(app, cache);
-        var sim = partitioned.bzy.bzw.rawArrayUnsafe[1];
+        var sim = partitioned.simulatedDataset.diffSims.rawArrayUnsafe[1];
         CachedScheduleInputsAndOutputs at(TimelineNode node) =>
-            cache.checkOutInputsAndOutputs(TimelineModule.toEventPtr(partitioned.bzy.bzw, new TimelineNodePtr(partitioned.cad, node.arf, node.startInstant)), partitioned, ProjectFinish.target, null);
-        var (inputs, outputs, _, releaser) = at(TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 2, partitioned.cad).Value);
+            cache.checkOutInputsAndOutputs(TimelineModule.toEventPtr(partitioned.simulatedDataset.diffSims, new TimelineNodePtr(partitioned.timeline, node.arf, node.startInstant)), partitioned, ProjectFinish.target, null);
+        var (inputs, outputs, _, releaser) = at(TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 2, partitioned.timeline).Value);
         using (releaser)
         {
             // After rev3's batches: the new link active, the target finish the simulation's final one.
             Assert.Equal(4, (int)((uint)inputs.predecessorRelationships.rawArrayUnsafe[2].numericPayloadX1 >> 29));
             Assert.Equal(sim.finalTargetFinish, outputs.forwardPass.projectFinish);
-            Assert.Throws<Exception>(() => at(partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[1].arl[0]));
+            Assert.Throws<Exception>(() => at(partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[1].arl[0]));
         }
-        var (rewound, outputs2, _, releaser2) = at(partitioned.cad.timelineEventNodesByPeriod.rawArrayUnsafe[1].arl[0]);
+        var (rewound, outputs2, _, releaser2) = at(partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[1].arl[0]);
         using (releaser2)
         {
             Assert.Same(inputs, rewound);
@@ -174,8 +174,8 @@ public class PipelineTests
         var partitioned = ((Types.Cancellable<PartitionedDataset>.Complete)new Program.DatasetPartitioning(app.Context, model, Revisions.Load(), Guid.NewGuid(), cache,
             new Progress<CalculationProgress>()).Invoke()).Item;
         var d = Program.newDatasetModel(Guid.NewGuid(), "Tower", cache, partitioned, null, null);
-        var selected = TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 1, partitioned.cad).Value;
-        var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(partitioned.cad, selected.arf, 4800)), d.timeline.renderedInstant, d.timeline.renderedTargetFinish, d.timeline.revisionSortKeys, d.timeline.selectedNodeDetails);
+        var selected = TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 1, partitioned.timeline).Value;
+        var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(partitioned.timeline, selected.arf, 4800)), d.timeline.renderedInstant, d.timeline.renderedTargetFinish, d.timeline.revisionSortKeys, d.timeline.selectedNodeDetails);
         return (model, new Annotations.DatasetModel(d.id, d.name, d.simulationSettings, d.schedule, d.partitioned, timeline, d.cache, d.report, d.network, d.gantt, d.elementViews, d.find));
     }
 
@@ -184,18 +184,18 @@ public class PipelineTests
     {
         using var app = new TestApp();
         var (model, dataset) = Analyzed(app);
-        Assert.Equal(5280, dataset.partitioned.bzy.bzw.rawArrayUnsafe[0].initialTargetFinish);
+        Assert.Equal(5280, dataset.partitioned.simulatedDataset.diffSims.rawArrayUnsafe[0].initialTargetFinish);
         var design = Engine.BackwardPassTarget.NewActivity(1);
         var result = new Program.fi(app.Context, model, dataset, design, new Progress<CalculationProgress>()).Invoke();
         var partitioned = ((Types.Cancellable<PartitionedDataset>.Complete)result).Item;
         var updated = new Program.fz(app.Context, model, partitioned).Invoke(dataset).Item1.dataset.Value;
         Assert.Same(partitioned, updated.partitioned);
-        Assert.Equal((design, defaultNearCriticalMax), (updated.partitioned.bzy.bzv.target, updated.partitioned.bzy.bzv.nearCriticalMax));
+        Assert.Equal((design, defaultNearCriticalMax), (updated.partitioned.simulatedDataset.simParams.target, updated.partitioned.simulatedDataset.simParams.nearCriticalMax));
         Assert.Equal(design, updated.simulationSettings.target);
         // Design's early finish at rev1 (16:00 on the 5th), and its actual finish (12:00 on the 5th) from rev2 on.
-        Assert.Equal(new[] { 2400, 2160 }, partitioned.bzy.bzw.Select(s => s.initialTargetFinish));
+        Assert.Equal(new[] { 2400, 2160 }, partitioned.simulatedDataset.diffSims.Select(s => s.initialTargetFinish));
         var selected = updated.timeline.selectedNode.Value;
-        Assert.Same(partitioned.cad, selected.timeline);
+        Assert.Same(partitioned.timeline, selected.timeline);
         Assert.Equal((1, 4800), (TimelineModule.tryGetBatchId(selected.Node).Value, selected.arr));
     }
 
@@ -204,14 +204,14 @@ public class PipelineTests
     {
         using var app = new TestApp();
         var (model, dataset) = Analyzed(app);
-        Simulation.Criticality designInProgress(PartitionedDataset p) => p.bzy.bzw.rawArrayUnsafe[0].events.Select(e => e.cqt)
+        Simulation.Criticality designInProgress(PartitionedDataset p) => p.simulatedDataset.diffSims.rawArrayUnsafe[0].events.Select(e => e.cqt)
             .OfType<Simulation.SimulationEventDetail.Interval>().First(i => i.Item.activityId == 1).Item.criticality;
         // Design has 16h (960 minutes) of float at rev1.
         Assert.Equal(Simulation.Criticality.NewNearCritical(960), designInProgress(dataset.partitioned));
         var result = new Program.fr(app.Context, model, dataset, 480, new Progress<CalculationProgress>()).Invoke();
         var updated = new Program.ga(app.Context, model, ((Types.Cancellable<PartitionedDataset>.Complete)result).Item).Invoke(dataset).Item1.dataset.Value;
-        Assert.Equal((480, 8.0), (updated.partitioned.bzy.bzv.nearCriticalMax, updated.simulationSettings.nearCriticalHours));
-        Assert.Equal(Engine.BackwardPassTarget.ProjectFinish, updated.partitioned.bzy.bzv.target);
+        Assert.Equal((480, 8.0), (updated.partitioned.simulatedDataset.simParams.nearCriticalMax, updated.simulationSettings.nearCriticalHours));
+        Assert.Equal(Engine.BackwardPassTarget.ProjectFinish, updated.partitioned.simulatedDataset.simParams.target);
         Assert.Equal(Simulation.Criticality.NonCritical, designInProgress(updated.partitioned));
     }
 }

@@ -19,7 +19,7 @@ public static class TimelineFixture
         var partitioned = ((Types.Cancellable<DelayCalculation.PartitionedDataset>.Complete)new Program.DatasetPartitioning(app.Context, model, Revisions.Load(),
             Guid.NewGuid(), cache, new Progress<DelayCalculation.CalculationProgress>()).Invoke()).Item;
         var dataset = Program.newDatasetModel(Guid.NewGuid(), "Tower", cache, partitioned, null, null);
-        TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, partitioned.cad);
+        TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, partitioned.timeline);
         return (app, With(model, dataset));
     }
 
@@ -30,7 +30,7 @@ public static class TimelineFixture
 
     public static Annotations.DatasetModel D(this Program.Model m) => m.dataset.Item;
 
-    public static TimelineNode Node(this Program.Model m, int id) => m.D().partitioned.cad.nodes.rawArrayUnsafe[id];
+    public static TimelineNode Node(this Program.Model m, int id) => m.D().partitioned.timeline.nodes.rawArrayUnsafe[id];
 
     public static TimelineNodePtr Pointer(this Program.Model m) => m.D().timeline.selectedNode.Item;
 

@@ -110,8 +110,8 @@ public class TimelineTests
         Assert.Same(model, model.Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.TwoRow)));
 
         var oneRow = model.Select(2000, 4).Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.OneRow));
-        Assert.Equal(TimelinePartitionScheme.OneRow, oneRow.D().partitioned.cad.partitionScheme);
-        Assert.Same(oneRow.D().partitioned.cad, oneRow.Pointer().timeline);
+        Assert.Equal(TimelinePartitionScheme.OneRow, oneRow.D().partitioned.timeline.partitionScheme);
+        Assert.Same(oneRow.D().partitioned.timeline, oneRow.Pointer().timeline);
         Assert.Equal((2, 480, 3360, 2000), (oneRow.Pointer().arq, oneRow.Pointer().Node.startInstant, oneRow.Pointer().Node.finishInstant, oneRow.Pointer().arr));
         Assert.Equal(2, oneRow.timelineListBox.SelectedId);
 
@@ -137,7 +137,7 @@ public class TimelineTests
         var d = model.D();
         // Three constraint revisions in one group (rev1-3 has no group of more than one revision, nor sort values).
         var p = d.partitioned;
-        model = With(model, new Annotations.DatasetModel(d.id, d.name, d.simulationSettings, d.schedule, new DelayCalculation.PartitionedDataset(p.bzy, p.bzz, p.caa, p.cab, p.cac, ThreeRevisions()),
+        model = With(model, new Annotations.DatasetModel(d.id, d.name, d.simulationSettings, d.schedule, new DelayCalculation.PartitionedDataset(p.simulatedDataset, p.projectInfoSynthetic, p.scheduleOptions, p.periodizedDataset, p.loadedDataset, ThreeRevisions()),
             d.timeline, d.cache, d.report, d.network, d.gantt, d.elementViews, d.find));
         int shownAgain = 0;
         model.timelineListBox.RowsChanged += () => shownAgain++;
