@@ -76,13 +76,13 @@ namespace Drarotro.Scheduling
     {
       if (this != null)
       {
-        CalculatedScheduleDates scheduleDates = obj as CalculatedScheduleDates;
-        if (scheduleDates != null)
+        CalculatedScheduleDates other = obj as CalculatedScheduleDates;
+        if (other != null)
         {
           // Start dates are compared first, so finish dates are only examined when the start dates
           // match.
-          if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<TypedIndexArray<DateTime>>(comp, this._startDates, scheduleDates._startDates))
-            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<TypedIndexArray<DateTime>>(comp, this._finishDates, scheduleDates._finishDates);
+          if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<TypedIndexArray<DateTime>>(comp, this._startDates, other._startDates))
+            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<TypedIndexArray<DateTime>>(comp, this._finishDates, other._finishDates);
           else
             return false;
         }

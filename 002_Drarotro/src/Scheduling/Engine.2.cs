@@ -62,7 +62,7 @@ public static partial class Engine
     /// back from the activities on the stack over active predecessor links whose total float is 0
     /// or less. A plain calculation adds nothing over time, so criticalSetAdditions stays empty.
     /// </summary>
-    internal static void computeCriticalSetNormal<a>(ScheduleInputs<a> schedule, CriticalSetOutput output, Stack<int> activityStack, List<int> activityList, TypedIndexArray<int> actStartTotalFloats, TypedIndexArray<int> actFinishTotalFloats, TypedIndexArray<int> relTotalFloats, HashSet<int> criticalSet, HashSet<int> criticalSetAdditions, TypedIndexArray<ActivityInputs> activities)
+    internal static void computeCriticalSetNormal<a>(ScheduleInputs<a> schedule, CriticalSetOutput output, Stack<int> activityStack, List<int> candidateActIds, TypedIndexArray<int> actStartTotalFloats, TypedIndexArray<int> actFinishTotalFloats, TypedIndexArray<int> relTotalFloats, HashSet<int> criticalSet, HashSet<int> criticalSetAdditions, TypedIndexArray<ActivityInputs> activities)
     {
         while (activityStack.Count > 0)
         {
@@ -87,11 +87,11 @@ public static partial class Engine
     /// drives in turn (a link drives its successor when the link's total float is the successor's
     /// own float). They go into criticalSetAdditions.
     /// </summary>
-    internal static void computeCriticalSetAdditionTimes<a>(CriticalSetCalculationMode mode, ScheduleInputs<a> schedule, CriticalSetOutput output, Stack<int> activityStack, List<int> activityList, TypedIndexArray<int> actStartTotalFloats, TypedIndexArray<int> actFinishTotalFloats, TypedIndexArray<int> relTotalFloats, HashSet<int> criticalSet, HashSet<int> criticalSetAdditions, TypedIndexArray<ActivityInputs> activities)
+    internal static void computeCriticalSetAdditionTimes<a>(CriticalSetCalculationMode mode, ScheduleInputs<a> schedule, CriticalSetOutput output, Stack<int> activityStack, List<int> candidateActIds, TypedIndexArray<int> actStartTotalFloats, TypedIndexArray<int> actFinishTotalFloats, TypedIndexArray<int> relTotalFloats, HashSet<int> criticalSet, HashSet<int> criticalSetAdditions, TypedIndexArray<ActivityInputs> activities)
     {
-        computeCriticalSetNormal<a>(schedule, output, activityStack, activityList, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
+        computeCriticalSetNormal<a>(schedule, output, activityStack, candidateActIds, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
         TypedIndexArray<bool> willBeShifting = ((CriticalSetCalculationMode.AnalyzeSetAdditionTime)mode).activityWillBeShifting;
-        foreach (int actId in activityList)
+        foreach (int actId in candidateActIds)
         {
             if (willBeShifting.rawArrayUnsafe[actId] && !criticalSet.Contains(actId) && criticalSetAdditions.Add(actId))
             {

@@ -236,7 +236,7 @@ public static partial class Engine
          already been processed and technically that the specified activity has
          at least one predecessor (else nothing will be done).
     */
-    internal static (int, int) computeLogicalDates<a>(Impulse impulse, TypedIndexArray<bool> actHasImpulse, ScheduleInputs<a> schedule, ActivityInputs activity, ForwardPassOutput output)
+    internal static (int, int) computeLogicalDates<a>(Impulse impulse, TypedIndexArray<bool> lagImpulseActs, ScheduleInputs<a> schedule, ActivityInputs activity, ForwardPassOutput output)
     {
         int logicalStart = int.MinValue;
         int logicalFinish = int.MinValue;
@@ -251,16 +251,16 @@ public static partial class Engine
         TypedIndexArray<bool> actOutputHasImpulse = output.actHasImpulse;
         TypedIndexArray<bool> actOutputStartHasImpulse = output.actStartHasImpulse;
 
-        // For predecessors flagged in actHasImpulse, the lag endpoint follows the impulse
+        // For predecessors flagged in lagImpulseActs, the lag endpoint follows the impulse
         // direction. This changes which side of a nonworking gap the lagged date lands on.
         int applyImpulseLag(int predId, int date, int lag, ProcessedCalendar calendar)
         {
-            if (impulse == Impulse.Backward && actHasImpulse.rawArrayUnsafe[predId])
+            if (impulse == Impulse.Backward && lagImpulseActs.rawArrayUnsafe[predId])
             {
                 return applyLagWithFinishEndpoint(date, lag, calendar);
             }
 
-            if (impulse == Impulse.Forward && actHasImpulse.rawArrayUnsafe[predId])
+            if (impulse == Impulse.Forward && lagImpulseActs.rawArrayUnsafe[predId])
             {
                 return applyLagWithStartEndpoint(date, lag, calendar);
             }
@@ -1167,14 +1167,14 @@ public static partial class Engine
         TypedIndexArray<bool> actHasImpulse = forwardPass.actHasImpulse;
         TypedIndexArray<ActivityStatus> actStatuses = forwardPass.actStatuses;
         Stack<int> activityStack = buffers.criticalSetVisitationStack;
-        List<int> activityList = buffers.logicSourceIds;
+        List<int> candidateActIds = buffers.logicSourceIds;
         TypedIndexArray<int> actStartTotalFloats = backwardPass.actStartTotalFloats;
         TypedIndexArray<int> actFinishTotalFloats = backwardPass.actFinishTotalFloats;
         TypedIndexArray<int> relTotalFloats = backwardPass.relTotalFloats;
         HashSet<int> criticalSet = output.criticalSet;
         HashSet<int> criticalSetAdditions = output.criticalSetAdditions;
         TypedIndexArray<ActivityInputs> activities = schedule.activities;
-        activityList.Clear();
+        candidateActIds.Clear();
         activityStack.Clear();
         criticalSet.Clear();
         criticalSetAdditions.Clear();
@@ -1195,18 +1195,18 @@ public static partial class Engine
                 // never become candidates.
                 if (!actHasImpulse.rawArrayUnsafe[actId] && (activities.rawArrayUnsafe[actId].flags & 128) != 0)
                 {
-                    activityList.Add(actId);
+                    candidateActIds.Add(actId);
                 }
             }
         }
 
         if (mode is CriticalSetCalculationMode.AnalyzeSetAdditionTime)
         {
-            computeCriticalSetAdditionTimes<a>(mode, schedule, output, activityStack, activityList, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
+            computeCriticalSetAdditionTimes<a>(mode, schedule, output, activityStack, candidateActIds, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
         }
         else
         {
-            computeCriticalSetNormal<a>(schedule, output, activityStack, activityList, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
+            computeCriticalSetNormal<a>(schedule, output, activityStack, candidateActIds, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
         }
     }
 
@@ -1925,7 +1925,7 @@ public static partial class Engine
     private static void backwardPassToActivity<a>(BackwardPassTarget target, ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output, bool isForwardImpulse)
     {
         int targetActivityId = ((BackwardPassTarget.Activity)target).Item;
-        FSharpValueOption<int> target​Id = FSharpValueOption<int>.NewValueSome(targetActivityId);
+        FSharpValueOption<int> targetActivityIdOption = FSharpValueOption<int>.NewValueSome(targetActivityId);
         if (schedule.currentForwardPassMode.Tag != 0)
         {
             for (int position = schedule.topoSortedActivityIds.Length - 1; position >= schedule.activeActivityOffset; position--)
@@ -1933,7 +1933,7 @@ public static partial class Engine
                 ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
                 if ((activity.flags & 128) != 0)
                 {
-                    backwardPassProcessActivity<a>(target​Id, schedule, buffers, isForwardImpulse, impulseData.pseudoShiftingALAPActsOutput, forwardOutput, output, activity);
+                    backwardPassProcessActivity<a>(targetActivityIdOption, schedule, buffers, isForwardImpulse, impulseData.pseudoShiftingALAPActsOutput, forwardOutput, output, activity);
                 }
                 else
                 {
@@ -1948,7 +1948,7 @@ public static partial class Engine
                 ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
                 if ((activity.flags & 128) != 0)
                 {
-                    backwardPassProcessActivityP6<a>(target​Id, schedule, buffers, forwardOutput, output, activity);
+                    backwardPassProcessActivityP6<a>(targetActivityIdOption, schedule, buffers, forwardOutput, output, activity);
                 }
                 else
                 {
@@ -2034,8 +2034,8 @@ public static partial class Engine
             var other = (BackwardPassTarget)obj;
             if (other == null) return 1;
             if (Tag != other.Tag) return Tag - other.Tag;
-            if (this is Activity a) {
-                int x = a.Item, y = ((Activity)other).Item;
+            if (this is Activity activity) {
+                int x = activity.Item, y = ((Activity)other).Item;
                 return x < y ? -1 : (x > y ? 1 : 0);
             }
             return 0;
@@ -2047,9 +2047,9 @@ public static partial class Engine
 
         public int GetHashCode(System.Collections.IEqualityComparer comp)
         {
-            if (this is Activity a) {
-                int num = 1;
-                return -1640531527 + (a.Item + ((num << 6) + (num >> 2)));
+            if (this is Activity activity) {
+                int caseTag = 1;
+                return -1640531527 + (activity.Item + ((caseTag << 6) + (caseTag >> 2)));
             }
             return Tag;
         }
@@ -2061,7 +2061,7 @@ public static partial class Engine
         public bool Equals(BackwardPassTarget obj)
         {
             if (obj == null || Tag != obj.Tag) return false;
-            return !(this is Activity a) || a.Item == ((Activity)obj).Item;
+            return !(this is Activity activity) || activity.Item == ((Activity)obj).Item;
         }
 
         public sealed override bool Equals(object obj) => Equals(obj as BackwardPassTarget);

@@ -23,19 +23,19 @@ namespace Drarotro.Scheduling
 			/// Activities that make up the detected cycle; null when built through the
 			/// parameterless or serialization constructor.
 			/// </summary>
-			internal Activity[] ic;
+			internal Activity[] cycleActivities;
 
 			[CompilationMapping(SourceConstructFlags.Field, 0)]
-			public Activity[] Data0 => this.ic;
+			public Activity[] Data0 => this.cycleActivities;
 
-			public CycleDetectedExn(Activity[] data0) => this.ic = data0;
+			public CycleDetectedExn(Activity[] data0) => this.cycleActivities = data0;
 
 			public CycleDetectedExn() : base()
 			{
 			}
 
 			/// <summary>
-			/// Restores only base Exception state; ic is not serialized, so Data0 is null after
+			/// Restores only base Exception state; cycleActivities is not serialized, so Data0 is null after
 			/// deserialization.
 			/// </summary>
 			protected CycleDetectedExn(SerializationInfo info, StreamingContext context) : base(info, context)
@@ -48,11 +48,11 @@ namespace Drarotro.Scheduling
 				{
 					return 0;
 				}
-				int num = 0;
-				// Golden-ratio hash mix over the activity array; with num starting at 0 the shift
+				int hash = 0;
+				// Golden-ratio hash mix over the activity array; with hash starting at 0 the shift
 				// terms add nothing, so the result is -1640531527 plus the array hash.
-				num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Activity[]>(comp, cycleDetectedExn.Data0) + ((num << 6) + (num >> 2)));
-				return num;
+				hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Activity[]>(comp, cycleDetectedExn.Data0) + ((hash << 6) + (hash >> 2)));
+				return hash;
 			}
 
 			public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -61,16 +61,16 @@ namespace Drarotro.Scheduling
 			{
 				if (this is CycleDetectedExn cycleDetectedExn)
 				{
-					if (!(obj is Exception obj2))
+					if (!(obj is Exception exception))
 					{
 						return false;
 					}
-					if (!(!(obj2 is CycleDetectedExn cycleDetectedExn2)))
+					if (!(!(exception is CycleDetectedExn otherCycle)))
 					{
 						// Two cycle errors are equal when their activity arrays compare equal
 						// element by element under the given comparer, not when they are the same
 						// instance; the message and stack trace play no part.
-						return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Activity[]>(comp, cycleDetectedExn.Data0, cycleDetectedExn2.Data0);
+						return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Activity[]>(comp, cycleDetectedExn.Data0, otherCycle.Data0);
 					}
 					return false;
 				}
@@ -89,22 +89,22 @@ namespace Drarotro.Scheduling
 				{
 					return false;
 				}
-				if (!(!(obj is CycleDetectedExn cycleDetectedExn2)))
+				if (!(!(obj is CycleDetectedExn otherCycle)))
 				{
 					// Uses ER (equivalence-relation) semantics, so NaN-like values inside
 					// activities compare equal to themselves, unlike the comparer-based overload.
-					return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Activity[]>(cycleDetectedExn.Data0, cycleDetectedExn2.Data0);
+					return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Activity[]>(cycleDetectedExn.Data0, otherCycle.Data0);
 				}
 				return false;
 			}
 
 			public override bool Equals(object obj)
 			{
-				if (!(obj is Exception obj2))
+				if (!(obj is Exception exception))
 				{
 					return false;
 				}
-				return Equals(obj2);
+				return Equals(exception);
 			}
 		}
 
@@ -207,15 +207,15 @@ namespace Drarotro.Scheduling
 
 			public int CompareTo(T.VisitState obj)
 			{
-				int num = _tag;
-				int tag = obj._tag;
-				if (num == tag)
+				int thisTag = _tag;
+				int otherTag = obj._tag;
+				if (thisTag == otherTag)
 				{
 					return 0;
 				}
 				// Tags lie in 0..2, so the difference is within -2..2 and cannot overflow; Visited
 				// compares greater than Visiting, which compares greater than NotVisited.
-				return num - tag;
+				return thisTag - otherTag;
 			}
 
 			/// <summary>
@@ -228,14 +228,14 @@ namespace Drarotro.Scheduling
 			{
 				// Throws InvalidCastException or NullReferenceException if obj is not a
 				// VisitState.
-				VisitState visitState = (VisitState)obj;
-				int num = _tag;
-				int tag = visitState._tag;
-				if (num == tag)
+				VisitState other = (VisitState)obj;
+				int thisTag = _tag;
+				int otherTag = other._tag;
+				if (thisTag == otherTag)
 				{
 					return 0;
 				}
-				return num - tag;
+				return thisTag - otherTag;
 			}
 
 			/// <summary>
@@ -249,19 +249,19 @@ namespace Drarotro.Scheduling
 			{
 				if (obj is T.VisitState)
 				{
-					VisitState visitState = (VisitState)obj;
-					int num = _tag;
-					int tag = visitState._tag;
-					return num == tag;
+					VisitState other = (VisitState)obj;
+					int thisTag = _tag;
+					int otherTag = other._tag;
+					return thisTag == otherTag;
 				}
 				return false;
 			}
 
 			public bool Equals(T.VisitState obj)
 			{
-				int num = _tag;
-				int tag = obj._tag;
-				return num == tag;
+				int thisTag = _tag;
+				int otherTag = obj._tag;
+				return thisTag == otherTag;
 			}
 
 			public override bool Equals(object obj)

@@ -96,20 +96,20 @@ namespace Drarotro.Scheduling
     {
       if (this != null)
       {
-        ScheduleCalculationOutputs scheduleCalculationOutputs = obj as ScheduleCalculationOutputs;
-        if (scheduleCalculationOutputs != null)
+        ScheduleCalculationOutputs other = obj as ScheduleCalculationOutputs;
+        if (other != null)
         {
-          ScheduleCalculationBuffers scheduleCalculationBuffers1 = this._buffers;
-          ScheduleCalculationBuffers scheduleCalculationBuffers2 = scheduleCalculationOutputs._buffers;
-          if (scheduleCalculationBuffers1.Equals(scheduleCalculationBuffers2, comp))
+          ScheduleCalculationBuffers thisBuffers = this._buffers;
+          ScheduleCalculationBuffers otherBuffers = other._buffers;
+          if (thisBuffers.Equals(otherBuffers, comp))
           {
-            ForwardPassOutput forwardPassOutput1 = this._forwardPass;
-            ForwardPassOutput forwardPassOutput2 = scheduleCalculationOutputs._forwardPass;
-            if (forwardPassOutput1.Equals(forwardPassOutput2, comp))
+            ForwardPassOutput thisForwardPass = this._forwardPass;
+            ForwardPassOutput otherForwardPass = other._forwardPass;
+            if (thisForwardPass.Equals(otherForwardPass, comp))
             {
-              BackwardPassOutput backwardPassOutput1 = this._backwardPass;
-              BackwardPassOutput backwardPassOutput2 = scheduleCalculationOutputs._backwardPass;
-              return backwardPassOutput1.Equals(backwardPassOutput2, comp);
+              BackwardPassOutput thisBackwardPass = this._backwardPass;
+              BackwardPassOutput otherBackwardPass = other._backwardPass;
+              return thisBackwardPass.Equals(otherBackwardPass, comp);
             }
             else
               return false;
