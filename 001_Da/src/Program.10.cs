@@ -244,50 +244,50 @@ namespace Da
                     if (obj != null)
                     {
                         // Tags are read from the fields directly, so comparing them needs no cast.
-                        int num = _tag;
-                        int tag = obj._tag;
+                        int thisTag = _tag;
+                        int otherTag = obj._tag;
                         // The cast below is only done when both tags are equal, so it cannot fail.
-                        if (num == tag)
+                        if (thisTag == otherTag)
                         {
                             switch (Tag)
                             {
                                 case 1:
                                     {
-                                        RestorePrevTitle restorePrevTitle = (RestorePrevTitle)this;
-                                        RestorePrevTitle restorePrevTitle2 = (RestorePrevTitle)obj;
+                                        RestorePrevTitle thisTitleStep = (RestorePrevTitle)this;
+                                        RestorePrevTitle otherTitleStep = (RestorePrevTitle)obj;
                                         // Ordinal comparison by character code, independent of
                                         // culture. For example, "B" sorts before "a" because 'B'
                                         // is 66 and 'a' is 97. A null title sorts before any
                                         // non-null one.
-                                        return string.CompareOrdinal(restorePrevTitle.item, restorePrevTitle2.item);
+                                        return string.CompareOrdinal(thisTitleStep.item, otherTitleStep.item);
                                     }
                                 case 2:
                                     {
-                                        RestoreBackwardPassTarget restoreBackwardPassTarget = (RestoreBackwardPassTarget)this;
-                                        RestoreBackwardPassTarget restoreBackwardPassTarget2 = (RestoreBackwardPassTarget)obj;
+                                        RestoreBackwardPassTarget thisTargetStep = (RestoreBackwardPassTarget)this;
+                                        RestoreBackwardPassTarget otherTargetStep = (RestoreBackwardPassTarget)obj;
                                         // item1 is compared with FSharp.Core's generic comparer,
                                         // so its own comparison rules decide the order.
                                         IComparer genericComparer = LanguagePrimitives.GenericComparer;
-                                        int num2 = restoreBackwardPassTarget.item1.CompareTo(restoreBackwardPassTarget2.item1, genericComparer);
+                                        int targetOrder = thisTargetStep.item1.CompareTo(otherTargetStep.item1, genericComparer);
                                         // Any non-zero result from item1 is final. Only a tie
                                         // falls through to item2, which gives a lexicographic
                                         // order over the pair.
-                                        if (num2 < 0)
+                                        if (targetOrder < 0)
                                         {
-                                            return num2;
+                                            return targetOrder;
                                         }
 
-                                        if (num2 > 0)
+                                        if (targetOrder > 0)
                                         {
-                                            return num2;
+                                            return targetOrder;
                                         }
 
                                         // The same comparer is reused for the ElementHandle
                                         // tie-break.
                                         genericComparer = LanguagePrimitives.GenericComparer;
-                                        ElementHandle elementHandle = restoreBackwardPassTarget.item2;
-                                        ElementHandle elementHandle2 = restoreBackwardPassTarget2.item2;
-                                        return elementHandle.CompareTo(elementHandle2, genericComparer);
+                                        ElementHandle thisHandle = thisTargetStep.item2;
+                                        ElementHandle otherHandle = otherTargetStep.item2;
+                                        return thisHandle.CompareTo(otherHandle, genericComparer);
                                     }
                                 // Cases 0 and 3 carry no data, so two steps with the same tag
                                 // compare equal.
@@ -300,7 +300,7 @@ namespace Da
                             // Steps of different cases order by tag difference. For example,
                             // NoRestoration (0) against RestoreNearCriticalMax (3) gives 0 - 3 =
                             // -3. Callers should read only the sign.
-                            return num - tag;
+                            return thisTag - otherTag;
                         }
                     }
                     else
@@ -332,48 +332,48 @@ namespace Da
             /// </summary>
             public int CompareTo(object? obj, IComparer comp)
             {
-                RestorationStep restorationStep = (RestorationStep)obj;
+                RestorationStep other = (RestorationStep)obj;
                 // This null check only guards the comparison logic. The cast above has already
                 // thrown for any wrong-typed argument.
                 if (this != null)
                 {
-                    if (restorationStep != null)
+                    if (other != null)
                     {
-                        int num = _tag;
-                        int tag = restorationStep._tag;
-                        if (num == tag)
+                        int thisTag = _tag;
+                        int otherTag = other._tag;
+                        if (thisTag == otherTag)
                         {
                             switch (Tag)
                             {
                                 case 1:
                                     {
-                                        RestorePrevTitle restorePrevTitle = (RestorePrevTitle)this;
-                                        RestorePrevTitle restorePrevTitle2 = (RestorePrevTitle)restorationStep;
-                                        return string.CompareOrdinal(restorePrevTitle.item, restorePrevTitle2.item);
+                                        RestorePrevTitle thisTitleStep = (RestorePrevTitle)this;
+                                        RestorePrevTitle otherTitleStep = (RestorePrevTitle)other;
+                                        return string.CompareOrdinal(thisTitleStep.item, otherTitleStep.item);
                                     }
                                 case 2:
                                     {
-                                        RestoreBackwardPassTarget restoreBackwardPassTarget = (RestoreBackwardPassTarget)this;
-                                        RestoreBackwardPassTarget restoreBackwardPassTarget2 = (RestoreBackwardPassTarget)restorationStep;
+                                        RestoreBackwardPassTarget thisTargetStep = (RestoreBackwardPassTarget)this;
+                                        RestoreBackwardPassTarget otherTargetStep = (RestoreBackwardPassTarget)other;
                                         // comp is passed down unchanged, so a caller-supplied
                                         // comparer decides the order of the BackwardPassTarget
                                         // values.
-                                        int num2 = restoreBackwardPassTarget.item1.CompareTo(restoreBackwardPassTarget2.item1, comp);
-                                        if (num2 < 0)
+                                        int targetOrder = thisTargetStep.item1.CompareTo(otherTargetStep.item1, comp);
+                                        if (targetOrder < 0)
                                         {
-                                            return num2;
+                                            return targetOrder;
                                         }
 
-                                        if (num2 > 0)
+                                        if (targetOrder > 0)
                                         {
-                                            return num2;
+                                            return targetOrder;
                                         }
 
-                                        ElementHandle elementHandle = restoreBackwardPassTarget.item2;
-                                        ElementHandle elementHandle2 = restoreBackwardPassTarget2.item2;
+                                        ElementHandle thisHandle = thisTargetStep.item2;
+                                        ElementHandle otherHandle = otherTargetStep.item2;
                                         // ElementHandle also receives comp and breaks ties only
                                         // when item1 compares equal.
-                                        return elementHandle.CompareTo(elementHandle2, comp);
+                                        return thisHandle.CompareTo(otherHandle, comp);
                                     }
                                 default:
                                     return 0;
@@ -381,7 +381,7 @@ namespace Da
                         }
                         else
                         {
-                            return num - tag;
+                            return thisTag - otherTag;
                         }
                     }
                     else
@@ -390,7 +390,7 @@ namespace Da
                         return 1;
                     }
                 }
-                else if (restorationStep != null)
+                else if (other != null)
                 {
                     return -1;
                 }
@@ -400,15 +400,15 @@ namespace Da
 
             /// <summary>
             /// Hashes the tag together with the payload so that steps that are equal under Equals
-            /// get the same hash. Each payload field is folded in as constant + fieldHash + ((num
-            /// &lt;&lt; 6) + (num &gt;&gt; 2)), starting from num set to the tag. The additions
+            /// get the same hash. Each payload field is folded in as constant + fieldHash + ((hashCode
+            /// &lt;&lt; 6) + (hashCode &gt;&gt; 2)), starting from hashCode set to the tag. The additions
             /// wrap on overflow in C#'s default unchecked context.
             /// </summary>
             public int GetHashCode(IEqualityComparer comp)
             {
                 if (this != null)
                 {
-                    int num = 0;
+                    int hashCode = 0;
                     switch (Tag)
                     {
                         // Case 0 leaves the switch and returns its tag, 0.
@@ -416,29 +416,29 @@ namespace Da
                             break;
                         case 1:
                             {
-                                RestorePrevTitle restorePrevTitle = (RestorePrevTitle)this;
-                                num = 1;
-                                string obj = restorePrevTitle.item;
-                                // Worked example with num = 1: (1 << 6) + (1 >> 2) = 64 + 0 = 64,
+                                RestorePrevTitle titleStep = (RestorePrevTitle)this;
+                                hashCode = 1;
+                                string title = titleStep.item;
+                                // Worked example with hashCode = 1: (1 << 6) + (1 >> 2) = 64 + 0 = 64,
                                 // so the hash is the constant plus the title's hash plus 64. A
                                 // null title adds 0.
-                                int num2 = -1640531527 + ((obj != null) ? obj.GetHashCode() : 0) + ((num << 6) + (num >> 2));
-                                num = num2;
-                                return num;
+                                int nextHashCode = -1640531527 + ((title != null) ? title.GetHashCode() : 0) + ((hashCode << 6) + (hashCode >> 2));
+                                hashCode = nextHashCode;
+                                return hashCode;
                             }
                         case 2:
                             {
-                                RestoreBackwardPassTarget restoreBackwardPassTarget = (RestoreBackwardPassTarget)this;
-                                num = 2;
-                                ElementHandle elementHandle = restoreBackwardPassTarget.item2;
-                                // The seed num = 2 gives 128 + 0 = 128. item2 is folded in first,
+                                RestoreBackwardPassTarget targetStep = (RestoreBackwardPassTarget)this;
+                                hashCode = 2;
+                                ElementHandle handle = targetStep.item2;
+                                // The seed hashCode = 2 gives 128 + 0 = 128. item2 is folded in first,
                                 // then item1 is folded onto that result, so swapping the order
                                 // would change every tag-2 hash.
-                                int num2 = -1640531527 + elementHandle.GetHashCode(comp) + ((num << 6) + (num >> 2));
-                                num = num2;
-                                num2 = -1640531527 + restoreBackwardPassTarget.item1.GetHashCode(comp) + ((num << 6) + (num >> 2));
-                                num = num2;
-                                return num;
+                                int nextHashCode = -1640531527 + handle.GetHashCode(comp) + ((hashCode << 6) + (hashCode >> 2));
+                                hashCode = nextHashCode;
+                                nextHashCode = -1640531527 + targetStep.item1.GetHashCode(comp) + ((hashCode << 6) + (hashCode >> 2));
+                                hashCode = nextHashCode;
+                                return hashCode;
                             }
                     }
 
@@ -469,34 +469,34 @@ namespace Da
             {
                 if (this != null)
                 {
-                    if (obj is RestorationStep restorationStep)
+                    if (obj is RestorationStep other)
                     {
-                        int num = _tag;
-                        int tag = restorationStep._tag;
+                        int thisTag = _tag;
+                        int otherTag = other._tag;
                         // Different tags are never equal, so the casts inside the switch always
                         // match the real subclass.
-                        if (num == tag)
+                        if (thisTag == otherTag)
                         {
                             switch (Tag)
                             {
                                 case 1:
                                     {
-                                        RestorePrevTitle restorePrevTitle = (RestorePrevTitle)this;
-                                        RestorePrevTitle restorePrevTitle2 = (RestorePrevTitle)restorationStep;
+                                        RestorePrevTitle thisTitleStep = (RestorePrevTitle)this;
+                                        RestorePrevTitle otherTitleStep = (RestorePrevTitle)other;
                                         // Titles are compared with ordinal string.Equals, so case
                                         // and culture both count.
-                                        return string.Equals(restorePrevTitle.item, restorePrevTitle2.item);
+                                        return string.Equals(thisTitleStep.item, otherTitleStep.item);
                                     }
                                 case 2:
                                     {
-                                        RestoreBackwardPassTarget restoreBackwardPassTarget = (RestoreBackwardPassTarget)this;
-                                        RestoreBackwardPassTarget restoreBackwardPassTarget2 = (RestoreBackwardPassTarget)restorationStep;
+                                        RestoreBackwardPassTarget thisTargetStep = (RestoreBackwardPassTarget)this;
+                                        RestoreBackwardPassTarget otherTargetStep = (RestoreBackwardPassTarget)other;
                                         // item1 is checked first, and item2 is only compared when
                                         // item1 matches.
-                                        if (restoreBackwardPassTarget.item1.Equals(restoreBackwardPassTarget2.item1, comp))
+                                        if (thisTargetStep.item1.Equals(otherTargetStep.item1, comp))
                                         {
-                                            ElementHandle elementHandle = restoreBackwardPassTarget.item2;
-                                            return elementHandle.Equals(restoreBackwardPassTarget2.item2, comp);
+                                            ElementHandle thisHandle = thisTargetStep.item2;
+                                            return thisHandle.Equals(otherTargetStep.item2, comp);
                                         }
 
                                         return false;
@@ -531,28 +531,28 @@ namespace Da
                     // A null argument is never equal to an existing step.
                     if (obj != null)
                     {
-                        int num = _tag;
-                        int tag = obj._tag;
-                        if (num == tag)
+                        int thisTag = _tag;
+                        int otherTag = obj._tag;
+                        if (thisTag == otherTag)
                         {
                             switch (Tag)
                             {
                                 case 1:
                                     {
-                                        RestorePrevTitle restorePrevTitle = (RestorePrevTitle)this;
-                                        RestorePrevTitle restorePrevTitle2 = (RestorePrevTitle)obj;
-                                        return string.Equals(restorePrevTitle.item, restorePrevTitle2.item);
+                                        RestorePrevTitle thisTitleStep = (RestorePrevTitle)this;
+                                        RestorePrevTitle otherTitleStep = (RestorePrevTitle)obj;
+                                        return string.Equals(thisTitleStep.item, otherTitleStep.item);
                                     }
                                 case 2:
                                     {
-                                        RestoreBackwardPassTarget restoreBackwardPassTarget = (RestoreBackwardPassTarget)this;
-                                        RestoreBackwardPassTarget restoreBackwardPassTarget2 = (RestoreBackwardPassTarget)obj;
+                                        RestoreBackwardPassTarget thisTargetStep = (RestoreBackwardPassTarget)this;
+                                        RestoreBackwardPassTarget otherTargetStep = (RestoreBackwardPassTarget)obj;
                                         // As in the other overload, item2 is only compared once
                                         // item1 matches.
-                                        if (restoreBackwardPassTarget.item1.Equals(restoreBackwardPassTarget2.item1))
+                                        if (thisTargetStep.item1.Equals(otherTargetStep.item1))
                                         {
-                                            ElementHandle elementHandle = restoreBackwardPassTarget.item2;
-                                            return elementHandle.Equals(restoreBackwardPassTarget2.item2);
+                                            ElementHandle thisHandle = thisTargetStep.item2;
+                                            return thisHandle.Equals(otherTargetStep.item2);
                                         }
 
                                         return false;

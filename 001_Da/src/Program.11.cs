@@ -83,7 +83,7 @@ namespace Da
          [CompilationMapping(SourceConstructFlags.UnionCase, 34)]
          public static Msg NewGoToNetworkActivity(FSharpValueOption<int> item) => new GoToNetworkActivity(item);
          [CompilationMapping(SourceConstructFlags.UnionCase, 35)]
-         public static Msg NewGoToGanttActivity(FSharpValueOption<int> item1, ActivityFocusBehavior focusBehvaior) => new GoToGanttActivity(item1, focusBehvaior);
+         public static Msg NewGoToGanttActivity(FSharpValueOption<int> item1, ActivityFocusBehavior focusBehavior) => new GoToGanttActivity(item1, focusBehavior);
 
          public bool IsCheckLicense => Tag == 0;
          public bool IsManageLicense => Tag == 1;
@@ -127,8 +127,8 @@ namespace Da
          /// yields a new instance; its hash later folds in item3, then _keyNumber, then item1.
          /// </summary>
          [CompilationMapping(SourceConstructFlags.UnionCase, 36)]
-         public static Msg NewChangeRevisionSortKey(SyntheticEventKind item1, int _keyNumber, RevisionKey item3) =>
-            new ChangeRevisionSortKey(item1, _keyNumber, item3);
+         public static Msg NewChangeRevisionSortKey(SyntheticEventKind item1, int keyNumber, RevisionKey item3) =>
+            new ChangeRevisionSortKey(item1, keyNumber, item3);
 
          /// <summary>
          /// Tag 36 is also the number GetHashCode uses as this case's starting seed.
@@ -140,8 +140,8 @@ namespace Da
          /// direction; the two cases are told apart only by their tags, 36 and 37, and their seeds.
          /// </summary>
          [CompilationMapping(SourceConstructFlags.UnionCase, 37)]
-         public static Msg NewChangeRevisionSortKeyDirection(SyntheticEventKind item1, int _keyNumber, RevisionKeyDirection item3) =>
-            new ChangeRevisionSortKeyDirection(item1, _keyNumber, item3);
+         public static Msg NewChangeRevisionSortKeyDirection(SyntheticEventKind item1, int keyNumber, RevisionKeyDirection item3) =>
+            new ChangeRevisionSortKeyDirection(item1, keyNumber, item3);
 
          public bool IsChangeRevisionSortKeyDirection => Tag == 37;
 
@@ -331,7 +331,7 @@ namespace Da
                   return CombineHash(34, goToNetworkActivity.item.GetHashCode(comp));
 
                case GoToGanttActivity goToGanttActivity:
-                  hash = CombineHash(35, goToGanttActivity._focusBehvaior.GetHashCode(comp));
+                  hash = CombineHash(35, goToGanttActivity._focusBehavior.GetHashCode(comp));
                   return CombineHash(hash, goToGanttActivity.item1.GetHashCode(comp));
 
                case ChangeRevisionSortKey changeRevisionSortKey:
@@ -397,7 +397,7 @@ namespace Da
                case SelectNetworkNode x: return x.item == ((SelectNetworkNode)that).item;
                case SetAnnotationPages x: return Eq(x.item, ((SetAnnotationPages)that).item);
                case GoToNetworkActivity x: return Eq(x.item, ((GoToNetworkActivity)that).item);
-               case GoToGanttActivity x: { var y = (GoToGanttActivity)that; return Eq(x.item1, y.item1) && Eq(x._focusBehvaior, y._focusBehvaior); }
+               case GoToGanttActivity x: { var y = (GoToGanttActivity)that; return Eq(x.item1, y.item1) && Eq(x._focusBehavior, y._focusBehavior); }
                case ChangeRevisionSortKey x: { var y = (ChangeRevisionSortKey)that; return Eq(x.item1, y.item1) && x._keyNumber == y._keyNumber && Eq(x.item3, y.item3); }
                case ChangeRevisionSortKeyDirection x: { var y = (ChangeRevisionSortKeyDirection)that; return Eq(x.item1, y.item1) && x._keyNumber == y._keyNumber && Eq(x.item3, y.item3); }
                case ErrorOccurred x: return Eq(x.item, ((ErrorOccurred)that).item);

@@ -284,13 +284,13 @@ namespace Da
                 /// here.
                 /// </summary>
                 [DebuggerNonUserCode]
-                internal GoToReportSection(int _sectionId)
+                internal GoToReportSection(int sectionId)
                     : base(9)
                 {
                     // The parameter has the same name as the field, so the this. qualifier is
                     // required; without it the parameter would be assigned to itself and the field
                     // would stay 0.
-                    this._sectionId = _sectionId;
+                    this._sectionId = sectionId;
                 }
             }
             #endregion
@@ -606,11 +606,11 @@ namespace Da
                 /// openSearchAutomatically to true.
                 /// </summary>
                 [DebuggerNonUserCode]
-                internal SetIsFindActive(bool _isActive, bool _openSearchAutomatically)
+                internal SetIsFindActive(bool isActive, bool openSearchAutomatically)
                     : base(18)
                 {
-                    this._isActive = _isActive;
-                    this._openSearchAutomatically = _openSearchAutomatically;
+                    this._isActive = isActive;
+                    this._openSearchAutomatically = openSearchAutomatically;
                 }
             }
             #endregion
@@ -662,11 +662,11 @@ namespace Da
                 }
 
                 [DebuggerNonUserCode]
-                internal SetActivityToFind(FSharpValueOption<ElId> item1, bool _focusOnActivity)
+                internal SetActivityToFind(FSharpValueOption<ElId> item1, bool focusOnActivity)
                     : base(19)
                 {
                     this.item1 = item1;
-                    this._focusOnActivity = _focusOnActivity;
+                    this._focusOnActivity = focusOnActivity;
                 }
             }
             #endregion
@@ -768,14 +768,14 @@ namespace Da
                 /// the three values and pass the tag to the base.
                 /// </summary>
                 [DebuggerNonUserCode]
-                internal UpdatePanes(PaneStates item1, string _setting, ScreenPaneState _state)
+                internal UpdatePanes(PaneStates item1, string setting, ScreenPaneState state)
                     : base(26)
                 {
                     // Assignment order mirrors the parameter order: pane states, then setting,
                     // then state.
                     this.item1 = item1;
-                    this._setting = _setting;
-                    this._state = _state;
+                    this._setting = setting;
+                    this._state = state;
                 }
             }
             #endregion

@@ -221,12 +221,12 @@ namespace Da
         /// The field keeps this spelling, and the public property below mirrors it, so a rename has
         /// to change both.
         /// </summary>
-        internal readonly Da.Shared.ActivityFocusBehavior _focusBehvaior;
+        internal readonly Da.Shared.ActivityFocusBehavior _focusBehavior;
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
-        internal GoToGanttActivity(FSharpValueOption<int> item1, Da.Shared.ActivityFocusBehavior _focusBehvaior) : base(35)
+        internal GoToGanttActivity(FSharpValueOption<int> item1, Da.Shared.ActivityFocusBehavior focusBehavior) : base(35)
         {
           this.item1 = item1;
-          this._focusBehvaior = _focusBehvaior;
+          this._focusBehavior = focusBehavior;
         }
         
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
@@ -240,10 +240,10 @@ namespace Da
         /// Returns the focus behaviour exactly as given to the constructor.
         /// </summary>
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
-        public Da.Shared.ActivityFocusBehavior focusBehvaior { [System.Diagnostics.DebuggerNonUserCodeAttribute]
+        public Da.Shared.ActivityFocusBehavior focusBehavior { [System.Diagnostics.DebuggerNonUserCodeAttribute]
         get
         {
-          return _focusBehvaior;
+          return _focusBehavior;
         } }
       }
       /// <summary>
@@ -260,10 +260,10 @@ namespace Da
         internal readonly int _keyNumber;
         internal readonly Da.Shared.RevisionKey item3;
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
-        internal ChangeRevisionSortKey(SyntheticEventKind item1, int _keyNumber, Da.Shared.RevisionKey item3) : base(36)
+        internal ChangeRevisionSortKey(SyntheticEventKind item1, int keyNumber, Da.Shared.RevisionKey item3) : base(36)
         {
           this.item1 = item1;
-          this._keyNumber = _keyNumber;
+          this._keyNumber = keyNumber;
           this.item3 = item3;
         }
         
@@ -298,10 +298,10 @@ namespace Da
         internal readonly int _keyNumber;
         internal readonly Da.Shared.RevisionKeyDirection item3;
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
-        internal ChangeRevisionSortKeyDirection(SyntheticEventKind item1, int _keyNumber, Da.Shared.RevisionKeyDirection item3) : base(37)
+        internal ChangeRevisionSortKeyDirection(SyntheticEventKind item1, int keyNumber, Da.Shared.RevisionKeyDirection item3) : base(37)
         {
           this.item1 = item1;
-          this._keyNumber = _keyNumber;
+          this._keyNumber = keyNumber;
           this.item3 = item3;
         }
         

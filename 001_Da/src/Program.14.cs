@@ -79,24 +79,24 @@ namespace Da
             internal static readonly CalendarViewName Instance = new CalendarViewName();
         }
         [Serializable]
-        internal sealed class SimulationFirstIndex : FSharpFunc<Simulation.DiffSimulation, Int32>
+        internal sealed class MaxProjectFinishOf : FSharpFunc<Simulation.DiffSimulation, Int32>
         {
             [DebuggerNonUserCode]
-            internal SimulationFirstIndex()
+            internal MaxProjectFinishOf()
             {
             }
             public override Int32 Invoke(Simulation.DiffSimulation s) { return s.maxProjectFinish; }
-            internal static readonly SimulationFirstIndex Instance = new SimulationFirstIndex();
+            internal static readonly MaxProjectFinishOf Instance = new MaxProjectFinishOf();
         }
         [Serializable]
-        internal sealed class SimulationSecondIndex : FSharpFunc<Simulation.DiffSimulation, Int32>
+        internal sealed class MaxActivityFloatOf : FSharpFunc<Simulation.DiffSimulation, Int32>
         {
             [DebuggerNonUserCode]
-            internal SimulationSecondIndex()
+            internal MaxActivityFloatOf()
             {
             }
             public override Int32 Invoke(Simulation.DiffSimulation s) { return s.maxActivityFloat; }
-            internal static readonly SimulationSecondIndex Instance = new SimulationSecondIndex();
+            internal static readonly MaxActivityFloatOf Instance = new MaxActivityFloatOf();
         }
         [Serializable]
         internal sealed class IsNetworksStructure : FSharpFunc<ScheduleStructure.RevisionStructure, Boolean>
@@ -203,12 +203,12 @@ namespace Da
             }
         }
         [Serializable]
-        internal sealed class SetNetworkExpanded : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        internal sealed class SetLegendPaneExpanded : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
         {
             public Program.Model model;
             public bool isExpanded;
             [DebuggerNonUserCode]
-            internal SetNetworkExpanded(Program.Model model, bool isExpanded)
+            internal SetLegendPaneExpanded(Program.Model model, bool isExpanded)
             {
                 this.model = model;
                 this.isExpanded = isExpanded;
@@ -264,12 +264,12 @@ namespace Da
             }
         }
         [Serializable]
-        internal sealed class SetShowForView : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        internal sealed class SetDelayAnnotationsShown : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
         {
             public Program.Model model;
             public bool show;
             [DebuggerNonUserCode]
-            internal SetShowForView(Program.Model model, bool show)
+            internal SetDelayAnnotationsShown(Program.Model model, bool show)
             {
                 this.model = model;
                 this.show = show;
@@ -319,12 +319,12 @@ namespace Da
             }
         }
         [Serializable]
-        internal sealed class SetNetworkShow : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+        internal sealed class SetNearCriticalShown : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
         {
             public Program.Model model;
             public bool show;
             [DebuggerNonUserCode]
-            internal SetNetworkShow(Program.Model model, bool show)
+            internal SetNearCriticalShown(Program.Model model, bool show)
             {
                 this.model = model;
                 this.show = show;

@@ -41,10 +41,10 @@ public static partial class Program
 
     }
 
-    internal sealed class fc : FSharpFunc<Trees.ActivityGeometry, int>
+    internal sealed class ActivityGeometryId : FSharpFunc<Trees.ActivityGeometry, int>
     {
         [DebuggerNonUserCode()]
-        internal fc()
+        internal ActivityGeometryId()
         {
         }
 
@@ -53,16 +53,16 @@ public static partial class Program
             return geom.drawingId;
         }
 
-        internal static readonly fc avf =
-            new fc();
+        internal static readonly ActivityGeometryId Instance =
+            new ActivityGeometryId();
     }
 
-    internal sealed class fd : FSharpFunc<Annotations.ActivityOrWbsNode, bool>
+    internal sealed class IsActivityToFindRowInWbsNode : FSharpFunc<Annotations.ActivityOrWbsNode, bool>
     {
         public int id;
         public int currentWbsNode;
         [DebuggerNonUserCode()]
-        internal fd(int id, int currentWbsNode)
+        internal IsActivityToFindRowInWbsNode(int id, int currentWbsNode)
         {
             this.id = id;
             this.currentWbsNode = currentWbsNode;
@@ -75,11 +75,11 @@ public static partial class Program
 
     }
 
-    internal sealed class fe : FSharpFunc<Annotations.ActivityOrWbsNode, bool>
+    internal sealed class IsActivityToFindRow : FSharpFunc<Annotations.ActivityOrWbsNode, bool>
     {
         public int id;
         [DebuggerNonUserCode()]
-        internal fe(int id)
+        internal IsActivityToFindRow(int id)
         {
             this.id = id;
         }
@@ -91,14 +91,14 @@ public static partial class Program
 
     }
 
-    internal sealed class ff
+    internal sealed class FocusActivityToFind
     {
         public Model model;
         public Annotations.DatasetModel dataset;
         public ScheduleStructure.RevisionStructure structure;
         public FSharpValueOption<int> vertexId;
         public FSharpValueOption<int> barId;
-        public ff(Model model, Annotations.DatasetModel dataset, ScheduleStructure.RevisionStructure structure, FSharpValueOption<int> vertexId, FSharpValueOption<int> barId)
+        public FocusActivityToFind(Model model, Annotations.DatasetModel dataset, ScheduleStructure.RevisionStructure structure, FSharpValueOption<int> vertexId, FSharpValueOption<int> barId)
         {
             this.model = model;
             this.dataset = dataset;
@@ -132,13 +132,13 @@ public static partial class Program
         }
     }
 
-    internal sealed class fg : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+    internal sealed class UpdateActivityToFind : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
     {
         public Model model;
         public FSharpValueOption<ElementHandle> handle;
         public bool focusOnActivity;
         [DebuggerNonUserCode()]
-        internal fg(Model model, FSharpValueOption<ElementHandle> handle, bool focusOnActivity)
+        internal UpdateActivityToFind(Model model, FSharpValueOption<ElementHandle> handle, bool focusOnActivity)
         {
             this.model = model;
             this.handle = handle;
@@ -167,10 +167,10 @@ public static partial class Program
         }
     }
 
-    internal sealed class fh
+    internal sealed class ShowCalculationProgress
     {
         public Model model;
-        public fh(Model model)
+        public ShowCalculationProgress(Model model)
         {
             this.model = model;
         }
@@ -181,14 +181,14 @@ public static partial class Program
         }
     }
 
-    internal sealed class fi
+    internal sealed class ReanalyzeForTarget
     {
         public Types.ApplicationContext appCtx;
         public Model model;
         public Annotations.DatasetModel dataset;
         public Drarotro.Scheduling.Engine.BackwardPassTarget newTarget;
         public Progress<DelayCalculation.CalculationProgress> progress;
-        public fi(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, Drarotro.Scheduling.Engine.BackwardPassTarget newTarget, Progress<DelayCalculation.CalculationProgress> progress)
+        public ReanalyzeForTarget(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, Drarotro.Scheduling.Engine.BackwardPassTarget newTarget, Progress<DelayCalculation.CalculationProgress> progress)
         {
             this.appCtx = appCtx;
             this.model = model;
@@ -203,14 +203,14 @@ public static partial class Program
         }
     }
 
-    internal sealed class fj : FSharpFunc<Unit, FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>>>
+    internal sealed class StartTargetReanalysis : FSharpFunc<Unit, FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>>>
     {
         public Types.ApplicationContext appCtx;
         public Model model;
         public Annotations.DatasetModel dataset;
         public Drarotro.Scheduling.Engine.BackwardPassTarget newTarget;
         [DebuggerNonUserCode()]
-        internal fj(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, Drarotro.Scheduling.Engine.BackwardPassTarget newTarget)
+        internal StartTargetReanalysis(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, Drarotro.Scheduling.Engine.BackwardPassTarget newTarget)
         {
             this.appCtx = appCtx;
             this.model = model;
@@ -224,11 +224,11 @@ public static partial class Program
         }
     }
 
-    internal sealed class fk : FSharpFunc<Types.Cancellable<DelayCalculation.PartitionedDataset>, Msg>
+    internal sealed class TargetReanalyzedMsg : FSharpFunc<Types.Cancellable<DelayCalculation.PartitionedDataset>, Msg>
     {
         public Annotations.DatasetModel dataset;
         [DebuggerNonUserCode()]
-        internal fk(Annotations.DatasetModel dataset)
+        internal TargetReanalyzedMsg(Annotations.DatasetModel dataset)
         {
             this.dataset = dataset;
         }
@@ -244,10 +244,10 @@ public static partial class Program
         }
     }
 
-    internal sealed class fl : FSharpFunc<Exception, Msg>
+    internal sealed class TargetReanalysisErrorMsg : FSharpFunc<Exception, Msg>
     {
         [DebuggerNonUserCode()]
-        internal fl()
+        internal TargetReanalysisErrorMsg()
         {
         }
 
@@ -256,17 +256,17 @@ public static partial class Program
             return Msg.NewErrorOccurred(error);
         }
 
-        internal static readonly fl avg =
-            new fl();
+        internal static readonly TargetReanalysisErrorMsg Instance =
+            new TargetReanalysisErrorMsg();
     }
 
-    internal sealed class fm : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+    internal sealed class SetTargetActivity : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
     {
         public Types.ApplicationContext appCtx;
         public Model model;
         public ElementHandle handle;
         [DebuggerNonUserCode()]
-        internal fm(Types.ApplicationContext appCtx, Model model, ElementHandle handle)
+        internal SetTargetActivity(Types.ApplicationContext appCtx, Model model, ElementHandle handle)
         {
             this.appCtx = appCtx;
             this.model = model;
@@ -281,39 +281,39 @@ public static partial class Program
             Annotations.SimulationSettings previousSettings = dataset.simulationSettings;
             Annotations.SimulationSettings settings = new Annotations.SimulationSettings(newTarget, handle, previousSettings.isEditingNearCritical, previousSettings.nearCriticalHours);
             Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(dataset.id, dataset.name, settings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.CalculationProgress, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Cmd.OfAsync.either<Unit, Types.Cancellable<DelayCalculation.PartitionedDataset>, Msg>(new fj(appCtx, model, dataset, newTarget), null, new fk(dataset), fl.avg));
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.CalculationProgress, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Cmd.OfAsync.either<Unit, Types.Cancellable<DelayCalculation.PartitionedDataset>, Msg>(new StartTargetReanalysis(appCtx, model, dataset, newTarget), null, new TargetReanalyzedMsg(dataset), TargetReanalysisErrorMsg.Instance));
         }
 
     }
 
-    internal sealed class fn : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+    internal sealed class StartNearCriticalEditing : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
     {
         public Model model;
         [DebuggerNonUserCode()]
-        internal fn(Model model)
+        internal StartNearCriticalEditing(Model model)
         {
             this.model = model;
         }
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            string name = model.title;
+            string title = model.title;
             PaneStates panes = model.paneStates;
             GanttColumn[] columns = model.ganttColumns;
             ProcessingDisplay processing = model.processingDisplay;
             Guid datasetId = dataset.id;
             string datasetName = dataset.name;
             Annotations.SimulationSettings settings = dataset.simulationSettings;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, true, settings.nearCriticalHours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(title, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, true, settings.nearCriticalHours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
-    internal sealed class fo : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+    internal sealed class EditNearCriticalHours : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
     {
         public Model model;
         public double hours;
         [DebuggerNonUserCode()]
-        internal fo(Model model, double hours)
+        internal EditNearCriticalHours(Model model, double hours)
         {
             this.model = model;
             this.hours = hours;
@@ -321,22 +321,22 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            string name = model.title;
+            string title = model.title;
             PaneStates panes = model.paneStates;
             GanttColumn[] columns = model.ganttColumns;
             ProcessingDisplay processing = model.processingDisplay;
             Guid datasetId = dataset.id;
             string datasetName = dataset.name;
             Annotations.SimulationSettings settings = dataset.simulationSettings;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, settings.isEditingNearCritical, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(title, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, settings.isEditingNearCritical, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
-    internal sealed class fp : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+    internal sealed class CancelNearCriticalEditing : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
     {
         public Model model;
         [DebuggerNonUserCode()]
-        internal fp(Model model)
+        internal CancelNearCriticalEditing(Model model)
         {
             this.model = model;
         }
@@ -344,21 +344,21 @@ public static partial class Program
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
             double hours = (double)dataset.partitioned.simulatedDataset.simParams.nearCriticalMax / 60.0;
-            string name = model.title;
+            string title = model.title;
             PaneStates panes = model.paneStates;
             GanttColumn[] columns = model.ganttColumns;
             ProcessingDisplay processing = model.processingDisplay;
             Guid datasetId = dataset.id;
             string datasetName = dataset.name;
             Annotations.SimulationSettings settings = dataset.simulationSettings;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(name, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, false, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(title, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, false, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
-    internal sealed class fq
+    internal sealed class ShowNearCriticalCalculationProgress
     {
         public Model model;
-        public fq(Model model)
+        public ShowNearCriticalCalculationProgress(Model model)
         {
             this.model = model;
         }
@@ -369,14 +369,14 @@ public static partial class Program
         }
     }
 
-    internal sealed class fr
+    internal sealed class ReanalyzeForNearCriticalMax
     {
         public Types.ApplicationContext appCtx;
         public Model model;
         public Annotations.DatasetModel dataset;
         public int nearCriticalMaxMinutes;
         public Progress<DelayCalculation.CalculationProgress> progress;
-        public fr(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, int nearCriticalMaxMinutes, Progress<DelayCalculation.CalculationProgress> progress)
+        public ReanalyzeForNearCriticalMax(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, int nearCriticalMaxMinutes, Progress<DelayCalculation.CalculationProgress> progress)
         {
             this.appCtx = appCtx;
             this.model = model;
@@ -391,14 +391,14 @@ public static partial class Program
         }
     }
 
-    internal sealed class fs : FSharpFunc<Unit, FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>>>
+    internal sealed class StartNearCriticalReanalysis : FSharpFunc<Unit, FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>>>
     {
         public Types.ApplicationContext appCtx;
         public Model model;
         public Annotations.DatasetModel dataset;
         public int nearCriticalMaxMinutes;
         [DebuggerNonUserCode()]
-        internal fs(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, int nearCriticalMaxMinutes)
+        internal StartNearCriticalReanalysis(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, int nearCriticalMaxMinutes)
         {
             this.appCtx = appCtx;
             this.model = model;
@@ -412,10 +412,10 @@ public static partial class Program
         }
     }
 
-    internal sealed class ft : FSharpFunc<Types.Cancellable<DelayCalculation.PartitionedDataset>, Msg>
+    internal sealed class NearCriticalReanalyzedMsg : FSharpFunc<Types.Cancellable<DelayCalculation.PartitionedDataset>, Msg>
     {
         [DebuggerNonUserCode()]
-        internal ft()
+        internal NearCriticalReanalyzedMsg()
         {
         }
 
@@ -429,14 +429,14 @@ public static partial class Program
             return Msg.NewCancelDatasetProcessing(RestorationStep.RestoreNearCriticalMax);
         }
 
-        internal static readonly ft avh =
-            new ft();
+        internal static readonly NearCriticalReanalyzedMsg Instance =
+            new NearCriticalReanalyzedMsg();
     }
 
-    internal sealed class fu : FSharpFunc<Exception, Msg>
+    internal sealed class NearCriticalReanalysisErrorMsg : FSharpFunc<Exception, Msg>
     {
         [DebuggerNonUserCode()]
-        internal fu()
+        internal NearCriticalReanalysisErrorMsg()
         {
         }
 
@@ -445,16 +445,16 @@ public static partial class Program
             return Msg.NewErrorOccurred(error);
         }
 
-        internal static readonly fu avi =
-            new fu();
+        internal static readonly NearCriticalReanalysisErrorMsg Instance =
+            new NearCriticalReanalysisErrorMsg();
     }
 
-    internal sealed partial class fv : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
+    internal sealed partial class SubmitNearCriticalEditing : FSharpFunc<Annotations.DatasetModel, Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
     {
         public Types.ApplicationContext appCtx;
         public Model model;
         [DebuggerNonUserCode()]
-        internal fv(Types.ApplicationContext appCtx, Model model)
+        internal SubmitNearCriticalEditing(Types.ApplicationContext appCtx, Model model)
         {
             this.appCtx = appCtx;
             this.model = model;

@@ -45,13 +45,13 @@ namespace Da {
     }
 
     internal static Task<Types.Cancellable<DelayCalculation.PartitionedDataset>> RecalculateForBackwardPassTarget(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, BackwardPassTarget newTarget, Unit unitVar0) {
-      var progress = new Progress<DelayCalculation.CalculationProgress>(new Action<DelayCalculation.CalculationProgress>(new fh(model).Invoke));
-      return Task.Run(new Func<Types.Cancellable<DelayCalculation.PartitionedDataset>>(new fi(appCtx, model, dataset, newTarget, progress).Invoke));
+      var progress = new Progress<DelayCalculation.CalculationProgress>(new Action<DelayCalculation.CalculationProgress>(new ShowCalculationProgress(model).Invoke));
+      return Task.Run(new Func<Types.Cancellable<DelayCalculation.PartitionedDataset>>(new ReanalyzeForTarget(appCtx, model, dataset, newTarget, progress).Invoke));
     }
 
     internal static Task<Types.Cancellable<DelayCalculation.PartitionedDataset>> RecalculateForNearCriticalMax(Types.ApplicationContext appCtx, Model model, Annotations.DatasetModel dataset, int nearCriticalMaxMinutes, Unit unitVar0) {
-      var progress = new Progress<DelayCalculation.CalculationProgress>(new Action<DelayCalculation.CalculationProgress>(new fq(model).Invoke));
-      return Task.Run(new Func<Types.Cancellable<DelayCalculation.PartitionedDataset>>(new fr(appCtx, model, dataset, nearCriticalMaxMinutes, progress).Invoke));
+      var progress = new Progress<DelayCalculation.CalculationProgress>(new Action<DelayCalculation.CalculationProgress>(new ShowNearCriticalCalculationProgress(model).Invoke));
+      return Task.Run(new Func<Types.Cancellable<DelayCalculation.PartitionedDataset>>(new ReanalyzeForNearCriticalMax(appCtx, model, dataset, nearCriticalMaxMinutes, progress).Invoke));
     }
 
     internal static Tuple<Model, Cmd> SelectPreviousAnnotation(Model model, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> matchValue, Unit unitVar) {

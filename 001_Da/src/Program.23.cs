@@ -65,8 +65,8 @@ namespace Da
 
         /// <summary>SetActivityToFind with a handle at a selected timeline node: the activity's vertex in the
         /// network shown there and its bar in the Gantt (the row under its WBS node at that point, else any
-        /// of its rows, fd/fe) become the activity to find; an active find highlights them, and
-        /// focusOnActivity brings them into view on the screen shown (ff).</summary>
+        /// of its rows, IsActivityToFindRowInWbsNode/IsActivityToFindRow) become the activity to find; an active find highlights them, and
+        /// focusOnActivity brings them into view on the screen shown (FocusActivityToFind).</summary>
         internal static Tuple<Model, Cmd> asw(Model model, bool focusOnActivity, Annotations.DatasetModel dataset, TimelineNodePtr node, ElementHandle handle, Unit unitVar)
         {
             FSharpValueOption<int> actId = dataset.elementViews.activityViews.GetActivityView(handle).id;
@@ -76,7 +76,7 @@ namespace Da
             if (actId.IsSome && dataset.gantt.renderInputs != null)
             {
                 int currentWbsNode = currentWbsNodeOf(dataset, node, actId.Item);
-                barId = tryFindBar(dataset.gantt.renderInputs, new fd(actId.Item, currentWbsNode), new fe(actId.Item));
+                barId = tryFindBar(dataset.gantt.renderInputs, new IsActivityToFindRowInWbsNode(actId.Item, currentWbsNode), new IsActivityToFindRow(actId.Item));
             }
 
             Annotations.ActivityToFind activityToFind = new Annotations.ActivityToFind(handle, vertexId, barId);
@@ -92,7 +92,7 @@ namespace Da
 
             if (focusOnActivity)
             {
-                new ff(model, dataset, structure, vertexId, barId).Invoke();
+                new FocusActivityToFind(model, dataset, structure, vertexId, barId).Invoke();
             }
 
             Annotations.ActivityFindState previousFindState = dataset.find;
@@ -137,7 +137,7 @@ namespace Da
             return false;
         }
 
-        /// <summary>SetShowDelayAnnotations for the screens SetShowForView does not handle itself (the
+        /// <summary>SetShowDelayAnnotations for the screens SetDelayAnnotationsShown does not handle itself (the
         /// annotated report and help): they draw no delay annotations, so the dataset stays as it is.</summary>
         internal static Annotations.DatasetModel apa(Annotations.DatasetModel dataset, bool show) => dataset;
 

@@ -96,9 +96,9 @@ public static partial class Program {
               // filled.
               var ioCache = new DelayCalculation.ScheduleInputsOutputsCache();
               // Progress<T> posts its callback to the synchronization context captured when it is
-              // created. fh shows progress against the model as it was before this update.
+              // created. ShowCalculationProgress shows progress against the model as it was before this update.
               var progress = new Progress<DelayCalculation.CalculationProgress>(
-                  new fh(model).Invoke);
+                  new ShowCalculationProgress(model).Invoke);
 
               // Cmd.OfAsync.either runs the analysis. The null is F#'s unit argument, the third
               // function maps a completed result to a message, and the fourth maps a thrown
@@ -212,7 +212,7 @@ public static partial class Program {
 
       case Msg.SetIsLegendPaneExpanded { Item: var isExpanded }:
         return ifDatasetExists(loaded => {
-          return new SetNetworkExpanded(model, isExpanded).Invoke(loaded);
+          return new SetLegendPaneExpanded(model, isExpanded).Invoke(loaded);
         }, model);
 
       case Msg.SetPartitionScheme { Item: var scheme }:
@@ -222,12 +222,12 @@ public static partial class Program {
 
       case Msg.SetShowDelayAnnotations { Item: var show }:
         return ifDatasetExists(loaded => {
-          return new SetShowForView(model, show).Invoke(loaded);
+          return new SetDelayAnnotationsShown(model, show).Invoke(loaded);
         }, model);
 
       case Msg.SetShowNearCritical { Item: var show }:
         return ifDatasetExists(loaded => {
-          return new SetNetworkShow(model, show).Invoke(loaded);
+          return new SetNearCriticalShown(model, show).Invoke(loaded);
         }, model);
 
       case Msg.SetNearCriticalThreshold { Item: var threshold }:
@@ -247,34 +247,34 @@ public static partial class Program {
 
       case Msg.SetActivityToFind { Item1: var activityHandle, focusOnActivity: var focusOnActivity }:
         return ifDatasetExists(loaded => {
-          return new fg(model, activityHandle, focusOnActivity).Invoke(loaded);
+          return new UpdateActivityToFind(model, activityHandle, focusOnActivity).Invoke(loaded);
         }, model);
 
       case Msg.SetTargetActivityView { Item: var viewCode }:
         // A new target starts a reanalysis, which ends in ReanalysisCompletedAfterTargetChanged.
         return ifDatasetExists(loaded => {
-          return new fm(appCtx, model, viewCode).Invoke(loaded);
+          return new SetTargetActivity(appCtx, model, viewCode).Invoke(loaded);
         }, model);
 
       case { IsStartNearCriticalEdit: true }:
         return ifDatasetExists(loaded => {
-          return new fn(model).Invoke(loaded);
+          return new StartNearCriticalEditing(model).Invoke(loaded);
         }, model);
 
       case Msg.EditNearCritical { Item: var threshold }:
         return ifDatasetExists(loaded => {
-          return new fo(model, threshold).Invoke(loaded);
+          return new EditNearCriticalHours(model, threshold).Invoke(loaded);
         }, model);
 
       case { IsCancelNearCriticalEdit: true }:
         return ifDatasetExists(loaded => {
-          return new fp(model).Invoke(loaded);
+          return new CancelNearCriticalEditing(model).Invoke(loaded);
         }, model);
 
       case { IsSubmitNearCriticalEdit: true }:
         // A changed threshold starts a reanalysis, which ends in ReanalysisCompletedAfterNearCriticalEdit.
         return ifDatasetExists(loaded => {
-          return new fv(appCtx, model).Invoke(loaded);
+          return new SubmitNearCriticalEditing(appCtx, model).Invoke(loaded);
         }, model);
 
       case { IsClearNearCritical: true }:
@@ -335,7 +335,7 @@ public static partial class Program {
           return new gg(model, handle).Invoke(loaded);
         }, model);
 
-      case Msg.GoToGanttActivity { focusBehvaior: var focusBehvaior, Item1: var handle }:
+      case Msg.GoToGanttActivity { focusBehavior: var focusBehvaior, Item1: var handle }:
         return ifDatasetExists(loaded => {
           return new gk(model, focusBehvaior, handle).Invoke(loaded);
         }, model);

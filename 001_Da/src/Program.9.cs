@@ -53,15 +53,15 @@ public static partial class Program
             {
                 if (obj != null)
                 {
-                    int tag1 = this is Program.ProcessingDisplay._CalculationProgress ? 2 : (this is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
-                    int tag2 = obj is Program.ProcessingDisplay._CalculationProgress ? 2 : (obj is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
-                    if (tag1 == tag2)
+                    int thisTag = this is Program.ProcessingDisplay._CalculationProgress ? 2 : (this is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
+                    int otherTag = obj is Program.ProcessingDisplay._CalculationProgress ? 2 : (obj is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
+                    if (thisTag == otherTag)
                     {
                         if (this is Program.ProcessingDisplay.SimpleMessage)
                         {
-                            Program.ProcessingDisplay.SimpleMessage simpleMessage = (Program.ProcessingDisplay.SimpleMessage)this;
-                            Program.ProcessingDisplay.SimpleMessage simpleMessage2 = (Program.ProcessingDisplay.SimpleMessage)obj;
-                            return string.CompareOrdinal(simpleMessage.item, simpleMessage2.item);
+                            Program.ProcessingDisplay.SimpleMessage thisMessage = (Program.ProcessingDisplay.SimpleMessage)this;
+                            Program.ProcessingDisplay.SimpleMessage otherMessage = (Program.ProcessingDisplay.SimpleMessage)obj;
+                            return string.CompareOrdinal(thisMessage.item, otherMessage.item);
                         }
                         return 0;
                     }
@@ -69,7 +69,7 @@ public static partial class Program
                     {
                         // Tags lie in 0..2, so the difference stays within -2..2 and cannot
                         // overflow.
-                        return tag1 - tag2;
+                        return thisTag - otherTag;
                     }
                 }
 
@@ -105,21 +105,21 @@ public static partial class Program
             {
                 if (otherObj != null)
                 {
-                    int tag1 = this is Program.ProcessingDisplay._CalculationProgress ? 2 : (this is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
-                    int tag2 = otherObj is Program.ProcessingDisplay._CalculationProgress ? 2 : (otherObj is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
-                    if (tag1 == tag2)
+                    int thisTag = this is Program.ProcessingDisplay._CalculationProgress ? 2 : (this is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
+                    int otherTag = otherObj is Program.ProcessingDisplay._CalculationProgress ? 2 : (otherObj is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
+                    if (thisTag == otherTag)
                     {
                         if (this is Program.ProcessingDisplay.SimpleMessage)
                         {
-                            Program.ProcessingDisplay.SimpleMessage simpleMessage = (Program.ProcessingDisplay.SimpleMessage)this;
-                            Program.ProcessingDisplay.SimpleMessage simpleMessage2 = (Program.ProcessingDisplay.SimpleMessage)otherObj;
-                            return string.CompareOrdinal(simpleMessage.item, simpleMessage2.item);
+                            Program.ProcessingDisplay.SimpleMessage thisMessage = (Program.ProcessingDisplay.SimpleMessage)this;
+                            Program.ProcessingDisplay.SimpleMessage otherMessage = (Program.ProcessingDisplay.SimpleMessage)otherObj;
+                            return string.CompareOrdinal(thisMessage.item, otherMessage.item);
                         }
                         return 0;
                     }
                     else
                     {
-                        return tag1 - tag2;
+                        return thisTag - otherTag;
                     }
                 }
 
@@ -189,15 +189,15 @@ public static partial class Program
                 Program.ProcessingDisplay otherObj = obj as Program.ProcessingDisplay;
                 if (otherObj != null)
                 {
-                    int tag1 = this is Program.ProcessingDisplay._CalculationProgress ? 2 : (this is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
-                    int tag2 = otherObj is Program.ProcessingDisplay._CalculationProgress ? 2 : (otherObj is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
-                    if (tag1 == tag2)
+                    int thisTag = this is Program.ProcessingDisplay._CalculationProgress ? 2 : (this is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
+                    int otherTag = otherObj is Program.ProcessingDisplay._CalculationProgress ? 2 : (otherObj is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
+                    if (thisTag == otherTag)
                     {
                         if (this is Program.ProcessingDisplay.SimpleMessage)
                         {
-                            Program.ProcessingDisplay.SimpleMessage simpleMessage = (Program.ProcessingDisplay.SimpleMessage)this;
-                            Program.ProcessingDisplay.SimpleMessage simpleMessage2 = (Program.ProcessingDisplay.SimpleMessage)otherObj;
-                            return string.Equals(simpleMessage.item, simpleMessage2.item);
+                            Program.ProcessingDisplay.SimpleMessage thisMessage = (Program.ProcessingDisplay.SimpleMessage)this;
+                            Program.ProcessingDisplay.SimpleMessage otherMessage = (Program.ProcessingDisplay.SimpleMessage)otherObj;
+                            return string.Equals(thisMessage.item, otherMessage.item);
                         }
                         return true;
                     }
@@ -227,15 +227,15 @@ public static partial class Program
             {
                 if (obj != null)
                 {
-                    int tag1 = this is Program.ProcessingDisplay._CalculationProgress ? 2 : (this is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
-                    int tag2 = obj is Program.ProcessingDisplay._CalculationProgress ? 2 : (obj is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
-                    if (tag1 == tag2)
+                    int thisTag = this is Program.ProcessingDisplay._CalculationProgress ? 2 : (this is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
+                    int otherTag = obj is Program.ProcessingDisplay._CalculationProgress ? 2 : (obj is Program.ProcessingDisplay.SimpleMessage ? 1 : 0);
+                    if (thisTag == otherTag)
                     {
                         if (this is Program.ProcessingDisplay.SimpleMessage)
                         {
-                            Program.ProcessingDisplay.SimpleMessage simpleMessage = (Program.ProcessingDisplay.SimpleMessage)this;
-                            Program.ProcessingDisplay.SimpleMessage simpleMessage2 = (Program.ProcessingDisplay.SimpleMessage)obj;
-                            return string.Equals(simpleMessage.item, simpleMessage2.item);
+                            Program.ProcessingDisplay.SimpleMessage thisMessage = (Program.ProcessingDisplay.SimpleMessage)this;
+                            Program.ProcessingDisplay.SimpleMessage otherMessage = (Program.ProcessingDisplay.SimpleMessage)obj;
+                            return string.Equals(thisMessage.item, otherMessage.item);
                         }
                         return true;
                     }
@@ -261,10 +261,10 @@ public static partial class Program
         /// </summary>
         public sealed override bool Equals(object obj)
         {
-            Program.ProcessingDisplay tobj = obj as Program.ProcessingDisplay;
-            if (tobj != null)
+            Program.ProcessingDisplay other = obj as Program.ProcessingDisplay;
+            if (other != null)
             {
-                return this.Equals(tobj);
+                return this.Equals(other);
             }
             else
             {
@@ -572,10 +572,10 @@ public static partial class Program
         /// </summary>
         public sealed override bool Equals(object obj)
         {
-            Program.PaneStates tobj = obj as Program.PaneStates;
-            if (tobj != null)
+            Program.PaneStates other = obj as Program.PaneStates;
+            if (other != null)
             {
-                return this.Equals(tobj);
+                return this.Equals(other);
             }
             else
             {
@@ -839,23 +839,23 @@ public static partial class Program
             if (this != null)
             {
                 // An obj of another type, or null, becomes null here and yields false.
-                Program.Model tobj = obj as Program.Model;
-                if (tobj != null)
+                Program.Model other = obj as Program.Model;
+                if (other != null)
                 {
-                    if (string.Equals(this._title, tobj._title))
+                    if (string.Equals(this._title, other._title))
                     {
-                        if (this._paneStates.Equals(tobj._paneStates, comp))
+                        if (this._paneStates.Equals(other._paneStates, comp))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Da.Shared.GanttColumn[]>(comp, this._ganttColumns, tobj._ganttColumns))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Da.Shared.GanttColumn[]>(comp, this._ganttColumns, other._ganttColumns))
                             {
-                                if (this._processingDisplay.Equals(tobj._processingDisplay, comp))
+                                if (this._processingDisplay.Equals(other._processingDisplay, comp))
                                 {
-                                    if (this._dataset.Equals(tobj._dataset, comp))
+                                    if (this._dataset.Equals(other._dataset, comp))
                                     {
                                         // Once those five fields match, Program.ask decides the
                                         // result for the remaining fields, called with both
                                         // models, the comparer and null.
-                                        return Program.ask(this, tobj, comp, null);
+                                        return Program.ask(this, other, comp, null);
                                     }
                                     else
                                     {

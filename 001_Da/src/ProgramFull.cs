@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace Da {
   public static partial class Program {
-    internal sealed partial class fv : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed partial class SubmitNearCriticalEditing : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
         int clampedMinutes;
         int minutes = (int)Math.Ceiling(dataset.simulationSettings.nearCriticalHours * 60.0);
@@ -26,8 +26,8 @@ namespace Da {
             new Program.Model(model.title, model.paneStates, model.ganttColumns, Program.ProcessingDisplay.CalculationProgress, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen,
             model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), Elmish.Cmd.OfAsync.either<
             Microsoft.FSharp.Core.Unit, Types.Cancellable<DelayCalculation.PartitionedDataset>, Program.Msg>(
-              new Program.fs(appCtx, model, dataset, durationMinutes), null,
-              Program.ft.avh, Program.fu.avi));
+              new Program.StartNearCriticalReanalysis(appCtx, model, dataset, durationMinutes), null,
+              Program.NearCriticalReanalyzedMsg.Instance, Program.NearCriticalReanalysisErrorMsg.Instance));
         }
       }
     }

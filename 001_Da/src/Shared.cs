@@ -66,8 +66,8 @@ namespace Da.Shared
     }
 
     /// <summary>The main window's screens. The tags are the ones the update closures switch on:
-    /// 2 Network (Program.15 ff focuses a vertex, Program.6 atp finds the activity in place),
-    /// 3 Gantt (ff focuses a bar, atp jumps to the bar).</summary>
+    /// 2 Network (Program.15 FocusActivityToFind focuses a vertex, Program.6 atp finds the activity in place),
+    /// 3 Gantt (FocusActivityToFind focuses a bar, atp jumps to the bar).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public sealed class Screen : IEquatable<Screen>, IStructuralEquatable, IComparable<Screen>, IComparable, IStructuralComparable
@@ -518,7 +518,7 @@ namespace Da.Shared
 
     /// <summary>The Gantt control's input: its rows, in the order drawn, each a WBS node or an activity
     /// under a WBS node (an activity that moved between WBS nodes across the revisions has a row under
-    /// each; Program.15 fd/fe and ProgramFull gh/gi find its row). A bar's id is its row's index. The
+    /// each; Program.15 IsActivityToFindRowInWbsNode/IsActivityToFindRow and ProgramFull gh/gi find its row). A bar's id is its row's index. The
     /// bars' start and finish (minutes from the base date; int.MaxValue for a WBS row) are written in
     /// place for the selected timeline point (Program.updateGanttBars).</summary>
     [Serializable]

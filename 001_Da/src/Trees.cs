@@ -243,7 +243,7 @@ namespace ScheduleStructure
     }
 
     /// <summary>A revision's schedule structure: visualStructure its drawable network (ValueNone when the
-    /// network is not drawn; Program.15 ff and Program.14 IsNetworksStructure test Tag 1), topologicalPositions a
+    /// network is not drawn; Program.15 FocusActivityToFind and Program.14 IsNetworksStructure test Tag 1), topologicalPositions a
     /// per-id map (Delaycalculation.2 TopologicalPositionA/TopologicalPositionB read topologicalPositions[id]): each unified activity's position in
     /// the revision's topological order, the activities it lacks first (ScheduleInputs.
     /// topoSortedActivityIds sorts by it; DelayCalculation.analyzeRevisionStructure).</summary>

@@ -29,12 +29,12 @@ public class AnalyzedViewTests
     static Program.Model Apply(TestApp app, Program.Model m, Program.Msg msg) => msg switch
     {
         Program.Msg.SelectNetworkNode s => Then(app, new Program.gb(m, s.Item).Invoke(m.D())),
-        Program.Msg.SetActivityToFind f => Then(app, new Program.fg(m, f.Item1, f.focusOnActivity).Invoke(m.D())),
+        Program.Msg.SetActivityToFind f => Then(app, new Program.UpdateActivityToFind(m, f.Item1, f.focusOnActivity).Invoke(m.D())),
         Program.Msg.SetIsFindActive f => Then(app, new Program.SetSearchActive(m, f.openSearchAutomatically, f.isActive).Invoke(m.D())),
-        Program.Msg.GoToGanttActivity g => Then(app, new Program.gk(m, g.focusBehvaior, g.Item1).Invoke(m.D())),
+        Program.Msg.GoToGanttActivity g => Then(app, new Program.gk(m, g.focusBehavior, g.Item1).Invoke(m.D())),
         Program.Msg.SetLabelsMode l => Then(app, new Program.SetLabelsMode(m, l.Item).Invoke(m.D())),
         Program.Msg.SetColorsMode c => Then(app, new Program.SetColorsMode(m, c.Item).Invoke(m.D())),
-        Program.Msg.SetTargetActivityView t => Then(app, new Program.fm(app.Context, m, t.Item).Invoke(m.D())),
+        Program.Msg.SetTargetActivityView t => Then(app, new Program.SetTargetActivity(app.Context, m, t.Item).Invoke(m.D())),
         Program.Msg.ReanalysisCompletedAfterTargetChanged r => Then(app, new Program.fz(app.Context, m, r.Item).Invoke(m.D())),
         _ => m.Apply(msg)
     };

@@ -156,19 +156,19 @@ public class NetworkViewTests
         SimulationSettings Settings(Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>> r) => r.Item1.dataset.Item.simulationSettings;
 
         // Start, edit, cancel: the hours go back to the analysed maximum (120 minutes).
-        var started = new Program.fn(model).Invoke(model.dataset.Item);
+        var started = new Program.StartNearCriticalEditing(model).Invoke(model.dataset.Item);
         Assert.True(Settings(started).isEditingNearCritical);
-        var edited = new Program.fo(started.Item1, 3.5).Invoke(started.Item1.dataset.Item);
+        var edited = new Program.EditNearCriticalHours(started.Item1, 3.5).Invoke(started.Item1.dataset.Item);
         Assert.Equal((true, 3.5), (Settings(edited).isEditingNearCritical, Settings(edited).nearCriticalHours));
-        var cancelled = new Program.fp(edited.Item1).Invoke(edited.Item1.dataset.Item);
+        var cancelled = new Program.CancelNearCriticalEditing(edited.Item1).Invoke(edited.Item1.dataset.Item);
         Assert.Equal((false, 2.0), (Settings(cancelled).isEditingNearCritical, Settings(cancelled).nearCriticalHours));
 
         // Start, edit, submit: a new maximum starts the reanalysis (progress shown, one command); the same maximum does not.
-        var submitted = new Program.fv(app.Context, edited.Item1).Invoke(edited.Item1.dataset.Item);
+        var submitted = new Program.SubmitNearCriticalEditing(app.Context, edited.Item1).Invoke(edited.Item1.dataset.Item);
         Assert.Equal((false, 3.5), (Settings(submitted).isEditingNearCritical, Settings(submitted).nearCriticalHours));
         Assert.True(submitted.Item1.processingDisplay.IsCalculationProgress);
         Assert.Single(submitted.Item2);
-        var unchanged = new Program.fv(app.Context, model).Invoke(model.dataset.Item);
+        var unchanged = new Program.SubmitNearCriticalEditing(app.Context, model).Invoke(model.dataset.Item);
         Assert.True(unchanged.Item1.processingDisplay.IsNoProcessing);
         Assert.Empty(unchanged.Item2);
 
@@ -187,7 +187,7 @@ public class NetworkViewTests
         using var app = new TestApp();
         var model = With(Program.init(app.Context).Item1, Dataset(Views()));
         var handle = model.dataset.Item.elementViews.activityViews.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(2));
-        var (next, cmd) = new Program.fm(app.Context, model, handle).Invoke(model.dataset.Item);
+        var (next, cmd) = new Program.SetTargetActivity(app.Context, model, handle).Invoke(model.dataset.Item);
         Assert.Equal(Drarotro.Scheduling.Engine.BackwardPassTarget.NewActivity(2), next.dataset.Item.simulationSettings.target);
         Assert.Equal(handle, next.dataset.Item.simulationSettings.targetElement);
         Assert.True(next.processingDisplay.IsCalculationProgress);
@@ -211,7 +211,7 @@ public class NetworkViewTests
         Assert.Equal((2, 4), (d.network.control.HighlightedVertex.Item, d.gantt.control.HighlightedBar.Item));
 
         // Nothing to find (no timeline point selected, or no handle): the highlight goes, the find stays active.
-        var cleared = new Program.fg(model, FSharpValueOption<ElementHandle>.ValueNone, true).Invoke(active).Item1.dataset.Item;
+        var cleared = new Program.UpdateActivityToFind(model, FSharpValueOption<ElementHandle>.ValueNone, true).Invoke(active).Item1.dataset.Item;
         Assert.Equal((true, true), (cleared.find.isActive, cleared.find.activityToFind.IsNone));
         Assert.True(d.network.control.HighlightedVertex.IsNone && d.gantt.control.HighlightedBar.IsNone);
     }
@@ -243,7 +243,7 @@ public class NetworkViewTests
         {
             var model = new Program.Model(m.title, m.paneStates, m.ganttColumns, m.processingDisplay, m.dataset, m.timelineListBox,
                 m.reportTableOfContentsListBox, screen, m.isNetworkScreenEnabled, m.openProjectModel, m.isShuttingDown, m.cancellationSessionManager, m.calculationProgressVM);
-            return new Program.SetShowForView(model, true).Invoke(Dataset(Views())).Item1.dataset.Item;
+            return new Program.SetDelayAnnotationsShown(model, true).Invoke(Dataset(Views())).Item1.dataset.Item;
         }
         Assert.Equal((true, false), (Show(Screen.Network).network.annotations.showAnnotations, Show(Screen.Network).gantt.DisplayAnnotations));
         Assert.Equal((false, true), (Show(Screen.Gantt).network.annotations.showAnnotations, Show(Screen.Gantt).gantt.DisplayAnnotations));

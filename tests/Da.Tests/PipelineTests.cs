@@ -186,7 +186,7 @@ public class PipelineTests
         var (model, dataset) = Analyzed(app);
         Assert.Equal(5280, dataset.partitioned.simulatedDataset.diffSims.rawArrayUnsafe[0].initialTargetFinish);
         var design = Engine.BackwardPassTarget.NewActivity(1);
-        var result = new Program.fi(app.Context, model, dataset, design, new Progress<CalculationProgress>()).Invoke();
+        var result = new Program.ReanalyzeForTarget(app.Context, model, dataset, design, new Progress<CalculationProgress>()).Invoke();
         var partitioned = ((Types.Cancellable<PartitionedDataset>.Complete)result).Item;
         var updated = new Program.fz(app.Context, model, partitioned).Invoke(dataset).Item1.dataset.Value;
         Assert.Same(partitioned, updated.partitioned);
@@ -208,7 +208,7 @@ public class PipelineTests
             .OfType<Simulation.SimulationEventDetail.Interval>().First(i => i.Item.activityId == 1).Item.criticality;
         // Design has 16h (960 minutes) of float at rev1.
         Assert.Equal(Simulation.Criticality.NewNearCritical(960), designInProgress(dataset.partitioned));
-        var result = new Program.fr(app.Context, model, dataset, 480, new Progress<CalculationProgress>()).Invoke();
+        var result = new Program.ReanalyzeForNearCriticalMax(app.Context, model, dataset, 480, new Progress<CalculationProgress>()).Invoke();
         var updated = new Program.ga(app.Context, model, ((Types.Cancellable<PartitionedDataset>.Complete)result).Item).Invoke(dataset).Item1.dataset.Value;
         Assert.Equal((480, 8.0), (updated.partitioned.simulatedDataset.simParams.nearCriticalMax, updated.simulationSettings.nearCriticalHours));
         Assert.Equal(Engine.BackwardPassTarget.ProjectFinish, updated.partitioned.simulatedDataset.simParams.target);
