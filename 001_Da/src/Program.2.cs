@@ -54,8 +54,8 @@ namespace Da {
       return Task.Run(new Func<Types.Cancellable<DelayCalculation.PartitionedDataset>>(new ReanalyzeForNearCriticalMax(appCtx, model, dataset, nearCriticalMaxMinutes, progress).Invoke));
     }
 
-    internal static Tuple<Model, Cmd> SelectPreviousAnnotation(Model model, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> matchValue, Unit unitVar) {
-      TimelineNodePtr node = matchValue.Item;
+    internal static Tuple<Model, Cmd> SelectPreviousAnnotation(Model model, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> selectedNodePtr, Unit unitVar) {
+      TimelineNodePtr node = selectedNodePtr.Item;
       Annotations.AnnotationState state = dataset.network.annotations;
       int index = state.currentPageIndex - 1 < 0 ? state.pages.Length - 1 : state.currentPageIndex - 1;
       var newState = new Annotations.AnnotationState(state.showAnnotations, state.unusedFlag, state.pages, index, state.pageIndexByNode);
@@ -73,8 +73,8 @@ namespace Da {
         Cmd.Empty);
     }
 
-    internal static Tuple<Model, Cmd> SelectNextAnnotation(Model model, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> matchValue, Unit unitVar) {
-      TimelineNodePtr node = matchValue.Item;
+    internal static Tuple<Model, Cmd> SelectNextAnnotation(Model model, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> selectedNodePtr, Unit unitVar) {
+      TimelineNodePtr node = selectedNodePtr.Item;
       Annotations.AnnotationState state = dataset.network.annotations;
       int index = (state.currentPageIndex + 1) % state.pages.Length;
       var newState = new Annotations.AnnotationState(state.showAnnotations, state.unusedFlag, state.pages, index, state.pageIndexByNode);

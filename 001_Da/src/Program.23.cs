@@ -16,13 +16,13 @@ namespace Da
         public static Tuple<Model, Cmd> ifDatasetExists(Func<Annotations.DatasetModel, Tuple<Model, Cmd>> f, Model model) =>
             ifDatasetExists(FuncConvert.FromFunc(f), model);
 
-        /// <summary>The ender a CancellationSession gets from asi: ends the manager's session (ash).</summary>
+        /// <summary>The ender a CancellationSession gets from startSession: ends the manager's session (endSession).</summary>
         [Serializable]
         internal sealed class bl : FSharpFunc<Unit, Unit>
         {
             public CancellationSessionManager manager;
             internal bl(CancellationSessionManager manager) { this.manager = manager; }
-            public override Unit Invoke(Unit unitVar) { ash(manager, null); return null; }
+            public override Unit Invoke(Unit unitVar) { endSession(manager, null); return null; }
         }
 
         /// <summary>

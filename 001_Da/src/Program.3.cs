@@ -144,12 +144,12 @@ public static partial class Program {
         // Internal dialog messages go to the dialog's own update. Its commands are wrapped back
         // into DatasetManagement messages by Cmd.map, so their results come back through this same
         // case.
-        var (openProject2, cmd) = DatasetManagement.update(appCtx, subMsg, model.openProjectModel.Value);
+        var (openProject, cmd) = DatasetManagement.update(appCtx, subMsg, model.openProjectModel.Value);
 
         return Tuple.Create(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay,
             model.dataset, model.timelineListBox, model.reportTableOfContentsListBox, model.screen,
             model.isNetworkScreenEnabled,
-            FSharpValueOption<DatasetManagement.OpenProjectModel>.NewValueSome(openProject2),
+            FSharpValueOption<DatasetManagement.OpenProjectModel>.NewValueSome(openProject),
             model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
             Cmd.map(WrapDatasetManagementMsg.Instance, cmd));
 
@@ -386,7 +386,7 @@ public static partial class Program {
       case Msg.CompoundMsg { Item: var msgs }:
         // Each inner message becomes its own command, batched in list order. Each one goes back
         // through update on its own, so the shutdown guard applies to each.
-        return Tuple.Create(model, Cmd.batch<IEnumerable<MsgCmd>, Msg>(msgs.Select(msg2 => Cmd.OfFunc.result(msg2))));
+        return Tuple.Create(model, Cmd.batch<IEnumerable<MsgCmd>, Msg>(msgs.Select(innerMsg => Cmd.OfFunc.result(innerMsg))));
 
       default:
         // Messages with no case of their own, NoOp among them, leave the model unchanged and

@@ -47,15 +47,15 @@ namespace Da
                             : FSharpValueOption<Msg>.Some(Msg.NewGoToReportSection(m.Item2.report.normalizedSectionHandleOfHandle[handle]))),
                     null, null).Invoke("NavigateToSectionCommand"),
 
-                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is int i && i >= 0 && i < m.Item2.report.sections.rawArrayUnsafe.Length ? FSharpValueOption<Msg>.Some(atq(p, m.Item1, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("GoToRevisionsTimelineNodeCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is int i && i >= 0 && i < m.Item2.report.sections.rawArrayUnsafe.Length ? FSharpValueOption<Msg>.Some(goToRevisionsTimelineNodeMsg(p, m.Item1, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("GoToRevisionsTimelineNodeCommand"),
 
                 Binding.oneWay<DatasetContext, GanttRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => ganttRenderInputs(m.Item2))).Invoke("GanttRenderInputs"),
                 Binding.oneWay<DatasetContext, bool, Msg>(FuncConvert.FromFunc((DatasetContext m) => m.Item2.gantt.showBarHistory)).Invoke("ShowBarHistory"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBar(m.Item2, p)), null, null).Invoke("FindNodeCommand"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindGanttBarByCode(m.Item2, p)), null, null).Invoke("FindActivityBarByCodeCommand"),
                 Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => tryFindActiveGanttBarByInactiveBarId(m.Item2, p)), null, null).Invoke("FindActiveActivityBarByInactiveBarIdCommand"),
-                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is SetCurrentInstantParameter ? FSharpValueOption<Msg>.Some(atr(p, m.Item2, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("SetCurrentInstantCommand"),
-                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is MoveCurrentInstantParameter ? FSharpValueOption<Msg>.Some(ats(p, m.Item2, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("MoveCurrentInstantCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is SetCurrentInstantParameter ? FSharpValueOption<Msg>.Some(setCurrentInstantMsg(p, m.Item2, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("SetCurrentInstantCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(FuncConvert.FromFunc((object p, DatasetContext m) => p is MoveCurrentInstantParameter ? FSharpValueOption<Msg>.Some(moveCurrentInstantMsg(p, m.Item2, null)) : FSharpValueOption<Msg>.None), null, null).Invoke("MoveCurrentInstantCommand"),
 
                 Binding.oneWay<DatasetContext, NetworkRenderInputs, Msg>(FuncConvert.FromFunc((DatasetContext m) => networkRenderInputs(m.Item2))).Invoke("NetworkRenderInputs"),
 
@@ -172,51 +172,51 @@ namespace Da
 
         /// <summary>
         /// ActivateActivityCommand's parameter is the activity (ValueNone: the project finish is not
-        /// activated) with the options; atp picks the jump by the screen on show.
+        /// activated) with the options; activateActivityMsg picks the jump by the screen on show.
         /// </summary>
         static FSharpValueOption<Msg> activateActivityVertex(DatasetContext m, object p) =>
             p is Tuple<FSharpValueOption<int>, ActivateActivityCommandOptions> t && t.Item1.IsSome
-                ? FSharpValueOption<Msg>.NewValueSome(atp(m.Item1, m.Item2, t.Item2, t.Item1, null))
+                ? FSharpValueOption<Msg>.NewValueSome(activateActivityMsg(m.Item1, m.Item2, t.Item2, t.Item1, null))
                 : FSharpValueOption<Msg>.ValueNone;
 
         /// <summary>The callout over the found activity: "id: name" with the name it has at the selected
         /// timeline point; none when nothing is found or selected.</summary>
-        static GeometryCalloutData geometryCalloutData(Annotations.DatasetModel d)
+        static GeometryCalloutData geometryCalloutData(Annotations.DatasetModel dataset)
         {
-            if (d.find.activityToFind.IsNone || d.timeline.selectedNode.IsNone)
+            if (dataset.find.activityToFind.IsNone || dataset.timeline.selectedNode.IsNone)
             {
                 return null;
             }
 
-            FSharpValueOption<int> actId = d.elementViews.activityViews.GetActivityView(d.find.activityToFind.Item.handle).id;
+            FSharpValueOption<int> actId = dataset.elementViews.activityViews.GetActivityView(dataset.find.activityToFind.Item.handle).id;
             if (actId.IsNone)
             {
                 return new GeometryCalloutData("FIN: [Project Finish]");
             }
 
-            DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(d, d.timeline.selectedNode.Item);
+            DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(dataset, dataset.timeline.selectedNode.Item);
             using (inputsOutputs.releaser)
             {
                 int nameId = inputsOutputs.inputs.activityNames.rawArrayUnsafe[actId.Item];
-                return new GeometryCalloutData(d.schedule.names.activityCodes.rawArrayUnsafe[actId.Item] + ": " + d.schedule.names.activityNames.rawArrayUnsafe[nameId]);
+                return new GeometryCalloutData(dataset.schedule.names.activityCodes.rawArrayUnsafe[actId.Item] + ": " + dataset.schedule.names.activityNames.rawArrayUnsafe[nameId]);
             }
         }
 
         /// <summary>The network shown at the selected timeline point, coloured and labelled there; none when
         /// nothing is selected or that period's network is not drawn.</summary>
-        static NetworkRenderInputs networkRenderInputs(Annotations.DatasetModel d)
+        static NetworkRenderInputs networkRenderInputs(Annotations.DatasetModel dataset)
         {
-            FSharpValueOption<ScheduleStructure.VisualStructure> visual = updateNetworkAtSelection(d);
+            FSharpValueOption<ScheduleStructure.VisualStructure> visual = updateNetworkAtSelection(dataset);
             return visual.IsSome ? visual.Item.renderInputs : null;
         }
 
         /// <summary>The Gantt's rows with their bars written for the selected timeline point.</summary>
-        static GanttRenderInputs ganttRenderInputs(Annotations.DatasetModel d)
+        static GanttRenderInputs ganttRenderInputs(Annotations.DatasetModel dataset)
         {
-            GanttRenderInputs gantt = d.gantt.renderInputs;
-            if (gantt != null && d.timeline.selectedNode.IsSome)
+            GanttRenderInputs gantt = dataset.gantt.renderInputs;
+            if (gantt != null && dataset.timeline.selectedNode.IsSome)
             {
-                DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(d, d.timeline.selectedNode.Item);
+                DelayCalculation.CachedScheduleInputsAndOutputs inputsOutputs = checkOutAt(dataset, dataset.timeline.selectedNode.Item);
                 using (inputsOutputs.releaser)
                 {
                     updateGanttBars(gantt, inputsOutputs);
@@ -228,30 +228,30 @@ namespace Da
 
         // The Gantt bar look-ups. A bar id is a row of the Gantt's render inputs; without a parameter, or on
         // a WBS row, there is nothing to find.
-        static FSharpValueOption<int> activityOfBar(Annotations.DatasetModel d, object p) =>
-            p is int bar && d.gantt.renderInputs != null && bar >= 0 && bar < d.gantt.renderInputs.Rows.Length && d.gantt.renderInputs.Rows[bar].activityId != int.MinValue
-                ? FSharpValueOption<int>.NewValueSome(d.gantt.renderInputs.Rows[bar].activityId)
+        static FSharpValueOption<int> activityOfBar(Annotations.DatasetModel dataset, object p) =>
+            p is int bar && dataset.gantt.renderInputs != null && bar >= 0 && bar < dataset.gantt.renderInputs.Rows.Length && dataset.gantt.renderInputs.Rows[bar].activityId != int.MinValue
+                ? FSharpValueOption<int>.NewValueSome(dataset.gantt.renderInputs.Rows[bar].activityId)
                 : FSharpValueOption<int>.ValueNone;
 
         /// <summary>The activity of the bar becomes the activity to find.</summary>
-        static FSharpValueOption<Msg> tryFindGanttBar(Annotations.DatasetModel d, object p) =>
-            activityOfBar(d, p) is { IsSome: true } actId
-                ? FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(d.elementViews.activityViews.GetActivityElementHandle(actId)), false))
+        static FSharpValueOption<Msg> tryFindGanttBar(Annotations.DatasetModel dataset, object p) =>
+            activityOfBar(dataset, p) is { IsSome: true } actId
+                ? FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(dataset.elementViews.activityViews.GetActivityElementHandle(actId)), false))
                 : FSharpValueOption<Msg>.ValueNone;
 
         /// <summary>The activity with this id (its code, e.g. "A100") becomes the activity to find, brought into view.</summary>
-        static FSharpValueOption<Msg> tryFindGanttBarByCode(Annotations.DatasetModel d, object p)
+        static FSharpValueOption<Msg> tryFindGanttBarByCode(Annotations.DatasetModel dataset, object p)
         {
-            int actId = p is string code ? Array.IndexOf(d.schedule.names.activityCodes.rawArrayUnsafe, code) : -1;
+            int actId = p is string code ? Array.IndexOf(dataset.schedule.names.activityCodes.rawArrayUnsafe, code) : -1;
             return actId < 0
                 ? FSharpValueOption<Msg>.ValueNone
-                : FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(d.elementViews.activityViews.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(actId))), true));
+                : FSharpValueOption<Msg>.NewValueSome(Msg.NewSetActivityToFind(FSharpValueOption<ElementHandle>.NewValueSome(dataset.elementViews.activityViews.GetActivityElementHandle(FSharpValueOption<int>.NewValueSome(actId))), true));
         }
 
         /// <summary>An inactive bar (the activity's row under a WBS node it is not under at the selected point)
         /// leads to the activity's active bar.</summary>
-        static FSharpValueOption<Msg> tryFindActiveGanttBarByInactiveBarId(Annotations.DatasetModel d, object p) =>
-            activityOfBar(d, p) is { IsSome: true } actId
+        static FSharpValueOption<Msg> tryFindActiveGanttBarByInactiveBarId(Annotations.DatasetModel dataset, object p) =>
+            activityOfBar(dataset, p) is { IsSome: true } actId
                 ? FSharpValueOption<Msg>.NewValueSome(Msg.NewGoToGanttActivity(actId, ActivityFocusBehavior.FocusOnBar))
                 : FSharpValueOption<Msg>.ValueNone;
     }

@@ -85,7 +85,7 @@ public static partial class Program
         /// Raised by the property setters to tell PropertyChanged subscribers, such as the view,
         /// which property changed.
         /// </summary>
-        internal FSharpEvent<PropertyChangedEventHandler, PropertyChangedEventArgs> ev;
+        internal FSharpEvent<PropertyChangedEventHandler, PropertyChangedEventArgs> propertyChangedEvent;
         internal int stageNum;
         internal int numStages;
         internal string stageName;
@@ -98,14 +98,14 @@ public static partial class Program
         {
             numLogicalCores = Environment.ProcessorCount;
             cpuDescription = Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") ?? System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString();
-            ev = new FSharpEvent<PropertyChangedEventHandler, PropertyChangedEventArgs>();
+            propertyChangedEvent = new FSharpEvent<PropertyChangedEventHandler, PropertyChangedEventArgs>();
             stageName = "";
         }
 
         public event PropertyChangedEventHandler PropertyChanged
         {
-            add => ev.Publish.AddHandler(value);
-            remove => ev.Publish.RemoveHandler(value);
+            add => propertyChangedEvent.Publish.AddHandler(value);
+            remove => propertyChangedEvent.Publish.RemoveHandler(value);
         }
 
         public int NumLogicalCores => numLogicalCores;
@@ -115,19 +115,19 @@ public static partial class Program
         public int StageNum
         {
             get => stageNum;
-            set { if (value != stageNum) { stageNum = value; ev.Trigger(this, new PropertyChangedEventArgs("StageNum")); } }
+            set { if (value != stageNum) { stageNum = value; propertyChangedEvent.Trigger(this, new PropertyChangedEventArgs("StageNum")); } }
         }
 
         public int NumStages
         {
             get => numStages;
-            set { if (value != numStages) { numStages = value; ev.Trigger(this, new PropertyChangedEventArgs("NumStages")); } }
+            set { if (value != numStages) { numStages = value; propertyChangedEvent.Trigger(this, new PropertyChangedEventArgs("NumStages")); } }
         }
 
         public int PercentComplete
         {
             get => percentComplete;
-            set { if (value != percentComplete) { percentComplete = value; ev.Trigger(this, new PropertyChangedEventArgs("PercentComplete")); } }
+            set { if (value != percentComplete) { percentComplete = value; propertyChangedEvent.Trigger(this, new PropertyChangedEventArgs("PercentComplete")); } }
         }
 
         public string StageName
@@ -141,7 +141,7 @@ public static partial class Program
                 if (!string.Equals(value, stageName))
                 {
                     stageName = value;
-                    ev.Trigger(this, new PropertyChangedEventArgs("StageName"));
+                    propertyChangedEvent.Trigger(this, new PropertyChangedEventArgs("StageName"));
                 }
             }
         }
@@ -177,41 +177,41 @@ public static partial class Program
 
         // Handles one project. A parse or create failure ends only this project, and the loop at
         // the bottom goes on to the next one.
-        void mapParseFunc(Drarotro.ProjectInfo projectInfo)
+        void checkProject(Drarotro.ProjectInfo projectInfo)
         {
             var parseScheduleOptions = new Drarotro.XerParser.Options(true, true, Drarotro.XerParser.CalendarMode.FullCalendarData);
-            var x = Drarotro.XerParser.ParseSchedule(CancellationToken.None, parseScheduleOptions, projectInfo);
+            var parseResult = Drarotro.XerParser.ParseSchedule(CancellationToken.None, parseScheduleOptions, projectInfo);
 
-            if (x.IsError)
+            if (parseResult.IsError)
             {
                 Debugger.Break();
                 return;
             }
 
-            var o = x.ResultValue;
-            var c = Drarotro.Scheduling.CalculationScheduleModule.Create(o.Schedule);
+            var parsed = parseResult.ResultValue;
+            var createResult = Drarotro.Scheduling.CalculationScheduleModule.Create(parsed.Schedule);
 
-            if (c.IsError)
+            if (createResult.IsError)
             {
                 Debugger.Break();
                 return;
             }
 
-            var s = c.ResultValue;
-            var calculatedScheduleDates = s.Calculate();
+            var calculationSchedule = createResult.ResultValue;
+            var calculatedScheduleDates = calculationSchedule.Calculate();
 
             // Activities, stored fields and calculated dates are read at the same index i, so all
             // three arrays must share one order and be at least as long as
             // ActivityCalculatedFields.
-            for (int i = 0; i < o.Schedule.ActivityCalculatedFields.rawArrayUnsafe.Length; i++)
+            for (int i = 0; i < parsed.Schedule.ActivityCalculatedFields.rawArrayUnsafe.Length; i++)
             {
-                var activity = o.Schedule.Activities.rawArrayUnsafe[i];
+                var activity = parsed.Schedule.Activities.rawArrayUnsafe[i];
                 // Project start and finish markers are skipped, so only ordinary activities are
                 // compared.
                 if (activity.ActivityType == Drarotro.ActivityType.ProjectStart || activity.ActivityType == Drarotro.ActivityType.ProjectFinish)
                     continue;
 
-                var activityCalculatedFields = o.Schedule.ActivityCalculatedFields.rawArrayUnsafe[i];
+                var activityCalculatedFields = parsed.Schedule.ActivityCalculatedFields.rawArrayUnsafe[i];
                 var startDate = calculatedScheduleDates.StartDates.rawArrayUnsafe[i];
                 var finishDate = calculatedScheduleDates.FinishDates.rawArrayUnsafe[i];
 
@@ -225,7 +225,7 @@ public static partial class Program
         }
 
         foreach (var projectInfo in projectInfos.ResultValue)
-            mapParseFunc(projectInfo);
+            checkProject(projectInfo);
     }
 
     /// <summary>
@@ -235,7 +235,7 @@ public static partial class Program
     public static int main(string[] argv)
     {
         global::Da.Cs.Program.State = 0;
-        var test = global::Da.Cs.Program.State;
+        var state = global::Da.Cs.Program.State;
 
         // The date check reports only through Debugger.Break, so it runs only under a debugger, and
         // then to the end before the notice is printed.
@@ -245,7 +245,7 @@ public static partial class Program
         Console.WriteLine("The entry point for SDA is now the Da.App project.\nRight click on that project in solution explorer and select Set as Startup Project.");
         // Waits for one character of console input so the message stays on screen before the
         // method returns.
-        var c = Console.Read();
+        var key = Console.Read();
 
         return 0;
     }

@@ -852,10 +852,10 @@ public static partial class Program
                                 {
                                     if (this._dataset.Equals(other._dataset, comp))
                                     {
-                                        // Once those five fields match, Program.ask decides the
+                                        // Once those five fields match, Program.modelEquals decides the
                                         // result for the remaining fields, called with both
                                         // models, the comparer and null.
-                                        return Program.ask(this, other, comp, null);
+                                        return Program.modelEquals(this, other, comp, null);
                                     }
                                     else
                                     {

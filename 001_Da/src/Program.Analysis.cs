@@ -121,8 +121,8 @@ namespace Da
                 new Annotations.AnnotationState(false, false, new[] { AnnotationPage.empty }, 0, new Dictionary<int, int>()), new Controls.NetworkControl(), new(), new());
 
         /// <summary>The network state with another near-critical maximum, the threshold kept within it. Names the WPF control.</summary>
-        internal static Annotations.NetworkViewState withNearCriticalMax(Annotations.NetworkViewState n, int max) =>
-            new Annotations.NetworkViewState(n.isLegendPaneExpanded, n.colorsMode, n.labelsMode, n.showNearCritical, Math.Min(n.nearCriticalThreshold, max), max, n.annotations, n.control, n.chainIdLabels, n.chainIdAndNameLabels);
+        internal static Annotations.NetworkViewState withNearCriticalMax(Annotations.NetworkViewState network, int max) =>
+            new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, Math.Min(network.nearCriticalThreshold, max), max, network.annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels);
 
         /// <summary>
         /// DatasetInitialized: the DatasetModel of the analysed dataset (new network and Gantt controls, the Gantt's time

@@ -1,4 +1,4 @@
-// One cancellable calculation at a time: the manager holds the current token source (Program.cs ash/asi/asj), a session hands out its token and ends itself when disposed.
+// One cancellable calculation at a time: the manager holds the current token source (Program.cs endSession/startSession/tryCancelSession), a session hands out its token and ends itself when disposed.
 using System;
 using System.Threading;
 using Microsoft.FSharp.Core;
@@ -14,17 +14,17 @@ namespace Da
             internal CancellationTokenSource cts;
 
             /// <summary>Opens a session (throws while one is still open); dispose it to end it.</summary>
-            public CancellationSession StartSession() => asi(this, null);
+            public CancellationSession StartSession() => startSession(this, null);
 
             /// <summary>Asks the running session, if any, to cancel; the session still has to end.</summary>
-            public void TryCancelCurrentSession() => asj(this, null);
+            public void TryCancelCurrentSession() => tryCancelSession(this, null);
         }
 
         [Serializable]
         public sealed class CancellationSession : IDisposable
         {
             internal readonly CancellationToken token;
-            /// <summary>Called once on Dispose; asi passes `bl`, which ends the session on its manager.</summary>
+            /// <summary>Called once on Dispose; startSession passes `bl`, which ends the session on its manager.</summary>
             internal readonly FSharpFunc<Unit, Unit> ender;
             internal bool ended;
 

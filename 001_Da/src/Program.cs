@@ -5,8 +5,8 @@
  * updateVertexLabels both walk rendering.VertexData and the tree-node array in step by index. Each
  * chooses behaviour from a tag in NetworkViewState and writes one colour-set id or label per
  * vertex. getCorrespondingNodeInNewTimeline dispatches on the kind of the old selected node and
- * falls back through aso, asn and pickProgressNodeAtInstant, so a selection always resolves to
- * some node. asq runs a calculation on the thread pool.
+ * falls back through revisionGroupNodeForBatch, revisedEventNodeForBatch and pickProgressNodeAtInstant, so a selection always resolves to
+ * some node. partitionDatasetOnThreadPool runs a calculation on the thread pool.
  */
 using System;
 using System.Collections.Generic;
@@ -42,55 +42,55 @@ namespace Da
     {
         /// <summary>
         /// Ends the current session, so a new one can be started. It throws if no session is
-        /// active, so a second call without an asi in between fails instead of passing silently.
+        /// active, so a second call without a startSession in between fails instead of passing silently.
         /// </summary>
-        internal static void ash(CancellationSessionManager _this, Unit unitVar0)
+        internal static void endSession(CancellationSessionManager manager, Unit unitVar0)
         {
-            if (_this.cts == null)
+            if (manager.cts == null)
             {
                 throw new InvalidOperationException("cannot end a nonexistent session");
             }
 
             // The source is disposed before the field is cleared, so the manager never holds a
             // disposed source.
-            _this.cts.Dispose();
-            // With the field null again, asi may open a new session and asj becomes a no-op.
-            _this.cts = null;
+            manager.cts.Dispose();
+            // With the field null again, startSession may open a new session and tryCancelSession becomes a no-op.
+            manager.cts = null;
             return;
         }
 
         /// <summary>
         /// Opens a session and hands out its token together with an object built from this manager.
         /// Only one session may exist at a time: a call while cts is set throws, so the caller must
-        /// close the previous session with ash first.
+        /// close the previous session with endSession first.
         /// </summary>
-        internal static CancellationSession asi(
-            CancellationSessionManager _this,
+        internal static CancellationSession startSession(
+            CancellationSessionManager manager,
             Unit unitVar0)
         {
-            if (_this.cts != null)
+            if (manager.cts != null)
             {
                 throw new InvalidOperationException("a session is still in progress");
             }
 
             // A fresh source is made for every session, so a cancellation from an earlier session
             // cannot affect the new token.
-            _this.cts = new CancellationTokenSource();
+            manager.cts = new CancellationTokenSource();
             return new CancellationSession(
-                _this.cts.Token,
-                new Program.bl(_this));
+                manager.cts.Token,
+                new Program.bl(manager));
         }
 
         /// <summary>
         /// Requests cancellation of the active session, if there is one; with no session it does
-        /// nothing. It neither disposes nor clears cts, so the session must still be ended with ash
+        /// nothing. It neither disposes nor clears cts, so the session must still be ended with endSession
         /// before another can start.
         /// </summary>
-        internal static void asj(CancellationSessionManager _this, Unit unitVar0)
+        internal static void tryCancelSession(CancellationSessionManager manager, Unit unitVar0)
         {
-            if (_this.cts != null)
+            if (manager.cts != null)
             {
-                _this.cts.Cancel();
+                manager.cts.Cancel();
             }
 
             return;
@@ -102,20 +102,20 @@ namespace Da
         /// use their own comparer-aware Equals, and the remaining fields use F# generic equality
         /// with comp.
         /// </summary>
-        internal static bool ask(Model _this, Model that, System.Collections.IEqualityComparer comp, Unit unitVar)
+        internal static bool modelEquals(Model model, Model other, System.Collections.IEqualityComparer comp, Unit unitVar)
         {
             return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
-                SuperListBoxController>(comp, _this.timelineListBox, that.timelineListBox)
+                SuperListBoxController>(comp, model.timelineListBox, other.timelineListBox)
                    && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
-                       SuperListBoxController>(comp, _this.reportTableOfContentsListBox, that.reportTableOfContentsListBox)
-                   && _this.screen.Equals(that.screen, comp)
-                   && _this.isNetworkScreenEnabled == that.isNetworkScreenEnabled
-                   && _this.openProjectModel.Equals(that.openProjectModel, comp)
-                   && _this.isShuttingDown == that.isShuttingDown
+                       SuperListBoxController>(comp, model.reportTableOfContentsListBox, other.reportTableOfContentsListBox)
+                   && model.screen.Equals(other.screen, comp)
+                   && model.isNetworkScreenEnabled == other.isNetworkScreenEnabled
+                   && model.openProjectModel.Equals(other.openProjectModel, comp)
+                   && model.isShuttingDown == other.isShuttingDown
                    && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
-                       CancellationSessionManager>(comp, _this.cancellationSessionManager, that.cancellationSessionManager)
+                       CancellationSessionManager>(comp, model.cancellationSessionManager, other.cancellationSessionManager)
                    && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<
-                       CalculationProgressVM>(comp, _this.calculationProgressVM, that.calculationProgressVM);
+                       CalculationProgressVM>(comp, model.calculationProgressVM, other.calculationProgressVM);
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Da
         /// are cleared first, so the colour-set ids from this pass start fresh and do not pile up
         /// across redraws. Precondition: treeNodesLookup has at least VertexData.Length entries.
         /// </summary>
-        internal static void asl(
+        internal static void colorVertices(
             NetworkRenderInputs rendering,
             TypedIndexArray<TreeNode> treeNodesLookup,
             GlobalActivityViews activityViews,
@@ -137,12 +137,12 @@ namespace Da
             var vertexData = rendering.VertexData;
             for (var i = 0; i < vertexData.Length; ++i)
             {
-                var vd = vertexData[i];
+                var vertex = vertexData[i];
                 // The index expression reduces to i, which keeps the tree node aligned with the
                 // vertex being coloured.
                 var node = treeNodesLookup.rawArrayUnsafe[0 + i * 1];
-                var vdr = vd;
-                int cf;
+                var coloredVertex = vertex;
+                int colorSetId;
                 switch (node.type.Tag)
                 {
                     case 0:
@@ -150,34 +150,34 @@ namespace Da
                         var activityId = ((NodeType.Activity)node.type).item;
                         var color = colorSetIdLookup.Invoke(activityId);
                         activityViews.GetActivityView(FSharpValueOption<int>.NewValueSome(activityId)).Color = color;
-                        cf = rendering.RegisterColor(color);
+                        colorSetId = rendering.RegisterColor(color);
                         break;
 
                     case 1:
-                        var cl = ((NodeType.SimpleChain)node.type).item;
-                        var vdr2 = vdr;
+                        var chain = ((NodeType.SimpleChain)node.type).item;
+                        var savedVertex = coloredVertex;
                         // Every activity folded into the chain gets its own colour in the activity
                         // views, even though the vertex shows only a combined colour set.
-                        for (var i2 = 0; i2 < cl.Length; ++i2)
+                        for (var j = 0; j < chain.Length; ++j)
                         {
-                            var link = cl[i2];
+                            var link = chain[j];
                             activityViews.GetActivityView(FSharpValueOption<int>.NewValueSome(link.activityId)).Color =
                                 colorSetIdLookup.Invoke(link.activityId);
                         }
 
-                        vdr = vdr2;
+                        coloredVertex = savedVertex;
 
                         // The vertex colour depends only on the first and last links and possibly
                         // one colour from the links after the first. A chain is assumed non-empty:
-                        // with zero links cl[0] throws.
-                        var firstColor = colorSetIdLookup.Invoke(cl[0].activityId);
-                        var lastColor = colorSetIdLookup.Invoke(cl[cl.Length - 0 - 1].activityId);
+                        // with zero links chain[0] throws.
+                        var firstColor = colorSetIdLookup.Invoke(chain[0].activityId);
+                        var lastColor = colorSetIdLookup.Invoke(chain[chain.Length - 0 - 1].activityId);
 
                         // F# structural equality decides whether the ends differ. For example,
                         // colours A then B give a two-colour set (A, B).
                         if (!firstColor.Equals(lastColor, LanguagePrimitives.GenericEqualityComparer))
                         {
-                            cf = rendering.RegisterColorSet(firstColor, lastColor);
+                            colorSetId = rendering.RegisterColorSet(firstColor, lastColor);
                         }
                         else if (SeqModule.TryFind(
                                      new Program.ColorDiffers(firstColor),
@@ -185,15 +185,15 @@ namespace Da
                                          new Program.ChainLinkColor(colorSetIdLookup),
                                          SeqModule.Skip<ChainLink>(
                                              1,
-                                             cl))) is
-                                 FSharpOption<Color> valueOption)
+                                             chain))) is
+                                 FSharpOption<Color> middleColorOption)
                         {
-                            var color2 = valueOption.Value;
-                            cf = rendering.RegisterColorSet(firstColor, color2, lastColor);
+                            var middleColor = middleColorOption.Value;
+                            colorSetId = rendering.RegisterColorSet(firstColor, middleColor, lastColor);
                         }
                         else
                         {
-                            cf = rendering.RegisterColor(firstColor);
+                            colorSetId = rendering.RegisterColor(firstColor);
                         }
 
                         break;
@@ -201,22 +201,22 @@ namespace Da
                     case 3: // project finish
                         // The project finish vertex is always grey, whatever colour mode is
                         // chosen.
-                        cf = rendering.RegisterColor(Helpers.Colors.gray);
+                        colorSetId = rendering.RegisterColor(Helpers.Colors.gray);
                         break;
 
                     default: // project start
                         // Any tag other than 0, 1 or 3, including 2, lands here and gets the same
                         // grey as project finish.
-                        cf = rendering.RegisterColor(Helpers.Colors.gray);
+                        colorSetId = rendering.RegisterColor(Helpers.Colors.gray);
                         break;
                 }
 
-                vdr.colorSetId = cf;
+                coloredVertex.colorSetId = colorSetId;
             }
         }
 
         /// <summary>
-        /// Picks the colour function from the tag of networkState.colorsMode and hands it to asl. Tag 1
+        /// Picks the colour function from the tag of networkState.colorsMode and hands it to colorVertices. Tag 1
         /// builds it from activity WBS nodes and the WBS node view, 2 from activities, calendar
         /// versions and the calendar view, and 3 from activity constraints. Tags 4 and 5 build it
         /// from the schedule instant, the time colourer, activities and the forward-pass remaining
@@ -242,7 +242,7 @@ namespace Da
                 case 1:
                     var inputActivityWbsNodes = inputsOutputs.inputs.activityWbsNodes;
                     var wbsNodeView = views.wbsNodeViews;
-                    Program.asl(
+                    Program.colorVertices(
                         rendering,
                         treeNodesLookup,
                         activityViews,
@@ -255,7 +255,7 @@ namespace Da
                     var inputActivities = inputsOutputs.inputs.activities;
                     var inputCalendarVersions = inputsOutputs.inputs.calendarVersions;
                     var calendarView = views.calendarViews;
-                    Program.asl(
+                    Program.colorVertices(
                         rendering,
                         treeNodesLookup,
                         activityViews,
@@ -263,12 +263,12 @@ namespace Da
                     return;
 
                 case 3:
-                    var actCs = inputsOutputs.inputs.activityConstraints;
-                    Program.asl(
+                    var activityConstraints = inputsOutputs.inputs.activityConstraints;
+                    Program.colorVertices(
                         rendering,
                         treeNodesLookup,
                         activityViews,
-                        new Program.ConstraintColor(actCs));
+                        new Program.ConstraintColor(activityConstraints));
                     return;
 
                 case 4:
@@ -277,7 +277,7 @@ namespace Da
                     // so the cache must already hold calculated outputs.
                     var forwardActStarts = inputsOutputs.outputs.forwardPass.actRemEarlyStarts;
                     var inputActs = inputsOutputs.inputs.activities;
-                    Program.asl(
+                    Program.colorVertices(
                         rendering,
                         treeNodesLookup,
                         activityViews,
@@ -288,7 +288,7 @@ namespace Da
                     var timeColorer2 = views.timeColorer;
                     var forwardActFins = inputsOutputs.outputs.forwardPass.actRemEarlyFinishes;
                     var inputActs2 = inputsOutputs.inputs.activities;
-                    Program.asl(
+                    Program.colorVertices(
                         rendering,
                         treeNodesLookup,
                         activityViews,
@@ -296,7 +296,7 @@ namespace Da
                     return;
 
                 default:
-                    Program.asl(
+                    Program.colorVertices(
                         rendering,
                         treeNodesLookup,
                         activityViews,
@@ -307,7 +307,7 @@ namespace Da
 
         /// <summary>
         /// Sets the label of every vertex from the label mode in networkState.labelsMode. Tag 1 gives
-        /// short ids and tag 2 gives id-and-name text; any other tag clears labels. Like asl, it
+        /// short ids and tag 2 gives id-and-name text; any other tag clears labels. Like colorVertices, it
         /// pairs vertex i with tree node i. Chain labels are memoised in two dictionaries held in
         /// the network state, one per mode, so repeated redraws reuse text instead of formatting it
         /// again.
@@ -326,16 +326,16 @@ namespace Da
             var activityIds = schedule.activityCodes;
             var activityNames = schedule.activityNames;
             var inputActivityNames = inputsOutputs.inputs.activityNames;
-            var networkCompoundLabelsLookup = networkState.chainIdLabels;
-            var networkCompoundLabelsLookup2 = networkState.chainIdAndNameLabels;
+            var idLabelCache = networkState.chainIdLabels;
+            var idAndNameLabelCache = networkState.chainIdAndNameLabels;
 
             for (var i = 0; i < vertexData.Length; ++i)
             {
-                var vd = vertexData[i];
+                var vertex = vertexData[i];
                 var node = treeNodesLookup.rawArrayUnsafe[0 + i * 1];
-                var vdr = vd;
+                var labeledVertex = vertex;
 
-                string st;
+                string label;
                 switch (node.type.Tag)
                 {
                     case 0: // condensable task
@@ -346,15 +346,15 @@ namespace Da
                         switch (networkLabelsMode.Tag)
                         {
                             case 1:
-                                st = activityIds.rawArrayUnsafe[activityId];
+                                label = activityIds.rawArrayUnsafe[activityId];
                                 break;
 
                             case 2:
-                                st = activityIds.rawArrayUnsafe[activityId] + ": " + activityNames.rawArrayUnsafe[inputActivityNames.rawArrayUnsafe[activityId]];
+                                label = activityIds.rawArrayUnsafe[activityId] + ": " + activityNames.rawArrayUnsafe[inputActivityNames.rawArrayUnsafe[activityId]];
                                 break;
 
                             default:
-                                st = "";
+                                label = "";
                                 break;
                         }
 
@@ -363,24 +363,24 @@ namespace Da
                     case 1: // condensable chain
                             // get first and last activity ids
 
-                        var cl = ((NodeType.SimpleChain)node.type).item;
+                        var chain = ((NodeType.SimpleChain)node.type).item;
                         // The last-link index expression is just Length - 1; a chain with no links
                         // throws here.
-                        var firstActId = cl[0].activityId;
-                        var lastActId = cl[cl.Length - 0 - 1].activityId;
+                        var firstActId = chain[0].activityId;
+                        var lastActId = chain[chain.Length - 0 - 1].activityId;
                         switch (networkLabelsMode.Tag)
                         {
                             case 1:
                                 // Mode 1 chain labels are cached by first activity, chain length
                                 // and last activity (the length is in the label); a non-zero tag
                                 // means a cached label exists and is reused as is.
-                                var valueOption = UtilFs.General
+                                var cachedIdLabel = UtilFs.General
                                     .tryGetDictionaryValue<(int, int, int), string>(
-                                    networkCompoundLabelsLookup,
-                                    (firstActId, cl.Length, lastActId));
-                                if (valueOption.Tag != 0)
+                                    idLabelCache,
+                                    (firstActId, chain.Length, lastActId));
+                                if (cachedIdLabel.Tag != 0)
                                 {
-                                    st = valueOption.Item;
+                                    label = cachedIdLabel.Item;
                                     break;
                                 }
 
@@ -388,31 +388,31 @@ namespace Da
                                 // the count of hidden links: a 5-link chain from A100 to A104
                                 // gives " ... 3 ... " in the middle, so the label is "A100 ... 3
                                 // ... A104".
-                                var str = cl.Length == 2
+                                var idMiddle = chain.Length == 2
                                     ? " and "
                                     : PrintfModule.PrintFormatToStringThen<string>(
                                         new PrintfFormat<string, Unit, string, string, int>(
                                             @" ... %P() ... ",
-                                            new object[] { cl.Length - 2 },
+                                            new object[] { chain.Length - 2 },
                                             null));
-                                var empty = PrintfModule.PrintFormatToStringThen<string>(
+                                var idLabel = PrintfModule.PrintFormatToStringThen<string>(
                                     new PrintfFormat<string, Unit, string, string, Tuple<string, string, string>>(
                                         "%P()%P()%P()",
                                         new object[]
                                         {
                                             activityIds.rawArrayUnsafe[firstActId],
-                                            str,
+                                            idMiddle,
                                             activityIds.rawArrayUnsafe[lastActId],
                                         },
                                         null));
                                 // The new label is stored under the key that was looked up (first,
                                 // length, last), so the next redraw takes the cache-hit path.
-                                networkCompoundLabelsLookup[
-                                        new ValueTuple<int, int, int>(firstActId, cl.Length, lastActId)]
+                                idLabelCache[
+                                        new ValueTuple<int, int, int>(firstActId, chain.Length, lastActId)]
                                     =
-                                    empty;
+                                    idLabel;
 
-                                st = empty;
+                                label = idLabel;
                                 break;
 
                             case 2:
@@ -422,37 +422,37 @@ namespace Da
                                 var lastNameId = inputActivityNames.rawArrayUnsafe[lastActId];
                                 // Mode 2 labels are cached by both end activities with their name
                                 // ids and the chain length, since the label shows ids and names.
-                                var valueOption2 = UtilFs.General
+                                var cachedIdAndNameLabel = UtilFs.General
                                     .tryGetDictionaryValue<(int, int, int, int, int), string>(
-                                    networkCompoundLabelsLookup2,
-                                    (firstActId, firstNameId, cl.Length, lastActId, lastNameId));
-                                if (valueOption2.Tag != 0)
+                                    idAndNameLabelCache,
+                                    (firstActId, firstNameId, chain.Length, lastActId, lastNameId));
+                                if (cachedIdAndNameLabel.Tag != 0)
                                 {
-                                    st = valueOption2.Item;
+                                    label = cachedIdAndNameLabel.Item;
                                     break;
                                 }
 
                                 // The middle part follows the same rule as in mode 1: " and " for
                                 // two links, otherwise the hidden-link count, which is Length - 2.
-                                var flag = cl.Length == 2;
-                                string str2;
-                                if (flag)
+                                var isTwoLinks = chain.Length == 2;
+                                string idAndNameMiddle;
+                                if (isTwoLinks)
                                 {
-                                    str2 = " and ";
+                                    idAndNameMiddle = " and ";
                                 }
                                 else
                                 {
                                     var format =
                                         new PrintfFormat<string, Unit, string, string, int>(@" ... %P() ... ",
-                                            new object[] { cl.Length - 2 },
+                                            new object[] { chain.Length - 2 },
                                             null);
-                                    str2 = PrintfModule.PrintFormatToStringThen(format);
+                                    idAndNameMiddle = PrintfModule.PrintFormatToStringThen(format);
                                 }
 
                                 // The result has the form "id: name" for the first link, then the
                                 // middle part, then "id: name" for the last, e.g. "X1: Name one
                                 // ... 2 ... X4: Name four" for a 4-link chain.
-                                var empty2 = PrintfModule.PrintFormatToStringThen(
+                                var idAndNameLabel = PrintfModule.PrintFormatToStringThen(
                                     new PrintfFormat<string, Unit, string, string, Tuple<string, string, string,
                                         string, string>>(
                                         "%P(): %P()%P()%P(): %P()",
@@ -460,26 +460,26 @@ namespace Da
                                         {
                                             activityIds.rawArrayUnsafe[firstActId],
                                             activityNames.rawArrayUnsafe[firstNameId],
-                                            str2,
+                                            idAndNameMiddle,
                                             activityIds.rawArrayUnsafe[lastActId],
                                             activityNames.rawArrayUnsafe[lastNameId],
                                         },
                                         null));
 
-                                networkCompoundLabelsLookup2[
+                                idAndNameLabelCache[
                                         new ValueTuple<int, int, int, int, int>(
                                             firstActId,
                                             firstNameId,
-                                            cl.Length,
+                                            chain.Length,
                                             lastActId,
                                             lastNameId)] =
-                                    empty2;
+                                    idAndNameLabel;
 
-                                st = empty2;
+                                label = idAndNameLabel;
                                 break;
 
                             default:
-                                st = "";
+                                label = "";
                                 break;
                         }
 
@@ -491,15 +491,15 @@ namespace Da
                             case 1:
                                 // The project start and finish vertices get fixed text in modes 1
                                 // and 2 and no text otherwise.
-                                st = "FIN";
+                                label = "FIN";
                                 break;
 
                             case 2:
-                                st = "FIN: [Project Finish]";
+                                label = "FIN: [Project Finish]";
                                 break;
 
                             default:
-                                st = "";
+                                label = "";
                                 break;
                         }
 
@@ -509,22 +509,22 @@ namespace Da
                         switch (networkLabelsMode.Tag)
                         {
                             case 1:
-                                st = "STA";
+                                label = "STA";
                                 break;
 
                             case 2:
-                                st = "STA: [Project Start]";
+                                label = "STA: [Project Start]";
                                 break;
 
                             default:
-                                st = "";
+                                label = "";
                                 break;
                         }
 
                         break;
                 }
 
-                vdr.label = st;
+                labeledVertex.label = label;
             }
         }
 
@@ -567,27 +567,27 @@ namespace Da
         /// revised-event node at dataDate, then the progress node at dataDate. It always returns
         /// ValueSome, and the pointer always carries dataDate as its instant.
         /// </summary>
-        internal static FSharpValueOption<TimelineNodePtr> asn(
+        internal static FSharpValueOption<TimelineNodePtr> revisedEventNodeForBatch(
             PartitionedDataset nextPartitionedDataset,
             int periodId,
             int dataDate,
             int batchId)
         {
-            var valueOption =
+            var batchEventNode =
                 TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(
                     periodId,
                     batchId,
                     nextPartitionedDataset.timeline);
             TimelineNode timelineNode;
-            FSharpValueOption<TimelineNodePtr> valueNone;
+            FSharpValueOption<TimelineNodePtr> nodePtr;
             // A non-zero tag means the batch-id lookup found a node.
-            if (valueOption.Tag !=
+            if (batchEventNode.Tag !=
                 0)
             {
                 timelineNode =
-                    valueOption
+                    batchEventNode
                         .Item;
-                valueNone =
+                nodePtr =
                     FSharpValueOption<TimelineNodePtr>.NewValueSome(
                         new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
@@ -596,17 +596,17 @@ namespace Da
             }
             else
             {
-                var valueOption2 =
+                var firstEventAtDataDate =
                     TimelineModule.getFirstScheduleRevisedEventNodeAtInstant(
                         dataDate,
                         nextPartitionedDataset.timeline);
-                if (valueOption2.Tag !=
+                if (firstEventAtDataDate.Tag !=
                     0)
                 {
                     timelineNode =
-                        valueOption2
+                        firstEventAtDataDate
                             .Item;
-                    valueNone =
+                    nodePtr =
                         FSharpValueOption<TimelineNodePtr>.NewValueSome(
                             new TimelineNodePtr(
                                 nextPartitionedDataset.timeline,
@@ -621,7 +621,7 @@ namespace Da
                         Program.pickProgressNodeAtInstant(
                             nextPartitionedDataset.timeline,
                             dataDate);
-                    valueNone =
+                    nodePtr =
                         FSharpValueOption<TimelineNodePtr>.NewValueSome(
                             new TimelineNodePtr(
                                 nextPartitionedDataset.timeline,
@@ -630,23 +630,23 @@ namespace Da
                 }
             }
 
-            return valueNone;
+            return nodePtr;
         }
 
         /// <summary>
-        /// Like asn, but it first takes the batch-id node only through a bind built from
+        /// Like revisedEventNodeForBatch, but it first takes the batch-id node only through a bind built from
         /// revisionKind and a map built from the new dataset and dataDate. If that chain gives
-        /// none, asn runs the full fallback sequence for the same period, date and batch, this time
+        /// none, revisedEventNodeForBatch runs the full fallback sequence for the same period, date and batch, this time
         /// without the revisionKind condition.
         /// </summary>
-        internal static FSharpValueOption<TimelineNodePtr> aso(
+        internal static FSharpValueOption<TimelineNodePtr> revisionGroupNodeForBatch(
             PartitionedDataset nextPartitionedDataset,
             int periodId,
             int dataDate,
             int batchId,
             SyntheticEventKind revisionKind)
         {
-            var valueOption = ValueOption.Map(
+            var groupNodePtr = ValueOption.Map(
                 new Program.NodePtrAtDataDate(nextPartitionedDataset, dataDate),
                 ValueOption.Bind(
                     new Program.RevisionGroupFinder(revisionKind),
@@ -654,26 +654,26 @@ namespace Da
                         periodId,
                         batchId,
                         nextPartitionedDataset.timeline)));
-            return valueOption.Tag != 0
-                ? valueOption
-                : Program.asn(nextPartitionedDataset, periodId, dataDate, batchId);
+            return groupNodePtr.Tag != 0
+                ? groupNodePtr
+                : Program.revisedEventNodeForBatch(nextPartitionedDataset, periodId, dataDate, batchId);
         }
 
         /// <summary>
         /// Maps the previously selected node onto the new timeline by the kind of node it was
-        /// (node.arg.Tag). Precondition: matchValue is ValueSome, because Item is read without a
+        /// (node.arg.Tag). Precondition: prevSelection is ValueSome, because Item is read without a
         /// check. The old node's period id indexes the new timeline's per-period arrays, so both
         /// timelines are assumed to share period numbering. Every branch keeps the old pointer's
         /// instant (arr), so the selected time stays fixed while the node may change.
         /// </summary>
-        internal static FSharpValueOption<TimelineNodePtr> asp(
+        internal static FSharpValueOption<TimelineNodePtr> correspondingNodeByKind(
             DatasetModel prevDatasetModel,
             PartitionedDataset nextPartitionedDataset,
-            FSharpValueOption<TimelineNodePtr> matchValue,
+            FSharpValueOption<TimelineNodePtr> prevSelection,
             Unit unitVar)
         {
-            var timeZonePtr = matchValue.Item;
-            var node = timeZonePtr.Node;
+            var prevSelectedNodePtr = prevSelection.Item;
+            var node = prevSelectedNodePtr.Node;
             var periodId = TimelineModule.getPeriodId(node);
             switch (node.arg.Tag)
             {
@@ -682,86 +682,86 @@ namespace Da
                     return FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                         nextPartitionedDataset.timeline,
                         nextPartitionedDataset.timeline.periodRoots.rawArrayUnsafe[periodId].arf,
-                        timeZonePtr.arr));
+                        prevSelectedNodePtr.arr));
                 case 1:
                 {
-                    var _this = (TimelineNodeType.TimelineInstant)node.arg;
-                    var item = _this.item;
-                    var func =
+                    var timelineInstant = (TimelineNodeType.TimelineInstant)node.arg;
+                    var instantProps = timelineInstant.item;
+                    var isMatchingInstant =
                         new Program.IsMatchingTimelineInstant(
-                            item);
+                            instantProps);
                     // An instant node is looked up among the new period's arl nodes with a
                     // predicate built from the old item. If that fails, the progress node at the
                     // same instant is used.
-                    var valueOption =
+                    var matchingInstantNode =
                         UtilFs.Collections.Array.tryFindv(
-                            func,
+                            isMatchingInstant,
                             nextPartitionedDataset.timeline.timelineEventNodesByPeriod
                                 .rawArrayUnsafe[
                                 periodId]
                                 .arl);
-                    return valueOption.Tag == 0
+                    return matchingInstantNode.Tag == 0
                         ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
                             Program.pickProgressNodeAtInstant(
                                 nextPartitionedDataset.timeline,
-                                timeZonePtr.arr)
+                                prevSelectedNodePtr.arr)
                                 .arf,
-                            timeZonePtr.arr))
+                            prevSelectedNodePtr.arr))
                         : FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
-                            valueOption.Value.arf,
-                            timeZonePtr.arr));
+                            matchingInstantNode.Value.arf,
+                            prevSelectedNodePtr.arr));
                 }
                 case 2:
                 {
-                    var _this2 = (TimelineNodeType.ProgressInterval)node.arg;
-                    var item2 = _this2.item;
+                    var progressInterval = (TimelineNodeType.ProgressInterval)node.arg;
+                    var intervalProps = progressInterval.item;
                     // A progress interval is matched through its aqk value against the new
                     // period's arm nodes, with the same progress-node fallback.
-                    var valueOption2 =
+                    var matchingIntervalNode =
                         UtilFs.Collections.Array.tryFindv(
                             new Program.IsMatchingPartitionNode(
-                                item2.aqk),
+                                intervalProps.aqk),
                             nextPartitionedDataset.timeline.timelineEventNodesByPeriod
                                 .rawArrayUnsafe[
                                 periodId]
                                 .arm);
-                    return valueOption2.Tag == 0
+                    return matchingIntervalNode.Tag == 0
                         ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
                             Program.pickProgressNodeAtInstant(
                                 nextPartitionedDataset.timeline,
-                                timeZonePtr.arr)
+                                prevSelectedNodePtr.arr)
                                 .arf,
-                            timeZonePtr.arr))
+                            prevSelectedNodePtr.arr))
                         : FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
-                            valueOption2.Value.arf,
-                            timeZonePtr.arr));
+                            matchingIntervalNode.Value.arf,
+                            prevSelectedNodePtr.arr));
                 }
                 case 3:
                 {
-                    var _this3 = (TimelineNodeType.ScheduleRevisedEvent)node.arg;
-                    var item3 = _this3.item;
-                    // A schedule-revised event carries its batch id in aqo, which drives the asn
+                    var revisedEvent = (TimelineNodeType.ScheduleRevisedEvent)node.arg;
+                    var revisedEventProps = revisedEvent.item;
+                    // A schedule-revised event carries its batch id in aqo, which drives the revisedEventNodeForBatch
                     // search order.
-                    return Program.asn(
+                    return Program.revisedEventNodeForBatch(
                         nextPartitionedDataset,
                         periodId,
-                        timeZonePtr.arr,
-                        item3.aqo);
+                        prevSelectedNodePtr.arr,
+                        revisedEventProps.aqo);
                 }
                 case 4:
                 {
-                    var _this4 = (TimelineNodeType.EngineEvent)node.arg;
-                    var item4 = _this4.item;
+                    var engineEvent = (TimelineNodeType.EngineEvent)node.arg;
+                    var engineEventProps = engineEvent.item;
                     // The engine event's simulation event is read from the previous dataset
                     // through its aph index. It is then matched against the new dataset's events
                     // for the same period.
                     var simulationEvent =
                         prevDatasetModel.partitioned.simulatedDataset.diffSims.rawArrayUnsafe[periodId].events.rawArrayUnsafe[
-                                item4.aqw.aph]
+                                engineEventProps.aqw.aph]
                             .cqt;
                     switch (simulationEvent.Tag)
                     {
@@ -785,47 +785,47 @@ namespace Da
                                             .rawArrayUnsafe[periodId]
                                             .aro)
                                     .arf,
-                                timeZonePtr.arr));
+                                prevSelectedNodePtr.arr));
                     }
                 }
                 case 5:
                 {
-                    var _this5 = (TimelineNodeType.ScheduleRevisionGroup)node.arg;
-                    var item5 = _this5.item;
-                    return Program.aso(
+                    var revisionGroup = (TimelineNodeType.ScheduleRevisionGroup)node.arg;
+                    var revisionGroupProps = revisionGroup.item;
+                    return Program.revisionGroupNodeForBatch(
                         nextPartitionedDataset,
                         periodId,
-                        timeZonePtr.arr,
+                        prevSelectedNodePtr.arr,
                         TimelineModule.tryGetBatchId(node)
                             .Value,
-                        item5.ara);
+                        revisionGroupProps.ara);
                 }
                 default:
                 {
-                    var _this6 = (TimelineNodeType.ScheduleRevision)node.arg;
-                    var item6 = _this6.item;
+                    var revision = (TimelineNodeType.ScheduleRevision)node.arg;
+                    var revisionProps = revision.item;
                     // A single revision is first matched by kind and target inside the new period
-                    // root. Only when that fails are its batch id and kind used for the aso
+                    // root. Only when that fails are its batch id and kind used for the revisionGroupNodeForBatch
                     // search.
-                    var valueOption3 = ValueOption.Map(
-                        new Program.NodePtrKeepingDate(nextPartitionedDataset, timeZonePtr),
-                        TimelineModule.getScheduleRevisionNodeWithKindAndTarget(item6.ard,
+                    var sameRevisionNodePtr = ValueOption.Map(
+                        new Program.NodePtrKeepingDate(nextPartitionedDataset, prevSelectedNodePtr),
+                        TimelineModule.getScheduleRevisionNodeWithKindAndTarget(revisionProps.ard,
                             nextPartitionedDataset.timeline.periodRoots.rawArrayUnsafe[periodId]));
                     // The batch id and kind are read only on the fallback path.
-                    return valueOption3.Tag != 0
-                        ? valueOption3
-                        : Program.aso(
+                    return sameRevisionNodePtr.Tag != 0
+                        ? sameRevisionNodePtr
+                        : Program.revisionGroupNodeForBatch(
                             nextPartitionedDataset,
                             periodId,
-                            timeZonePtr.arr,
+                            prevSelectedNodePtr.arr,
                             TimelineModule.tryGetBatchId(node).Value,
-                            AnnotatedSyntheticEventModule.getKind(item6.ard));
+                            AnnotatedSyntheticEventModule.getKind(revisionProps.ard));
                 }
             }
         }
 
         /// <summary>
-        /// Returns ValueNone when nothing was selected in the previous model; otherwise asp
+        /// Returns ValueNone when nothing was selected in the previous model; otherwise correspondingNodeByKind
         /// resolves the selection against the new dataset. The null argument stands for the F# unit
         /// value.
         /// </summary>
@@ -834,7 +834,7 @@ namespace Da
             PartitionedDataset nextPartitionedDataset)
         {
             return prevDatasetModel.timeline.selectedNode.Tag != 0
-                ? Program.asp(
+                ? Program.correspondingNodeByKind(
                     prevDatasetModel,
                     nextPartitionedDataset,
                     prevDatasetModel.timeline.selectedNode,
@@ -854,34 +854,34 @@ namespace Da
             DatasetModel datasetModel,
             int instant)
         {
-            var timelineNodePtr = datasetModel.timeline.selectedNode;
-            FSharpValueOption<TimelineNode> valueOption;
+            var selectedNodePtr = datasetModel.timeline.selectedNode;
+            FSharpValueOption<TimelineNode> keptNode;
             // A tag of 1 is the ValueSome case here, the same test written as != 0 elsewhere.
-            if (timelineNodePtr.Tag ==
+            if (selectedNodePtr.Tag ==
                 1
                 && TimelineModule.containsInstantExclusive(
                     instant,
-                    timelineNodePtr
+                    selectedNodePtr
                         .Item
                         .Node))
             {
-                valueOption =
+                keptNode =
                     FSharpValueOption<TimelineNode>.NewValueSome(
-                        timelineNodePtr
+                        selectedNodePtr
                             .Item
                             .Node);
             }
             else
             {
-                valueOption = FSharpValueOption<TimelineNode>.ValueNone;
+                keptNode = FSharpValueOption<TimelineNode>.ValueNone;
             }
 
             var unifiedTimeline = datasetModel.partitioned.timeline;
             var timeline = unifiedTimeline;
             TimelineNode timelineNode;
-            if (valueOption.Tag != 0)
+            if (keptNode.Tag != 0)
             {
-                timelineNode = valueOption.Item;
+                timelineNode = keptNode.Item;
             }
             else if (instant ==
                      datasetModel.partitioned.loadedDataset.snapshots.rawArrayUnsafe[0].dataDate)
@@ -891,13 +891,13 @@ namespace Da
             }
             else
             {
-                var valueOption2 =
+                var lastRevisedEventNode =
                     TimelineModule.getLastScheduleRevisedEventNodeAtInstant(
                         instant,
                         unifiedTimeline);
-                if (valueOption2.Tag != 0)
+                if (lastRevisedEventNode.Tag != 0)
                 {
-                    timelineNode = valueOption2.Item;
+                    timelineNode = lastRevisedEventNode.Item;
                 }
                 else
                 {
@@ -937,7 +937,7 @@ namespace Da
         /// not blocked. Because Progress&lt;T&gt; posts reports to the synchronization context
         /// captured when it was created, progress made on the UI thread is delivered back there.
         /// </summary>
-        internal static Task<Cancellable<PartitionedDataset>> asq(ApplicationContext appCtx,
+        internal static Task<Cancellable<PartitionedDataset>> partitionDatasetOnThreadPool(ApplicationContext appCtx,
             Model model,
             LoadedDataset loadedDataset,
             Guid datasetId, ScheduleInputsOutputsCache inputsOutputsCache,

@@ -30,9 +30,9 @@ namespace Da
             {
             }
 
-            public override FSharpValueOption<ScreenPaneState> Invoke(string str)
+            public override FSharpValueOption<ScreenPaneState> Invoke(string text)
             {
-                return Serialization.ScreenPaneState.deserialize(str);
+                return Serialization.ScreenPaneState.deserialize(text);
             }
 
             /// <summary>
@@ -47,9 +47,9 @@ namespace Da
             {
             }
 
-            public override FSharpValueOption<ScreenPaneState> Invoke(string str)
+            public override FSharpValueOption<ScreenPaneState> Invoke(string text)
             {
-                return Serialization.ScreenPaneState.deserialize(str);
+                return Serialization.ScreenPaneState.deserialize(text);
             }
 
             internal static readonly DeserializeScreenPaneStateB Instance = new DeserializeScreenPaneStateB();
@@ -61,9 +61,9 @@ namespace Da
             {
             }
 
-            public override FSharpValueOption<ScreenPaneState> Invoke(string str)
+            public override FSharpValueOption<ScreenPaneState> Invoke(string text)
             {
-                return Serialization.ScreenPaneState.deserialize(str);
+                return Serialization.ScreenPaneState.deserialize(text);
             }
 
             internal static readonly DeserializeScreenPaneStateC Instance = new DeserializeScreenPaneStateC();
@@ -75,9 +75,9 @@ namespace Da
             {
             }
 
-            public override FSharpValueOption<ScreenPaneState> Invoke(string str)
+            public override FSharpValueOption<ScreenPaneState> Invoke(string text)
             {
-                return Serialization.ScreenPaneState.deserialize(str);
+                return Serialization.ScreenPaneState.deserialize(text);
             }
 
             internal static readonly DeserializeScreenPaneStateD Instance = new DeserializeScreenPaneStateD();
@@ -93,9 +93,9 @@ namespace Da
             {
             }
 
-            public override FSharpValueOption<GanttColumn[]> Invoke(string str)
+            public override FSharpValueOption<GanttColumn[]> Invoke(string text)
             {
-                return Serialization.GanttColumns.deserialize(str);
+                return Serialization.GanttColumns.deserialize(text);
             }
 
             internal static readonly DeserializeGanttColumns Instance = new DeserializeGanttColumns();
@@ -232,8 +232,8 @@ namespace Da
 
             public override Color Invoke(int actId)
             {
-                var constr = activityConstraints.rawArrayUnsafe[actId];
-                switch (constr.Tag)
+                var constraint = activityConstraints.rawArrayUnsafe[actId];
+                switch (constraint.Tag)
                 {
                     case 1: 
                         return Annotations.ActivityConstraintColors.startOn;                
@@ -246,14 +246,14 @@ namespace Da
                     case 5:
                         // An early-date constraint is coloured only by its early part:
                         // finish-on-or-after or start-on-or-after. The late part is never read.
-                        var ed = (Drarotro.ActivityConstraint.EarlyDate)constr;
-                        var (early, late) = ed.Item;
+                        var earlyDate = (Drarotro.ActivityConstraint.EarlyDate)constraint;
+                        var (early, late) = earlyDate.Item;
                         return early.IsFinishOnOrAfter ? 
                             Annotations.ActivityConstraintColors.finishOnOrAfter : 
                             Annotations.ActivityConstraintColors.startOnOrAfter;
                     case 6: 
-                        var ld = (Drarotro.ActivityConstraint.LateDate)constr;
-                        var (late2, early2Opt) = ld.Item;
+                        var lateDate = (Drarotro.ActivityConstraint.LateDate)constraint;
+                        var (late2, early2Opt) = lateDate.Item;
                         // A late-date constraint with no early part is coloured by the late bound
                         // itself: finish-on-or-before or start-on-or-before.
                         if (early2Opt.IsNone)
@@ -578,16 +578,16 @@ namespace Da
             {
             }
 
-            public override bool Invoke(string x)
+            public override bool Invoke(string text)
             {
-                return !System.String.IsNullOrEmpty(x);
+                return !System.String.IsNullOrEmpty(text);
             }
 
             internal static readonly IsNotNullOrEmpty Instance = new IsNotNullOrEmpty();
         }
 
         /// <summary>
-        /// Holds the same six inputs as StartDatasetPartitioning; its Invoke is the runner that Program.asq
+        /// Holds the same six inputs as StartDatasetPartitioning; its Invoke is the runner that Program.partitionDatasetOnThreadPool
         /// starts on the thread pool (the analysis pipeline).
         /// </summary>
         internal sealed class DatasetPartitioning
@@ -652,11 +652,11 @@ namespace Da
                 this.progress = progress;
             }
 
-            public override FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>> Invoke(Unit x)
+            public override FSharpAsync<Types.Cancellable<DelayCalculation.PartitionedDataset>> Invoke(Unit unitVar)
             {
-                // Wraps the task returned by Program.asq as an F# async. If the task faults, its
+                // Wraps the task returned by Program.partitionDatasetOnThreadPool as an F# async. If the task faults, its
                 // exception is raised when the async is awaited.
-                return FSharpAsync.AwaitTask(Program.asq(appCtx, model, loadedDataset, datasetId, inputsOutputsCache, progress, x));
+                return FSharpAsync.AwaitTask(Program.partitionDatasetOnThreadPool(appCtx, model, loadedDataset, datasetId, inputsOutputsCache, progress, unitVar));
             }
         }
 
@@ -711,9 +711,9 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(Exception arg0)
+            public override Msg Invoke(Exception error)
             {
-                return Msg.NewErrorOccurred(arg0);
+                return Msg.NewErrorOccurred(error);
             }
 
             internal static readonly ErrorOccurredMsg Instance = new ErrorOccurredMsg();

@@ -10,11 +10,11 @@ namespace Da
     {
         public partial class Msg
         {
-            internal partial class cx
+            internal partial class CompoundMsgDebugProxy
             {
                 internal Program.Msg.CompoundMsg _obj;
 
-                public cx(Program.Msg.CompoundMsg obj)
+                public CompoundMsgDebugProxy(Program.Msg.CompoundMsg obj)
                 {
                     _obj = obj;
                 }

@@ -66,8 +66,8 @@ namespace Da.Shared
     }
 
     /// <summary>The main window's screens. The tags are the ones the update closures switch on:
-    /// 2 Network (Program.15 FocusActivityToFind focuses a vertex, Program.6 atp finds the activity in place),
-    /// 3 Gantt (FocusActivityToFind focuses a bar, atp jumps to the bar).</summary>
+    /// 2 Network (Program.15 FocusActivityToFind focuses a vertex, Program.6 activateActivityMsg finds the activity in place),
+    /// 3 Gantt (FocusActivityToFind focuses a bar, activateActivityMsg jumps to the bar).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public sealed class Screen : IEquatable<Screen>, IStructuralEquatable, IComparable<Screen>, IComparable, IStructuralComparable
@@ -470,7 +470,7 @@ namespace Da.Shared
         public int CompareTo(object obj, IComparer comp) => CompareTo((BarFocusBehavior)obj);
     }
 
-    /// <summary>What the network control draws for one vertex. Program.asl and updateVertexLabels
+    /// <summary>What the network control draws for one vertex. Program.colorVertices and updateVertexLabels
     /// write colorSetId and label in place, so this is a class.</summary>
     [Serializable]
     public sealed class VertexData
@@ -631,7 +631,7 @@ namespace Da.Shared
         public int GetHashCode(IEqualityComparer comp) => _tag;
     }
 
-    /// <summary>Parameter of the SetCurrentInstant command (Program.6 atr): the instant in minutes,
+    /// <summary>Parameter of the SetCurrentInstant command (Program.6 setCurrentInstantMsg): the instant in minutes,
     /// and whether it stays inside the selected node's interval.</summary>
     [Serializable]
     public sealed class SetCurrentInstantParameter
@@ -646,7 +646,7 @@ namespace Da.Shared
         }
     }
 
-    /// <summary>Parameter of the MoveCurrentInstant command (Program.6 ats): step back or forward by
+    /// <summary>Parameter of the MoveCurrentInstant command (Program.6 moveCurrentInstantMsg): step back or forward by
     /// a day (primary unit) or an hour, optionally inside the selected node's interval.</summary>
     [Serializable]
     public sealed class MoveCurrentInstantParameter
@@ -697,7 +697,7 @@ namespace Da.Shared
         public NodeClickParameters(int nodeId, NodeClickType clickType) { this.nodeId = nodeId; this.clickType = clickType; }
     }
 
-    /// <summary>Parameter of the ActivateActivity command (Program.6 atp).</summary>
+    /// <summary>Parameter of the ActivateActivity command (Program.6 activateActivityMsg).</summary>
     [Serializable]
     public sealed class ActivateActivityCommandOptions
     {

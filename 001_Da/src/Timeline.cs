@@ -404,7 +404,7 @@ namespace Da
     /// <summary>
     /// What a timeline node shows, tags in this order: PeriodRoot 0 (the root of one period, i.e. one pair of
     /// consecutive revisions), TimelineInstant 1, ProgressInterval 2, ScheduleRevisedEvent 3, EngineEvent 4,
-    /// ScheduleRevisionGroup 5, ScheduleRevision 6 (Program.asp switches on these tags). Structural equality.
+    /// ScheduleRevisionGroup 5, ScheduleRevision 6 (Program.correspondingNodeByKind switches on these tags). Structural equality.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]

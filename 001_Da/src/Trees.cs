@@ -25,7 +25,7 @@ namespace Trees
         public int GetHashCode(IEqualityComparer comp) => activityId;
     }
 
-    /// <summary>What a network vertex stands for. Tags as Program.asl and updateVertexLabels read
+    /// <summary>What a network vertex stands for. Tags as Program.colorVertices and updateVertexLabels read
     /// them: 0 Activity(activity), 1 SimpleChain(links, at least one), 2 ProjectStart, 3 ProjectFinish.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]

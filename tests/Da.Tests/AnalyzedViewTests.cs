@@ -146,8 +146,8 @@ public class AnalyzedViewTests
         var (app, m) = Shown(Revisions.PlantB);
         using var _ = app;
         // plant-b with the cursor at Wed 03-06 12:00 (3600): an hour on is Wed 13:00, a day on Thu 12:00.
-        m = m.Apply(Program.atr(new SetCurrentInstantParameter(3600, false), m.D(), null));
-        int Moved(bool day) => Assert.IsType<Program.Msg.SelectTimelineNode>(Program.ats(new MoveCurrentInstantParameter(false, day, false), m.D(), null)).Item.Item.Item1.Item;
+        m = m.Apply(Program.setCurrentInstantMsg(new SetCurrentInstantParameter(3600, false), m.D(), null));
+        int Moved(bool day) => Assert.IsType<Program.Msg.SelectTimelineNode>(Program.moveCurrentInstantMsg(new MoveCurrentInstantParameter(false, day, false), m.D(), null)).Item.Item.Item1.Item;
         Assert.Equal((3660, 5040), (Moved(false), Moved(true)));
     }
 }

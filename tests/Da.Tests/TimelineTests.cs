@@ -50,15 +50,15 @@ public class TimelineTests
         var (app, model) = Analyzed();
         using var _ = app;
         rw<FSharpValueOption<int>, bool, int, Mode> At(int instant, bool restricted) =>
-            AsSelection(Program.atr(new SetCurrentInstantParameter(instant, restricted), model.D(), null)).Item.Item;
+            AsSelection(Program.setCurrentInstantMsg(new SetCurrentInstantParameter(instant, restricted), model.D(), null)).Item.Item;
         Assert.Equal((3000, 6, Mode.UseExplicitSelection), (At(3000, false).Item1.Item, At(3000, false).Item3, At(3000, false).Item4));
         Assert.Equal(1, At(480, false).Item3); // the first data date: its instant
         Assert.Equal(16, At(4800, false).Item3); // the last revised event there
 
-        model = model.Apply(Program.atr(new SetCurrentInstantParameter(2000, false), model.D(), null));
+        model = model.Apply(Program.setCurrentInstantMsg(new SetCurrentInstantParameter(2000, false), model.D(), null));
         Assert.Equal((4, 2000), (model.Pointer().arq, model.Pointer().arr));
         Assert.Equal((2160, 4), (At(3000, true).Item1.Item, At(3000, true).Item3));
-        Assert.True(Program.atr(new SetCurrentInstantParameter(2000, true), model.D(), null).IsNoOp);
+        Assert.True(Program.setCurrentInstantMsg(new SetCurrentInstantParameter(2000, true), model.D(), null).IsNoOp);
     }
 
     [Fact]
@@ -88,12 +88,12 @@ public class TimelineTests
     {
         var (app, model) = Analyzed();
         using var _ = app;
-        var go = Assert.IsType<Program.Msg.CompoundMsg>(Program.atq(2, model, null));
+        var go = Assert.IsType<Program.Msg.CompoundMsg>(Program.goToRevisionsTimelineNodeMsg(2, model, null));
         Assert.Equal(Screen.Gantt, Assert.IsType<Program.Msg.SelectScreen>(go.Item.First()).Item);
         model = model.Apply(go);
         Assert.Equal((10, 4800, 10, Mode.EnforceTimeWindowLimits), (model.Pointer().arq, model.Pointer().arr, model.timelineListBox.SelectedId, model.timelineListBox.OffsetMode));
-        Assert.True(Program.atq(1, model, null).IsNoOp); // period 0 has no revisions
-        Assert.True(Program.atq(0, model, null).IsNoOp); // nor the summary
+        Assert.True(Program.goToRevisionsTimelineNodeMsg(1, model, null).IsNoOp); // period 0 has no revisions
+        Assert.True(Program.goToRevisionsTimelineNodeMsg(0, model, null).IsNoOp); // nor the summary
 
         model = model.Apply(Program.Msg.NewGoToReportSection(2));
         Assert.Equal(Report.LoadedReportSection.NewPeriod(1), model.D().report.sections.rawArrayUnsafe[model.D().report.currentSectionIndex]);
