@@ -152,7 +152,7 @@ public static partial class Program
             {
                 TimelineNodePtr node = timelineNode.Item;
                 ElementHandle elementHandle = handle.Item;
-                return Program.asw(model, focusOnActivity, dataset, node, elementHandle, null);
+                return Program.setActivityToFindAt(model, focusOnActivity, dataset, node, elementHandle, null);
             }
 
             if (dataset.find.isActive)

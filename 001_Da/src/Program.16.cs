@@ -25,7 +25,7 @@ namespace Da
 {
     public static partial class Program
     {
-        internal sealed partial class gm
+        internal sealed partial class ChangeRevisionSortKeyDirection
             : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>>>
         {
             /// <summary>
@@ -36,15 +36,15 @@ namespace Da
             /// </summary>
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                var ok = dataset.timeline.revisionSortKeys;
+                var currentSortKeys = dataset.timeline.revisionSortKeys;
                 // keyNum chooses which sort key changes. The bindings below send 1, 2 and 3, which
                 // match the RevisionSortKeys items ckv, ckw and ckx that they read back.
-                var sort_keys = TimelineModule.updateRevisionKeyDirection(kind, keyNum, keyDir, ok);
+                var updatedSortKeys = TimelineModule.updateRevisionKeyDirection(kind, keyNum, keyDir, currentSortKeys);
 
                 // Every field is copied in constructor order, and the new keys replace only the
                 // fourth argument of TimelineState. Moving or dropping an argument would shift
                 // values into the wrong fields.
-                var data = new Annotations.DatasetModel(
+                var updatedDataset = new Annotations.DatasetModel(
                     dataset.id
                     , dataset.name
                     , dataset.simulationSettings
@@ -54,7 +54,7 @@ namespace Da
                     (dataset.timeline.selectedNode
                     , dataset.timeline.renderedInstant
                     , dataset.timeline.renderedTargetFinish
-                    , sort_keys
+                    , updatedSortKeys
                     , dataset.timeline.selectedNodeDetails)
                     , dataset.cache
                     , dataset.report
@@ -66,7 +66,7 @@ namespace Da
 
                 // Its return value is not used. It gets the new keys and this.model.timelineListBox, and that
                 // same aue object goes unchanged into the returned Model.
-                TimelineModule.sortRevisionKind(this.model.timelineListBox, this.kind, sort_keys, dataset.partitioned.timeline);
+                TimelineModule.sortRevisionKind(this.model.timelineListBox, this.kind, updatedSortKeys, dataset.partitioned.timeline);
                 // Copies all thirteen Model fields in order and replaces only the fifth with
                 // ValueSome(data). Even a dataset that was present before ends up wrapped in a new
                 // ValueSome.
@@ -75,7 +75,7 @@ namespace Da
                     , model.paneStates
                     , model.ganttColumns
                     , model.processingDisplay
-                    , FSharpValueOption<Annotations.DatasetModel>.NewValueSome(data)
+                    , FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset)
                     , model.timelineListBox
                     , model.reportTableOfContentsListBox
                     , model.screen
@@ -123,9 +123,9 @@ namespace Da
                 this.appCtx = appCtx;
             }
 
-            public override FSharpAsync<int> Invoke(Unit x)
+            public override FSharpAsync<int> Invoke(Unit unitVar)
             {
-                return FSharpAsync.AwaitTask<int>(Program.RunBackgroundJob(appCtx, x));
+                return FSharpAsync.AwaitTask<int>(Program.RunBackgroundJob(appCtx, unitVar));
             }
         }
 
@@ -214,9 +214,9 @@ namespace Da
                 this.appCtx = appCtx;
             }
 
-            public override FSharpAsync<Unit> Invoke(Unit x)
+            public override FSharpAsync<Unit> Invoke(Unit unitVar)
             {
-                return FSharpAsync.AwaitTask<Unit>(Program.RunBackgroundTask(appCtx, x));
+                return FSharpAsync.AwaitTask<Unit>(Program.RunBackgroundTask(appCtx, unitVar));
             }
         }
 
@@ -261,7 +261,7 @@ namespace Da
 
         #region Timeline List Box
         [Serializable]
-        internal sealed partial class TimelineNodeRows : FSharpFunc<TimelineNodePtr, TimelineNode[]>
+        internal sealed partial class PreviousTimelineNodeRows : FSharpFunc<TimelineNodePtr, TimelineNode[]>
         {
             /// <summary>
             /// The list box controller captured when the closure was created.
@@ -271,30 +271,30 @@ namespace Da
             /// A snapshot of the dataset model taken when the closure was created. Later dataset
             /// updates do not change this field.
             /// </summary>
-            public Annotations.DatasetModel datasetModel;
+            public Annotations.DatasetModel dataset;
 
             /// <summary>
             /// Only stores the two captured values, with no checks.
             /// </summary>
-            internal TimelineNodeRows(Controls.SuperListBoxController listBox, Annotations.DatasetModel datasetModel)
+            internal PreviousTimelineNodeRows(Controls.SuperListBoxController listBox, Annotations.DatasetModel dataset)
             {
                 // Both fields are public and can be set again after construction.
                 this.listBox = listBox;
-                this.datasetModel = datasetModel;
+                this.dataset = dataset;
             }
         }
 
         [Serializable]
-        internal sealed partial class TimelineNodeRows2 : FSharpFunc<TimelineNodePtr, TimelineNode[]>
+        internal sealed partial class NextTimelineNodeRows : FSharpFunc<TimelineNodePtr, TimelineNode[]>
         {
             public Controls.SuperListBoxController listBox;
-            public Annotations.DatasetModel datasetModel;
+            public Annotations.DatasetModel dataset;
 
-            internal TimelineNodeRows2(Controls.SuperListBoxController listBox, Annotations.DatasetModel datasetModel)
+            internal NextTimelineNodeRows(Controls.SuperListBoxController listBox, Annotations.DatasetModel dataset)
             {
-                // Stores the same pair of values that TimelineNodeRows does.
+                // Stores the same pair of values that PreviousTimelineNodeRows does.
                 this.listBox = listBox;
-                this.datasetModel = datasetModel;
+                this.dataset = dataset;
             }
         }
         #endregion
@@ -451,9 +451,9 @@ namespace Da
         /// Returns id, the same int that the expansion messages use to name the node.
         /// </summary>
         [Serializable]
-        internal sealed class WbsNodeDirectIndex<T> : FSharpFunc<Tuple<T, WbsTrees.WbsNodeView>, int>
+        internal sealed class WbsNodeId<T> : FSharpFunc<Tuple<T, WbsTrees.WbsNodeView>, int>
         {
-            internal WbsNodeDirectIndex()
+            internal WbsNodeId()
             {
             }
 
@@ -463,7 +463,7 @@ namespace Da
                 return view.id;
             }
 
-            internal static readonly WbsNodeDirectIndex<T> Instance = new WbsNodeDirectIndex<T>();
+            internal static readonly WbsNodeId<T> Instance = new WbsNodeId<T>();
         }
 
         /// <summary>
@@ -505,13 +505,13 @@ namespace Da
         }
 
         /// <summary>
-        /// Returns depth, a separate field from the id used by WbsNodeDirectIndex and by the
+        /// Returns depth, a separate field from the id used by WbsNodeId and by the
         /// expansion messages.
         /// </summary>
         [Serializable]
-        internal sealed class WbsNodeAltIndex<T> : FSharpFunc<Tuple<T, WbsTrees.WbsNodeView>, int>
+        internal sealed class WbsNodeDepth<T> : FSharpFunc<Tuple<T, WbsTrees.WbsNodeView>, int>
         {
-            internal WbsNodeAltIndex()
+            internal WbsNodeDepth()
             {
             }
 
@@ -521,7 +521,7 @@ namespace Da
                 return view.depth;
             }
 
-            internal static readonly WbsNodeAltIndex<T> Instance = new WbsNodeAltIndex<T>();
+            internal static readonly WbsNodeDepth<T> Instance = new WbsNodeDepth<T>();
         }
         #endregion
 
@@ -551,16 +551,16 @@ namespace Da
         [Serializable]
         internal sealed class FirstSortKeyMatch : FSharpFunc<RevisionKey, bool>
         {
-            public TimelineModule.RevisionSortKeys r;
+            public TimelineModule.RevisionSortKeys sortKeys;
 
-            internal FirstSortKeyMatch(TimelineModule.RevisionSortKeys r)
+            internal FirstSortKeyMatch(TimelineModule.RevisionSortKeys sortKeys)
             {
-                this.r = r;
+                this.sortKeys = sortKeys;
             }
 
             public override bool Invoke(RevisionKey key)
             {
-                var selected = r.ckv.Item1;
+                var selected = sortKeys.ckv.Item1;
                 return key.Equals(selected, LanguagePrimitives.GenericEqualityComparer);
             }
         }
@@ -579,8 +579,8 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                var r = tupledArg.Item2;
-                return ArrayModule.FindIndex<RevisionKey>(new FirstSortKeyMatch(r), Program.networkRevisedKeys);
+                var sortKeys = tupledArg.Item2;
+                return ArrayModule.FindIndex<RevisionKey>(new FirstSortKeyMatch(sortKeys), Program.networkRevisedKeys);
             }
 
             internal static readonly FirstSortKeyIndex<T1, T2> Instance = new FirstSortKeyIndex<T1, T2>();
@@ -618,8 +618,8 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                var r = tupledArg.Item2;
-                var direction = r.ckv.Item2;
+                var sortKeys = tupledArg.Item2;
+                var direction = sortKeys.ckv.Item2;
                 return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
             }
 
@@ -653,16 +653,16 @@ namespace Da
         [Serializable]
         internal sealed class SecondSortKeyMatch : FSharpFunc<RevisionKey, bool>
         {
-            public TimelineModule.RevisionSortKeys r;
+            public TimelineModule.RevisionSortKeys sortKeys;
 
-            internal SecondSortKeyMatch(TimelineModule.RevisionSortKeys r)
+            internal SecondSortKeyMatch(TimelineModule.RevisionSortKeys sortKeys)
             {
-                this.r = r;
+                this.sortKeys = sortKeys;
             }
 
             public override bool Invoke(RevisionKey key)
             {
-                var selected = r.ckw.Item1;
+                var selected = sortKeys.ckw.Item1;
                 return key.Equals(selected, LanguagePrimitives.GenericEqualityComparer);
             }
         }
@@ -680,8 +680,8 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                var r = tupledArg.Item2;
-                return ArrayModule.FindIndex<RevisionKey>(new SecondSortKeyMatch(r), Program.networkRevisedKeys);
+                var sortKeys = tupledArg.Item2;
+                return ArrayModule.FindIndex<RevisionKey>(new SecondSortKeyMatch(sortKeys), Program.networkRevisedKeys);
             }
 
             internal static readonly SecondSortKeyIndex<T1, T2> Instance = new SecondSortKeyIndex<T1, T2>();
@@ -718,8 +718,8 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                var r = tupledArg.Item2;
-                var direction = r.ckw.Item2;
+                var sortKeys = tupledArg.Item2;
+                var direction = sortKeys.ckw.Item2;
                 return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
             }
 
@@ -752,16 +752,16 @@ namespace Da
         [Serializable]
         internal sealed class ThirdSortKeyMatch : FSharpFunc<RevisionKey, bool>
         {
-            public TimelineModule.RevisionSortKeys r;
+            public TimelineModule.RevisionSortKeys sortKeys;
 
-            internal ThirdSortKeyMatch(TimelineModule.RevisionSortKeys r)
+            internal ThirdSortKeyMatch(TimelineModule.RevisionSortKeys sortKeys)
             {
-                this.r = r;
+                this.sortKeys = sortKeys;
             }
 
             public override bool Invoke(RevisionKey key)
             {
-                var selected = r.ckx.Item1;
+                var selected = sortKeys.ckx.Item1;
                 return key.Equals(selected, LanguagePrimitives.GenericEqualityComparer);
             }
         }
@@ -779,8 +779,8 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                var r = tupledArg.Item2;
-                return ArrayModule.FindIndex<RevisionKey>(new ThirdSortKeyMatch(r), Program.networkRevisedKeys);
+                var sortKeys = tupledArg.Item2;
+                return ArrayModule.FindIndex<RevisionKey>(new ThirdSortKeyMatch(sortKeys), Program.networkRevisedKeys);
             }
 
             internal static readonly ThirdSortKeyIndex<T1, T2> Instance = new ThirdSortKeyIndex<T1, T2>();

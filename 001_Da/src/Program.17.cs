@@ -26,7 +26,7 @@ public static partial class Program
     /// message. The model argument is never read. StructureChangedKind with 3 is the same pair
     /// NetworkDirectionChanged sends.
     /// </summary>
-    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg11)
+    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.StructureChangedKind, 3, Program.networkRevisedKeys[idx]);
     }
@@ -51,9 +51,9 @@ public static partial class Program
 
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       // Item2 of each sort-key pair is its direction; Item1 is the RevisionKey.
-      RevisionKeyDirection direction = item2.ckx.Item2;
+      RevisionKeyDirection direction = sortKeys.ckx.Item2;
       // True only for Ascending, so any other RevisionKeyDirection value shows as not ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -76,7 +76,7 @@ public static partial class Program
     /// The current model is not consulted, so a message is produced even when the requested
     /// direction already matches the stored one.
     /// </summary>
-    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg13)
+    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // True becomes Ascending and false becomes Descending; no other direction can come from this
       // toggle.
@@ -102,7 +102,7 @@ public static partial class Program
     /// holds. Every call yields the same instance, and any change to its elements shows wherever it
     /// is bound.
     /// </summary>
-    public override string[] Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg14)
+    public override string[] Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       return Program.calendarDefinitionRevisedKeyLabels;
     }
@@ -113,7 +113,7 @@ public static partial class Program
   /// <summary>
   /// Predicate closed over one RevisionSortKeys snapshot. It is true for a key structurally equal
   /// to the calendar-definition key, whatever that key's direction. Unlike the other classes it has
-  /// no shared Instance, because each search needs its own captured r.
+  /// no shared Instance, because each search needs its own captured sortKeys.
   /// </summary>
   [Serializable]
   internal sealed class CalendarDefinitionKeyMatches : FSharpFunc<RevisionKey, bool>
@@ -121,19 +121,19 @@ public static partial class Program
     /// <summary>
     /// Captured sort keys; set once in the constructor and read on every Invoke.
     /// </summary>
-    public TimelineModule.RevisionSortKeys r;
+    public TimelineModule.RevisionSortKeys sortKeys;
 
     [DebuggerNonUserCodeAttribute]
-    internal CalendarDefinitionKeyMatches(TimelineModule.RevisionSortKeys r)
+    internal CalendarDefinitionKeyMatches(TimelineModule.RevisionSortKeys sortKeys)
     {
-      this.r = r;
+      this.sortKeys = sortKeys;
     }
 
     public override bool Invoke(RevisionKey key)
     {
       // Compares with F# structural equality through GenericEqualityComparer, not reference
       // identity.
-      return key.Equals((object)r.cky.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.cky.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -154,12 +154,12 @@ public static partial class Program
     /// </summary>
     public override int Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       // FindIndex returns the first matching position, so a key stored twice would always report
       // its earlier copy. When nothing matches, Array.findIndex throws KeyNotFoundException
       // instead of returning -1. Example: keys [a; b; c] with current key b gives 1, and
       // CalendarDefinitionKeySelected given 1 yields b again.
-      return ArrayModule.FindIndex<RevisionKey>(new Program.CalendarDefinitionKeyMatches(item2), Program.calendarDefinitionRevisedKeys);
+      return ArrayModule.FindIndex<RevisionKey>(new Program.CalendarDefinitionKeyMatches(sortKeys), Program.calendarDefinitionRevisedKeys);
     }
 
     internal static readonly Program.CalendarDefinitionKeyIndex<TFirst, TSecond> Instance = new Program.CalendarDefinitionKeyIndex<TFirst, TSecond>();
@@ -176,7 +176,7 @@ public static partial class Program
     {
     }
 
-    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg16)
+    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // CalendarEditedKind with 1 is the same pair CalendarDefinitionDirectionChanged sends. idx
       // indexes the array that CalendarDefinitionKeyIndex searches, and throws when it is out of
@@ -200,8 +200,8 @@ public static partial class Program
 
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.cky.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+      RevisionKeyDirection direction = sortKeys.cky.Item2;
       // Same test as NetworkKeyIsAscending, applied to calendarDefinitionKey's direction.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -220,7 +220,7 @@ public static partial class Program
     {
     }
 
-    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg18)
+    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // Kind and number match CalendarDefinitionKeySelected. The boolean maps directly, with no
       // check against the current direction.
@@ -234,21 +234,21 @@ public static partial class Program
   /// Supplies the choices for the activity-before key.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityBeforeKeyLabels<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, string[]>
+  internal sealed class CalendarAssignmentKeyLabels<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, string[]>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityBeforeKeyLabels()
+    internal CalendarAssignmentKeyLabels()
     {
     }
 
-    public override string[] Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg19)
+    public override string[] Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // The same activityBeforeAfterFloatLabels array is returned by the activity-type and
       // position label functions, so one label list serves all of them.
       return Program.activityBeforeAfterFloatLabels;
     }
 
-    internal static readonly Program.ActivityBeforeKeyLabels<TFirst, TSecond> Instance = new Program.ActivityBeforeKeyLabels<TFirst, TSecond>();
+    internal static readonly Program.CalendarAssignmentKeyLabels<TFirst, TSecond> Instance = new Program.CalendarAssignmentKeyLabels<TFirst, TSecond>();
   }
 
   /// <summary>
@@ -256,19 +256,19 @@ public static partial class Program
   /// direction part plays no role in the match.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityBeforeKeyMatches : FSharpFunc<RevisionKey, bool>
+  internal sealed class CalendarAssignmentKey1Matches : FSharpFunc<RevisionKey, bool>
   {
-    public TimelineModule.RevisionSortKeys r;
+    public TimelineModule.RevisionSortKeys sortKeys;
 
     [DebuggerNonUserCodeAttribute]
-    internal ActivityBeforeKeyMatches(TimelineModule.RevisionSortKeys r)
+    internal CalendarAssignmentKey1Matches(TimelineModule.RevisionSortKeys sortKeys)
     {
-      this.r = r;
+      this.sortKeys = sortKeys;
     }
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.ckz.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.ckz.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -276,106 +276,106 @@ public static partial class Program
   /// Finds where the current activity-before key sits in activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityBeforeKeyIndex<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
+  internal sealed class CalendarAssignmentKey1Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityBeforeKeyIndex()
+    internal CalendarAssignmentKey1Index()
     {
     }
 
     public override int Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      // Searches the array that ActivityBeforeKeySelected indexes, so the position maps back to
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+      // Searches the array that CalendarAssignmentKey1Selected indexes, so the position maps back to
       // the same key. Throws KeyNotFoundException when activityBeforeKey is not one of its
       // elements.
-      return ArrayModule.FindIndex<RevisionKey>(new Program.ActivityBeforeKeyMatches(item2), Program.activityBeforeAfterFloatKeys);
+      return ArrayModule.FindIndex<RevisionKey>(new Program.CalendarAssignmentKey1Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
 
-    internal static readonly Program.ActivityBeforeKeyIndex<TFirst, TSecond> Instance = new Program.ActivityBeforeKeyIndex<TFirst, TSecond>();
+    internal static readonly Program.CalendarAssignmentKey1Index<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey1Index<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Maps a picked position to a change of the activity-before key.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityBeforeKeySelected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
+  internal sealed class CalendarAssignmentKey1Selected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityBeforeKeySelected()
+    internal CalendarAssignmentKey1Selected()
     {
     }
 
-    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg21)
+    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      // CalendarReassignedKind with 1. ActivityAfterKeySelected sends the same kind with 2, so
+      // CalendarReassignedKind with 1. CalendarAssignmentKey2Selected sends the same kind with 2, so
       // only the number tells the before and after messages apart.
       return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.CalendarReassignedKind, 1, Program.activityBeforeAfterFloatKeys[idx]);
     }
 
-    internal static readonly Program.ActivityBeforeKeySelected<TFirst, TSecond> Instance = new Program.ActivityBeforeKeySelected<TFirst, TSecond>();
+    internal static readonly Program.CalendarAssignmentKey1Selected<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey1Selected<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Tells the view whether the activity-before key sorts ascending.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityBeforeKeyIsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
+  internal sealed class CalendarAssignmentKey1IsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityBeforeKeyIsAscending()
+    internal CalendarAssignmentKey1IsAscending()
     {
     }
 
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.ckz.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+      RevisionKeyDirection direction = sortKeys.ckz.Item2;
       // Reads activityBeforeKey's direction; activityAfterKey is untouched even though both share
       // one key array.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
-    internal static readonly Program.ActivityBeforeKeyIsAscending<TFirst, TSecond> Instance = new Program.ActivityBeforeKeyIsAscending<TFirst, TSecond>();
+    internal static readonly Program.CalendarAssignmentKey1IsAscending<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey1IsAscending<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Turns the activity-before direction toggle into a message.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityBeforeDirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
+  internal sealed class CalendarAssignmentKey1DirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityBeforeDirectionChanged()
+    internal CalendarAssignmentKey1DirectionChanged()
     {
     }
 
-    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg23)
+    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // Uses the same CalendarReassignedKind and 1 as the selection message for this key.
       return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.CalendarReassignedKind, 1, isAsc ? RevisionKeyDirection.Ascending : RevisionKeyDirection.Descending);
     }
 
-    internal static readonly Program.ActivityBeforeDirectionChanged<TFirst, TSecond> Instance = new Program.ActivityBeforeDirectionChanged<TFirst, TSecond>();
+    internal static readonly Program.CalendarAssignmentKey1DirectionChanged<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey1DirectionChanged<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Predicate that matches the key part of the captured activityAfterKey.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityAfterKeyMatches : FSharpFunc<RevisionKey, bool>
+  internal sealed class CalendarAssignmentKey2Matches : FSharpFunc<RevisionKey, bool>
   {
-    public TimelineModule.RevisionSortKeys r;
+    public TimelineModule.RevisionSortKeys sortKeys;
 
     [DebuggerNonUserCodeAttribute]
-    internal ActivityAfterKeyMatches(TimelineModule.RevisionSortKeys r)
+    internal CalendarAssignmentKey2Matches(TimelineModule.RevisionSortKeys sortKeys)
     {
-      this.r = r;
+      this.sortKeys = sortKeys;
     }
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.cla.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.cla.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -383,86 +383,86 @@ public static partial class Program
   /// Position of the current activity-after key within activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityAfterKeyIndex<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
+  internal sealed class CalendarAssignmentKey2Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityAfterKeyIndex()
+    internal CalendarAssignmentKey2Index()
     {
     }
 
     public override int Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       // Searches the same array as the before-key index. Before and after can therefore report the
       // same position when they hold the same key, and each reports independently.
-      return ArrayModule.FindIndex<RevisionKey>(new Program.ActivityAfterKeyMatches(item2), Program.activityBeforeAfterFloatKeys);
+      return ArrayModule.FindIndex<RevisionKey>(new Program.CalendarAssignmentKey2Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
 
-    internal static readonly Program.ActivityAfterKeyIndex<TFirst, TSecond> Instance = new Program.ActivityAfterKeyIndex<TFirst, TSecond>();
+    internal static readonly Program.CalendarAssignmentKey2Index<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey2Index<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Maps a picked position to a change of the activity-after key.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityAfterKeySelected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
+  internal sealed class CalendarAssignmentKey2Selected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityAfterKeySelected()
+    internal CalendarAssignmentKey2Selected()
     {
     }
 
-    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg25)
+    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      // CalendarReassignedKind with 2, the pair ActivityAfterDirectionChanged also sends. An idx
+      // CalendarReassignedKind with 2, the pair CalendarAssignmentKey2DirectionChanged also sends. An idx
       // outside the shared array throws.
       return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.CalendarReassignedKind, 2, Program.activityBeforeAfterFloatKeys[idx]);
     }
 
-    internal static readonly Program.ActivityAfterKeySelected<TFirst, TSecond> Instance = new Program.ActivityAfterKeySelected<TFirst, TSecond>();
+    internal static readonly Program.CalendarAssignmentKey2Selected<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey2Selected<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Tells the view whether the activity-after key sorts ascending.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityAfterKeyIsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
+  internal sealed class CalendarAssignmentKey2IsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityAfterKeyIsAscending()
+    internal CalendarAssignmentKey2IsAscending()
     {
     }
 
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.cla.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+      RevisionKeyDirection direction = sortKeys.cla.Item2;
       // True only when activityAfterKey's direction equals Ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
-    internal static readonly Program.ActivityAfterKeyIsAscending<TFirst, TSecond> Instance = new Program.ActivityAfterKeyIsAscending<TFirst, TSecond>();
+    internal static readonly Program.CalendarAssignmentKey2IsAscending<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey2IsAscending<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Turns the activity-after direction toggle into a message.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityAfterDirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
+  internal sealed class CalendarAssignmentKey2DirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityAfterDirectionChanged()
+    internal CalendarAssignmentKey2DirectionChanged()
     {
     }
 
-    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg27)
+    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // The number 2 separates this message from the activity-before direction message, which
       // shares its kind.
       return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.CalendarReassignedKind, 2, isAsc ? RevisionKeyDirection.Ascending : RevisionKeyDirection.Descending);
     }
 
-    internal static readonly Program.ActivityAfterDirectionChanged<TFirst, TSecond> Instance = new Program.ActivityAfterDirectionChanged<TFirst, TSecond>();
+    internal static readonly Program.CalendarAssignmentKey2DirectionChanged<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey2DirectionChanged<TFirst, TSecond>();
   }
 
   /// <summary>
@@ -476,7 +476,7 @@ public static partial class Program
     {
     }
 
-    public override string[] Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg28)
+    public override string[] Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // The shared activityBeforeAfterFloatLabels instance, not a copy.
       return Program.activityBeforeAfterFloatLabels;
@@ -489,19 +489,19 @@ public static partial class Program
   /// Predicate that matches the key part of the captured activityTypeKey.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityTypeKeyMatches : FSharpFunc<RevisionKey, bool>
+  internal sealed class ActivityTypeKey1Matches : FSharpFunc<RevisionKey, bool>
   {
-    public TimelineModule.RevisionSortKeys r;
+    public TimelineModule.RevisionSortKeys sortKeys;
 
     [DebuggerNonUserCodeAttribute]
-    internal ActivityTypeKeyMatches(TimelineModule.RevisionSortKeys r)
+    internal ActivityTypeKey1Matches(TimelineModule.RevisionSortKeys sortKeys)
     {
-      this.r = r;
+      this.sortKeys = sortKeys;
     }
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.clb.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.clb.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -509,104 +509,104 @@ public static partial class Program
   /// Position of the current activity-type key within the shared activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityTypeKeyIndex<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
+  internal sealed class ActivityTypeKey1Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityTypeKeyIndex()
+    internal ActivityTypeKey1Index()
     {
     }
 
     public override int Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       // Throws KeyNotFoundException if activityTypeKey is not in the array. Otherwise returns its
-      // first position, which ActivityTypeKeySelected maps back.
-      return ArrayModule.FindIndex<RevisionKey>(new Program.ActivityTypeKeyMatches(item2), Program.activityBeforeAfterFloatKeys);
+      // first position, which ActivityTypeKey1Selected maps back.
+      return ArrayModule.FindIndex<RevisionKey>(new Program.ActivityTypeKey1Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
 
-    internal static readonly Program.ActivityTypeKeyIndex<TFirst, TSecond> Instance = new Program.ActivityTypeKeyIndex<TFirst, TSecond>();
+    internal static readonly Program.ActivityTypeKey1Index<TFirst, TSecond> Instance = new Program.ActivityTypeKey1Index<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Maps a picked position to a change of the activity-type key.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityTypeKeySelected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
+  internal sealed class ActivityTypeKey1Selected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityTypeKeySelected()
+    internal ActivityTypeKey1Selected()
     {
     }
 
-    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg30)
+    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      // ActivityTypeChangedKind with 1. ActivityActualKeySelected sends the same kind with 2, so
+      // ActivityTypeChangedKind with 1. ActivityTypeKey2Selected sends the same kind with 2, so
       // only the number separates the two.
       return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.ActivityTypeChangedKind, 1, Program.activityBeforeAfterFloatKeys[idx]);
     }
 
-    internal static readonly Program.ActivityTypeKeySelected<TFirst, TSecond> Instance = new Program.ActivityTypeKeySelected<TFirst, TSecond>();
+    internal static readonly Program.ActivityTypeKey1Selected<TFirst, TSecond> Instance = new Program.ActivityTypeKey1Selected<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Tells the view whether the activity-type key sorts ascending.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityTypeKeyIsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
+  internal sealed class ActivityTypeKey1IsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityTypeKeyIsAscending()
+    internal ActivityTypeKey1IsAscending()
     {
     }
 
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.clb.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+      RevisionKeyDirection direction = sortKeys.clb.Item2;
       // Reads activityTypeKey's direction and compares it structurally with Ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
-    internal static readonly Program.ActivityTypeKeyIsAscending<TFirst, TSecond> Instance = new Program.ActivityTypeKeyIsAscending<TFirst, TSecond>();
+    internal static readonly Program.ActivityTypeKey1IsAscending<TFirst, TSecond> Instance = new Program.ActivityTypeKey1IsAscending<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Turns the activity-type direction toggle into a message.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityTypeDirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
+  internal sealed class ActivityTypeKey1DirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityTypeDirectionChanged()
+    internal ActivityTypeKey1DirectionChanged()
     {
     }
 
-    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg32)
+    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      // Same kind and number as ActivityTypeKeySelected.
+      // Same kind and number as ActivityTypeKey1Selected.
       return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.ActivityTypeChangedKind, 1, isAsc ? RevisionKeyDirection.Ascending : RevisionKeyDirection.Descending);
     }
 
-    internal static readonly Program.ActivityTypeDirectionChanged<TFirst, TSecond> Instance = new Program.ActivityTypeDirectionChanged<TFirst, TSecond>();
+    internal static readonly Program.ActivityTypeKey1DirectionChanged<TFirst, TSecond> Instance = new Program.ActivityTypeKey1DirectionChanged<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Predicate that matches the key part of the captured activityActualKey.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityActualKeyMatches : FSharpFunc<RevisionKey, bool>
+  internal sealed class ActivityTypeKey2Matches : FSharpFunc<RevisionKey, bool>
   {
-    public TimelineModule.RevisionSortKeys r;
+    public TimelineModule.RevisionSortKeys sortKeys;
 
     [DebuggerNonUserCodeAttribute]
-    internal ActivityActualKeyMatches(TimelineModule.RevisionSortKeys r)
+    internal ActivityTypeKey2Matches(TimelineModule.RevisionSortKeys sortKeys)
     {
-      this.r = r;
+      this.sortKeys = sortKeys;
     }
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.clc.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.clc.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -614,125 +614,125 @@ public static partial class Program
   /// Position of the current activity-actual key within activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityActualKeyIndex<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
+  internal sealed class ActivityTypeKey2Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityActualKeyIndex()
+    internal ActivityTypeKey2Index()
     {
     }
 
     public override int Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       // Throws when activityActualKey is absent from the array. With keys [a; b; c] and current
       // key c it returns 2.
-      return ArrayModule.FindIndex<RevisionKey>(new Program.ActivityActualKeyMatches(item2), Program.activityBeforeAfterFloatKeys);
+      return ArrayModule.FindIndex<RevisionKey>(new Program.ActivityTypeKey2Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
 
-    internal static readonly Program.ActivityActualKeyIndex<TFirst, TSecond> Instance = new Program.ActivityActualKeyIndex<TFirst, TSecond>();
+    internal static readonly Program.ActivityTypeKey2Index<TFirst, TSecond> Instance = new Program.ActivityTypeKey2Index<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Maps a picked position to a change of the activity-actual key.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityActualKeySelected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
+  internal sealed class ActivityTypeKey2Selected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityActualKeySelected()
+    internal ActivityTypeKey2Selected()
     {
     }
 
-    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg34)
+    public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      // ActivityTypeChangedKind with 2, matching ActivityActualDirectionChanged. For the [a; b; c]
+      // ActivityTypeChangedKind with 2, matching ActivityTypeKey2DirectionChanged. For the [a; b; c]
       // example, idx 2 yields c.
       return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.ActivityTypeChangedKind, 2, Program.activityBeforeAfterFloatKeys[idx]);
     }
 
-    internal static readonly Program.ActivityActualKeySelected<TFirst, TSecond> Instance = new Program.ActivityActualKeySelected<TFirst, TSecond>();
+    internal static readonly Program.ActivityTypeKey2Selected<TFirst, TSecond> Instance = new Program.ActivityTypeKey2Selected<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Tells the view whether the activity-actual key sorts ascending.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityActualKeyIsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
+  internal sealed class ActivityTypeKey2IsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityActualKeyIsAscending()
+    internal ActivityTypeKey2IsAscending()
     {
     }
 
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
-      RevisionKeyDirection direction = item2.clc.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+      RevisionKeyDirection direction = sortKeys.clc.Item2;
       // False for Descending and for any other non-Ascending direction.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
-    internal static readonly Program.ActivityActualKeyIsAscending<TFirst, TSecond> Instance = new Program.ActivityActualKeyIsAscending<TFirst, TSecond>();
+    internal static readonly Program.ActivityTypeKey2IsAscending<TFirst, TSecond> Instance = new Program.ActivityTypeKey2IsAscending<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Turns the activity-actual direction toggle into a message.
   /// </summary>
   [Serializable]
-  internal sealed class ActivityActualDirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
+  internal sealed class ActivityTypeKey2DirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
   {
     [DebuggerNonUserCodeAttribute]
-    internal ActivityActualDirectionChanged()
+    internal ActivityTypeKey2DirectionChanged()
     {
     }
 
-    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg36)
+    public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // The number 2 keeps this apart from the activity-type direction message, which shares
       // ActivityTypeChangedKind.
       return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.ActivityTypeChangedKind, 2, isAsc ? RevisionKeyDirection.Ascending : RevisionKeyDirection.Descending);
     }
 
-    internal static readonly Program.ActivityActualDirectionChanged<TFirst, TSecond> Instance = new Program.ActivityActualDirectionChanged<TFirst, TSecond>();
+    internal static readonly Program.ActivityTypeKey2DirectionChanged<TFirst, TSecond> Instance = new Program.ActivityTypeKey2DirectionChanged<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Supplies the choices for the position key.
   /// </summary>
   [Serializable]
-  internal sealed class PositionKeyLabels<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, string[]>
+  internal sealed class ConstraintKeyLabels<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, string[]>
   {
     [DebuggerNonUserCodeAttribute]
-    internal PositionKeyLabels()
+    internal ConstraintKeyLabels()
     {
     }
 
-    public override string[] Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> _arg37)
+    public override string[] Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // Returns the same shared label array used for the activity keys, independent of the model.
       return Program.activityBeforeAfterFloatLabels;
     }
 
-    internal static readonly Program.PositionKeyLabels<TFirst, TSecond> Instance = new Program.PositionKeyLabels<TFirst, TSecond>();
+    internal static readonly Program.ConstraintKeyLabels<TFirst, TSecond> Instance = new Program.ConstraintKeyLabels<TFirst, TSecond>();
   }
 
   /// <summary>
   /// Predicate that matches the key part of the captured positionKey.
   /// </summary>
   [Serializable]
-  internal sealed class PositionKeyMatches : FSharpFunc<RevisionKey, bool>
+  internal sealed class ConstraintKey1Matches : FSharpFunc<RevisionKey, bool>
   {
-    public TimelineModule.RevisionSortKeys r;
+    public TimelineModule.RevisionSortKeys sortKeys;
 
     [DebuggerNonUserCodeAttribute]
-    internal PositionKeyMatches(TimelineModule.RevisionSortKeys r)
+    internal ConstraintKey1Matches(TimelineModule.RevisionSortKeys sortKeys)
     {
-      this.r = r;
+      this.sortKeys = sortKeys;
     }
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)r.cld.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.cld.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -740,21 +740,21 @@ public static partial class Program
   /// Position of the current position key within activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
-  internal sealed class PositionKeyIndex<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
+  internal sealed class ConstraintKey1Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
   {
     [DebuggerNonUserCodeAttribute]
-    internal PositionKeyIndex()
+    internal ConstraintKey1Index()
     {
     }
 
     public override int Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      TimelineModule.RevisionSortKeys item2 = tupledArg.Item2;
+      TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       // Follows the other index functions. It returns the first structural match and throws
       // KeyNotFoundException when positionKey's key is not in the shared array.
-      return ArrayModule.FindIndex<RevisionKey>(new Program.PositionKeyMatches(item2), Program.activityBeforeAfterFloatKeys);
+      return ArrayModule.FindIndex<RevisionKey>(new Program.ConstraintKey1Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
 
-    internal static readonly Program.PositionKeyIndex<TFirst, TSecond> Instance = new Program.PositionKeyIndex<TFirst, TSecond>();
+    internal static readonly Program.ConstraintKey1Index<TFirst, TSecond> Instance = new Program.ConstraintKey1Index<TFirst, TSecond>();
   }
 }

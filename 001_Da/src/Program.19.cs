@@ -3,7 +3,7 @@
  * state for each event kind and column. Four private helpers do the work. SortKeyChosen maps a
  * menu position to a RevisionKey taken from a key array. SortDirectionChosen maps a bool to a
  * direction message, while IsAscending and IndexOfSortKey read a (key, direction) pair from the
- * row's RevisionSortKeys. Each public wrapper only fixes the event kind, the 1-based column
+ * model's RevisionSortKeys. Each public wrapper only fixes the event kind, the 1-based column
  * number, the key array and the RevisionSortKeys field. A column's chosen position and its
  * reported index go through the same array, so a menu position maps back to the same key.
  */
@@ -53,67 +53,67 @@ namespace Da
         }
 
         // Forecast duration, column 1
-        internal static Msg ForecastDurationKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg ForecastDurationKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Uses forecastDurationChangedKeys, the same array ForecastDurationKeyIndex1 searches,
             // so position idx here and the index reported there name the same key.
             return SortKeyChosen(SyntheticEventKind.ForecastDurationChangedKind, 1, forecastDurationChangedKeys, idx);
         }
 
-        internal static bool IsForecastDurationAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static bool IsForecastDurationAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Reads forecastDuration1, the same pair ForecastDurationKeyIndex1 reads, so the key
             // and the direction shown for column 1 come from one stored value.
-            return IsAscending(row.Item2.clj);
+            return IsAscending(model.Item2.clj);
         }
 
-        internal static Msg ForecastDurationDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg ForecastDurationDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             return SortDirectionChosen(SyntheticEventKind.ForecastDurationChangedKind, 1, isAsc);
         }
 
-        internal static int ForecastDurationKeyIndex1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static int ForecastDurationKeyIndex1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IndexOfSortKey(forecastDurationChangedKeys, row.Item2.clj);
+            return IndexOfSortKey(forecastDurationChangedKeys, model.Item2.clj);
         }
 
         // Forecast duration, column 2
-        internal static Msg ForecastDurationKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg ForecastDurationKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Column 2 uses the same key array as column 1 and differs only in the column number
             // carried by the message.
             return SortKeyChosen(SyntheticEventKind.ForecastDurationChangedKind, 2, forecastDurationChangedKeys, idx);
         }
 
-        internal static bool IsForecastDurationAscending2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static bool IsForecastDurationAscending2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(row.Item2.clk);
+            return IsAscending(model.Item2.clk);
         }
 
-        internal static Msg ForecastDurationDirectionChosen2<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg ForecastDurationDirectionChosen2<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             return SortDirectionChosen(SyntheticEventKind.ForecastDurationChangedKind, 2, isAsc);
         }
 
-        internal static int ForecastDurationKeyIndex2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static int ForecastDurationKeyIndex2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Reads forecastDuration2, keeping column 2's reported index separate from column 1's
             // even though both search the same array.
-            return IndexOfSortKey(forecastDurationChangedKeys, row.Item2.clk);
+            return IndexOfSortKey(forecastDurationChangedKeys, model.Item2.clk);
         }
 
         // Forecast duration, column 3
-        internal static Msg ForecastDurationKeyChosen3<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg ForecastDurationKeyChosen3<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             return SortKeyChosen(SyntheticEventKind.ForecastDurationChangedKind, 3, forecastDurationChangedKeys, idx);
         }
 
-        internal static bool IsForecastDurationAscending3<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static bool IsForecastDurationAscending3<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(row.Item2.cll);
+            return IsAscending(model.Item2.cll);
         }
 
-        internal static Msg ForecastDurationDirectionChosen3<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg ForecastDurationDirectionChosen3<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // The message carries column 3; the direction is built the same way as for the other
             // columns.
@@ -121,96 +121,96 @@ namespace Da
         }
 
         // Suspend / resume
-        internal static string[] SuspendResumeLabels<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static string[] SuspendResumeLabels<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Returns the same array that ActivityWbsNodeLabels returns, and this event kind's
             // index and choice methods use activityBeforeAfterFloatKeys.
             return activityBeforeAfterFloatLabels;
         }
 
-        internal static int SuspendResumeKeyIndex1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static int SuspendResumeKeyIndex1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Throws KeyNotFoundException if suspendResume1 holds a key outside
             // activityBeforeAfterFloatKeys.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.clm);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.clm);
         }
 
-        internal static Msg SuspendResumeKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg SuspendResumeKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // The event kind is SuspendResumeChangedKind, while the key comes from
             // activityBeforeAfterFloatKeys.
             return SortKeyChosen(SyntheticEventKind.SuspendResumeChangedKind, 1, activityBeforeAfterFloatKeys, idx);
         }
 
-        internal static bool IsSuspendResumeAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static bool IsSuspendResumeAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(row.Item2.clm);
+            return IsAscending(model.Item2.clm);
         }
 
-        internal static Msg SuspendResumeDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg SuspendResumeDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             return SortDirectionChosen(SyntheticEventKind.SuspendResumeChangedKind, 1, isAsc);
         }
 
-        internal static int SuspendResumeKeyIndex2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static int SuspendResumeKeyIndex2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Reads suspendResume2, so column 2 reports its own position independently of column
             // 1.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.cln);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.cln);
         }
 
-        internal static Msg SuspendResumeKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg SuspendResumeKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             return SortKeyChosen(SyntheticEventKind.SuspendResumeChangedKind, 2, activityBeforeAfterFloatKeys, idx);
         }
 
-        internal static bool IsSuspendResumeAscending2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static bool IsSuspendResumeAscending2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(row.Item2.cln);
+            return IsAscending(model.Item2.cln);
         }
 
-        internal static Msg SuspendResumeDirectionChosen2<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg SuspendResumeDirectionChosen2<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             return SortDirectionChosen(SyntheticEventKind.SuspendResumeChangedKind, 2, isAsc);
         }
 
         // Activity WBS node
-        internal static string[] ActivityWbsNodeLabels<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static string[] ActivityWbsNodeLabels<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Shares its label array with SuspendResumeLabels.
             return activityBeforeAfterFloatLabels;
         }
 
-        internal static int ActivityWbsNodeKeyIndex1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static int ActivityWbsNodeKeyIndex1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Searches the same activityBeforeAfterFloatKeys array that ActivityWbsNodeKeyChosen1
             // indexes, so the reported position and a chosen position agree.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.clo);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.clo);
         }
 
-        internal static Msg ActivityWbsNodeKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg ActivityWbsNodeKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             return SortKeyChosen(SyntheticEventKind.ActivityWbsNodeChangedKind, 1, activityBeforeAfterFloatKeys, idx);
         }
 
-        internal static bool IsActivityWbsNodeAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static bool IsActivityWbsNodeAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(row.Item2.clo);
+            return IsAscending(model.Item2.clo);
         }
 
-        internal static Msg ActivityWbsNodeDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg ActivityWbsNodeDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             return SortDirectionChosen(SyntheticEventKind.ActivityWbsNodeChangedKind, 1, isAsc);
         }
 
-        internal static int ActivityWbsNodeKeyIndex2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static int ActivityWbsNodeKeyIndex2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // Reads activityWbsNode2; a key outside activityBeforeAfterFloatKeys throws
             // KeyNotFoundException.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, row.Item2.clp);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.clp);
         }
 
-        internal static Msg ActivityWbsNodeKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> row)
+        internal static Msg ActivityWbsNodeKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
             // The message carries ActivityWbsNodeChangedKind and column 2, with the key at
             // position idx in activityBeforeAfterFloatKeys.

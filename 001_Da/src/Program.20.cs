@@ -16,9 +16,9 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                return model.clp.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                return sortKeys.clp.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.WbsKey2IsAscending<T1, T2> Instance = new Program.WbsKey2IsAscending<T1, T2>();
@@ -32,7 +32,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg94)
+            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.ActivityWbsNodeChangedKind, 2, isAsc ? global::Da.Shared.RevisionKeyDirection.Ascending : global::Da.Shared.RevisionKeyDirection.Descending);
             }
@@ -48,7 +48,7 @@ namespace Da
             {
             }
 
-            public override string[] Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg95)
+            public override string[] Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.activityBeforeAfterFloatLabels;
             }
@@ -59,17 +59,17 @@ namespace Da
         [global::System.Serializable]
         internal sealed class ActivityNameKey1Matches : FSharpFunc<global::Da.Shared.RevisionKey, bool>
         {
-            public TimelineModule.RevisionSortKeys r;
+            public TimelineModule.RevisionSortKeys sortKeys;
 
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal ActivityNameKey1Matches(TimelineModule.RevisionSortKeys r)
+            internal ActivityNameKey1Matches(TimelineModule.RevisionSortKeys sortKeys)
             {
-                this.r = r;
+                this.sortKeys = sortKeys;
             }
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)r.clq.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals((object)sortKeys.clq.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -83,11 +83,11 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.ActivityNameKey1Matches(model);
-                global::Da.Shared.RevisionKey[] array = Program.activityBeforeAfterFloatKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, array);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.ActivityNameKey1Matches(sortKeys);
+                global::Da.Shared.RevisionKey[] keys = Program.activityBeforeAfterFloatKeys;
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
             }
 
             internal static readonly Program.ActivityNameKey1Index<T1, T2> Instance = new Program.ActivityNameKey1Index<T1, T2>();
@@ -101,7 +101,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg97)
+            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.ActivityNameChangedKind, 1, Program.activityBeforeAfterFloatKeys[idx]);
             }
@@ -119,9 +119,9 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                return model.clq.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                return sortKeys.clq.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.ActivityNameKey1IsAscending<T1, T2> Instance = new Program.ActivityNameKey1IsAscending<T1, T2>();
@@ -135,7 +135,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg99)
+            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.ActivityNameChangedKind, 1, isAsc ? global::Da.Shared.RevisionKeyDirection.Ascending : global::Da.Shared.RevisionKeyDirection.Descending);
             }
@@ -146,17 +146,17 @@ namespace Da
         [global::System.Serializable]
         internal sealed class ActivityNameKey2Matches : FSharpFunc<global::Da.Shared.RevisionKey, bool>
         {
-            public TimelineModule.RevisionSortKeys r;
+            public TimelineModule.RevisionSortKeys sortKeys;
 
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal ActivityNameKey2Matches(TimelineModule.RevisionSortKeys r)
+            internal ActivityNameKey2Matches(TimelineModule.RevisionSortKeys sortKeys)
             {
-                this.r = r;
+                this.sortKeys = sortKeys;
             }
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)r.clr.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals((object)sortKeys.clr.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -170,11 +170,11 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.ActivityNameKey2Matches(model);
-                global::Da.Shared.RevisionKey[] array = Program.activityBeforeAfterFloatKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, array);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.ActivityNameKey2Matches(sortKeys);
+                global::Da.Shared.RevisionKey[] keys = Program.activityBeforeAfterFloatKeys;
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
             }
 
             internal static readonly Program.ActivityNameKey2Index<T1, T2> Instance = new Program.ActivityNameKey2Index<T1, T2>();
@@ -188,7 +188,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg101)
+            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.ActivityNameChangedKind, 2, Program.activityBeforeAfterFloatKeys[idx]);
             }
@@ -206,9 +206,9 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                return model.clr.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                return sortKeys.clr.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.ActivityNameKey2IsAscending<T1, T2> Instance = new Program.ActivityNameKey2IsAscending<T1, T2>();
@@ -222,7 +222,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg103)
+            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.ActivityNameChangedKind, 2, isAsc ? global::Da.Shared.RevisionKeyDirection.Ascending : global::Da.Shared.RevisionKeyDirection.Descending);
             }
@@ -238,7 +238,7 @@ namespace Da
             {
             }
 
-            public override string[] Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg104)
+            public override string[] Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.lagChangedKeyLabels;
             }
@@ -249,17 +249,17 @@ namespace Da
         [global::System.Serializable]
         internal sealed class LagKey1Matches : FSharpFunc<global::Da.Shared.RevisionKey, bool>
         {
-            public TimelineModule.RevisionSortKeys r;
+            public TimelineModule.RevisionSortKeys sortKeys;
 
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal LagKey1Matches(TimelineModule.RevisionSortKeys r)
+            internal LagKey1Matches(TimelineModule.RevisionSortKeys sortKeys)
             {
-                this.r = r;
+                this.sortKeys = sortKeys;
             }
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)r.cls.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals((object)sortKeys.cls.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -273,11 +273,11 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.LagKey1Matches(model);
-                global::Da.Shared.RevisionKey[] array = Program.lagChangedKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, array);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.LagKey1Matches(sortKeys);
+                global::Da.Shared.RevisionKey[] keys = Program.lagChangedKeys;
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
             }
 
             internal static readonly Program.LagKey1Index<T1, T2> Instance = new Program.LagKey1Index<T1, T2>();
@@ -291,7 +291,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg106)
+            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.LagChangedKind, 1, Program.lagChangedKeys[idx]);
             }
@@ -309,9 +309,9 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                return model.cls.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                return sortKeys.cls.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.LagKey1IsAscending<T1, T2> Instance = new Program.LagKey1IsAscending<T1, T2>();
@@ -325,7 +325,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg108)
+            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.LagChangedKind, 1, isAsc ? global::Da.Shared.RevisionKeyDirection.Ascending : global::Da.Shared.RevisionKeyDirection.Descending);
             }
@@ -336,17 +336,17 @@ namespace Da
         [global::System.Serializable]
         internal sealed class LagKey2Matches : FSharpFunc<global::Da.Shared.RevisionKey, bool>
         {
-            public TimelineModule.RevisionSortKeys r;
+            public TimelineModule.RevisionSortKeys sortKeys;
 
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal LagKey2Matches(TimelineModule.RevisionSortKeys r)
+            internal LagKey2Matches(TimelineModule.RevisionSortKeys sortKeys)
             {
-                this.r = r;
+                this.sortKeys = sortKeys;
             }
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)r.clt.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals((object)sortKeys.clt.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -360,11 +360,11 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.LagKey2Matches(model);
-                global::Da.Shared.RevisionKey[] array = Program.lagChangedKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, array);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.LagKey2Matches(sortKeys);
+                global::Da.Shared.RevisionKey[] keys = Program.lagChangedKeys;
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
             }
 
             internal static readonly Program.LagKey2Index<T1, T2> Instance = new Program.LagKey2Index<T1, T2>();
@@ -378,7 +378,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg110)
+            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.LagChangedKind, 2, Program.lagChangedKeys[idx]);
             }
@@ -396,9 +396,9 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                return model.clt.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                return sortKeys.clt.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.LagKey2IsAscending<T1, T2> Instance = new Program.LagKey2IsAscending<T1, T2>();
@@ -412,7 +412,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg112)
+            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.LagChangedKind, 2, isAsc ? global::Da.Shared.RevisionKeyDirection.Ascending : global::Da.Shared.RevisionKeyDirection.Descending);
             }
@@ -423,17 +423,17 @@ namespace Da
         [global::System.Serializable]
         internal sealed class LagKey3Matches : FSharpFunc<global::Da.Shared.RevisionKey, bool>
         {
-            public TimelineModule.RevisionSortKeys r;
+            public TimelineModule.RevisionSortKeys sortKeys;
 
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal LagKey3Matches(TimelineModule.RevisionSortKeys r)
+            internal LagKey3Matches(TimelineModule.RevisionSortKeys sortKeys)
             {
-                this.r = r;
+                this.sortKeys = sortKeys;
             }
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)r.clu.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals((object)sortKeys.clu.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -447,11 +447,11 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.LagKey3Matches(model);
-                global::Da.Shared.RevisionKey[] array = Program.lagChangedKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, array);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.LagKey3Matches(sortKeys);
+                global::Da.Shared.RevisionKey[] keys = Program.lagChangedKeys;
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
             }
 
             internal static readonly Program.LagKey3Index<T1, T2> Instance = new Program.LagKey3Index<T1, T2>();
@@ -465,7 +465,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg114)
+            public override Msg Invoke(int idx, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.LagChangedKind, 3, Program.lagChangedKeys[idx]);
             }
@@ -483,9 +483,9 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> item = tupledArg.Item1;
-                TimelineModule.RevisionSortKeys model = tupledArg.Item2;
-                return model.clu.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                Tuple<T1, T2> datasetContext = tupledArg.Item1;
+                TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
+                return sortKeys.clu.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.LagKey3IsAscending<T1, T2> Instance = new Program.LagKey3IsAscending<T1, T2>();
@@ -499,7 +499,7 @@ namespace Da
             {
             }
 
-            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> _arg116)
+            public override Msg Invoke(bool isAsc, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.LagChangedKind, 3, isAsc ? global::Da.Shared.RevisionKeyDirection.Ascending : global::Da.Shared.RevisionKeyDirection.Descending);
             }
@@ -508,39 +508,39 @@ namespace Da
         }
 
         [global::System.Serializable]
-        internal sealed class DatasetRangeStart : FSharpFunc<Tuple<Program.Model, Annotations.DatasetModel>, DateTime>
+        internal sealed class GetRenderedInstant : FSharpFunc<Tuple<Program.Model, Annotations.DatasetModel>, DateTime>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal DatasetRangeStart()
+            internal GetRenderedInstant()
             {
             }
 
             public override DateTime Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
             {
-                Program.Model item = tupledArg.Item1;
-                Annotations.DatasetModel model = tupledArg.Item2;
-                return model.timeline.renderedInstant;
+                Program.Model model = tupledArg.Item1;
+                Annotations.DatasetModel dataset = tupledArg.Item2;
+                return dataset.timeline.renderedInstant;
             }
 
-            internal static readonly Program.DatasetRangeStart Instance = new Program.DatasetRangeStart();
+            internal static readonly Program.GetRenderedInstant Instance = new Program.GetRenderedInstant();
         }
 
         [global::System.Serializable]
-        internal sealed class DatasetRangeEnd : FSharpFunc<Tuple<Program.Model, Annotations.DatasetModel>, DateTime>
+        internal sealed class GetRenderedTargetFinish : FSharpFunc<Tuple<Program.Model, Annotations.DatasetModel>, DateTime>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal DatasetRangeEnd()
+            internal GetRenderedTargetFinish()
             {
             }
 
             public override DateTime Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
             {
-                Program.Model item = tupledArg.Item1;
-                Annotations.DatasetModel model = tupledArg.Item2;
-                return model.timeline.renderedTargetFinish;
+                Program.Model model = tupledArg.Item1;
+                Annotations.DatasetModel dataset = tupledArg.Item2;
+                return dataset.timeline.renderedTargetFinish;
             }
 
-            internal static readonly Program.DatasetRangeEnd Instance = new Program.DatasetRangeEnd();
+            internal static readonly Program.GetRenderedTargetFinish Instance = new Program.GetRenderedTargetFinish();
         }
 
         [global::System.Serializable]
@@ -553,13 +553,13 @@ namespace Da
 
             public override double Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
             {
-                Program.Model item = tupledArg.Item1;
-                Annotations.DatasetModel model = tupledArg.Item2;
-                if (model.partitioned.timeline.maxPushPullSize == 0)
+                Program.Model model = tupledArg.Item1;
+                Annotations.DatasetModel dataset = tupledArg.Item2;
+                if (dataset.partitioned.timeline.maxPushPullSize == 0)
                 {
                     return 1.0;
                 }
-                return 1.0 / model.partitioned.timeline.maxPushPullSize;
+                return 1.0 / dataset.partitioned.timeline.maxPushPullSize;
             }
 
             internal static readonly Program.PushPullScale Instance = new Program.PushPullScale();
@@ -573,7 +573,7 @@ namespace Da
             {
             }
 
-            public override global::Da.Shared.TimelinePartitionScheme[] Invoke(Tuple<Program.Model, Annotations.DatasetModel> _arg1)
+            public override global::Da.Shared.TimelinePartitionScheme[] Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
             {
                 return Program.partitionSchemes;
             }
@@ -584,17 +584,17 @@ namespace Da
         [global::System.Serializable]
         internal sealed class PartitionSchemeMatches : FSharpFunc<global::Da.Shared.TimelinePartitionScheme, bool>
         {
-            public Annotations.DatasetModel d;
+            public Annotations.DatasetModel dataset;
 
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal PartitionSchemeMatches(Annotations.DatasetModel d)
+            internal PartitionSchemeMatches(Annotations.DatasetModel dataset)
             {
-                this.d = d;
+                this.dataset = dataset;
             }
 
-            public override bool Invoke(global::Da.Shared.TimelinePartitionScheme mode)
+            public override bool Invoke(global::Da.Shared.TimelinePartitionScheme scheme)
             {
-                return mode.Equals((object)d.partitioned.timeline.partitionScheme, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return scheme.Equals((object)dataset.partitioned.timeline.partitionScheme, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 

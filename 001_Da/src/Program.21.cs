@@ -11,9 +11,9 @@ namespace Da;
 
 public static partial class Program
 {
-    internal sealed partial class oj : OptimizedClosures.FSharpFunc<int, Tuple<Model, DatasetModel>, Msg>
+    internal sealed partial class SetColorsModeFromIndex : OptimizedClosures.FSharpFunc<int, Tuple<Model, DatasetModel>, Msg>
     {
-        public override Msg Invoke(int idx, Tuple<Model, DatasetModel> _arg9)
+        public override Msg Invoke(int idx, Tuple<Model, DatasetModel> tupledArg)
         {
             if (idx == -1)
             {
@@ -23,58 +23,58 @@ public static partial class Program
             return Msg.NewSetColorsMode(colorModes[idx]);
         }
 
-        internal static readonly oj bbu = new oj();
+        internal static readonly SetColorsModeFromIndex Instance = new SetColorsModeFromIndex();
     }
 
     [Serializable]
-    internal sealed class ok : FSharpFunc<Tuple<Model, DatasetModel>, DatasetModel>
+    internal sealed class GetVertexHoverDataLookup : FSharpFunc<Tuple<Model, DatasetModel>, DatasetModel>
     {
         [DebuggerNonUserCode]
-        internal ok()
+        internal GetVertexHoverDataLookup()
         {
         }
 
         public override DatasetModel Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset;
         }
 
-        internal static readonly ok bbv = new ok();
+        internal static readonly GetVertexHoverDataLookup Instance = new GetVertexHoverDataLookup();
     }
 
     [Serializable]
-    internal sealed class ol : OptimizedClosures.FSharpFunc<object, Tuple<Model, DatasetModel>, FSharpValueOption<Msg>>
+    internal sealed class NetworkNodeClickMsg : OptimizedClosures.FSharpFunc<object, Tuple<Model, DatasetModel>, FSharpValueOption<Msg>>
     {
         [DebuggerNonUserCode]
-        internal ol()
+        internal NetworkNodeClickMsg()
         {
         }
 
         public override FSharpValueOption<Msg> Invoke(object param, Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
             NodeClickParameters nodeClickParameters;
             if ((nodeClickParameters = param as NodeClickParameters) != null)
             {
-                ProcessingDisplay processingDisplay = item.processingDisplay;
+                ProcessingDisplay processingDisplay = model.processingDisplay;
                 ProcessingDisplay noProcessing = ProcessingDisplay.NoProcessing;
                 if (processingDisplay.Equals(noProcessing, LanguagePrimitives.GenericEqualityComparer))
                 {
-                    NodeClickParameters nodeClickParameters2 = nodeClickParameters;
-                    int tag = nodeClickParameters2.clickType.Tag;
-                    if (tag != 1)
+                    NodeClickParameters nodeClick = nodeClickParameters;
+                    int clickTypeTag = nodeClick.clickType.Tag;
+                    if (clickTypeTag != 1)
                     {
-                        return FSharpValueOption<Msg>.NewValueSome(Msg.NewSelectNetworkNode(nodeClickParameters2.nodeId));
+                        return FSharpValueOption<Msg>.NewValueSome(Msg.NewSelectNetworkNode(nodeClick.nodeId));
                     }
 
-                    FSharpValueOption<TimelineNodePtr> sourceForAssumptions = item2.timeline.selectedNode;
-                    int tag2 = sourceForAssumptions.Tag;
-                    if (tag2 != 0)
+                    FSharpValueOption<TimelineNodePtr> selectedNode = dataset.timeline.selectedNode;
+                    int selectedNodeTag = selectedNode.Tag;
+                    if (selectedNodeTag != 0)
                     {
-                        return att(item2, nodeClickParameters2, sourceForAssumptions, null);
+                        return goToGanttActivityOfVertexAt(dataset, nodeClick, selectedNode, null);
                     }
                 }
             }
@@ -82,14 +82,14 @@ public static partial class Program
             return FSharpValueOption<Msg>.ValueNone;
         }
 
-        internal static readonly ol bbw = new ol();
+        internal static readonly NetworkNodeClickMsg Instance = new NetworkNodeClickMsg();
     }
 
     [Serializable]
-    internal sealed class om : FSharpFunc<int, int>
+    internal sealed class ActivityIdIdentity : FSharpFunc<int, int>
     {
         [DebuggerNonUserCode]
-        internal om()
+        internal ActivityIdIdentity()
         {
         }
 
@@ -98,269 +98,269 @@ public static partial class Program
             return id * 1;
         }
 
-        internal static readonly om bbx = new om();
+        internal static readonly ActivityIdIdentity Instance = new ActivityIdIdentity();
     }
 
     [Serializable]
-    internal sealed class oo : OptimizedClosures.FSharpFunc<object, Tuple<Model, DatasetModel>, FSharpOption<Msg>>
+    internal sealed class ActivityNameClickMsg : OptimizedClosures.FSharpFunc<object, Tuple<Model, DatasetModel>, FSharpOption<Msg>>
     {
         [DebuggerNonUserCode]
-        internal oo()
+        internal ActivityNameClickMsg()
         {
         }
 
         public override FSharpOption<Msg> Invoke(object param, Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
             if (param is FSharpValueOption<int>)
             {
-                FSharpValueOption<int> fSharpValueOption = (FSharpValueOption<int>)param;
-                ProcessingDisplay processingDisplay = item.processingDisplay;
+                FSharpValueOption<int> activityId = (FSharpValueOption<int>)param;
+                ProcessingDisplay processingDisplay = model.processingDisplay;
                 ProcessingDisplay noProcessing = ProcessingDisplay.NoProcessing;
                 if (processingDisplay.Equals(noProcessing, LanguagePrimitives.GenericEqualityComparer))
                 {
-                    fSharpValueOption = (FSharpValueOption<int>)param;
-                    return FSharpOption<Msg>.Some(Msg.NewGoToGanttActivity(Microsoft.FSharp.Core.ValueOption.Map(om.bbx, fSharpValueOption), ActivityFocusBehavior.ZoomToBar));
+                    activityId = (FSharpValueOption<int>)param;
+                    return FSharpOption<Msg>.Some(Msg.NewGoToGanttActivity(Microsoft.FSharp.Core.ValueOption.Map(ActivityIdIdentity.Instance, activityId), ActivityFocusBehavior.ZoomToBar));
                 }
             }
 
             return null;
         }
 
-        internal static readonly oo bby = new oo();
+        internal static readonly ActivityNameClickMsg Instance = new ActivityNameClickMsg();
     }
 
     [Serializable]
-    internal sealed class op : FSharpFunc<Tuple<Model, DatasetModel>, bool>
+    internal sealed class GetShowNearCritical : FSharpFunc<Tuple<Model, DatasetModel>, bool>
     {
         [DebuggerNonUserCode]
-        internal op()
+        internal GetShowNearCritical()
         {
         }
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2.network.showNearCritical;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset.network.showNearCritical;
         }
 
-        internal static readonly op bbz = new op();
+        internal static readonly GetShowNearCritical Instance = new GetShowNearCritical();
     }
 
     [Serializable]
-    internal sealed class oq : OptimizedClosures.FSharpFunc<bool, Tuple<Model, DatasetModel>, Msg>
+    internal sealed class ShowNearCriticalChanged : OptimizedClosures.FSharpFunc<bool, Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal oq()
+        internal ShowNearCriticalChanged()
         {
         }
 
-        public override Msg Invoke(bool show, Tuple<Model, DatasetModel> _arg10)
+        public override Msg Invoke(bool show, Tuple<Model, DatasetModel> tupledArg)
         {
             return Msg.NewSetShowNearCritical(show);
         }
 
-        internal static readonly oq bca = new oq();
+        internal static readonly ShowNearCriticalChanged Instance = new ShowNearCriticalChanged();
     }
 
     [Serializable]
-    internal sealed class os : FSharpFunc<Tuple<Model, DatasetModel>, double>
+    internal sealed class GetNearCriticalThreshold : FSharpFunc<Tuple<Model, DatasetModel>, double>
     {
         [DebuggerNonUserCode]
-        internal os()
+        internal GetNearCriticalThreshold()
         {
         }
 
         public override double Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            if (item2.network.showNearCritical)
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            if (dataset.network.showNearCritical)
             {
-                return (double)item2.network.nearCriticalThreshold / 1440.0;
+                return (double)dataset.network.nearCriticalThreshold / 1440.0;
             }
 
             return 0.0;
         }
 
-        internal static readonly os bcb = new os();
+        internal static readonly GetNearCriticalThreshold Instance = new GetNearCriticalThreshold();
     }
 
     [Serializable]
-    internal sealed class ot : OptimizedClosures.FSharpFunc<double, Tuple<Model, DatasetModel>, Msg>
+    internal sealed class NearCriticalThresholdChanged : OptimizedClosures.FSharpFunc<double, Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal ot()
+        internal NearCriticalThresholdChanged()
         {
         }
 
-        public override Msg Invoke(double thresh, Tuple<Model, DatasetModel> _arg11)
+        public override Msg Invoke(double thresh, Tuple<Model, DatasetModel> tupledArg)
         {
             return Msg.NewSetNearCriticalThreshold((int)(thresh * 1440.0));
         }
 
-        internal static readonly ot bcc = new ot();
+        internal static readonly NearCriticalThresholdChanged Instance = new NearCriticalThresholdChanged();
     }
 
     [Serializable]
-    internal sealed class ou : FSharpFunc<Tuple<Model, DatasetModel>, double>
+    internal sealed class GetNearCriticalThresholdMaxValue : FSharpFunc<Tuple<Model, DatasetModel>, double>
     {
         [DebuggerNonUserCode]
-        internal ou()
+        internal GetNearCriticalThresholdMaxValue()
         {
         }
 
         public override double Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return Math.Ceiling((double)item2.network.nearCriticalMax / 1440.0);
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return Math.Ceiling((double)dataset.network.nearCriticalMax / 1440.0);
         }
 
-        internal static readonly ou bcd = new ou();
+        internal static readonly GetNearCriticalThresholdMaxValue Instance = new GetNearCriticalThresholdMaxValue();
     }
 
     [Serializable]
-    internal sealed class ov : FSharpFunc<Tuple<Model, DatasetModel>, bool>
+    internal sealed class IsWbsTreeVisible : FSharpFunc<Tuple<Model, DatasetModel>, bool>
     {
         [DebuggerNonUserCode]
-        internal ov()
+        internal IsWbsTreeVisible()
         {
         }
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.network.colorsMode;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            ColorsMode colorsMode = dataset.network.colorsMode;
             ColorsMode wbsColors = ColorsMode.WbsColors;
             return colorsMode.Equals(wbsColors, LanguagePrimitives.GenericEqualityComparer);
         }
 
-        internal static readonly ov bce = new ov();
+        internal static readonly IsWbsTreeVisible Instance = new IsWbsTreeVisible();
     }
 
     [Serializable]
-    internal sealed class ow : FSharpFunc<Tuple<Model, DatasetModel>, bool>
+    internal sealed class AreCalendarViewsVisible : FSharpFunc<Tuple<Model, DatasetModel>, bool>
     {
         [DebuggerNonUserCode]
-        internal ow()
+        internal AreCalendarViewsVisible()
         {
         }
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.network.colorsMode;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            ColorsMode colorsMode = dataset.network.colorsMode;
             ColorsMode calendarColors = ColorsMode.CalendarColors;
             return colorsMode.Equals(calendarColors, LanguagePrimitives.GenericEqualityComparer);
         }
 
-        internal static readonly ow bcf = new ow();
+        internal static readonly AreCalendarViewsVisible Instance = new AreCalendarViewsVisible();
     }
 
     [Serializable]
-    internal sealed class ox : FSharpFunc<Tuple<Model, DatasetModel>, bool>
+    internal sealed class AreConstraintViewsVisible : FSharpFunc<Tuple<Model, DatasetModel>, bool>
     {
         [DebuggerNonUserCode]
-        internal ox()
+        internal AreConstraintViewsVisible()
         {
         }
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.network.colorsMode;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            ColorsMode colorsMode = dataset.network.colorsMode;
             ColorsMode constraintColors = ColorsMode.ConstraintColors;
             return colorsMode.Equals(constraintColors, LanguagePrimitives.GenericEqualityComparer);
         }
 
-        internal static readonly ox bcg = new ox();
+        internal static readonly AreConstraintViewsVisible Instance = new AreConstraintViewsVisible();
     }
 
     [Serializable]
-    internal sealed class oy : FSharpFunc<Tuple<Model, DatasetModel>, bool>
+    internal sealed class AreTimeRangeViewsVisible : FSharpFunc<Tuple<Model, DatasetModel>, bool>
     {
         [DebuggerNonUserCode]
-        internal oy()
+        internal AreTimeRangeViewsVisible()
         {
         }
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            ColorsMode colorsMode = item2.network.colorsMode;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            ColorsMode colorsMode = dataset.network.colorsMode;
             ColorsMode startDateColors = ColorsMode.StartDateColors;
             if (colorsMode.Equals(startDateColors, LanguagePrimitives.GenericEqualityComparer))
             {
                 return true;
             }
 
-            colorsMode = item2.network.colorsMode;
+            colorsMode = dataset.network.colorsMode;
             ColorsMode finishDateColors = ColorsMode.FinishDateColors;
             return colorsMode.Equals(finishDateColors, LanguagePrimitives.GenericEqualityComparer);
         }
 
-        internal static readonly oy bch = new oy();
+        internal static readonly AreTimeRangeViewsVisible Instance = new AreTimeRangeViewsVisible();
     }
 
     [Serializable]
-    internal sealed class oz : FSharpFunc<Tuple<Model, DatasetModel>, bool>
+    internal sealed class GetShowDelayAnnotations : FSharpFunc<Tuple<Model, DatasetModel>, bool>
     {
         [DebuggerNonUserCode]
-        internal oz()
+        internal GetShowDelayAnnotations()
         {
         }
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            Screen currentScreen = item.screen;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            Screen currentScreen = model.screen;
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
-                return item2.network.annotations.showAnnotations;
+                return dataset.network.annotations.showAnnotations;
             }
 
-            currentScreen = item.screen;
+            currentScreen = model.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
-                return item2.gantt.DisplayAnnotations;
+                return dataset.gantt.DisplayAnnotations;
             }
 
             return false;
         }
 
-        internal static readonly oz bci = new oz();
+        internal static readonly GetShowDelayAnnotations Instance = new GetShowDelayAnnotations();
     }
 
     [Serializable]
-    internal sealed class pa : OptimizedClosures.FSharpFunc<bool, Tuple<Model, DatasetModel>, Msg>
+    internal sealed class ShowDelayAnnotationsChanged : OptimizedClosures.FSharpFunc<bool, Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal pa()
+        internal ShowDelayAnnotationsChanged()
         {
         }
 
         public override Msg Invoke(bool show, Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            Screen currentScreen = item.screen;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            Screen currentScreen = model.screen;
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
                 return Msg.NewSetShowDelayAnnotations(show);
             }
 
-            currentScreen = item.screen;
+            currentScreen = model.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
@@ -370,131 +370,131 @@ public static partial class Program
             return Msg.NoOp;
         }
 
-        internal static readonly pa bcj = new pa();
+        internal static readonly ShowDelayAnnotationsChanged Instance = new ShowDelayAnnotationsChanged();
     }
 
     [Serializable]
-    internal sealed class pb : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
+    internal sealed class ToggleShowDelayAnnotations : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal pb()
+        internal ToggleShowDelayAnnotations()
         {
         }
 
         public override Msg Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            Screen currentScreen = item.screen;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            Screen currentScreen = model.screen;
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
             {
-                return Msg.NewSetShowDelayAnnotations(!item2.network.annotations.showAnnotations);
+                return Msg.NewSetShowDelayAnnotations(!dataset.network.annotations.showAnnotations);
             }
 
-            currentScreen = item.screen;
+            currentScreen = model.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
-                return Msg.NewSetShowDelayAnnotations(!item2.gantt.DisplayAnnotations);
+                return Msg.NewSetShowDelayAnnotations(!dataset.gantt.DisplayAnnotations);
             }
 
             return Msg.NoOp;
         }
 
-        internal static readonly pb bck = new pb();
+        internal static readonly ToggleShowDelayAnnotations Instance = new ToggleShowDelayAnnotations();
     }
 
     [Serializable]
-    internal sealed class pd : FSharpFunc<Tuple<Model, DatasetModel>, FSharpValueOption<AnnotationPage[]>>
+    internal sealed class GetAnnotationPages : FSharpFunc<Tuple<Model, DatasetModel>, FSharpValueOption<AnnotationPage[]>>
     {
         [DebuggerNonUserCode]
-        internal pd()
+        internal GetAnnotationPages()
         {
         }
 
         public override FSharpValueOption<AnnotationPage[]> Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return FSharpValueOption<AnnotationPage[]>.NewValueSome(item2.network.annotations.pages);
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return FSharpValueOption<AnnotationPage[]>.NewValueSome(dataset.network.annotations.pages);
         }
 
-        internal static readonly pd bcl = new pd();
+        internal static readonly GetAnnotationPages Instance = new GetAnnotationPages();
     }
 
     [Serializable]
-    internal sealed class pe : OptimizedClosures.FSharpFunc<FSharpValueOption<AnnotationPage[]>, Tuple<Model, DatasetModel>, Msg>
+    internal sealed class AnnotationPagesChanged : OptimizedClosures.FSharpFunc<FSharpValueOption<AnnotationPage[]>, Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal pe()
+        internal AnnotationPagesChanged()
         {
         }
 
-        public override Msg Invoke(FSharpValueOption<AnnotationPage[]> pages, Tuple<Model, DatasetModel> _arg13)
+        public override Msg Invoke(FSharpValueOption<AnnotationPage[]> pages, Tuple<Model, DatasetModel> tupledArg)
         {
-            FSharpValueOption<AnnotationPage[]> fSharpValueOption = pages;
-            int tag = fSharpValueOption.Tag;
-            if (tag != 0)
+            FSharpValueOption<AnnotationPage[]> newPages = pages;
+            int newPagesTag = newPages.Tag;
+            if (newPagesTag != 0)
             {
-                return Msg.NewSetAnnotationPages(fSharpValueOption.Item);
+                return Msg.NewSetAnnotationPages(newPages.Item);
             }
 
             return Msg.NoOp;
         }
 
-        internal static readonly pe bcm = new pe();
+        internal static readonly AnnotationPagesChanged Instance = new AnnotationPagesChanged();
     }
 
     [Serializable]
-    internal sealed class pf : FSharpFunc<Tuple<Model, DatasetModel>, int>
+    internal sealed class GetSelectedAnnotationPageNumber : FSharpFunc<Tuple<Model, DatasetModel>, int>
     {
         [DebuggerNonUserCode]
-        internal pf()
+        internal GetSelectedAnnotationPageNumber()
         {
         }
 
         public override int Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2.network.annotations.currentPageIndex;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset.network.annotations.currentPageIndex;
         }
 
-        internal static readonly pf bcn = new pf();
+        internal static readonly GetSelectedAnnotationPageNumber Instance = new GetSelectedAnnotationPageNumber();
     }
 
     [Serializable]
-    internal sealed class pg : FSharpFunc<Tuple<Model, DatasetModel>, int>
+    internal sealed class GetSelectedAnnotationPageNumberOffset : FSharpFunc<Tuple<Model, DatasetModel>, int>
     {
         [DebuggerNonUserCode]
-        internal pg()
+        internal GetSelectedAnnotationPageNumberOffset()
         {
         }
 
         public override int Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2.network.annotations.currentPageIndex + 1;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset.network.annotations.currentPageIndex + 1;
         }
 
-        internal static readonly pg bco = new pg();
+        internal static readonly GetSelectedAnnotationPageNumberOffset Instance = new GetSelectedAnnotationPageNumberOffset();
     }
 
     [Serializable]
-    internal sealed class ph : FSharpFunc<Tuple<Model, DatasetModel>, AnnotationPage>
+    internal sealed class GetSelectedAnnotationPage : FSharpFunc<Tuple<Model, DatasetModel>, AnnotationPage>
     {
         [DebuggerNonUserCode]
-        internal ph()
+        internal GetSelectedAnnotationPage()
         {
         }
 
         public override AnnotationPage Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            AnnotationState annotations = item2.network.annotations;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            AnnotationState annotations = dataset.network.annotations;
 
             if (0 <= annotations.currentPageIndex && annotations.currentPageIndex < annotations.pages.Length)
             {
@@ -506,219 +506,219 @@ public static partial class Program
             }
         }
 
-        internal static readonly ph bcp = new ph();
+        internal static readonly GetSelectedAnnotationPage Instance = new GetSelectedAnnotationPage();
     }
 
     [Serializable]
-    internal sealed class pi : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
+    internal sealed class PrevAnnotationPageMsg : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal pi()
+        internal PrevAnnotationPageMsg()
         {
         }
 
-        public override Msg Invoke(Tuple<Model, DatasetModel> _arg14)
+        public override Msg Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
             return Msg.PrevAnnotationPage;
         }
 
-        internal static readonly pi bcq = new pi();
+        internal static readonly PrevAnnotationPageMsg Instance = new PrevAnnotationPageMsg();
     }
 
     [Serializable]
-    internal sealed class pj : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
+    internal sealed class NextAnnotationPageMsg : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal pj()
+        internal NextAnnotationPageMsg()
         {
         }
 
-        public override Msg Invoke(Tuple<Model, DatasetModel> _arg15)
+        public override Msg Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
             return Msg.NextAnnotationPage;
         }
 
-        internal static readonly pj bcr = new pj();
+        internal static readonly NextAnnotationPageMsg Instance = new NextAnnotationPageMsg();
     }
 
     [Serializable]
-    internal sealed class pk : FSharpFunc<Tuple<Model, DatasetModel>, ElementHandle>
+    internal sealed class GetSelectedActivityViewHandle : FSharpFunc<Tuple<Model, DatasetModel>, ElementHandle>
     {
         [DebuggerNonUserCode]
-        internal pk()
+        internal GetSelectedActivityViewHandle()
         {
         }
 
         public override ElementHandle Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2.simulationSettings.targetElement;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset.simulationSettings.targetElement;
         }
 
-        internal static readonly pk bcs = new pk();
+        internal static readonly GetSelectedActivityViewHandle Instance = new GetSelectedActivityViewHandle();
     }
 
     [Serializable]
-    internal sealed class pl : OptimizedClosures.FSharpFunc<ElementHandle, Tuple<Model, DatasetModel>, Msg>
+    internal sealed class SelectedActivityViewHandleChanged : OptimizedClosures.FSharpFunc<ElementHandle, Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal pl()
+        internal SelectedActivityViewHandleChanged()
         {
         }
 
-        public override Msg Invoke(ElementHandle handle, Tuple<Model, DatasetModel> _arg16)
+        public override Msg Invoke(ElementHandle handle, Tuple<Model, DatasetModel> tupledArg)
         {
             return Msg.NewSetTargetActivityView(handle);
         }
 
-        internal static readonly pl bct = new pl();
+        internal static readonly SelectedActivityViewHandleChanged Instance = new SelectedActivityViewHandleChanged();
     }
 
     [Serializable]
-    internal sealed class pm : FSharpFunc<Tuple<Model, DatasetModel>, bool>
+    internal sealed class IsEditingNearCritical : FSharpFunc<Tuple<Model, DatasetModel>, bool>
     {
         [DebuggerNonUserCode]
-        internal pm()
+        internal IsEditingNearCritical()
         {
         }
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2.simulationSettings.isEditingNearCritical;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset.simulationSettings.isEditingNearCritical;
         }
 
-        internal static readonly pm bcu = new pm();
+        internal static readonly IsEditingNearCritical Instance = new IsEditingNearCritical();
     }
 
     [Serializable]
-    internal sealed class pn : FSharpFunc<Tuple<Model, DatasetModel>, double>
+    internal sealed class GetNearCriticalHours : FSharpFunc<Tuple<Model, DatasetModel>, double>
     {
         [DebuggerNonUserCode]
-        internal pn()
+        internal GetNearCriticalHours()
         {
         }
 
         public override double Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2.simulationSettings.nearCriticalHours;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset.simulationSettings.nearCriticalHours;
         }
 
-        internal static readonly pn bcv = new pn();
+        internal static readonly GetNearCriticalHours Instance = new GetNearCriticalHours();
     }
 
     [Serializable]
-    internal sealed class po : OptimizedClosures.FSharpFunc<double, Tuple<Model, DatasetModel>, Msg>
+    internal sealed class NearCriticalHoursChanged : OptimizedClosures.FSharpFunc<double, Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal po()
+        internal NearCriticalHoursChanged()
         {
         }
 
-        public override Msg Invoke(double num, Tuple<Model, DatasetModel> tupledArg)
+        public override Msg Invoke(double hours, Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return Msg.NewEditNearCritical(num);
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return Msg.NewEditNearCritical(hours);
         }
 
-        internal static readonly po bcw = new po();
+        internal static readonly NearCriticalHoursChanged Instance = new NearCriticalHoursChanged();
     }
 
     [Serializable]
-    internal sealed class pp : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
+    internal sealed class StartNearCriticalEditMsg : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal pp()
+        internal StartNearCriticalEditMsg()
         {
         }
 
-        public override Msg Invoke(Tuple<Model, DatasetModel> _arg18)
+        public override Msg Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
             return Msg.StartNearCriticalEdit;
         }
 
-        internal static readonly pp bcx = new pp();
+        internal static readonly StartNearCriticalEditMsg Instance = new StartNearCriticalEditMsg();
     }
 
     [Serializable]
-    internal sealed class pq : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
+    internal sealed class CancelNearCriticalEditMsg : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal pq()
+        internal CancelNearCriticalEditMsg()
         {
         }
 
-        public override Msg Invoke(Tuple<Model, DatasetModel> _arg19)
+        public override Msg Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
             return Msg.CancelNearCriticalEdit;
         }
 
-        internal static readonly pq bcy = new pq();
+        internal static readonly CancelNearCriticalEditMsg Instance = new CancelNearCriticalEditMsg();
     }
 
     [Serializable]
-    internal sealed class pr : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
+    internal sealed class SubmitNearCriticalEditMsg : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal pr()
+        internal SubmitNearCriticalEditMsg()
         {
         }
 
-        public override Msg Invoke(Tuple<Model, DatasetModel> _arg20)
+        public override Msg Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
             return Msg.SubmitNearCriticalEdit;
         }
 
-        internal static readonly pr bcz = new pr();
+        internal static readonly SubmitNearCriticalEditMsg Instance = new SubmitNearCriticalEditMsg();
     }
 
     [Serializable]
-    internal sealed class ps : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
+    internal sealed class ClearNearCriticalMsg : FSharpFunc<Tuple<Model, DatasetModel>, Msg>
     {
         [DebuggerNonUserCode]
-        internal ps()
+        internal ClearNearCriticalMsg()
         {
         }
 
-        public override Msg Invoke(Tuple<Model, DatasetModel> _arg21)
+        public override Msg Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
             return Msg.ClearNearCritical;
         }
 
-        internal static readonly ps bda = new ps();
+        internal static readonly ClearNearCriticalMsg Instance = new ClearNearCriticalMsg();
     }
 
     [Serializable]
-    internal sealed class pt : FSharpFunc<Tuple<Model, DatasetModel>, WbsNodeView[]>
+    internal sealed class GetWbsRootNodes : FSharpFunc<Tuple<Model, DatasetModel>, WbsNodeView[]>
     {
         [DebuggerNonUserCode]
-        internal pt()
+        internal GetWbsRootNodes()
         {
         }
 
         public override WbsNodeView[] Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
             return new WbsNodeView[1]
             {
-                item2.elementViews.wbsRoot
+                dataset.elementViews.wbsRoot
             };
         }
 
-        internal static readonly pt bdb = new pt();
+        internal static readonly GetWbsRootNodes Instance = new GetWbsRootNodes();
     }
 
     [Serializable]
-    internal sealed class pu : FSharpFunc<WbsNodeView, int>
+    internal sealed class WbsNodeViewId : FSharpFunc<WbsNodeView, int>
     {
         [DebuggerNonUserCode]
-        internal pu()
+        internal WbsNodeViewId()
         {
         }
 
@@ -727,76 +727,76 @@ public static partial class Program
             return node.id;
         }
 
-        internal static readonly pu bdc = new pu();
+        internal static readonly WbsNodeViewId Instance = new WbsNodeViewId();
     }
 
     [Serializable]
-    internal sealed class pv : FSharpFunc<Unit, FSharpList<Binding<Tuple<Tuple<Model, DatasetModel>, WbsNodeView>, Msg>>>
+    internal sealed class DatasetWbsNodeBindings : FSharpFunc<Unit, FSharpList<Binding<Tuple<Tuple<Model, DatasetModel>, WbsNodeView>, Msg>>>
     {
         [DebuggerNonUserCode]
-        internal pv()
+        internal DatasetWbsNodeBindings()
         {
         }
 
-        public override FSharpList<Binding<Tuple<Tuple<Model, DatasetModel>, WbsNodeView>, Msg>> Invoke(Unit a)
+        public override FSharpList<Binding<Tuple<Tuple<Model, DatasetModel>, WbsNodeView>, Msg>> Invoke(Unit unitVar)
         {
             return wbsNodeBindings<Tuple<Model, DatasetModel>>();
         }
 
-        internal static readonly pv bdd = new pv();
+        internal static readonly DatasetWbsNodeBindings Instance = new DatasetWbsNodeBindings();
     }
 
     [Serializable]
-    internal sealed class pw : FSharpFunc<Tuple<Model, DatasetModel>, ActivityConstraintView[]>
+    internal sealed class GetConstraintViews : FSharpFunc<Tuple<Model, DatasetModel>, ActivityConstraintView[]>
     {
         [DebuggerNonUserCode]
-        internal pw()
+        internal GetConstraintViews()
         {
         }
 
         public override ActivityConstraintView[] Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2.elementViews.ConstraintViews;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset.elementViews.ConstraintViews;
         }
 
-        internal static readonly pw bde = new pw();
+        internal static readonly GetConstraintViews Instance = new GetConstraintViews();
     }
 
     [Serializable]
-    internal sealed class px : FSharpFunc<Tuple<Model, DatasetModel>, Types.CalendarView[]>
+    internal sealed class GetCalendarViews : FSharpFunc<Tuple<Model, DatasetModel>, Types.CalendarView[]>
     {
         [DebuggerNonUserCode]
-        internal px()
+        internal GetCalendarViews()
         {
         }
 
         public override Types.CalendarView[] Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2.elementViews.sortedCalendarViews;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset.elementViews.sortedCalendarViews;
         }
 
-        internal static readonly px bdf = new px();
+        internal static readonly GetCalendarViews Instance = new GetCalendarViews();
     }
 
     [Serializable]
-    internal sealed class py : FSharpFunc<Tuple<Model, DatasetModel>, TimeRangeView[]>
+    internal sealed class GetTimeRangeViews : FSharpFunc<Tuple<Model, DatasetModel>, TimeRangeView[]>
     {
         [DebuggerNonUserCode]
-        internal py()
+        internal GetTimeRangeViews()
         {
         }
 
         public override TimeRangeView[] Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model item = tupledArg.Item1;
-            DatasetModel item2 = tupledArg.Item2;
-            return item2.elementViews.timeColorer.yearViews;
+            Model model = tupledArg.Item1;
+            DatasetModel dataset = tupledArg.Item2;
+            return dataset.elementViews.timeColorer.yearViews;
         }
 
-        internal static readonly py bdg = new py();
+        internal static readonly GetTimeRangeViews Instance = new GetTimeRangeViews();
     }
 }

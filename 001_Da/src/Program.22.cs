@@ -30,9 +30,9 @@ namespace Da {
 
       public override Annotations.GlobalActivityViews Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
       {
-        var m = tupledArg.Item1;
-        var d = tupledArg.Item2;
-        return d.elementViews.activityViews;
+        var model = tupledArg.Item1;
+        var dataset = tupledArg.Item2;
+        return dataset.elementViews.activityViews;
       }
 
       /// <summary>
@@ -54,9 +54,9 @@ namespace Da {
       {}
 
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var   m = tupledArg.Item1;
-        var   d = tupledArg.Item2;
-        return d.find.openSearchWhenGainingVisibility;
+        var   model = tupledArg.Item1;
+        var   dataset = tupledArg.Item2;
+        return dataset.find.openSearchWhenGainingVisibility;
       }
 
       internal static readonly GetFindEnabled Instance = new GetFindEnabled();
@@ -73,9 +73,9 @@ namespace Da {
       {}
 
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var m = tupledArg.Item1;
-        var d = tupledArg.Item2;
-        return   d.find.isActive;
+        var model = tupledArg.Item1;
+        var dataset = tupledArg.Item2;
+        return   dataset.find.isActive;
       }
 
       internal static readonly GetFindActive Instance = new GetFindActive();
@@ -92,7 +92,7 @@ namespace Da {
       internal SetFindActive()
       {}
 
-      public override Program.Msg Invoke(bool isActive, Tuple<Program.Model, Annotations.DatasetModel> _arg22) {
+      public override Program.Msg Invoke(bool isActive, Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         return Msg.NewSetIsFindActive(isActive, false);
       }
 
@@ -111,9 +111,9 @@ namespace Da {
       {}
 
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var m = tupledArg.Item1;
-        var d = tupledArg.Item2;
-        return   ((d.find.isActive  &&  d.find.activityToFind.Tag == 1));
+        var model = tupledArg.Item1;
+        var dataset = tupledArg.Item2;
+        return   ((dataset.find.isActive  &&  dataset.find.activityToFind.Tag == 1));
       }
 
       internal static readonly HasActivityToFind Instance = new HasActivityToFind();
@@ -132,10 +132,10 @@ namespace Da {
       {}
 
       public override Program.Msg Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var m = tupledArg.Item1;
-        var d = tupledArg.Item2;
-        return ((m.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer))
-                ? Msg.NewSetIsFindActive(!d.find.isActive
+        var model = tupledArg.Item1;
+        var dataset = tupledArg.Item2;
+        return ((model.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer))
+                ? Msg.NewSetIsFindActive(!dataset.find.isActive
                                         , true)
                 : Msg.NoOp)
         ;
@@ -154,8 +154,8 @@ namespace Da {
       internal GetActivityHandle()
       {}
 
-      public override Da.Shared.ElementHandle Invoke(Annotations.ActivityToFind a) {
-        return (a.handle);
+      public override Da.Shared.ElementHandle Invoke(Annotations.ActivityToFind activityToFind) {
+        return (activityToFind.handle);
       }
 
       internal static readonly GetActivityHandle Instance = new GetActivityHandle();
@@ -168,12 +168,12 @@ namespace Da {
       {}
 
       public override FSharpValueOption<Da.Shared.ElementHandle> Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var m = tupledArg.Item1;
-        var d = tupledArg.Item2;
+        var model = tupledArg.Item1;
+        var dataset = tupledArg.Item2;
         // ValueSome activity maps to ValueSome of its handle and ValueNone passes through
         // unchanged, so a view with no activity to find receives ValueNone rather than a handle
         // from an empty value.
-        return (ValueOption.Map<Annotations.ActivityToFind, Da.Shared.ElementHandle>(Program.GetActivityHandle.Instance, d.find.activityToFind));
+        return (ValueOption.Map<Annotations.ActivityToFind, Da.Shared.ElementHandle>(Program.GetActivityHandle.Instance, dataset.find.activityToFind));
       }
 
       internal static readonly GetActivityToFindHandle Instance = new GetActivityToFindHandle();
@@ -189,7 +189,7 @@ namespace Da {
       internal SetActivityToFind()
       {}
 
-      public override Program.Msg Invoke(FSharpValueOption<Da.Shared.ElementHandle> handle, Tuple<Program.Model, Annotations.DatasetModel> _arg23) {
+      public override Program.Msg Invoke(FSharpValueOption<Da.Shared.ElementHandle> handle, Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         return Msg.NewSetActivityToFind(handle, true);
       }
 
@@ -207,9 +207,9 @@ namespace Da {
       {}
 
       public override Da.Shared.Screen Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var m = tupledArg.Item1;
-        var d = tupledArg.Item2;
-        return (m.screen);
+        var model = tupledArg.Item1;
+        var dataset = tupledArg.Item2;
+        return (model.screen);
       }
 
       internal static readonly GetDatasetSelectedScreen Instance = new GetDatasetSelectedScreen();
@@ -225,8 +225,8 @@ namespace Da {
       internal GetTimelinePane()
       {}
 
-      public override Da.Shared.ScreenPaneState Invoke(Model m) {
-        return m.paneStates.timeline;
+      public override Da.Shared.ScreenPaneState Invoke(Model model) {
+        return model.paneStates.timeline;
       }
 
       internal static readonly GetTimelinePane Instance = new GetTimelinePane();
@@ -238,8 +238,8 @@ namespace Da {
       internal SetTimelinePane()
       {}
 
-      public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model m) {
-        var targetPaneStates = m.paneStates;
+      public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model model) {
+        var targetPaneStates = model.paneStates;
         // The PaneStates constructor is positional (ganttPane, ganttDetailsPane, timelinePane,
         // timelineDetailsPane), so only the third slot takes the new state and the other three are
         // copied from the current model. Reordering these arguments would silently move a state
@@ -261,8 +261,8 @@ namespace Da {
       internal GetTimelineDetailsPane()
       {}
 
-      public override Da.Shared.ScreenPaneState Invoke(Model m) {
-        return m.paneStates.timelineDetails;
+      public override Da.Shared.ScreenPaneState Invoke(Model model) {
+        return model.paneStates.timelineDetails;
       }
 
       internal static readonly GetTimelineDetailsPane Instance = new GetTimelineDetailsPane();
@@ -278,8 +278,8 @@ namespace Da {
       internal SetTimelineDetailsPane()
       {}
 
-      public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model m) {
-        var targetPaneStates = m.paneStates;
+      public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model model) {
+        var targetPaneStates = model.paneStates;
         return (Msg.NewUpdatePanes(new PaneStates(targetPaneStates.gantt, targetPaneStates.ganttDetails
                                                  , targetPaneStates.timeline
                                                  , state)
@@ -296,8 +296,8 @@ namespace Da {
       internal GetGanttPane()
       {}
 
-      public override Da.Shared.ScreenPaneState Invoke(Model m) {
-        return m.paneStates.gantt;
+      public override Da.Shared.ScreenPaneState Invoke(Model model) {
+        return model.paneStates.gantt;
       }
 
       internal static readonly GetGanttPane Instance = new GetGanttPane();
@@ -313,8 +313,8 @@ namespace Da {
       internal SetGanttPane()
       {}
 
-      public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model m) {
-        var targetPaneStates = m.paneStates;
+      public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model model) {
+        var targetPaneStates = model.paneStates;
         return (Msg.NewUpdatePanes(new PaneStates(state, targetPaneStates.ganttDetails
                                                  , targetPaneStates.timeline
                                                  , targetPaneStates.timelineDetails)
@@ -331,8 +331,8 @@ namespace Da {
       internal GetGanttDetailsPane()
       {}
 
-      public override Da.Shared.ScreenPaneState Invoke(Model m) {
-        return m.paneStates.ganttDetails;
+      public override Da.Shared.ScreenPaneState Invoke(Model model) {
+        return model.paneStates.ganttDetails;
       }
 
       internal static readonly GetGanttDetailsPane Instance = new GetGanttDetailsPane();
@@ -348,8 +348,8 @@ namespace Da {
       internal SetGanttDetailsPane()
       {}
 
-      public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model m) {
-        var targetPaneStates = m.paneStates;
+      public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model model) {
+        var targetPaneStates = model.paneStates;
         return (Msg.NewUpdatePanes(new PaneStates(targetPaneStates.gantt, state
                                                  , targetPaneStates.timeline
                                                  , targetPaneStates.timelineDetails)
@@ -370,8 +370,8 @@ namespace Da {
       internal GetGanttColumns()
       {}
 
-      public override Da.Shared.GanttColumn[] Invoke(Model m) {
-        return (m.ganttColumns);
+      public override Da.Shared.GanttColumn[] Invoke(Model model) {
+        return (model.ganttColumns);
       }
 
       internal static readonly GetGanttColumns Instance = new GetGanttColumns();
@@ -386,7 +386,7 @@ namespace Da {
       /// <summary>
       /// The model argument is ignored, so the column array is forwarded without any check here.
       /// </summary>
-      public override Program.Msg Invoke(Da.Shared.GanttColumn[] cols, Model _arg1) {
+      public override Program.Msg Invoke(Da.Shared.GanttColumn[] cols, Model model) {
         return (Msg.NewUpdateGanttColumns(cols));
       }
 
@@ -397,16 +397,16 @@ namespace Da {
     /// matchCount is already a string in the model, so no formatting happens on this path.
     /// </summary>
     [Serializable]
-    internal sealed class GetMatchCount : FSharpFunc<Program.Model, string> {
+    internal sealed class GetWindowTitle : FSharpFunc<Program.Model, string> {
       [System.Diagnostics.DebuggerNonUserCodeAttribute]
-      internal GetMatchCount()
+      internal GetWindowTitle()
       {}
 
-      public override string Invoke(Model m) {
-        return (m.title);
+      public override string Invoke(Model model) {
+        return (model.title);
       }
 
-      internal static readonly GetMatchCount Instance = new GetMatchCount();
+      internal static readonly GetWindowTitle Instance = new GetWindowTitle();
     }
 
     [Serializable]
@@ -415,8 +415,8 @@ namespace Da {
       internal GetSelectedScreen()
       {}
 
-      public override Da.Shared.Screen Invoke(Model m) {
-        return (m.screen);
+      public override Da.Shared.Screen Invoke(Model model) {
+        return (model.screen);
       }
 
       internal static readonly GetSelectedScreen Instance = new GetSelectedScreen();
@@ -432,7 +432,7 @@ namespace Da {
       internal SetSelectedScreen()
       {}
 
-      public override Program.Msg Invoke(Da.Shared.Screen screen, Model _arg2) {
+      public override Program.Msg Invoke(Da.Shared.Screen screen, Model model) {
         return (Msg.NewSelectScreen(screen));
       }
 
@@ -440,32 +440,32 @@ namespace Da {
     }
 
     [Serializable]
-    internal sealed class GetPassthroughMode : FSharpFunc<Program.Model, bool> {
+    internal sealed class GetIsNetworkScreenEnabled : FSharpFunc<Program.Model, bool> {
       [System.Diagnostics.DebuggerNonUserCodeAttribute]
-      internal GetPassthroughMode()
+      internal GetIsNetworkScreenEnabled()
       {}
 
-      public override bool Invoke(Model m) {
-        return (m.isNetworkScreenEnabled);
+      public override bool Invoke(Model model) {
+        return (model.isNetworkScreenEnabled);
       }
 
-      internal static readonly GetPassthroughMode Instance = new GetPassthroughMode();
+      internal static readonly GetIsNetworkScreenEnabled Instance = new GetIsNetworkScreenEnabled();
     }
 
     /// <summary>
     /// Projection used by GetDatasetLabel through ValueOption.Map.
     /// </summary>
     [Serializable]
-    internal sealed class GetDatasetPath : FSharpFunc<Annotations.DatasetModel, string> {
+    internal sealed class GetDatasetName : FSharpFunc<Annotations.DatasetModel, string> {
       [System.Diagnostics.DebuggerNonUserCodeAttribute]
-      internal GetDatasetPath()
+      internal GetDatasetName()
       {}
 
-      public override string Invoke(Annotations.DatasetModel d) {
-        return (d.name);
+      public override string Invoke(Annotations.DatasetModel dataset) {
+        return (dataset.name);
       }
 
-      internal static readonly GetDatasetPath Instance = new GetDatasetPath();
+      internal static readonly GetDatasetName Instance = new GetDatasetName();
     }
 
     [Serializable]
@@ -474,12 +474,12 @@ namespace Da {
       internal GetDatasetLabel()
       {}
 
-      public override string Invoke(Model m) {
+      public override string Invoke(Model model) {
         // Shows the open dataset's path, or the literal "[open]" when dataset is ValueNone.
         // Example: a dataset whose datasetPath is "plans\site.dat" yields that string, while no
         // dataset yields "[open]".
         return (UtilFs.ValueOption.getOrElse<string>("[open]"
-                         , ValueOption.Map<Annotations.DatasetModel, string>(GetDatasetPath.Instance, m.dataset)
+                         , ValueOption.Map<Annotations.DatasetModel, string>(GetDatasetName.Instance, model.dataset)
                          ))
                         ;
       }
@@ -510,8 +510,8 @@ namespace Da {
       internal GetOpenProjectWindowState()
       {}
 
-      public override WindowState<DatasetManagement.OpenProjectModel> Invoke(Model m) {
-        var   openProjectModel = m.openProjectModel;
+      public override WindowState<DatasetManagement.OpenProjectModel> Invoke(Model model) {
+        var   openProjectModel = model.openProjectModel;
         var   toWindowState = OpenProjectWindowState.Instance;
         // Applies the same ValueSome-to-visible, ValueNone-to-closed conversion directly to the
         // model's openProjectModel, so setting or clearing that field is what opens or closes the
@@ -532,8 +532,8 @@ namespace Da {
       internal WrapDatasetManagementMsg()
       {}
 
-      public override Program.Msg Invoke(DatasetManagement.Msg arg0) {
-        return Msg.NewDatasetManagement(arg0);
+      public override Program.Msg Invoke(DatasetManagement.Msg msg) {
+        return Msg.NewDatasetManagement(msg);
       }
 
       internal static readonly WrapDatasetManagementMsg Instance = new WrapDatasetManagementMsg();
@@ -549,7 +549,7 @@ namespace Da {
       /// Builds the dialog's binding list on each call, with the main Model as the parent half of
       /// the (Model, OpenProjectModel) pair those bindings receive.
       /// </summary>
-      public override FSharpList<Binding<Tuple<Model, DatasetManagement.OpenProjectModel>, DatasetManagement.Msg>> Invoke(Unit a) {
+      public override FSharpList<Binding<Tuple<Model, DatasetManagement.OpenProjectModel>, DatasetManagement.Msg>> Invoke(Unit unitVar) {
         return DatasetManagement.bindings<Model>();
       }
 
@@ -566,9 +566,9 @@ namespace Da {
         // A fresh dialog is created on each call. Setting Owner to the main window keeps the
         // dialog above it and closes it along with it. Because this reads Application.Current, it
         // must run on the WPF UI thread after the main window exists.
-        var w = new Da.Views.OpenProjectWindow();
-        w.Owner = System.Windows.Application.Current.MainWindow;
-        return w;
+        var window = new Da.Views.OpenProjectWindow();
+        window.Owner = System.Windows.Application.Current.MainWindow;
+        return window;
       }
 
       internal static readonly CreateOpenProjectWindow Instance = new CreateOpenProjectWindow();
@@ -580,43 +580,43 @@ namespace Da {
       internal IsIdleWithoutOpenProject()
       {}
 
-      public override bool Invoke(Model m) {
+      public override bool Invoke(Model model) {
         // True only when processingDisplay equals NoProcessing and openProjectModel is ValueNone
         // (Tag 0), that is, when nothing is processing and no open-project dialog model exists.
-        return   m.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer) && (m.openProjectModel.Tag == 0);
+        return   model.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer) && (model.openProjectModel.Tag == 0);
       }
 
       internal static readonly IsIdleWithoutOpenProject Instance = new IsIdleWithoutOpenProject();
     }
 
     /// <summary>
-    /// Returns the controller object stored in the model's radar field; GetRadar2 does the same for
+    /// Returns the controller object stored in the model's radar field; GetReportTableOfContentsController does the same for
     /// radar2.
     /// </summary>
     [Serializable]
-    internal sealed class GetRadar : FSharpFunc<Model, Controls.SuperListBoxController> {
+    internal sealed class GetTimelineController : FSharpFunc<Model, Controls.SuperListBoxController> {
       [System.Diagnostics.DebuggerNonUserCodeAttribute]
-      internal GetRadar()
+      internal GetTimelineController()
       {}
 
-      public override Controls.SuperListBoxController Invoke(Model m) {
-        return (m.timelineListBox);
+      public override Controls.SuperListBoxController Invoke(Model model) {
+        return (model.timelineListBox);
       }
 
-      internal static readonly GetRadar Instance = new GetRadar();
+      internal static readonly GetTimelineController Instance = new GetTimelineController();
     }
 
     [Serializable]
-    internal sealed class GetRadar2 : FSharpFunc<Model, Controls.SuperListBoxController> {
+    internal sealed class GetReportTableOfContentsController : FSharpFunc<Model, Controls.SuperListBoxController> {
       [System.Diagnostics.DebuggerNonUserCodeAttribute]
-      internal GetRadar2()
+      internal GetReportTableOfContentsController()
       {}
 
-      public override Controls.SuperListBoxController Invoke(Model m) {
-        return (m.reportTableOfContentsListBox);
+      public override Controls.SuperListBoxController Invoke(Model model) {
+        return (model.reportTableOfContentsListBox);
       }
 
-      internal static readonly GetRadar2 Instance = new GetRadar2();
+      internal static readonly GetReportTableOfContentsController Instance = new GetReportTableOfContentsController();
     }
 
     [Serializable]
@@ -625,9 +625,9 @@ namespace Da {
       internal HasDataset()
       {}
 
-      public override bool Invoke(Model m) {
+      public override bool Invoke(Model model) {
         // Tag 1 is ValueSome, so this is true exactly when a dataset is open.
-        return (m.dataset.Tag == 1);
+        return (model.dataset.Tag == 1);
       }
 
       internal static readonly HasDataset Instance = new HasDataset();
@@ -643,8 +643,8 @@ namespace Da {
       internal GetDataset()
       {}
 
-      public override FSharpValueOption<Annotations.DatasetModel> Invoke(Model m) {
-        return (m.dataset);
+      public override FSharpValueOption<Annotations.DatasetModel> Invoke(Model model) {
+        return (model.dataset);
       }
 
       internal static readonly GetDataset Instance = new GetDataset();
@@ -660,7 +660,7 @@ namespace Da {
       /// Returns Program.datasetBindings(), whose bindings take the same (Model, DatasetModel) pair
       /// as the dataset-scoped getters and setters in this file.
       /// </summary>
-      public override FSharpList<Binding<Tuple<Model, Annotations.DatasetModel>, Msg>> Invoke(Unit a) {
+      public override FSharpList<Binding<Tuple<Model, Annotations.DatasetModel>, Msg>> Invoke(Unit unitVar) {
         return (Program.datasetBindings());
       }
 
@@ -673,10 +673,10 @@ namespace Da {
       internal IsProcessing()
       {}
 
-      public override bool Invoke(Model m) {
+      public override bool Invoke(Model model) {
         // Exact negation of the NoProcessing test, so every other processingDisplay case,
         // including SimpleMessage and _CalculationProgress, counts as processing.
-        return   (!m.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer));
+        return   (!model.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer));
       }
 
       internal static readonly IsProcessing Instance = new IsProcessing();
@@ -688,8 +688,8 @@ namespace Da {
       internal GetSimpleMessage()
       {}
 
-      public override FSharpValueOption<string> Invoke(Model m) {
-        var   display = m.processingDisplay;
+      public override FSharpValueOption<string> Invoke(Model model) {
+        var   display = model.processingDisplay;
         // A type test picks out the SimpleMessage union case and returns its text. NoProcessing,
         // calculation progress or any other case gives ValueNone, so message text and progress are
         // never exposed together.
@@ -711,11 +711,11 @@ namespace Da {
       internal GetCalculationProgress()
       {}
 
-      public override FSharpValueOption<CalculationProgressVM> Invoke(Model m) {
+      public override FSharpValueOption<CalculationProgressVM> Invoke(Model model) {
         // calculationProgress is read only in the _CalculationProgress case. In any other case
         // ValueNone is returned, even if that field still holds values from an earlier run.
-        if (m.processingDisplay is ProcessingDisplay._CalculationProgress) {
-          return FSharpValueOption<CalculationProgressVM>.NewValueSome(m.calculationProgressVM);
+        if (model.processingDisplay is ProcessingDisplay._CalculationProgress) {
+          return FSharpValueOption<CalculationProgressVM>.NewValueSome(model.calculationProgressVM);
         }
         return FSharpValueOption<CalculationProgressVM>.ValueNone;
       }
@@ -729,11 +729,11 @@ namespace Da {
       internal CancelCalculation()
       {}
 
-      public override Program.Msg Invoke(Model m) {
+      public override Program.Msg Invoke(Model model) {
         // Cancellation is requested directly on the session object as a side effect of running the
         // command, so the message returned to the loop is NoOp. Any model change that results must
         // arrive through later messages.
-        m.cancellationSessionManager.TryCancelCurrentSession();
+        model.cancellationSessionManager.TryCancelCurrentSession();
         return (Msg.NoOp);
       }
 
@@ -746,10 +746,10 @@ namespace Da {
       internal CanChangeReportingSetting()
       {}
 
-      public override bool Invoke(Model m) {
+      public override bool Invoke(Model model) {
         // Uses the same condition as IsIdleWithoutOpenProject: settings can change only when idle
         // and with no open-project dialog model.
-        return   m.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer) && (m.openProjectModel.Tag == 0);
+        return   model.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer) && (model.openProjectModel.Tag == 0);
       }
 
       internal static readonly CanChangeReportingSetting Instance = new CanChangeReportingSetting();
@@ -765,7 +765,7 @@ namespace Da {
       /// Always yields the same message; whether the command may run is decided by
       /// CanChangeReportingSetting, not here.
       /// </summary>
-      public override Msg Invoke(Model m) {
+      public override Msg Invoke(Model model) {
         return Msg.ChangeReportingSetting;
       }
 
@@ -782,7 +782,7 @@ namespace Da {
       /// Always yields FlushLogs regardless of model state, so logs can be flushed even during
       /// processing.
       /// </summary>
-      public override Msg Invoke(Model m) {
+      public override Msg Invoke(Model model) {
         return Msg.FlushLogs;
       }
 
@@ -795,11 +795,11 @@ namespace Da {
       internal ExitUnlessClosing()
       {}
 
-      public override Msg Invoke(Model m) {
+      public override Msg Invoke(Model model) {
         // Once isClosing is set, further close requests yield NoOp, so Exit is not sent twice.
         // Example: the first request with isClosing false gives Exit, and a repeat while it is
         // true gives NoOp.
-        return m.isShuttingDown ? Msg.NoOp : Msg.Exit;
+        return model.isShuttingDown ? Msg.NoOp : Msg.Exit;
       }
 
       internal static readonly ExitUnlessClosing Instance = new ExitUnlessClosing();
@@ -842,7 +842,7 @@ namespace Da {
         this.appCtx = appCtx;
       }
 
-      public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>> Invoke(Unit a) {
+      public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>> Invoke(Unit unitVar) {
         // Elmish calls this with unit alone, so the captured context is what lets Program.init
         // build the initial model and its startup commands; each call runs init again with the
         // same context.

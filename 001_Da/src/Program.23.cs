@@ -18,10 +18,10 @@ namespace Da
 
         /// <summary>The ender a CancellationSession gets from startSession: ends the manager's session (endSession).</summary>
         [Serializable]
-        internal sealed class bl : FSharpFunc<Unit, Unit>
+        internal sealed class EndCancellationSession : FSharpFunc<Unit, Unit>
         {
             public CancellationSessionManager manager;
-            internal bl(CancellationSessionManager manager) { this.manager = manager; }
+            internal EndCancellationSession(CancellationSessionManager manager) { this.manager = manager; }
             public override Unit Invoke(Unit unitVar) { endSession(manager, null); return null; }
         }
 
@@ -32,7 +32,7 @@ namespace Da
         /// target finish of the schedule at the pointer (targetFinishAt) and the node's details. The annotation
         /// pages are left to the annotation view (SetAnnotationPages).
         /// </summary>
-        internal static Annotations.DatasetModel asv(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
+        internal static Annotations.DatasetModel applyTimelineSelection(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
         {
             var selection = props.Item;
             Timeline timeline = dataset.partitioned.timeline;
@@ -67,7 +67,7 @@ namespace Da
         /// network shown there and its bar in the Gantt (the row under its WBS node at that point, else any
         /// of its rows, IsActivityToFindRowInWbsNode/IsActivityToFindRow) become the activity to find; an active find highlights them, and
         /// focusOnActivity brings them into view on the screen shown (FocusActivityToFind).</summary>
-        internal static Tuple<Model, Cmd> asw(Model model, bool focusOnActivity, Annotations.DatasetModel dataset, TimelineNodePtr node, ElementHandle handle, Unit unitVar)
+        internal static Tuple<Model, Cmd> setActivityToFindAt(Model model, bool focusOnActivity, Annotations.DatasetModel dataset, TimelineNodePtr node, ElementHandle handle, Unit unitVar)
         {
             FSharpValueOption<int> actId = dataset.elementViews.activityViews.GetActivityView(handle).id;
             ScheduleStructure.RevisionStructure structure = structureAt(dataset, node);
@@ -104,7 +104,7 @@ namespace Da
         /// (a chain's first activity; the project finish's view for the finish vertex) becomes the activity
         /// to find, without moving the view. The project start, or a vertex the shown network lacks, does
         /// nothing.</summary>
-        internal static Tuple<Model, Cmd> asz(Model model, int nodeId, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> nodePtr, Unit unitVar)
+        internal static Tuple<Model, Cmd> selectNetworkNodeAt(Model model, int nodeId, Annotations.DatasetModel dataset, FSharpValueOption<TimelineNodePtr> nodePtr, Unit unitVar)
         {
             FSharpValueOption<FSharpValueOption<int>> activity = activityOfVertexAt(dataset, nodePtr.Item, nodeId);
             if (activity.IsNone)
@@ -117,9 +117,9 @@ namespace Da
         }
 
         /// <summary>GoToGanttActivity's focus step: focuses (tag 1) or zooms to (tag 2) the activity's bar
-        /// at the selected point (its row under its WBS node there, else any of its rows, gh/gi). True when
+        /// at the selected point (its row under its WBS node there, else any of its rows, FocusBarRowInWbsNode/FocusBarRowOfActivity). True when
         /// no bar was focused, so the find that follows must bring the activity into view itself.</summary>
-        internal static bool atc(ActivityFocusBehavior focusBehavior, FSharpValueOption<int> actId, Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, Unit unitVar)
+        internal static bool focusActivityBarAt(ActivityFocusBehavior focusBehavior, FSharpValueOption<int> actId, Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, Unit unitVar)
         {
             if (actId.IsNone || dataset.gantt.renderInputs == null)
             {
@@ -127,24 +127,24 @@ namespace Da
             }
 
             int currentWbsNode = currentWbsNodeOf(dataset, nodePtr, actId.Item);
-            FSharpValueOption<int> barId = tryFindBar(dataset.gantt.renderInputs, new gh(actId.Item, currentWbsNode), new gi(actId.Item));
+            FSharpValueOption<int> barId = tryFindBar(dataset.gantt.renderInputs, new FocusBarRowInWbsNode(actId.Item, currentWbsNode), new FocusBarRowOfActivity(actId.Item));
             if (barId.IsNone)
             {
                 return true;
             }
 
-            new gj(dataset, barId, focusBehavior.Tag == ActivityFocusBehavior.Tags.ZoomToBar ? BarFocusBehavior.ZoomToBar : BarFocusBehavior.FocusOnBar).Invoke();
+            new FocusOnActivityBar(dataset, barId, focusBehavior.Tag == ActivityFocusBehavior.Tags.ZoomToBar ? BarFocusBehavior.ZoomToBar : BarFocusBehavior.FocusOnBar).Invoke();
             return false;
         }
 
         /// <summary>SetShowDelayAnnotations for the screens SetDelayAnnotationsShown does not handle itself (the
         /// annotated report and help): they draw no delay annotations, so the dataset stays as it is.</summary>
-        internal static Annotations.DatasetModel apa(Annotations.DatasetModel dataset, bool show) => dataset;
+        internal static Annotations.DatasetModel keepDatasetOnUnannotatedScreen(Annotations.DatasetModel dataset, bool show) => dataset;
 
         /// <summary>A right click on a network vertex at a selected timeline node: shows the activity behind
         /// it (a chain's first activity, or the project finish) on the Gantt screen, zoomed to its bar;
         /// nothing for the project start.</summary>
-        internal static FSharpValueOption<Msg> att(Annotations.DatasetModel dataset, NodeClickParameters click, FSharpValueOption<TimelineNodePtr> nodePtr, Unit unitVar)
+        internal static FSharpValueOption<Msg> goToGanttActivityOfVertexAt(Annotations.DatasetModel dataset, NodeClickParameters click, FSharpValueOption<TimelineNodePtr> nodePtr, Unit unitVar)
         {
             FSharpValueOption<FSharpValueOption<int>> activity = activityOfVertexAt(dataset, nodePtr.Item, click.nodeId);
             return activity.IsSome
@@ -154,7 +154,7 @@ namespace Da
 
         /// <summary>Applies one structure-change batch to the network's vertices, edge styles and visibility and
         /// the geometry look-ups, all in place (the arrays are the ones the drawing reads).</summary>
-        internal static void asm(VertexData[] vertices, EdgeStyle[] edgeStyles, bool[] edgeVisibility, Dictionary<int, ActivityGeometry> actGeoLookup, Dictionary<int, RelationshipGeometry> relGeoLookup, ScheduleStructure.StructureChangeBatch batch)
+        internal static void applyStructureChangeBatch(VertexData[] vertices, EdgeStyle[] edgeStyles, bool[] edgeVisibility, Dictionary<int, ActivityGeometry> actGeoLookup, Dictionary<int, RelationshipGeometry> relGeoLookup, ScheduleStructure.StructureChangeBatch batch)
         {
             foreach (var (i, data) in batch.vertices) vertices[i] = data;
             foreach (var (i, style) in batch.edgeStyles) edgeStyles[i] = style;
@@ -302,10 +302,10 @@ namespace Da
             var forward = inputsOutputs.outputs.forwardPass;
             for (int row = 0; row < gantt.Rows.Length; row++)
             {
-                int a = gantt.Rows[row].activityId;
-                bool isActivity = a != int.MinValue;
-                gantt.BarStarts[row] = !isActivity ? int.MaxValue : activities[a].actualStart < int.MaxValue ? activities[a].actualStart : forward.actRemEarlyStarts.rawArrayUnsafe[a];
-                gantt.BarFinishes[row] = !isActivity ? int.MaxValue : activities[a].actualFinish < int.MaxValue ? activities[a].actualFinish : forward.actRemEarlyFinishes.rawArrayUnsafe[a];
+                int actId = gantt.Rows[row].activityId;
+                bool isActivity = actId != int.MinValue;
+                gantt.BarStarts[row] = !isActivity ? int.MaxValue : activities[actId].actualStart < int.MaxValue ? activities[actId].actualStart : forward.actRemEarlyStarts.rawArrayUnsafe[actId];
+                gantt.BarFinishes[row] = !isActivity ? int.MaxValue : activities[actId].actualFinish < int.MaxValue ? activities[actId].actualFinish : forward.actRemEarlyFinishes.rawArrayUnsafe[actId];
             }
         }
 
@@ -374,16 +374,16 @@ namespace Da
             }
         }
 
-        internal sealed partial class TimelineNodeRows
+        internal sealed partial class PreviousTimelineNodeRows
         {
             /// <summary>The row before the pointer's row, and that row (getTwoPrevNodes).</summary>
-            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) => adjacentRows(datasetModel, nodePtr, -1);
+            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) => adjacentRows(dataset, nodePtr, -1);
         }
 
-        internal sealed partial class TimelineNodeRows2
+        internal sealed partial class NextTimelineNodeRows
         {
             /// <summary>The pointer's row, and the row after it (getTwoNextNodes).</summary>
-            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) => adjacentRows(datasetModel, nodePtr, 1);
+            public override TimelineNode[] Invoke(TimelineNodePtr nodePtr) => adjacentRows(dataset, nodePtr, 1);
         }
     }
 }

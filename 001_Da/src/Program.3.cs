@@ -279,7 +279,7 @@ public static partial class Program {
 
       case { IsClearNearCritical: true }:
         return ifDatasetExists(loaded => {
-          return new fw(model).Invoke(loaded);
+          return new ClearNearCritical(model).Invoke(loaded);
         }, model);
 
       case Msg.UpdatePanes { Item1: var states, setting: var setting, state: var state }:
@@ -302,52 +302,52 @@ public static partial class Program {
 
       case Msg.ReanalysisCompletedAfterTargetChanged { Item: var dataset }:
         return ifDatasetExists(loaded => {
-          return new fz(appCtx, model, dataset).Invoke(loaded);
+          return new ReanalysisCompletedAfterTargetChanged(appCtx, model, dataset).Invoke(loaded);
         }, model);
 
       case Msg.ReanalysisCompletedAfterNearCriticalEdit { Item: var dataset }:
         return ifDatasetExists(loaded => {
-          return new ga(appCtx, model, dataset).Invoke(loaded);
+          return new ReanalysisCompletedAfterNearCriticalEdit(appCtx, model, dataset).Invoke(loaded);
         }, model);
 
       case Msg.SelectNetworkNode { Item: var node }:
         return ifDatasetExists(loaded => {
-          return new gb(model, node).Invoke(loaded);
+          return new SelectNetworkNode(model, node).Invoke(loaded);
         }, model);
 
       case Msg.SetAnnotationPages { Item: var pages }:
         return ifDatasetExists(loaded => {
-          return new gd(model, pages).Invoke(loaded);
+          return new SetAnnotationPages(model, pages).Invoke(loaded);
         }, model);
 
       case { IsPrevAnnotationPage: true }:
         return ifDatasetExists(loaded => {
-          return new ge(model).Invoke(loaded);
+          return new PrevAnnotationPage(model).Invoke(loaded);
         }, model);
 
       case { IsNextAnnotationPage: true }:
         return ifDatasetExists(loaded => {
-          return new gf(model).Invoke(loaded);
+          return new NextAnnotationPage(model).Invoke(loaded);
         }, model);
 
       case Msg.GoToNetworkActivity { Item: var handle }:
         return ifDatasetExists(loaded => {
-          return new gg(model, handle).Invoke(loaded);
+          return new GoToNetworkActivity(model, handle).Invoke(loaded);
         }, model);
 
       case Msg.GoToGanttActivity { focusBehavior: var focusBehvaior, Item1: var handle }:
         return ifDatasetExists(loaded => {
-          return new gk(model, focusBehvaior, handle).Invoke(loaded);
+          return new GoToGanttActivity(model, focusBehvaior, handle).Invoke(loaded);
         }, model);
 
       case Msg.ChangeRevisionSortKey { Item1: var shift, keyNumber: var keyNumber, Item3: var key }:
         return ifDatasetExists(loaded => {
-          return new gl(model, shift, keyNumber, key).Invoke(loaded);
+          return new ChangeRevisionSortKey(model, shift, keyNumber, key).Invoke(loaded);
         }, model);
 
       case Msg.ChangeRevisionSortKeyDirection { Item1: var shift, keyNumber: var keyNumber, Item3: var direction }:
         return ifDatasetExists(loaded => {
-          return new gm(model, shift, keyNumber, direction).Invoke(loaded);
+          return new ChangeRevisionSortKeyDirection(model, shift, keyNumber, direction).Invoke(loaded);
         }, model);
 
       case { IsFlushLogs: true }:

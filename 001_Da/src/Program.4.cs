@@ -57,7 +57,7 @@ namespace Da {
     {
       // `ValueOption.Map` runs the closure only when a node is selected; it gives the row before the
       // selected node's row and that row, or nothing when the selected row is the first.
-      var rows = ValueOption.Map(new TimelineNodeRows(listBox, datasetModel), datasetModel.timeline.selectedNode);
+      var rows = ValueOption.Map(new PreviousTimelineNodeRows(listBox, datasetModel), datasetModel.timeline.selectedNode);
       return rows.IsSome && rows.Item.Length == 2 ? rows : FSharpValueOption<TimelineNode[]>.ValueNone;
     }
 
@@ -69,7 +69,7 @@ namespace Da {
                                                                     Annotations.DatasetModel datasetModel)
     {
       // Mirrors `getTwoPrevNodes`: the selected node's row and the row after it.
-      var rows = ValueOption.Map(new TimelineNodeRows2(listBox, datasetModel), datasetModel.timeline.selectedNode);
+      var rows = ValueOption.Map(new NextTimelineNodeRows(listBox, datasetModel), datasetModel.timeline.selectedNode);
       return rows.IsSome && rows.Item.Length == 2 ? rows : FSharpValueOption<TimelineNode[]>.ValueNone;
     }
 

@@ -17,8 +17,8 @@ namespace Da
         {
             return ListModule.OfArray(new[]
             {
-                Binding.oneWay<DatasetContext, DateTime, Msg>(DatasetRangeStart.Instance).Invoke("RenderedInstant"),
-                Binding.oneWay<DatasetContext, DateTime, Msg>(DatasetRangeEnd.Instance).Invoke("RenderedTargetFinish"),
+                Binding.oneWay<DatasetContext, DateTime, Msg>(GetRenderedInstant.Instance).Invoke("RenderedInstant"),
+                Binding.oneWay<DatasetContext, DateTime, Msg>(GetRenderedTargetFinish.Instance).Invoke("RenderedTargetFinish"),
                 Binding.oneWay<DatasetContext, double, Msg>(PushPullScale.Instance).Invoke("PushPullSummaryScalar"),
                 Binding.oneWay<DatasetContext, TimelinePartitionScheme[], Msg>(PartitionSchemeOptions.Instance).Invoke("TimelinePartitionSchemes"),
 
@@ -74,71 +74,71 @@ namespace Da
                 Binding.oneWay<DatasetContext, ColorsMode[], Msg>(FuncConvert.FromFunc((DatasetContext m) => colorModes)).Invoke("ColorModes"),
                 Binding.twoWay<DatasetContext, int, Msg>(
                     FuncConvert.FromFunc((DatasetContext m) => Array.IndexOf(colorModes, m.Item2.network.colorsMode)),
-                    oj.bbu,
+                    SetColorsModeFromIndex.Instance,
                     null).Invoke("SelectedColorModeIndex"),
 
-                Binding.oneWay<DatasetContext, Annotations.DatasetModel, Msg>(ok.bbv).Invoke("VertexHoverDataLookup"),
+                Binding.oneWay<DatasetContext, Annotations.DatasetModel, Msg>(GetVertexHoverDataLookup.Instance).Invoke("VertexHoverDataLookup"),
 
-                Binding.cmdParamIf<DatasetContext, Msg>(ol.bbw, null, null).Invoke("SelectNodeCommand"),
-                Binding.cmdParamIf<DatasetContext, Msg>(oo.bby, null, null).Invoke("ActivityNameClickedCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(NetworkNodeClickMsg.Instance, null, null).Invoke("SelectNodeCommand"),
+                Binding.cmdParamIf<DatasetContext, Msg>(ActivityNameClickMsg.Instance, null, null).Invoke("ActivityNameClickedCommand"),
 
                 Binding.twoWay<DatasetContext, bool, Msg>(
-                    op.bbz,
-                    oq.bca,
+                    GetShowNearCritical.Instance,
+                    ShowNearCriticalChanged.Instance,
                     null).Invoke("ShowNearCritical"),
 
                 Binding.twoWay<DatasetContext, double, Msg>(
-                    os.bcb,
-                    ot.bcc,
+                    GetNearCriticalThreshold.Instance,
+                    NearCriticalThresholdChanged.Instance,
                     null).Invoke("NearCriticalThreshold"),
 
-                Binding.oneWay<DatasetContext, double, Msg>(ou.bcd).Invoke("NearCriticalThresholdMaxValue"),
+                Binding.oneWay<DatasetContext, double, Msg>(GetNearCriticalThresholdMaxValue.Instance).Invoke("NearCriticalThresholdMaxValue"),
 
-                Binding.oneWay<DatasetContext, bool, Msg>(ov.bce).Invoke("IsWbsTreeVisible"),
-                Binding.oneWay<DatasetContext, bool, Msg>(ow.bcf).Invoke("AreCalendarViewsVisible"),
-                Binding.oneWay<DatasetContext, bool, Msg>(ox.bcg).Invoke("AreConstraintViewsVisible"),
-                Binding.oneWay<DatasetContext, bool, Msg>(oy.bch).Invoke("AreTimeRangeViewsVisible"),
+                Binding.oneWay<DatasetContext, bool, Msg>(IsWbsTreeVisible.Instance).Invoke("IsWbsTreeVisible"),
+                Binding.oneWay<DatasetContext, bool, Msg>(AreCalendarViewsVisible.Instance).Invoke("AreCalendarViewsVisible"),
+                Binding.oneWay<DatasetContext, bool, Msg>(AreConstraintViewsVisible.Instance).Invoke("AreConstraintViewsVisible"),
+                Binding.oneWay<DatasetContext, bool, Msg>(AreTimeRangeViewsVisible.Instance).Invoke("AreTimeRangeViewsVisible"),
 
                 Binding.twoWay<DatasetContext, bool, Msg>(
-                    oz.bci,
-                    pa.bcj,
+                    GetShowDelayAnnotations.Instance,
+                    ShowDelayAnnotationsChanged.Instance,
                     null).Invoke("ShowDelayAnnotations"),
 
-                Binding.cmd<DatasetContext, Msg>(pb.bck, null).Invoke("ToggleShowDelayAnnotationsCommand"),
+                Binding.cmd<DatasetContext, Msg>(ToggleShowDelayAnnotations.Instance, null).Invoke("ToggleShowDelayAnnotationsCommand"),
                 Binding.twoWayOpt<DatasetContext, AnnotationPage[], Msg>(
-                    pd.bcl,
-                    pe.bcm,
+                    GetAnnotationPages.Instance,
+                    AnnotationPagesChanged.Instance,
                     null).Invoke("AnnotationPages"),
 
-                Binding.oneWay<DatasetContext, int, Msg>(pf.bcn).Invoke("SelectedAnnotationPageNumber"),
-                Binding.oneWay<DatasetContext, int, Msg>(pg.bco).Invoke("SelectedAnnotationPageNumberOffset"),
-                Binding.oneWay<DatasetContext, AnnotationPage, Msg>(ph.bcp).Invoke("SelectedAnnotationPage"),
-                Binding.cmd<DatasetContext, Msg>(pi.bcq, null).Invoke("PrevAnnotationPageCommand"),
-                Binding.cmd<DatasetContext, Msg>(pj.bcr, null).Invoke("NextAnnotationPageCommand"),
+                Binding.oneWay<DatasetContext, int, Msg>(GetSelectedAnnotationPageNumber.Instance).Invoke("SelectedAnnotationPageNumber"),
+                Binding.oneWay<DatasetContext, int, Msg>(GetSelectedAnnotationPageNumberOffset.Instance).Invoke("SelectedAnnotationPageNumberOffset"),
+                Binding.oneWay<DatasetContext, AnnotationPage, Msg>(GetSelectedAnnotationPage.Instance).Invoke("SelectedAnnotationPage"),
+                Binding.cmd<DatasetContext, Msg>(PrevAnnotationPageMsg.Instance, null).Invoke("PrevAnnotationPageCommand"),
+                Binding.cmd<DatasetContext, Msg>(NextAnnotationPageMsg.Instance, null).Invoke("NextAnnotationPageCommand"),
 
                 Binding.twoWay<DatasetContext, ElementHandle, Msg>(
-                    pk.bcs,
-                    pl.bct,
+                    GetSelectedActivityViewHandle.Instance,
+                    SelectedActivityViewHandleChanged.Instance,
                     null).Invoke("SelectedActivityViewHandle"),
 
-                Binding.oneWay<DatasetContext, bool, Msg>(pm.bcu).Invoke("IsEditingNearCritical"),
+                Binding.oneWay<DatasetContext, bool, Msg>(IsEditingNearCritical.Instance).Invoke("IsEditingNearCritical"),
                 Binding.twoWay<DatasetContext, double, Msg>(
-                    pn.bcv,
-                    po.bcw,
+                    GetNearCriticalHours.Instance,
+                    NearCriticalHoursChanged.Instance,
                     null).Invoke("NearCriticalHours"),
 
-                Binding.cmd<DatasetContext, Msg>(pp.bcx, null).Invoke("StartNearCriticalEditCommand"),
-                Binding.cmd<DatasetContext, Msg>(pq.bcy, null).Invoke("CancelNearCriticalEditCommand"),
-                Binding.cmd<DatasetContext, Msg>(pr.bcz, null).Invoke("SubmitNearCriticalEditCommand"),
-                Binding.cmd<DatasetContext, Msg>(ps.bda, null).Invoke("ClearNearCriticalCommand"),
+                Binding.cmd<DatasetContext, Msg>(StartNearCriticalEditMsg.Instance, null).Invoke("StartNearCriticalEditCommand"),
+                Binding.cmd<DatasetContext, Msg>(CancelNearCriticalEditMsg.Instance, null).Invoke("CancelNearCriticalEditCommand"),
+                Binding.cmd<DatasetContext, Msg>(SubmitNearCriticalEditMsg.Instance, null).Invoke("SubmitNearCriticalEditCommand"),
+                Binding.cmd<DatasetContext, Msg>(ClearNearCriticalMsg.Instance, null).Invoke("ClearNearCriticalCommand"),
                 Binding.subModelSeq<DatasetContext, WbsTrees.WbsNodeView[], WbsTrees.WbsNodeView, int, Msg>(
-                    pt.bdb,
-                    pu.bdc,
-                    pv.bdd).Invoke("WbsRootNodes"),
+                    GetWbsRootNodes.Instance,
+                    WbsNodeViewId.Instance,
+                    DatasetWbsNodeBindings.Instance).Invoke("WbsRootNodes"),
 
-                Binding.oneWay<DatasetContext, Annotations.ActivityConstraintView[], Msg>(pw.bde).Invoke("ConstraintViews"),
-                Binding.oneWay<DatasetContext, Types.CalendarView[], Msg>(px.bdf).Invoke("CalendarViews"),
-                Binding.oneWay<DatasetContext, Annotations.TimeRangeView[], Msg>(py.bdg).Invoke("TimeRangeViews"),
+                Binding.oneWay<DatasetContext, Annotations.ActivityConstraintView[], Msg>(GetConstraintViews.Instance).Invoke("ConstraintViews"),
+                Binding.oneWay<DatasetContext, Types.CalendarView[], Msg>(GetCalendarViews.Instance).Invoke("CalendarViews"),
+                Binding.oneWay<DatasetContext, Annotations.TimeRangeView[], Msg>(GetTimeRangeViews.Instance).Invoke("TimeRangeViews"),
                 Binding.oneWay<DatasetContext, Annotations.GlobalActivityViews, Msg>(GetGlobalActivityViews.Instance).Invoke("ActivityViews"),
                 Binding.oneWay<DatasetContext, bool, Msg>(GetFindEnabled.Instance).Invoke("OpenSearchWhenGainingVisibility"),
                 Binding.twoWay<DatasetContext, bool, Msg>(

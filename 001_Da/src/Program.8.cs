@@ -348,12 +348,12 @@ public static partial class Program
             ganttDetailsPaneState,
             ganttColumns,
             Binding.cmd(FuncConvert.FromFunc<Model, Msg>(m => Msg.CheckLicense), null).Invoke("WindowLoadedCommand"),
-            Binding.oneWay(GetMatchCount.Instance).Invoke("WindowTitle"),
+            Binding.oneWay(GetWindowTitle.Instance).Invoke("WindowTitle"),
             Binding.twoWay(
                 GetSelectedScreen.Instance,
                 SetSelectedScreen.Instance,
                 null).Invoke("Screen"),
-            Binding.oneWay(GetPassthroughMode.Instance).Invoke("IsNetworkScreenEnabled"),
+            Binding.oneWay(GetIsNetworkScreenEnabled.Instance).Invoke("IsNetworkScreenEnabled"),
 
             Binding.oneWay(GetDatasetLabel.Instance).Invoke("OpenDatasetName"),
             Binding.subModelWin(
@@ -369,8 +369,8 @@ public static partial class Program
                 IsIdleWithoutOpenProject.Instance,
                 null).Invoke("OpenCommand"),
 
-            Binding.oneWay(GetRadar.Instance).Invoke("TimelineController"),
-            Binding.oneWay(GetRadar2.Instance).Invoke("ReportTableOfContentsController"),
+            Binding.oneWay(GetTimelineController.Instance).Invoke("TimelineController"),
+            Binding.oneWay(GetReportTableOfContentsController.Instance).Invoke("ReportTableOfContentsController"),
 
             Binding.oneWay(HasDataset.Instance).Invoke("IsDatasetLoaded"),
 

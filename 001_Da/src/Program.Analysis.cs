@@ -142,7 +142,7 @@ namespace Da
                 model.timelineListBox, model.reportTableOfContentsListBox, model.screen, partitioned.simulatedDataset.customizedDataset.structureAnalyzed.structures.Any(IsNetworksStructure.Instance.Invoke), model.openProjectModel,
                 model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
                 Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                    fy.avk.Invoke(new TimelineNodePtr(partitioned.timeline, first.arf, first.startInstant))))));
+                    NodePtrToSelectionAtTop.Instance.Invoke(new TimelineNodePtr(partitioned.timeline, first.arf, first.startInstant))))));
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Da
             return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated),
                 model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,
                 model.cancellationSessionManager, model.calculationProgressVM),
-                selected.IsSome ? Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(fy.avk.Invoke(selected.Item))))
+                selected.IsSome ? Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(NodePtrToSelectionAtTop.Instance.Invoke(selected.Item))))
                     : Cmd.Empty);
         }
     }

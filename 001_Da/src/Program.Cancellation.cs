@@ -24,7 +24,7 @@ namespace Da
         public sealed class CancellationSession : IDisposable
         {
             internal readonly CancellationToken token;
-            /// <summary>Called once on Dispose; startSession passes `bl`, which ends the session on its manager.</summary>
+            /// <summary>Called once on Dispose; startSession passes `EndCancellationSession`, which ends the session on its manager.</summary>
             internal readonly FSharpFunc<Unit, Unit> ender;
             internal bool ended;
 

@@ -78,7 +78,7 @@ namespace Da
             manager.cts = new CancellationTokenSource();
             return new CancellationSession(
                 manager.cts.Token,
-                new Program.bl(manager));
+                new Program.EndCancellationSession(manager));
         }
 
         /// <summary>

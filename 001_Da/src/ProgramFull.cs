@@ -33,14 +33,14 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class fw : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class ClearNearCritical : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Program.Model model;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal fw(Program.Model model) {
+      internal ClearNearCritical(Program.Model model) {
         this.model = model;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        string name = model.title;
+        string title = model.title;
         Program.PaneStates paneStates = model.paneStates;
         Da.Shared.GanttColumn[] ganttColumns = model.ganttColumns;
         Program.ProcessingDisplay processingDisplay = model.processingDisplay;
@@ -51,41 +51,41 @@ namespace Da {
           0.0), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
 
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
-          new Program.Model(name, paneStates, ganttColumns, processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
+          new Program.Model(title, paneStates, ganttColumns, processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
           Elmish.Cmd.OfFunc.result<Program.Msg>(Program.Msg.SubmitNearCriticalEdit));
       }
     }
 
     [Serializable()]
-    internal sealed class fx : Microsoft.FSharp.Core.FSharpFunc<Simulation.DiffSimulation, System.Int32> {
+    internal sealed class MaxActivityFloat : Microsoft.FSharp.Core.FSharpFunc<Simulation.DiffSimulation, System.Int32> {
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal fx() {
+      internal MaxActivityFloat() {
       }
       public override System.Int32 Invoke(Simulation.DiffSimulation s) {
         return s.maxActivityFloat;
       }
-      internal static readonly Program.fx avj = new Program.fx();
+      internal static readonly Program.MaxActivityFloat Instance = new Program.MaxActivityFloat();
     }
 
     [Serializable()]
-    internal sealed class fy : Microsoft.FSharp.Core.FSharpFunc<TimelineNodePtr, rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> {
+    internal sealed class NodePtrToSelectionAtTop : Microsoft.FSharp.Core.FSharpFunc<TimelineNodePtr, rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> {
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal fy() {
+      internal NodePtrToSelectionAtTop() {
       }
       public override rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode> Invoke(TimelineNodePtr nodePtr) {
         return new rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int,
           Controls.SuperListBoxSelectionOffsetMode>(Microsoft.FSharp.Core.FSharpValueOption<int>.NewValueSome(nodePtr.arr), false, nodePtr.arq, Controls.SuperListBoxSelectionOffsetMode.Top);
       }
-      internal static readonly Program.fy avk = new Program.fy();
+      internal static readonly Program.NodePtrToSelectionAtTop Instance = new Program.NodePtrToSelectionAtTop();
     }
 
     [Serializable()]
-    internal sealed class fz : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class ReanalysisCompletedAfterTargetChanged : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Types.ApplicationContext appCtx;
       public Program.Model model;
       public DelayCalculation.PartitionedDataset partitioned;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal fz(Types.ApplicationContext appCtx, Program.Model model, DelayCalculation.PartitionedDataset partitioned) {
+      internal ReanalysisCompletedAfterTargetChanged(Types.ApplicationContext appCtx, Program.Model model, DelayCalculation.PartitionedDataset partitioned) {
         this.appCtx = appCtx;
         this.model = model;
         this.partitioned = partitioned;
@@ -96,12 +96,12 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class ga : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class ReanalysisCompletedAfterNearCriticalEdit : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Types.ApplicationContext appCtx;
       public Program.Model model;
       public DelayCalculation.PartitionedDataset partitioned;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal ga(Types.ApplicationContext appCtx, Program.Model model, DelayCalculation.PartitionedDataset partitioned) {
+      internal ReanalysisCompletedAfterNearCriticalEdit(Types.ApplicationContext appCtx, Program.Model model, DelayCalculation.PartitionedDataset partitioned) {
         this.appCtx = appCtx;
         this.model = model;
         this.partitioned = partitioned;
@@ -112,33 +112,33 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class gb : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class SelectNetworkNode : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Program.Model model;
       public System.Int32 nodeId;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gb(Program.Model model, System.Int32 nodeId) {
+      internal SelectNetworkNode(Program.Model model, System.Int32 nodeId) {
         this.model = model;
         this.nodeId = nodeId;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
         Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.timeline.selectedNode;
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> selectedNode = dataset.timeline.selectedNode;
 
-        if (!fSharpValueOption.IsSome) {
+        if (!selectedNode.IsSome) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
             Microsoft.FSharp.Core.Unit>>>(model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
         }
 
-        return Program.asz(
-          model, nodeId, dataset, fSharpValueOption, null);
+        return Program.selectNetworkNodeAt(
+          model, nodeId, dataset, selectedNode, null);
       }
     }
 
     [Serializable()]
-    internal sealed class gc : Microsoft.FSharp.Core.FSharpFunc<TimelineNodePtr, Microsoft.FSharp.Core.FSharpValueOption<int>> {
+    internal sealed class AnnotationPageIndexOfNode : Microsoft.FSharp.Core.FSharpFunc<TimelineNodePtr, Microsoft.FSharp.Core.FSharpValueOption<int>> {
       public Annotations.DatasetModel dataset;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gc(Annotations.DatasetModel dataset) {
+      internal AnnotationPageIndexOfNode(Annotations.DatasetModel dataset) {
         this.dataset = dataset;
       }
       public override Microsoft.FSharp.Core.FSharpValueOption<int> Invoke(TimelineNodePtr nodePtr) {
@@ -147,20 +147,20 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class gd : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class SetAnnotationPages : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Program.Model model;
       public Da.Shared.AnnotationPage[] annotationPages;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gd(Program.Model model, Da.Shared.AnnotationPage[] annotationPages) {
+      internal SetAnnotationPages(Program.Model model, Da.Shared.AnnotationPage[] annotationPages) {
         this.model = model;
         this.annotationPages = annotationPages;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
         int currentPageIndex = UtilFs.ValueOption.getOrElse<int>(0, Microsoft.FSharp.Core.ValueOption.Bind<TimelineNodePtr, int>(
-          new Program.gc(dataset), dataset.timeline.selectedNode));
+          new Program.AnnotationPageIndexOfNode(dataset), dataset.timeline.selectedNode));
 
         Annotations.AnnotationState annotationState = dataset.network.annotations;
-        Annotations.AnnotationState annotationState2 = new Annotations.AnnotationState(annotationState.showAnnotations, annotationState.unusedFlag, annotationPages, currentPageIndex, annotationState.pageIndexByNode);
+        Annotations.AnnotationState updatedAnnotationState = new Annotations.AnnotationState(annotationState.showAnnotations, annotationState.unusedFlag, annotationPages, currentPageIndex, annotationState.pageIndexByNode);
         System.Guid datasetId = dataset.id;
         string datasetName = dataset.name;
         Annotations.SimulationSettings simulationSettings = dataset.simulationSettings;
@@ -171,7 +171,7 @@ namespace Da {
         Report.ReportData reportData = dataset.report;
         Annotations.NetworkViewState netViewState = dataset.network;
         Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(datasetId, datasetName, simulationSettings, schedule, partitioned, timelineState, scheduleCache, reportData,
-          new Annotations.NetworkViewState(netViewState.isLegendPaneExpanded, netViewState.colorsMode, netViewState.labelsMode, netViewState.showNearCritical, netViewState.nearCriticalThreshold, netViewState.nearCriticalMax, annotationState2, netViewState.control, netViewState.chainIdLabels, netViewState.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
+          new Annotations.NetworkViewState(netViewState.isLegendPaneExpanded, netViewState.colorsMode, netViewState.labelsMode, netViewState.showNearCritical, netViewState.nearCriticalThreshold, netViewState.nearCriticalMax, updatedAnnotationState, netViewState.control, netViewState.chainIdLabels, netViewState.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
 
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
           new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, Microsoft.FSharp.Core.FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updatedDataset), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled,
@@ -180,48 +180,48 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class ge : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class PrevAnnotationPage : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Program.Model model;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal ge(Program.Model model) {
+      internal PrevAnnotationPage(Program.Model model) {
         this.model = model;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.timeline.selectedNode;
-        if (!fSharpValueOption.IsSome || dataset.network.annotations.pages.Length == 0) {
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> selectedNode = dataset.timeline.selectedNode;
+        if (!selectedNode.IsSome || dataset.network.annotations.pages.Length == 0) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
             model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
         }
 
-        return Program.SelectPreviousAnnotation(model, dataset, fSharpValueOption, null);
+        return Program.SelectPreviousAnnotation(model, dataset, selectedNode, null);
       }
     }
 
     [Serializable()]
-    internal sealed class gf : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class NextAnnotationPage : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Program.Model model;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gf(Program.Model model) {
+      internal NextAnnotationPage(Program.Model model) {
         this.model = model;
       }
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.timeline.selectedNode;
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> selectedNode = dataset.timeline.selectedNode;
 
-        if (!fSharpValueOption.IsSome || dataset.network.annotations.pages.Length == 0) {
+        if (!selectedNode.IsSome || dataset.network.annotations.pages.Length == 0) {
           return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
             model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
         }
 
-        return Program.SelectNextAnnotation(model, dataset, fSharpValueOption, null);
+        return Program.SelectNextAnnotation(model, dataset, selectedNode, null);
       }
     }
 
     [Serializable()]
-    internal sealed class gg : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class GoToNetworkActivity : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Program.Model model;
       public Microsoft.FSharp.Core.FSharpValueOption<int> actId;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gg(Program.Model model, Microsoft.FSharp.Core.FSharpValueOption<int> actId) {
+      internal GoToNetworkActivity(Program.Model model, Microsoft.FSharp.Core.FSharpValueOption<int> actId) {
         this.model = model;
         this.actId = actId;
       }
@@ -243,11 +243,11 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class gh : Microsoft.FSharp.Core.FSharpFunc<Annotations.ActivityOrWbsNode, bool> {
+    internal sealed class FocusBarRowInWbsNode : Microsoft.FSharp.Core.FSharpFunc<Annotations.ActivityOrWbsNode, bool> {
       public System.Int32 actId;
       public System.Int32 currentWbsNode;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gh(System.Int32 actId, System.Int32 currentWbsNode) {
+      internal FocusBarRowInWbsNode(System.Int32 actId, System.Int32 currentWbsNode) {
         this.actId = actId;
         this.currentWbsNode = currentWbsNode;
       }
@@ -261,10 +261,10 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class gi : Microsoft.FSharp.Core.FSharpFunc<Annotations.ActivityOrWbsNode, bool> {
+    internal sealed class FocusBarRowOfActivity : Microsoft.FSharp.Core.FSharpFunc<Annotations.ActivityOrWbsNode, bool> {
       public System.Int32 actId;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gi(System.Int32 actId) {
+      internal FocusBarRowOfActivity(System.Int32 actId) {
         this.actId = actId;
       }
       public override bool Invoke(Annotations.ActivityOrWbsNode wbsNodeOrAct) {
@@ -279,11 +279,11 @@ namespace Da {
     [Serializable()]
     [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet=System.Runtime.InteropServices.CharSet.Auto)]
     [Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
-    internal sealed class gj {
+    internal sealed class FocusOnActivityBar {
       public Annotations.DatasetModel dataset;
       public Microsoft.FSharp.Core.FSharpValueOption<int> barId;
       public Da.Shared.BarFocusBehavior behavior;
-      public gj(Annotations.DatasetModel dataset, Microsoft.FSharp.Core.FSharpValueOption<int> barId, Da.Shared.BarFocusBehavior behavior) {
+      public FocusOnActivityBar(Annotations.DatasetModel dataset, Microsoft.FSharp.Core.FSharpValueOption<int> barId, Da.Shared.BarFocusBehavior behavior) {
         this.dataset = dataset;
         this.barId = barId;
         this.behavior = behavior;
@@ -298,12 +298,12 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class gk : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class GoToGanttActivity : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Program.Model model;
       public Da.Shared.ActivityFocusBehavior focusBehavior;
       public Microsoft.FSharp.Core.FSharpValueOption<int> actId;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gk(Program.Model model, Da.Shared.ActivityFocusBehavior focusBehavior, Microsoft.FSharp.Core.FSharpValueOption<int> actId) {
+      internal GoToGanttActivity(Program.Model model, Da.Shared.ActivityFocusBehavior focusBehavior, Microsoft.FSharp.Core.FSharpValueOption<int> actId) {
         this.model = model;
         this.focusBehavior = focusBehavior;
         this.actId = actId;
@@ -311,16 +311,16 @@ namespace Da {
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>,
         Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
         bool shouldRefreshMarker;
-        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> fSharpValueOption = dataset.timeline.selectedNode;
+        Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> selectedNode = dataset.timeline.selectedNode;
         TimelineNodePtr nodePtr;
 
         bool refreshForFocus;
-        if (!fSharpValueOption.IsNone) {
-          nodePtr = fSharpValueOption.Value;
+        if (!selectedNode.IsNone) {
+          nodePtr = selectedNode.Value;
           switch (focusBehavior.Tag) {
             case 1:
             case 2:
-              refreshForFocus = Program.atc(focusBehavior, actId, dataset, nodePtr, null);
+              refreshForFocus = Program.focusActivityBarAt(focusBehavior, actId, dataset, nodePtr, null);
               break;
             default:
               refreshForFocus = true;
@@ -343,13 +343,13 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class gl : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed class ChangeRevisionSortKey : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Program.Model model;
       public SyntheticEventKind kind;
       public System.Int32 keyNum;
       public Da.Shared.RevisionKey key;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gl(Program.Model model, SyntheticEventKind kind, System.Int32 keyNum, Da.Shared.RevisionKey key) {
+      internal ChangeRevisionSortKey(Program.Model model, SyntheticEventKind kind, System.Int32 keyNum, Da.Shared.RevisionKey key) {
         this.model = model;
         this.kind = kind;
         this.keyNum = keyNum;
@@ -375,13 +375,13 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed partial class gm : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
+    internal sealed partial class ChangeRevisionSortKeyDirection : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public Program.Model model;
       public SyntheticEventKind kind;
       public System.Int32 keyNum;
       public Da.Shared.RevisionKeyDirection keyDir;
       [System.Diagnostics.DebuggerNonUserCode()]
-      internal gm(Program.Model model, SyntheticEventKind kind, System.Int32 keyNum, Da.Shared.RevisionKeyDirection keyDir) {
+      internal ChangeRevisionSortKeyDirection(Program.Model model, SyntheticEventKind kind, System.Int32 keyNum, Da.Shared.RevisionKeyDirection keyDir) {
         this.model = model;
         this.kind = kind;
         this.keyNum = keyNum;

@@ -355,7 +355,7 @@ namespace Da
 
         /// <summary>
         /// Captures the vertex array, edge styles, edge visibility flags and the two geometry
-        /// dictionaries once. Every later batch is then handed to Program.asm together with these
+        /// dictionaries once. Every later batch is then handed to Program.applyStructureChangeBatch together with these
         /// same objects.
         /// </summary>
         internal sealed class ApplyStructureChanges : FSharpFunc<ScheduleStructure.StructureChangeBatch, Unit>
@@ -385,7 +385,7 @@ namespace Da
             {
                 // All batches share the captured arrays and dictionaries, and no copy is taken per
                 // batch.
-                Program.asm(vertices, edgeStyles, edgeVisibility, actGeoLookup, relGeoLookup, batch);
+                Program.applyStructureChangeBatch(vertices, edgeStyles, edgeVisibility, actGeoLookup, relGeoLookup, batch);
                 return null;
             }
         }

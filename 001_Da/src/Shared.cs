@@ -415,7 +415,7 @@ namespace Da.Shared
     }
 
     /// <summary>How GoToGanttActivity brings the activity into view: 0 not at all, 1 focus on its
-    /// bar, 2 zoom to its bar (tags 1 and 2 go through Program.atc, ProgramFull gk).</summary>
+    /// bar, 2 zoom to its bar (tags 1 and 2 go through Program.focusActivityBarAt, ProgramFull GoToGanttActivity).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public sealed class ActivityFocusBehavior : IEquatable<ActivityFocusBehavior>, IStructuralEquatable, IComparable<ActivityFocusBehavior>, IComparable, IStructuralComparable
@@ -518,7 +518,7 @@ namespace Da.Shared
 
     /// <summary>The Gantt control's input: its rows, in the order drawn, each a WBS node or an activity
     /// under a WBS node (an activity that moved between WBS nodes across the revisions has a row under
-    /// each; Program.15 IsActivityToFindRowInWbsNode/IsActivityToFindRow and ProgramFull gh/gi find its row). A bar's id is its row's index. The
+    /// each; Program.15 IsActivityToFindRowInWbsNode/IsActivityToFindRow and ProgramFull FocusBarRowInWbsNode/FocusBarRowOfActivity find its row). A bar's id is its row's index. The
     /// bars' start and finish (minutes from the base date; int.MaxValue for a WBS row) are written in
     /// place for the selected timeline point (Program.updateGanttBars).</summary>
     [Serializable]
@@ -664,7 +664,7 @@ namespace Da.Shared
     }
 
     /// <summary>The kind of click on a network node: 0 selects the node, 1 asks for the assumptions
-    /// behind it (Program.21 ol).</summary>
+    /// behind it (Program.21 NetworkNodeClickMsg).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public sealed class NodeClickType : IEquatable<NodeClickType>, IStructuralEquatable

@@ -128,7 +128,7 @@ namespace Trees
     }
 
     /// <summary>Where a relationship (edge) is drawn. Only the drawing reads it; Da keeps it by
-    /// reference in the look-ups that structure changes edit (Program.asm), so it holds nothing here.</summary>
+    /// reference in the look-ups that structure changes edit (Program.applyStructureChangeBatch), so it holds nothing here.</summary>
     [Serializable]
     public sealed class RelationshipGeometry
     {
@@ -264,7 +264,7 @@ namespace ScheduleStructure
     }
 
     /// <summary>One batch of changes to the drawn network (vertices, edge styles and visibility,
-    /// geometry) that Program_init ApplyStructureChanges hands to Program.asm: the vertices drawn anew
+    /// geometry) that Program_init ApplyStructureChanges hands to Program.applyStructureChangeBatch: the vertices drawn anew
     /// (by vertex index), the edges whose style or visibility changes (by edge index), and the
     /// activity and relationship geometries that change (by activity / relationship id; ValueNone
     /// removes one).</summary>

@@ -28,14 +28,14 @@ public class AnalyzedViewTests
     /// <summary>A message as update applies it (the closure of its case), then the messages its commands send, waiting for a reanalysis's.</summary>
     static Program.Model Apply(TestApp app, Program.Model m, Program.Msg msg) => msg switch
     {
-        Program.Msg.SelectNetworkNode s => Then(app, new Program.gb(m, s.Item).Invoke(m.D())),
+        Program.Msg.SelectNetworkNode s => Then(app, new Program.SelectNetworkNode(m, s.Item).Invoke(m.D())),
         Program.Msg.SetActivityToFind f => Then(app, new Program.UpdateActivityToFind(m, f.Item1, f.focusOnActivity).Invoke(m.D())),
         Program.Msg.SetIsFindActive f => Then(app, new Program.SetSearchActive(m, f.openSearchAutomatically, f.isActive).Invoke(m.D())),
-        Program.Msg.GoToGanttActivity g => Then(app, new Program.gk(m, g.focusBehavior, g.Item1).Invoke(m.D())),
+        Program.Msg.GoToGanttActivity g => Then(app, new Program.GoToGanttActivity(m, g.focusBehavior, g.Item1).Invoke(m.D())),
         Program.Msg.SetLabelsMode l => Then(app, new Program.SetLabelsMode(m, l.Item).Invoke(m.D())),
         Program.Msg.SetColorsMode c => Then(app, new Program.SetColorsMode(m, c.Item).Invoke(m.D())),
         Program.Msg.SetTargetActivityView t => Then(app, new Program.SetTargetActivity(app.Context, m, t.Item).Invoke(m.D())),
-        Program.Msg.ReanalysisCompletedAfterTargetChanged r => Then(app, new Program.fz(app.Context, m, r.Item).Invoke(m.D())),
+        Program.Msg.ReanalysisCompletedAfterTargetChanged r => Then(app, new Program.ReanalysisCompletedAfterTargetChanged(app.Context, m, r.Item).Invoke(m.D())),
         _ => m.Apply(msg)
     };
 
@@ -66,8 +66,8 @@ public class AnalyzedViewTests
         Assert.Equal((Handle(m, 0), 0, 3), (selected.handle, selected.vertexId.Value, selected.barId.Value));
         // A right click asks for the activity on the Gantt screen; the project start and a missing vertex for nothing.
         Assert.Equal(Program.Msg.NewGoToGanttActivity(FSharpValueOption<int>.NewValueSome(0), ActivityFocusBehavior.ZoomToBar),
-            Program.att(m.D(), new NodeClickParameters(0, NodeClickType.RightClick), m.D().timeline.selectedNode, null).Value);
-        Assert.True(Program.att(m.D(), new NodeClickParameters(9, NodeClickType.RightClick), m.D().timeline.selectedNode, null).IsNone);
+            Program.goToGanttActivityOfVertexAt(m.D(), new NodeClickParameters(0, NodeClickType.RightClick), m.D().timeline.selectedNode, null).Value);
+        Assert.True(Program.goToGanttActivityOfVertexAt(m.D(), new NodeClickParameters(9, NodeClickType.RightClick), m.D().timeline.selectedNode, null).IsNone);
 
         // Going to Build on the Gantt: the Gantt screen, Build's bar (row 5) zoomed to, Build found.
         var gantt = Apply(app, m, Program.Msg.NewGoToGanttActivity(FSharpValueOption<int>.NewValueSome(2), ActivityFocusBehavior.ZoomToBar));

@@ -173,7 +173,7 @@ public class NetworkViewTests
         Assert.Empty(unchanged.Item2);
 
         // Clear: zero hours, then submitted.
-        var cleared = new Program.fw(model).Invoke(model.dataset.Item);
+        var cleared = new Program.ClearNearCritical(model).Invoke(model.dataset.Item);
         Assert.Equal(0.0, Settings(cleared).nearCriticalHours);
         Assert.Single(cleared.Item2);
 
@@ -219,7 +219,7 @@ public class NetworkViewTests
     [Fact]
     public void StructureChangesAndDelayAnnotationsOnEachScreen()
     {
-        // asm: a batch changes vertices, edges and geometry in place.
+        // applyStructureChangeBatch: a batch changes vertices, edges and geometry in place.
         var vertices = new[] { new VertexData(0, "a"), new VertexData(0, "b") };
         var styles = new[] { EdgeStyle.Normal, EdgeStyle.Normal };
         var visible = new[] { true, true };

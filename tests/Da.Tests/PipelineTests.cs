@@ -188,7 +188,7 @@ public class PipelineTests
         var design = Engine.BackwardPassTarget.NewActivity(1);
         var result = new Program.ReanalyzeForTarget(app.Context, model, dataset, design, new Progress<CalculationProgress>()).Invoke();
         var partitioned = ((Types.Cancellable<PartitionedDataset>.Complete)result).Item;
-        var updated = new Program.fz(app.Context, model, partitioned).Invoke(dataset).Item1.dataset.Value;
+        var updated = new Program.ReanalysisCompletedAfterTargetChanged(app.Context, model, partitioned).Invoke(dataset).Item1.dataset.Value;
         Assert.Same(partitioned, updated.partitioned);
         Assert.Equal((design, defaultNearCriticalMax), (updated.partitioned.simulatedDataset.simParams.target, updated.partitioned.simulatedDataset.simParams.nearCriticalMax));
         Assert.Equal(design, updated.simulationSettings.target);
@@ -209,7 +209,7 @@ public class PipelineTests
         // Design has 16h (960 minutes) of float at rev1.
         Assert.Equal(Simulation.Criticality.NewNearCritical(960), designInProgress(dataset.partitioned));
         var result = new Program.ReanalyzeForNearCriticalMax(app.Context, model, dataset, 480, new Progress<CalculationProgress>()).Invoke();
-        var updated = new Program.ga(app.Context, model, ((Types.Cancellable<PartitionedDataset>.Complete)result).Item).Invoke(dataset).Item1.dataset.Value;
+        var updated = new Program.ReanalysisCompletedAfterNearCriticalEdit(app.Context, model, ((Types.Cancellable<PartitionedDataset>.Complete)result).Item).Invoke(dataset).Item1.dataset.Value;
         Assert.Equal((480, 8.0), (updated.partitioned.simulatedDataset.simParams.nearCriticalMax, updated.simulationSettings.nearCriticalHours));
         Assert.Equal(Engine.BackwardPassTarget.ProjectFinish, updated.partitioned.simulatedDataset.simParams.target);
         Assert.Equal(Simulation.Criticality.NonCritical, designInProgress(updated.partitioned));

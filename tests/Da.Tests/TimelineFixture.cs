@@ -7,7 +7,7 @@ using Selection = Da.rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int,
 /// <summary>
 /// rev1-3 analysed as Program analyses a loaded dataset (DatasetPartitioning, then the DatasetModel of DatasetInitialized,
 /// without the network and Gantt states: they name WPF controls), its revisions in list order, and selections applied as
-/// ApplySelection applies them (asv; ApplySelection itself names the network's WPF control).
+/// ApplySelection applies them (applyTimelineSelection; ApplySelection itself names the network's WPF control).
 /// </summary>
 public static class TimelineFixture
 {
@@ -38,7 +38,7 @@ public static class TimelineFixture
         new(instant is int i ? FSharpValueOption<int>.NewValueSome(i) : FSharpValueOption<int>.ValueNone, false, nodeId, mode);
 
     public static Program.Model Select(this Program.Model m, Selection selection) =>
-        With(m, Program.asv(m, FSharpValueOption<Selection>.NewValueSome(selection), m.D(), null));
+        With(m, Program.applyTimelineSelection(m, FSharpValueOption<Selection>.NewValueSome(selection), m.D(), null));
 
     public static Program.Model Select(this Program.Model m, int? instant, int nodeId) => m.Select(Selection(instant, nodeId));
 
@@ -48,8 +48,8 @@ public static class TimelineFixture
         Program.Msg.SelectTimelineNode s => m.Select(s.Item.Item),
         Program.Msg.GoToReportSection g => Then(new Program.GoToSection(m, g.sectionId).Invoke(m.D())),
         Program.Msg.SetPartitionScheme p => Then(new Program.SetPartitionScheme(m, p.Item).Invoke(m.D())),
-        Program.Msg.ChangeRevisionSortKey k => Then(new Program.gl(m, k.Item1, k.keyNumber, k.Item3).Invoke(m.D())),
-        Program.Msg.ChangeRevisionSortKeyDirection k => Then(new Program.gm(m, k.Item1, k.keyNumber, k.Item3).Invoke(m.D())),
+        Program.Msg.ChangeRevisionSortKey k => Then(new Program.ChangeRevisionSortKey(m, k.Item1, k.keyNumber, k.Item3).Invoke(m.D())),
+        Program.Msg.ChangeRevisionSortKeyDirection k => Then(new Program.ChangeRevisionSortKeyDirection(m, k.Item1, k.keyNumber, k.Item3).Invoke(m.D())),
         Program.Msg.CompoundMsg c => c.Item.Aggregate(m, Apply),
         _ => msg.IsNoOp || msg.IsSelectScreen ? m : throw new InvalidOperationException(msg.ToString())
     };
