@@ -304,11 +304,11 @@ namespace Annotations
             public DateTime Start { get; }
             public DateTime Finish { get; }
             public int PeriodId => Node.periodId;
-            public string Kind => Node.arg is TimelineNodeType.ScheduleRevisionGroup group ? group.item.ara.ToString()
-                : Node.arg is TimelineNodeType.ScheduleRevision revision ? $"{revision.item.ard.kind} {revision.item.ard.target}" : kinds[Node.arg.Tag];
+            public string Kind => Node.nodeType is TimelineNodeType.ScheduleRevisionGroup group ? group.item.kind.ToString()
+                : Node.nodeType is TimelineNodeType.ScheduleRevision revision ? $"{revision.item.revision.kind} {revision.item.revision.target}" : kinds[Node.nodeType.Tag];
 
             public SelectedTimelineNodeDetailsState SelectedState =>
-                Node.arg.IsPeriodRoot ? SelectedTimelineNodeDetailsState.NoEventNode : SelectedTimelineNodeDetailsState.HasEventNode;
+                Node.nodeType.IsPeriodRoot ? SelectedTimelineNodeDetailsState.NoEventNode : SelectedTimelineNodeDetailsState.HasEventNode;
 
             public override string ToString() => $"{Kind}, period {PeriodId + 1}: {Start:g} - {Finish:g}";
         }

@@ -405,9 +405,9 @@ namespace Da
             void write<T>(T[] items, Action<T> item) { w.Write(items.Length); foreach (var x in items) item(x); }
             write(sim.events.rawArrayUnsafe, e =>
             {
-                w.Write(e.cqs);
-                w.Write((byte)e.cqt.Tag);
-                switch (e.cqt)
+                w.Write(e.instant);
+                w.Write((byte)e.detail.Tag);
+                switch (e.detail)
                 {
                     case Simulation.SimulationEventDetail.ScheduleRevised d: w.Write(d.Item); break;
                     case Simulation.SimulationEventDetail.SyntheticActualStart d: w.Write(d.Item.activityId); w.Write(d.Item.instant); break;

@@ -20,7 +20,7 @@ namespace Da {
       BackwardPassTarget backwardPassTarget, Unit _u
     ) {
       var inputs = @this.checkOutInputs(dataset, ptr);
-      (var cachedOutputs, var cachedTarget, var cachedSimPtr) = @this.outputsCache[ptr.art];
+      (var cachedOutputs, var cachedTarget, var cachedSimPtr) = @this.outputsCache[ptr.diffId];
       var simPtr = TimelineModule.convertToSimPtr(dataset.simulatedDataset.diffSims, ptr);
       var someSimPtr = FSharpValueOption<SimulationPtr>.NewValueSome(simPtr);
       if (!cachedTarget.Equals(backwardPassTarget) || !cachedSimPtr.Equals(someSimPtr)) {
@@ -39,7 +39,7 @@ namespace Da {
         @this.cachedWbsOutputsPtr = someSimPtr;
       }
       // else: cache hit
-      @this.outputsCache[ptr.art] = (cachedOutputs, backwardPassTarget, someSimPtr);
+      @this.outputsCache[ptr.diffId] = (cachedOutputs, backwardPassTarget, someSimPtr);
       return new CachedScheduleInputsAndOutputs(inputs, cachedOutputs, wbsOutputs, syncOnDispose(@this, ptr));
     }
 

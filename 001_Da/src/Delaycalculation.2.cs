@@ -262,7 +262,7 @@ namespace Da
             [CompilationArgumentCounts(new int[] { 1, 1 })]
             internal ScheduleInputs<UnifiedCalendarVersion> checkOutInputs(PartitionedDataset dataset, TimelineEventPtr ptr)
             {
-                int diffId = ptr.art;
+                int diffId = ptr.diffId;
                 FSharpValueOption<(ScheduleInputs<UnifiedCalendarVersion>, int, FSharpValueOption<SimulationPtr>)> cached = UtilFs.General.tryGetValueOption(inputsCache, diffId);
                 if (cached.Tag != 0)
                 {
@@ -282,7 +282,7 @@ namespace Da
                             var remLagsEntry = initialRemLagsCache[diffId];
                             TypedIndexArray<int> remLagsInit = remLagsEntry.Item1;
                             CustomizedDiff baseDiff = remLagsEntry.Item2;
-                            if (object.ReferenceEquals(baseDiff, desiredPtrSim.csa.diff))
+                            if (object.ReferenceEquals(baseDiff, desiredPtrSim.simulation.diff))
                             {
                                 DelayCalculation.rewindScheduleInputs(customized, FSharpValueOption<TypedIndexArray<int>>.NewValueSome(remLagsInit), diffId, inputs);
                             }
@@ -291,7 +291,7 @@ namespace Da
                                 DelayCalculation.rewindScheduleInputs(customized, FSharpValueOption<TypedIndexArray<int>>.ValueNone, diffId, inputs);
                                 ScheduleCalculationOutputs outputs = outputsCache[diffId].Item1;
                                 Drarotro.Scheduling.Engine.forwardPass(false, inputs, outputs.buffers, outputs.forwardPass, Impulse.None, ImpulseDataModule.empty);
-                                initialRemLagsCache[diffId] = (new TypedIndexArray<int>(ArrayModule.Copy(inputs.remLags.rawArrayUnsafe)), desiredPtrSim.csa.diff);
+                                initialRemLagsCache[diffId] = (new TypedIndexArray<int>(ArrayModule.Copy(inputs.remLags.rawArrayUnsafe)), desiredPtrSim.simulation.diff);
                                 outputsCache[diffId] = (outputs, BackwardPassTarget.ProjectFinish, FSharpValueOption<SimulationPtr>.ValueNone);
                             }
                             Simulation.playBackSimulation(customized.structureAnalyzed.periodizedDataset.loadedDataset.schedule, customized.snapshots, customized.structureAnalyzed.structures, desiredPtrSim, inputs);
@@ -307,7 +307,7 @@ namespace Da
                 UtilFs.Collections.TypedIndexArray<ScheduleSnapshot> snapshots = dataset.simulatedDataset.customizedDataset.snapshots;
                 UtilFs.Collections.TypedIndexArray<ScheduleStructure.RevisionStructure> structures = dataset.simulatedDataset.customizedDataset.structureAnalyzed.structures;
                 UtilFs.Collections.TypedIndexArray<Simulation.DiffSimulation> sims = dataset.simulatedDataset.diffSims;
-                CustomizedDiff initialDiff = sims.rawArrayUnsafe[ptr.art].diff;
+                CustomizedDiff initialDiff = sims.rawArrayUnsafe[ptr.diffId].diff;
                 SimulationPtr freshPtrSim = TimelineModule.convertToSimPtr(dataset.simulatedDataset.diffSims, ptr);
                 initialRemLagsCache.Add(diffId, (new TypedIndexArray<int>(ArrayModule.Copy(freshInputs.remLags.rawArrayUnsafe)), initialDiff));
                 Simulation.playBackSimulation(schedule, snapshots, structures, freshPtrSim, freshInputs);
@@ -602,7 +602,7 @@ namespace Da
 
             public override Unit Invoke(Unit unitVar0)
             {
-                this.@this.checkInInputs(this.ptr.art);
+                this.@this.checkInInputs(this.ptr.diffId);
                 return null;
             }
         }
@@ -615,7 +615,7 @@ namespace Da
 
             public override Unit Invoke(Unit unitVar0)
             {
-                this.@this.checkInInputs(this.ptr.art);
+                this.@this.checkInInputs(this.ptr.diffId);
                 return null;
             }
         }

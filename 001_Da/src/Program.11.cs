@@ -39,7 +39,7 @@ namespace Da
          [CompilationMapping(SourceConstructFlags.UnionCase, 6)]
          public static Msg NewCancelDatasetProcessing(RestorationStep item) => new CancelDatasetProcessing(item);
          [CompilationMapping(SourceConstructFlags.UnionCase, 7)]
-         public static Msg NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> item) => new SelectTimelineNode(item);
+         public static Msg NewSelectTimelineNode(FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> item) => new SelectTimelineNode(item);
          [CompilationMapping(SourceConstructFlags.UnionCase, 8)]
          public static Msg NewSelectScreen(Screen item) => new SelectScreen(item);
          [CompilationMapping(SourceConstructFlags.UnionCase, 9)]

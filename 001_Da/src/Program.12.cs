@@ -186,7 +186,7 @@ namespace Da
 
             #region SelectTimelineNode
             /// <summary>
-            /// Case 7. Its payload is an outer value option wrapping an rw built from four type
+            /// Case 7. Its payload is an outer value option wrapping an TimelineNodeSelection built from four type
             /// arguments, the first of which is itself a value option of int.
             /// </summary>
             [DebuggerDisplay("{__DebugDisplay(),nq}")]
@@ -195,14 +195,14 @@ namespace Da
             {
                 /// <summary>
                 /// FSharpValueOption is a struct, so this field can never be null; absence is the
-                /// ValueNone case, which carries no rw at all.
+                /// ValueNone case, which carries no TimelineNodeSelection at all.
                 /// </summary>
                 [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-                internal readonly FSharpValueOption<rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>> item;
+                internal readonly FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>> item;
 
                 [CompilationMapping(SourceConstructFlags.Field, 7, 0)]
                 [DebuggerNonUserCode]
-                public FSharpValueOption<rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>> Item
+                public FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>> Item
                 {
                     [DebuggerNonUserCode]
                     get
@@ -216,7 +216,7 @@ namespace Da
                 /// accepted.
                 /// </summary>
                 [DebuggerNonUserCode]
-                internal SelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>> item)
+                internal SelectTimelineNode(FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>> item)
                     : base(7)
                 {
                     this.item = item;

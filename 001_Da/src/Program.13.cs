@@ -498,7 +498,7 @@ namespace Da
         /// The outer ValueNone means no selection at all. Otherwise the four-part value holds an
         /// optional id, a flag, an int and an offset mode, and the inner id may still be ValueNone.
         /// </summary>
-        public FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> Item
+        public FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> Item
         {
           [System.Diagnostics.DebuggerNonUserCodeAttribute]
           get

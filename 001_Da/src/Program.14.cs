@@ -115,7 +115,7 @@ namespace Da
             internal NodePtrIndex()
             {
             }
-            public override Int32 Invoke(TimelineNodePtr nodePtr) { return nodePtr.arq; }
+            public override Int32 Invoke(TimelineNodePtr nodePtr) { return nodePtr.nodeId; }
             internal static readonly NodePtrIndex Instance = new NodePtrIndex();
         }
         [Serializable]
@@ -132,9 +132,9 @@ namespace Da
         internal sealed class ApplySelection : FSharpFunc<Annotations.DatasetModel, Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>>
         {
             public Program.Model model;
-            public FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props;
+            public FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props;
             [DebuggerNonUserCode]
-            internal ApplySelection(Program.Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props)
+            internal ApplySelection(Program.Model model, FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props)
             {
                 this.model = model;
                 this.props = props;
@@ -242,13 +242,13 @@ namespace Da
             }
         }
         [Serializable]
-        internal sealed class NodePtrToSelection : FSharpFunc<TimelineNodePtr, rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>
+        internal sealed class NodePtrToSelection : FSharpFunc<TimelineNodePtr, TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>
         {
             [DebuggerNonUserCode]
             internal NodePtrToSelection()
             {
             }
-            public override rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode> Invoke(TimelineNodePtr nodePtr) { return new rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>(FSharpValueOption<int>.NewValueSome(nodePtr.arr), false, nodePtr.arq, Controls.SuperListBoxSelectionOffsetMode.FromTop); }
+            public override TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode> Invoke(TimelineNodePtr nodePtr) { return new TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>(FSharpValueOption<int>.NewValueSome(nodePtr.instant), false, nodePtr.nodeId, Controls.SuperListBoxSelectionOffsetMode.FromTop); }
             internal static readonly NodePtrToSelection Instance = new NodePtrToSelection();
         }
         [Serializable]

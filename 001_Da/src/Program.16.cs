@@ -38,7 +38,7 @@ namespace Da
             {
                 var currentSortKeys = dataset.timeline.revisionSortKeys;
                 // keyNum chooses which sort key changes. The bindings below send 1, 2 and 3, which
-                // match the RevisionSortKeys items ckv, ckw and ckx that they read back.
+                // match the RevisionSortKeys items structureChangedLevel1, structureChangedLevel2 and structureChangedLevel3 that they read back.
                 var updatedSortKeys = TimelineModule.updateRevisionKeyDirection(kind, keyNum, keyDir, currentSortKeys);
 
                 // Every field is copied in constructor order, and the new keys replace only the
@@ -545,7 +545,7 @@ namespace Da
         }
 
         /// <summary>
-        /// A predicate that is true when a key equals the first item of ckv. It compares with F#
+        /// A predicate that is true when a key equals the first item of structureChangedLevel1. It compares with F#
         /// generic equality.
         /// </summary>
         [Serializable]
@@ -560,7 +560,7 @@ namespace Da
 
             public override bool Invoke(RevisionKey key)
             {
-                var selected = sortKeys.ckv.Item1;
+                var selected = sortKeys.structureChangedLevel1.Item1;
                 return key.Equals(selected, LanguagePrimitives.GenericEqualityComparer);
             }
         }
@@ -607,7 +607,7 @@ namespace Da
         }
 
         /// <summary>
-        /// True only when ckv's direction equals Ascending. Every other value reads as false.
+        /// True only when structureChangedLevel1's direction equals Ascending. Every other value reads as false.
         /// </summary>
         [Serializable]
         internal sealed class FirstSortKeyIsAscending<T1, T2> : FSharpFunc<Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys>, bool>
@@ -619,7 +619,7 @@ namespace Da
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 var sortKeys = tupledArg.Item2;
-                var direction = sortKeys.ckv.Item2;
+                var direction = sortKeys.structureChangedLevel1.Item2;
                 return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
             }
 
@@ -648,7 +648,7 @@ namespace Da
         }
 
         /// <summary>
-        /// The match predicate for key 2: it compares against ckw's key instead of ckv's.
+        /// The match predicate for key 2: it compares against structureChangedLevel2's key instead of structureChangedLevel1's.
         /// </summary>
         [Serializable]
         internal sealed class SecondSortKeyMatch : FSharpFunc<RevisionKey, bool>
@@ -662,13 +662,13 @@ namespace Da
 
             public override bool Invoke(RevisionKey key)
             {
-                var selected = sortKeys.ckw.Item1;
+                var selected = sortKeys.structureChangedLevel2.Item1;
                 return key.Equals(selected, LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
         /// <summary>
-        /// Locates ckw's key in networkRevisedKeys, with the same KeyNotFoundException case as
+        /// Locates structureChangedLevel2's key in networkRevisedKeys, with the same KeyNotFoundException case as
         /// FirstSortKeyIndex.
         /// </summary>
         [Serializable]
@@ -707,7 +707,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Reads ckw's direction and reports true only for Ascending.
+        /// Reads structureChangedLevel2's direction and reports true only for Ascending.
         /// </summary>
         [Serializable]
         internal sealed class SecondSortKeyIsAscending<T1, T2> : FSharpFunc<Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys>, bool>
@@ -719,7 +719,7 @@ namespace Da
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
                 var sortKeys = tupledArg.Item2;
-                var direction = sortKeys.ckw.Item2;
+                var direction = sortKeys.structureChangedLevel2.Item2;
                 return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
             }
 
@@ -747,7 +747,7 @@ namespace Da
         }
 
         /// <summary>
-        /// The match predicate for key 3, comparing against ckx's key.
+        /// The match predicate for key 3, comparing against structureChangedLevel3's key.
         /// </summary>
         [Serializable]
         internal sealed class ThirdSortKeyMatch : FSharpFunc<RevisionKey, bool>
@@ -761,13 +761,13 @@ namespace Da
 
             public override bool Invoke(RevisionKey key)
             {
-                var selected = sortKeys.ckx.Item1;
+                var selected = sortKeys.structureChangedLevel3.Item1;
                 return key.Equals(selected, LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
         /// <summary>
-        /// Locates ckx's key in networkRevisedKeys, and throws KeyNotFoundException when it is
+        /// Locates structureChangedLevel3's key in networkRevisedKeys, and throws KeyNotFoundException when it is
         /// absent.
         /// </summary>
         [Serializable]

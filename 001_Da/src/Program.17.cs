@@ -53,7 +53,7 @@ public static partial class Program
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       // Item2 of each sort-key pair is its direction; Item1 is the RevisionKey.
-      RevisionKeyDirection direction = sortKeys.ckx.Item2;
+      RevisionKeyDirection direction = sortKeys.structureChangedLevel3.Item2;
       // True only for Ascending, so any other RevisionKeyDirection value shows as not ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -133,7 +133,7 @@ public static partial class Program
     {
       // Compares with F# structural equality through GenericEqualityComparer, not reference
       // identity.
-      return key.Equals((object)sortKeys.cky.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.calendarEditedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -201,7 +201,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-      RevisionKeyDirection direction = sortKeys.cky.Item2;
+      RevisionKeyDirection direction = sortKeys.calendarEditedLevel1.Item2;
       // Same test as NetworkKeyIsAscending, applied to calendarDefinitionKey's direction.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -268,7 +268,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.ckz.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.calendarReassignedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -330,7 +330,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-      RevisionKeyDirection direction = sortKeys.ckz.Item2;
+      RevisionKeyDirection direction = sortKeys.calendarReassignedLevel1.Item2;
       // Reads activityBeforeKey's direction; activityAfterKey is untouched even though both share
       // one key array.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
@@ -375,7 +375,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.cla.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.calendarReassignedLevel2.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -436,7 +436,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-      RevisionKeyDirection direction = sortKeys.cla.Item2;
+      RevisionKeyDirection direction = sortKeys.calendarReassignedLevel2.Item2;
       // True only when activityAfterKey's direction equals Ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -501,7 +501,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.clb.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.activityTypeChangedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -562,7 +562,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-      RevisionKeyDirection direction = sortKeys.clb.Item2;
+      RevisionKeyDirection direction = sortKeys.activityTypeChangedLevel1.Item2;
       // Reads activityTypeKey's direction and compares it structurally with Ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -606,7 +606,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.clc.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.activityTypeChangedLevel2.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -667,7 +667,7 @@ public static partial class Program
     public override bool Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-      RevisionKeyDirection direction = sortKeys.clc.Item2;
+      RevisionKeyDirection direction = sortKeys.activityTypeChangedLevel2.Item2;
       // False for Descending and for any other non-Ascending direction.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -732,7 +732,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.cld.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals((object)sortKeys.constraintChangedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 

@@ -49,7 +49,7 @@ namespace Da {
         /// direction.
         /// </summary>
         internal static bool ConstraintChanged1IsAscending<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IsAscending (model.Item2.cld.Item2);
+            IsAscending (model.Item2.constraintChangedLevel1.Item2);
 
         /// <summary>
         /// The model is ignored; the update step owns the change, and this handler only names the
@@ -60,7 +60,7 @@ namespace Da {
 
         // Constraint changed, second sort level
         internal static int ConstraintChanged2KeyIndex<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.cle.Item1);
+            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.constraintChangedLevel2.Item1);
 
         /// <summary>
         /// The index comes from the selection list and is used directly into
@@ -74,7 +74,7 @@ namespace Da {
         /// Reads the direction of level 2, independent of level 1's direction.
         /// </summary>
         internal static bool ConstraintChanged2IsAscending<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IsAscending (model.Item2.cle.Item2);
+            IsAscending (model.Item2.constraintChangedLevel2.Item2);
 
         /// <summary>
         /// Same message shape as level 1, with level number 2.
@@ -91,7 +91,7 @@ namespace Da {
 
         // Actual start improperly changed, first sort level
         internal static int ActualStartImproperlyChanged1KeyIndex<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.clf.Item1);
+            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.actualStartImproperlyChangedLevel1.Item1);
 
         /// <summary>
         /// Example: idx 0 sends activityBeforeAfterFloatKeys[0] as the level 1 key for the
@@ -105,7 +105,7 @@ namespace Da {
         /// key.
         /// </summary>
         internal static bool ActualStartImproperlyChanged1IsAscending<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IsAscending (model.Item2.clf.Item2);
+            IsAscending (model.Item2.actualStartImproperlyChangedLevel1.Item2);
 
         /// <summary>
         /// Passing false produces Descending for level 1 of this report.
@@ -115,7 +115,7 @@ namespace Da {
 
         // Actual start improperly changed, second sort level
         internal static int ActualStartImproperlyChanged2KeyIndex<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.clg.Item1);
+            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.actualStartImproperlyChangedLevel2.Item1);
 
         /// <summary>
         /// Same lookup as level 1, but the message carries level number 2, so only the second sort
@@ -128,7 +128,7 @@ namespace Da {
         /// Reads the level 2 direction of the actual-start report.
         /// </summary>
         internal static bool ActualStartImproperlyChanged2IsAscending<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IsAscending (model.Item2.clg.Item2);
+            IsAscending (model.Item2.actualStartImproperlyChangedLevel2.Item2);
 
         /// <summary>
         /// Rebuilds the level 2 direction from the toggle's bool.
@@ -145,7 +145,7 @@ namespace Da {
 
         // Actual finish improperly changed, first sort level
         internal static int ActualFinishImproperlyChanged1KeyIndex<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.clh.Item1);
+            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.actualFinishImproperlyChangedLevel1.Item1);
 
         /// <summary>
         /// The key is taken by position from activityBeforeAfterFloatKeys, the array the index
@@ -158,7 +158,7 @@ namespace Da {
         /// Any non-Ascending stored value shows as a descending toggle.
         /// </summary>
         internal static bool ActualFinishImproperlyChanged1IsAscending<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IsAscending (model.Item2.clh.Item2);
+            IsAscending (model.Item2.actualFinishImproperlyChangedLevel1.Item2);
 
         /// <summary>
         /// Sends level 1 together with the actual-finish event kind.
@@ -168,7 +168,7 @@ namespace Da {
 
         // Actual finish improperly changed, second sort level
         internal static int ActualFinishImproperlyChanged2KeyIndex<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.cli.Item1);
+            IndexOfKey (activityBeforeAfterFloatKeys, model.Item2.actualFinishImproperlyChangedLevel2.Item1);
 
         /// <summary>
         /// An index outside activityBeforeAfterFloatKeys throws before any message is built.
@@ -180,7 +180,7 @@ namespace Da {
         /// Reads level 2 of the actual-finish report.
         /// </summary>
         internal static bool ActualFinishImproperlyChanged2IsAscending<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IsAscending (model.Item2.cli.Item2);
+            IsAscending (model.Item2.actualFinishImproperlyChangedLevel2.Item2);
 
         /// <summary>
         /// Level 2 direction message for the actual-finish report.
@@ -198,6 +198,6 @@ namespace Da {
         /// above.
         /// </summary>
         internal static int ForecastDurationChanged1KeyIndex<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>
-            IndexOfKey (forecastDurationChangedKeys, model.Item2.clj.Item1);
+            IndexOfKey (forecastDurationChangedKeys, model.Item2.forecastDurationChangedLevel1.Item1);
     }
 }

@@ -64,7 +64,7 @@ namespace Da
         {
             // Reads forecastDuration1, the same pair ForecastDurationKeyIndex1 reads, so the key
             // and the direction shown for column 1 come from one stored value.
-            return IsAscending(model.Item2.clj);
+            return IsAscending(model.Item2.forecastDurationChangedLevel1);
         }
 
         internal static Msg ForecastDurationDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
@@ -74,7 +74,7 @@ namespace Da
 
         internal static int ForecastDurationKeyIndex1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IndexOfSortKey(forecastDurationChangedKeys, model.Item2.clj);
+            return IndexOfSortKey(forecastDurationChangedKeys, model.Item2.forecastDurationChangedLevel1);
         }
 
         // Forecast duration, column 2
@@ -87,7 +87,7 @@ namespace Da
 
         internal static bool IsForecastDurationAscending2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(model.Item2.clk);
+            return IsAscending(model.Item2.forecastDurationChangedLevel2);
         }
 
         internal static Msg ForecastDurationDirectionChosen2<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
@@ -99,7 +99,7 @@ namespace Da
         {
             // Reads forecastDuration2, keeping column 2's reported index separate from column 1's
             // even though both search the same array.
-            return IndexOfSortKey(forecastDurationChangedKeys, model.Item2.clk);
+            return IndexOfSortKey(forecastDurationChangedKeys, model.Item2.forecastDurationChangedLevel2);
         }
 
         // Forecast duration, column 3
@@ -110,7 +110,7 @@ namespace Da
 
         internal static bool IsForecastDurationAscending3<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(model.Item2.cll);
+            return IsAscending(model.Item2.forecastDurationChangedLevel3);
         }
 
         internal static Msg ForecastDurationDirectionChosen3<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
@@ -132,7 +132,7 @@ namespace Da
         {
             // Throws KeyNotFoundException if suspendResume1 holds a key outside
             // activityBeforeAfterFloatKeys.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.clm);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.suspendResumeChangedLevel1);
         }
 
         internal static Msg SuspendResumeKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
@@ -144,7 +144,7 @@ namespace Da
 
         internal static bool IsSuspendResumeAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(model.Item2.clm);
+            return IsAscending(model.Item2.suspendResumeChangedLevel1);
         }
 
         internal static Msg SuspendResumeDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
@@ -156,7 +156,7 @@ namespace Da
         {
             // Reads suspendResume2, so column 2 reports its own position independently of column
             // 1.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.cln);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.suspendResumeChangedLevel2);
         }
 
         internal static Msg SuspendResumeKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
@@ -166,7 +166,7 @@ namespace Da
 
         internal static bool IsSuspendResumeAscending2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(model.Item2.cln);
+            return IsAscending(model.Item2.suspendResumeChangedLevel2);
         }
 
         internal static Msg SuspendResumeDirectionChosen2<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
@@ -185,7 +185,7 @@ namespace Da
         {
             // Searches the same activityBeforeAfterFloatKeys array that ActivityWbsNodeKeyChosen1
             // indexes, so the reported position and a chosen position agree.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.clo);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.activityWbsNodeChangedLevel1);
         }
 
         internal static Msg ActivityWbsNodeKeyChosen1<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
@@ -195,7 +195,7 @@ namespace Da
 
         internal static bool IsActivityWbsNodeAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            return IsAscending(model.Item2.clo);
+            return IsAscending(model.Item2.activityWbsNodeChangedLevel1);
         }
 
         internal static Msg ActivityWbsNodeDirectionChosen1<TA, TB>(bool isAsc, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
@@ -207,7 +207,7 @@ namespace Da
         {
             // Reads activityWbsNode2; a key outside activityBeforeAfterFloatKeys throws
             // KeyNotFoundException.
-            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.clp);
+            return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.activityWbsNodeChangedLevel2);
         }
 
         internal static Msg ActivityWbsNodeKeyChosen2<TA, TB>(int idx, Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)

@@ -60,11 +60,11 @@ namespace Da {
       int index = state.currentPageIndex - 1 < 0 ? state.pages.Length - 1 : state.currentPageIndex - 1;
       var newState = new Annotations.AnnotationState(state.showAnnotations, state.unusedFlag, state.pages, index, state.pageIndexByNode);
       if (index == 0) {
-        if (newState.pageIndexByNode.ContainsKey(node.arq)) {
-          newState.pageIndexByNode.Remove(node.arq);
+        if (newState.pageIndexByNode.ContainsKey(node.nodeId)) {
+          newState.pageIndexByNode.Remove(node.nodeId);
         }
       } else {
-        newState.pageIndexByNode[node.arq] = index;
+        newState.pageIndexByNode[node.nodeId] = index;
       }
       Annotations.NetworkViewState view = dataset.network;
       var newDataset = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(view.isLegendPaneExpanded, view.colorsMode, view.labelsMode, view.showNearCritical, view.nearCriticalThreshold, view.nearCriticalMax, newState, view.control, view.chainIdLabels, view.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
@@ -79,11 +79,11 @@ namespace Da {
       int index = (state.currentPageIndex + 1) % state.pages.Length;
       var newState = new Annotations.AnnotationState(state.showAnnotations, state.unusedFlag, state.pages, index, state.pageIndexByNode);
       if (index == 0) {
-        if (newState.pageIndexByNode.ContainsKey(node.arq)) {
-          newState.pageIndexByNode.Remove(node.arq);
+        if (newState.pageIndexByNode.ContainsKey(node.nodeId)) {
+          newState.pageIndexByNode.Remove(node.nodeId);
         }
       } else {
-        newState.pageIndexByNode[node.arq] = index;
+        newState.pageIndexByNode[node.nodeId] = index;
       }
       Annotations.NetworkViewState view = dataset.network;
       var newDataset = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(view.isLegendPaneExpanded, view.colorsMode, view.labelsMode, view.showNearCritical, view.nearCriticalThreshold, view.nearCriticalMax, newState, view.control, view.chainIdLabels, view.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);

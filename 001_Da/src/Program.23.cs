@@ -32,17 +32,17 @@ namespace Da
         /// target finish of the schedule at the pointer (targetFinishAt) and the node's details. The annotation
         /// pages are left to the annotation view (SetAnnotationPages).
         /// </summary>
-        internal static Annotations.DatasetModel applyTimelineSelection(Model model, FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
+        internal static Annotations.DatasetModel applyTimelineSelection(Model model, FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> props, Annotations.DatasetModel dataset, Unit unitVar)
         {
             var selection = props.Item;
             Timeline timeline = dataset.partitioned.timeline;
             TimelineNode node = timeline.nodes.rawArrayUnsafe[selection.Item3];
             FSharpValueOption<TimelineNodePtr> current = dataset.timeline.selectedNode;
-            int wanted = selection.Item1.IsSome ? selection.Item1.Item : current.IsSome ? current.Item.arr : node.startInstant;
-            var nodePtr = new TimelineNodePtr(timeline, node.arf, Math.Min(Math.Max(wanted, node.startInstant), node.finishInstant));
-            model.timelineListBox.Select(TimelineModule.bubbleUpCollapsed(timeline, node).arf, selection.Item4);
+            int wanted = selection.Item1.IsSome ? selection.Item1.Item : current.IsSome ? current.Item.instant : node.startInstant;
+            var nodePtr = new TimelineNodePtr(timeline, node.id, Math.Min(Math.Max(wanted, node.startInstant), node.finishInstant));
+            model.timelineListBox.Select(TimelineModule.bubbleUpCollapsed(timeline, node).id, selection.Item4);
             var timelineState = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(nodePtr),
-                Drarotro.Scheduling.Calendars.minToDateTime(dataset.schedule.baseDate, nodePtr.arr), targetFinishAt(dataset, nodePtr), dataset.timeline.revisionSortKeys,
+                Drarotro.Scheduling.Calendars.minToDateTime(dataset.schedule.baseDate, nodePtr.instant), targetFinishAt(dataset, nodePtr), dataset.timeline.revisionSortKeys,
                 Annotations.TimelineNodeDetailsModule.ofNode(node, dataset.schedule.baseDate));
             return new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, timelineState, dataset.cache, dataset.report,
                 dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
@@ -56,8 +56,8 @@ namespace Da
         {
             Timeline timeline = dataset.partitioned.timeline;
             TimelineNode[] rows = TimelineModule.getVisibleRows(timeline);
-            int shown = TimelineModule.bubbleUpCollapsed(timeline, nodePtr.Node).arf;
-            int at = Array.FindIndex(rows, row => row.arf == shown);
+            int shown = TimelineModule.bubbleUpCollapsed(timeline, nodePtr.Node).id;
+            int at = Array.FindIndex(rows, row => row.id == shown);
             int other = at + step;
             if (at < 0 || other < 0 || other >= rows.Length) return new TimelineNode[] { };
             return step < 0 ? new[] { rows[other], rows[at] } : new[] { rows[at], rows[other] };
@@ -188,7 +188,7 @@ namespace Da
         internal static ScheduleStructure.RevisionStructure structureAt(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr)
         {
             TimelineEventPtr eventPtr = TimelineModule.toEventPtr(dataset.partitioned.simulatedDataset.diffSims, nodePtr);
-            Simulation.DiffSimulation sim = dataset.partitioned.simulatedDataset.diffSims.rawArrayUnsafe[eventPtr.art];
+            Simulation.DiffSimulation sim = dataset.partitioned.simulatedDataset.diffSims.rawArrayUnsafe[eventPtr.diffId];
             bool revised = sim.scheduleRevisionEvents.Length > 0 && sim.scheduleRevisionEvents[0].Item1 < eventPtr.eventIdx;
             return revised ? sim.diff.newStructure : dataset.partitioned.simulatedDataset.customizedDataset.structureAnalyzed.structures.rawArrayUnsafe[sim.diff.oldSnapshot.id];
         }

@@ -71,11 +71,11 @@ namespace Da
                     ListModule.OfArray(new Msg[] {
                         Msg.NewSelectScreen(Screen.Gantt),
                         Msg.NewSelectTimelineNode(
-                            FSharpValueOption<rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                                new rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                            FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                                new TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                                     FSharpValueOption<int>.NewValueSome(instant),
                                     false,
-                                    root.arf,
+                                    root.id,
                                     SuperListBoxSelectionOffsetMode.KeepSelectionInView))),
                         Msg.NewGoToGanttActivity(FSharpValueOption<int>.NewValueSome(actId), options.focusBehavior)}));
             }
@@ -93,21 +93,21 @@ namespace Da
                 }
 
                 int periodIndex = period.item;
-                TimelineNode[] nodes = dataset.partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[periodIndex].arn;
+                TimelineNode[] nodes = dataset.partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[periodIndex].scheduleRevisedEventNodes;
                 // A period with no event nodes gives NoOp. If the first node is not a
                 // ScheduleRevisedEvent, the code throws. This is the only selection that passes
                 // true and EnforceTimeWindowLimits.
-                return nodes.Length == 0 ? Msg.NoOp : nodes[0].arg switch {
+                return nodes.Length == 0 ? Msg.NoOp : nodes[0].nodeType switch {
                     TimelineNodeType.ScheduleRevisedEvent revisedEvent =>
                         Msg.NewCompoundMsg(
                             ListModule.OfArray(new Msg[] {
                                 Msg.NewSelectScreen(Screen.Gantt),
                                 Msg.NewSelectTimelineNode(
-                                    FSharpValueOption<rw<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                                        new rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
-                                            FSharpValueOption<int>.NewValueSome(revisedEvent.item.aqr.apf),
+                                    FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                                        new TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                                            FSharpValueOption<int>.NewValueSome(revisedEvent.item.partition.startInstant),
                                             true,
-                                            nodes[0].arf,
+                                            nodes[0].id,
                                             SuperListBoxSelectionOffsetMode.EnforceTimeWindowLimits)))})),
                     _ => throw new Exception("impossible")
                 };
@@ -126,18 +126,18 @@ namespace Da
                 (getNodeFromCurrentInstant(dataset, setInstantParam.instant), setInstantParam.instant),
             } : (getNodeFromCurrentInstant(dataset, setInstantParam.instant), setInstantParam.instant));
 
-            // If arq and arr already equal the target node and instant, the handler returns NoOp,
+            // If nodeId and instant already equal the target node and instant, the handler returns NoOp,
             // so an unchanged selection is never sent again.
             return dataset.timeline.selectedNode switch {
-                { IsSome: true } selected when selected.Item.arq == node.arf && selected.Item.arr == instant =>
+                { IsSome: true } selected when selected.Item.nodeId == node.id && selected.Item.instant == instant =>
                     Msg.NoOp,
                 _ =>
                 Msg.NewSelectTimelineNode(
-                    FSharpValueOption<rw<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                        new rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                    FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                        new TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                             FSharpValueOption<int>.NewValueSome(instant),
                             false,
-                            node.arf,
+                            node.id,
                             SuperListBoxSelectionOffsetMode.UseExplicitSelection)))
             };
         }
@@ -171,15 +171,15 @@ namespace Da
             // Uses the same check as setCurrentInstantMsg, so a step that stays at a bound and leaves the selection
             // unchanged gives NoOp.
             return dataset.timeline.selectedNode switch {
-                { IsSome: true } selected when selected.Item.arq == node.arf && selected.Item.arr == instant =>
+                { IsSome: true } selected when selected.Item.nodeId == node.id && selected.Item.instant == instant =>
                     Msg.NoOp,
                 _ =>
                 Msg.NewSelectTimelineNode(
-                    FSharpValueOption<rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                        new rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                    FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                        new TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                             FSharpValueOption<int>.NewValueSome(instant),
                             false,
-                            node.arf,
+                            node.id,
                             SuperListBoxSelectionOffsetMode.UseExplicitSelection)))
             };
         }

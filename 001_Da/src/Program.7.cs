@@ -164,9 +164,9 @@ namespace Da
         /// </summary>
         static Msg stepTimeline(FSharpValueOption<TimelineNode[]> nodes, int which) =>
             nodes.IsSome
-                ? Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                    new rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>(
-                        FSharpValueOption<int>.NewValueSome(TimelineModule.getStartInstant(nodes.Item[which])), false, nodes.Item[which].arf,
+                ? Msg.NewSelectTimelineNode(FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                    new TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>(
+                        FSharpValueOption<int>.NewValueSome(TimelineModule.getStartInstant(nodes.Item[which])), false, nodes.Item[which].id,
                         Controls.SuperListBoxSelectionOffsetMode.KeepSelectionInView)))
                 : Msg.NoOp;
 

@@ -137,12 +137,12 @@ namespace Da
             var dataset = newDatasetModel(initialized.item2, initialized.item3, initialized.item4, partitioned, newNetworkViewState(partitioned), new Annotations.GanttViewState(
                 new Controls.GanttControl { CurrentInstantBounds = new Controls.InstantBounds(roots[0].startInstant, roots[roots.Length - 1].finishInstant) }, null, false, false));
             TimelineModule.sortRevisions(model.timelineListBox, dataset.timeline.revisionSortKeys, partitioned.timeline);
-            var first = partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[0].ark.rawArrayUnsafe[0];
+            var first = partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[0].allNodes.rawArrayUnsafe[0];
             return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(dataset),
                 model.timelineListBox, model.reportTableOfContentsListBox, model.screen, partitioned.simulatedDataset.customizedDataset.structureAnalyzed.structures.Any(IsNetworksStructure.Instance.Invoke), model.openProjectModel,
                 model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM),
-                Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(
-                    NodePtrToSelectionAtTop.Instance.Invoke(new TimelineNodePtr(partitioned.timeline, first.arf, first.startInstant))))));
+                Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                    NodePtrToSelectionAtTop.Instance.Invoke(new TimelineNodePtr(partitioned.timeline, first.id, first.startInstant))))));
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Da
             return new Tuple<Model, Cmd>(new Model(model.title, model.paneStates, model.ganttColumns, ProcessingDisplay.NoProcessing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated),
                 model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown,
                 model.cancellationSessionManager, model.calculationProgressVM),
-                selected.IsSome ? Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(NodePtrToSelectionAtTop.Instance.Invoke(selected.Item))))
+                selected.IsSome ? Elmish.Cmd.OfFunc.result(Msg.NewSelectTimelineNode(FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>>.NewValueSome(NodePtrToSelectionAtTop.Instance.Invoke(selected.Item))))
                     : Cmd.Empty);
         }
     }

@@ -591,7 +591,7 @@ namespace Da
                     FSharpValueOption<TimelineNodePtr>.NewValueSome(
                         new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
-                            timelineNode.arf,
+                            timelineNode.id,
                             dataDate));
             }
             else
@@ -610,7 +610,7 @@ namespace Da
                         FSharpValueOption<TimelineNodePtr>.NewValueSome(
                             new TimelineNodePtr(
                                 nextPartitionedDataset.timeline,
-                                timelineNode.arf,
+                                timelineNode.id,
                                 dataDate));
                 }
                 else
@@ -625,7 +625,7 @@ namespace Da
                         FSharpValueOption<TimelineNodePtr>.NewValueSome(
                             new TimelineNodePtr(
                                 nextPartitionedDataset.timeline,
-                                timelineNode.arf,
+                                timelineNode.id,
                                 dataDate));
                 }
             }
@@ -661,10 +661,10 @@ namespace Da
 
         /// <summary>
         /// Maps the previously selected node onto the new timeline by the kind of node it was
-        /// (node.arg.Tag). Precondition: prevSelection is ValueSome, because Item is read without a
+        /// (node.nodeType.Tag). Precondition: prevSelection is ValueSome, because Item is read without a
         /// check. The old node's period id indexes the new timeline's per-period arrays, so both
         /// timelines are assumed to share period numbering. Every branch keeps the old pointer's
-        /// instant (arr), so the selected time stays fixed while the node may change.
+        /// instant (instant), so the selected time stays fixed while the node may change.
         /// </summary>
         internal static FSharpValueOption<TimelineNodePtr> correspondingNodeByKind(
             DatasetModel prevDatasetModel,
@@ -675,22 +675,22 @@ namespace Da
             var prevSelectedNodePtr = prevSelection.Item;
             var node = prevSelectedNodePtr.Node;
             var periodId = TimelineModule.getPeriodId(node);
-            switch (node.arg.Tag)
+            switch (node.nodeType.Tag)
             {
                 case 0:
                     // A period-level node maps to the root of the same period in the new timeline.
                     return FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                         nextPartitionedDataset.timeline,
-                        nextPartitionedDataset.timeline.periodRoots.rawArrayUnsafe[periodId].arf,
-                        prevSelectedNodePtr.arr));
+                        nextPartitionedDataset.timeline.periodRoots.rawArrayUnsafe[periodId].id,
+                        prevSelectedNodePtr.instant));
                 case 1:
                 {
-                    var timelineInstant = (TimelineNodeType.TimelineInstant)node.arg;
+                    var timelineInstant = (TimelineNodeType.TimelineInstant)node.nodeType;
                     var instantProps = timelineInstant.item;
                     var isMatchingInstant =
                         new Program.IsMatchingTimelineInstant(
                             instantProps);
-                    // An instant node is looked up among the new period's arl nodes with a
+                    // An instant node is looked up among the new period's instantNodes nodes with a
                     // predicate built from the old item. If that fails, the progress node at the
                     // same instant is used.
                     var matchingInstantNode =
@@ -699,70 +699,70 @@ namespace Da
                             nextPartitionedDataset.timeline.timelineEventNodesByPeriod
                                 .rawArrayUnsafe[
                                 periodId]
-                                .arl);
+                                .instantNodes);
                     return matchingInstantNode.Tag == 0
                         ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
                             Program.pickProgressNodeAtInstant(
                                 nextPartitionedDataset.timeline,
-                                prevSelectedNodePtr.arr)
-                                .arf,
-                            prevSelectedNodePtr.arr))
+                                prevSelectedNodePtr.instant)
+                                .id,
+                            prevSelectedNodePtr.instant))
                         : FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
-                            matchingInstantNode.Value.arf,
-                            prevSelectedNodePtr.arr));
+                            matchingInstantNode.Value.id,
+                            prevSelectedNodePtr.instant));
                 }
                 case 2:
                 {
-                    var progressInterval = (TimelineNodeType.ProgressInterval)node.arg;
+                    var progressInterval = (TimelineNodeType.ProgressInterval)node.nodeType;
                     var intervalProps = progressInterval.item;
-                    // A progress interval is matched through its aqk value against the new
-                    // period's arm nodes, with the same progress-node fallback.
+                    // A progress interval is matched through its partition value against the new
+                    // period's progressIntervalNodes nodes, with the same progress-node fallback.
                     var matchingIntervalNode =
                         UtilFs.Collections.Array.tryFindv(
                             new Program.IsMatchingPartitionNode(
-                                intervalProps.aqk),
+                                intervalProps.partition),
                             nextPartitionedDataset.timeline.timelineEventNodesByPeriod
                                 .rawArrayUnsafe[
                                 periodId]
-                                .arm);
+                                .progressIntervalNodes);
                     return matchingIntervalNode.Tag == 0
                         ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
                             Program.pickProgressNodeAtInstant(
                                 nextPartitionedDataset.timeline,
-                                prevSelectedNodePtr.arr)
-                                .arf,
-                            prevSelectedNodePtr.arr))
+                                prevSelectedNodePtr.instant)
+                                .id,
+                            prevSelectedNodePtr.instant))
                         : FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
-                            matchingIntervalNode.Value.arf,
-                            prevSelectedNodePtr.arr));
+                            matchingIntervalNode.Value.id,
+                            prevSelectedNodePtr.instant));
                 }
                 case 3:
                 {
-                    var revisedEvent = (TimelineNodeType.ScheduleRevisedEvent)node.arg;
+                    var revisedEvent = (TimelineNodeType.ScheduleRevisedEvent)node.nodeType;
                     var revisedEventProps = revisedEvent.item;
-                    // A schedule-revised event carries its batch id in aqo, which drives the revisedEventNodeForBatch
+                    // A schedule-revised event carries its batch id in batchId, which drives the revisedEventNodeForBatch
                     // search order.
                     return Program.revisedEventNodeForBatch(
                         nextPartitionedDataset,
                         periodId,
-                        prevSelectedNodePtr.arr,
-                        revisedEventProps.aqo);
+                        prevSelectedNodePtr.instant,
+                        revisedEventProps.batchId);
                 }
                 case 4:
                 {
-                    var engineEvent = (TimelineNodeType.EngineEvent)node.arg;
+                    var engineEvent = (TimelineNodeType.EngineEvent)node.nodeType;
                     var engineEventProps = engineEvent.item;
                     // The engine event's simulation event is read from the previous dataset
-                    // through its aph index. It is then matched against the new dataset's events
+                    // through its firstEventIdx index. It is then matched against the new dataset's events
                     // for the same period.
                     var simulationEvent =
                         prevDatasetModel.partitioned.simulatedDataset.diffSims.rawArrayUnsafe[periodId].events.rawArrayUnsafe[
-                                engineEventProps.aqw.aph]
-                            .cqt;
+                                engineEventProps.partition.firstEventIdx]
+                            .detail;
                     switch (simulationEvent.Tag)
                     {
                         case 0:
@@ -783,33 +783,33 @@ namespace Da
                                                 .events),
                                         nextPartitionedDataset.timeline.timelineEventNodesByPeriod
                                             .rawArrayUnsafe[periodId]
-                                            .aro)
-                                    .arf,
-                                prevSelectedNodePtr.arr));
+                                            .engineEventNodes)
+                                    .id,
+                                prevSelectedNodePtr.instant));
                     }
                 }
                 case 5:
                 {
-                    var revisionGroup = (TimelineNodeType.ScheduleRevisionGroup)node.arg;
+                    var revisionGroup = (TimelineNodeType.ScheduleRevisionGroup)node.nodeType;
                     var revisionGroupProps = revisionGroup.item;
                     return Program.revisionGroupNodeForBatch(
                         nextPartitionedDataset,
                         periodId,
-                        prevSelectedNodePtr.arr,
+                        prevSelectedNodePtr.instant,
                         TimelineModule.tryGetBatchId(node)
                             .Value,
-                        revisionGroupProps.ara);
+                        revisionGroupProps.kind);
                 }
                 default:
                 {
-                    var revision = (TimelineNodeType.ScheduleRevision)node.arg;
+                    var revision = (TimelineNodeType.ScheduleRevision)node.nodeType;
                     var revisionProps = revision.item;
                     // A single revision is first matched by kind and target inside the new period
                     // root. Only when that fails are its batch id and kind used for the revisionGroupNodeForBatch
                     // search.
                     var sameRevisionNodePtr = ValueOption.Map(
                         new Program.NodePtrKeepingDate(nextPartitionedDataset, prevSelectedNodePtr),
-                        TimelineModule.getScheduleRevisionNodeWithKindAndTarget(revisionProps.ard,
+                        TimelineModule.getScheduleRevisionNodeWithKindAndTarget(revisionProps.revision,
                             nextPartitionedDataset.timeline.periodRoots.rawArrayUnsafe[periodId]));
                     // The batch id and kind are read only on the fallback path.
                     return sameRevisionNodePtr.Tag != 0
@@ -817,9 +817,9 @@ namespace Da
                         : Program.revisionGroupNodeForBatch(
                             nextPartitionedDataset,
                             periodId,
-                            prevSelectedNodePtr.arr,
+                            prevSelectedNodePtr.instant,
                             TimelineModule.tryGetBatchId(node).Value,
-                            AnnotatedSyntheticEventModule.getKind(revisionProps.ard));
+                            AnnotatedSyntheticEventModule.getKind(revisionProps.revision));
                 }
             }
         }
@@ -846,7 +846,7 @@ namespace Da
         /// Chooses the timeline node to show for an instant, which is later passed through
         /// bubbleUpCollapsed. It keeps the current selection when that node contains the instant
         /// (exclusive bounds), so moving within one node does not jump elsewhere. Otherwise, an
-        /// instant equal to the first entry's dataDate selects the first node of period 0's ark array.
+        /// instant equal to the first entry's dataDate selects the first node of period 0's allNodes array.
         /// Failing that, it takes the last revised-event node at the instant, then the progress
         /// node.
         /// </summary>
@@ -887,7 +887,7 @@ namespace Da
                      datasetModel.partitioned.loadedDataset.snapshots.rawArrayUnsafe[0].dataDate)
             {
                 timelineNode = unifiedTimeline.timelineEventNodesByPeriod.rawArrayUnsafe[0]
-                    .ark.rawArrayUnsafe[0];
+                    .allNodes.rawArrayUnsafe[0];
             }
             else
             {

@@ -68,13 +68,13 @@ namespace Da {
     }
 
     [Serializable()]
-    internal sealed class NodePtrToSelectionAtTop : Microsoft.FSharp.Core.FSharpFunc<TimelineNodePtr, rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> {
+    internal sealed class NodePtrToSelectionAtTop : Microsoft.FSharp.Core.FSharpFunc<TimelineNodePtr, TimelineNodeSelection<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>> {
       [System.Diagnostics.DebuggerNonUserCode()]
       internal NodePtrToSelectionAtTop() {
       }
-      public override rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode> Invoke(TimelineNodePtr nodePtr) {
-        return new rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int,
-          Controls.SuperListBoxSelectionOffsetMode>(Microsoft.FSharp.Core.FSharpValueOption<int>.NewValueSome(nodePtr.arr), false, nodePtr.arq, Controls.SuperListBoxSelectionOffsetMode.Top);
+      public override TimelineNodeSelection<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode> Invoke(TimelineNodePtr nodePtr) {
+        return new TimelineNodeSelection<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int,
+          Controls.SuperListBoxSelectionOffsetMode>(Microsoft.FSharp.Core.FSharpValueOption<int>.NewValueSome(nodePtr.instant), false, nodePtr.nodeId, Controls.SuperListBoxSelectionOffsetMode.Top);
       }
       internal static readonly Program.NodePtrToSelectionAtTop Instance = new Program.NodePtrToSelectionAtTop();
     }
@@ -142,7 +142,7 @@ namespace Da {
         this.dataset = dataset;
       }
       public override Microsoft.FSharp.Core.FSharpValueOption<int> Invoke(TimelineNodePtr nodePtr) {
-        return UtilFs.General.tryGetDictionaryValue<int, int>(dataset.network.annotations.pageIndexByNode, nodePtr.arq);
+        return UtilFs.General.tryGetDictionaryValue<int, int>(dataset.network.annotations.pageIndexByNode, nodePtr.nodeId);
       }
     }
 

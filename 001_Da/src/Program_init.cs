@@ -392,7 +392,7 @@ namespace Da
 
         /// <summary>
         /// Builds a pointer to a node in the newly partitioned dataset. It combines that dataset's
-        /// timeline and the node's arf with a fixed dataDate chosen when the closure was built.
+        /// timeline and the node's id with a fixed dataDate chosen when the closure was built.
         /// </summary>
         internal sealed class NodePtrAtDataDate : FSharpFunc<TimelineNode, TimelineNodePtr>
         {
@@ -407,7 +407,7 @@ namespace Da
 
             public override TimelineNodePtr Invoke(TimelineNode newNode)
             {
-                return new TimelineNodePtr(nextPartitionedDataset.timeline, newNode.arf, dataDate);
+                return new TimelineNodePtr(nextPartitionedDataset.timeline, newNode.id, dataDate);
             }
         }
 
@@ -432,7 +432,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Matches timeline-instant nodes whose props have the same aqd as the captured props.
+        /// Matches timeline-instant nodes whose props have the same instant as the captured props.
         /// </summary>
         internal sealed class IsMatchingTimelineInstant : FSharpFunc<TimelineNode, bool>
         {
@@ -447,12 +447,12 @@ namespace Da
             {
                 // Nodes of any other type never match. Unlike IsMatchingEngineEvent, this returns
                 // false instead of throwing.
-                var nodeType = node.arg;
+                var nodeType = node.nodeType;
                 if (nodeType.IsTimelineInstant)
                 {
                     var tInst = (TimelineNodeType.TimelineInstant)nodeType;
                     var tInstProps = tInst.item;
-                    return props.aqd == tInstProps.aqd;
+                    return props.instant == tInstProps.instant;
                 }
                 return false;
             }
@@ -460,7 +460,7 @@ namespace Da
 
         /// <summary>
         /// A node matches when both its start and finish instants, read through TimelineModule,
-        /// equal the previous partition's apf and apg. One equal bound alone is not enough.
+        /// equal the previous partition's startInstant and finishInstant. One equal bound alone is not enough.
         /// </summary>
         internal sealed class IsMatchingPartitionNode : FSharpFunc<TimelineNode, bool>
         {
@@ -473,7 +473,7 @@ namespace Da
 
             public override bool Invoke(TimelineNode node)
             {
-                return prevPartition.apf == TimelineModule.getStartInstant(node) && prevPartition.apg == TimelineModule.getFinishInstant(node);
+                return prevPartition.startInstant == TimelineModule.getStartInstant(node) && prevPartition.finishInstant == TimelineModule.getFinishInstant(node);
             }
         }
 
@@ -494,24 +494,24 @@ namespace Da
 
             public override bool Invoke(TimelineNode node)
             {
-                var nodeType = node.arg;
+                var nodeType = node.nodeType;
                 if (nodeType.IsEngineEvent)
                 {
                     var eEvt = (TimelineNodeType.EngineEvent)nodeType;
                     EngineEventProps engEvtProps = eEvt.item;
-                    // The event id from aqw.aph indexes nextSimEvts, so the node must come from
+                    // The event id from partition.firstEventIdx indexes nextSimEvts, so the node must come from
                     // the same dataset as that event array.
-                    var simEvtId = engEvtProps.aqw.aph;
+                    var simEvtId = engEvtProps.partition.firstEventIdx;
                     var simEvt = nextSimEvts.rawArrayUnsafe[simEvtId];
                     // F# generic equality compares the details structurally, not by reference.
-                    return simEvt.cqt.Equals(detail, LanguagePrimitives.GenericEqualityComparer);
+                    return simEvt.detail.Equals(detail, LanguagePrimitives.GenericEqualityComparer);
                 }
                 else throw new Exception("impossible");
             }
         }
 
         /// <summary>
-        /// Builds a pointer into the new dataset that keeps the previous selection's arr value.
+        /// Builds a pointer into the new dataset that keeps the previous selection's instant value.
         /// NodePtrAtDataDate, by contrast, substitutes a fixed data date.
         /// </summary>
         internal sealed class NodePtrKeepingDate : FSharpFunc<TimelineNode, TimelineNodePtr>
@@ -527,7 +527,7 @@ namespace Da
 
             public override TimelineNodePtr Invoke(TimelineNode newNode)
             {
-                return new TimelineNodePtr(nextPartitionedDataset.timeline, newNode.arf, prevSelectedNodePtr.arr);
+                return new TimelineNodePtr(nextPartitionedDataset.timeline, newNode.id, prevSelectedNodePtr.instant);
             }
         }
 

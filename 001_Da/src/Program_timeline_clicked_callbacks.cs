@@ -33,7 +33,7 @@ namespace Da
                     var finalId = timelineController.SelectedId;
                     // When nothing is selected no message is sent. Otherwise the id is wrapped
                     // with ValueNone, false and offset mode None.
-                    if (finalId != null) dispatch.Invoke(Msg.NewSelectTimelineNode(FSharpValueOption<rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(new rw<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                    if (finalId != null) dispatch.Invoke(Msg.NewSelectTimelineNode(FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(new TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                         FSharpValueOption<int>.ValueNone,
                         false,
                         finalId.Value,

@@ -472,112 +472,112 @@ namespace Da
             public override bool Equals(object obj) => Equals(obj as SimulationEventDetail);
         }
 
-        /// <summary>One event of a diff's simulation: cqs the instant (minutes from the base date), cqt what happened.</summary>
+        /// <summary>One event of a diff's simulation: instant the instant (minutes from the base date), detail what happened.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class SimulationEvent : IEquatable<SimulationEvent>, IStructuralEquatable, IComparable<SimulationEvent>, IComparable, IStructuralComparable
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public int cqs { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public SimulationEventDetail cqt { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public int instant { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public SimulationEventDetail detail { get; }
 
-            public SimulationEvent(int cqs, SimulationEventDetail cqt) {
-                this.cqs = cqs;
-                this.cqt = cqt;
+            public SimulationEvent(int instant, SimulationEventDetail detail) {
+                this.instant = instant;
+                this.detail = detail;
             }
 
-            public override string ToString() => $"{{ cqs = {cqs}\n  cqt = {cqt} }}";
+            public override string ToString() => $"{{ cqs = {instant}\n  cqt = {detail} }}";
 
             public int CompareTo(object obj, IComparer comp) {
                 var other = (SimulationEvent)obj;
                 if (other == null) { return 1; }
-                int c = cqs.CompareTo(other.cqs);
+                int c = instant.CompareTo(other.instant);
                 if (c != 0) { return c; }
-                return Structural.Cmp(comp, cqt, other.cqt);
+                return Structural.Cmp(comp, detail, other.detail);
             }
             public int CompareTo(SimulationEvent obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, Structural.Hash(comp, cqt)), cqs);
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, Structural.Hash(comp, detail)), instant);
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
-            public bool Equals(object obj, IEqualityComparer comp) => obj is SimulationEvent other && cqs == other.cqs && Structural.Eq(comp, cqt, other.cqt);
+            public bool Equals(object obj, IEqualityComparer comp) => obj is SimulationEvent other && instant == other.instant && Structural.Eq(comp, detail, other.detail);
             public bool Equals(SimulationEvent obj) => Equals(obj, LanguagePrimitives.GenericEqualityERComparer);
             public override bool Equals(object obj) => Equals(obj as SimulationEvent);
         }
 
         /// <summary>
-        /// The stored go (progress) phase of a simulation: cqx its events; cqy, cqz, cra three figures of the phase;
-        /// crb its duration-consumption intervals; crc, crd its synthetic actual starts and finishes. Equality,
+        /// The stored go (progress) phase of a simulation: events its events; figure1, figure2, figure3 three figures of the phase;
+        /// consumptionIntervals its duration-consumption intervals; syntheticActualStarts, syntheticActualFinishes its synthetic actual starts and finishes. Equality,
         /// comparison and hash are in Simulation.cs.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed partial class CachedGo
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulationEvent[] cqx { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public int cqy { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 2)] public int cqz { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 3)] public int cra { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 4)] public DurationConsumptionInterval[] crb { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 5)] public Types.ActivityStartedEvent[] crc { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 6)] public Types.ActivityFinishedEvent[] crd { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulationEvent[] events { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public int figure1 { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public int figure2 { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public int figure3 { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 4)] public DurationConsumptionInterval[] consumptionIntervals { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 5)] public Types.ActivityStartedEvent[] syntheticActualStarts { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 6)] public Types.ActivityFinishedEvent[] syntheticActualFinishes { get; }
 
-            public CachedGo(SimulationEvent[] cqx, int cqy, int cqz, int cra, DurationConsumptionInterval[] crb, Types.ActivityStartedEvent[] crc, Types.ActivityFinishedEvent[] crd) {
-                this.cqx = cqx;
-                this.cqy = cqy;
-                this.cqz = cqz;
-                this.cra = cra;
-                this.crb = crb;
-                this.crc = crc;
-                this.crd = crd;
+            public CachedGo(SimulationEvent[] events, int figure1, int figure2, int figure3, DurationConsumptionInterval[] consumptionIntervals, Types.ActivityStartedEvent[] syntheticActualStarts, Types.ActivityFinishedEvent[] syntheticActualFinishes) {
+                this.events = events;
+                this.figure1 = figure1;
+                this.figure2 = figure2;
+                this.figure3 = figure3;
+                this.consumptionIntervals = consumptionIntervals;
+                this.syntheticActualStarts = syntheticActualStarts;
+                this.syntheticActualFinishes = syntheticActualFinishes;
             }
 
             public int CompareTo(CachedGo obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
-            /// <summary>The rest of CompareTo(obj, comp) after cqx and cqy: cqz, cra, crb, crc, crd in order.</summary>
-            internal static int cqb(IComparer comp, CachedGo @this, CachedGo other, Unit _u) {
-                int c = @this.cqz.CompareTo(other.cqz);
+            /// <summary>The rest of CompareTo(obj, comp) after events and figure1: figure2, figure3, consumptionIntervals, syntheticActualStarts, syntheticActualFinishes in order.</summary>
+            internal static int compareRest(IComparer comp, CachedGo @this, CachedGo other, Unit _u) {
+                int c = @this.figure2.CompareTo(other.figure2);
                 if (c != 0) { return c; }
-                c = @this.cra.CompareTo(other.cra);
+                c = @this.figure3.CompareTo(other.figure3);
                 if (c != 0) { return c; }
-                c = Structural.Cmp(comp, @this.crb, other.crb);
+                c = Structural.Cmp(comp, @this.consumptionIntervals, other.consumptionIntervals);
                 if (c != 0) { return c; }
-                c = Structural.Cmp(comp, @this.crc, other.crc);
+                c = Structural.Cmp(comp, @this.syntheticActualStarts, other.syntheticActualStarts);
                 if (c != 0) { return c; }
-                return Structural.Cmp(comp, @this.crd, other.crd);
+                return Structural.Cmp(comp, @this.syntheticActualFinishes, other.syntheticActualFinishes);
             }
         }
 
         /// <summary>
-        /// A point in a diff's simulation: csa the simulation, csb the number of its events played back, csc the instant
-        /// (minutes from the base date) the schedule stands at. Equal when csa is the same object and csb, csc are equal.
+        /// A point in a diff's simulation: simulation the simulation, eventIdx the number of its events played back, instant the instant
+        /// (minutes from the base date) the schedule stands at. Equal when simulation is the same object and eventIdx, instant are equal.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class SimulationPtr : IEquatable<SimulationPtr>, IStructuralEquatable
         {
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public DiffSimulation csa { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public int csb { get; }
-            [CompilationMapping(SourceConstructFlags.Field, 2)] public int csc { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public DiffSimulation simulation { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public int eventIdx { get; }
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public int instant { get; }
 
-            public SimulationPtr(DiffSimulation csa, int csb, int csc) {
-                this.csa = csa;
-                this.csb = csb;
-                this.csc = csc;
+            public SimulationPtr(DiffSimulation simulation, int eventIdx, int instant) {
+                this.simulation = simulation;
+                this.eventIdx = eventIdx;
+                this.instant = instant;
             }
 
-            public override string ToString() => $"{{ csa = {csa?.diff}\n  csb = {csb}\n  csc = {csc} }}";
+            public override string ToString() => $"{{ csa = {simulation?.diff}\n  csb = {eventIdx}\n  csc = {instant} }}";
 
-            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, csc), csb), LanguagePrimitives.PhysicalHash(csa));
+            public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, instant), eventIdx), LanguagePrimitives.PhysicalHash(simulation));
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp) => Equals(obj as SimulationPtr);
-            public bool Equals(SimulationPtr obj) => obj != null && ReferenceEquals(csa, obj.csa) && csb == obj.csb && csc == obj.csc;
+            public bool Equals(SimulationPtr obj) => obj != null && ReferenceEquals(simulation, obj.simulation) && eventIdx == obj.eventIdx && instant == obj.instant;
             public override bool Equals(object obj) => Equals(obj as SimulationPtr);
         }
 
-        internal sealed partial class akd
+        internal sealed partial class EventsMatch
         {
             /// <summary>
             /// Whether two events of two simulations are equivalent: both comparable (IsComparableEvent) and of one case; a
@@ -586,7 +586,7 @@ namespace Da
             /// </summary>
             public override bool Invoke(Tuple<SimulationEvent, SimulationEvent> tupledArg)
             {
-                var (detail1, detail2) = (tupledArg.Item1.cqt, tupledArg.Item2.cqt);
+                var (detail1, detail2) = (tupledArg.Item1.detail, tupledArg.Item2.detail);
                 if (!IsComparableEvent.Instance.Invoke(tupledArg.Item1) || !IsComparableEvent.Instance.Invoke(tupledArg.Item2) || detail1.Tag != detail2.Tag) { return false; }
                 switch (detail2)
                 {
@@ -599,7 +599,7 @@ namespace Da
             }
         }
 
-        /// <summary>Replays ptr.csa's events up to ptr onto inputs (set to the diff's start), as the simulation produced them.</summary>
+        /// <summary>Replays ptr.simulation's events up to ptr onto inputs (set to the diff's start), as the simulation produced them.</summary>
         public static void playBackSimulation(Types.UnifiedSchedule<Calendars.ProcessedCalendar> schedule, TypedIndexArray<Types.ScheduleSnapshot> snapshots, TypedIndexArray<ScheduleStructure.RevisionStructure> structures, SimulationPtr ptr, ScheduleInputs<Types.UnifiedCalendarVersion> inputs) =>
             Vers.playBack(ptr, inputs);
     }

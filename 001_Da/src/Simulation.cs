@@ -34,44 +34,44 @@ namespace Da
             public int CompareTo(object obj, IComparer comp) {
                 Simulation.CachedGo other = (Simulation.CachedGo)obj;
                 if (this != null) {
-                    bool flag = other != null;
-                    if (flag) {
-                        int num = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<SimulationEvent[]>(comp, cqx, other.cqx);
-                        bool flag2 = num < 0;
-                        if (flag2) {
-                            return num;
+                    bool otherExists = other != null;
+                    if (otherExists) {
+                        int eventsOrder = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<SimulationEvent[]>(comp, events, other.events);
+                        bool eventsLess = eventsOrder < 0;
+                        if (eventsLess) {
+                            return eventsOrder;
                         }
-                        bool flag3 = num > 0;
-                        if (flag3) {
-                            return num;
+                        bool eventsGreater = eventsOrder > 0;
+                        if (eventsGreater) {
+                            return eventsOrder;
                         }
-                        int num2;
-                        int num3 = cqy;
-                        int num4 = other.cqy;
-                        if (num3 < num4) {
-                            num2 = -1;
+                        int figure1Order;
+                        int thisFigure1 = figure1;
+                        int otherFigure1 = other.figure1;
+                        if (thisFigure1 < otherFigure1) {
+                            figure1Order = -1;
                         }
                         else {
-                            num2 = ((num3 > num4) ? 1 : 0);
+                            figure1Order = ((thisFigure1 > otherFigure1) ? 1 : 0);
                         }
 
-                        int num5 = num2;
-                        bool flag4 = num5 < 0;
-                        if (flag4) {
-                            return num5;
+                        int figure1Comparison = figure1Order;
+                        bool figure1Less = figure1Comparison < 0;
+                        if (figure1Less) {
+                            return figure1Comparison;
                         }
-                        bool flag5 = num5 > 0;
-                        if (flag5) {
-                            return num5;
+                        bool figure1Greater = figure1Comparison > 0;
+                        if (figure1Greater) {
+                            return figure1Comparison;
                         }
-                        return cqb(comp, this, other, null);
+                        return compareRest(comp, this, other, null);
                     }
 
                     return 1;
                 }
 
-                bool flag6 = other != null;
-                if (flag6) {
+                bool onlyOtherExists = other != null;
+                if (onlyOtherExists) {
                     return -1;
                 }
 
@@ -80,14 +80,14 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp) {
                 if (this != null) {
-                    int num = 0;
-                    num = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ActivityFinishedEvent[]>(comp, crd) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ActivityStartedEvent[]>(comp, crc) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Simulation.DurationConsumptionInterval[]>(comp, crb) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (cra + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (cqz + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (cqy + ((num << 6) + (num >> 2)));
-                    return -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<SimulationEvent[]>(comp, cqx) + ((num << 6) + (num >> 2)));
+                    int hash = 0;
+                    hash = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ActivityFinishedEvent[]>(comp, syntheticActualFinishes) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ActivityStartedEvent[]>(comp, syntheticActualStarts) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Simulation.DurationConsumptionInterval[]>(comp, consumptionIntervals) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (figure3 + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (figure2 + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (figure1 + ((hash << 6) + (hash >> 2)));
+                    return -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<SimulationEvent[]>(comp, events) + ((hash << 6) + (hash >> 2)));
                 }
 
                 return 0;
@@ -100,21 +100,21 @@ namespace Da
             public bool Equals(object obj, IEqualityComparer comp) {
                 if (this != null) {
                     Simulation.CachedGo cachedGo = obj as Simulation.CachedGo;
-                    bool flag = cachedGo != null;
-                    if (flag) {
-                        bool flag2 = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<SimulationEvent[]>(comp, cqx, cachedGo.cqx);
-                        if (flag2) {
-                            bool flag3 = cqy == cachedGo.cqy;
-                            if (flag3) {
-                                bool flag4 = cqz == cachedGo.cqz;
-                                if (flag4) {
-                                    bool flag5 = cra == cachedGo.cra;
-                                    if (flag5) {
-                                        bool flag6 = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Simulation.DurationConsumptionInterval[]>(comp, crb, cachedGo.crb);
-                                        if (flag6) {
-                                            bool flag7 = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ActivityStartedEvent[]>(comp, crc, cachedGo.crc);
-                                            if (flag7) {
-                                                return global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ActivityFinishedEvent[]>(comp, crd, cachedGo.crd);
+                    bool isCachedGo = cachedGo != null;
+                    if (isCachedGo) {
+                        bool eventsEqual = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<SimulationEvent[]>(comp, events, cachedGo.events);
+                        if (eventsEqual) {
+                            bool figure1Equal = figure1 == cachedGo.figure1;
+                            if (figure1Equal) {
+                                bool figure2Equal = figure2 == cachedGo.figure2;
+                                if (figure2Equal) {
+                                    bool figure3Equal = figure3 == cachedGo.figure3;
+                                    if (figure3Equal) {
+                                        bool consumptionIntervalsEqual = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Simulation.DurationConsumptionInterval[]>(comp, consumptionIntervals, cachedGo.consumptionIntervals);
+                                        if (consumptionIntervalsEqual) {
+                                            bool syntheticActualStartsEqual = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ActivityStartedEvent[]>(comp, syntheticActualStarts, cachedGo.syntheticActualStarts);
+                                            if (syntheticActualStartsEqual) {
+                                                return global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ActivityFinishedEvent[]>(comp, syntheticActualFinishes, cachedGo.syntheticActualFinishes);
                                             }
 
                                             return false;
@@ -143,21 +143,21 @@ namespace Da
 
             public bool Equals(Simulation.CachedGo obj) {
                 if (this != null) {
-                    bool flag = obj != null;
-                    if (flag) {
-                        bool flag2 = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<SimulationEvent[]>(cqx, obj.cqx);
-                        if (flag2) {
-                            bool flag3 = cqy == obj.cqy;
-                            if (flag3) {
-                                bool flag4 = cqz == obj.cqz;
-                                if (flag4) {
-                                    bool flag5 = cra == obj.cra;
-                                    if (flag5) {
-                                        bool flag6 = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Simulation.DurationConsumptionInterval[]>(crb, obj.crb);
-                                        if (flag6) {
-                                            bool flag7 = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ActivityStartedEvent[]>(crc, obj.crc);
-                                            if (flag7) {
-                                                return global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ActivityFinishedEvent[]>(crd, obj.crd);
+                    bool otherExists = obj != null;
+                    if (otherExists) {
+                        bool eventsEqual = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<SimulationEvent[]>(events, obj.events);
+                        if (eventsEqual) {
+                            bool figure1Equal = figure1 == obj.figure1;
+                            if (figure1Equal) {
+                                bool figure2Equal = figure2 == obj.figure2;
+                                if (figure2Equal) {
+                                    bool figure3Equal = figure3 == obj.figure3;
+                                    if (figure3Equal) {
+                                        bool consumptionIntervalsEqual = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Simulation.DurationConsumptionInterval[]>(consumptionIntervals, obj.consumptionIntervals);
+                                        if (consumptionIntervalsEqual) {
+                                            bool syntheticActualStartsEqual = global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ActivityStartedEvent[]>(syntheticActualStarts, obj.syntheticActualStarts);
+                                            if (syntheticActualStartsEqual) {
+                                                return global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ActivityFinishedEvent[]>(syntheticActualFinishes, obj.syntheticActualFinishes);
                                             }
 
                                             return false;
@@ -186,8 +186,8 @@ namespace Da
 
             public sealed override bool Equals(object obj) {
                 Simulation.CachedGo cachedGo = obj as Simulation.CachedGo;
-                bool flag = cachedGo != null;
-                if (flag) {
+                bool isCachedGo = cachedGo != null;
+                if (isCachedGo) {
                     return Equals(cachedGo);
                 }
 
@@ -373,33 +373,33 @@ namespace Da
 
             public int CompareTo(Simulation.SimulationParameters obj) {
                 if (this != null) {
-                    bool flag = obj != null;
-                    if (flag) {
-                        int num = _target.CompareTo((object)obj._target, LanguagePrimitives.GenericComparer);
-                        bool flag2 = num < 0;
-                        if (flag2) {
-                            return num;
+                    bool otherExists = obj != null;
+                    if (otherExists) {
+                        int targetOrder = _target.CompareTo((object)obj._target, LanguagePrimitives.GenericComparer);
+                        bool targetLess = targetOrder < 0;
+                        if (targetLess) {
+                            return targetOrder;
                         }
 
-                        bool flag3 = num > 0;
-                        if (flag3) {
-                            return num;
+                        bool targetGreater = targetOrder > 0;
+                        if (targetGreater) {
+                            return targetOrder;
                         }
 
-                        int num2 = _nearCriticalMax;
-                        int num3 = obj._nearCriticalMax;
-                        if (num2 < num3) {
+                        int thisNearCriticalMax = _nearCriticalMax;
+                        int otherNearCriticalMax = obj._nearCriticalMax;
+                        if (thisNearCriticalMax < otherNearCriticalMax) {
                             return -1;
                         }
 
-                        return (num2 > num3) ? 1 : 0;
+                        return (thisNearCriticalMax > otherNearCriticalMax) ? 1 : 0;
                     }
 
                     return 1;
                 }
 
-                bool flag4 = obj != null;
-                if (flag4) {
+                bool onlyOtherExists = obj != null;
+                if (onlyOtherExists) {
                     return -1;
                 }
 
@@ -413,33 +413,33 @@ namespace Da
             public int CompareTo(object obj, IComparer comp) {
                 Simulation.SimulationParameters simulationParameters = (Simulation.SimulationParameters)obj;
                 if (this != null) {
-                    bool flag = simulationParameters != null;
-                    if (flag) {
-                        int num = _target.CompareTo((object)simulationParameters._target, comp);
-                        bool flag2 = num < 0;
-                        if (flag2) {
-                            return num;
+                    bool otherExists = simulationParameters != null;
+                    if (otherExists) {
+                        int targetOrder = _target.CompareTo((object)simulationParameters._target, comp);
+                        bool targetLess = targetOrder < 0;
+                        if (targetLess) {
+                            return targetOrder;
                         }
 
-                        bool flag3 = num > 0;
-                        if (flag3) {
-                            return num;
+                        bool targetGreater = targetOrder > 0;
+                        if (targetGreater) {
+                            return targetOrder;
                         }
 
-                        int num2 = _nearCriticalMax;
-                        int num3 = simulationParameters._nearCriticalMax;
-                        if (num2 < num3) {
+                        int thisNearCriticalMax = _nearCriticalMax;
+                        int otherNearCriticalMax = simulationParameters._nearCriticalMax;
+                        if (thisNearCriticalMax < otherNearCriticalMax) {
                             return -1;
                         }
 
-                        return (num2 > num3) ? 1 : 0;
+                        return (thisNearCriticalMax > otherNearCriticalMax) ? 1 : 0;
                     }
 
                     return 1;
                 }
 
-                bool flag4 = simulationParameters != null;
-                if (flag4) {
+                bool onlyOtherExists = simulationParameters != null;
+                if (onlyOtherExists) {
                     return -1;
                 }
 
@@ -448,9 +448,9 @@ namespace Da
 
             public int GetHashCode(IEqualityComparer comp) {
                 if (this != null) {
-                    int num = 0;
-                    num = -1640531527 + (_nearCriticalMax + ((num << 6) + (num >> 2)));
-                    return -1640531527 + (_target.GetHashCode(comp) + ((num << 6) + (num >> 2)));
+                    int hash = 0;
+                    hash = -1640531527 + (_nearCriticalMax + ((hash << 6) + (hash >> 2)));
+                    return -1640531527 + (_target.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
                 }
 
                 return 0;
@@ -463,10 +463,10 @@ namespace Da
             public bool Equals(object obj, IEqualityComparer comp) {
                 if (this != null) {
                     Simulation.SimulationParameters simulationParameters = obj as Simulation.SimulationParameters;
-                    bool flag = simulationParameters != null;
-                    if (flag) {
-                        bool flag2 = _target.Equals(simulationParameters._target, comp);
-                        if (flag2) {
+                    bool isSimulationParameters = simulationParameters != null;
+                    if (isSimulationParameters) {
+                        bool targetsEqual = _target.Equals(simulationParameters._target, comp);
+                        if (targetsEqual) {
                             return _nearCriticalMax == simulationParameters._nearCriticalMax;
                         }
 
@@ -481,10 +481,10 @@ namespace Da
 
             public bool Equals(Simulation.SimulationParameters obj) {
                 if (this != null) {
-                    bool flag = obj != null;
-                    if (flag) {
-                        bool flag2 = _target.Equals(obj._target);
-                        if (flag2) {
+                    bool otherExists = obj != null;
+                    if (otherExists) {
+                        bool targetsEqual = _target.Equals(obj._target);
+                        if (targetsEqual) {
                             return _nearCriticalMax == obj._nearCriticalMax;
                         }
 
@@ -499,8 +499,8 @@ namespace Da
 
             public sealed override bool Equals(object obj) {
                 Simulation.SimulationParameters simulationParameters = obj as Simulation.SimulationParameters;
-                bool flag = simulationParameters != null;
-                if (flag) {
+                bool isSimulationParameters = simulationParameters != null;
+                if (isSimulationParameters) {
                     return Equals(simulationParameters);
                 }
 
@@ -516,7 +516,7 @@ namespace Da
             internal IsComparableEvent() { }
 
             public override bool Invoke(SimulationEvent evt) {
-                switch (evt.cqt.Tag) {
+                switch (evt.detail.Tag) {
                     case 4:
                     case 5:
                         return false;
@@ -544,17 +544,17 @@ namespace Da
             }
 
             public override bool Invoke(Simulation.StartJump jump2) {
-                FSharpValueOption<(bool isPostponement, bool isPartialDriver)> fSharpValueOption = UtilFs.General.tryGetDictionaryValue<int, (bool isPostponement, bool isPartialDriver)>(startJumps1ByActId, jump2.activityId);
-                if (fSharpValueOption.IsNone) {
+                FSharpValueOption<(bool isPostponement, bool isPartialDriver)> jump1 = UtilFs.General.tryGetDictionaryValue<int, (bool isPostponement, bool isPartialDriver)>(startJumps1ByActId, jump2.activityId);
+                if (jump1.IsNone) {
                     return false;
                 }
 
-                var item = fSharpValueOption.Item;
-                bool item2 = item.isPostponement;
-                item = fSharpValueOption.Item;
-                bool item3 = item.isPartialDriver;
-                if (jump2.isPostponement == item2) {
-                    return jump2.isPartialDriver == item3;
+                var payload1 = jump1.Item;
+                bool isPostponement1 = payload1.isPostponement;
+                payload1 = jump1.Item;
+                bool isPartialDriver1 = payload1.isPartialDriver;
+                if (jump2.isPostponement == isPostponement1) {
+                    return jump2.isPartialDriver == isPartialDriver1;
                 }
 
                 return false;
@@ -573,17 +573,17 @@ namespace Da
             }
 
             public override bool Invoke(Simulation.FinishJump jump2) {
-                FSharpValueOption<(bool isPostponement, bool isPartialDriver)> fSharpValueOption = UtilFs.General.tryGetDictionaryValue<int, (bool isPostponement, bool isPartialDriver)>(finishJumps1ByActId, jump2.activityId);
-                if (fSharpValueOption.IsNone) {
+                FSharpValueOption<(bool isPostponement, bool isPartialDriver)> jump1 = UtilFs.General.tryGetDictionaryValue<int, (bool isPostponement, bool isPartialDriver)>(finishJumps1ByActId, jump2.activityId);
+                if (jump1.IsNone) {
                     return false;
                 }
 
-                var item = fSharpValueOption.Item;
-                bool item2 = item.isPostponement;
-                item = fSharpValueOption.Item;
-                bool item3 = item.isPartialDriver;
-                if (jump2.isPostponement == item2) {
-                    return jump2.isPartialDriver == item3;
+                var payload1 = jump1.Item;
+                bool isPostponement1 = payload1.isPostponement;
+                payload1 = jump1.Item;
+                bool isPartialDriver1 = payload1.isPartialDriver;
+                if (jump2.isPostponement == isPostponement1) {
+                    return jump2.isPartialDriver == isPartialDriver1;
                 }
 
                 return false;
@@ -602,29 +602,29 @@ namespace Da
             }
 
             public override bool Invoke(Simulation.EarlyActual actual2) {
-                FSharpValueOption<(int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)> fSharpValueOption = UtilFs.General.tryGetDictionaryValue<int, (int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)>(actuals1ByActId, actual2.activityId);
-                if (fSharpValueOption.IsNone) {
+                FSharpValueOption<(int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)> actual1 = UtilFs.General.tryGetDictionaryValue<int, (int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)>(actuals1ByActId, actual2.activityId);
+                if (actual1.IsNone) {
                     return false;
                 }
 
-                var item = fSharpValueOption.Item;
-                int item2 = item.workingTimeDelta;
-                item = fSharpValueOption.Item;
-                bool item3 = item.isStart;
-                item = fSharpValueOption.Item;
-                bool item4 = item.hasImpact;
-                item = fSharpValueOption.Item;
-                int item5 = item.forecast;
-                item = fSharpValueOption.Item;
-                bool item6 = item.forcedStart;
-                if (actual2.forecast == item5) {
+                var payload1 = actual1.Item;
+                int workingTimeDelta1 = payload1.workingTimeDelta;
+                payload1 = actual1.Item;
+                bool isStart1 = payload1.isStart;
+                payload1 = actual1.Item;
+                bool hasImpact1 = payload1.hasImpact;
+                payload1 = actual1.Item;
+                int forecast1 = payload1.forecast;
+                payload1 = actual1.Item;
+                bool forcedStart1 = payload1.forcedStart;
+                if (actual2.forecast == forecast1) {
                     int workingTimeDelta = actual2.workingTimeDelta;
-                    item = fSharpValueOption.Item;
-                    if (workingTimeDelta == item2) {
+                    payload1 = actual1.Item;
+                    if (workingTimeDelta == workingTimeDelta1) {
                         bool isStart = actual2.isStart;
-                        item = fSharpValueOption.Item;
-                        if (isStart == item3 && actual2.forcedStart == item6) {
-                            return actual2.hasImpact == item4;
+                        payload1 = actual1.Item;
+                        if (isStart == isStart1 && actual2.forcedStart == forcedStart1) {
+                            return actual2.hasImpact == hasImpact1;
                         }
 
                         return false;
@@ -649,18 +649,18 @@ namespace Da
             }
 
             public override bool Invoke(Simulation.ActivityInterval interval2) {
-                FSharpValueOption<(Simulation.IntervalStatus status, Simulation.Criticality criticality)> fSharpValueOption = UtilFs.General.tryGetDictionaryValue<int, (Simulation.IntervalStatus status, Simulation.Criticality criticality)>(intervals1ByActId, interval2.activityId);
-                if (fSharpValueOption.IsNone) {
+                FSharpValueOption<(Simulation.IntervalStatus status, Simulation.Criticality criticality)> interval1 = UtilFs.General.tryGetDictionaryValue<int, (Simulation.IntervalStatus status, Simulation.Criticality criticality)>(intervals1ByActId, interval2.activityId);
+                if (interval1.IsNone) {
                     return false;
                 }
 
-                var item = fSharpValueOption.Item;
-                Simulation.IntervalStatus item2 = item.status;
-                item = fSharpValueOption.Item;
-                Simulation.Criticality item3 = item.criticality;
-                if (interval2.status == item2) {
+                var payload1 = interval1.Item;
+                Simulation.IntervalStatus status1 = payload1.status;
+                payload1 = interval1.Item;
+                Simulation.Criticality criticality1 = payload1.criticality;
+                if (interval2.status == status1) {
                     Simulation.Criticality criticality = interval2.criticality;
-                    return criticality.Equals(item3, LanguagePrimitives.GenericEqualityComparer);
+                    return criticality.Equals(criticality1, LanguagePrimitives.GenericEqualityComparer);
                 }
 
                 return false;
@@ -668,7 +668,7 @@ namespace Da
         }
 
         [global::System.Serializable]
-        internal sealed partial class akd : FSharpFunc<Tuple<SimulationEvent, SimulationEvent>, bool>
+        internal sealed partial class EventsMatch : FSharpFunc<Tuple<SimulationEvent, SimulationEvent>, bool>
         {
             public Dictionary<int, (Simulation.IntervalStatus status, Simulation.Criticality criticality)> intervals1ByActId;
 
@@ -680,7 +680,7 @@ namespace Da
 
             [global::System.Runtime.CompilerServices.CompilerGenerated]
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal akd(Dictionary<int, (Simulation.IntervalStatus status, Simulation.Criticality criticality)> intervals1ByActId, Dictionary<int, (bool isPostponement, bool isPartialDriver)> startJumps1ByActId, Dictionary<int, (bool isPostponement, bool isPartialDriver)> finishJumps1ByActId, Dictionary<int, (int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)> actuals1ByActId) {
+            internal EventsMatch(Dictionary<int, (Simulation.IntervalStatus status, Simulation.Criticality criticality)> intervals1ByActId, Dictionary<int, (bool isPostponement, bool isPartialDriver)> startJumps1ByActId, Dictionary<int, (bool isPostponement, bool isPartialDriver)> finishJumps1ByActId, Dictionary<int, (int forecast, int workingTimeDelta, bool isStart, bool forcedStart, bool hasImpact)> actuals1ByActId) {
                 this.intervals1ByActId = intervals1ByActId;
                 this.startJumps1ByActId = startJumps1ByActId;
                 this.finishJumps1ByActId = finishJumps1ByActId;

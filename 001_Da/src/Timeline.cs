@@ -1,4 +1,4 @@
-// The timeline of an analyzed dataset: its node types, pointers, the 4-field selection record rw, SyntheticEventKind, AnnotatedSyntheticEvent, RevisionSortKeys and the TimelineModule / RevisionSortKeyModule functions.
+// The timeline of an analyzed dataset: its node types, pointers, the 4-field selection record TimelineNodeSelection, SyntheticEventKind, AnnotatedSyntheticEvent, RevisionSortKeys and the TimelineModule / RevisionSortKeyModule functions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -167,7 +167,7 @@ namespace Da
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
-    public sealed class rw<a, b, c, d> : IEquatable<rw<a, b, c, d>>, IStructuralEquatable, IComparable<rw<a, b, c, d>>, IComparable, IStructuralComparable
+    public sealed class TimelineNodeSelection<a, b, c, d> : IEquatable<TimelineNodeSelection<a, b, c, d>>, IStructuralEquatable, IComparable<TimelineNodeSelection<a, b, c, d>>, IComparable, IStructuralComparable
     {
         internal readonly a item1;
         internal readonly b item2;
@@ -179,7 +179,7 @@ namespace Da
         [CompilationMapping(SourceConstructFlags.Field, 2)] public c Item3 => this.item3;
         [CompilationMapping(SourceConstructFlags.Field, 3)] public d Item4 => this.item4;
 
-        public rw(a item1, b item2, c item3, d item4)
+        public TimelineNodeSelection(a item1, b item2, c item3, d item4)
         {
             this.item1 = item1;
             this.item2 = item2;
@@ -189,7 +189,7 @@ namespace Da
 
         public int CompareTo(object obj, IComparer comp)
         {
-            var that = (rw<a, b, c, d>)obj;
+            var that = (TimelineNodeSelection<a, b, c, d>)obj;
             if (that == null) return 1;
             int r = Structural.Cmp(comp, this.item1, that.item1);
             if (r != 0) return r;
@@ -199,7 +199,7 @@ namespace Da
             return r != 0 ? r : Structural.Cmp(comp, this.item4, that.item4);
         }
 
-        public int CompareTo(rw<a, b, c, d> obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
+        public int CompareTo(TimelineNodeSelection<a, b, c, d> obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
 
         public int CompareTo(object obj) => this.CompareTo(obj, LanguagePrimitives.GenericComparer);
 
@@ -214,189 +214,189 @@ namespace Da
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
         public bool Equals(object obj, IEqualityComparer comp) =>
-            obj is rw<a, b, c, d> that
+            obj is TimelineNodeSelection<a, b, c, d> that
             && Structural.Eq(comp, this.item1, that.item1) && Structural.Eq(comp, this.item2, that.item2)
             && Structural.Eq(comp, this.item3, that.item3) && Structural.Eq(comp, this.item4, that.item4);
 
-        public bool Equals(rw<a, b, c, d> obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
+        public bool Equals(TimelineNodeSelection<a, b, c, d> obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
 
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
 
     /// <summary>
-    /// A stretch of a period's timeline: apf its start instant and apg its finish instant (minutes, as
-    /// Calendars.dateTimeToMin gives them), aph the index in the period's DiffSimulation.events of the
+    /// A stretch of a period's timeline: startInstant its start instant and finishInstant its finish instant (minutes, as
+    /// Calendars.dateTimeToMin gives them), firstEventIdx the index in the period's DiffSimulation.events of the
     /// first simulation event it covers (for an engine event, that event). Structural equality and ordering.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class SimulationEventPartition : IEquatable<SimulationEventPartition>, IStructuralEquatable, IComparable<SimulationEventPartition>, IComparable, IStructuralComparable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int apf { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public int apg { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public int aph { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int startInstant { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public int finishInstant { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public int firstEventIdx { get; }
 
-        public SimulationEventPartition(int apf, int apg, int aph)
+        public SimulationEventPartition(int startInstant, int finishInstant, int firstEventIdx)
         {
-            this.apf = apf;
-            this.apg = apg;
-            this.aph = aph;
+            this.startInstant = startInstant;
+            this.finishInstant = finishInstant;
+            this.firstEventIdx = firstEventIdx;
         }
 
         public int CompareTo(SimulationEventPartition obj)
         {
             if (obj == null) return 1;
-            int c = this.apf.CompareTo(obj.apf);
+            int c = this.startInstant.CompareTo(obj.startInstant);
             if (c != 0) return c;
-            c = this.apg.CompareTo(obj.apg);
-            return c != 0 ? c : this.aph.CompareTo(obj.aph);
+            c = this.finishInstant.CompareTo(obj.finishInstant);
+            return c != 0 ? c : this.firstEventIdx.CompareTo(obj.firstEventIdx);
         }
 
         public int CompareTo(object obj) => this.CompareTo((SimulationEventPartition)obj);
 
         public int CompareTo(object obj, IComparer comp) => this.CompareTo((SimulationEventPartition)obj);
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(Types.combineHash(0, this.aph), this.apg), this.apf);
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(Types.combineHash(0, this.firstEventIdx), this.finishInstant), this.startInstant);
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
-        public bool Equals(SimulationEventPartition obj) => obj != null && this.apf == obj.apf && this.apg == obj.apg && this.aph == obj.aph;
+        public bool Equals(SimulationEventPartition obj) => obj != null && this.startInstant == obj.startInstant && this.finishInstant == obj.finishInstant && this.firstEventIdx == obj.firstEventIdx;
 
         public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as SimulationEventPartition);
 
         public override bool Equals(object obj) => this.Equals(obj as SimulationEventPartition);
     }
 
-    /// <summary>A timeline-instant node's payload: aqd, the instant it marks. Structural equality.</summary>
+    /// <summary>A timeline-instant node's payload: instant, the instant it marks. Structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TimelineInstantProps : IEquatable<TimelineInstantProps>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int aqd { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int instant { get; }
 
-        public TimelineInstantProps(int aqd)
+        public TimelineInstantProps(int instant)
         {
-            this.aqd = aqd;
+            this.instant = instant;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, this.aqd);
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, this.instant);
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(TimelineInstantProps obj) => obj != null && this.aqd == obj.aqd;
+        public bool Equals(TimelineInstantProps obj) => obj != null && this.instant == obj.instant;
         public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as TimelineInstantProps);
         public override bool Equals(object obj) => this.Equals(obj as TimelineInstantProps);
     }
 
-    /// <summary>A progress-interval node's payload: aqk, the stretch of simulated progress it shows. Structural equality.</summary>
+    /// <summary>A progress-interval node's payload: partition, the stretch of simulated progress it shows. Structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ProgressIntervalProps : IEquatable<ProgressIntervalProps>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulationEventPartition aqk { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulationEventPartition partition { get; }
 
-        public ProgressIntervalProps(SimulationEventPartition aqk)
+        public ProgressIntervalProps(SimulationEventPartition partition)
         {
-            this.aqk = aqk;
+            this.partition = partition;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, Structural.Hash(comp, this.aqk));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, Structural.Hash(comp, this.partition));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is ProgressIntervalProps that && Structural.Eq(comp, this.aqk, that.aqk);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ProgressIntervalProps that && Structural.Eq(comp, this.partition, that.partition);
         public bool Equals(ProgressIntervalProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
 
     /// <summary>
     /// A schedule-revised event node's payload (the point where the newer revision's changes are
-    /// applied): aqo the synthetic batch id (the index of the batch in its DiffSimulation's
-    /// scheduleRevisionEvents), aqr the stretch it occupies (aqr.apf is the instant it happens at).
+    /// applied): batchId the synthetic batch id (the index of the batch in its DiffSimulation's
+    /// scheduleRevisionEvents), partition the stretch it occupies (partition.startInstant is the instant it happens at).
     /// Structural equality.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ScheduleRevisedEventProps : IEquatable<ScheduleRevisedEventProps>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int aqo { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public SimulationEventPartition aqr { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int batchId { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public SimulationEventPartition partition { get; }
 
-        public ScheduleRevisedEventProps(int aqo, SimulationEventPartition aqr)
+        public ScheduleRevisedEventProps(int batchId, SimulationEventPartition partition)
         {
-            this.aqo = aqo;
-            this.aqr = aqr;
+            this.batchId = batchId;
+            this.partition = partition;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, Structural.Hash(comp, this.aqr)), this.aqo);
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, Structural.Hash(comp, this.partition)), this.batchId);
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisedEventProps that && this.aqo == that.aqo && Structural.Eq(comp, this.aqr, that.aqr);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisedEventProps that && this.batchId == that.batchId && Structural.Eq(comp, this.partition, that.partition);
         public bool Equals(ScheduleRevisedEventProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
 
     /// <summary>
-    /// An engine-event node's payload: aqw, the zero-length stretch of the one simulation event it shows
-    /// (aqw.aph indexes the period's DiffSimulation.events). Structural equality.
+    /// An engine-event node's payload: partition, the zero-length stretch of the one simulation event it shows
+    /// (partition.firstEventIdx indexes the period's DiffSimulation.events). Structural equality.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class EngineEventProps : IEquatable<EngineEventProps>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulationEventPartition aqw { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public SimulationEventPartition partition { get; }
 
-        public EngineEventProps(SimulationEventPartition aqw)
+        public EngineEventProps(SimulationEventPartition partition)
         {
-            this.aqw = aqw;
+            this.partition = partition;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, Structural.Hash(comp, this.aqw));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(0, Structural.Hash(comp, this.partition));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is EngineEventProps that && Structural.Eq(comp, this.aqw, that.aqw);
+        public bool Equals(object obj, IEqualityComparer comp) => obj is EngineEventProps that && Structural.Eq(comp, this.partition, that.partition);
         public bool Equals(EngineEventProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
 
     /// <summary>
-    /// A revision-group node's payload (the revisions of one kind under a schedule-revised event): ara its
+    /// A revision-group node's payload (the revisions of one kind under a schedule-revised event): kind its
     /// kind, batchId the synthetic batch id of the revised event it belongs to. Structural equality.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ScheduleRevisionGroupProps : IEquatable<ScheduleRevisionGroupProps>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public SyntheticEventKind ara { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public SyntheticEventKind kind { get; }
         [CompilationMapping(SourceConstructFlags.Field, 1)] public int batchId { get; }
 
-        public ScheduleRevisionGroupProps(SyntheticEventKind ara, int batchId)
+        public ScheduleRevisionGroupProps(SyntheticEventKind kind, int batchId)
         {
-            this.ara = ara;
+            this.kind = kind;
             this.batchId = batchId;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), Structural.Hash(comp, this.ara));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), Structural.Hash(comp, this.kind));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionGroupProps that && Structural.Eq(comp, this.ara, that.ara) && this.batchId == that.batchId;
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionGroupProps that && Structural.Eq(comp, this.kind, that.kind) && this.batchId == that.batchId;
         public bool Equals(ScheduleRevisionGroupProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
 
     /// <summary>
-    /// A single revision node's payload: ard the revision, batchId the synthetic batch id of the revised
+    /// A single revision node's payload: revision the revision, batchId the synthetic batch id of the revised
     /// event it belongs to. Structural equality.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ScheduleRevisionProps : IEquatable<ScheduleRevisionProps>, IStructuralEquatable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public AnnotatedSyntheticEvent ard { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public AnnotatedSyntheticEvent revision { get; }
         [CompilationMapping(SourceConstructFlags.Field, 1)] public int batchId { get; }
 
-        public ScheduleRevisionProps(AnnotatedSyntheticEvent ard, int batchId)
+        public ScheduleRevisionProps(AnnotatedSyntheticEvent revision, int batchId)
         {
-            this.ard = ard;
+            this.revision = revision;
             this.batchId = batchId;
         }
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), Structural.Hash(comp, this.ard));
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.batchId), Structural.Hash(comp, this.revision));
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
-        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionProps that && Structural.Eq(comp, this.ard, that.ard) && this.batchId == that.batchId;
+        public bool Equals(object obj, IEqualityComparer comp) => obj is ScheduleRevisionProps that && Structural.Eq(comp, this.revision, that.revision) && this.batchId == that.batchId;
         public bool Equals(ScheduleRevisionProps obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
         public override bool Equals(object obj) => this.Equals(obj, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -535,9 +535,9 @@ namespace Da
     }
 
     /// <summary>
-    /// One row of the timeline: arf its id (its index in Timeline.nodes and the id the timeline list box
-    /// selects), arg what it shows, the period it belongs to, the instants it spans (equal for an event;
-    /// for a progress interval or revised event the same as its payload's apf/apg), its parent's id
+    /// One row of the timeline: id its id (its index in Timeline.nodes and the id the timeline list box
+    /// selects), nodeType what it shows, the period it belongs to, the instants it spans (equal for an event;
+    /// for a progress interval or revised event the same as its payload's startInstant/finishInstant), its parent's id
     /// (ValueNone for a period root) and its children in timeline order (a revised event's children are
     /// its revision groups, a group's children its revisions; TimelineModule.sortRevisionKind reorders a
     /// group's children in place). isCollapsed is the row's state in the timeline list, set by the list
@@ -550,18 +550,18 @@ namespace Da
     {
         public bool isCollapsed { get; set; }
 
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int arf { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public TimelineNodeType arg { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int id { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public TimelineNodeType nodeType { get; }
         [CompilationMapping(SourceConstructFlags.Field, 2)] public int periodId { get; }
         [CompilationMapping(SourceConstructFlags.Field, 3)] public int startInstant { get; }
         [CompilationMapping(SourceConstructFlags.Field, 4)] public int finishInstant { get; }
         [CompilationMapping(SourceConstructFlags.Field, 5)] public FSharpValueOption<int> parentId { get; }
         [CompilationMapping(SourceConstructFlags.Field, 6)] public TimelineNode[] children { get; }
 
-        public TimelineNode(int arf, TimelineNodeType arg, int periodId, int startInstant, int finishInstant, FSharpValueOption<int> parentId, TimelineNode[] children)
+        public TimelineNode(int id, TimelineNodeType nodeType, int periodId, int startInstant, int finishInstant, FSharpValueOption<int> parentId, TimelineNode[] children)
         {
-            this.arf = arf;
-            this.arg = arg;
+            this.id = id;
+            this.nodeType = nodeType;
             this.periodId = periodId;
             this.startInstant = startInstant;
             this.finishInstant = finishInstant;
@@ -576,15 +576,15 @@ namespace Da
             h = Types.combineHash(h, this.finishInstant);
             h = Types.combineHash(h, this.startInstant);
             h = Types.combineHash(h, this.periodId);
-            h = Types.combineHash(h, Structural.Hash(comp, this.arg));
-            return Types.combineHash(h, this.arf);
+            h = Types.combineHash(h, Structural.Hash(comp, this.nodeType));
+            return Types.combineHash(h, this.id);
         }
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
         public bool Equals(object obj, IEqualityComparer comp) =>
             obj is TimelineNode that
-            && this.arf == that.arf && Structural.Eq(comp, this.arg, that.arg) && this.periodId == that.periodId
+            && this.id == that.id && Structural.Eq(comp, this.nodeType, that.nodeType) && this.periodId == that.periodId
             && this.startInstant == that.startInstant && this.finishInstant == that.finishInstant
             && this.parentId.Equals(that.parentId, comp) && Structural.Eq(comp, this.children, that.children);
 
@@ -594,32 +594,32 @@ namespace Da
     }
 
     /// <summary>
-    /// The event nodes of one period, each array in timeline order: ark all of them (period root excluded),
-    /// arl the timeline instants, arm the progress intervals, arn the schedule-revised events, aro the
+    /// The event nodes of one period, each array in timeline order: allNodes all of them (period root excluded),
+    /// instantNodes the timeline instants, progressIntervalNodes the progress intervals, scheduleRevisedEventNodes the schedule-revised events, engineEventNodes the
     /// engine events.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TimelineEventNodes
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public TypedIndexArray<TimelineNode> ark { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public TimelineNode[] arl { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public TimelineNode[] arm { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 3)] public TimelineNode[] arn { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 4)] public TimelineNode[] aro { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public TypedIndexArray<TimelineNode> allNodes { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public TimelineNode[] instantNodes { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public TimelineNode[] progressIntervalNodes { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 3)] public TimelineNode[] scheduleRevisedEventNodes { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 4)] public TimelineNode[] engineEventNodes { get; }
 
-        public TimelineEventNodes(TypedIndexArray<TimelineNode> ark, TimelineNode[] arl, TimelineNode[] arm, TimelineNode[] arn, TimelineNode[] aro)
+        public TimelineEventNodes(TypedIndexArray<TimelineNode> allNodes, TimelineNode[] instantNodes, TimelineNode[] progressIntervalNodes, TimelineNode[] scheduleRevisedEventNodes, TimelineNode[] engineEventNodes)
         {
-            this.ark = ark;
-            this.arl = arl;
-            this.arm = arm;
-            this.arn = arn;
-            this.aro = aro;
+            this.allNodes = allNodes;
+            this.instantNodes = instantNodes;
+            this.progressIntervalNodes = progressIntervalNodes;
+            this.scheduleRevisedEventNodes = scheduleRevisedEventNodes;
+            this.engineEventNodes = engineEventNodes;
         }
     }
 
     /// <summary>
-    /// The timeline of a partitioned dataset (PartitionedDataset.timeline): every node by id (nodes[i].arf == i),
+    /// The timeline of a partitioned dataset (PartitionedDataset.timeline): every node by id (nodes[i].id == i),
     /// each period's root node and event nodes by period id, the largest push/pull of the target finish over
     /// its nodes (minutes; 0 when nothing moved it), and the partition scheme it was built with. Built once
     /// per analysis and compared by reference.
@@ -646,7 +646,7 @@ namespace Da
     }
 
     /// <summary>
-    /// A selected point of a timeline: the timeline, arq the selected node's id and arr the selected instant
+    /// A selected point of a timeline: the timeline, nodeId the selected node's id and instant the selected instant
     /// (which may lie anywhere within the node). Equal when the timeline is the same object and the id and
     /// instant are equal.
     /// </summary>
@@ -655,26 +655,26 @@ namespace Da
     public sealed class TimelineNodePtr : IEquatable<TimelineNodePtr>, IStructuralEquatable
     {
         [CompilationMapping(SourceConstructFlags.Field, 0)] public Timeline timeline { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 1)] public int arq { get; }
-        [CompilationMapping(SourceConstructFlags.Field, 2)] public int arr { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 1)] public int nodeId { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 2)] public int instant { get; }
 
-        public TimelineNodePtr(Timeline timeline, int arq, int arr)
+        public TimelineNodePtr(Timeline timeline, int nodeId, int instant)
         {
             this.timeline = timeline;
-            this.arq = arq;
-            this.arr = arr;
+            this.nodeId = nodeId;
+            this.instant = instant;
         }
 
         /// <summary>The node the pointer selects.</summary>
-        public TimelineNode Node => this.timeline.nodes.rawArrayUnsafe[this.arq];
+        public TimelineNode Node => this.timeline.nodes.rawArrayUnsafe[this.nodeId];
 
         public int GetHashCode(IEqualityComparer comp) =>
-            Types.combineHash(Types.combineHash(Types.combineHash(0, this.arr), this.arq), this.timeline == null ? 0 : RuntimeHelpers.GetHashCode(this.timeline));
+            Types.combineHash(Types.combineHash(Types.combineHash(0, this.instant), this.nodeId), this.timeline == null ? 0 : RuntimeHelpers.GetHashCode(this.timeline));
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
         public bool Equals(TimelineNodePtr obj) =>
-            obj != null && ReferenceEquals(this.timeline, obj.timeline) && this.arq == obj.arq && this.arr == obj.arr;
+            obj != null && ReferenceEquals(this.timeline, obj.timeline) && this.nodeId == obj.nodeId && this.instant == obj.instant;
 
         public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as TimelineNodePtr);
 
@@ -682,27 +682,27 @@ namespace Da
     }
 
     /// <summary>
-    /// A point of the simulation behind a timeline: art the diff (period) id and eventIdx the number of that
+    /// A point of the simulation behind a timeline: diffId the diff (period) id and eventIdx the number of that
     /// DiffSimulation's events played back to reach it. The schedule caches key their inputs and outputs on
-    /// art. Structural equality and ordering.
+    /// diffId. Structural equality and ordering.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TimelineEventPtr : IEquatable<TimelineEventPtr>, IStructuralEquatable, IComparable<TimelineEventPtr>, IComparable, IStructuralComparable
     {
-        [CompilationMapping(SourceConstructFlags.Field, 0)] public int art { get; }
+        [CompilationMapping(SourceConstructFlags.Field, 0)] public int diffId { get; }
         [CompilationMapping(SourceConstructFlags.Field, 1)] public int eventIdx { get; }
 
-        public TimelineEventPtr(int art, int eventIdx)
+        public TimelineEventPtr(int diffId, int eventIdx)
         {
-            this.art = art;
+            this.diffId = diffId;
             this.eventIdx = eventIdx;
         }
 
         public int CompareTo(TimelineEventPtr obj)
         {
             if (obj == null) return 1;
-            int c = this.art.CompareTo(obj.art);
+            int c = this.diffId.CompareTo(obj.diffId);
             return c != 0 ? c : this.eventIdx.CompareTo(obj.eventIdx);
         }
 
@@ -710,11 +710,11 @@ namespace Da
 
         public int CompareTo(object obj, IComparer comp) => this.CompareTo((TimelineEventPtr)obj);
 
-        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.eventIdx), this.art);
+        public int GetHashCode(IEqualityComparer comp) => Types.combineHash(Types.combineHash(0, this.eventIdx), this.diffId);
 
         public override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
-        public bool Equals(TimelineEventPtr obj) => obj != null && this.art == obj.art && this.eventIdx == obj.eventIdx;
+        public bool Equals(TimelineEventPtr obj) => obj != null && this.diffId == obj.diffId && this.eventIdx == obj.eventIdx;
 
         public bool Equals(object obj, IEqualityComparer comp) => this.Equals(obj as TimelineEventPtr);
 
@@ -727,11 +727,11 @@ namespace Da
     {
         /// <summary>
         /// How the revisions of each kind are ordered in the timeline list: 26 (key, direction) levels,
-        /// ckv..clu, in SyntheticEventKind order — StructureChanged 3 (ckv ckw ckx), CalendarEdited 1 (cky),
-        /// CalendarReassigned 2 (ckz cla), ActivityTypeChanged 2 (clb clc), ConstraintChanged 2 (cld cle),
-        /// ActualStartImproperlyChanged 2 (clf clg), ActualFinishImproperlyChanged 2 (clh cli),
-        /// ForecastDurationChanged 3 (clj clk cll), SuspendResumeChanged 2 (clm cln), ActivityWbsNodeChanged 2
-        /// (clo clp), ActivityNameChanged 2 (clq clr), LagChanged 3 (cls clt clu). The PascalCase properties
+        /// structureChangedLevel1..lagChangedLevel3, in SyntheticEventKind order — StructureChanged 3 (structureChangedLevel1 structureChangedLevel2 structureChangedLevel3), CalendarEdited 1 (calendarEditedLevel1),
+        /// CalendarReassigned 2 (calendarReassignedLevel1 calendarReassignedLevel2), ActivityTypeChanged 2 (activityTypeChangedLevel1 activityTypeChangedLevel2), ConstraintChanged 2 (constraintChangedLevel1 constraintChangedLevel2),
+        /// ActualStartImproperlyChanged 2 (actualStartImproperlyChangedLevel1 actualStartImproperlyChangedLevel2), ActualFinishImproperlyChanged 2 (actualFinishImproperlyChangedLevel1 actualFinishImproperlyChangedLevel2),
+        /// ForecastDurationChanged 3 (forecastDurationChangedLevel1 forecastDurationChangedLevel2 forecastDurationChangedLevel3), SuspendResumeChanged 2 (suspendResumeChangedLevel1 suspendResumeChangedLevel2), ActivityWbsNodeChanged 2
+        /// (activityWbsNodeChangedLevel1 activityWbsNodeChangedLevel2), ActivityNameChanged 2 (activityNameChangedLevel1 activityNameChangedLevel2), LagChanged 3 (lagChangedLevel1 lagChangedLevel2 lagChangedLevel3). The PascalCase properties
         /// are the views the sort-settings bindings show (Program.5.cs): each kind's key labels, and each
         /// level's key as a position in the kind's key array and its direction as a bool. Structural equality.
         /// </summary>
@@ -747,47 +747,47 @@ namespace Da
 
             internal readonly ValueTuple<RevisionKey, RevisionKeyDirection>[] levels;
 
-            [CompilationMapping(SourceConstructFlags.Field, 0)] public ValueTuple<RevisionKey, RevisionKeyDirection> ckv => this.levels[0];
-            [CompilationMapping(SourceConstructFlags.Field, 1)] public ValueTuple<RevisionKey, RevisionKeyDirection> ckw => this.levels[1];
-            [CompilationMapping(SourceConstructFlags.Field, 2)] public ValueTuple<RevisionKey, RevisionKeyDirection> ckx => this.levels[2];
-            [CompilationMapping(SourceConstructFlags.Field, 3)] public ValueTuple<RevisionKey, RevisionKeyDirection> cky => this.levels[3];
-            [CompilationMapping(SourceConstructFlags.Field, 4)] public ValueTuple<RevisionKey, RevisionKeyDirection> ckz => this.levels[4];
-            [CompilationMapping(SourceConstructFlags.Field, 5)] public ValueTuple<RevisionKey, RevisionKeyDirection> cla => this.levels[5];
-            [CompilationMapping(SourceConstructFlags.Field, 6)] public ValueTuple<RevisionKey, RevisionKeyDirection> clb => this.levels[6];
-            [CompilationMapping(SourceConstructFlags.Field, 7)] public ValueTuple<RevisionKey, RevisionKeyDirection> clc => this.levels[7];
-            [CompilationMapping(SourceConstructFlags.Field, 8)] public ValueTuple<RevisionKey, RevisionKeyDirection> cld => this.levels[8];
-            [CompilationMapping(SourceConstructFlags.Field, 9)] public ValueTuple<RevisionKey, RevisionKeyDirection> cle => this.levels[9];
-            [CompilationMapping(SourceConstructFlags.Field, 10)] public ValueTuple<RevisionKey, RevisionKeyDirection> clf => this.levels[10];
-            [CompilationMapping(SourceConstructFlags.Field, 11)] public ValueTuple<RevisionKey, RevisionKeyDirection> clg => this.levels[11];
-            [CompilationMapping(SourceConstructFlags.Field, 12)] public ValueTuple<RevisionKey, RevisionKeyDirection> clh => this.levels[12];
-            [CompilationMapping(SourceConstructFlags.Field, 13)] public ValueTuple<RevisionKey, RevisionKeyDirection> cli => this.levels[13];
-            [CompilationMapping(SourceConstructFlags.Field, 14)] public ValueTuple<RevisionKey, RevisionKeyDirection> clj => this.levels[14];
-            [CompilationMapping(SourceConstructFlags.Field, 15)] public ValueTuple<RevisionKey, RevisionKeyDirection> clk => this.levels[15];
-            [CompilationMapping(SourceConstructFlags.Field, 16)] public ValueTuple<RevisionKey, RevisionKeyDirection> cll => this.levels[16];
-            [CompilationMapping(SourceConstructFlags.Field, 17)] public ValueTuple<RevisionKey, RevisionKeyDirection> clm => this.levels[17];
-            [CompilationMapping(SourceConstructFlags.Field, 18)] public ValueTuple<RevisionKey, RevisionKeyDirection> cln => this.levels[18];
-            [CompilationMapping(SourceConstructFlags.Field, 19)] public ValueTuple<RevisionKey, RevisionKeyDirection> clo => this.levels[19];
-            [CompilationMapping(SourceConstructFlags.Field, 20)] public ValueTuple<RevisionKey, RevisionKeyDirection> clp => this.levels[20];
-            [CompilationMapping(SourceConstructFlags.Field, 21)] public ValueTuple<RevisionKey, RevisionKeyDirection> clq => this.levels[21];
-            [CompilationMapping(SourceConstructFlags.Field, 22)] public ValueTuple<RevisionKey, RevisionKeyDirection> clr => this.levels[22];
-            [CompilationMapping(SourceConstructFlags.Field, 23)] public ValueTuple<RevisionKey, RevisionKeyDirection> cls => this.levels[23];
-            [CompilationMapping(SourceConstructFlags.Field, 24)] public ValueTuple<RevisionKey, RevisionKeyDirection> clt => this.levels[24];
-            [CompilationMapping(SourceConstructFlags.Field, 25)] public ValueTuple<RevisionKey, RevisionKeyDirection> clu => this.levels[25];
+            [CompilationMapping(SourceConstructFlags.Field, 0)] public ValueTuple<RevisionKey, RevisionKeyDirection> structureChangedLevel1 => this.levels[0];
+            [CompilationMapping(SourceConstructFlags.Field, 1)] public ValueTuple<RevisionKey, RevisionKeyDirection> structureChangedLevel2 => this.levels[1];
+            [CompilationMapping(SourceConstructFlags.Field, 2)] public ValueTuple<RevisionKey, RevisionKeyDirection> structureChangedLevel3 => this.levels[2];
+            [CompilationMapping(SourceConstructFlags.Field, 3)] public ValueTuple<RevisionKey, RevisionKeyDirection> calendarEditedLevel1 => this.levels[3];
+            [CompilationMapping(SourceConstructFlags.Field, 4)] public ValueTuple<RevisionKey, RevisionKeyDirection> calendarReassignedLevel1 => this.levels[4];
+            [CompilationMapping(SourceConstructFlags.Field, 5)] public ValueTuple<RevisionKey, RevisionKeyDirection> calendarReassignedLevel2 => this.levels[5];
+            [CompilationMapping(SourceConstructFlags.Field, 6)] public ValueTuple<RevisionKey, RevisionKeyDirection> activityTypeChangedLevel1 => this.levels[6];
+            [CompilationMapping(SourceConstructFlags.Field, 7)] public ValueTuple<RevisionKey, RevisionKeyDirection> activityTypeChangedLevel2 => this.levels[7];
+            [CompilationMapping(SourceConstructFlags.Field, 8)] public ValueTuple<RevisionKey, RevisionKeyDirection> constraintChangedLevel1 => this.levels[8];
+            [CompilationMapping(SourceConstructFlags.Field, 9)] public ValueTuple<RevisionKey, RevisionKeyDirection> constraintChangedLevel2 => this.levels[9];
+            [CompilationMapping(SourceConstructFlags.Field, 10)] public ValueTuple<RevisionKey, RevisionKeyDirection> actualStartImproperlyChangedLevel1 => this.levels[10];
+            [CompilationMapping(SourceConstructFlags.Field, 11)] public ValueTuple<RevisionKey, RevisionKeyDirection> actualStartImproperlyChangedLevel2 => this.levels[11];
+            [CompilationMapping(SourceConstructFlags.Field, 12)] public ValueTuple<RevisionKey, RevisionKeyDirection> actualFinishImproperlyChangedLevel1 => this.levels[12];
+            [CompilationMapping(SourceConstructFlags.Field, 13)] public ValueTuple<RevisionKey, RevisionKeyDirection> actualFinishImproperlyChangedLevel2 => this.levels[13];
+            [CompilationMapping(SourceConstructFlags.Field, 14)] public ValueTuple<RevisionKey, RevisionKeyDirection> forecastDurationChangedLevel1 => this.levels[14];
+            [CompilationMapping(SourceConstructFlags.Field, 15)] public ValueTuple<RevisionKey, RevisionKeyDirection> forecastDurationChangedLevel2 => this.levels[15];
+            [CompilationMapping(SourceConstructFlags.Field, 16)] public ValueTuple<RevisionKey, RevisionKeyDirection> forecastDurationChangedLevel3 => this.levels[16];
+            [CompilationMapping(SourceConstructFlags.Field, 17)] public ValueTuple<RevisionKey, RevisionKeyDirection> suspendResumeChangedLevel1 => this.levels[17];
+            [CompilationMapping(SourceConstructFlags.Field, 18)] public ValueTuple<RevisionKey, RevisionKeyDirection> suspendResumeChangedLevel2 => this.levels[18];
+            [CompilationMapping(SourceConstructFlags.Field, 19)] public ValueTuple<RevisionKey, RevisionKeyDirection> activityWbsNodeChangedLevel1 => this.levels[19];
+            [CompilationMapping(SourceConstructFlags.Field, 20)] public ValueTuple<RevisionKey, RevisionKeyDirection> activityWbsNodeChangedLevel2 => this.levels[20];
+            [CompilationMapping(SourceConstructFlags.Field, 21)] public ValueTuple<RevisionKey, RevisionKeyDirection> activityNameChangedLevel1 => this.levels[21];
+            [CompilationMapping(SourceConstructFlags.Field, 22)] public ValueTuple<RevisionKey, RevisionKeyDirection> activityNameChangedLevel2 => this.levels[22];
+            [CompilationMapping(SourceConstructFlags.Field, 23)] public ValueTuple<RevisionKey, RevisionKeyDirection> lagChangedLevel1 => this.levels[23];
+            [CompilationMapping(SourceConstructFlags.Field, 24)] public ValueTuple<RevisionKey, RevisionKeyDirection> lagChangedLevel2 => this.levels[24];
+            [CompilationMapping(SourceConstructFlags.Field, 25)] public ValueTuple<RevisionKey, RevisionKeyDirection> lagChangedLevel3 => this.levels[25];
 
             public RevisionSortKeys(
-                ValueTuple<RevisionKey, RevisionKeyDirection> ckv, ValueTuple<RevisionKey, RevisionKeyDirection> ckw, ValueTuple<RevisionKey, RevisionKeyDirection> ckx,
-                ValueTuple<RevisionKey, RevisionKeyDirection> cky,
-                ValueTuple<RevisionKey, RevisionKeyDirection> ckz, ValueTuple<RevisionKey, RevisionKeyDirection> cla,
-                ValueTuple<RevisionKey, RevisionKeyDirection> clb, ValueTuple<RevisionKey, RevisionKeyDirection> clc,
-                ValueTuple<RevisionKey, RevisionKeyDirection> cld, ValueTuple<RevisionKey, RevisionKeyDirection> cle,
-                ValueTuple<RevisionKey, RevisionKeyDirection> clf, ValueTuple<RevisionKey, RevisionKeyDirection> clg,
-                ValueTuple<RevisionKey, RevisionKeyDirection> clh, ValueTuple<RevisionKey, RevisionKeyDirection> cli,
-                ValueTuple<RevisionKey, RevisionKeyDirection> clj, ValueTuple<RevisionKey, RevisionKeyDirection> clk, ValueTuple<RevisionKey, RevisionKeyDirection> cll,
-                ValueTuple<RevisionKey, RevisionKeyDirection> clm, ValueTuple<RevisionKey, RevisionKeyDirection> cln,
-                ValueTuple<RevisionKey, RevisionKeyDirection> clo, ValueTuple<RevisionKey, RevisionKeyDirection> clp,
-                ValueTuple<RevisionKey, RevisionKeyDirection> clq, ValueTuple<RevisionKey, RevisionKeyDirection> clr,
-                ValueTuple<RevisionKey, RevisionKeyDirection> cls, ValueTuple<RevisionKey, RevisionKeyDirection> clt, ValueTuple<RevisionKey, RevisionKeyDirection> clu)
-                : this(new[] { ckv, ckw, ckx, cky, ckz, cla, clb, clc, cld, cle, clf, clg, clh, cli, clj, clk, cll, clm, cln, clo, clp, clq, clr, cls, clt, clu })
+                ValueTuple<RevisionKey, RevisionKeyDirection> structureChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> structureChangedLevel2, ValueTuple<RevisionKey, RevisionKeyDirection> structureChangedLevel3,
+                ValueTuple<RevisionKey, RevisionKeyDirection> calendarEditedLevel1,
+                ValueTuple<RevisionKey, RevisionKeyDirection> calendarReassignedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> calendarReassignedLevel2,
+                ValueTuple<RevisionKey, RevisionKeyDirection> activityTypeChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> activityTypeChangedLevel2,
+                ValueTuple<RevisionKey, RevisionKeyDirection> constraintChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> constraintChangedLevel2,
+                ValueTuple<RevisionKey, RevisionKeyDirection> actualStartImproperlyChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> actualStartImproperlyChangedLevel2,
+                ValueTuple<RevisionKey, RevisionKeyDirection> actualFinishImproperlyChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> actualFinishImproperlyChangedLevel2,
+                ValueTuple<RevisionKey, RevisionKeyDirection> forecastDurationChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> forecastDurationChangedLevel2, ValueTuple<RevisionKey, RevisionKeyDirection> forecastDurationChangedLevel3,
+                ValueTuple<RevisionKey, RevisionKeyDirection> suspendResumeChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> suspendResumeChangedLevel2,
+                ValueTuple<RevisionKey, RevisionKeyDirection> activityWbsNodeChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> activityWbsNodeChangedLevel2,
+                ValueTuple<RevisionKey, RevisionKeyDirection> activityNameChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> activityNameChangedLevel2,
+                ValueTuple<RevisionKey, RevisionKeyDirection> lagChangedLevel1, ValueTuple<RevisionKey, RevisionKeyDirection> lagChangedLevel2, ValueTuple<RevisionKey, RevisionKeyDirection> lagChangedLevel3)
+                : this(new[] { structureChangedLevel1, structureChangedLevel2, structureChangedLevel3, calendarEditedLevel1, calendarReassignedLevel1, calendarReassignedLevel2, activityTypeChangedLevel1, activityTypeChangedLevel2, constraintChangedLevel1, constraintChangedLevel2, actualStartImproperlyChangedLevel1, actualStartImproperlyChangedLevel2, actualFinishImproperlyChangedLevel1, actualFinishImproperlyChangedLevel2, forecastDurationChangedLevel1, forecastDurationChangedLevel2, forecastDurationChangedLevel3, suspendResumeChangedLevel1, suspendResumeChangedLevel2, activityWbsNodeChangedLevel1, activityWbsNodeChangedLevel2, activityNameChangedLevel1, activityNameChangedLevel2, lagChangedLevel1, lagChangedLevel2, lagChangedLevel3 })
             {
             }
 
@@ -828,80 +828,80 @@ namespace Da
                 LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(level.Item2, RevisionKeyDirection.Ascending);
 
             public string[] NetworkRevisedKeys => Program.networkRevisedKeyLabels;
-            public int NetworkRevised1Index => indexOf(Program.networkRevisedKeys, this.ckv);
-            public bool NetworkRevised1IsAscending => isAscending(this.ckv);
-            public int NetworkRevised2Index => indexOf(Program.networkRevisedKeys, this.ckw);
-            public bool NetworkRevised2IsAscending => isAscending(this.ckw);
-            public int NetworkRevised3Index => indexOf(Program.networkRevisedKeys, this.ckx);
-            public bool NetworkRevised3IsAscending => isAscending(this.ckx);
+            public int NetworkRevised1Index => indexOf(Program.networkRevisedKeys, this.structureChangedLevel1);
+            public bool NetworkRevised1IsAscending => isAscending(this.structureChangedLevel1);
+            public int NetworkRevised2Index => indexOf(Program.networkRevisedKeys, this.structureChangedLevel2);
+            public bool NetworkRevised2IsAscending => isAscending(this.structureChangedLevel2);
+            public int NetworkRevised3Index => indexOf(Program.networkRevisedKeys, this.structureChangedLevel3);
+            public bool NetworkRevised3IsAscending => isAscending(this.structureChangedLevel3);
 
             public string[] CalendarDefinitionRevisedKeys => Program.calendarDefinitionRevisedKeyLabels;
-            public int CalendarDefinitionRevised1Index => indexOf(Program.calendarDefinitionRevisedKeys, this.cky);
-            public bool CalendarDefinitionRevised1IsAscending => isAscending(this.cky);
+            public int CalendarDefinitionRevised1Index => indexOf(Program.calendarDefinitionRevisedKeys, this.calendarEditedLevel1);
+            public bool CalendarDefinitionRevised1IsAscending => isAscending(this.calendarEditedLevel1);
 
             public string[] CalendarAssignmentRevisedKeys => Program.activityBeforeAfterFloatLabels;
-            public int CalendarAssignmentRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.ckz);
-            public bool CalendarAssignmentRevised1IsAscending => isAscending(this.ckz);
-            public int CalendarAssignmentRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cla);
-            public bool CalendarAssignmentRevised2IsAscending => isAscending(this.cla);
+            public int CalendarAssignmentRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.calendarReassignedLevel1);
+            public bool CalendarAssignmentRevised1IsAscending => isAscending(this.calendarReassignedLevel1);
+            public int CalendarAssignmentRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.calendarReassignedLevel2);
+            public bool CalendarAssignmentRevised2IsAscending => isAscending(this.calendarReassignedLevel2);
 
             public string[] ActivityTypeRevisedKeys => Program.activityBeforeAfterFloatLabels;
-            public int ActivityTypeRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clb);
-            public bool ActivityTypeRevised1IsAscending => isAscending(this.clb);
-            public int ActivityTypeRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clc);
-            public bool ActivityTypeRevised2IsAscending => isAscending(this.clc);
+            public int ActivityTypeRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.activityTypeChangedLevel1);
+            public bool ActivityTypeRevised1IsAscending => isAscending(this.activityTypeChangedLevel1);
+            public int ActivityTypeRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.activityTypeChangedLevel2);
+            public bool ActivityTypeRevised2IsAscending => isAscending(this.activityTypeChangedLevel2);
 
             public string[] ConstraintRevisedKeys => Program.activityBeforeAfterFloatLabels;
-            public int ConstraintRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cld);
-            public bool ConstraintRevised1IsAscending => isAscending(this.cld);
-            public int ConstraintRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cle);
-            public bool ConstraintRevised2IsAscending => isAscending(this.cle);
+            public int ConstraintRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.constraintChangedLevel1);
+            public bool ConstraintRevised1IsAscending => isAscending(this.constraintChangedLevel1);
+            public int ConstraintRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.constraintChangedLevel2);
+            public bool ConstraintRevised2IsAscending => isAscending(this.constraintChangedLevel2);
 
             public string[] ActualStartRevisedKeys => Program.activityBeforeAfterFloatLabels;
-            public int ActualStartRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clf);
-            public bool ActualStartRevised1IsAscending => isAscending(this.clf);
-            public int ActualStartRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clg);
-            public bool ActualStartRevised2IsAscending => isAscending(this.clg);
+            public int ActualStartRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.actualStartImproperlyChangedLevel1);
+            public bool ActualStartRevised1IsAscending => isAscending(this.actualStartImproperlyChangedLevel1);
+            public int ActualStartRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.actualStartImproperlyChangedLevel2);
+            public bool ActualStartRevised2IsAscending => isAscending(this.actualStartImproperlyChangedLevel2);
 
             public string[] ActualFinishRevisedKeys => Program.activityBeforeAfterFloatLabels;
-            public int ActualFinishRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clh);
-            public bool ActualFinishRevised1IsAscending => isAscending(this.clh);
-            public int ActualFinishRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cli);
-            public bool ActualFinishRevised2IsAscending => isAscending(this.cli);
+            public int ActualFinishRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.actualFinishImproperlyChangedLevel1);
+            public bool ActualFinishRevised1IsAscending => isAscending(this.actualFinishImproperlyChangedLevel1);
+            public int ActualFinishRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.actualFinishImproperlyChangedLevel2);
+            public bool ActualFinishRevised2IsAscending => isAscending(this.actualFinishImproperlyChangedLevel2);
 
             public string[] ForecastDurationChangedKeys => Program.forecastDurationChangedKeyLabels;
-            public int ForecastDurationChanged1Index => indexOf(Program.forecastDurationChangedKeys, this.clj);
-            public bool ForecastDurationChanged1IsAscending => isAscending(this.clj);
-            public int ForecastDurationChanged2Index => indexOf(Program.forecastDurationChangedKeys, this.clk);
-            public bool ForecastDurationChanged2IsAscending => isAscending(this.clk);
-            public int ForecastDurationChanged3Index => indexOf(Program.forecastDurationChangedKeys, this.cll);
-            public bool ForecastDurationChanged3IsAscending => isAscending(this.cll);
+            public int ForecastDurationChanged1Index => indexOf(Program.forecastDurationChangedKeys, this.forecastDurationChangedLevel1);
+            public bool ForecastDurationChanged1IsAscending => isAscending(this.forecastDurationChangedLevel1);
+            public int ForecastDurationChanged2Index => indexOf(Program.forecastDurationChangedKeys, this.forecastDurationChangedLevel2);
+            public bool ForecastDurationChanged2IsAscending => isAscending(this.forecastDurationChangedLevel2);
+            public int ForecastDurationChanged3Index => indexOf(Program.forecastDurationChangedKeys, this.forecastDurationChangedLevel3);
+            public bool ForecastDurationChanged3IsAscending => isAscending(this.forecastDurationChangedLevel3);
 
             public string[] SuspedResumeRevisedKeys => Program.activityBeforeAfterFloatLabels;
-            public int SuspedResumeRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clm);
-            public bool SuspedResumeRevised1IsAscending => isAscending(this.clm);
-            public int SuspedResumeRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.cln);
-            public bool SuspedResumeRevised2IsAscending => isAscending(this.cln);
+            public int SuspedResumeRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.suspendResumeChangedLevel1);
+            public bool SuspedResumeRevised1IsAscending => isAscending(this.suspendResumeChangedLevel1);
+            public int SuspedResumeRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.suspendResumeChangedLevel2);
+            public bool SuspedResumeRevised2IsAscending => isAscending(this.suspendResumeChangedLevel2);
 
             public string[] WbsAssignmentRevisedKeys => Program.activityBeforeAfterFloatLabels;
-            public int WbsAssignmentRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clo);
-            public bool WbsAssignmentRevised1IsAscending => isAscending(this.clo);
-            public int WbsAssignmentRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clp);
-            public bool WbsAssignmentRevised2IsAscending => isAscending(this.clp);
+            public int WbsAssignmentRevised1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.activityWbsNodeChangedLevel1);
+            public bool WbsAssignmentRevised1IsAscending => isAscending(this.activityWbsNodeChangedLevel1);
+            public int WbsAssignmentRevised2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.activityWbsNodeChangedLevel2);
+            public bool WbsAssignmentRevised2IsAscending => isAscending(this.activityWbsNodeChangedLevel2);
 
             public string[] ActivityNameChangedKeys => Program.activityBeforeAfterFloatLabels;
-            public int ActivityNameChanged1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clq);
-            public bool ActivityNameChanged1IsAscending => isAscending(this.clq);
-            public int ActivityNameChanged2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.clr);
-            public bool ActivityNameChanged2IsAscending => isAscending(this.clr);
+            public int ActivityNameChanged1Index => indexOf(Program.activityBeforeAfterFloatKeys, this.activityNameChangedLevel1);
+            public bool ActivityNameChanged1IsAscending => isAscending(this.activityNameChangedLevel1);
+            public int ActivityNameChanged2Index => indexOf(Program.activityBeforeAfterFloatKeys, this.activityNameChangedLevel2);
+            public bool ActivityNameChanged2IsAscending => isAscending(this.activityNameChangedLevel2);
 
             public string[] LagChangedKeys => Program.lagChangedKeyLabels;
-            public int LagChanged1Index => indexOf(Program.lagChangedKeys, this.cls);
-            public bool LagChanged1IsAscending => isAscending(this.cls);
-            public int LagChanged2Index => indexOf(Program.lagChangedKeys, this.clt);
-            public bool LagChanged2IsAscending => isAscending(this.clt);
-            public int LagChanged3Index => indexOf(Program.lagChangedKeys, this.clu);
-            public bool LagChanged3IsAscending => isAscending(this.clu);
+            public int LagChanged1Index => indexOf(Program.lagChangedKeys, this.lagChangedLevel1);
+            public bool LagChanged1IsAscending => isAscending(this.lagChangedLevel1);
+            public int LagChanged2Index => indexOf(Program.lagChangedKeys, this.lagChangedLevel2);
+            public bool LagChanged2IsAscending => isAscending(this.lagChangedLevel2);
+            public int LagChanged3Index => indexOf(Program.lagChangedKeys, this.lagChangedLevel3);
+            public bool LagChanged3IsAscending => isAscending(this.lagChangedLevel3);
 
             public int GetHashCode(IEqualityComparer comp)
             {
@@ -977,19 +977,19 @@ namespace Da
             var levels = new ArraySegment<ValueTuple<RevisionKey, RevisionKeyDirection>>(keys.levels, first, RevisionSortKeys.levelsOfKind[kind.Tag]);
             Comparison<TimelineNode> byKeys = (a, b) =>
             {
-                var x = ((TimelineNodeType.ScheduleRevision)a.arg).item.ard;
-                var y = ((TimelineNodeType.ScheduleRevision)b.arg).item.ard;
+                var x = ((TimelineNodeType.ScheduleRevision)a.nodeType).item.revision;
+                var y = ((TimelineNodeType.ScheduleRevision)b.nodeType).item.revision;
                 foreach (var level in levels)
                 {
                     int c = x.valueOf(level.Item1).CompareTo(y.valueOf(level.Item1));
                     if (c != 0) return level.Item2.IsAscending ? c : -c;
                 }
                 int t = x.target.CompareTo(y.target);
-                return t != 0 ? t : a.arf.CompareTo(b.arf);
+                return t != 0 ? t : a.id.CompareTo(b.id);
             };
             foreach (var period in timeline.timelineEventNodesByPeriod.rawArrayUnsafe)
             {
-                foreach (var revised in period.arn)
+                foreach (var revised in period.scheduleRevisedEventNodes)
                 {
                     var group = getScheduleRevisionGroupNodeOfKind(kind, revised);
                     if (group.IsSome) System.Array.Sort(group.Item.children, byKeys);
@@ -1035,7 +1035,7 @@ namespace Da
         /// events the scheme shows (OneRow none; TwoRow the start and finish jumps and early actuals; ThreeRow every go event
         /// with a tag of 5 and up), each shown event's node at its instant between them, then a schedule-revised event per
         /// revision batch at the newer data date, holding a group per kind of its revisions, each holding its revisions.
-        /// Ids run depth first in that order; a progress interval's aph is its first go event at or after its start.
+        /// Ids run depth first in that order; a progress interval's firstEventIdx is its first go event at or after its start.
         /// maxPushPullSize is the largest move of the target finish over a period's progress phase or one batch.
         /// </summary>
         public static Timeline create(DelayCalculation.SimulatedDataset simulated, TimelinePartitionScheme scheme)
@@ -1065,22 +1065,22 @@ namespace Da
                 int firstAtOrAfter(int instant)
                 {
                     int i = firstGo;
-                    while (i < endGo && events[i].cqs < instant) i++;
+                    while (i < endGo && events[i].instant < instant) i++;
                     return i;
                 }
                 void progress(int start, int finish) =>
                     top.Add(add(TimelineNodeType.NewProgressInterval(new ProgressIntervalProps(new SimulationEventPartition(start, finish, firstAtOrAfter(start)))), start, finish, rootId, none));
                 top.Add(add(TimelineNodeType.NewTimelineInstant(new TimelineInstantProps(d0)), d0, d0, rootId, none));
                 bool shows(int tag) => scheme.IsThreeRow ? tag >= 5 : scheme.IsTwoRow && tag >= 6 && tag <= 8;
-                var shown = Enumerable.Range(firstGo, endGo - firstGo).Where(i => shows(events[i].cqt.Tag)).ToArray();
+                var shown = Enumerable.Range(firstGo, endGo - firstGo).Where(i => shows(events[i].detail.Tag)).ToArray();
                 int cut = d0;
                 foreach (int i in shown)
                 {
-                    int at = Math.Min(Math.Max(events[i].cqs, d0), d1);
+                    int at = Math.Min(Math.Max(events[i].instant, d0), d1);
                     if (at > cut) { progress(cut, at); cut = at; }
                     top.Add(add(TimelineNodeType.NewEngineEvent(new EngineEventProps(new SimulationEventPartition(at, at, i))), at, at, rootId, none));
                 }
-                if (cut < d1 || !top.Any(n => n.arg.IsProgressInterval)) progress(cut, d1);
+                if (cut < d1 || !top.Any(n => n.nodeType.IsProgressInterval)) progress(cut, d1);
                 int targetFinish = sim.targetFinishAfterGo;
                 maxPushPull = Math.Max(maxPushPull, Math.Abs(sim.targetFinishAfterGo - sim.initialTargetFinish));
                 for (int b = 0; b < sim.scheduleRevisionEvents.Length; b++)
@@ -1097,8 +1097,8 @@ namespace Da
                 var children = top.ToArray();
                 nodes[rootId] = new TimelineNode(rootId, TimelineNodeType.PeriodRoot, p, d0, d1, FSharpValueOption<int>.ValueNone, children);
                 roots.Add(nodes[rootId]);
-                periods.Add(new TimelineEventNodes(new TypedIndexArray<TimelineNode>(children), children.Where(n => n.arg.IsTimelineInstant).ToArray(),
-                    children.Where(n => n.arg.IsProgressInterval).ToArray(), children.Where(n => n.arg.IsScheduleRevisedEvent).ToArray(), children.Where(n => n.arg.IsEngineEvent).ToArray()));
+                periods.Add(new TimelineEventNodes(new TypedIndexArray<TimelineNode>(children), children.Where(n => n.nodeType.IsTimelineInstant).ToArray(),
+                    children.Where(n => n.nodeType.IsProgressInterval).ToArray(), children.Where(n => n.nodeType.IsScheduleRevisedEvent).ToArray(), children.Where(n => n.nodeType.IsEngineEvent).ToArray()));
             }
             return new Timeline(new TypedIndexArray<TimelineNode>(nodes.ToArray()), new TypedIndexArray<TimelineNode>(roots.ToArray()),
                 new TypedIndexArray<TimelineEventNodes>(periods.ToArray()), maxPushPull, scheme);
@@ -1115,9 +1115,9 @@ namespace Da
             var sim = diffSims.rawArrayUnsafe[node.periodId];
             var batchId = tryGetBatchId(node);
             if (batchId.IsSome) return new TimelineEventPtr(node.periodId, sim.scheduleRevisionEvents[batchId.Item].Item1 + 1);
-            if (node.arg is TimelineNodeType.EngineEvent engine) return new TimelineEventPtr(node.periodId, engine.item.aqw.aph + 1);
+            if (node.nodeType is TimelineNodeType.EngineEvent engine) return new TimelineEventPtr(node.periodId, engine.item.partition.firstEventIdx + 1);
             int i = sim.firstGoEventIdx, endGo = sim.firstGoEventIdx + sim.numGoEvents;
-            while (i < endGo && sim.events.rawArrayUnsafe[i].cqs <= ptr.arr) i++;
+            while (i < endGo && sim.events.rawArrayUnsafe[i].instant <= ptr.instant) i++;
             return new TimelineEventPtr(node.periodId, i);
         }
 
@@ -1127,8 +1127,8 @@ namespace Da
         /// </summary>
         public static Simulation.SimulationPtr convertToSimPtr(TypedIndexArray<Simulation.DiffSimulation> diffSims, TimelineEventPtr ptr)
         {
-            var sim = diffSims.rawArrayUnsafe[ptr.art];
-            return new Simulation.SimulationPtr(sim, ptr.eventIdx, ptr.eventIdx == 0 ? sim.diff.oldSnapshot.dataDate : sim.events.rawArrayUnsafe[ptr.eventIdx - 1].cqs);
+            var sim = diffSims.rawArrayUnsafe[ptr.diffId];
+            return new Simulation.SimulationPtr(sim, ptr.eventIdx, ptr.eventIdx == 0 ? sim.diff.oldSnapshot.dataDate : sim.events.rawArrayUnsafe[ptr.eventIdx - 1].instant);
         }
 
         /// <summary>
@@ -1159,10 +1159,10 @@ namespace Da
         /// <summary>The synthetic batch id of a schedule-revised event, revision group or revision node; ValueNone for any other node.</summary>
         public static FSharpValueOption<int> tryGetBatchId(TimelineNode node)
         {
-            switch (node.arg)
+            switch (node.nodeType)
             {
                 case TimelineNodeType.ScheduleRevisedEvent revised:
-                    return FSharpValueOption<int>.NewValueSome(revised.item.aqo);
+                    return FSharpValueOption<int>.NewValueSome(revised.item.batchId);
                 case TimelineNodeType.ScheduleRevisionGroup group:
                     return FSharpValueOption<int>.NewValueSome(group.item.batchId);
                 case TimelineNodeType.ScheduleRevision revision:
@@ -1188,7 +1188,7 @@ namespace Da
             var found = new List<TimelineNode>();
             foreach (var period in timeline.timelineEventNodesByPeriod.rawArrayUnsafe)
             {
-                foreach (var node in period.arm)
+                foreach (var node in period.progressIntervalNodes)
                 {
                     if (containsInstantInclusive(instant, node)) found.Add(node);
                 }
@@ -1201,9 +1201,9 @@ namespace Da
         {
             var periods = timeline.timelineEventNodesByPeriod.rawArrayUnsafe;
             if (periodId < 0 || periodId >= periods.Length) return FSharpValueOption<TimelineNode>.ValueNone;
-            foreach (var node in periods[periodId].arn)
+            foreach (var node in periods[periodId].scheduleRevisedEventNodes)
             {
-                if (node.arg is TimelineNodeType.ScheduleRevisedEvent revised && revised.item.aqo == batchId)
+                if (node.nodeType is TimelineNodeType.ScheduleRevisedEvent revised && revised.item.batchId == batchId)
                 {
                     return FSharpValueOption<TimelineNode>.NewValueSome(node);
                 }
@@ -1217,7 +1217,7 @@ namespace Da
             var periods = timeline.timelineEventNodesByPeriod.rawArrayUnsafe;
             for (int p = 0; p < periods.Length; p++)
             {
-                var nodes = periods[p].arn;
+                var nodes = periods[p].scheduleRevisedEventNodes;
                 for (int i = 0; i < nodes.Length; i++)
                 {
                     if (containsInstantInclusive(instant, nodes[i])) return FSharpValueOption<TimelineNode>.NewValueSome(nodes[i]);
@@ -1232,7 +1232,7 @@ namespace Da
             var periods = timeline.timelineEventNodesByPeriod.rawArrayUnsafe;
             for (int p = periods.Length - 1; p >= 0; p--)
             {
-                var nodes = periods[p].arn;
+                var nodes = periods[p].scheduleRevisedEventNodes;
                 for (int i = nodes.Length - 1; i >= 0; i--)
                 {
                     if (containsInstantInclusive(instant, nodes[i])) return FSharpValueOption<TimelineNode>.NewValueSome(nodes[i]);
@@ -1246,7 +1246,7 @@ namespace Da
         {
             foreach (var child in revisionRootNode.children)
             {
-                if (child.arg is TimelineNodeType.ScheduleRevisionGroup group && group.item.ara.Equals(kind))
+                if (child.nodeType is TimelineNodeType.ScheduleRevisionGroup group && group.item.kind.Equals(kind))
                 {
                     return FSharpValueOption<TimelineNode>.NewValueSome(child);
                 }
@@ -1265,8 +1265,8 @@ namespace Da
             while (pending.Count > 0)
             {
                 var node = pending.Pop();
-                if (node.arg is TimelineNodeType.ScheduleRevision candidate
-                    && candidate.item.ard.kind.Equals(revision.kind) && candidate.item.ard.target == revision.target)
+                if (node.nodeType is TimelineNodeType.ScheduleRevision candidate
+                    && candidate.item.revision.kind.Equals(revision.kind) && candidate.item.revision.target == revision.target)
                 {
                     return FSharpValueOption<TimelineNode>.NewValueSome(node);
                 }

@@ -102,13 +102,13 @@ namespace Da
         /// </summary>
         internal static void playBack<TCal>(SimulationPtr ptr, ScheduleInputs<TCal> inputs)
         {
-            var sim = ptr.csa;
+            var sim = ptr.simulation;
             var diff = sim.diff;
-            if (ptr.csb > sim.switchToSDAModeEventIdx)
+            if (ptr.eventIdx > sim.switchToSDAModeEventIdx)
             {
                 int d0 = diff.oldSnapshot.dataDate, d1 = Math.Max(d0, diff.newSnapshot.dataDate);
-                bool inGo = ptr.csb <= sim.switchToP6ModeEventIdx;
-                int t = inGo ? Math.Clamp(ptr.csc, d0, d1) : d1;
+                bool inGo = ptr.eventIdx <= sim.switchToP6ModeEventIdx;
+                int t = inGo ? Math.Clamp(ptr.instant, d0, d1) : d1;
                 var activities = inputs.activities.rawArrayUnsafe;
                 var calendars = consumptionCalendars(diff, inputs);
                 foreach (var interval in sim.consumptionIntervals)
@@ -125,7 +125,7 @@ namespace Da
                 inputs.currentForwardPassMode = inGo ? ForwardPassMode.SDA : ForwardPassMode.P6;
             }
             foreach (var (eventIdx, batch) in sim.scheduleRevisionEvents)
-                if (eventIdx < ptr.csb) applyRevisions(inputs, diff, batch.revisions);
+                if (eventIdx < ptr.eventIdx) applyRevisions(inputs, diff, batch.revisions);
             computeRemainingLags(inputs);
         }
 
@@ -172,7 +172,7 @@ namespace Da
             var acts = new Activity[activities.Length];
             foreach (var act in newer.parsedSchedule.Activities.rawArrayUnsafe) acts[newer.unifiedActivityIds.rawArrayUnsafe[act.Id]] = act;
             var baseDate = newer.parsedSchedule.ProjectInfo.DataDate.AddMinutes(-newer.dataDate);
-            bool structure = false;
+            bool structureChanged = false;
             void take(int kind, int id)
             {
                 var a = activities[id];
@@ -223,7 +223,7 @@ namespace Da
                 int kind = revision.kind.Tag, target = revision.target;
                 if (kind == SyntheticEventKind.Tags.StructureChangedKind)
                 {
-                    structure = true;
+                    structureChanged = true;
                     int pred = inputs.predecessorRelationships.rawArrayUnsafe[target].linkedActivityId;
                     take(kind, pred);
                     take(kind, Drarotro.Helpers.getSuccessorRelationshipWithId(inputs, activities[pred], target).linkedActivityId);
@@ -242,7 +242,7 @@ namespace Da
                 }
                 else take(kind, target);
             }
-            if (structure)
+            if (structureChanged)
             {
                 var position = diff.newStructure.topologicalPositions.rawArrayUnsafe;
                 for (int id = 0; id < activities.Length; id++) inputs.topoSortedActivityIds[position[id]] = id;
@@ -415,12 +415,12 @@ namespace Da
                     if (type != ActivityType.FinishMilestone && a.actualStart == int.MaxValue && !startJumped[id] && forecastStartsBefore[id] <= t)
                     {
                         startJumped[id] = true;
-                        add(t, SimulationEventDetail.NewStartJump(new StartJump(id, startsAt.TryGetValue(id, out int s) && s > t, floatOf(id) <= 0)));
+                        add(t, SimulationEventDetail.NewStartJump(new StartJump(id, startsAt.TryGetValue(id, out int actualStart) && actualStart > t, floatOf(id) <= 0)));
                     }
                     if (type != ActivityType.StartMilestone && (a.actualStart < int.MaxValue || type == ActivityType.FinishMilestone) && !finishJumped[id] && forecastFinishesBefore[id] <= t)
                     {
                         finishJumped[id] = true;
-                        add(t, SimulationEventDetail.NewFinishJump(new FinishJump(id, finishesAt.TryGetValue(id, out int f) && f > t, floatOf(id) <= 0)));
+                        add(t, SimulationEventDetail.NewFinishJump(new FinishJump(id, finishesAt.TryGetValue(id, out int actualFinish) && actualFinish > t, floatOf(id) <= 0)));
                     }
                 }
                 for (int id = 0; id < activities.Length; id++)

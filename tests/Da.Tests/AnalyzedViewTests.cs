@@ -134,7 +134,7 @@ public class AnalyzedViewTests
         using var _ = app;
         // plant-b after period 2's structure batch: the project finishes Fri 03-22 16:00; with Design (1) as the target, the
         // reanalysis shows Design's actual finish, Fri 03-08 16:00.
-        m = m.Select(null, TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 0, m.D().partitioned.timeline).Value.arf);
+        m = m.Select(null, TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 0, m.D().partitioned.timeline).Value.id);
         Assert.Equal(new DateTime(2024, 3, 22, 16, 0, 0), m.D().timeline.renderedTargetFinish);
         m = Apply(app, m, Program.Msg.NewSetTargetActivityView(Handle(m, 1)));
         Assert.Equal(new DateTime(2024, 3, 8, 16, 0, 0), m.D().timeline.renderedTargetFinish);

@@ -15,14 +15,14 @@ public class PipelineTests
     static PartitionedDataset Analyze(TestApp app, ScheduleInputsOutputsCache cache, CacheMode mode = null, TimelinePartitionScheme scheme = null) =>
         analyzeDataset(app.Context, CancellationToken.None, cache, ProjectFinish, mode ?? CacheMode.Enabled, scheme ?? TimelinePartitionScheme.OneRow, null, Revisions.Load());
 
-    static string Describe(TimelineNode n) => n.arg switch
+    static string Describe(TimelineNode n) => n.nodeType switch
     {
-        TimelineNodeType.TimelineInstant i => $"instant {i.Item.aqd}",
-        TimelineNodeType.ProgressInterval p => $"progress {p.Item.aqk.apf}-{p.Item.aqk.apg}",
-        TimelineNodeType.ScheduleRevisedEvent r => $"revised {r.Item.aqo} at {r.Item.aqr.apf}",
-        TimelineNodeType.ScheduleRevisionGroup g => $"group {g.Item.ara}",
-        TimelineNodeType.ScheduleRevision r => $"revision {r.Item.ard.kind} {r.Item.ard.target}",
-        TimelineNodeType.EngineEvent e => $"engine {e.Item.aqw.aph} at {e.Item.aqw.apf}",
+        TimelineNodeType.TimelineInstant i => $"instant {i.Item.instant}",
+        TimelineNodeType.ProgressInterval p => $"progress {p.Item.partition.startInstant}-{p.Item.partition.finishInstant}",
+        TimelineNodeType.ScheduleRevisedEvent r => $"revised {r.Item.batchId} at {r.Item.partition.startInstant}",
+        TimelineNodeType.ScheduleRevisionGroup g => $"group {g.Item.kind}",
+        TimelineNodeType.ScheduleRevision r => $"revision {r.Item.revision.kind} {r.Item.revision.target}",
+        TimelineNodeType.EngineEvent e => $"engine {e.Item.partition.firstEventIdx} at {e.Item.partition.startInstant}",
         _ => $"period {n.periodId} {n.startInstant}-{n.finishInstant}",
     };
 
@@ -42,8 +42,8 @@ public class PipelineTests
             "revised 2 at 4800", "group ForecastDurationChangedKind", "revision ForecastDurationChangedKind 2",
         }, timeline.periodRoots.SelectMany(DepthFirst));
         Assert.Equal(timeline.periodRoots.SelectMany(DepthFirst), timeline.nodes.Select(Describe));
-        Assert.All(timeline.nodes.rawArrayUnsafe.Select((n, i) => (n, i)), x => Assert.Equal(x.i, x.n.arf));
-        Assert.Equal(new[] { 2, 2 }, timeline.timelineEventNodesByPeriod.Select(p => p.ark.rawArrayUnsafe.Length - p.arn.Length));
+        Assert.All(timeline.nodes.rawArrayUnsafe.Select((n, i) => (n, i)), x => Assert.Equal(x.i, x.n.id));
+        Assert.Equal(new[] { 2, 2 }, timeline.timelineEventNodesByPeriod.Select(p => p.allNodes.rawArrayUnsafe.Length - p.scheduleRevisedEventNodes.Length));
         // Period 1's progress moved the target finish by none; the constraint batch by 4500 minutes (rev3's MEOA Jan 11 16:00).
         Assert.Equal(4500, timeline.maxPushPullSize);
     }
@@ -56,7 +56,7 @@ public class PipelineTests
             Revisions.Load(Revisions.PlantB)).simulatedDataset.diffSims;
         // plant-b: only Procure's (2) start, a working day before its forecast; its and Paint's finishes at 16:00 on their forecast
         // days, whose forecasts read as the next working day's 08:00, and Design's late finish are not early.
-        Assert.Equal(new[] { (2, true, 480) }, sims.SelectMany(s => s.events).Select(e => e.cqt).OfType<Simulation.SimulationEventDetail.EarlyActual>()
+        Assert.Equal(new[] { (2, true, 480) }, sims.SelectMany(s => s.events).Select(e => e.detail).OfType<Simulation.SimulationEventDetail.EarlyActual>()
             .Select(e => (e.Item.activityId, e.Item.isStart, e.Item.workingTimeDelta)));
     }
 
@@ -68,15 +68,15 @@ public class PipelineTests
         var sims = partitioned.simulatedDataset.diffSims.rawArrayUnsafe;
         foreach (var period in partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe.Select((nodes, p) => (nodes, p)))
         {
-            var progress = period.nodes.arm;
+            var progress = period.nodes.progressIntervalNodes;
             Assert.Equal(sims[period.p].diff.oldSnapshot.dataDate, progress[0].startInstant);
             Assert.Equal(sims[period.p].diff.newSnapshot.dataDate, progress[^1].finishInstant);
             Assert.All(progress.Zip(progress.Skip(1)), pair => Assert.Equal(pair.First.finishInstant, pair.Second.startInstant));
-            var events = period.nodes.aro.Select(n => sims[period.p].events.rawArrayUnsafe[((TimelineNodeType.EngineEvent)n.arg).Item.aqw.aph]).ToArray();
-            Assert.All(events, e => Assert.InRange(e.cqt.Tag, 6, 8));
-            Assert.Equal(period.nodes.aro.Select(n => n.startInstant), events.Select(e => e.cqs));
+            var events = period.nodes.engineEventNodes.Select(n => sims[period.p].events.rawArrayUnsafe[((TimelineNodeType.EngineEvent)n.nodeType).Item.partition.firstEventIdx]).ToArray();
+            Assert.All(events, e => Assert.InRange(e.detail.Tag, 6, 8));
+            Assert.Equal(period.nodes.engineEventNodes.Select(n => n.startInstant), events.Select(e => e.instant));
         }
-        Assert.NotEmpty(partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[0].aro);
+        Assert.NotEmpty(partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[0].engineEventNodes);
     }
 
     [Fact]
@@ -110,7 +110,7 @@ public class PipelineTests
         var expected = new[] { (SyntheticEventKind.StructureChangedKind, 0, 0, 0, 0, 0), (SyntheticEventKind.ConstraintChangedKind, 6540, 6540, 0, 0, 0),
             (SyntheticEventKind.ForecastDurationChangedKind, 4800, 11040, 660, 1260, 660) };
         foreach (var partitioned in new[] { Analyze(app, new()), Analyze(app, new()) })
-            Assert.Equal(expected, partitioned.timeline.nodes.rawArrayUnsafe.Select(n => n.arg).OfType<TimelineNodeType.ScheduleRevision>().Select(r => r.Item.ard).Select(r => (r.kind,
+            Assert.Equal(expected, partitioned.timeline.nodes.rawArrayUnsafe.Select(n => n.nodeType).OfType<TimelineNodeType.ScheduleRevision>().Select(r => r.Item.revision).Select(r => (r.kind,
                 r.valueOf(RevisionKey.EarlyStart), r.valueOf(RevisionKey.LateFinish), r.valueOf(RevisionKey.TotalFloat), r.valueOf(RevisionKey.RemainingDuration), r.valueOf(RevisionKey.ActualDuration))));
     }
 
@@ -122,16 +122,16 @@ public class PipelineTests
         var partitioned = Analyze(app, cache);
         var sim = partitioned.simulatedDataset.diffSims.rawArrayUnsafe[1];
         CachedScheduleInputsAndOutputs at(TimelineNode node) =>
-            cache.checkOutInputsAndOutputs(TimelineModule.toEventPtr(partitioned.simulatedDataset.diffSims, new TimelineNodePtr(partitioned.timeline, node.arf, node.startInstant)), partitioned, ProjectFinish.target, null);
+            cache.checkOutInputsAndOutputs(TimelineModule.toEventPtr(partitioned.simulatedDataset.diffSims, new TimelineNodePtr(partitioned.timeline, node.id, node.startInstant)), partitioned, ProjectFinish.target, null);
         var (inputs, outputs, _, releaser) = at(TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 2, partitioned.timeline).Value);
         using (releaser)
         {
             // After rev3's batches: the new link active, the target finish the simulation's final one.
             Assert.Equal(4, (int)((uint)inputs.predecessorRelationships.rawArrayUnsafe[2].numericPayloadX1 >> 29));
             Assert.Equal(sim.finalTargetFinish, outputs.forwardPass.projectFinish);
-            Assert.Throws<Exception>(() => at(partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[1].arl[0]));
+            Assert.Throws<Exception>(() => at(partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[1].instantNodes[0]));
         }
-        var (rewound, outputs2, _, releaser2) = at(partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[1].arl[0]);
+        var (rewound, outputs2, _, releaser2) = at(partitioned.timeline.timelineEventNodesByPeriod.rawArrayUnsafe[1].instantNodes[0]);
         using (releaser2)
         {
             Assert.Same(inputs, rewound);
@@ -175,7 +175,7 @@ public class PipelineTests
             new Progress<CalculationProgress>()).Invoke()).Item;
         var d = Program.newDatasetModel(Guid.NewGuid(), "Tower", cache, partitioned, null, null);
         var selected = TimelineModule.getScheduleRevisedEventNodeWithSyntheticBatchId(1, 1, partitioned.timeline).Value;
-        var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(partitioned.timeline, selected.arf, 4800)), d.timeline.renderedInstant, d.timeline.renderedTargetFinish, d.timeline.revisionSortKeys, d.timeline.selectedNodeDetails);
+        var timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(partitioned.timeline, selected.id, 4800)), d.timeline.renderedInstant, d.timeline.renderedTargetFinish, d.timeline.revisionSortKeys, d.timeline.selectedNodeDetails);
         return (model, new Annotations.DatasetModel(d.id, d.name, d.simulationSettings, d.schedule, d.partitioned, timeline, d.cache, d.report, d.network, d.gantt, d.elementViews, d.find));
     }
 
@@ -196,7 +196,7 @@ public class PipelineTests
         Assert.Equal(new[] { 2400, 2160 }, partitioned.simulatedDataset.diffSims.Select(s => s.initialTargetFinish));
         var selected = updated.timeline.selectedNode.Value;
         Assert.Same(partitioned.timeline, selected.timeline);
-        Assert.Equal((1, 4800), (TimelineModule.tryGetBatchId(selected.Node).Value, selected.arr));
+        Assert.Equal((1, 4800), (TimelineModule.tryGetBatchId(selected.Node).Value, selected.instant));
     }
 
     [Fact]
@@ -204,7 +204,7 @@ public class PipelineTests
     {
         using var app = new TestApp();
         var (model, dataset) = Analyzed(app);
-        Simulation.Criticality designInProgress(PartitionedDataset p) => p.simulatedDataset.diffSims.rawArrayUnsafe[0].events.Select(e => e.cqt)
+        Simulation.Criticality designInProgress(PartitionedDataset p) => p.simulatedDataset.diffSims.rawArrayUnsafe[0].events.Select(e => e.detail)
             .OfType<Simulation.SimulationEventDetail.Interval>().First(i => i.Item.activityId == 1).Item.criticality;
         // Design has 16h (960 minutes) of float at rev1.
         Assert.Equal(Simulation.Criticality.NewNearCritical(960), designInProgress(dataset.partitioned));

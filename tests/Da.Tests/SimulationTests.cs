@@ -24,7 +24,7 @@ public class SimulationTests
         return Vers.simulate(Customized.diffs.rawArrayUnsafe[diffId], inputs, null, outputs, new SimulationParameters(target, 960), FuncConvert.FromAction<double>(_ => { }));
     }
 
-    static (int, Detail)[] Events(DiffSimulation sim) => sim.events.Select(e => (e.cqs, e.cqt)).ToArray();
+    static (int, Detail)[] Events(DiffSimulation sim) => sim.events.Select(e => (e.instant, e.detail)).ToArray();
 
     static (int, Detail) Interval(int at, int id, IntervalStatus status, Criticality criticality) => (at, Detail.NewInterval(new ActivityInterval(id, status, criticality)));
 
@@ -115,8 +115,8 @@ public class SimulationTests
     public void EventsOfTwoSimulationsMatchWhenTheirPayloadsForTheActivityDo()
     {
         var (sim1, sim2) = (Simulate(0, Engine.BackwardPassTarget.ProjectFinish), Simulate(0, Engine.BackwardPassTarget.NewActivity(1)));
-        var details = sim1.events.Select(e => e.cqt).ToArray();
-        var matches = new akd(
+        var details = sim1.events.Select(e => e.detail).ToArray();
+        var matches = new EventsMatch(
             details.OfType<Detail.Interval>().ToDictionary(d => d.Item.activityId, d => (d.Item.status, d.Item.criticality)),
             details.OfType<Detail.StartJump>().ToDictionary(d => d.Item.activityId, d => (d.Item.isPostponement, d.Item.isPartialDriver)),
             details.OfType<Detail.FinishJump>().ToDictionary(d => d.Item.activityId, d => (d.Item.isPostponement, d.Item.isPartialDriver)),

@@ -2,7 +2,7 @@ using Da;
 using Da.Shared;
 using Microsoft.FSharp.Core;
 using UtilFs.Collections;
-using Selection = Da.rw<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>;
+using Selection = Da.TimelineNodeSelection<Microsoft.FSharp.Core.FSharpValueOption<int>, bool, int, Controls.SuperListBoxSelectionOffsetMode>;
 
 /// <summary>
 /// rev1-3 analysed as Program analyses a loaded dataset (DatasetPartitioning, then the DatasetModel of DatasetInitialized,

@@ -25,7 +25,7 @@ public class TimelineTests
         new Program.SubscribeTimelineSelection(listBox).Invoke(FuncConvert.FromAction<Program.Msg>(m => sent = m));
 
         model = model.Select(Selection(1000, 2, Mode.FromTop));
-        Assert.Equal((2, 1000), (model.Pointer().arq, model.Pointer().arr));
+        Assert.Equal((2, 1000), (model.Pointer().nodeId, model.Pointer().instant));
         Assert.Equal(model.D().schedule.baseDate.AddMinutes(1000), model.D().timeline.renderedInstant);
         Assert.Equal((2, Mode.FromTop), (listBox.SelectedId, listBox.OffsetMode));
         Assert.True(model.D().timeline.selectedNodeDetails.SelectedState.IsHasEventNode);
@@ -34,13 +34,13 @@ public class TimelineTests
         // A row chosen in the list comes without an instant: the instant on show is kept, within the node.
         listBox.Select(4, Mode.None, Controls.SuperListBoxInteractionSource.DataEntry);
         model = model.Apply(sent);
-        Assert.Equal((4, 1920), (model.Pointer().arq, model.Pointer().arr));
+        Assert.Equal((4, 1920), (model.Pointer().nodeId, model.Pointer().instant));
         Assert.True(model.Select(null, 0).D().timeline.selectedNodeDetails.SelectedState.IsNoEventNode);
 
         // The constraint revision under its folded revised event: the list shows the revised event's row.
         model.Node(13).isCollapsed = true;
         model = model.Select(null, 15);
-        Assert.Equal((15, 4800, 13), (model.Pointer().arq, model.Pointer().arr, listBox.SelectedId.Value));
+        Assert.Equal((15, 4800, 13), (model.Pointer().nodeId, model.Pointer().instant, listBox.SelectedId.Value));
         Assert.Equal("ConstraintChangedKind 3", ((Annotations.TimelineNodeDetailsModule.NodeDetails)model.D().timeline.selectedNodeDetails).Kind);
     }
 
@@ -49,14 +49,14 @@ public class TimelineTests
     {
         var (app, model) = Analyzed();
         using var _ = app;
-        rw<FSharpValueOption<int>, bool, int, Mode> At(int instant, bool restricted) =>
+        TimelineNodeSelection<FSharpValueOption<int>, bool, int, Mode> At(int instant, bool restricted) =>
             AsSelection(Program.setCurrentInstantMsg(new SetCurrentInstantParameter(instant, restricted), model.D(), null)).Item.Item;
         Assert.Equal((3000, 6, Mode.UseExplicitSelection), (At(3000, false).Item1.Item, At(3000, false).Item3, At(3000, false).Item4));
         Assert.Equal(1, At(480, false).Item3); // the first data date: its instant
         Assert.Equal(16, At(4800, false).Item3); // the last revised event there
 
         model = model.Apply(Program.setCurrentInstantMsg(new SetCurrentInstantParameter(2000, false), model.D(), null));
-        Assert.Equal((4, 2000), (model.Pointer().arq, model.Pointer().arr));
+        Assert.Equal((4, 2000), (model.Pointer().nodeId, model.Pointer().instant));
         Assert.Equal((2160, 4), (At(3000, true).Item1.Item, At(3000, true).Item3));
         Assert.True(Program.setCurrentInstantMsg(new SetCurrentInstantParameter(2000, true), model.D(), null).IsNoOp);
     }
@@ -66,8 +66,8 @@ public class TimelineTests
     {
         var (app, model) = Analyzed();
         using var _ = app;
-        int[] Prev(Program.Model m) => Program.getTwoPrevNodes(m.timelineListBox, m.D()) is { IsSome: true } r ? r.Item.Select(n => n.arf).ToArray() : null;
-        int[] Next(Program.Model m) => Program.getTwoNextNodes(m.timelineListBox, m.D()) is { IsSome: true } r ? r.Item.Select(n => n.arf).ToArray() : null;
+        int[] Prev(Program.Model m) => Program.getTwoPrevNodes(m.timelineListBox, m.D()) is { IsSome: true } r ? r.Item.Select(n => n.id).ToArray() : null;
+        int[] Next(Program.Model m) => Program.getTwoNextNodes(m.timelineListBox, m.D()) is { IsSome: true } r ? r.Item.Select(n => n.id).ToArray() : null;
         Assert.Null(Next(model)); // nothing selected
 
         model = model.Select(2000, 4);
@@ -91,7 +91,7 @@ public class TimelineTests
         var go = Assert.IsType<Program.Msg.CompoundMsg>(Program.goToRevisionsTimelineNodeMsg(2, model, null));
         Assert.Equal(Screen.Gantt, Assert.IsType<Program.Msg.SelectScreen>(go.Item.First()).Item);
         model = model.Apply(go);
-        Assert.Equal((10, 4800, 10, Mode.EnforceTimeWindowLimits), (model.Pointer().arq, model.Pointer().arr, model.timelineListBox.SelectedId, model.timelineListBox.OffsetMode));
+        Assert.Equal((10, 4800, 10, Mode.EnforceTimeWindowLimits), (model.Pointer().nodeId, model.Pointer().instant, model.timelineListBox.SelectedId, model.timelineListBox.OffsetMode));
         Assert.True(Program.goToRevisionsTimelineNodeMsg(1, model, null).IsNoOp); // period 0 has no revisions
         Assert.True(Program.goToRevisionsTimelineNodeMsg(0, model, null).IsNoOp); // nor the summary
 
@@ -112,11 +112,11 @@ public class TimelineTests
         var oneRow = model.Select(2000, 4).Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.OneRow));
         Assert.Equal(TimelinePartitionScheme.OneRow, oneRow.D().partitioned.timeline.partitionScheme);
         Assert.Same(oneRow.D().partitioned.timeline, oneRow.Pointer().timeline);
-        Assert.Equal((2, 480, 3360, 2000), (oneRow.Pointer().arq, oneRow.Pointer().Node.startInstant, oneRow.Pointer().Node.finishInstant, oneRow.Pointer().arr));
+        Assert.Equal((2, 480, 3360, 2000), (oneRow.Pointer().nodeId, oneRow.Pointer().Node.startInstant, oneRow.Pointer().Node.finishInstant, oneRow.Pointer().instant));
         Assert.Equal(2, oneRow.timelineListBox.SelectedId);
 
-        var revision = model.Select(null, 15).Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.ThreeRow)).Pointer().Node.arg;
-        Assert.Equal((SyntheticEventKind.ConstraintChangedKind, 3), (((TimelineNodeType.ScheduleRevision)revision).Item.ard.kind, ((TimelineNodeType.ScheduleRevision)revision).Item.ard.target));
+        var revision = model.Select(null, 15).Apply(Program.Msg.NewSetPartitionScheme(TimelinePartitionScheme.ThreeRow)).Pointer().Node.nodeType;
+        Assert.Equal((SyntheticEventKind.ConstraintChangedKind, 3), (((TimelineNodeType.ScheduleRevision)revision).Item.revision.kind, ((TimelineNodeType.ScheduleRevision)revision).Item.revision.target));
     }
 
     internal sealed class Get(string name) : GetMemberBinder(name, false)
@@ -151,7 +151,7 @@ public class TimelineTests
             model = model.Apply(sent);
             keys.Update(Tuple.Create(Tuple.Create(model, model.D()), model.D().timeline.revisionSortKeys));
         }
-        int[] Revisions() => model.Node(2).children.Select(n => n.arf).ToArray();
+        int[] Revisions() => model.Node(2).children.Select(n => n.id).ToArray();
 
         var levels = new[] { ("NetworkRevised", 3), ("CalendarDefinitionRevised", 1), ("CalendarAssignmentRevised", 2), ("ActivityTypeRevised", 2),
             ("ConstraintRevised", 2), ("ActualStartRevised", 2), ("ActualFinishRevised", 2), ("ForecastDurationChanged", 3),
