@@ -90,26 +90,26 @@ public abstract class CriticalPathType : IEquatable<CriticalPathType>, IStructur
     {
       // Cases are ordered by tag, so every TotalFloatMinutesAtMost sorts before LongestPath
       // whatever its threshold.
-      var num = this is _LongestPath ? 1 : 0;
-      var num2 = obj is _LongestPath ? 1 : 0;
-      if (num == num2)
+      var thisTag = this is _LongestPath ? 1 : 0;
+      var otherTag = obj is _LongestPath ? 1 : 0;
+      if (thisTag == otherTag)
       {
         // Both sides are the same case here, so the cast of obj below cannot fail.
         if (this is TotalFloatMinutesAtMost)
         {
-          var tag = (TotalFloatMinutesAtMost)this;
-          var tag2 = (TotalFloatMinutesAtMost)obj;
-          int item = tag.item;
-          int item2 = tag2.item;
+          var thisCase = (TotalFloatMinutesAtMost)this;
+          var otherCase = (TotalFloatMinutesAtMost)obj;
+          int thisMinutes = thisCase.item;
+          int otherMinutes = otherCase.item;
           // Thresholds are compared as plain ints, e.g. 480 sorts before 960 and equal minutes
           // give 0; negative values are accepted and sort first.
-          return (item < item2) ? -1 : ((item > item2) ? 1 : 0);
+          return (thisMinutes < otherMinutes) ? -1 : ((thisMinutes > otherMinutes) ? 1 : 0);
         }
         return 0;
       }
       // Gives -1 or 1 because both tags are 0 or 1, e.g. TotalFloatMinutesAtMost against
       // LongestPath is 0 - 1 = -1.
-      return num - num2;
+      return thisTag - otherTag;
     }
   }
 
@@ -123,28 +123,28 @@ public abstract class CriticalPathType : IEquatable<CriticalPathType>, IStructur
   public int CompareTo(object obj, IComparer comp)
   {
     // The IComparer is never consulted; ordering is the same as CompareTo(CriticalPathType).
-    var tag = (CriticalPathType)obj;
+    var other = (CriticalPathType)obj;
     if (this == null)
-      return (tag != null) ? -1 : 0;
-    else if (tag == null)
+      return (other != null) ? -1 : 0;
+    else if (other == null)
       return 1;
     else
     {
-      var num = this is _LongestPath ? 1 : 0;
-      var num2 = tag is _LongestPath ? 1 : 0;
-      if (num == num2)
+      var thisTag = this is _LongestPath ? 1 : 0;
+      var otherTag = other is _LongestPath ? 1 : 0;
+      if (thisTag == otherTag)
       {
         if (this is TotalFloatMinutesAtMost)
         {
-          var tag2 = (TotalFloatMinutesAtMost)this;
-          var tag3 = (TotalFloatMinutesAtMost)(object)tag;
-          int item = tag2.item;
-          int item2 = tag3.item;
-          return (item < item2) ? -1 : ((item > item2) ? 1 : 0);
+          var thisCase = (TotalFloatMinutesAtMost)this;
+          var otherCase = (TotalFloatMinutesAtMost)(object)other;
+          int thisMinutes = thisCase.item;
+          int otherMinutes = otherCase.item;
+          return (thisMinutes < otherMinutes) ? -1 : ((thisMinutes > otherMinutes) ? 1 : 0);
         }
         return 0;
       }
-      return num - num2;
+      return thisTag - otherTag;
     }
   }
 
@@ -152,15 +152,15 @@ public abstract class CriticalPathType : IEquatable<CriticalPathType>, IStructur
   {
     if (this != null)
     {
-      int num = 0;
+      int hash = 0;
       if (this is TotalFloatMinutesAtMost)
       {
-        TotalFloatMinutesAtMost tag = (TotalFloatMinutesAtMost)this;
-        num = 0;
-        // With num reset to 0 the shift terms vanish, so the hash is -1640531527 + item, e.g. a
+        TotalFloatMinutesAtMost thisCase = (TotalFloatMinutesAtMost)this;
+        hash = 0;
+        // With hash reset to 0 the shift terms vanish, so the hash is -1640531527 + item, e.g. a
         // threshold of 0 hashes to -1640531527.
-        num = -1640531527 + (tag.item + ((num << 6) + (num >> 2)));
-        return num;
+        hash = -1640531527 + (thisCase.item + ((hash << 6) + (hash >> 2)));
+        return hash;
       }
 
       // LongestPath hashes to its tag, 1, which stays consistent with equality since all
@@ -179,18 +179,18 @@ public abstract class CriticalPathType : IEquatable<CriticalPathType>, IStructur
   {
     if (this != null)
     {
-      if (obj is CriticalPathType obj2)
+      if (obj is CriticalPathType other)
       {
-        int num = this is _LongestPath ? 1 : 0;
-        int item = obj2 is _LongestPath ? 1 : 0;
-        // A different case means unequal even if the threshold would match, so casting obj2 below
+        int thisTag = this is _LongestPath ? 1 : 0;
+        int otherTag = other is _LongestPath ? 1 : 0;
+        // A different case means unequal even if the threshold would match, so casting other below
         // is safe.
-        if (num == item)
+        if (thisTag == otherTag)
         {
-          if (this is TotalFloatMinutesAtMost tag)
+          if (this is TotalFloatMinutesAtMost thisCase)
           {
-            TotalFloatMinutesAtMost tag2 = (TotalFloatMinutesAtMost)obj2;
-            return tag.item == tag2.item;
+            TotalFloatMinutesAtMost otherCase = (TotalFloatMinutesAtMost)other;
+            return thisCase.item == otherCase.item;
           }
           return true;
         }
@@ -207,14 +207,14 @@ public abstract class CriticalPathType : IEquatable<CriticalPathType>, IStructur
     {
       if (obj != null)
       {
-        int num = this is _LongestPath ? 1 : 0;
-        int item = obj is _LongestPath ? 1 : 0;
-        if (num == item)
+        int thisTag = this is _LongestPath ? 1 : 0;
+        int otherTag = obj is _LongestPath ? 1 : 0;
+        if (thisTag == otherTag)
         {
-          if (this is TotalFloatMinutesAtMost tag)
+          if (this is TotalFloatMinutesAtMost thisCase)
           {
-            TotalFloatMinutesAtMost tag2 = (TotalFloatMinutesAtMost)obj;
-            return tag.item == tag2.item;
+            TotalFloatMinutesAtMost otherCase = (TotalFloatMinutesAtMost)obj;
+            return thisCase.item == otherCase.item;
           }
           return true;
         }
@@ -228,8 +228,8 @@ public abstract class CriticalPathType : IEquatable<CriticalPathType>, IStructur
   public sealed override bool Equals(object obj)
   {
     // Objects of any other type, and null, are never equal to a case value.
-    if (obj is CriticalPathType obj2)
-      return Equals(obj2);
+    if (obj is CriticalPathType other)
+      return Equals(other);
     return false;
   }
 

@@ -150,30 +150,30 @@ namespace Drarotro
         public int CompareTo(EarlyDateConstraint obj) {
             if (this != null) {
                 if (obj != null) {
-                    int c;
+                    int thisTag;
                     var _this = this;
-                    c = _this is FinishOnOrAfter ? 1 : 0;
-                    int v;
+                    thisTag = _this is FinishOnOrAfter ? 1 : 0;
+                    int otherTag;
                     var _obj = obj;
-                    v = _obj is FinishOnOrAfter ? 1 : 0;
+                    otherTag = _obj is FinishOnOrAfter ? 1 : 0;
 
                     // Equal tags mean both sides are the same subclass, so the casts below cannot
                     // fail.
-                    if (c == v) {
+                    if (thisTag == otherTag) {
                         if (this is StartOnOrAfter) {
-                            var lastStrong = (StartOnOrAfter)this;
-                            var thatStrong = (StartOnOrAfter)obj;
+                            var thisCase = (StartOnOrAfter)this;
+                            var otherCase = (StartOnOrAfter)obj;
                             // DateTime.Compare looks only at ticks, so DateTimeKind plays no part
                             // in the order.
-                            return DateTime.Compare(lastStrong.item, thatStrong.item);
+                            return DateTime.Compare(thisCase.item, otherCase.item);
                         }
                         else {
-                            var lastStrong = (FinishOnOrAfter)this;
-                            var thatStrong = (FinishOnOrAfter)obj;
-                            return DateTime.Compare(lastStrong.item, thatStrong.item);
+                            var thisCase = (FinishOnOrAfter)this;
+                            var otherCase = (FinishOnOrAfter)obj;
+                            return DateTime.Compare(thisCase.item, otherCase.item);
                         }
                     }
-                    else return c - v;
+                    else return thisTag - otherTag;
                 }
                 else return 1;
             }
@@ -191,29 +191,29 @@ namespace Drarotro
         /// null first.
         /// </summary>
         public int CompareTo(object obj, IComparer comp) {
-            var x = (EarlyDateConstraint)obj;
+            var other = (EarlyDateConstraint)obj;
             if (this != null) {
                 if ((EarlyDateConstraint)obj != null) {
-                    int num;
+                    int thisTag;
                     var _this = this;
-                    num = _this is FinishOnOrAfter ? 1 : 0;
-                    int num2;
-                    var _obj = x;
-                    num2 = _obj is FinishOnOrAfter ? 1 : 0;
+                    thisTag = _this is FinishOnOrAfter ? 1 : 0;
+                    int otherTag;
+                    var _obj = other;
+                    otherTag = _obj is FinishOnOrAfter ? 1 : 0;
 
-                    if (num == num2) {
+                    if (thisTag == otherTag) {
                         if (this is StartOnOrAfter) {
-                            var lastStrong = (StartOnOrAfter)this;
-                            var thatStrong = (StartOnOrAfter)x;
-                            return DateTime.Compare(lastStrong.item, thatStrong.item);
+                            var thisCase = (StartOnOrAfter)this;
+                            var otherCase = (StartOnOrAfter)other;
+                            return DateTime.Compare(thisCase.item, otherCase.item);
                         }
                         else {
-                            var lastStrong = (FinishOnOrAfter)this;
-                            var thatStrong = (FinishOnOrAfter)x;
-                            return DateTime.Compare(lastStrong.item, thatStrong.item);
+                            var thisCase = (FinishOnOrAfter)this;
+                            var otherCase = (FinishOnOrAfter)other;
+                            return DateTime.Compare(thisCase.item, otherCase.item);
                         }
                     }
-                    else return num - num2;
+                    else return thisTag - otherTag;
                 }
                 else return 1;
             }
@@ -222,23 +222,23 @@ namespace Drarotro
 
         public int GetHashCode(IEqualityComparer comp) {
             if (this != null) {
-                int num = 0;
+                int hash = 0;
                 if (this is StartOnOrAfter) {
                     var _this = (StartOnOrAfter)this;
-                    num = 0;
+                    hash = 0;
                     // Each kind mixes its tag into the date's hash, with unchecked int wraparound.
                     // For StartOnOrAfter the tag is 0, so (0 << 6) + (0 >> 2) = 0 and the hash is
                     // dateHash - 1640531527. For FinishOnOrAfter the tag is 1, so (1 << 6) + (1 >>
                     // 2) = 64 and the hash is dateHash + 64 - 1640531527. The same date therefore
                     // hashes differently under the two kinds.
-                    num = LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _this.item) + ((num << 6) + (num >> 2)) - 1640531527;
-                    return num;
+                    hash = LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _this.item) + ((hash << 6) + (hash >> 2)) - 1640531527;
+                    return hash;
                 }
                 else {
                     var _this = (FinishOnOrAfter)this;
-                    num = 1;
-                    num = LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _this.item) + ((num << 6) + (num >> 2)) - 1640531527;
-                    return num;
+                    hash = 1;
+                    hash = LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _this.item) + ((hash << 6) + (hash >> 2)) - 1640531527;
+                    return hash;
                 }
             }
             else return 0;
@@ -256,27 +256,27 @@ namespace Drarotro
         /// </summary>
         public bool Equals(object obj, IEqualityComparer comp) {
             if (this != null) {
-                var y = obj as EarlyDateConstraint;
-                if (y != null) {
-                    int num;
+                var other = obj as EarlyDateConstraint;
+                if (other != null) {
+                    int thisTag;
                     var _this = this;
-                    num = _this is FinishOnOrAfter ? 1 : 0;
-                    int num2;
-                    var _obj = y;
-                    num2 = _obj is FinishOnOrAfter ? 1 : 0;
+                    thisTag = _this is FinishOnOrAfter ? 1 : 0;
+                    int otherTag;
+                    var _obj = other;
+                    otherTag = _obj is FinishOnOrAfter ? 1 : 0;
 
-                    if (num == num2) {
+                    if (thisTag == otherTag) {
                         if (this is StartOnOrAfter) {
-                            var lastStrong = (StartOnOrAfter)this;
-                            var thatStrong = (StartOnOrAfter)y;
+                            var thisCase = (StartOnOrAfter)this;
+                            var otherCase = (StartOnOrAfter)other;
                             // DateTime.Equals compares ticks only, so two dates with the same
                             // ticks but a different Kind count as equal.
-                            return DateTime.Equals(lastStrong.item, thatStrong.item);
+                            return DateTime.Equals(thisCase.item, otherCase.item);
                         }
                         else {
-                            var lastStrong = (FinishOnOrAfter)this;
-                            var thatStrong = (FinishOnOrAfter)y;
-                            return DateTime.Equals(lastStrong.item, thatStrong.item);
+                            var thisCase = (FinishOnOrAfter)this;
+                            var otherCase = (FinishOnOrAfter)other;
+                            return DateTime.Equals(thisCase.item, otherCase.item);
                         }
                     }
                     else return false;
@@ -292,23 +292,23 @@ namespace Drarotro
         public bool Equals(EarlyDateConstraint obj) {
             if (this != null) {
                 if (obj != null) {
-                    int num;
+                    int thisTag;
                     var _this = this;
-                    num = _this is FinishOnOrAfter ? 1 : 0;
-                    int num2;
+                    thisTag = _this is FinishOnOrAfter ? 1 : 0;
+                    int otherTag;
                     var _obj = obj;
-                    num2 = _obj is FinishOnOrAfter ? 1 : 0;
+                    otherTag = _obj is FinishOnOrAfter ? 1 : 0;
 
-                    if (num == num2) {
+                    if (thisTag == otherTag) {
                         if (this is StartOnOrAfter) {
-                            var lastStrong = (StartOnOrAfter)this;
-                            var thatStrong = (StartOnOrAfter)obj;
-                            return DateTime.Equals(lastStrong.item, thatStrong.item);
+                            var thisCase = (StartOnOrAfter)this;
+                            var otherCase = (StartOnOrAfter)obj;
+                            return DateTime.Equals(thisCase.item, otherCase.item);
                         }
                         else {
-                            var lastStrong = (FinishOnOrAfter)this;
-                            var thatStrong = (FinishOnOrAfter)obj;
-                            return DateTime.Equals(lastStrong.item, thatStrong.item);
+                            var thisCase = (FinishOnOrAfter)this;
+                            var otherCase = (FinishOnOrAfter)obj;
+                            return DateTime.Equals(thisCase.item, otherCase.item);
                         }
                     }
                     else return false;
@@ -322,8 +322,8 @@ namespace Drarotro
         /// Anything that is not an EarlyDateConstraint, including null, is unequal.
         /// </summary>
         public sealed override bool Equals(object obj) {
-            var x = obj as EarlyDateConstraint;
-            if (x != null) return Equals(x);
+            var other = obj as EarlyDateConstraint;
+            if (other != null) return Equals(other);
             else return false;
         }
         #endregion

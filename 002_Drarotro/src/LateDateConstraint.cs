@@ -60,8 +60,8 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 		{
 			// Anything that is not a FinishOnOrBefore reports tag 0, so the two kinds map to 0 and
 			// 1, the order used by CompareTo.
-			global::Drarotro.LateDateConstraint lateDateConstraint = this as Drarotro.LateDateConstraint.FinishOnOrBefore;
-			if (lateDateConstraint == null)
+			global::Drarotro.LateDateConstraint finishOnOrBefore = this as Drarotro.LateDateConstraint.FinishOnOrBefore;
+			if (finishOnOrBefore == null)
 			{
 				return 0;
 			}
@@ -89,43 +89,43 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 		{
 			if (obj != null)
 			{
-				int num;
+				int thisTag;
 				// The kind is turned into its tag number (StartOnOrBefore 0, FinishOnOrBefore 1)
 				// so that kinds can be ordered by subtraction.
 				if (this is Drarotro.LateDateConstraint.FinishOnOrBefore)
 				{
-					num = 1;
+					thisTag = 1;
 				}
 				else
 				{
-					num = 0;
+					thisTag = 0;
 				}
-				int num2;
+				int otherTag;
 				if (obj is Drarotro.LateDateConstraint.FinishOnOrBefore)
 				{
-					num2 = 1;
+					otherTag = 1;
 				}
 				else
 				{
-					num2 = 0;
+					otherTag = 0;
 				}
 				// Dates are compared only when both values are the same kind, which keeps the
 				// order kind first, then date.
-				if (num == num2)
+				if (thisTag == otherTag)
 				{
 					if (this is Drarotro.LateDateConstraint.StartOnOrBefore)
 					{
 						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)this;
-						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore2 = (Drarotro.LateDateConstraint.StartOnOrBefore)obj;
-						return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore2).item);
+						Drarotro.LateDateConstraint.StartOnOrBefore otherStartOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)obj;
+						return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)otherStartOnOrBefore).item);
 					}
 					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
-					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore2 = (Drarotro.LateDateConstraint.FinishOnOrBefore)obj;
-					return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore2).item);
+					Drarotro.LateDateConstraint.FinishOnOrBefore otherFinishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)obj;
+					return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)otherFinishOnOrBefore).item);
 				}
 				// Kinds differ here, so the result is the tag difference: every StartOnOrBefore
 				// sorts before every FinishOnOrBefore, whatever their dates.
-				return num - num2;
+				return thisTag - otherTag;
 			}
 			// Any value sorts after null.
 			return 1;
@@ -152,44 +152,44 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 	/// </summary>
 	public int CompareTo(object obj, global::System.Collections.IComparer comp)
 	{
-		global::Drarotro.LateDateConstraint obj2 = (global::Drarotro.LateDateConstraint)obj;
+		global::Drarotro.LateDateConstraint other = (global::Drarotro.LateDateConstraint)obj;
 		if (this != null)
 		{
 			// Null checks come before any cast to a concrete kind, so a null argument gives 1
 			// rather than failing.
 			if ((global::Drarotro.LateDateConstraint)obj != null)
 			{
-				int num;
+				int thisTag;
 				if (this is Drarotro.LateDateConstraint.FinishOnOrBefore)
 				{
-					num = 1;
+					thisTag = 1;
 				}
 				else
 				{
-					num = 0;
+					thisTag = 0;
 				}
-				int num2;
-				if (obj2 is Drarotro.LateDateConstraint.FinishOnOrBefore)
+				int otherTag;
+				if (other is Drarotro.LateDateConstraint.FinishOnOrBefore)
 				{
-					num2 = 1;
+					otherTag = 1;
 				}
 				else
 				{
-					num2 = 0;
+					otherTag = 0;
 				}
-				if (num == num2)
+				if (thisTag == otherTag)
 				{
 					if (this is Drarotro.LateDateConstraint.StartOnOrBefore)
 					{
 						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)this;
-						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore2 = (Drarotro.LateDateConstraint.StartOnOrBefore)obj2;
-						return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore2).item);
+						Drarotro.LateDateConstraint.StartOnOrBefore otherStartOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)other;
+						return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)otherStartOnOrBefore).item);
 					}
 					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
-					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore2 = (Drarotro.LateDateConstraint.FinishOnOrBefore)obj2;
-					return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore2).item);
+					Drarotro.LateDateConstraint.FinishOnOrBefore otherFinishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)other;
+					return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)otherFinishOnOrBefore).item);
 				}
-				return num - num2;
+				return thisTag - otherTag;
 			}
 			return 1;
 		}
@@ -208,23 +208,23 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 	{
 		if (this != null)
 		{
-			int num = 0;
+			int hash = 0;
 			if (this is Drarotro.LateDateConstraint.StartOnOrBefore)
 			{
 				Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)this;
-				num = 0;
+				hash = 0;
 				// With the tag 0 the shift terms add nothing, so this is the date hash plus the
 				// fixed constant.
-				num = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<global::System.DateTime>(comp, ((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item) + ((num << 6) + (num >> 2)));
-				return num;
+				hash = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<global::System.DateTime>(comp, ((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item) + ((hash << 6) + (hash >> 2)));
+				return hash;
 			}
 			Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
-			num = 1;
+			hash = 1;
 			// The tag 1 seeds the mix, adding (1 << 6) + (1 >> 2) = 64, so the two kinds hash
 			// apart for the same date: hash(d) - 1640531527 + 64 here versus hash(d) - 1640531527
 			// for StartOnOrBefore.
-			num = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<global::System.DateTime>(comp, ((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item) + ((num << 6) + (num >> 2)));
-			return num;
+			hash = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<global::System.DateTime>(comp, ((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item) + ((hash << 6) + (hash >> 2)));
+			return hash;
 		}
 		// A null hashes to 0.
 		return 0;
@@ -240,39 +240,39 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 	{
 		if (this != null)
 		{
-			Drarotro.LateDateConstraint lateDateConstraint = obj as Drarotro.LateDateConstraint;
-			if (lateDateConstraint != null)
+			Drarotro.LateDateConstraint other = obj as Drarotro.LateDateConstraint;
+			if (other != null)
 			{
-				int num;
+				int thisTag;
 				if (this is Drarotro.LateDateConstraint.FinishOnOrBefore)
 				{
-					num = 1;
+					thisTag = 1;
 				}
 				else
 				{
-					num = 0;
+					thisTag = 0;
 				}
-				int num2;
-				if (lateDateConstraint is Drarotro.LateDateConstraint.FinishOnOrBefore)
+				int otherTag;
+				if (other is Drarotro.LateDateConstraint.FinishOnOrBefore)
 				{
-					num2 = 1;
+					otherTag = 1;
 				}
 				else
 				{
-					num2 = 0;
+					otherTag = 0;
 				}
 				// Values of different kinds are never equal, even with the same date.
-				if (num == num2)
+				if (thisTag == otherTag)
 				{
 					if (this is Drarotro.LateDateConstraint.StartOnOrBefore)
 					{
 						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)this;
-						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore2 = (Drarotro.LateDateConstraint.StartOnOrBefore)lateDateConstraint;
-						return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore2).item);
+						Drarotro.LateDateConstraint.StartOnOrBefore otherStartOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)other;
+						return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)otherStartOnOrBefore).item);
 					}
 					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
-					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore2 = (Drarotro.LateDateConstraint.FinishOnOrBefore)lateDateConstraint;
-					return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore2).item);
+					Drarotro.LateDateConstraint.FinishOnOrBefore otherFinishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)other;
+					return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)otherFinishOnOrBefore).item);
 				}
 				return false;
 			}
@@ -292,35 +292,35 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 		{
 			if (obj != null)
 			{
-				int num;
+				int thisTag;
 				if (this is Drarotro.LateDateConstraint.FinishOnOrBefore)
 				{
-					num = 1;
+					thisTag = 1;
 				}
 				else
 				{
-					num = 0;
+					thisTag = 0;
 				}
-				int num2;
+				int otherTag;
 				if (obj is Drarotro.LateDateConstraint.FinishOnOrBefore)
 				{
-					num2 = 1;
+					otherTag = 1;
 				}
 				else
 				{
-					num2 = 0;
+					otherTag = 0;
 				}
-				if (num == num2)
+				if (thisTag == otherTag)
 				{
 					if (this is Drarotro.LateDateConstraint.StartOnOrBefore)
 					{
 						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)this;
-						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore2 = (Drarotro.LateDateConstraint.StartOnOrBefore)obj;
-						return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore2).item);
+						Drarotro.LateDateConstraint.StartOnOrBefore otherStartOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)obj;
+						return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)otherStartOnOrBefore).item);
 					}
 					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
-					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore2 = (Drarotro.LateDateConstraint.FinishOnOrBefore)obj;
-					return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore2).item);
+					Drarotro.LateDateConstraint.FinishOnOrBefore otherFinishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)obj;
+					return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)otherFinishOnOrBefore).item);
 				}
 				return false;
 			}
@@ -334,11 +334,11 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 	/// </summary>
 	public sealed override bool Equals(object obj)
 	{
-		global::Drarotro.LateDateConstraint lateDateConstraint = obj as Drarotro.LateDateConstraint;
-		if (lateDateConstraint != null)
+		global::Drarotro.LateDateConstraint other = obj as Drarotro.LateDateConstraint;
+		if (other != null)
 		{
 			// The typed overload applies the kind-then-date rule.
-			return this.Equals(lateDateConstraint);
+			return this.Equals(other);
 		}
 		return false;
 	}

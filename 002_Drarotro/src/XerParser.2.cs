@@ -16,7 +16,7 @@ namespace Drarotro
         internal static int parseId(ReadOnlySpan<char> entry) => parseInt(entry);
 
         /// <summary>Compares fields 2 to 8 of the statistics; the caller has compared the first.</summary>
-        internal static int jn(XerParser.AdvancedScheduleFeatureStats @this, XerParser.AdvancedScheduleFeatureStats obj, Unit unitVar)
+        internal static int compareStatsAfterFirstField(XerParser.AdvancedScheduleFeatureStats @this, XerParser.AdvancedScheduleFeatureStats obj, Unit unitVar)
         {
             int order = @this.numExternalRelationships.CompareTo(obj.numExternalRelationships);
             if (order == 0) order = @this.numActivitiesWithExternalStartOrFinish.CompareTo(obj.numActivitiesWithExternalStartOrFinish);
@@ -28,8 +28,8 @@ namespace Drarotro
         }
 
         /// <summary>A positive prior result of the first field stands; otherwise fields 2 to 8 decide.</summary>
-        internal static int jp(XerParser.AdvancedScheduleFeatureStats @this, XerParser.AdvancedScheduleFeatureStats obj, int prior, Unit unitVar) =>
-            prior > 0 ? prior : jn(@this, obj, null);
+        internal static int compareStatsGivenFirstFieldOrder(XerParser.AdvancedScheduleFeatureStats @this, XerParser.AdvancedScheduleFeatureStats obj, int prior, Unit unitVar) =>
+            prior > 0 ? prior : compareStatsAfterFirstField(@this, obj, null);
 
         /// <summary>Real exports are Windows-1252 text; Latin-1 stands in where code pages are missing.</summary>
         static readonly System.Text.Encoding windows1252 = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(1252) ?? System.Text.Encoding.Latin1;
@@ -115,7 +115,7 @@ namespace Drarotro
         static FSharpValueOption<int> optionalMinutes(XerTable table, string name)
         {
             FSharpValueOption<double> value = parseOptionalDouble(table[name]);
-            return value.Tag == 0 ? FSharpValueOption<int>.ValueNone : FSharpValueOption<int>.NewValueSome(HoursToMinutes1.Instance.Invoke(value.Item));
+            return value.Tag == 0 ? FSharpValueOption<int>.ValueNone : FSharpValueOption<int>.NewValueSome(HoursToMinutes.Instance.Invoke(value.Item));
         }
 
         /// <summary>Lists the projects of an XER file: PROJECT rows, named after their root WBS node (proj_node_flag Y).</summary>
@@ -135,7 +135,7 @@ namespace Drarotro
                     int xerId = parseId(row["proj_id"]);
                     string shortName = row.Text("proj_short_name");
                     CriticalPathType criticalPathType = row.Text("critical_path_type") == "CT_DrivPath" ? CriticalPathType.LongestPath
-                        : CriticalPathType.NewTotalFloatMinutesAtMost(HoursToMinutes1.Instance.Invoke(hours(row, "critical_drtn_hr_cnt")));
+                        : CriticalPathType.NewTotalFloatMinutesAtMost(HoursToMinutes.Instance.Invoke(hours(row, "critical_drtn_hr_cnt")));
                     infos.Add(new ProjectInfo(xerId, Path.GetFullPath(path), shortName, rootNames.TryGetValue(xerId, out string name) ? name : shortName,
                         requiredDate(row, "last_recalc_date"), requiredDate(row, "plan_start_date"), parseOptionalDateTime(row["scd_end_date"]),
                         parseOptionalDateTime(row["plan_end_date"]), parseOptionalId(row["clndr_id"]), criticalPathType));
@@ -287,10 +287,10 @@ namespace Drarotro
         /// </summary>
         internal static Schedule parseScheduleInternal(CancellationToken token, XerParser.RunningStatistics running, XerParser.Options options, ProjectInfo projectInfo)
         {
-            Dictionary<string, XerTable> t;
+            Dictionary<string, XerTable> tables;
             try
             {
-                t = readXer(projectInfo.ContainingFile, token, "PROJECT", "CALENDAR", "PROJWBS", "TASK", "TASKPRED", "ACTVTYPE", "ACTVCODE", "TASKACTV", "TASKRSRC");
+                tables = readXer(projectInfo.ContainingFile, token, "PROJECT", "CALENDAR", "PROJWBS", "TASK", "TASKPRED", "ACTVTYPE", "ACTVCODE", "TASKACTV", "TASKRSRC");
             }
             catch (FileNotFoundException e)
             {
@@ -305,7 +305,7 @@ namespace Drarotro
             }
 
             // Scheduling options (absent flags take P6's defaults).
-            XerTable project = t["PROJECT"];
+            XerTable project = tables["PROJECT"];
             project.Require("PROJECT", IsMissingProjectField.Instance, "proj_id", "sched_outer_depend_type", "sched_lag_early_start_flag", "sched_retained_logic", "sched_progress_override", "sched_use_expect_end_flag", "sched_calendar_on_relationship_lag");
             // Any stops at the first match, which stays selected.
             if (!project.RowsWhere(row => parseId(row["proj_id"]) == projectXerId).Any()) throw new Exception("project " + projectXerId + " is not in the file");
@@ -331,8 +331,8 @@ namespace Drarotro
             // Calendars: the global ones and this project's. A day missing from clndr_data comes from
             // the base calendars in turn, and (full mode) their exceptions come along, marked inherited.
             // Basic mode leaves out exceptions; with no calendar data StandardShifts is empty.
-            XerTable calendarTable = t["CALENDAR"];
-            calendarTable.Require("CALENDAR", MissingFieldFilter1.Instance, "clndr_id", "clndr_name", "proj_id", "base_clndr_id", "clndr_type", "day_hr_cnt", "week_hr_cnt", "month_hr_cnt", "year_hr_cnt", "clndr_data");
+            XerTable calendarTable = tables["CALENDAR"];
+            calendarTable.Require("CALENDAR", IsMissingCalendarField.Instance, "clndr_id", "clndr_name", "proj_id", "base_clndr_id", "clndr_type", "day_hr_cnt", "week_hr_cnt", "month_hr_cnt", "year_hr_cnt", "clndr_data");
             var calendarIds = new Helpers.AutoIncrementDictionary<int>(0);
             var ownData = new List<(int xerId, FSharpValueOption<int> baseXerId, CalendarType type, string name, TimeConversionFactors factors, WorkShift[][] days, List<CalendarException> exceptions)>();
             foreach (XerTable row in calendarTable.RowsWhere(row => ours(row, true)))
@@ -365,7 +365,7 @@ namespace Drarotro
                 var own = ownData[id];
                 var chain = new List<int> { id };
                 FSharpFunc<int, Unit> addBase = new AddBaseCalendarId(chain);
-                for (FSharpValueOption<int> b = baseId(id); b.Tag != 0 && !chain.Contains(b.Item); b = baseId(b.Item)) addBase.Invoke(b.Item);
+                for (FSharpValueOption<int> baseCalendarId = baseId(id); baseCalendarId.Tag != 0 && !chain.Contains(baseCalendarId.Item); baseCalendarId = baseId(baseCalendarId.Item)) addBase.Invoke(baseCalendarId.Item);
                 WorkShift[][] days = System.Array.Empty<WorkShift[]>();
                 var exceptions = new List<CalendarException>();
                 if (!options.CalendarMode.IsNoCalendarData)
@@ -385,8 +385,8 @@ namespace Drarotro
             }
 
             // WBS nodes of the project; the root (proj_node_flag Y) has no parent inside it.
-            XerTable wbs = t["PROJWBS"];
-            wbs.Require("PROJWBS", MissingFieldFilter2.Instance, "wbs_id", "proj_id", "parent_wbs_id", "seq_num", "proj_node_flag", "wbs_short_name", "wbs_name");
+            XerTable wbs = tables["PROJWBS"];
+            wbs.Require("PROJWBS", IsMissingWbsField.Instance, "wbs_id", "proj_id", "parent_wbs_id", "seq_num", "proj_node_flag", "wbs_short_name", "wbs_name");
             var wbsIds = new Helpers.AutoIncrementDictionary<int>(0);
             foreach (XerTable row in wbs.RowsWhere(row => ours(row, false))) wbsIds.GetOrIncrement(parseId(row["wbs_id"]));
             var wbsNodes = new List<WbsNode>();
@@ -400,8 +400,8 @@ namespace Drarotro
             }
 
             // Activities, with their calculated fields when asked.
-            XerTable task = t["TASK"];
-            task.Require("TASK", MissingFieldFilter3.Instance, "task_id", "proj_id", "wbs_id", "clndr_id", "task_code", "task_name", "task_type", "complete_pct_type", "phys_complete_pct", "remain_drtn_hr_cnt", "target_drtn_hr_cnt", "cstr_type", "cstr_date", "act_start_date", "act_end_date", "target_start_date", "target_end_date");
+            XerTable task = tables["TASK"];
+            task.Require("TASK", IsMissingTaskField.Instance, "task_id", "proj_id", "wbs_id", "clndr_id", "task_code", "task_name", "task_type", "complete_pct_type", "phys_complete_pct", "remain_drtn_hr_cnt", "target_drtn_hr_cnt", "cstr_type", "cstr_date", "act_start_date", "act_end_date", "target_start_date", "target_end_date");
             var activityIds = new Helpers.AutoIncrementDictionary<int>(0);
             var activities = new List<Activity>();
             var calculatedFields = new List<ActivityCalculatedFields>();
@@ -429,7 +429,7 @@ namespace Drarotro
                     string other => throw new Exception("unknown complete_pct_type " + other)
                 };
                 activities.Add(new Activity(activityIds.GetOrIncrement(xerId), xerId, calendarId.Invoke(parseId(row["clndr_id"])), wbsIds[parseId(row["wbs_id"])], row.Text("task_code"), row.Text("task_name"),
-                    type, constraint, percentCompleteType, HoursToMinutes2.Instance.Invoke(hours(row, "remain_drtn_hr_cnt")), HoursToMinutes2.Instance.Invoke(hours(row, "target_drtn_hr_cnt")),
+                    type, constraint, percentCompleteType, DurationHoursToMinutes.Instance.Invoke(hours(row, "remain_drtn_hr_cnt")), DurationHoursToMinutes.Instance.Invoke(hours(row, "target_drtn_hr_cnt")),
                     hours(row, "phys_complete_pct"), parseOptionalDateTime(row["target_start_date"]), parseOptionalDateTime(row["target_end_date"]), parseOptionalDateTime(row["act_start_date"]),
                     parseOptionalDateTime(row["act_end_date"]), expected, externalStart, externalFinish,
                     suspend.Tag == 0 ? FSharpValueOption<(DateTime, FSharpValueOption<DateTime>)>.ValueNone
@@ -439,13 +439,13 @@ namespace Drarotro
                         firstDate(row, "act_start_date", "early_start_date"), firstDate(row, "act_end_date", "early_end_date"),
                         optionalMinutes(row, "free_float_hr_cnt"), optionalMinutes(row, "total_float_hr_cnt"), parseOptionalBool(row["driving_path_flag"])));
             }
-            int n = activities.Count;
+            int numActivities = activities.Count;
 
             // Relationships inside the project; a link with one end outside it is only counted.
-            XerTable links = t["TASKPRED"];
-            links.Require("TASKPRED", MissingFieldFilter4.Instance, "task_id", "pred_task_id", "pred_type", "lag_hr_cnt");
-            var predecessors = Enumerable.Range(0, n).Select(_ => new List<Relationship>()).ToArray();
-            var successors = Enumerable.Range(0, n).Select(_ => new List<Relationship>()).ToArray();
+            XerTable links = tables["TASKPRED"];
+            links.Require("TASKPRED", IsMissingRelationshipField.Instance, "task_id", "pred_task_id", "pred_type", "lag_hr_cnt");
+            var predecessors = Enumerable.Range(0, numActivities).Select(_ => new List<Relationship>()).ToArray();
+            var successors = Enumerable.Range(0, numActivities).Select(_ => new List<Relationship>()).ToArray();
             var externalPredecessors = new Dictionary<int, int>();
             var externalSuccessors = new Dictionary<int, int>();
             int numRelationships = 0;
@@ -463,7 +463,7 @@ namespace Drarotro
                         "PR_SF" => RelationshipType.SF,
                         string other => throw new Exception("unknown pred_type " + other)
                     };
-                    var link = new Relationship(predecessor.Item, successor.Item, type, HoursToMinutes3.Instance.Invoke(hours(row, "lag_hr_cnt")));
+                    var link = new Relationship(predecessor.Item, successor.Item, type, LagHoursToMinutes.Instance.Invoke(hours(row, "lag_hr_cnt")));
                     predecessors[successor.Item].Add(link);
                     successors[predecessor.Item].Add(link);
                     numRelationships++;
@@ -478,10 +478,10 @@ namespace Drarotro
 
             // Activity codes (global and this project's) with their values, and per activity the value
             // id of each code (-1 when unassigned).
-            XerTable codeTypes = t["ACTVTYPE"], codeValues = t["ACTVCODE"], codeAssignments = t["TASKACTV"];
-            codeTypes.Require("ACTVTYPE", MissingFieldFilter5.Instance, "actv_code_type_id", "proj_id", "seq_num", "actv_code_type");
-            codeValues.Require("ACTVCODE", MissingFieldFilter5.Instance, "actv_code_id", "parent_actv_code_id", "actv_code_type_id", "actv_code_name", "short_name", "seq_num", "color");
-            codeAssignments.Require("TASKACTV", MissingFieldFilter5.Instance, "task_id", "actv_code_id");
+            XerTable codeTypes = tables["ACTVTYPE"], codeValues = tables["ACTVCODE"], codeAssignments = tables["TASKACTV"];
+            codeTypes.Require("ACTVTYPE", IsMissingActivityCodeField.Instance, "actv_code_type_id", "proj_id", "seq_num", "actv_code_type");
+            codeValues.Require("ACTVCODE", IsMissingActivityCodeField.Instance, "actv_code_id", "parent_actv_code_id", "actv_code_type_id", "actv_code_name", "short_name", "seq_num", "color");
+            codeAssignments.Require("TASKACTV", IsMissingActivityCodeField.Instance, "task_id", "actv_code_id");
             var codeIds = new Helpers.AutoIncrementDictionary<int>(0);
             var codes = new List<(int seqNum, string name, List<ActivityCodeValue> values)>();
             foreach (XerTable row in codeTypes.RowsWhere(row => ours(row, true)))
@@ -503,7 +503,7 @@ namespace Drarotro
                 codes[code].values.Add(new ActivityCodeValue(value, parent.Tag != 0 && valueIds.TryGetValue(parent.Item, out var p) && p.code == code ? FSharpValueOption<int>.NewValueSome(p.value) : FSharpValueOption<int>.ValueNone,
                     row.Text("actv_code_name"), row.Text("short_name"), UtilFs.ValueOption.getOrElse(0, parseOptionalInt(row["seq_num"])), UtilFs.ValueOption.getOrElse(0, parseOptionalInt(row["color"]))));
             }
-            int[][] assignments = Enumerable.Range(0, n).Select(_ => Enumerable.Repeat(-1, codes.Count).ToArray()).ToArray();
+            int[][] assignments = Enumerable.Range(0, numActivities).Select(_ => Enumerable.Repeat(-1, codes.Count).ToArray()).ToArray();
             foreach (XerTable row in codeAssignments.RowsWhere(_ => true))
             {
                 FSharpValueOption<int> activity = activityIds.TryGet(parseId(row["task_id"]));
@@ -511,15 +511,15 @@ namespace Drarotro
             }
 
             // Resource assignments per activity, when asked.
-            var resourceCounts = new int[options.ParseActivityAssignedResourceCounts ? n : 0];
+            var resourceCounts = new int[options.ParseActivityAssignedResourceCounts ? numActivities : 0];
             if (options.ParseActivityAssignedResourceCounts)
             {
-                XerTable resources = t["TASKRSRC"];
-                resources.Require("TASKRSRC", MissingFieldFilter6.Instance, "task_id");
+                XerTable resources = tables["TASKRSRC"];
+                resources.Require("TASKRSRC", IsMissingResourceAssignmentField.Instance, "task_id");
                 foreach (XerTable row in resources.RowsWhere(row => activityIds.TryGet(parseId(row["task_id"])).Tag != 0)) resourceCounts[activityIds[parseId(row["task_id"])]]++;
             }
 
-            var parsed = new Schedule(projectInfo, new ScheduleStatistics(n, numRelationships), new TypedIndexArray<Activity>(activities.ToArray()),
+            var parsed = new Schedule(projectInfo, new ScheduleStatistics(numActivities, numRelationships), new TypedIndexArray<Activity>(activities.ToArray()),
                 new TypedIndexArray<ActivityCalculatedFields>(calculatedFields.ToArray()), new TypedIndexArray<int>(resourceCounts),
                 new TypedIndexArray<Relationship[]>(predecessors.Select(l => l.ToArray()).ToArray()), new TypedIndexArray<Relationship[]>(successors.Select(l => l.ToArray()).ToArray()),
                 externalPredecessors, externalSuccessors, new TypedIndexArray<Calendar>(calendars), new TypedIndexArray<WbsNode>(wbsNodes.ToArray()), wbsRootNodeId,

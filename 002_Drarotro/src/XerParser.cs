@@ -144,8 +144,8 @@ namespace Drarotro
                 // A ParseScheduleErrorException already carries a typed error, such as
                 // BadCalendarData with its calendar name, and that error is unwrapped. Any other
                 // exception is wrapped as Unknown with the original exception kept inside.
-                XerParser.ParseScheduleError data0 = ex is XerParser.ParseScheduleErrorException scheduleErrorException ? scheduleErrorException.Data0 : XerParser.ParseScheduleError.NewUnknown(ex);
-                return FSharpResult<XerParser.Output, XerParser.ParseScheduleError>.NewError(data0);
+                XerParser.ParseScheduleError error = ex is XerParser.ParseScheduleErrorException scheduleErrorException ? scheduleErrorException.Data0 : XerParser.ParseScheduleError.NewUnknown(ex);
+                return FSharpResult<XerParser.Output, XerParser.ParseScheduleError>.NewError(error);
             }
         }
 
@@ -198,14 +198,14 @@ namespace Drarotro
                 [DebuggerNonUserCode]
                 get
                 {
-                    int num;
+                    int tag;
                     // With only two cases, anything that is not Unknown is taken to be
                     // FileNotFound (tag 0).
                     if (this is XerParser.ParseProjectInfosError.Unknown)
-                        num = 1;
+                        tag = 1;
                     else
-                        num = 0;
-                    return num;
+                        tag = 0;
+                    return tag;
                 }
             }
 
@@ -224,24 +224,24 @@ namespace Drarotro
             {
                 if (this != null)
                 {
-                    int num = 0;
+                    int hash = 0;
                     FileNotFoundException exception;
-                    Exception obj;
+                    Exception unknownException;
                     if (this is XerParser.ParseProjectInfosError.FileNotFound)
                     {
                         exception = ((XerParser.ParseProjectInfosError.FileNotFound)this).item;
                         // The -1640531527 constant and the (num << 6) + (num >> 2) mix are the
                         // same combining step used in every hash in this file. Keep it identical
                         // so hashes stay consistent with equality.
-                        num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FileNotFoundException>(comp, exception) + ((num << 6) + (num >> 2)));
+                        hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FileNotFoundException>(comp, exception) + ((hash << 6) + (hash >> 2)));
                     }
                     else
                     {
-                        obj = ((XerParser.ParseProjectInfosError.Unknown)this).item;
-                        num = 1;
-                        num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Exception>(comp, obj) + ((num << 6) + (num >> 2)));
+                        unknownException = ((XerParser.ParseProjectInfosError.Unknown)this).item;
+                        hash = 1;
+                        hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Exception>(comp, unknownException) + ((hash << 6) + (hash >> 2)));
                     }
-                    return num;
+                    return hash;
                 }
                 return 0;
             }
@@ -380,9 +380,9 @@ namespace Drarotro
             {
                 if (this != null)
                 {
-                    int num = 0;
-                    num = -1640531527 + (((ParseProjectInfosErrorException)this).Data0.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-                    return num;
+                    int hash = 0;
+                    hash = -1640531527 + (((ParseProjectInfosErrorException)this).Data0.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
+                    return hash;
                 }
                 return 0;
             }
@@ -646,13 +646,13 @@ namespace Drarotro
                     {
                         // Fields are compared in declaration order. The first field that differs
                         // decides the result, and later fields are only looked at on a tie.
-                        int num1 = LanguagePrimitives.GenericComparer.Compare(this.parseActivityCalculatedFields, obj.parseActivityCalculatedFields);
-                        if (num1 < 0)
-                            return num1;
-                        if (num1 > 0)
-                            return num1;
-                        int num2 = LanguagePrimitives.GenericComparer.Compare(this.parseActivityAssignedResourceCounts, obj.parseActivityAssignedResourceCounts);
-                        return num2 < 0 ? num2 : (num2 > 0 ? num2 : this.calendarMode.CompareTo((object)obj.calendarMode, (IComparer)LanguagePrimitives.GenericComparer));
+                        int calculatedFieldsOrder = LanguagePrimitives.GenericComparer.Compare(this.parseActivityCalculatedFields, obj.parseActivityCalculatedFields);
+                        if (calculatedFieldsOrder < 0)
+                            return calculatedFieldsOrder;
+                        if (calculatedFieldsOrder > 0)
+                            return calculatedFieldsOrder;
+                        int resourceCountsOrder = LanguagePrimitives.GenericComparer.Compare(this.parseActivityAssignedResourceCounts, obj.parseActivityAssignedResourceCounts);
+                        return resourceCountsOrder < 0 ? resourceCountsOrder : (resourceCountsOrder > 0 ? resourceCountsOrder : this.calendarMode.CompareTo((object)obj.calendarMode, (IComparer)LanguagePrimitives.GenericComparer));
                     }
                     return 1;
                 }
@@ -668,13 +668,13 @@ namespace Drarotro
                 {
                     if ((XerParser.Options)obj != null)
                     {
-                        int num1 = this.parseActivityCalculatedFields.CompareTo(options.parseActivityCalculatedFields);
-                        if (num1 < 0)
-                            return num1;
-                        if (num1 > 0)
-                            return num1;
-                        int num2 = this.parseActivityAssignedResourceCounts.CompareTo(options.parseActivityAssignedResourceCounts);
-                        return num2 < 0 ? num2 : (num2 > 0 ? num2 : this.calendarMode.CompareTo((object)options.calendarMode, comp));
+                        int calculatedFieldsOrder = this.parseActivityCalculatedFields.CompareTo(options.parseActivityCalculatedFields);
+                        if (calculatedFieldsOrder < 0)
+                            return calculatedFieldsOrder;
+                        if (calculatedFieldsOrder > 0)
+                            return calculatedFieldsOrder;
+                        int resourceCountsOrder = this.parseActivityAssignedResourceCounts.CompareTo(options.parseActivityAssignedResourceCounts);
+                        return resourceCountsOrder < 0 ? resourceCountsOrder : (resourceCountsOrder > 0 ? resourceCountsOrder : this.calendarMode.CompareTo((object)options.calendarMode, comp));
                     }
                     return 1;
                 }
@@ -685,13 +685,13 @@ namespace Drarotro
             {
                 if (this != null)
                 {
-                    int num = 0;
+                    int hash = 0;
                     // The hash takes the fields in reverse declaration order. That order only
                     // affects the hash value itself, not equality.
-                    num = -1640531527 + (this.calendarMode.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + ((this.parseActivityAssignedResourceCounts ? 1 : 0) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + ((this.parseActivityCalculatedFields ? 1 : 0) + ((num << 6) + (num >> 2)));
-                    return num;
+                    hash = -1640531527 + (this.calendarMode.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + ((this.parseActivityAssignedResourceCounts ? 1 : 0) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + ((this.parseActivityCalculatedFields ? 1 : 0) + ((hash << 6) + (hash >> 2)));
+                    return hash;
                 }
                 return 0;
             }
@@ -794,10 +794,10 @@ namespace Drarotro
                 {
                     if (obj != null)
                     {
-                        int num = LanguagePrimitives.GenericComparer.Compare(this.numResourceDependentActivities, obj.numResourceDependentActivities);
-                        // Only the first field is compared here. Ties are passed on to jn, which
+                        int firstFieldOrder = LanguagePrimitives.GenericComparer.Compare(this.numResourceDependentActivities, obj.numResourceDependentActivities);
+                        // Only the first field is compared here. Ties are passed on to compareStatsAfterFirstField, which
                         // handles the rest of the fields.
-                        return num != 0 ? num : XerParser.jn(this, obj, null);
+                        return firstFieldOrder != 0 ? firstFieldOrder : XerParser.compareStatsAfterFirstField(this, obj, null);
                     }
                     return 1;
                 }
@@ -813,11 +813,11 @@ namespace Drarotro
                 {
                     if ((XerParser.AdvancedScheduleFeatureStats)obj != null)
                     {
-                        int num = LanguagePrimitives.GenericComparer.Compare(this.numResourceDependentActivities, advancedScheduleFeatureStats.numResourceDependentActivities);
+                        int firstFieldOrder = LanguagePrimitives.GenericComparer.Compare(this.numResourceDependentActivities, advancedScheduleFeatureStats.numResourceDependentActivities);
                         // Unlike CompareTo(AdvancedScheduleFeatureStats), a positive first-field
-                        // result is also passed to jp together with num rather than being returned
+                        // result is also passed to compareStatsGivenFirstFieldOrder together with num rather than being returned
                         // right away.
-                        return num < 0 ? num : XerParser.jp(this, advancedScheduleFeatureStats, num, null);
+                        return firstFieldOrder < 0 ? firstFieldOrder : XerParser.compareStatsGivenFirstFieldOrder(this, advancedScheduleFeatureStats, firstFieldOrder, null);
                     }
                     return 1;
                 }
@@ -828,16 +828,16 @@ namespace Drarotro
             {
                 if (this != null)
                 {
-                    int num = 0;
-                    num = -1640531527 + ((this.usesExternalRelationships ? 1 : 0) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + ((this.usesNonstandardLagCalendarMode ? 1 : 0) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + ((this.usesNonstandardStartToStartLagMode ? 1 : 0) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + ((this.usesNonstandardProgressedSchedulingMode ? 1 : 0) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (this.numSuspendedActivities + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (this.numActivitiesWithExternalStartOrFinish + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (this.numExternalRelationships + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (this.numResourceDependentActivities + ((num << 6) + (num >> 2)));
-                    return num;
+                    int hash = 0;
+                    hash = -1640531527 + ((this.usesExternalRelationships ? 1 : 0) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + ((this.usesNonstandardLagCalendarMode ? 1 : 0) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + ((this.usesNonstandardStartToStartLagMode ? 1 : 0) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + ((this.usesNonstandardProgressedSchedulingMode ? 1 : 0) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (this.numSuspendedActivities + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (this.numActivitiesWithExternalStartOrFinish + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (this.numExternalRelationships + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (this.numResourceDependentActivities + ((hash << 6) + (hash >> 2)));
+                    return hash;
                 }
                 return 0;
             }
@@ -895,10 +895,10 @@ namespace Drarotro
             {
                 if (this != null)
                 {
-                    int num = 0;
-                    num = -1640531527 + (this.advancedFeatureStats.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-                    num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Schedule>(comp, this.schedule) + ((num << 6) + (num >> 2)));
-                    return num;
+                    int hash = 0;
+                    hash = -1640531527 + (this.advancedFeatureStats.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Schedule>(comp, this.schedule) + ((hash << 6) + (hash >> 2)));
+                    return hash;
                 }
                 return 0;
             }
@@ -1079,16 +1079,16 @@ namespace Drarotro
                 [DebuggerNonUserCode]
                 get
                 {
-                    int num;
+                    int tag;
                     // The subtype tests set the tag. A new case needs its own branch here, or it
                     // will fall through to 0 and be mistaken for FileNotFound in equality.
                     if (this is XerParser.ParseScheduleError.Unknown)
-                        num = 2;
+                        tag = 2;
                     else if (this is XerParser.ParseScheduleError.BadCalendarData)
-                        num = 1;
+                        tag = 1;
                     else
-                        num = 0;
-                    return num;
+                        tag = 0;
+                    return tag;
                 }
             }
 
@@ -1102,26 +1102,26 @@ namespace Drarotro
             {
                 if (this != null)
                 {
-                    int num = 0;
+                    int hash = 0;
                     switch (this)
                     {
                         case XerParser.ParseScheduleError.BadCalendarData badCalendarData:
-                            num = 1;
-                            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Exception>(comp, badCalendarData.item2) + ((num << 6) + (num >> 2)));
+                            hash = 1;
+                            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Exception>(comp, badCalendarData.item2) + ((hash << 6) + (hash >> 2)));
                             // The calendar name is mixed in after the exception. A null name
                             // hashes as 0, matching string.Equals treating two null names as
                             // equal.
-                            num = -1640531527 + ((badCalendarData._calendarName != null ? ((object)badCalendarData._calendarName).GetHashCode() : 0) + ((num << 6) + (num >> 2)));
-                            return num;
+                            hash = -1640531527 + ((badCalendarData._calendarName != null ? ((object)badCalendarData._calendarName).GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
+                            return hash;
                         case XerParser.ParseScheduleError.Unknown unknown:
-                            num = 2;
-                            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Exception>(comp, unknown.item) + ((num << 6) + (num >> 2)));
-                            return num;
+                            hash = 2;
+                            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Exception>(comp, unknown.item) + ((hash << 6) + (hash >> 2)));
+                            return hash;
                         default:
                             FileNotFoundException exception = ((XerParser.ParseScheduleError.FileNotFound)this).item;
-                            num = 0;
-                            num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FileNotFoundException>(comp, exception) + ((num << 6) + (num >> 2)));
-                            return num;
+                            hash = 0;
+                            hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FileNotFoundException>(comp, exception) + ((hash << 6) + (hash >> 2)));
+                            return hash;
                     }
                 }
                 return 0;
@@ -1354,9 +1354,9 @@ namespace Drarotro
             {
                 if (this != null)
                 {
-                    int num = 0;
-                    num = -1640531527 + (((ParseScheduleErrorException)this).Data0.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-                    return num;
+                    int hash = 0;
+                    hash = -1640531527 + (((ParseScheduleErrorException)this).Data0.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
+                    return hash;
                 }
                 return 0;
             }
@@ -1377,20 +1377,20 @@ namespace Drarotro
         }
 
         /// <summary>
-        /// MissingFieldFilter1 through MissingFieldFilter6 are the same -1 missing-column test, one
+        /// IsMissingCalendarField through IsMissingResourceAssignmentField are the same -1 missing-column test, one
         /// for each table header that is checked.
         /// </summary>
         [Serializable]
-        internal sealed class MissingFieldFilter1 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class IsMissingCalendarField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal MissingFieldFilter1()
+            internal IsMissingCalendarField()
             {
             }
 
             public override bool Invoke(KeyValuePair<string, int> kvp) => kvp.Value == -1;
 
-            internal static readonly XerParser.MissingFieldFilter1 Instance = new XerParser.MissingFieldFilter1();
+            internal static readonly XerParser.IsMissingCalendarField Instance = new XerParser.IsMissingCalendarField();
         }
 
         /// <summary>
@@ -1399,68 +1399,68 @@ namespace Drarotro
         /// do not convert meaningfully.
         /// </summary>
         [Serializable]
-        internal sealed class HoursToMinutes1 : FSharpFunc<double, int>
+        internal sealed class HoursToMinutes : FSharpFunc<double, int>
         {
             [DebuggerNonUserCode]
-            internal HoursToMinutes1()
+            internal HoursToMinutes()
             {
             }
 
             public override int Invoke(double hrs) => (int)Math.Round(60.0 * hrs);
 
-            internal static readonly XerParser.HoursToMinutes1 Instance = new XerParser.HoursToMinutes1();
+            internal static readonly XerParser.HoursToMinutes Instance = new XerParser.HoursToMinutes();
         }
 
         [Serializable]
-        internal sealed class HoursToMinutes2 : FSharpFunc<double, int>
+        internal sealed class DurationHoursToMinutes : FSharpFunc<double, int>
         {
             [DebuggerNonUserCode]
-            internal HoursToMinutes2()
+            internal DurationHoursToMinutes()
             {
             }
 
             public override int Invoke(double hrs) => (int)Math.Round(60.0 * hrs);
 
-            internal static readonly XerParser.HoursToMinutes2 Instance = new XerParser.HoursToMinutes2();
+            internal static readonly XerParser.DurationHoursToMinutes Instance = new XerParser.DurationHoursToMinutes();
         }
 
         [Serializable]
-        internal sealed class MissingFieldFilter2 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class IsMissingWbsField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal MissingFieldFilter2()
+            internal IsMissingWbsField()
             {
             }
 
             public override bool Invoke(KeyValuePair<string, int> kvp) => kvp.Value == -1;
 
-            internal static readonly XerParser.MissingFieldFilter2 Instance = new XerParser.MissingFieldFilter2();
+            internal static readonly XerParser.IsMissingWbsField Instance = new XerParser.IsMissingWbsField();
         }
 
         [Serializable]
-        internal sealed class HoursToMinutes3 : FSharpFunc<double, int>
+        internal sealed class LagHoursToMinutes : FSharpFunc<double, int>
         {
             [DebuggerNonUserCode]
-            internal HoursToMinutes3()
+            internal LagHoursToMinutes()
             {
             }
 
             public override int Invoke(double hrs) => (int)Math.Round(60.0 * hrs);
 
-            internal static readonly XerParser.HoursToMinutes3 Instance = new XerParser.HoursToMinutes3();
+            internal static readonly XerParser.LagHoursToMinutes Instance = new XerParser.LagHoursToMinutes();
         }
 
         [Serializable]
-        internal sealed class MissingFieldFilter3 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class IsMissingTaskField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal MissingFieldFilter3()
+            internal IsMissingTaskField()
             {
             }
 
             public override bool Invoke(KeyValuePair<string, int> kvp) => kvp.Value == -1;
 
-            internal static readonly XerParser.MissingFieldFilter3 Instance = new XerParser.MissingFieldFilter3();
+            internal static readonly XerParser.IsMissingTaskField Instance = new XerParser.IsMissingTaskField();
         }
 
         /// <summary>
@@ -1478,24 +1478,24 @@ namespace Drarotro
                 this.baseCalendarIds = baseCalendarIds;
             }
 
-            public override Unit Invoke(int arg00)
+            public override Unit Invoke(int calendarId)
             {
-                this.baseCalendarIds.Add(arg00);
+                this.baseCalendarIds.Add(calendarId);
                 return (Unit)null;
             }
         }
 
         [Serializable]
-        internal sealed class MissingFieldFilter4 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class IsMissingRelationshipField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal MissingFieldFilter4()
+            internal IsMissingRelationshipField()
             {
             }
 
             public override bool Invoke(KeyValuePair<string, int> kvp) => kvp.Value == -1;
 
-            internal static readonly XerParser.MissingFieldFilter4 Instance = new XerParser.MissingFieldFilter4();
+            internal static readonly XerParser.IsMissingRelationshipField Instance = new XerParser.IsMissingRelationshipField();
         }
 
         /// <summary>
@@ -1515,16 +1515,16 @@ namespace Drarotro
         }
 
         [Serializable]
-        internal sealed class MissingFieldFilter5 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class IsMissingActivityCodeField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal MissingFieldFilter5()
+            internal IsMissingActivityCodeField()
             {
             }
 
             public override bool Invoke(KeyValuePair<string, int> kvp) => kvp.Value == -1;
 
-            internal static readonly XerParser.MissingFieldFilter5 Instance = new XerParser.MissingFieldFilter5();
+            internal static readonly XerParser.IsMissingActivityCodeField Instance = new XerParser.IsMissingActivityCodeField();
         }
 
         /// <summary>
@@ -1546,16 +1546,16 @@ namespace Drarotro
         }
 
         [Serializable]
-        internal sealed class MissingFieldFilter6 : FSharpFunc<KeyValuePair<string, int>, bool>
+        internal sealed class IsMissingResourceAssignmentField : FSharpFunc<KeyValuePair<string, int>, bool>
         {
             [DebuggerNonUserCode]
-            internal MissingFieldFilter6()
+            internal IsMissingResourceAssignmentField()
             {
             }
 
             public override bool Invoke(KeyValuePair<string, int> kvp) => kvp.Value == -1;
 
-            internal static readonly XerParser.MissingFieldFilter6 Instance = new XerParser.MissingFieldFilter6();
+            internal static readonly XerParser.IsMissingResourceAssignmentField Instance = new XerParser.IsMissingResourceAssignmentField();
         }
     }
 }

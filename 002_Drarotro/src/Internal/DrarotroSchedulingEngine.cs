@@ -26,11 +26,11 @@ namespace Drarotro.Internal
     /// </summary>
     internal static int CompareActivityConstraints(ActivityConstraint @this, ActivityConstraint obj, Unit unitVar0)
     {
-      int num = @this._tag;
-      int num2 = obj._tag;
+      int thisTag = @this._tag;
+      int otherTag = obj._tag;
       // Cases 0 and 7 carry no payload, so two constraints with the same tag and no data compare
       // as equal (0).
-      if (num == num2)
+      if (thisTag == otherTag)
       {
         switch (@this.Tag)
         {
@@ -39,48 +39,48 @@ namespace Drarotro.Internal
         case 1:
           {
             ActivityConstraint.StartOn startOn = (ActivityConstraint.StartOn)@this;
-            ActivityConstraint.StartOn startOn2 = (ActivityConstraint.StartOn)((object)obj);
+            ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)((object)obj);
             IComparer genericComparer = LanguagePrimitives.GenericComparer;
-            return DateTime.Compare(startOn.item, startOn2.item);
+            return DateTime.Compare(startOn.item, otherStartOn.item);
           }
         case 2:
           {
             ActivityConstraint.FinishOn finishOn = (ActivityConstraint.FinishOn)@this;
-            ActivityConstraint.FinishOn finishOn2 = (ActivityConstraint.FinishOn)((object)obj);
+            ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)((object)obj);
             IComparer genericComparer = LanguagePrimitives.GenericComparer;
-            return DateTime.Compare(finishOn.item, finishOn2.item);
+            return DateTime.Compare(finishOn.item, otherFinishOn.item);
           }
         case 3:
           {
             ActivityConstraint.MandatoryStart mandatoryStart = (ActivityConstraint.MandatoryStart)@this;
-            ActivityConstraint.MandatoryStart mandatoryStart2 = (ActivityConstraint.MandatoryStart)((object)obj);
+            ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)((object)obj);
             IComparer genericComparer = LanguagePrimitives.GenericComparer;
-            return DateTime.Compare(mandatoryStart.item, mandatoryStart2.item);
+            return DateTime.Compare(mandatoryStart.item, otherMandatoryStart.item);
           }
         case 4:
           {
             ActivityConstraint.MandatoryFinish mandatoryFinish = (ActivityConstraint.MandatoryFinish)@this;
-            ActivityConstraint.MandatoryFinish mandatoryFinish2 = (ActivityConstraint.MandatoryFinish)((object)obj);
+            ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)((object)obj);
             IComparer genericComparer = LanguagePrimitives.GenericComparer;
-            return DateTime.Compare(mandatoryFinish.item, mandatoryFinish2.item);
+            return DateTime.Compare(mandatoryFinish.item, otherMandatoryFinish.item);
           }
         case 5:
           {
             ActivityConstraint.EarlyDate earlyDate = (ActivityConstraint.EarlyDate)@this;
-            ActivityConstraint.EarlyDate earlyDate2 = (ActivityConstraint.EarlyDate)((object)obj);
+            ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)((object)obj);
             IComparer genericComparer = LanguagePrimitives.GenericComparer;
-            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> item = earlyDate.item;
-            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> item2 = earlyDate2.item;
-            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(genericComparer, item, item2);
+            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> thisConstraints = earlyDate.item;
+            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> otherConstraints = otherEarlyDate.item;
+            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(genericComparer, thisConstraints, otherConstraints);
           }
         case 6:
           {
             ActivityConstraint.LateDate lateDate = (ActivityConstraint.LateDate)@this;
-            ActivityConstraint.LateDate lateDate2 = (ActivityConstraint.LateDate)((object)obj);
+            ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)((object)obj);
             IComparer genericComparer = LanguagePrimitives.GenericComparer;
-            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> item = lateDate.item;
-            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> item2 = lateDate2.item;
-            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(genericComparer, item, item2);
+            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> thisConstraints = lateDate.item;
+            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> otherConstraints = otherLateDate.item;
+            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(genericComparer, thisConstraints, otherConstraints);
           }
         case 7:
           break;
@@ -91,18 +91,18 @@ namespace Drarotro.Internal
       }
       // A different tag decides the order by case position. For example, StartOn (1) against
       // LateDate (6) gives 1 - 6 = -5, so only the sign is meaningful.
-      return num - num2;
+      return thisTag - otherTag;
     }
 
     /// <summary>
     /// Same ordering as CompareActivityConstraints, but the tuple cases use the caller's comparer.
     /// This lets an outer structural comparison pass its own comparer down into nested constraints.
     /// </summary>
-    internal static int CompareActivityConstraintsWith(IComparer comp, ActivityConstraint @this, ActivityConstraint objTemp, Unit unitVar0)
+    internal static int CompareActivityConstraintsWith(IComparer comp, ActivityConstraint @this, ActivityConstraint other, Unit unitVar0)
     {
-      int num = @this._tag;
-      int num2 = objTemp._tag;
-      if (num == num2)
+      int thisTag = @this._tag;
+      int otherTag = other._tag;
+      if (thisTag == otherTag)
       {
         switch (@this.Tag)
         {
@@ -111,42 +111,42 @@ namespace Drarotro.Internal
         case 1:
           {
             ActivityConstraint.StartOn startOn = (ActivityConstraint.StartOn)@this;
-            ActivityConstraint.StartOn startOn2 = (ActivityConstraint.StartOn)((object)objTemp);
-            return DateTime.Compare(startOn.item, startOn2.item);
+            ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)((object)other);
+            return DateTime.Compare(startOn.item, otherStartOn.item);
           }
         case 2:
           {
             ActivityConstraint.FinishOn finishOn = (ActivityConstraint.FinishOn)@this;
-            ActivityConstraint.FinishOn finishOn2 = (ActivityConstraint.FinishOn)((object)objTemp);
-            return DateTime.Compare(finishOn.item, finishOn2.item);
+            ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)((object)other);
+            return DateTime.Compare(finishOn.item, otherFinishOn.item);
           }
         case 3:
           {
             ActivityConstraint.MandatoryStart mandatoryStart = (ActivityConstraint.MandatoryStart)@this;
-            ActivityConstraint.MandatoryStart mandatoryStart2 = (ActivityConstraint.MandatoryStart)((object)objTemp);
-            return DateTime.Compare(mandatoryStart.item, mandatoryStart2.item);
+            ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)((object)other);
+            return DateTime.Compare(mandatoryStart.item, otherMandatoryStart.item);
           }
         case 4:
           {
             ActivityConstraint.MandatoryFinish mandatoryFinish = (ActivityConstraint.MandatoryFinish)@this;
-            ActivityConstraint.MandatoryFinish mandatoryFinish2 = (ActivityConstraint.MandatoryFinish)((object)objTemp);
-            return DateTime.Compare(mandatoryFinish.item, mandatoryFinish2.item);
+            ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)((object)other);
+            return DateTime.Compare(mandatoryFinish.item, otherMandatoryFinish.item);
           }
         case 5:
           {
             ActivityConstraint.EarlyDate earlyDate = (ActivityConstraint.EarlyDate)@this;
-            ActivityConstraint.EarlyDate earlyDate2 = (ActivityConstraint.EarlyDate)((object)objTemp);
-            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> item = earlyDate.item;
-            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> item2 = earlyDate2.item;
-            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(comp, item, item2);
+            ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)((object)other);
+            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> thisConstraints = earlyDate.item;
+            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> otherConstraints = otherEarlyDate.item;
+            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(comp, thisConstraints, otherConstraints);
           }
         case 6:
           {
             ActivityConstraint.LateDate lateDate = (ActivityConstraint.LateDate)@this;
-            ActivityConstraint.LateDate lateDate2 = (ActivityConstraint.LateDate)((object)objTemp);
-            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> item = lateDate.item;
-            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> item2 = lateDate2.item;
-            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(comp, item, item2);
+            ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)((object)other);
+            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> thisConstraints = lateDate.item;
+            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> otherConstraints = otherLateDate.item;
+            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(comp, thisConstraints, otherConstraints);
           }
         case 7:
           break;
@@ -155,7 +155,7 @@ namespace Drarotro.Internal
         }
         return 0;
       }
-      return num - num2;
+      return thisTag - otherTag;
     }
 
     /// <summary>
@@ -222,10 +222,10 @@ namespace Drarotro.Internal
     /// </summary>
     internal static bool ActivityConstraintsEqualWith(ActivityConstraint @this, ActivityConstraint that, IEqualityComparer comp, Unit unitVar0)
     {
-      int num = @this._tag;
-      int num2 = that._tag;
+      int thisTag = @this._tag;
+      int otherTag = that._tag;
       // Tags 0 and 7 have no fields, so a matching tag alone means equal.
-      if (num == num2)
+      if (thisTag == otherTag)
       {
         switch (@this.Tag)
         {
@@ -234,42 +234,42 @@ namespace Drarotro.Internal
         case 1:
           {
             ActivityConstraint.StartOn startOn = (ActivityConstraint.StartOn)@this;
-            ActivityConstraint.StartOn startOn2 = (ActivityConstraint.StartOn)((object)that);
-            return startOn.item.Equals(startOn2.item);
+            ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)((object)that);
+            return startOn.item.Equals(otherStartOn.item);
           }
         case 2:
           {
             ActivityConstraint.FinishOn finishOn = (ActivityConstraint.FinishOn)@this;
-            ActivityConstraint.FinishOn finishOn2 = (ActivityConstraint.FinishOn)((object)that);
-            return finishOn.item.Equals(finishOn2.item);
+            ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)((object)that);
+            return finishOn.item.Equals(otherFinishOn.item);
           }
         case 3:
           {
             ActivityConstraint.MandatoryStart mandatoryStart = (ActivityConstraint.MandatoryStart)@this;
-            ActivityConstraint.MandatoryStart mandatoryStart2 = (ActivityConstraint.MandatoryStart)((object)that);
-            return mandatoryStart.item.Equals(mandatoryStart2.item);
+            ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)((object)that);
+            return mandatoryStart.item.Equals(otherMandatoryStart.item);
           }
         case 4:
           {
             ActivityConstraint.MandatoryFinish mandatoryFinish = (ActivityConstraint.MandatoryFinish)@this;
-            ActivityConstraint.MandatoryFinish mandatoryFinish2 = (ActivityConstraint.MandatoryFinish)((object)that);
-            return mandatoryFinish.item.Equals(mandatoryFinish2.item);
+            ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)((object)that);
+            return mandatoryFinish.item.Equals(otherMandatoryFinish.item);
           }
         case 5:
           {
             ActivityConstraint.EarlyDate earlyDate = (ActivityConstraint.EarlyDate)@this;
-            ActivityConstraint.EarlyDate earlyDate2 = (ActivityConstraint.EarlyDate)((object)that);
-            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> item = earlyDate.item;
-            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> item2 = earlyDate2.item;
-            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(comp, item, item2);
+            ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)((object)that);
+            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> thisConstraints = earlyDate.item;
+            ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> otherConstraints = otherEarlyDate.item;
+            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(comp, thisConstraints, otherConstraints);
           }
         case 6:
           {
             ActivityConstraint.LateDate lateDate = (ActivityConstraint.LateDate)@this;
-            ActivityConstraint.LateDate lateDate2 = (ActivityConstraint.LateDate)((object)that);
-            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> item = lateDate.item;
-            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> item2 = lateDate2.item;
-            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(comp, item, item2);
+            ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)((object)that);
+            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> thisConstraints = lateDate.item;
+            ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> otherConstraints = otherLateDate.item;
+            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(comp, thisConstraints, otherConstraints);
           }
         case 7:
           break;
@@ -289,10 +289,10 @@ namespace Drarotro.Internal
     {
       if (obj != null)
       {
-        ActivityConstraint activityConstraint = obj;
-        int num = @this._tag;
-        int num2 = activityConstraint._tag;
-        if (num == num2)
+        ActivityConstraint other = obj;
+        int thisTag = @this._tag;
+        int otherTag = other._tag;
+        if (thisTag == otherTag)
         {
           switch (@this.Tag)
           {
@@ -301,42 +301,42 @@ namespace Drarotro.Internal
           case 1:
             {
               ActivityConstraint.StartOn startOn = (ActivityConstraint.StartOn)@this;
-              ActivityConstraint.StartOn startOn2 = (ActivityConstraint.StartOn)((object)activityConstraint);
-              return startOn.item.Equals(startOn2.item);
+              ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)((object)other);
+              return startOn.item.Equals(otherStartOn.item);
             }
           case 2:
             {
               ActivityConstraint.FinishOn finishOn = (ActivityConstraint.FinishOn)@this;
-              ActivityConstraint.FinishOn finishOn2 = (ActivityConstraint.FinishOn)((object)activityConstraint);
-              return finishOn.item.Equals(finishOn2.item);
+              ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)((object)other);
+              return finishOn.item.Equals(otherFinishOn.item);
             }
           case 3:
             {
               ActivityConstraint.MandatoryStart mandatoryStart = (ActivityConstraint.MandatoryStart)@this;
-              ActivityConstraint.MandatoryStart mandatoryStart2 = (ActivityConstraint.MandatoryStart)((object)activityConstraint);
-              return mandatoryStart.item.Equals(mandatoryStart2.item);
+              ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)((object)other);
+              return mandatoryStart.item.Equals(otherMandatoryStart.item);
             }
           case 4:
             {
               ActivityConstraint.MandatoryFinish mandatoryFinish = (ActivityConstraint.MandatoryFinish)@this;
-              ActivityConstraint.MandatoryFinish mandatoryFinish2 = (ActivityConstraint.MandatoryFinish)((object)activityConstraint);
-              return mandatoryFinish.item.Equals(mandatoryFinish2.item);
+              ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)((object)other);
+              return mandatoryFinish.item.Equals(otherMandatoryFinish.item);
             }
           case 5:
             {
               ActivityConstraint.EarlyDate earlyDate = (ActivityConstraint.EarlyDate)@this;
-              ActivityConstraint.EarlyDate earlyDate2 = (ActivityConstraint.EarlyDate)((object)activityConstraint);
-              ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> item = earlyDate.item;
-              ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> item2 = earlyDate2.item;
-              return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(item, item2);
+              ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)((object)other);
+              ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> thisConstraints = earlyDate.item;
+              ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> otherConstraints = otherEarlyDate.item;
+              return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(thisConstraints, otherConstraints);
             }
           case 6:
             {
               ActivityConstraint.LateDate lateDate = (ActivityConstraint.LateDate)@this;
-              ActivityConstraint.LateDate lateDate2 = (ActivityConstraint.LateDate)((object)activityConstraint);
-              ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> item = lateDate.item;
-              ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> item2 = lateDate2.item;
-              return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(item, item2);
+              ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)((object)other);
+              ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> thisConstraints = lateDate.item;
+              ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> otherConstraints = otherLateDate.item;
+              return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(thisConstraints, otherConstraints);
             }
           case 7:
             break;
@@ -356,66 +356,66 @@ namespace Drarotro.Internal
     /// </summary>
     internal static bool TimeConversionFactorsEqual(TimeConversionFactors @this, TimeConversionFactors obj, Unit unitVar0)
     {
-      double num = @this.HoursPerDay;
-      double num2 = obj.HoursPerDay;
-      bool flag;
-      if (num == num2)
+      double thisHours = @this.HoursPerDay;
+      double otherHours = obj.HoursPerDay;
+      bool hoursPerDayEqual;
+      if (thisHours == otherHours)
       {
-        flag = true;
+        hoursPerDayEqual = true;
       }
-      else if (num != num)
+      else if (thisHours != thisHours)
       {
-        flag = !(num2 == num2);
+        hoursPerDayEqual = !(otherHours == otherHours);
       }
       else
       {
-        flag = false;
+        hoursPerDayEqual = false;
       }
-      if (flag)
+      if (hoursPerDayEqual)
       {
-        num = @this.HoursPerWeek;
-        num2 = obj.HoursPerWeek;
-        bool flag2;
-        if (num == num2)
+        thisHours = @this.HoursPerWeek;
+        otherHours = obj.HoursPerWeek;
+        bool hoursPerWeekEqual;
+        if (thisHours == otherHours)
         {
-          flag2 = true;
+          hoursPerWeekEqual = true;
         }
-        else if (num != num)
+        else if (thisHours != thisHours)
         {
-          flag2 = !(num2 == num2);
+          hoursPerWeekEqual = !(otherHours == otherHours);
         }
         else
         {
-          flag2 = false;
+          hoursPerWeekEqual = false;
         }
-        if (flag2)
+        if (hoursPerWeekEqual)
         {
-          num = @this.HoursPerMonth;
-          num2 = obj.HoursPerMonth;
-          bool flag3;
-          if (num == num2)
+          thisHours = @this.HoursPerMonth;
+          otherHours = obj.HoursPerMonth;
+          bool hoursPerMonthEqual;
+          if (thisHours == otherHours)
           {
-            flag3 = true;
+            hoursPerMonthEqual = true;
           }
-          else if (num != num)
+          else if (thisHours != thisHours)
           {
-            flag3 = !(num2 == num2);
+            hoursPerMonthEqual = !(otherHours == otherHours);
           }
           else
           {
-            flag3 = false;
+            hoursPerMonthEqual = false;
           }
-          if (flag3)
+          if (hoursPerMonthEqual)
           {
-            num = @this.HoursPerYear;
-            num2 = obj.HoursPerYear;
-            if (num == num2)
+            thisHours = @this.HoursPerYear;
+            otherHours = obj.HoursPerYear;
+            if (thisHours == otherHours)
             {
               return true;
             }
-            if (num != num)
+            if (thisHours != thisHours)
             {
-              return !(num2 == num2);
+              return !(otherHours == otherHours);
             }
             return false;
           }

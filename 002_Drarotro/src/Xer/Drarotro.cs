@@ -22,42 +22,42 @@ public static class Helpers {
   [CompilationArgumentCounts(new int[] { 1, 1 })]
   public static Span<RelationshipInputs> getActivityPredecessorRelationships<a>(ScheduleInputs<a> schedule,
     ActivityInputs activity) {
-    TypedIndexArray<RelationshipInputs> tia = schedule.predecessorRelationships;
+    TypedIndexArray<RelationshipInputs> relationships = schedule.predecessorRelationships;
     // Predecessors are stored contiguously from index fn >> 3; a negative start means the activity
     // has none and yields an empty span.
-    bool flag = (activity.numericPayloadX3 >> 3) * 1 < 0;
-    int n = 0;
-    int num;
-    for (num = (activity.numericPayloadX3 >> 3) * 1; !flag; ++num) {
-      ++n;
-      RelationshipInputs relationshipInputs;
-      relationshipInputs = (tia).rawArrayUnsafe[num];
+    bool runEnded = (activity.numericPayloadX3 >> 3) * 1 < 0;
+    int runLength = 0;
+    int index;
+    for (index = (activity.numericPayloadX3 >> 3) * 1; !runEnded; ++index) {
+      ++runLength;
+      RelationshipInputs relationship;
+      relationship = (relationships).rawArrayUnsafe[index];
       // Bit 134217728 (bit 27) marks the last link in an activity's run, so the loop stops after
       // reading the entry that carries it; a run with no such bit reads past its end.
-      flag = ((relationshipInputs.numericPayloadX1 & 134217728) == 0) == false;
+      runEnded = ((relationship.numericPayloadX1 & 134217728) == 0) == false;
     }
 
-    // num has moved one past the last entry, so num - n is the first. Example: start 5 with the
-    // flag on index 7 gives n 3, num 8, span [5..7].
-    return n != 0 ? new Span<RelationshipInputs>((tia).rawArrayUnsafe, num - n, n) : Span<RelationshipInputs>.Empty;
+    // index has moved one past the last entry, so index - runLength is the first. Example: start 5 with the
+    // flag on index 7 gives runLength 3, index 8, span [5..7].
+    return runLength != 0 ? new Span<RelationshipInputs>((relationships).rawArrayUnsafe, index - runLength, runLength) : Span<RelationshipInputs>.Empty;
   }
 
   [CompilationArgumentCounts(new int[] { 1, 1 })]
   public static Span<RelationshipInputs> getActivitySuccessorRelationships<a>(ScheduleInputs<a> schedule,
     ActivityInputs activity) {
-    RelationshipInputs[] gg = schedule.successorRelationships;
-    int num1 = 0;
+    RelationshipInputs[] relationships = schedule.successorRelationships;
+    int runLength = 0;
     // The successor run starts at fo and ends at the entry with bit 27 set, the same layout as
     // predecessors.
-    bool flag = activity.firstSuccessorRelationship < 0;
-    int num2;
-    for (num2 = activity.firstSuccessorRelationship; !flag; ++num2) {
-      ++num1;
-      ref RelationshipInputs local = ref gg[num2];
-      flag = ((local.numericPayloadX1 & 134217728) == 0) == false;
+    bool runEnded = activity.firstSuccessorRelationship < 0;
+    int index;
+    for (index = activity.firstSuccessorRelationship; !runEnded; ++index) {
+      ++runLength;
+      ref RelationshipInputs relationship = ref relationships[index];
+      runEnded = ((relationship.numericPayloadX1 & 134217728) == 0) == false;
     }
 
-    return num1 != 0 ? new Span<RelationshipInputs>(gg, num2 - num1, num1) : Span<RelationshipInputs>.Empty;
+    return runLength != 0 ? new Span<RelationshipInputs>(relationships, index - runLength, runLength) : Span<RelationshipInputs>.Empty;
   }
 
   [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
@@ -66,11 +66,11 @@ public static class Helpers {
     Span<RelationshipInputs> relationshipsInputs =
       getActivityPredecessorRelationships<a>(schedule, activity);
     int index = 0;
-    bool flag;
+    bool found;
     // The low 25 bits of ft hold the link number and are compared with relId.
-    for (flag = false; !flag && index < relationshipsInputs.Length;)
+    for (found = false; !found && index < relationshipsInputs.Length;)
       if ((relationshipsInputs[index].numericPayloadX1 & 33554431) * 1 == relId)
-        flag = true;
+        found = true;
       else
         ++index;
     // If no link matches, index equals Length and this indexer throws; with an empty run it always
@@ -83,10 +83,10 @@ public static class Helpers {
     ActivityInputs activity, int relId) {
     Span<RelationshipInputs> relationshipsInputs = getActivitySuccessorRelationships<a>(schedule, activity);
     int index = 0;
-    bool flag;
-    for (flag = false; !flag && index < relationshipsInputs.Length;)
+    bool found;
+    for (found = false; !found && index < relationshipsInputs.Length;)
       if ((relationshipsInputs[index].numericPayloadX1 & 33554431) * 1 == relId)
-        flag = true;
+        found = true;
       else
         ++index;
     // Indexing past the end throws when relId is absent, as in the predecessor lookup.
@@ -112,16 +112,16 @@ public static class Helpers {
     /// order without gaps.
     /// </summary>
     public int GetOrIncrement(TKey key) {
-      FSharpValueOption<int> fsharpValueOption =
+      FSharpValueOption<int> existing =
         General.tryGetDictionaryValue<TKey, int>(this.dictionary, key);
-      if (fsharpValueOption.Tag == 0) {
-        int num = this.counter;
-        this.counter = num + 1;
-        this.dictionary[key] = num;
-        return num;
+      if (existing.Tag == 0) {
+        int value = this.counter;
+        this.counter = value + 1;
+        this.dictionary[key] = value;
+        return value;
       }
 
-      return fsharpValueOption.Item;
+      return existing.Item;
     }
 
     public int this[TKey key] {
@@ -150,13 +150,13 @@ public static class Helpers {
     /// </summary>
     public TypedIndexArray<TKey> GetInvertedArray() {
       int count = this.dictionary.Count;
-      var tia = new TypedIndexArray<TKey>(ArrayModule.ZeroCreate<TKey>(count));
+      var inverted = new TypedIndexArray<TKey>(ArrayModule.ZeroCreate<TKey>(count));
       foreach (KeyValuePair<TKey, int> keyValuePair in this.dictionary) {
         count = keyValuePair.Value;
-        tia.rawArrayUnsafe[count] = keyValuePair.Key;
+        inverted.rawArrayUnsafe[count] = keyValuePair.Key;
       }
 
-      return tia;
+      return inverted;
     }
 
     IEnumerator<KeyValuePair<TKey, int>> IEnumerable<KeyValuePair<TKey, int>>.GetEnumerator() {
@@ -208,23 +208,23 @@ public static class Helpers {
 
   [CompilationArgumentCounts(new int[] { 1, 1 })]
   public static ValueTuple<int, int> mapActualDates(System.DateTime baseDate, Activity activity) {
-    FSharpValueOption<System.DateTime> csv = activity.ActualStart;
-    FSharpValueOption<System.DateTime> idv = activity.ActualFinish;
-    if (csv.Tag == 0 && idv.Tag == 0)
+    FSharpValueOption<System.DateTime> actualStart = activity.ActualStart;
+    FSharpValueOption<System.DateTime> actualFinish = activity.ActualFinish;
+    if (actualStart.Tag == 0 && actualFinish.Tag == 0)
       return new ValueTuple<int, int>(int.MaxValue, int.MaxValue);
-    if (csv.Tag != 0 && idv.Tag != 0) {
-      System.DateTime dateTime = csv.Item;
+    if (actualStart.Tag != 0 && actualFinish.Tag != 0) {
+      System.DateTime dateTime = actualStart.Item;
       TimeSpan timeSpan = dateTime - baseDate;
-      int num1 = (int) timeSpan.TotalMinutes;
-      dateTime = idv.Item;
+      int startMinutes = (int) timeSpan.TotalMinutes;
+      dateTime = actualFinish.Item;
       timeSpan = dateTime - baseDate;
-      int num2 = (int) timeSpan.TotalMinutes;
-      return new ValueTuple<int, int>(num1, num2);
+      int finishMinutes = (int) timeSpan.TotalMinutes;
+      return new ValueTuple<int, int>(startMinutes, finishMinutes);
     }
 
     // A finish with no start falls through to the throw below.
-    if (csv.Tag != 0 && idv.Tag == 0) {
-      System.DateTime dateTime = csv.Item;
+    if (actualStart.Tag != 0 && actualFinish.Tag == 0) {
+      System.DateTime dateTime = actualStart.Item;
       TimeSpan timeSpan = dateTime - baseDate;
       return new ValueTuple<int, int>((int) timeSpan.TotalMinutes, int.MaxValue);
     }
