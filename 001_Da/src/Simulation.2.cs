@@ -53,7 +53,7 @@ namespace Da
                 if (c != 0) { return c; }
                 return isPartialDriver.CompareTo(other.isPartialDriver);
             }
-            public int CompareTo(StartJump obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+            public int CompareTo(StartJump obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, isPartialDriver ? 1 : 0), isPostponement ? 1 : 0), activityId);
@@ -93,7 +93,7 @@ namespace Da
                 if (c != 0) { return c; }
                 return isPartialDriver.CompareTo(other.isPartialDriver);
             }
-            public int CompareTo(FinishJump obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+            public int CompareTo(FinishJump obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, isPartialDriver ? 1 : 0), isPostponement ? 1 : 0), activityId);
@@ -146,7 +146,7 @@ namespace Da
                 if (c != 0) { return c; }
                 return hasImpact.CompareTo(other.hasImpact);
             }
-            public int CompareTo(EarlyActual obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+            public int CompareTo(EarlyActual obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) {
@@ -212,7 +212,7 @@ namespace Da
                 if (Tag != other.Tag) { return Tag - other.Tag; }
                 return this is NearCritical n ? n.item.CompareTo(((NearCritical)other).item) : 0;
             }
-            public int CompareTo(Criticality obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+            public int CompareTo(Criticality obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) => this is NearCritical n ? combineHash(1, n.item) : Tag;
@@ -250,7 +250,7 @@ namespace Da
                 if (c != 0) { return c; }
                 return Structural.Cmp(comp, criticality, other.criticality);
             }
-            public int CompareTo(ActivityInterval obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+            public int CompareTo(ActivityInterval obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, Structural.Hash(comp, criticality)), (int)status), activityId);
@@ -289,7 +289,7 @@ namespace Da
                 if (c != 0) { return c; }
                 return finish.CompareTo(other.finish);
             }
-            public int CompareTo(DurationConsumptionInterval obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+            public int CompareTo(DurationConsumptionInterval obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, finish), start), activityId);
@@ -460,7 +460,7 @@ namespace Da
                 if (_tag != other._tag) { return _tag - other._tag; }
                 return itemObj == null ? 0 : Structural.Cmp(comp, itemObj, other.itemObj);
             }
-            public int CompareTo(SimulationEventDetail obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+            public int CompareTo(SimulationEventDetail obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) => itemObj == null ? _tag : combineHash(_tag, Structural.Hash(comp, itemObj));
@@ -494,7 +494,7 @@ namespace Da
                 if (c != 0) { return c; }
                 return Structural.Cmp(comp, detail, other.detail);
             }
-            public int CompareTo(SimulationEvent obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+            public int CompareTo(SimulationEvent obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(0, Structural.Hash(comp, detail)), instant);
@@ -532,7 +532,7 @@ namespace Da
                 this.syntheticActualFinishes = syntheticActualFinishes;
             }
 
-            public int CompareTo(CachedGo obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+            public int CompareTo(CachedGo obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             /// <summary>The rest of CompareTo(obj, comp) after events and figure1: figure2, figure3, consumptionIntervals, syntheticActualStarts, syntheticActualFinishes in order.</summary>

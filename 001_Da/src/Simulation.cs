@@ -375,7 +375,7 @@ namespace Da
                 if (this != null) {
                     bool otherExists = obj != null;
                     if (otherExists) {
-                        int targetOrder = _target.CompareTo((object)obj._target, LanguagePrimitives.GenericComparer);
+                        int targetOrder = _target.CompareTo(obj._target, LanguagePrimitives.GenericComparer);
                         bool targetLess = targetOrder < 0;
                         if (targetLess) {
                             return targetOrder;
@@ -415,7 +415,7 @@ namespace Da
                 if (this != null) {
                     bool otherExists = simulationParameters != null;
                     if (otherExists) {
-                        int targetOrder = _target.CompareTo((object)simulationParameters._target, comp);
+                        int targetOrder = _target.CompareTo(simulationParameters._target, comp);
                         bool targetLess = targetOrder < 0;
                         if (targetLess) {
                             return targetOrder;

@@ -232,11 +232,11 @@ namespace Da
                 else if (kind == SyntheticEventKind.Tags.LagChangedKind) relink(target);
                 else if (kind == SyntheticEventKind.Tags.CalendarEditedKind)
                 {
-                    string name = ((object)inputs.calendarVersions.rawArrayUnsafe[target] as Types.UnifiedCalendarVersion)?.calendarName;
+                    string name = (inputs.calendarVersions.rawArrayUnsafe[target] as Types.UnifiedCalendarVersion)?.calendarName;
                     foreach (var act in newer.parsedSchedule.Activities.rawArrayUnsafe)
                     {
                         var a = activities[newer.unifiedActivityIds.rawArrayUnsafe[act.Id]];
-                        if (newer.calendarVersionIds.rawArrayUnsafe[act.CalendarId] == target && ((object)inputs.calendarVersions.rawArrayUnsafe[a.calendarId] as Types.UnifiedCalendarVersion)?.calendarName == name)
+                        if (newer.calendarVersionIds.rawArrayUnsafe[act.CalendarId] == target && (inputs.calendarVersions.rawArrayUnsafe[a.calendarId] as Types.UnifiedCalendarVersion)?.calendarName == name)
                             a.calendarId = target;
                     }
                 }
