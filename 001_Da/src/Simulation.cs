@@ -52,17 +52,16 @@ namespace Da
                             figure1Order = -1;
                         }
                         else {
-                            figure1Order = ((thisFigure1 > otherFigure1) ? 1 : 0);
+                            figure1Order = (thisFigure1 > otherFigure1) ? 1 : 0;
                         }
 
-                        int figure1Comparison = figure1Order;
-                        bool figure1Less = figure1Comparison < 0;
+                        bool figure1Less = figure1Order < 0;
                         if (figure1Less) {
-                            return figure1Comparison;
+                            return figure1Order;
                         }
-                        bool figure1Greater = figure1Comparison > 0;
+                        bool figure1Greater = figure1Order > 0;
                         if (figure1Greater) {
-                            return figure1Comparison;
+                            return figure1Order;
                         }
                         return compareRest(comp, this, other, null);
                     }
@@ -551,7 +550,6 @@ namespace Da
 
                 var payload1 = jump1.Item;
                 bool isPostponement1 = payload1.isPostponement;
-                payload1 = jump1.Item;
                 bool isPartialDriver1 = payload1.isPartialDriver;
                 if (jump2.isPostponement == isPostponement1) {
                     return jump2.isPartialDriver == isPartialDriver1;
@@ -580,7 +578,6 @@ namespace Da
 
                 var payload1 = jump1.Item;
                 bool isPostponement1 = payload1.isPostponement;
-                payload1 = jump1.Item;
                 bool isPartialDriver1 = payload1.isPartialDriver;
                 if (jump2.isPostponement == isPostponement1) {
                     return jump2.isPartialDriver == isPartialDriver1;
@@ -609,21 +606,13 @@ namespace Da
 
                 var payload1 = actual1.Item;
                 int workingTimeDelta1 = payload1.workingTimeDelta;
-                payload1 = actual1.Item;
                 bool isStart1 = payload1.isStart;
-                payload1 = actual1.Item;
                 bool hasImpact1 = payload1.hasImpact;
-                payload1 = actual1.Item;
                 int forecast1 = payload1.forecast;
-                payload1 = actual1.Item;
                 bool forcedStart1 = payload1.forcedStart;
                 if (actual2.forecast == forecast1) {
-                    int workingTimeDelta = actual2.workingTimeDelta;
-                    payload1 = actual1.Item;
-                    if (workingTimeDelta == workingTimeDelta1) {
-                        bool isStart = actual2.isStart;
-                        payload1 = actual1.Item;
-                        if (isStart == isStart1 && actual2.forcedStart == forcedStart1) {
+                    if (actual2.workingTimeDelta == workingTimeDelta1) {
+                        if (actual2.isStart == isStart1 && actual2.forcedStart == forcedStart1) {
                             return actual2.hasImpact == hasImpact1;
                         }
 
@@ -656,11 +645,9 @@ namespace Da
 
                 var payload1 = interval1.Item;
                 Simulation.IntervalStatus status1 = payload1.status;
-                payload1 = interval1.Item;
                 Simulation.Criticality criticality1 = payload1.criticality;
                 if (interval2.status == status1) {
-                    Simulation.Criticality criticality = interval2.criticality;
-                    return criticality.Equals(criticality1, LanguagePrimitives.GenericEqualityComparer);
+                    return interval2.criticality.Equals(criticality1, LanguagePrimitives.GenericEqualityComparer);
                 }
 
                 return false;
