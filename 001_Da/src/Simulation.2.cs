@@ -536,16 +536,16 @@ namespace Da
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             /// <summary>The rest of CompareTo(obj, comp) after events and figure1: figure2, figure3, consumptionIntervals, syntheticActualStarts, syntheticActualFinishes in order.</summary>
-            internal static int compareRest(IComparer comp, CachedGo @this, CachedGo other, Unit _u) {
-                int c = @this.figure2.CompareTo(other.figure2);
+            internal static int compareRest(IComparer comp, CachedGo go, CachedGo other, Unit _u) {
+                int c = go.figure2.CompareTo(other.figure2);
                 if (c != 0) { return c; }
-                c = @this.figure3.CompareTo(other.figure3);
+                c = go.figure3.CompareTo(other.figure3);
                 if (c != 0) { return c; }
-                c = Structural.Cmp(comp, @this.consumptionIntervals, other.consumptionIntervals);
+                c = Structural.Cmp(comp, go.consumptionIntervals, other.consumptionIntervals);
                 if (c != 0) { return c; }
-                c = Structural.Cmp(comp, @this.syntheticActualStarts, other.syntheticActualStarts);
+                c = Structural.Cmp(comp, go.syntheticActualStarts, other.syntheticActualStarts);
                 if (c != 0) { return c; }
-                return Structural.Cmp(comp, @this.syntheticActualFinishes, other.syntheticActualFinishes);
+                return Structural.Cmp(comp, go.syntheticActualFinishes, other.syntheticActualFinishes);
             }
         }
 
