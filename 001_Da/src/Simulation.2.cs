@@ -1,4 +1,4 @@
-// Simulation's missing types: events and their details, jumps, early actuals, intervals, revision batches, CachedGo's other half, SimulationPtr, playBackSimulation.
+// Simulation's event types: events and their details, jumps, early actuals, intervals, revision batches; CachedGo's fields, SimulationPtr, EventsMatch.Invoke and playBackSimulation.
 using System;
 using System.Collections;
 using Microsoft.FSharp.Core;
@@ -472,7 +472,7 @@ namespace Da
             public override bool Equals(object obj) => Equals(obj as SimulationEventDetail);
         }
 
-        /// <summary>One event of a diff's simulation: instant the instant (minutes from the base date), detail what happened.</summary>
+        /// <summary>One event of a diff's simulation: when it happened (instant, minutes from the base date) and what happened (detail).</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class SimulationEvent : IEquatable<SimulationEvent>, IStructuralEquatable, IComparable<SimulationEvent>, IComparable, IStructuralComparable
@@ -485,7 +485,7 @@ namespace Da
                 this.detail = detail;
             }
 
-            public override string ToString() => $"{{ cqs = {instant}\n  cqt = {detail} }}";
+            public override string ToString() => $"{{ instant = {instant}\n  detail = {detail} }}";
 
             public int CompareTo(object obj, IComparer comp) {
                 var other = (SimulationEvent)obj;
@@ -506,9 +506,9 @@ namespace Da
         }
 
         /// <summary>
-        /// The stored go (progress) phase of a simulation: events its events; figure1, figure2, figure3 three figures of the phase;
-        /// consumptionIntervals its duration-consumption intervals; syntheticActualStarts, syntheticActualFinishes its synthetic actual starts and finishes. Equality,
-        /// comparison and hash are in Simulation.cs.
+        /// The stored go (progress) phase of a simulation: its events, three figures of the phase (figure1..figure3), its
+        /// duration-consumption intervals and its synthetic actual starts and finishes. Equality, comparison and hash are in
+        /// Simulation.cs.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -550,7 +550,7 @@ namespace Da
         }
 
         /// <summary>
-        /// A point in a diff's simulation: simulation the simulation, eventIdx the number of its events played back, instant the instant
+        /// A point in a diff's simulation: the simulation, the number of its events played back (eventIdx) and the instant
         /// (minutes from the base date) the schedule stands at. Equal when simulation is the same object and eventIdx, instant are equal.
         /// </summary>
         [Serializable]
@@ -567,7 +567,7 @@ namespace Da
                 this.instant = instant;
             }
 
-            public override string ToString() => $"{{ csa = {simulation?.diff}\n  csb = {eventIdx}\n  csc = {instant} }}";
+            public override string ToString() => $"{{ simulation = {simulation?.diff}\n  eventIdx = {eventIdx}\n  instant = {instant} }}";
 
             public int GetHashCode(IEqualityComparer comp) => combineHash(combineHash(combineHash(0, instant), eventIdx), LanguagePrimitives.PhysicalHash(simulation));
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
