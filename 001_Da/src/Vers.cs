@@ -252,7 +252,6 @@ namespace Da
             computeRemainingLags(inputs);
         }
 
-        /// <summary>The state of one simulation: its inputs and outputs, the events so far and the figures it keeps.</summary>
         /// <summary>The target finish of a calculated schedule: the target activity's finish (actual, else early) when the
         /// schedule holds it, else the project finish.</summary>
         internal static int targetFinishOf(Engine.BackwardPassTarget target, ActivityInputs[] activities, ForwardPassOutput forwardPass)
@@ -262,6 +261,7 @@ namespace Da
             return forwardPass.projectFinish;
         }
 
+        /// <summary>The state of one simulation: its inputs and outputs, the events so far and the figures it keeps.</summary>
         sealed class Run<TCal>
         {
             readonly Customization.CustomizedDiff diff;
