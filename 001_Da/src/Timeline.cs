@@ -224,9 +224,9 @@ namespace Da
     }
 
     /// <summary>
-    /// A stretch of a period's timeline: startInstant its start instant and finishInstant its finish instant (minutes, as
-    /// Calendars.dateTimeToMin gives them), firstEventIdx the index in the period's DiffSimulation.events of the
-    /// first simulation event it covers (for an engine event, that event). Structural equality and ordering.
+    /// A stretch of a period's timeline: its start and finish instants (minutes, as Calendars.dateTimeToMin gives
+    /// them) and the index in the period's DiffSimulation.events of the first simulation event it covers (for an
+    /// engine event, that event). Structural equality and ordering.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -267,7 +267,7 @@ namespace Da
         public override bool Equals(object obj) => this.Equals(obj as SimulationEventPartition);
     }
 
-    /// <summary>A timeline-instant node's payload: instant, the instant it marks. Structural equality.</summary>
+    /// <summary>A timeline-instant node's payload: the instant it marks. Structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class TimelineInstantProps : IEquatable<TimelineInstantProps>, IStructuralEquatable
@@ -354,8 +354,8 @@ namespace Da
     }
 
     /// <summary>
-    /// A revision-group node's payload (the revisions of one kind under a schedule-revised event): kind its
-    /// kind, batchId the synthetic batch id of the revised event it belongs to. Structural equality.
+    /// A revision-group node's payload (the revisions of one kind under a schedule-revised event): the kind and
+    /// the synthetic batch id of the revised event it belongs to. Structural equality.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -378,8 +378,8 @@ namespace Da
     }
 
     /// <summary>
-    /// A single revision node's payload: revision the revision, batchId the synthetic batch id of the revised
-    /// event it belongs to. Structural equality.
+    /// A single revision node's payload: the revision and the synthetic batch id of the revised event it
+    /// belongs to. Structural equality.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -535,8 +535,8 @@ namespace Da
     }
 
     /// <summary>
-    /// One row of the timeline: id its id (its index in Timeline.nodes and the id the timeline list box
-    /// selects), nodeType what it shows, the period it belongs to, the instants it spans (equal for an event;
+    /// One row of the timeline: its id (its index in Timeline.nodes and the id the timeline list box
+    /// selects), what it shows (nodeType), the period it belongs to, the instants it spans (equal for an event;
     /// for a progress interval or revised event the same as its payload's startInstant/finishInstant), its parent's id
     /// (ValueNone for a period root) and its children in timeline order (a revised event's children are
     /// its revision groups, a group's children its revisions; TimelineModule.sortRevisionKind reorders a
@@ -594,9 +594,8 @@ namespace Da
     }
 
     /// <summary>
-    /// The event nodes of one period, each array in timeline order: allNodes all of them (period root excluded),
-    /// instantNodes the timeline instants, progressIntervalNodes the progress intervals, scheduleRevisedEventNodes the schedule-revised events, engineEventNodes the
-    /// engine events.
+    /// The event nodes of one period, each array in timeline order: all of them (period root excluded), then
+    /// the timeline instants, the progress intervals, the schedule-revised events and the engine events.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -646,7 +645,7 @@ namespace Da
     }
 
     /// <summary>
-    /// A selected point of a timeline: the timeline, nodeId the selected node's id and instant the selected instant
+    /// A selected point of a timeline: the timeline, the selected node's id and the selected instant
     /// (which may lie anywhere within the node). Equal when the timeline is the same object and the id and
     /// instant are equal.
     /// </summary>
@@ -727,11 +726,10 @@ namespace Da
     {
         /// <summary>
         /// How the revisions of each kind are ordered in the timeline list: 26 (key, direction) levels,
-        /// structureChangedLevel1..lagChangedLevel3, in SyntheticEventKind order — StructureChanged 3 (structureChangedLevel1 structureChangedLevel2 structureChangedLevel3), CalendarEdited 1 (calendarEditedLevel1),
-        /// CalendarReassigned 2 (calendarReassignedLevel1 calendarReassignedLevel2), ActivityTypeChanged 2 (activityTypeChangedLevel1 activityTypeChangedLevel2), ConstraintChanged 2 (constraintChangedLevel1 constraintChangedLevel2),
-        /// ActualStartImproperlyChanged 2 (actualStartImproperlyChangedLevel1 actualStartImproperlyChangedLevel2), ActualFinishImproperlyChanged 2 (actualFinishImproperlyChangedLevel1 actualFinishImproperlyChangedLevel2),
-        /// ForecastDurationChanged 3 (forecastDurationChangedLevel1 forecastDurationChangedLevel2 forecastDurationChangedLevel3), SuspendResumeChanged 2 (suspendResumeChangedLevel1 suspendResumeChangedLevel2), ActivityWbsNodeChanged 2
-        /// (activityWbsNodeChangedLevel1 activityWbsNodeChangedLevel2), ActivityNameChanged 2 (activityNameChangedLevel1 activityNameChangedLevel2), LagChanged 3 (lagChangedLevel1 lagChangedLevel2 lagChangedLevel3). The PascalCase properties
+        /// structureChangedLevel1..lagChangedLevel3, in SyntheticEventKind order, each named &lt;kind&gt;Level&lt;n&gt; — StructureChanged 3,
+        /// CalendarEdited 1, CalendarReassigned 2, ActivityTypeChanged 2, ConstraintChanged 2, ActualStartImproperlyChanged 2,
+        /// ActualFinishImproperlyChanged 2, ForecastDurationChanged 3, SuspendResumeChanged 2, ActivityWbsNodeChanged 2,
+        /// ActivityNameChanged 2, LagChanged 3. The PascalCase properties
         /// are the views the sort-settings bindings show (Program.5.cs): each kind's key labels, and each
         /// level's key as a position in the kind's key array and its direction as a bool. Structural equality.
         /// </summary>
