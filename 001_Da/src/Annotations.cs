@@ -10,8 +10,8 @@ using Da.Shared;
 
 namespace Annotations
 {
-    /// <summary>The delay annotations of the network view: showAnnotations show them, unusedFlag (only ever copied),
-    /// pages the pages, currentPageIndex the page on show, pageIndexByNode the page chosen per timeline node (node id to page
+    /// <summary>The delay annotations of the network view: whether they are shown, a flag that is only ever copied,
+    /// the annotation pages, the index of the page on show, and the page chosen per timeline node (node id to page
     /// index; edited in place, Program.2). Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -43,9 +43,9 @@ namespace Annotations
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
-    /// <summary>The network screen's state: isLegendPaneExpanded legend pane expanded, colorsMode colours mode, labelsMode labels
-    /// mode, showNearCritical show near-critical, nearCriticalThreshold near-critical threshold (minutes), nearCriticalMax its maximum
-    /// (minutes), annotations the delay annotations, control the drawing control, chainIdLabels/chainIdAndNameLabels the chain labels
+    /// <summary>The network screen's state: whether the legend pane is expanded, the colours mode, the labels
+    /// mode, whether near-critical activities are shown, the near-critical threshold (minutes) and its maximum
+    /// (minutes), the delay annotations, the drawing control, and the chain labels
     /// already made for labels modes 1 and 2, keyed by first id, chain length and last id (filled
     /// in place, Program.updateVertexLabels).
     /// Record; structural equality (the control and the memos by reference).</summary>
@@ -108,8 +108,8 @@ namespace Annotations
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
-    /// <summary>The Gantt screen's state: control the drawing control, renderInputs what it draws, showBarHistory show bar
-    /// history, DisplayAnnotations show delay annotations. Record; structural equality.</summary>
+    /// <summary>The Gantt screen's state: the drawing control, what it draws, whether bar history is shown, and
+    /// whether delay annotations are shown. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class GanttViewState : IEquatable<GanttViewState>, IStructuralEquatable
@@ -238,10 +238,9 @@ namespace Annotations
         public Types.GlobalActivityView GetActivityView(FSharpValueOption<int> activityId) => viewsByHandle[GetActivityElementHandle(activityId)];
     }
 
-    /// <summary>The views of the schedule's elements: activityViews the activity views, calendarViews the calendar
-    /// version views (by version view id), sortedCalendarViews the calendar views listed, ConstraintViews the
-    /// constraint legend, wbsNodeViews the WBS node views (by node id), wbsRoot the WBS tree's root, timeColorer the
-    /// date colourer. Record; structural equality.</summary>
+    /// <summary>The views of the schedule's elements: the activity views, the calendar version views (by version
+    /// view id), the same calendar views sorted by calendar name and version, the constraint legend, the WBS node
+    /// views (by node id), the WBS tree's root, and the date colourer. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ScheduleElementViews : IEquatable<ScheduleElementViews>, IStructuralEquatable
@@ -319,8 +318,8 @@ namespace Annotations
                 Drarotro.Scheduling.Calendars.minToDateTime(baseDate, node.finishInstant));
     }
 
-    /// <summary>The timeline's state: selectedNode the selected node (pointer), renderedInstant/renderedTargetFinish the instant on show
-    /// and the target finish on show, revisionSortKeys the revision sort keys, selectedNodeDetails the selected node's details.
+    /// <summary>The timeline's state: the selected node (pointer), the instant on show and the target finish on show,
+    /// the revision sort keys, and the selected node's details.
     /// Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -376,8 +375,8 @@ namespace Annotations
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
-    /// <summary>The find's state: isActive active, openSearchWhenGainingVisibility open the search box when the find becomes
-    /// visible, activityToFind the activity found. Record; structural equality.</summary>
+    /// <summary>The find's state: whether the find is active, whether to open the search box when the find becomes
+    /// visible, and the activity found. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class ActivityFindState : IEquatable<ActivityFindState>, IStructuralEquatable
@@ -395,9 +394,9 @@ namespace Annotations
         public int GetHashCode(IEqualityComparer comp) => GetHashCode();
     }
 
-    /// <summary>The settings the dataset was simulated with: target the backward-pass target, targetElement the
-    /// element it names, isEditingNearCritical near-critical edit in progress, nearCriticalHours the near-critical hours being
-    /// edited. Record; structural equality.</summary>
+    /// <summary>The settings the dataset was simulated with: the backward-pass target, the element it names,
+    /// whether a near-critical edit is in progress, and the near-critical hours being edited. Record; structural
+    /// equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class SimulationSettings : IEquatable<SimulationSettings>, IStructuralEquatable
@@ -426,10 +425,9 @@ namespace Annotations
         public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
     }
 
-    /// <summary>A loaded and analysed dataset: id id, name name, simulationSettings simulation settings, schedule the
-    /// unified schedule, partitioned the partitioned dataset, timeline the timeline state, cache the schedule
-    /// inputs/outputs cache, report the report, network the network state, gantt the Gantt state, elementViews the
-    /// element views, find the find state. Record; structural equality.</summary>
+    /// <summary>A loaded and analysed dataset: its id and name, the simulation settings, the unified schedule, the
+    /// partitioned dataset, the timeline state, the schedule inputs/outputs cache, the report, the network and Gantt
+    /// states, the element views and the find state. Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class DatasetModel : IEquatable<DatasetModel>, IStructuralEquatable

@@ -46,8 +46,8 @@ namespace Da
         }
 
         /// <summary>
-        /// The dataset prepared for simulation: structureAnalyzed the structure-analyzed dataset, the diffs, a synthetic project info
-        /// standing for the whole dataset, snapshots the customized snapshots, the scheduling options, and the periodized
+        /// The dataset prepared for simulation: the structure-analyzed dataset, the diffs, a synthetic project info
+        /// standing for the whole dataset, the customized snapshots, the scheduling options, and the periodized
         /// dataset that the timeline is built on.
         /// </summary>
         [Serializable]

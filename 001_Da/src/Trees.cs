@@ -189,8 +189,8 @@ namespace WbsTrees
         public Color color { get; set; }
     }
 
-    /// <summary>A node of the WBS tree view: id id, code code, isExpanded expanded, viewModel view model, depth
-    /// depth, children children. Record; structural equality (the view model by reference).</summary>
+    /// <summary>A node of the WBS tree view: the node's id and code, whether it is expanded, its view model, its
+    /// depth and its child nodes. Record; structural equality (the view model by reference).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class WbsNodeView : IEquatable<WbsNodeView>, IStructuralEquatable

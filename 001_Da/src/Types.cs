@@ -342,8 +342,8 @@ public static class Types
 
     /// <summary>
     /// One version of a calendar in the unified schedule: calendars and calendarVersions of
-    /// ScheduleInputs are parallel arrays indexed by an activity's calendarId. Short names as the
-    /// callers read them; the names between them (cyy..cza, czc) are positions no caller reads.
+    /// ScheduleInputs are parallel arrays indexed by an activity's calendarId. Only the fields that
+    /// callers read are declared; the record's other fields, which lay between them, are left out.
     /// </summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -462,7 +462,7 @@ public static class Types
     /// <summary>
     /// One revision of the dataset in the unified id space. Per-activity arrays are indexed by
     /// unified activity id; int.MaxValue stands for "none". Only the fields that callers read are
-    /// declared, under their short names (daw..dbb, dbe, dbk are positions no caller reads). Large
+    /// declared; the record's other fields, which lay between them, are left out. Large
     /// and shared: kept by reference. The load step (DatasetManagement.loadDataset) fills id, parsedSchedule,
     /// unifiedActivityIds, dataDate, calendarVersionIds, activityConstraints, actualStarts, actualFinishes and activitySuspendResumeDates; structure analysis (DelayCalculation.analyzeStructure)
     /// makes the snapshots the analysis uses, with activityWbsNodes, activityNames, lags, wbsNodeExists and wbsNodeNames filled too. WBS nodes
