@@ -713,7 +713,7 @@ public static class Types
         }
 
         public override string ToString() =>
-            $"{{ ana = {_activityId}\n  oldActualStart = {_oldActualStart}\n  newActualStart = {_newActualStart} }}";
+            $"{{ activityId = {_activityId}\n  oldActualStart = {_oldActualStart}\n  newActualStart = {_newActualStart} }}";
 
         public bool Equals(ActualStartImproperlyChangedEvent obj) =>
             obj != null && _activityId == obj._activityId && _oldActualStart == obj._oldActualStart && _newActualStart == obj._newActualStart;
