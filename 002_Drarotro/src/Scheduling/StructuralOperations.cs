@@ -8,7 +8,7 @@ namespace Drarotro.Scheduling
     internal static class StructuralOperations
     {
         /// <summary>
-        /// Breaks ties on fp, fq, fr and fs, in that order, once the leading fields are equal. The
+        /// Breaks ties on constraintPayload, remainingDuration, actualStart and actualFinish, in that order, once the leading fields are equal. The
         /// first differing field decides, and the result is always -1, 0 or 1.
         /// </summary>
         internal static int CompareActivityInputsTail(ActivityInputs @this, ActivityInputs that, Unit unitVar)
@@ -82,7 +82,7 @@ namespace Drarotro.Scheduling
         }
 
         /// <summary>
-        /// Orders inputs by fm, then fn, then fo, and hands any remaining tie to
+        /// Orders inputs by calendarId, then numericPayloadX3, then firstSuccessorRelationship, and hands any remaining tie to
         /// CompareActivityInputsTail. Moving a field changes the sort order for every caller that
         /// relies on it.
         /// </summary>
@@ -143,7 +143,7 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            // Reached only when fm, fn and fo all match. The Unit argument is passed as null,
+            // Reached only when calendarId, numericPayloadX3 and firstSuccessorRelationship all match. The Unit argument is passed as null,
             // which is how F# represents its unit value.
             return CompareActivityInputsTail(@this, that, null);
         }
@@ -220,7 +220,7 @@ namespace Drarotro.Scheduling
 
         /// <summary>
         /// A non-zero prior result is returned unchanged. A zero prior means the earlier fields tie,
-        /// and the full field comparison runs from fm onward.
+        /// and the full field comparison runs from calendarId onward.
         /// </summary>
         internal static int CompareActivityInputsFrom(ActivityInputs @this, ActivityInputs that, int prior, Unit unitVar)
         {
@@ -283,18 +283,18 @@ namespace Drarotro.Scheduling
             {
                 return order;
             }
-            // Only reached when fm, fn and fo are equal, so the tail decides the rest.
+            // Only reached when calendarId, numericPayloadX3 and firstSuccessorRelationship are equal, so the tail decides the rest.
             return CompareActivityInputsTailUnchecked(@this, that, null);
         }
 
         /// <summary>
-        /// Folds all nine fields from fs back to fk into one hash, so equal inputs always hash
+        /// Folds all nine fields from actualFinish back to id into one hash, so equal inputs always hash
         /// equally. The field order is part of the value, and reordering the steps changes every
         /// hash.
         /// </summary>
         internal static int HashActivityInputs(ActivityInputs @this, Unit unitVar)
         {
-            // Seed is 0. With fs = 5, the first step gives -1640531527 + 5 + 0 = -1640531522.
+            // Seed is 0. With actualFinish = 5, the first step gives -1640531527 + 5 + 0 = -1640531522.
             int hash = 0;
             // Integer arithmetic here wraps on overflow in the default unchecked context, which
             // the mixing relies on. hash >> 2 is an arithmetic shift, so a negative hash stays negative.
@@ -311,7 +311,7 @@ namespace Drarotro.Scheduling
         }
 
         /// <summary>
-        /// Field-by-field equality over fk through fs that stops at the first mismatch. It covers
+        /// Field-by-field equality over id through actualFinish that stops at the first mismatch. It covers
         /// the same nine fields the hash uses, so values that compare equal here also hash equally.
         /// </summary>
         internal static bool EqualsActivityInputs(ActivityInputs @this, ActivityInputs that, Unit unitVar)
@@ -393,14 +393,14 @@ namespace Drarotro.Scheduling
         }
 
         /// <summary>
-        /// Same fold as the input hash, running from hf down to gt. Fields gu through hd go through
-        /// the supplied comparer, so the hash follows that comparer's notion of equality, while gt,
-        /// he and hf are mixed in as plain ints.
+        /// Same fold as the input hash, running from postALAPProjectFinish down to inputDataDate. Fields actEarlyStarts through actAlternativeFinishes go through
+        /// the supplied comparer, so the hash follows that comparer's notion of equality, while inputDataDate,
+        /// projectFinish and postALAPProjectFinish are mixed in as plain ints.
         /// </summary>
         internal static int HashForwardPassOutput(IEqualityComparer comp, ForwardPassOutput @this, Unit unitVar)
         {
             int hash = 0;
-            // Starting from hash = 0, a hf of 1 yields -1640531526 after this step.
+            // Starting from hash = 0, a postALAPProjectFinish of 1 yields -1640531526 after this step.
             hash = -1640531527 + (@this.postALAPProjectFinish + ((hash << 6) + (hash >> 2)));
             hash = -1640531527 + (@this.projectFinish + ((hash << 6) + (hash >> 2)));
             hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, @this.actAlternativeFinishes) + ((hash << 6) + (hash >> 2)));
@@ -418,7 +418,7 @@ namespace Drarotro.Scheduling
         }
 
         /// <summary>
-        /// Compares gx through hd with the supplied comparer and he and hf by value, stopping at
+        /// Compares relLogicalDates through actAlternativeFinishes with the supplied comparer and projectFinish and postALAPProjectFinish by value, stopping at
         /// the first mismatch.
         /// </summary>
         internal static bool EqualsForwardPassOutputWithComparer(ForwardPassOutput @this, ForwardPassOutput that, IEqualityComparer comp, Unit unitVar)
@@ -460,8 +460,8 @@ namespace Drarotro.Scheduling
 
         /// <summary>
         /// Uses F# equivalence-relation equality, under which NaN values inside the fields count as
-        /// equal to themselves, so the check stays reflexive. It covers gw through hd, then he and
-        /// hf by value.
+        /// equal to themselves, so the check stays reflexive. It covers actLogicalStarts through actAlternativeFinishes, then projectFinish and
+        /// postALAPProjectFinish by value.
         /// </summary>
         internal static bool EqualsForwardPassOutput(ForwardPassOutput @this, ForwardPassOutput that, Unit unitVar)
         {
@@ -505,7 +505,7 @@ namespace Drarotro.Scheduling
         }
 
         /// <summary>
-        /// Folds hr back to hh through the comparer, then mixes hg in as a plain int. The step
+        /// Folds actFinishIsDriving back to actLateStarts through the comparer, then mixes inputDataDate in as a plain int. The step
         /// order fixes the resulting value.
         /// </summary>
         internal static int HashBackwardPassOutput(IEqualityComparer comp, BackwardPassOutput @this, Unit unitVar)
@@ -527,7 +527,7 @@ namespace Drarotro.Scheduling
         }
 
         /// <summary>
-        /// Checks hk through hr with the given comparer, and the first field that differs ends the
+        /// Checks actStartTotalFloats through actFinishIsDriving with the given comparer, and the first field that differs ends the
         /// walk with false.
         /// </summary>
         internal static bool EqualsBackwardPassOutputWithComparer(BackwardPassOutput @this, BackwardPassOutput that, IEqualityComparer comp, Unit unitVar)
@@ -564,7 +564,7 @@ namespace Drarotro.Scheduling
         }
 
         /// <summary>
-        /// Equivalence-relation equality over hi through hr, in order, so NaN-bearing fields still
+        /// Equivalence-relation equality over actLateFinishes through actFinishIsDriving, in order, so NaN-bearing fields still
         /// equal themselves. The first mismatch returns false without looking further.
         /// </summary>
         internal static bool EqualsBackwardPassOutput(BackwardPassOutput @this, BackwardPassOutput obj, Unit unitVar)
