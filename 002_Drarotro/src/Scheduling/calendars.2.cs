@@ -53,33 +53,33 @@ namespace Drarotro.Scheduling
             workingCount = oldWorkingCount;
             for (int i = 0; i < shifts.Count; i++)
             {
-                int s = Math.Max(oldRealCount, dayStart + shifts[i].StartMinute);
-                int f = dayStart + shifts[i].FinishMinute;
-                if (f <= s)
+                int shiftStart = Math.Max(oldRealCount, dayStart + shifts[i].StartMinute);
+                int shiftFinish = dayStart + shifts[i].FinishMinute;
+                if (shiftFinish <= shiftStart)
                 {
                     continue;
                 }
                 int gapStart = state._lastSeenValue + 1;
-                Calendars.fillSubarray(toWorkingTime, gapStart, s - gapStart, workingCount);
-                Calendars.fillSubarray(shiftToNext, gapStart, s - gapStart, s);
-                if (gapStart < s && !state._lastSeenValueWasNonworking)
+                Calendars.fillSubarray(toWorkingTime, gapStart, shiftStart - gapStart, workingCount);
+                Calendars.fillSubarray(shiftToNext, gapStart, shiftStart - gapStart, shiftStart);
+                if (gapStart < shiftStart && !state._lastSeenValueWasNonworking)
                 {
                     // The minute right after a shift is that shift's finish.
                     shiftToNext[gapStart] = gapStart;
                 }
-                Calendars.fillIncreasingSubarray(toWorkingTime, s, f - s, workingCount);
-                Calendars.fillIncreasingSubarray(toRealTimeStart, workingCount, f - s, s);
-                Calendars.fillIncreasingSubarray(shiftToNext, s, f - s, s);
-                workingCount += f - s;
+                Calendars.fillIncreasingSubarray(toWorkingTime, shiftStart, shiftFinish - shiftStart, workingCount);
+                Calendars.fillIncreasingSubarray(toRealTimeStart, workingCount, shiftFinish - shiftStart, shiftStart);
+                Calendars.fillIncreasingSubarray(shiftToNext, shiftStart, shiftFinish - shiftStart, shiftStart);
+                workingCount += shiftFinish - shiftStart;
                 // As in getNextNonworkingPeriodOffset, every shift end starts a nonworking period,
                 // unless the shift ends at midnight and the next day starts with a shift. A run
                 // reaching the domain's end is left to the look-ahead below.
-                if (f < realCount && (i == shifts.Count - 1 || shifts[i].FinishMinute % 1440 != 0 || shifts[i + 1].StartMinute != shifts[i].FinishMinute))
+                if (shiftFinish < realCount && (i == shifts.Count - 1 || shifts[i].FinishMinute % 1440 != 0 || shifts[i + 1].StartMinute != shifts[i].FinishMinute))
                 {
-                    Calendars.fillDecreasingSubarray(distance, distanceFrom, f - distanceFrom, f - distanceFrom);
-                    distanceFrom = f;
+                    Calendars.fillDecreasingSubarray(distance, distanceFrom, shiftFinish - distanceFrom, shiftFinish - distanceFrom);
+                    distanceFrom = shiftFinish;
                 }
-                state = new Calendars.FillState(f - 1, false);
+                state = new Calendars.FillState(shiftFinish - 1, false);
             }
             int nextExceptionIdx = output.nextExceptionIdx;
             Span<CalendarException> remExceptions = nextExceptionIdx >= calendar.Exceptions.Length ? Span<CalendarException>.Empty : new Span<CalendarException>(calendar.Exceptions).Slice(nextExceptionIdx);
@@ -149,17 +149,17 @@ namespace Drarotro.Scheduling
 
         internal sealed partial class CalendarEqualityComparer
         {
-            internal CalendarEqualityComparer(Calendars.ProcessedCalendarCache @this)
+            internal CalendarEqualityComparer(Calendars.ProcessedCalendarCache cache)
             {
-                this.@this = @this;
+                this.cache = cache;
             }
         }
 
         internal sealed partial class ProcessedCalendarFactory
         {
-            internal ProcessedCalendarFactory(Calendars.ProcessedCalendarCache @this, Calendar calendar, int initialDomainMaxRealTime)
+            internal ProcessedCalendarFactory(Calendars.ProcessedCalendarCache cache, Calendar calendar, int initialDomainMaxRealTime)
             {
-                this.@this = @this;
+                this.cache = cache;
                 this.calendar = calendar;
                 this.initialDomainMaxRealTime = initialDomainMaxRealTime;
             }

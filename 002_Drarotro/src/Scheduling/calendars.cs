@@ -1954,7 +1954,7 @@ namespace Drarotro.Scheduling
         internal sealed partial class CalendarEqualityComparer : IEqualityComparer<Calendar>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public Calendars.ProcessedCalendarCache @this;
+            public Calendars.ProcessedCalendarCache cache;
 
             /// <summary>
             /// Exceptions are compared in order, so two calendars with the same exceptions in a
@@ -1977,10 +1977,9 @@ namespace Drarotro.Scheduling
                     bool sameShifts;
                     if (equal)
                     {
-                        ProcessedCalendarCache @this = this.@this;
                         WorkShift[] shifts1 = calendar.StandardShifts[i];
                         WorkShift[] shifts2 = calendar2.StandardShifts[i];
-                        sameShifts = @this.areShiftsEqual(shifts1, shifts2);
+                        sameShifts = this.cache.areShiftsEqual(shifts1, shifts2);
                     }
                     else
                     {
@@ -1994,7 +1993,7 @@ namespace Drarotro.Scheduling
                 {
                     ref CalendarException exception1 = ref calendar.Exceptions[i];
                     ref CalendarException exception2 = ref calendar2.Exceptions[i];
-                    if (exception1.Date != exception2.Date || !this.@this.areShiftsEqual(exception1.Shifts, exception2.Shifts))
+                    if (exception1.Date != exception2.Date || !this.cache.areShiftsEqual(exception1.Shifts, exception2.Shifts))
                     {
                         equal = false;
                     }
@@ -2030,7 +2029,7 @@ namespace Drarotro.Scheduling
         [Serializable]
         internal sealed partial class ProcessedCalendarFactory : FSharpFunc<Unit, Calendars.ProcessedCalendar>
         {
-            public Calendars.ProcessedCalendarCache @this;
+            public Calendars.ProcessedCalendarCache cache;
 
             public Calendar calendar;
 
@@ -2040,8 +2039,8 @@ namespace Drarotro.Scheduling
             {
                 // Ids come from an Interlocked counter on the cache, so each processed calendar
                 // gets a distinct id. The first id is 1.
-                int id = Interlocked.Increment(ref this.@this.nextProcessedCalendarId);
-                return new Calendars.ProcessedCalendar(id * 1, this.calendar, this.initialDomainMaxRealTime, this.@this.baseDate);
+                int id = Interlocked.Increment(ref this.cache.nextProcessedCalendarId);
+                return new Calendars.ProcessedCalendar(id * 1, this.calendar, this.initialDomainMaxRealTime, this.cache.baseDate);
             }
         }
     }
