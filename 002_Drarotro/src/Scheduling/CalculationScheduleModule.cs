@@ -22,8 +22,7 @@ namespace Drarotro.Scheduling
             nextActInputsId.contents = nextActInputsId.contents + 1;
             actScheduleIdToInputsId[act.Id] = inputsId;
             actInputsIdToScheduleId[inputsId] = act.Id;
-            int predCount;
-            int firstPredRel = 0;
+            int predCount = 0;
             Relationship[] relationships = schedule.Predecessors.rawArrayUnsafe[act.Id];
             // Counts only predecessors that are neither level-of-effort nor WBS summary; those
             // links are left out of the relationship tables, so the offsets reserved here cover
@@ -32,25 +31,22 @@ namespace Drarotro.Scheduling
             {
               Relationship relationship = relationships[i];
               ActivityType predType = schedule.Activities.rawArrayUnsafe[relationship.PredecessorId].ActivityType;
-              bool counted;
-              if (predType != ActivityType.LevelOfEffort ? !(predType == ActivityType.WBSSummary) : false) { counted = true; } else { counted = false; }
+              bool counted = predType != ActivityType.LevelOfEffort && predType != ActivityType.WBSSummary;
               if (counted)
               {
-                firstPredRel++;
+                predCount++;
               }
             }
-            predCount = firstPredRel;
-            int predRelOffset;
+            int firstPredRel;
             // An activity with no counted predecessors gets -1 instead of an offset, and the
             // shared cursor does not move. A value of -1 therefore means "no predecessor links",
             // never a position in the table.
-            if (predCount == 0) { predRelOffset = -1; } else { predRelOffset = nextPredRelOffset.contents; }
-            firstPredRel = predRelOffset;
+            if (predCount == 0) { firstPredRel = -1; } else { firstPredRel = nextPredRelOffset.contents; }
             // The cursor advances by the counted links only. For example, a cursor at 10 and three
             // counted predecessors give this activity offset 10 and leave the cursor at 13 for the
             // next activity.
             nextPredRelOffset.contents += predCount;
-            int firstSuccRel = 0;
+            int succCount = 0;
             relationships = schedule.Successors.rawArrayUnsafe[act.Id];
             // Successors use the same filter and the same -1 rule as predecessors, but against the
             // other relationship table and the other cursor.
@@ -58,17 +54,14 @@ namespace Drarotro.Scheduling
             {
               Relationship relationship = relationships[j];
               ActivityType succType = schedule.Activities.rawArrayUnsafe[relationship.SuccessorId].ActivityType;
-              bool counted;
-              if (succType != ActivityType.LevelOfEffort ? !(succType == ActivityType.WBSSummary) : false) { counted = true; } else { counted = false; }
+              bool counted = succType != ActivityType.LevelOfEffort && succType != ActivityType.WBSSummary;
               if (counted)
               {
-                firstSuccRel++;
+                succCount++;
               }
             }
-            int succCount = firstSuccRel;
-            int succRelOffset;
-            if (succCount == 0) { succRelOffset = -1; } else { succRelOffset = nextSuccRelOffset.contents; }
-            firstSuccRel = succRelOffset;
+            int firstSuccRel;
+            if (succCount == 0) { firstSuccRel = -1; } else { firstSuccRel = nextSuccRelOffset.contents; }
             nextSuccRelOffset.contents += succCount;
             ValueTuple<int, int> actualDates = Helpers.mapActualDates(baseDate, act);
             // The flag byte always has bit 128 set, and bit 64 is added when the activity has a
