@@ -87,9 +87,11 @@ namespace Drarotro.Scheduling
             // distance from overflowing. The next start comes from mapping that end to working
             // time and back to a real start, which skips the nonworking gap. The loop ends once
             // the next start reaches finish.
-            for (int intervalStart = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[start]]; intervalStart < finish; intervalStart = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart] == 2147483647 ? finish : ((finish < intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]) ? finish : (intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]))]])
+            for (int intervalStart = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[start]]; intervalStart < finish; )
             {
-                output.Add(new WorkShift(intervalStart, uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart] == 2147483647 ? finish : ((finish < intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]) ? finish : (intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]))));
+                int intervalEnd = uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart] == int.MaxValue ? finish : ((finish < intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]) ? finish : (intervalStart + uncompressedData._realTimeDistanceToNextNonworkingPeriod[intervalStart]));
+                output.Add(new WorkShift(intervalStart, intervalEnd));
+                intervalStart = uncompressedData._toRealTimeStart[uncompressedData._toWorkingTime[intervalEnd]];
             }
         }
 
@@ -127,14 +129,9 @@ namespace Drarotro.Scheduling
                 {
                     return currOffset + dayShifts[0].StartMinute;
                 }
-                Span<CalendarException> remExceptions2 = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
-                WorkShift[][] standardShifts2 = standardShifts;
-                DateTime currDay2 = currDay.AddDays(1.0);
-                int currOffset2 = currOffset + 1440;
-                currOffset = currOffset2;
-                currDay = currDay2;
-                standardShifts = standardShifts2;
-                remExceptions = remExceptions2;
+                remExceptions = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
+                currDay = currDay.AddDays(1.0);
+                currOffset += 1440;
             }
         }
 
@@ -155,21 +152,14 @@ namespace Drarotro.Scheduling
                 bool hasNoShifts = dayShifts.Length == 0;
                 if (hasNoShifts)
                 {
-                    bool flag3 = inNonworkingPeriod;
-                    if (!flag3)
+                    if (!inNonworkingPeriod)
                     {
                         return currOffset;
                     }
-                    Span<CalendarException> remExceptions2 = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
-                    WorkShift[][] standardShifts2 = standardShifts;
-                    DateTime currDay2 = currDay.AddDays(1.0);
-                    int currOffset2 = currOffset + 1440;
-                    bool inNonworkingPeriod2 = true;
-                    inNonworkingPeriod = inNonworkingPeriod2;
-                    currOffset = currOffset2;
-                    currDay = currDay2;
-                    standardShifts = standardShifts2;
-                    remExceptions = remExceptions2;
+                    remExceptions = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
+                    currDay = currDay.AddDays(1.0);
+                    currOffset += 1440;
+                    inNonworkingPeriod = true;
                 }
                 else
                 {
@@ -199,16 +189,10 @@ namespace Drarotro.Scheduling
                     {
                         return currOffset + dayShifts[0].FinishMinute;
                     }
-                    Span<CalendarException> remExceptions3 = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
-                    WorkShift[][] standardShifts3 = standardShifts;
-                    DateTime currDay3 = currDay.AddDays(1.0);
-                    int currOffset3 = currOffset + 1440;
-                    bool inNonworkingPeriod3 = false;
-                    inNonworkingPeriod = inNonworkingPeriod3;
-                    currOffset = currOffset3;
-                    currDay = currDay3;
-                    standardShifts = standardShifts3;
-                    remExceptions = remExceptions3;
+                    remExceptions = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
+                    currDay = currDay.AddDays(1.0);
+                    currOffset += 1440;
+                    inNonworkingPeriod = false;
                 }
             }
         }
@@ -339,9 +323,8 @@ namespace Drarotro.Scheduling
                 {
                     if (remaining >= 0)
                     {
-                        int num2 = remaining;
                         ref WorkShift shift = ref dayShifts[i];
-                        remaining = num2 - (shift.FinishMinute - shift.StartMinute);
+                        remaining -= shift.FinishMinute - shift.StartMinute;
                         i++;
                     }
                     else
@@ -356,14 +339,9 @@ namespace Drarotro.Scheduling
                     // steps back into that shift.
                     return currDay.AddMinutes((double)(dayShifts[i - 1].FinishMinute + remaining));
                 }
-                Span<CalendarException> remExceptions2 = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
-                WorkShift[][] standardShifts2 = standardShifts;
-                DateTime dateTime = currDay.AddDays(1.0);
-                int remMinutes2 = remaining;
-                currDay = dateTime;
-                standardShifts = standardShifts2;
-                remExceptions = remExceptions2;
-                remMinutes = remMinutes2;
+                remExceptions = isExceptionDay ? remExceptions.Slice(1) : remExceptions;
+                currDay = currDay.AddDays(1.0);
+                remMinutes = remaining;
             }
         }
 
@@ -413,7 +391,7 @@ namespace Drarotro.Scheduling
             for (int j = 0; j < numDays; j++)
             {
                 WorkShift[] dayShifts = (j == nextExceptionDay) ? exceptions[nextExceptionIdx].Shifts : standardShifts[(int)firstDay.AddDays((double)j).DayOfWeek];
-                for (int k = 0; k < dayShifts.Length; k = k + 1)
+                for (int k = 0; k < dayShifts.Length; k++)
                 {
                     WorkShift shift = dayShifts[k];
                     list.Add(new WorkShift(dayOffset + shift.StartMinute, dayOffset + shift.FinishMinute));
@@ -541,7 +519,7 @@ namespace Drarotro.Scheduling
         public static void fillDecreasingSubarray(int[] array, int start, int length, int startingValue)
         {
             int count = Vector<int>.Count;
-            Vector<int> step = new Vector<int>(-1 * Vector<int>.Count);
+            Vector<int> step = new Vector<int>(-Vector<int>.Count);
             // The mirror of the increasing fill. Lanes step down from startingValue by
             // decreasingVector, and each block subtracts Vector<int>.Count. The tail writes
             // startingValue−(i−start).
@@ -886,7 +864,7 @@ namespace Drarotro.Scheduling
                 }
                 else
                 {
-                    if ((Calendars.UncompressedCalendar) obj == null)
+                    if (that == null)
                     {
                         return 1;
                     }
@@ -1223,10 +1201,9 @@ namespace Drarotro.Scheduling
                     return 0;
                 }
                 int tag = 0;
-                Calendars.ProcessedFormat processedFormat = this;
                 // The case tag is folded in with the payload hash, so an Uncompressed and a
                 // Compressed value with colliding payload hashes still tend to differ.
-                if (processedFormat is Calendars.ProcessedFormat.Uncompressed)
+                if (this is Calendars.ProcessedFormat.Uncompressed)
                 {
                     tag = 1;
                     return -1640531527 + (((Calendars.ProcessedFormat.Uncompressed) this).item.GetHashCode(comp) +
@@ -1234,22 +1211,13 @@ namespace Drarotro.Scheduling
                 }
                 else
                 {
-                    if (processedFormat is Calendars.ProcessedFormat.Compressed)
+                    if (this is Calendars.ProcessedFormat.Compressed)
                     {
                         tag = 2;
                         return -1640531527 + (((Calendars.ProcessedFormat.Compressed) this).item.GetHashCode(comp) +
                                               (tag << 6) + (tag >> 2));
                     }
                     // Only NoNonworkingTime gets this far, so the result is 0.
-                    Calendars.ProcessedFormat processedFormat2 = this;
-                    if (processedFormat2 is Calendars.ProcessedFormat.Compressed)
-                    {
-                        return 2;
-                    }
-                    if (processedFormat2 is Calendars.ProcessedFormat.Uncompressed)
-                    {
-                        return 1;
-                    }
                     return 0;
                 }
             }
@@ -1270,13 +1238,12 @@ namespace Drarotro.Scheduling
                 {
                     return false;
                 }
-                Calendars.ProcessedFormat processedFormat2 = this;
                 int thisTag;
-                if (processedFormat2 is Calendars.ProcessedFormat.Compressed)
+                if (this is Calendars.ProcessedFormat.Compressed)
                 {
                     thisTag = 2;
                 }
-                else if (processedFormat2 is Calendars.ProcessedFormat.Uncompressed)
+                else if (this is Calendars.ProcessedFormat.Uncompressed)
                 {
                     thisTag = 1;
                 }
@@ -1285,13 +1252,12 @@ namespace Drarotro.Scheduling
                     thisTag = 0;
                 }
 
-                Calendars.ProcessedFormat processedFormat3 = that;
                 int thatTag;
-                if (processedFormat3 is Calendars.ProcessedFormat.Compressed)
+                if (that is Calendars.ProcessedFormat.Compressed)
                 {
                     thatTag = 2;
                 }
-                else if (processedFormat3 is Calendars.ProcessedFormat.Uncompressed)
+                else if (that is Calendars.ProcessedFormat.Uncompressed)
                 {
                     thatTag = 1;
                 }
@@ -1303,8 +1269,7 @@ namespace Drarotro.Scheduling
                 {
                     return false;
                 }
-                Calendars.ProcessedFormat processedFormat4 = this;
-                if (processedFormat4 is Calendars.ProcessedFormat.Uncompressed)
+                if (this is Calendars.ProcessedFormat.Uncompressed)
                 {
                     Calendars.ProcessedFormat.Uncompressed uncompressed =
                         (Calendars.ProcessedFormat.Uncompressed) this;
@@ -1316,7 +1281,7 @@ namespace Drarotro.Scheduling
                 }
                 // With equal tags and neither being Uncompressed or Compressed, both sides are
                 // NoNonworkingTime, which carries no data.
-                if (!(processedFormat4 is Calendars.ProcessedFormat.Compressed))
+                if (!(this is Calendars.ProcessedFormat.Compressed))
                 {
                     return true;
                 }
@@ -1339,13 +1304,12 @@ namespace Drarotro.Scheduling
                 {
                     return false;
                 }
-                Calendars.ProcessedFormat processedFormat = this;
                 int thisTag;
-                if (processedFormat is Calendars.ProcessedFormat.Compressed)
+                if (this is Calendars.ProcessedFormat.Compressed)
                 {
                     thisTag = 2;
                 }
-                else if (processedFormat is Calendars.ProcessedFormat.Uncompressed)
+                else if (this is Calendars.ProcessedFormat.Uncompressed)
                 {
                     thisTag = 1;
                 }
@@ -1354,13 +1318,12 @@ namespace Drarotro.Scheduling
                     thisTag = 0;
                 }
 
-                Calendars.ProcessedFormat processedFormat2 = obj;
                 int thatTag;
-                if (processedFormat2 is Calendars.ProcessedFormat.Compressed)
+                if (obj is Calendars.ProcessedFormat.Compressed)
                 {
                     thatTag = 2;
                 }
-                else if (processedFormat2 is Calendars.ProcessedFormat.Uncompressed)
+                else if (obj is Calendars.ProcessedFormat.Uncompressed)
                 {
                     thatTag = 1;
                 }
@@ -1372,8 +1335,7 @@ namespace Drarotro.Scheduling
                 {
                     return false;
                 }
-                Calendars.ProcessedFormat processedFormat3 = this;
-                if (processedFormat3 is Calendars.ProcessedFormat.Uncompressed)
+                if (this is Calendars.ProcessedFormat.Uncompressed)
                 {
                     Calendars.ProcessedFormat.Uncompressed uncompressed =
                         (Calendars.ProcessedFormat.Uncompressed) this;
@@ -1381,7 +1343,7 @@ namespace Drarotro.Scheduling
                         (Calendars.ProcessedFormat.Uncompressed) obj;
                     return uncompressed.item.Equals(uncompressed2.item);
                 }
-                if (!(processedFormat3 is Calendars.ProcessedFormat.Compressed))
+                if (!(this is Calendars.ProcessedFormat.Compressed))
                 {
                     return true;
                 }
@@ -1431,9 +1393,8 @@ namespace Drarotro.Scheduling
 
             public override bool Invoke(WorkShift shift)
             {
-                WorkShift workShift = shift;
                 // Strictly after: a shift ending at minute m does not count as covering m.
-                return workShift.FinishMinute > this.minOfCurrDay;
+                return shift.FinishMinute > this.minOfCurrDay;
             }
         }
 
@@ -1450,10 +1411,9 @@ namespace Drarotro.Scheduling
 
             public override bool Invoke(CalendarException exn)
             {
-                CalendarException calendarException = exn;
                 // Whole DateTime comparison. day is expected at midnight so that an exception on
                 // that same day matches.
-                return calendarException.Date >= this.day;
+                return exn.Date >= this.day;
             }
         }
 
@@ -1566,8 +1526,7 @@ namespace Drarotro.Scheduling
 
             public override bool Invoke(CalendarException exn)
             {
-                CalendarException calendarException = exn;
-                return calendarException.Date >= this.firstDay;
+                return exn.Date >= this.firstDay;
             }
         }
 
@@ -1620,7 +1579,6 @@ namespace Drarotro.Scheduling
             /// </summary>
             public int CompareTo(Calendars.FillState obj)
             {
-                IComparer comparer = LanguagePrimitives.GenericComparer;
                 int thisValue = this._lastSeenValue;
                 int thatValue = obj._lastSeenValue;
                 int valueOrder;
@@ -1633,16 +1591,14 @@ namespace Drarotro.Scheduling
                     valueOrder = ((thisValue > thatValue) ? 1 : 0);
                 }
 
-                int order = valueOrder;
-                if (order < 0)
+                if (valueOrder < 0)
                 {
-                    return order;
+                    return valueOrder;
                 }
-                if (order > 0)
+                if (valueOrder > 0)
                 {
-                    return order;
+                    return valueOrder;
                 }
-                comparer = LanguagePrimitives.GenericComparer;
                 bool thisNonworking = this._lastSeenValueWasNonworking;
                 bool thatNonworking = obj._lastSeenValueWasNonworking;
                 int nonworkingOrder;
@@ -1678,14 +1634,13 @@ namespace Drarotro.Scheduling
                     valueOrder = ((thisValue > thatValue) ? 1 : 0);
                 }
 
-                int order = valueOrder;
-                if (order < 0)
+                if (valueOrder < 0)
                 {
-                    return order;
+                    return valueOrder;
                 }
-                if (order > 0)
+                if (valueOrder > 0)
                 {
-                    return order;
+                    return valueOrder;
                 }
                 bool thisNonworking = this._lastSeenValueWasNonworking;
                 bool thatNonworking = that._lastSeenValueWasNonworking;
@@ -1929,15 +1884,15 @@ namespace Drarotro.Scheduling
             {
                 // Shifts are compared in order, by start and end. Arrays with the same shifts in a
                 // different order are unequal.
-                if ((shifts1).Length != (shifts2).Length)
+                if (shifts1.Length != shifts2.Length)
                 {
                     return false;
                 }
                 bool equal = true;
-                for (int i = 0; i < (shifts1).Length; i++)
+                for (int i = 0; i < shifts1.Length; i++)
                 {
-                    WorkShift shift1 = (shifts1)[i];
-                    WorkShift shift2 = (shifts2)[i];
+                    WorkShift shift1 = shifts1[i];
+                    WorkShift shift2 = shifts2[i];
                     bool differs = shift1.StartMinute != shift2.StartMinute || shift1.FinishMinute != shift2.FinishMinute;
                     if (differs)
                     {
@@ -1962,9 +1917,7 @@ namespace Drarotro.Scheduling
             /// </summary>
             bool IEqualityComparer<Calendar>.Equals(Calendar cal1, Calendar cal2)
             {
-                Calendar calendar = cal1;
-                Calendar calendar2 = cal2;
-                if (calendar.Exceptions.Length != calendar2.Exceptions.Length)
+                if (cal1.Exceptions.Length != cal2.Exceptions.Length)
                 {
                     return false;
                 }
@@ -1977,8 +1930,8 @@ namespace Drarotro.Scheduling
                     bool sameShifts;
                     if (equal)
                     {
-                        WorkShift[] shifts1 = calendar.StandardShifts[i];
-                        WorkShift[] shifts2 = calendar2.StandardShifts[i];
+                        WorkShift[] shifts1 = cal1.StandardShifts[i];
+                        WorkShift[] shifts2 = cal2.StandardShifts[i];
                         sameShifts = this.cache.areShiftsEqual(shifts1, shifts2);
                     }
                     else
@@ -1989,10 +1942,10 @@ namespace Drarotro.Scheduling
                     i++;
                 }
                 i = 0;
-                while (equal && i < calendar.Exceptions.Length)
+                while (equal && i < cal1.Exceptions.Length)
                 {
-                    ref CalendarException exception1 = ref calendar.Exceptions[i];
-                    ref CalendarException exception2 = ref calendar2.Exceptions[i];
+                    ref CalendarException exception1 = ref cal1.Exceptions[i];
+                    ref CalendarException exception2 = ref cal2.Exceptions[i];
                     if (exception1.Date != exception2.Date || !this.cache.areShiftsEqual(exception1.Shifts, exception2.Shifts))
                     {
                         equal = false;
@@ -2009,11 +1962,10 @@ namespace Drarotro.Scheduling
             /// </summary>
             int IEqualityComparer<Calendar>.GetHashCode(Calendar cal)
             {
-                Calendar calendar = cal;
-                int hash = calendar.Exceptions.Length;
+                int hash = cal.Exceptions.Length;
                 for (int i = 0; i < 7; i++)
                 {
-                    WorkShift[] dayShifts = calendar.StandardShifts[i];
+                    WorkShift[] dayShifts = cal.StandardShifts[i];
                     int dayOffset = 1440 * i;
                     for (int j = 0; j < dayShifts.Length; j++)
                     {
@@ -2040,7 +1992,7 @@ namespace Drarotro.Scheduling
                 // Ids come from an Interlocked counter on the cache, so each processed calendar
                 // gets a distinct id. The first id is 1.
                 int id = Interlocked.Increment(ref this.cache.nextProcessedCalendarId);
-                return new Calendars.ProcessedCalendar(id * 1, this.calendar, this.initialDomainMaxRealTime, this.cache.baseDate);
+                return new Calendars.ProcessedCalendar(id, this.calendar, this.initialDomainMaxRealTime, this.cache.baseDate);
             }
         }
     }
