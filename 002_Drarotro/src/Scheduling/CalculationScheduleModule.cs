@@ -70,21 +70,20 @@ namespace Drarotro.Scheduling
             // << 3 is -8, and the type is added to that.
             activities.rawArrayUnsafe[inputsId] = new ActivityInputs(
                 inputsId,
-                (byte) (128 + (!(act.SuspendResume.Tag == 1) ? 0 : 64)),
-                act.CalendarId * 1,
+                (byte) (128 + (act.SuspendResume.Tag == 1 ? 64 : 0)),
+                act.CalendarId,
                 (firstPredRel << 3) + (int) act.ActivityType,
                 firstSuccRel,
                 Helpers.mapActivityConstraint(baseDate, act.ActivityConstraint),
-                !(actualDates.Item2 >= 2147483647) ? 0 : act.RemainingDuration,
+                actualDates.Item2 >= int.MaxValue ? act.RemainingDuration : 0,
                 actualDates.Item1,
                 actualDates.Item2
             );
             activityConstraints.rawArrayUnsafe[inputsId] = act.ActivityConstraint;
             FSharpValueOption<ValueTuple<DateTime, FSharpValueOption<DateTime>>> suspendResume = act.SuspendResume;
-            if (suspendResume.Tag == 0) { } else {
+            if (suspendResume.Tag != 0) {
               ValueTuple<DateTime, FSharpValueOption<DateTime>> suspension = suspendResume.Item;
               DateTime suspendDate = suspension.Item1;
-              suspension = suspendResume.Item;
               FSharpValueOption<DateTime> resumeOption = suspension.Item2;
               // Suspend and resume are stored as whole minutes from baseDate. The cast truncates
               // toward zero, so a date 90.5 minutes after base becomes 90 and a date before base
@@ -94,17 +93,14 @@ namespace Drarotro.Scheduling
               // A suspend period without a resume date stores int.MinValue as the resume marker.
               if (resumeOption.Tag == 0) { resumeOrMarker = int.MinValue; } else { DateTime resumeDate = resumeOption.Item;
                 TimeSpan timeSpan = resumeDate - baseDate;
-                resumeOrMarker = (int) timeSpan.TotalMinutes * 1; }
-              int resumeMinute = resumeOrMarker;
+                resumeOrMarker = (int) timeSpan.TotalMinutes; }
               // Dictionary.Add throws if this inputs id already has an entry, so each activity
               // must be added only once.
-              activitySuspendResume.Add(inputsId, new ValueTuple<int, int>(suspendMinute, resumeMinute));
+              activitySuspendResume.Add(inputsId, new ValueTuple<int, int>(suspendMinute, resumeOrMarker));
             }
-            ActivityConstraint constraint = act.ActivityConstraint;
-            ActivityConstraint asLateAsPossible = ActivityConstraint.AsLateAsPossible;
             // As-late-as-possible activities are appended in call order. The list keeps its
             // topological order only if callers visit activities in topological order.
-            if (constraint.Equals((object) asLateAsPossible, LanguagePrimitives.GenericEqualityComparer))
+            if (act.ActivityConstraint.Equals(ActivityConstraint.AsLateAsPossible, LanguagePrimitives.GenericEqualityComparer))
             { topoSortedAlapActivityIds.Add(inputsId); return; }
         }
         /// <summary>
@@ -142,9 +138,8 @@ namespace Drarotro.Scheduling
                 if (this != null)
                 {
                     int hash = 0;
-                    IEqualityComparer comp2 = comp;
-                    CalculationScheduleModule.CreationError data = (this as CalculationScheduleModule.CreationFailedExn).Data0;
-                    int errorHash = data.GetHashCode(comp2);
+                    CalculationScheduleModule.CreationError data = this.Data0;
+                    int errorHash = data.GetHashCode(comp);
                     // This is the F# structural hash combine applied to a single field, starting
                     // from 0.
                     hash = -1640531527 + (errorHash + ((hash << 6) + (hash >> 2)));
@@ -171,7 +166,7 @@ namespace Drarotro.Scheduling
                         Exception e = (Exception)obj;
                         if (e is CalculationScheduleModule.CreationFailedExn)
                         {
-                            CalculationScheduleModule.CreationError data = (this as CalculationScheduleModule.CreationFailedExn).Data0;
+                            CalculationScheduleModule.CreationError data = this.Data0;
                             CalculationScheduleModule.CreationError data2 = (e as CalculationScheduleModule.CreationFailedExn).Data0;
                             if (data.Equals((object)data2, comp))
                             {
@@ -193,7 +188,7 @@ namespace Drarotro.Scheduling
                     {
                         if (e is CalculationScheduleModule.CreationFailedExn)
                         {
-                            if ((this as CalculationScheduleModule.CreationFailedExn).Data0.Equals((e as CalculationScheduleModule.CreationFailedExn).Data0))
+                            if (this.Data0.Equals((e as CalculationScheduleModule.CreationFailedExn).Data0))
                             {
                                 return true;
                             }
@@ -319,9 +314,8 @@ namespace Drarotro.Scheduling
                         hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Activity[]>(comp, cycleDetected.item) + ((hash << 6) + (hash >> 2)));
                         return hash;
                     }
-                    CalculationScheduleModule.CreationError creationError = this;
                     int tag;
-                    if (creationError is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
+                    if (this is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
                     {
                         tag = 1;
                     }
@@ -348,12 +342,10 @@ namespace Drarotro.Scheduling
                     // An object that is not a CreationError compares unequal. Two errors are equal
                     // when their tags match and, for cycles, when their activity arrays are
                     // element-wise equal.
-                    if (obj is CalculationScheduleModule.CreationError creationError)
+                    if (obj is CalculationScheduleModule.CreationError that)
                     {
-                        CalculationScheduleModule.CreationError creationError2 = this;
-                        CalculationScheduleModule.CreationError creationError3 = creationError;
                         int thisTag;
-                        if (creationError2 is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
+                        if (this is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
                         {
                             thisTag = 1;
                         }
@@ -362,7 +354,7 @@ namespace Drarotro.Scheduling
                             thisTag = 0;
                         }
                         int thatTag;
-                        if (creationError3 is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
+                        if (that is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
                         {
                             thatTag = 1;
                         }
@@ -375,7 +367,7 @@ namespace Drarotro.Scheduling
                             if (this is CalculationScheduleModule.CreationError.CycleDetected)
                             {
                                 CalculationScheduleModule.CreationError.CycleDetected cycleDetected = (CalculationScheduleModule.CreationError.CycleDetected)this;
-                                CalculationScheduleModule.CreationError.CycleDetected cycleDetected2 = (CalculationScheduleModule.CreationError.CycleDetected)creationError3;
+                                CalculationScheduleModule.CreationError.CycleDetected cycleDetected2 = (CalculationScheduleModule.CreationError.CycleDetected)that;
                                 return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Activity[]>(comp, cycleDetected.item, cycleDetected2.item);
                             }
                             return true;
@@ -393,10 +385,8 @@ namespace Drarotro.Scheduling
                 {
                     if (obj != null)
                     {
-                        CalculationScheduleModule.CreationError creationError = this;
-                        CalculationScheduleModule.CreationError creationError2 = obj;
                         int thisTag;
-                        if (creationError is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
+                        if (this is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
                         {
                             thisTag = 1;
                         }
@@ -405,7 +395,7 @@ namespace Drarotro.Scheduling
                             thisTag = 0;
                         }
                         int thatTag;
-                        if (creationError2 is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
+                        if (obj is CalculationScheduleModule.CreationError._ScheduleParsedWithoutFullCalendarDataMode)
                         {
                             thatTag = 1;
                         }
