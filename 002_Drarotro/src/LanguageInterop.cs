@@ -20,8 +20,7 @@ namespace Drarotro
         someValue = default(a);
         return false;
       }
-      a value = valueOption.Item;
-      someValue = value;
+      someValue = valueOption.Item;
       return true;
     }
 
@@ -35,9 +34,7 @@ namespace Drarotro
         someValue = default(a);
         return false;
       }
-      FSharpOption<a> fsharpOption = option;
-      a value = fsharpOption.Value;
-      someValue = value;
+      someValue = option.Value;
       return true;
     }
 
@@ -51,8 +48,7 @@ namespace Drarotro
         okValue = default(a);
         return false;
       }
-      a resultValue = result.ResultValue;
-      okValue = resultValue;
+      okValue = result.ResultValue;
       return true;
     }
 
@@ -66,8 +62,7 @@ namespace Drarotro
         errorValue = default(b);
         return false;
       }
-      b errorValue1 = result.ErrorValue;
-      errorValue = errorValue1;
+      errorValue = result.ErrorValue;
       return true;
     }
 
