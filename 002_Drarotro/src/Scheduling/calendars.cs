@@ -372,19 +372,18 @@ namespace Drarotro.Scheduling
             WorkShift[][] standardShifts = calendar.StandardShifts;
             FSharpOption<int> firstExceptionIdx = ArrayModule.TryFindIndex<CalendarException>(new Calendars.ExceptionOnOrAfterFirstDay(firstDay), exceptions);
             int nextExceptionIdx = ((firstExceptionIdx == null) ? int.MaxValue : firstExceptionIdx.Value);
-            int firstExceptionDay;
+            int nextExceptionDay;
             if (nextExceptionIdx >= exceptions.Length)
             {
-                firstExceptionDay = int.MaxValue;
+                nextExceptionDay = int.MaxValue;
             }
             else
             {
                 // nextExceptionDay is the day index of the next exception relative to firstDay, or
                 // int.MaxValue when there are none left. A day uses that exception's shifts only
                 // when j matches it exactly.
-                firstExceptionDay = (int)(exceptions[nextExceptionIdx].Date - firstDay).TotalDays;
+                nextExceptionDay = (int)(exceptions[nextExceptionIdx].Date - firstDay).TotalDays;
             }
-            int nextExceptionDay = firstExceptionDay;
             int dayOffset = 0;
             TimeSpan timeSpan = lastDay - firstDay;
             int numDays = (int)timeSpan.TotalDays + 1;
@@ -402,16 +401,14 @@ namespace Drarotro.Scheduling
                 if (j == nextExceptionDay)
                 {
                     nextExceptionIdx++;
-                    int followingExceptionDay;
                     if (nextExceptionIdx >= exceptions.Length)
                     {
-                        followingExceptionDay = int.MaxValue;
+                        nextExceptionDay = int.MaxValue;
                     }
                     else
                     {
-                        followingExceptionDay = (int)(exceptions[nextExceptionIdx].Date - firstDay).TotalDays;
+                        nextExceptionDay = (int)(exceptions[nextExceptionIdx].Date - firstDay).TotalDays;
                     }
-                    nextExceptionDay = followingExceptionDay;
                 }
             }
             return new Calendars.GetCalendarIntervalShiftsOutput(list, numDays, nextExceptionIdx);
