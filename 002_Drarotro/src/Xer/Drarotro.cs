@@ -23,23 +23,22 @@ public static class Helpers {
   public static Span<RelationshipInputs> getActivityPredecessorRelationships<a>(ScheduleInputs<a> schedule,
     ActivityInputs activity) {
     TypedIndexArray<RelationshipInputs> relationships = schedule.predecessorRelationships;
-    // Predecessors are stored contiguously from index fn >> 3; a negative start means the activity
-    // has none and yields an empty span.
-    bool runEnded = (activity.numericPayloadX3 >> 3) * 1 < 0;
+    // Predecessors are stored contiguously from index numericPayloadX3 >> 3; a negative start means the
+    // activity has none and yields an empty span.
+    bool runEnded = (activity.numericPayloadX3 >> 3) < 0;
     int runLength = 0;
     int index;
-    for (index = (activity.numericPayloadX3 >> 3) * 1; !runEnded; ++index) {
+    for (index = activity.numericPayloadX3 >> 3; !runEnded; ++index) {
       ++runLength;
-      RelationshipInputs relationship;
-      relationship = (relationships).rawArrayUnsafe[index];
+      RelationshipInputs relationship = relationships.rawArrayUnsafe[index];
       // Bit 134217728 (bit 27) marks the last link in an activity's run, so the loop stops after
       // reading the entry that carries it; a run with no such bit reads past its end.
-      runEnded = ((relationship.numericPayloadX1 & 134217728) == 0) == false;
+      runEnded = (relationship.numericPayloadX1 & 134217728) != 0;
     }
 
     // index has moved one past the last entry, so index - runLength is the first. Example: start 5 with the
     // flag on index 7 gives runLength 3, index 8, span [5..7].
-    return runLength != 0 ? new Span<RelationshipInputs>((relationships).rawArrayUnsafe, index - runLength, runLength) : Span<RelationshipInputs>.Empty;
+    return runLength != 0 ? new Span<RelationshipInputs>(relationships.rawArrayUnsafe, index - runLength, runLength) : Span<RelationshipInputs>.Empty;
   }
 
   [CompilationArgumentCounts(new int[] { 1, 1 })]
@@ -47,14 +46,14 @@ public static class Helpers {
     ActivityInputs activity) {
     RelationshipInputs[] relationships = schedule.successorRelationships;
     int runLength = 0;
-    // The successor run starts at fo and ends at the entry with bit 27 set, the same layout as
-    // predecessors.
+    // The successor run starts at firstSuccessorRelationship and ends at the entry with bit 27 set, the
+    // same layout as predecessors.
     bool runEnded = activity.firstSuccessorRelationship < 0;
     int index;
     for (index = activity.firstSuccessorRelationship; !runEnded; ++index) {
       ++runLength;
       ref RelationshipInputs relationship = ref relationships[index];
-      runEnded = ((relationship.numericPayloadX1 & 134217728) == 0) == false;
+      runEnded = (relationship.numericPayloadX1 & 134217728) != 0;
     }
 
     return runLength != 0 ? new Span<RelationshipInputs>(relationships, index - runLength, runLength) : Span<RelationshipInputs>.Empty;
@@ -67,9 +66,9 @@ public static class Helpers {
       getActivityPredecessorRelationships<a>(schedule, activity);
     int index = 0;
     bool found;
-    // The low 25 bits of ft hold the link number and are compared with relId.
+    // The low 25 bits of numericPayloadX1 hold the link number and are compared with relId.
     for (found = false; !found && index < relationshipsInputs.Length;)
-      if ((relationshipsInputs[index].numericPayloadX1 & 33554431) * 1 == relId)
+      if ((relationshipsInputs[index].numericPayloadX1 & 33554431) == relId)
         found = true;
       else
         ++index;
@@ -85,7 +84,7 @@ public static class Helpers {
     int index = 0;
     bool found;
     for (found = false; !found && index < relationshipsInputs.Length;)
-      if ((relationshipsInputs[index].numericPayloadX1 & 33554431) * 1 == relId)
+      if ((relationshipsInputs[index].numericPayloadX1 & 33554431) == relId)
         found = true;
       else
         ++index;
@@ -152,8 +151,7 @@ public static class Helpers {
       int count = this.dictionary.Count;
       var inverted = new TypedIndexArray<TKey>(ArrayModule.ZeroCreate<TKey>(count));
       foreach (KeyValuePair<TKey, int> keyValuePair in this.dictionary) {
-        count = keyValuePair.Value;
-        inverted.rawArrayUnsafe[count] = keyValuePair.Key;
+        inverted.rawArrayUnsafe[keyValuePair.Value] = keyValuePair.Key;
       }
 
       return inverted;
@@ -203,7 +201,7 @@ public static class Helpers {
   }
 
   public static int toIntOrMinValue(FSharpValueOption<int> optInt) {
-    return optInt.Tag == 0 ? int.MinValue : optInt.Item * 1;
+    return optInt.Tag == 0 ? int.MinValue : optInt.Item;
   }
 
   [CompilationArgumentCounts(new int[] { 1, 1 })]
@@ -213,20 +211,14 @@ public static class Helpers {
     if (actualStart.Tag == 0 && actualFinish.Tag == 0)
       return new ValueTuple<int, int>(int.MaxValue, int.MaxValue);
     if (actualStart.Tag != 0 && actualFinish.Tag != 0) {
-      System.DateTime dateTime = actualStart.Item;
-      TimeSpan timeSpan = dateTime - baseDate;
-      int startMinutes = (int) timeSpan.TotalMinutes;
-      dateTime = actualFinish.Item;
-      timeSpan = dateTime - baseDate;
-      int finishMinutes = (int) timeSpan.TotalMinutes;
+      int startMinutes = (int) (actualStart.Item - baseDate).TotalMinutes;
+      int finishMinutes = (int) (actualFinish.Item - baseDate).TotalMinutes;
       return new ValueTuple<int, int>(startMinutes, finishMinutes);
     }
 
     // A finish with no start falls through to the throw below.
     if (actualStart.Tag != 0 && actualFinish.Tag == 0) {
-      System.DateTime dateTime = actualStart.Item;
-      TimeSpan timeSpan = dateTime - baseDate;
-      return new ValueTuple<int, int>((int) timeSpan.TotalMinutes, int.MaxValue);
+      return new ValueTuple<int, int>((int) (actualStart.Item - baseDate).TotalMinutes, int.MaxValue);
     }
 
     throw new Exception("impossible");
