@@ -230,7 +230,7 @@ namespace Drarotro
                     if (this is XerParser.ParseProjectInfosError.FileNotFound)
                     {
                         exception = ((XerParser.ParseProjectInfosError.FileNotFound)this).item;
-                        // The -1640531527 constant and the (num << 6) + (num >> 2) mix are the
+                        // The -1640531527 constant and the (hash << 6) + (hash >> 2) mix are the
                         // same combining step used in every hash in this file. Keep it identical
                         // so hashes stay consistent with equality.
                         hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FileNotFoundException>(comp, exception) + ((hash << 6) + (hash >> 2)));
@@ -443,7 +443,7 @@ namespace Drarotro
         }
 
         /// <summary>
-        /// Projects a calendar exception onto its dz value, so exceptions can be sorted or keyed by
+        /// Projects a calendar exception onto its Date, so exceptions can be sorted or keyed by
         /// it.
         /// </summary>
         [Serializable]
@@ -573,8 +573,8 @@ namespace Drarotro
 
             public int CompareTo(object obj, IComparer comp)
             {
-                // A non-CalendarMode obj passes the cast check only when it is null. Otherwise, as
-                // written, other is null and reading its _tag throws a NullReferenceException.
+                // A non-null obj that is not a CalendarMode makes the cast in the null test throw
+                // InvalidCastException, so other is read only when obj is a CalendarMode.
                 XerParser.CalendarMode other = obj as XerParser.CalendarMode;
                 if (this != null)
                     return (XerParser.CalendarMode)obj != null ? this._tag - other._tag : 1;
@@ -815,8 +815,8 @@ namespace Drarotro
                     {
                         int firstFieldOrder = LanguagePrimitives.GenericComparer.Compare(this.numResourceDependentActivities, advancedScheduleFeatureStats.numResourceDependentActivities);
                         // Unlike CompareTo(AdvancedScheduleFeatureStats), a positive first-field
-                        // result is also passed to compareStatsGivenFirstFieldOrder together with num rather than being returned
-                        // right away.
+                        // result is also passed on to compareStatsGivenFirstFieldOrder, as
+                        // firstFieldOrder, rather than being returned right away.
                         return firstFieldOrder < 0 ? firstFieldOrder : XerParser.compareStatsGivenFirstFieldOrder(this, advancedScheduleFeatureStats, firstFieldOrder, null);
                     }
                     return 1;
@@ -1499,7 +1499,7 @@ namespace Drarotro
         }
 
         /// <summary>
-        /// Projects a WBS node onto its df value, used as its key or ordering value.
+        /// Projects a WBS node onto its Id, used as its key or ordering value.
         /// </summary>
         [Serializable]
         internal sealed class WbsNodeSelector : FSharpFunc<WbsNode, int>
