@@ -168,7 +168,7 @@ namespace Drarotro
             public static XerParser.ParseProjectInfosError NewFileNotFound(
               FileNotFoundException item)
             {
-                return (XerParser.ParseProjectInfosError)new XerParser.ParseProjectInfosError.FileNotFound(item);
+                return new XerParser.ParseProjectInfosError.FileNotFound(item);
             }
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -181,7 +181,7 @@ namespace Drarotro
             [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
             public static XerParser.ParseProjectInfosError NewUnknown(Exception item)
             {
-                return (XerParser.ParseProjectInfosError)new XerParser.ParseProjectInfosError.Unknown(item);
+                return new XerParser.ParseProjectInfosError.Unknown(item);
             }
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -211,7 +211,7 @@ namespace Drarotro
 
             [SpecialName]
             [DebuggerNonUserCode]
-            internal object __DebugDisplay() => (object)ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<XerParser.ParseProjectInfosError, string>>(new PrintfFormat<FSharpFunc<XerParser.ParseProjectInfosError, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+            internal object __DebugDisplay() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<XerParser.ParseProjectInfosError, string>>(new PrintfFormat<FSharpFunc<XerParser.ParseProjectInfosError, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
 
             public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<XerParser.ParseProjectInfosError, string>>(new PrintfFormat<FSharpFunc<XerParser.ParseProjectInfosError, string>, Unit, string, string, XerParser.ParseProjectInfosError>("%+A")).Invoke(this);
 
@@ -246,7 +246,7 @@ namespace Drarotro
                 return 0;
             }
 
-            public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+            public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public virtual bool Equals(object obj, IEqualityComparer comp)
             {
@@ -381,24 +381,24 @@ namespace Drarotro
                 if (this != null)
                 {
                     int hash = 0;
-                    hash = -1640531527 + (((ParseProjectInfosErrorException)this).Data0.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (this.Data0.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
                     return hash;
                 }
                 return 0;
             }
 
-            public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+            public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public virtual bool Equals(object obj, IEqualityComparer comp)
             {
                 // Two carriers are equal only when both are ParseProjectInfosErrorException and
                 // their wrapped errors are structurally equal.
-                return this != null ? obj is Exception exception && exception is XerParser.ParseProjectInfosErrorException && ((ParseProjectInfosErrorException)this).Data0.Equals(((ParseProjectInfosErrorException)exception).Data0, comp) : obj == null;
+                return this != null ? obj is Exception exception && exception is XerParser.ParseProjectInfosErrorException && this.Data0.Equals(((ParseProjectInfosErrorException)exception).Data0, comp) : obj == null;
             }
 
             internal bool Equals(Exception obj)
             {
-                return this != null ? obj != null && obj is XerParser.ParseProjectInfosErrorException && ((ParseProjectInfosErrorException)this).Data0.Equals(((ParseProjectInfosErrorException)obj).Data0) : obj == null;
+                return this != null ? obj != null && obj is XerParser.ParseProjectInfosErrorException && this.Data0.Equals(((ParseProjectInfosErrorException)obj).Data0) : obj == null;
             }
 
             public sealed override bool Equals(object obj) => obj is Exception other && this.Equals(other);
@@ -558,7 +558,7 @@ namespace Drarotro
 
             [SpecialName]
             [DebuggerNonUserCode]
-            internal object __DebugDisplay() => (object)ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<XerParser.CalendarMode, string>>(new PrintfFormat<FSharpFunc<XerParser.CalendarMode, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+            internal object __DebugDisplay() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<XerParser.CalendarMode, string>>(new PrintfFormat<FSharpFunc<XerParser.CalendarMode, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
 
             public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<XerParser.CalendarMode, string>>(new PrintfFormat<FSharpFunc<XerParser.CalendarMode, string>, Unit, string, string, XerParser.CalendarMode>("%+A")).Invoke(this);
 
@@ -586,7 +586,7 @@ namespace Drarotro
                 return this != null ? this._tag : 0;
             }
 
-            public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+            public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp)
             {
@@ -652,7 +652,7 @@ namespace Drarotro
                         if (calculatedFieldsOrder > 0)
                             return calculatedFieldsOrder;
                         int resourceCountsOrder = LanguagePrimitives.GenericComparer.Compare(this.parseActivityAssignedResourceCounts, obj.parseActivityAssignedResourceCounts);
-                        return resourceCountsOrder < 0 ? resourceCountsOrder : (resourceCountsOrder > 0 ? resourceCountsOrder : this.calendarMode.CompareTo((object)obj.calendarMode, (IComparer)LanguagePrimitives.GenericComparer));
+                        return resourceCountsOrder < 0 ? resourceCountsOrder : (resourceCountsOrder > 0 ? resourceCountsOrder : this.calendarMode.CompareTo(obj.calendarMode, LanguagePrimitives.GenericComparer));
                     }
                     return 1;
                 }
@@ -666,7 +666,7 @@ namespace Drarotro
                 XerParser.Options options = (XerParser.Options)obj;
                 if (this != null)
                 {
-                    if ((XerParser.Options)obj != null)
+                    if (options != null)
                     {
                         int calculatedFieldsOrder = this.parseActivityCalculatedFields.CompareTo(options.parseActivityCalculatedFields);
                         if (calculatedFieldsOrder < 0)
@@ -674,11 +674,11 @@ namespace Drarotro
                         if (calculatedFieldsOrder > 0)
                             return calculatedFieldsOrder;
                         int resourceCountsOrder = this.parseActivityAssignedResourceCounts.CompareTo(options.parseActivityAssignedResourceCounts);
-                        return resourceCountsOrder < 0 ? resourceCountsOrder : (resourceCountsOrder > 0 ? resourceCountsOrder : this.calendarMode.CompareTo((object)options.calendarMode, comp));
+                        return resourceCountsOrder < 0 ? resourceCountsOrder : (resourceCountsOrder > 0 ? resourceCountsOrder : this.calendarMode.CompareTo(options.calendarMode, comp));
                     }
                     return 1;
                 }
-                return (XerParser.Options)obj != null ? -1 : 0;
+                return options != null ? -1 : 0;
             }
 
             public int GetHashCode(IEqualityComparer comp)
@@ -696,11 +696,11 @@ namespace Drarotro
                 return 0;
             }
 
-            public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+            public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp)
             {
-                return this != null ? obj is XerParser.Options options && this.parseActivityCalculatedFields == options.parseActivityCalculatedFields && this.parseActivityAssignedResourceCounts == options.parseActivityAssignedResourceCounts && this.calendarMode.Equals((object)options.calendarMode, comp) : obj == null;
+                return this != null ? obj is XerParser.Options options && this.parseActivityCalculatedFields == options.parseActivityCalculatedFields && this.parseActivityAssignedResourceCounts == options.parseActivityAssignedResourceCounts && this.calendarMode.Equals(options.calendarMode, comp) : obj == null;
             }
 
             public bool Equals(XerParser.Options obj)
@@ -842,11 +842,11 @@ namespace Drarotro
                 return 0;
             }
 
-            public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+            public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp)
             {
-                return this != null ? XerParser.statsEqualObject(this, obj, (Unit)null) : obj == null;
+                return this != null ? XerParser.statsEqualObject(this, obj, null) : obj == null;
             }
 
             /// <summary>
@@ -903,11 +903,11 @@ namespace Drarotro
                 return 0;
             }
 
-            public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+            public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public bool Equals(object obj, IEqualityComparer comp)
             {
-                return this != null ? obj is XerParser.Output output && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Schedule>(comp, this.schedule, output.schedule) && this.advancedFeatureStats.Equals((object)output.advancedFeatureStats, comp) : obj == null;
+                return this != null ? obj is XerParser.Output output && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Schedule>(comp, this.schedule, output.schedule) && this.advancedFeatureStats.Equals(output.advancedFeatureStats, comp) : obj == null;
             }
 
             public bool Equals(XerParser.Output obj)
@@ -1034,7 +1034,7 @@ namespace Drarotro
             [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
             public static XerParser.ParseScheduleError NewFileNotFound(FileNotFoundException item)
             {
-                return (XerParser.ParseScheduleError)new XerParser.ParseScheduleError.FileNotFound(item);
+                return new XerParser.ParseScheduleError.FileNotFound(item);
             }
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -1049,7 +1049,7 @@ namespace Drarotro
               string _calendarName,
               Exception item2)
             {
-                return (XerParser.ParseScheduleError)new XerParser.ParseScheduleError.BadCalendarData(_calendarName, item2);
+                return new XerParser.ParseScheduleError.BadCalendarData(_calendarName, item2);
             }
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -1062,7 +1062,7 @@ namespace Drarotro
             [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
             public static XerParser.ParseScheduleError NewUnknown(Exception item)
             {
-                return (XerParser.ParseScheduleError)new XerParser.ParseScheduleError.Unknown(item);
+                return new XerParser.ParseScheduleError.Unknown(item);
             }
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -1094,7 +1094,7 @@ namespace Drarotro
 
             [SpecialName]
             [DebuggerNonUserCode]
-            internal object __DebugDisplay() => (object)ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<XerParser.ParseScheduleError, string>>(new PrintfFormat<FSharpFunc<XerParser.ParseScheduleError, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
+            internal object __DebugDisplay() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<XerParser.ParseScheduleError, string>>(new PrintfFormat<FSharpFunc<XerParser.ParseScheduleError, string>, Unit, string, string, string>("%+0.8A")).Invoke(this);
 
             public override string ToString() => ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<XerParser.ParseScheduleError, string>>(new PrintfFormat<FSharpFunc<XerParser.ParseScheduleError, string>, Unit, string, string, XerParser.ParseScheduleError>("%+A")).Invoke(this);
 
@@ -1111,7 +1111,7 @@ namespace Drarotro
                             // The calendar name is mixed in after the exception. A null name
                             // hashes as 0, matching string.Equals treating two null names as
                             // equal.
-                            hash = -1640531527 + ((badCalendarData._calendarName != null ? ((object)badCalendarData._calendarName).GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
+                            hash = -1640531527 + ((badCalendarData._calendarName != null ? badCalendarData._calendarName.GetHashCode() : 0) + ((hash << 6) + (hash >> 2)));
                             return hash;
                         case XerParser.ParseScheduleError.Unknown unknown:
                             hash = 2;
@@ -1127,7 +1127,7 @@ namespace Drarotro
                 return 0;
             }
 
-            public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+            public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public virtual bool Equals(object obj, IEqualityComparer comp)
             {
@@ -1355,22 +1355,22 @@ namespace Drarotro
                 if (this != null)
                 {
                     int hash = 0;
-                    hash = -1640531527 + (((ParseScheduleErrorException)this).Data0.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
+                    hash = -1640531527 + (this.Data0.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
                     return hash;
                 }
                 return 0;
             }
 
-            public sealed override int GetHashCode() => this.GetHashCode((IEqualityComparer)LanguagePrimitives.GenericEqualityComparer);
+            public sealed override int GetHashCode() => this.GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 
             public virtual bool Equals(object obj, IEqualityComparer comp)
             {
-                return this != null ? obj is Exception exception && exception is XerParser.ParseScheduleErrorException && ((ParseScheduleErrorException)this).Data0.Equals(((ParseScheduleErrorException)exception).Data0, comp) : obj == null;
+                return this != null ? obj is Exception exception && exception is XerParser.ParseScheduleErrorException && this.Data0.Equals(((ParseScheduleErrorException)exception).Data0, comp) : obj == null;
             }
 
             internal bool Equals(Exception obj)
             {
-                return this != null ? obj != null && obj is XerParser.ParseScheduleErrorException && ((ParseScheduleErrorException)this).Data0.Equals(((ParseScheduleErrorException)obj).Data0) : obj == null;
+                return this != null ? obj != null && obj is XerParser.ParseScheduleErrorException && this.Data0.Equals(((ParseScheduleErrorException)obj).Data0) : obj == null;
             }
 
             public sealed override bool Equals(object obj) => obj is Exception other && this.Equals(other);
@@ -1481,7 +1481,7 @@ namespace Drarotro
             public override Unit Invoke(int calendarId)
             {
                 this.baseCalendarIds.Add(calendarId);
-                return (Unit)null;
+                return null;
             }
         }
 
