@@ -20,8 +20,8 @@ namespace Drarotro
     internal ActivityConstraint activityConstraint;
     internal PercentCompleteType percentCompleteType;
     /// <summary>
-    /// Counted in workdays per the activity calendar, not calendar days, so converting to dates
-    /// needs that calendar's shifts and exceptions.
+    /// Counted in working minutes of the activity calendar, not elapsed time, so converting to
+    /// dates needs that calendar's shifts and exceptions.
     /// </summary>
     internal int remainingDuration;
     internal int originalDuration;
@@ -154,7 +154,7 @@ namespace Drarotro
     }
 
     /// <summary>
-    /// Remaining scheduled workday, does not include any workdays that have elapsed
+    /// Remaining scheduled working time in minutes, does not include any work time that has elapsed
     /// </summary>
     [CompilationMapping(SourceConstructFlags.Field, 9)]
     public int RemainingDuration
@@ -166,7 +166,7 @@ namespace Drarotro
     }
 
     /// <summary>
-    /// Planned scheduled workdays
+    /// Planned scheduled working time in minutes
     /// </summary>
     [CompilationMapping(SourceConstructFlags.Field, 10)]
     public int OriginalDuration
@@ -383,7 +383,7 @@ namespace Drarotro
     }
 
     /// <summary>
-    /// Latest calculated start date
+    /// Start date as last calculated: the actual start, else the early start
     /// </summary>
     [CompilationMapping(SourceConstructFlags.Field, 2)]
     public FSharpValueOption<DateTime> Start
@@ -395,7 +395,7 @@ namespace Drarotro
     }
 
     /// <summary>
-    /// Latest calculated finish date
+    /// Finish date as last calculated: the actual finish, else the early finish
     /// </summary>
     [CompilationMapping(SourceConstructFlags.Field, 3)]
     public FSharpValueOption<DateTime> Finish
