@@ -137,7 +137,7 @@ public abstract class CriticalPathType : IEquatable<CriticalPathType>, IStructur
         if (this is TotalFloatMinutesAtMost)
         {
           var thisCase = (TotalFloatMinutesAtMost)this;
-          var otherCase = (TotalFloatMinutesAtMost)(object)other;
+          var otherCase = (TotalFloatMinutesAtMost)other;
           int thisMinutes = thisCase.item;
           int otherMinutes = otherCase.item;
           return (thisMinutes < otherMinutes) ? -1 : ((thisMinutes > otherMinutes) ? 1 : 0);
@@ -156,8 +156,7 @@ public abstract class CriticalPathType : IEquatable<CriticalPathType>, IStructur
       if (this is TotalFloatMinutesAtMost)
       {
         TotalFloatMinutesAtMost thisCase = (TotalFloatMinutesAtMost)this;
-        hash = 0;
-        // With hash reset to 0 the shift terms vanish, so the hash is -1640531527 + item, e.g. a
+        // With hash still 0 the shift terms vanish, so the hash is -1640531527 + item, e.g. a
         // threshold of 0 hashes to -1640531527.
         hash = -1640531527 + (thisCase.item + ((hash << 6) + (hash >> 2)));
         return hash;
