@@ -55,13 +55,13 @@ namespace Drarotro
         /// </summary>
         [SpecialName]
         [DebuggerNonUserCode]
-        internal object __DebugDisplay() { return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<EarlyDateConstraint, string>>((PrintfFormat<FSharpFunc<EarlyDateConstraint, string>, Unit, string, string>)new PrintfFormat<FSharpFunc<EarlyDateConstraint, string>, Unit, string, string, string>("%+0.8A")).Invoke(this); }
+        internal object __DebugDisplay() { return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<EarlyDateConstraint, string>>(new PrintfFormat<FSharpFunc<EarlyDateConstraint, string>, Unit, string, string, string>("%+0.8A")).Invoke(this); }
 
         /// <summary>
         /// Formats through F# structured printing ("%+A"), so the text shows the case name with its
         /// date.
         /// </summary>
-        public override string ToString() { return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<EarlyDateConstraint, string>>((PrintfFormat<FSharpFunc<EarlyDateConstraint, string>, Unit, string, string>)new PrintfFormat<FSharpFunc<EarlyDateConstraint, string>, Unit, string, string, EarlyDateConstraint>("%+A")).Invoke(this); }
+        public override string ToString() { return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<EarlyDateConstraint, string>>(new PrintfFormat<FSharpFunc<EarlyDateConstraint, string>, Unit, string, string, EarlyDateConstraint>("%+A")).Invoke(this); }
         #endregion
 
         [DebuggerDisplay("{__DebugDisplay(),nq}")]
@@ -150,12 +150,8 @@ namespace Drarotro
         public int CompareTo(EarlyDateConstraint obj) {
             if (this != null) {
                 if (obj != null) {
-                    int thisTag;
-                    var _this = this;
-                    thisTag = _this is FinishOnOrAfter ? 1 : 0;
-                    int otherTag;
-                    var _obj = obj;
-                    otherTag = _obj is FinishOnOrAfter ? 1 : 0;
+                    int thisTag = this is FinishOnOrAfter ? 1 : 0;
+                    int otherTag = obj is FinishOnOrAfter ? 1 : 0;
 
                     // Equal tags mean both sides are the same subclass, so the casts below cannot
                     // fail.
@@ -193,13 +189,9 @@ namespace Drarotro
         public int CompareTo(object obj, IComparer comp) {
             var other = (EarlyDateConstraint)obj;
             if (this != null) {
-                if ((EarlyDateConstraint)obj != null) {
-                    int thisTag;
-                    var _this = this;
-                    thisTag = _this is FinishOnOrAfter ? 1 : 0;
-                    int otherTag;
-                    var _obj = other;
-                    otherTag = _obj is FinishOnOrAfter ? 1 : 0;
+                if (other != null) {
+                    int thisTag = this is FinishOnOrAfter ? 1 : 0;
+                    int otherTag = other is FinishOnOrAfter ? 1 : 0;
 
                     if (thisTag == otherTag) {
                         if (this is StartOnOrAfter) {
@@ -217,27 +209,27 @@ namespace Drarotro
                 }
                 else return 1;
             }
-            else return (EarlyDateConstraint)obj != null ? -1 : 0;
+            else return other != null ? -1 : 0;
         }
 
         public int GetHashCode(IEqualityComparer comp) {
             if (this != null) {
                 int hash = 0;
                 if (this is StartOnOrAfter) {
-                    var _this = (StartOnOrAfter)this;
+                    var startOnOrAfter = (StartOnOrAfter)this;
                     hash = 0;
                     // Each kind mixes its tag into the date's hash, with unchecked int wraparound.
                     // For StartOnOrAfter the tag is 0, so (0 << 6) + (0 >> 2) = 0 and the hash is
                     // dateHash - 1640531527. For FinishOnOrAfter the tag is 1, so (1 << 6) + (1 >>
                     // 2) = 64 and the hash is dateHash + 64 - 1640531527. The same date therefore
                     // hashes differently under the two kinds.
-                    hash = LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _this.item) + ((hash << 6) + (hash >> 2)) - 1640531527;
+                    hash = LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, startOnOrAfter.item) + ((hash << 6) + (hash >> 2)) - 1640531527;
                     return hash;
                 }
                 else {
-                    var _this = (FinishOnOrAfter)this;
+                    var finishOnOrAfter = (FinishOnOrAfter)this;
                     hash = 1;
-                    hash = LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, _this.item) + ((hash << 6) + (hash >> 2)) - 1640531527;
+                    hash = LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, finishOnOrAfter.item) + ((hash << 6) + (hash >> 2)) - 1640531527;
                     return hash;
                 }
             }
@@ -258,12 +250,8 @@ namespace Drarotro
             if (this != null) {
                 var other = obj as EarlyDateConstraint;
                 if (other != null) {
-                    int thisTag;
-                    var _this = this;
-                    thisTag = _this is FinishOnOrAfter ? 1 : 0;
-                    int otherTag;
-                    var _obj = other;
-                    otherTag = _obj is FinishOnOrAfter ? 1 : 0;
+                    int thisTag = this is FinishOnOrAfter ? 1 : 0;
+                    int otherTag = other is FinishOnOrAfter ? 1 : 0;
 
                     if (thisTag == otherTag) {
                         if (this is StartOnOrAfter) {
@@ -292,12 +280,8 @@ namespace Drarotro
         public bool Equals(EarlyDateConstraint obj) {
             if (this != null) {
                 if (obj != null) {
-                    int thisTag;
-                    var _this = this;
-                    thisTag = _this is FinishOnOrAfter ? 1 : 0;
-                    int otherTag;
-                    var _obj = obj;
-                    otherTag = _obj is FinishOnOrAfter ? 1 : 0;
+                    int thisTag = this is FinishOnOrAfter ? 1 : 0;
+                    int otherTag = obj is FinishOnOrAfter ? 1 : 0;
 
                     if (thisTag == otherTag) {
                         if (this is StartOnOrAfter) {
