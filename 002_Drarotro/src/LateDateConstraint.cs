@@ -60,12 +60,7 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 		{
 			// Anything that is not a FinishOnOrBefore reports tag 0, so the two kinds map to 0 and
 			// 1, the order used by CompareTo.
-			global::Drarotro.LateDateConstraint finishOnOrBefore = this as Drarotro.LateDateConstraint.FinishOnOrBefore;
-			if (finishOnOrBefore == null)
-			{
-				return 0;
-			}
-			return 1;
+			return this is Drarotro.LateDateConstraint.FinishOnOrBefore ? 1 : 0;
 		}
 	}
 
@@ -117,11 +112,11 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 					{
 						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)this;
 						Drarotro.LateDateConstraint.StartOnOrBefore otherStartOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)obj;
-						return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)otherStartOnOrBefore).item);
+						return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(startOnOrBefore.item, otherStartOnOrBefore.item);
 					}
 					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
 					Drarotro.LateDateConstraint.FinishOnOrBefore otherFinishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)obj;
-					return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)otherFinishOnOrBefore).item);
+					return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(finishOnOrBefore.item, otherFinishOnOrBefore.item);
 				}
 				// Kinds differ here, so the result is the tag difference: every StartOnOrBefore
 				// sorts before every FinishOnOrBefore, whatever their dates.
@@ -157,7 +152,7 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 		{
 			// Null checks come before any cast to a concrete kind, so a null argument gives 1
 			// rather than failing.
-			if ((global::Drarotro.LateDateConstraint)obj != null)
+			if (other != null)
 			{
 				int thisTag;
 				if (this is Drarotro.LateDateConstraint.FinishOnOrBefore)
@@ -183,17 +178,17 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 					{
 						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)this;
 						Drarotro.LateDateConstraint.StartOnOrBefore otherStartOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)other;
-						return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)otherStartOnOrBefore).item);
+						return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(startOnOrBefore.item, otherStartOnOrBefore.item);
 					}
 					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
 					Drarotro.LateDateConstraint.FinishOnOrBefore otherFinishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)other;
-					return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)otherFinishOnOrBefore).item);
+					return global::System.Collections.Generic.Comparer<global::System.DateTime>.Default.Compare(finishOnOrBefore.item, otherFinishOnOrBefore.item);
 				}
 				return thisTag - otherTag;
 			}
 			return 1;
 		}
-		if ((global::Drarotro.LateDateConstraint)obj != null)
+		if (other != null)
 		{
 			return -1;
 		}
@@ -215,7 +210,7 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 				hash = 0;
 				// With the tag 0 the shift terms add nothing, so this is the date hash plus the
 				// fixed constant.
-				hash = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<global::System.DateTime>(comp, ((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item) + ((hash << 6) + (hash >> 2)));
+				hash = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<global::System.DateTime>(comp, startOnOrBefore.item) + ((hash << 6) + (hash >> 2)));
 				return hash;
 			}
 			Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
@@ -223,7 +218,7 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 			// The tag 1 seeds the mix, adding (1 << 6) + (1 >> 2) = 64, so the two kinds hash
 			// apart for the same date: hash(d) - 1640531527 + 64 here versus hash(d) - 1640531527
 			// for StartOnOrBefore.
-			hash = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<global::System.DateTime>(comp, ((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item) + ((hash << 6) + (hash >> 2)));
+			hash = -1640531527 + (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<global::System.DateTime>(comp, finishOnOrBefore.item) + ((hash << 6) + (hash >> 2)));
 			return hash;
 		}
 		// A null hashes to 0.
@@ -268,11 +263,11 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 					{
 						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)this;
 						Drarotro.LateDateConstraint.StartOnOrBefore otherStartOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)other;
-						return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)otherStartOnOrBefore).item);
+						return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(startOnOrBefore.item, otherStartOnOrBefore.item);
 					}
 					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
 					Drarotro.LateDateConstraint.FinishOnOrBefore otherFinishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)other;
-					return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)otherFinishOnOrBefore).item);
+					return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(finishOnOrBefore.item, otherFinishOnOrBefore.item);
 				}
 				return false;
 			}
@@ -316,11 +311,11 @@ public abstract class LateDateConstraint : global::System.IEquatable<global::Dra
 					{
 						Drarotro.LateDateConstraint.StartOnOrBefore startOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)this;
 						Drarotro.LateDateConstraint.StartOnOrBefore otherStartOnOrBefore = (Drarotro.LateDateConstraint.StartOnOrBefore)obj;
-						return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.StartOnOrBefore)startOnOrBefore).item, ((Drarotro.LateDateConstraint.StartOnOrBefore)otherStartOnOrBefore).item);
+						return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(startOnOrBefore.item, otherStartOnOrBefore.item);
 					}
 					Drarotro.LateDateConstraint.FinishOnOrBefore finishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)this;
 					Drarotro.LateDateConstraint.FinishOnOrBefore otherFinishOnOrBefore = (Drarotro.LateDateConstraint.FinishOnOrBefore)obj;
-					return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(((Drarotro.LateDateConstraint.FinishOnOrBefore)finishOnOrBefore).item, ((Drarotro.LateDateConstraint.FinishOnOrBefore)otherFinishOnOrBefore).item);
+					return global::System.Collections.Generic.EqualityComparer<global::System.DateTime>.Default.Equals(finishOnOrBefore.item, otherFinishOnOrBefore.item);
 				}
 				return false;
 			}
