@@ -39,35 +39,31 @@ namespace Drarotro.Internal
         case 1:
           {
             ActivityConstraint.StartOn startOn = (ActivityConstraint.StartOn)@this;
-            ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)((object)obj);
-            IComparer genericComparer = LanguagePrimitives.GenericComparer;
+            ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)obj;
             return DateTime.Compare(startOn.item, otherStartOn.item);
           }
         case 2:
           {
             ActivityConstraint.FinishOn finishOn = (ActivityConstraint.FinishOn)@this;
-            ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)((object)obj);
-            IComparer genericComparer = LanguagePrimitives.GenericComparer;
+            ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)obj;
             return DateTime.Compare(finishOn.item, otherFinishOn.item);
           }
         case 3:
           {
             ActivityConstraint.MandatoryStart mandatoryStart = (ActivityConstraint.MandatoryStart)@this;
-            ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)((object)obj);
-            IComparer genericComparer = LanguagePrimitives.GenericComparer;
+            ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)obj;
             return DateTime.Compare(mandatoryStart.item, otherMandatoryStart.item);
           }
         case 4:
           {
             ActivityConstraint.MandatoryFinish mandatoryFinish = (ActivityConstraint.MandatoryFinish)@this;
-            ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)((object)obj);
-            IComparer genericComparer = LanguagePrimitives.GenericComparer;
+            ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)obj;
             return DateTime.Compare(mandatoryFinish.item, otherMandatoryFinish.item);
           }
         case 5:
           {
             ActivityConstraint.EarlyDate earlyDate = (ActivityConstraint.EarlyDate)@this;
-            ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)((object)obj);
+            ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)obj;
             IComparer genericComparer = LanguagePrimitives.GenericComparer;
             ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> thisConstraints = earlyDate.item;
             ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> otherConstraints = otherEarlyDate.item;
@@ -76,7 +72,7 @@ namespace Drarotro.Internal
         case 6:
           {
             ActivityConstraint.LateDate lateDate = (ActivityConstraint.LateDate)@this;
-            ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)((object)obj);
+            ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)obj;
             IComparer genericComparer = LanguagePrimitives.GenericComparer;
             ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> thisConstraints = lateDate.item;
             ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> otherConstraints = otherLateDate.item;
@@ -111,31 +107,31 @@ namespace Drarotro.Internal
         case 1:
           {
             ActivityConstraint.StartOn startOn = (ActivityConstraint.StartOn)@this;
-            ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)((object)other);
+            ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)other;
             return DateTime.Compare(startOn.item, otherStartOn.item);
           }
         case 2:
           {
             ActivityConstraint.FinishOn finishOn = (ActivityConstraint.FinishOn)@this;
-            ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)((object)other);
+            ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)other;
             return DateTime.Compare(finishOn.item, otherFinishOn.item);
           }
         case 3:
           {
             ActivityConstraint.MandatoryStart mandatoryStart = (ActivityConstraint.MandatoryStart)@this;
-            ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)((object)other);
+            ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)other;
             return DateTime.Compare(mandatoryStart.item, otherMandatoryStart.item);
           }
         case 4:
           {
             ActivityConstraint.MandatoryFinish mandatoryFinish = (ActivityConstraint.MandatoryFinish)@this;
-            ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)((object)other);
+            ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)other;
             return DateTime.Compare(mandatoryFinish.item, otherMandatoryFinish.item);
           }
         case 5:
           {
             ActivityConstraint.EarlyDate earlyDate = (ActivityConstraint.EarlyDate)@this;
-            ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)((object)other);
+            ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)other;
             ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> thisConstraints = earlyDate.item;
             ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> otherConstraints = otherEarlyDate.item;
             return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(comp, thisConstraints, otherConstraints);
@@ -143,7 +139,7 @@ namespace Drarotro.Internal
         case 6:
           {
             ActivityConstraint.LateDate lateDate = (ActivityConstraint.LateDate)@this;
-            ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)((object)other);
+            ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)other;
             ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> thisConstraints = lateDate.item;
             ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> otherConstraints = otherLateDate.item;
             return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(comp, thisConstraints, otherConstraints);
@@ -164,7 +160,6 @@ namespace Drarotro.Internal
     /// </summary>
     internal static int HashActivityConstraint(IEqualityComparer comp, ActivityConstraint @this, Unit unitVar0)
     {
-      int result = 0;
       switch (@this.Tag)
       {
       case 0:
@@ -175,38 +170,32 @@ namespace Drarotro.Internal
           // The result is -1640531527 + (h + (tag << 6) + (tag >> 2)), using unchecked int
           // arithmetic that wraps on overflow. For tag 1 the added part is 64 + 0. For tag 5 it is
           // 320 + 1 = 321.
-          result = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTime>(comp, startOn.item) + (1 << 6) + (1 >> 2));
-          return result;
+          return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTime>(comp, startOn.item) + (1 << 6) + (1 >> 2));
         }
       case 2:
         {
           ActivityConstraint.FinishOn finishOn = (ActivityConstraint.FinishOn)@this;
-          result = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTime>(comp, finishOn.item) + (2 << 6) + (2 >> 2));
-          return result;
+          return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTime>(comp, finishOn.item) + (2 << 6) + (2 >> 2));
         }
       case 3:
         {
           ActivityConstraint.MandatoryStart mandatoryStart = (ActivityConstraint.MandatoryStart)@this;
-          result = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTime>(comp, mandatoryStart.item) + (3 << 6) + (3 >> 2));
-          return result;
+          return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTime>(comp, mandatoryStart.item) + (3 << 6) + (3 >> 2));
         }
       case 4:
         {
           ActivityConstraint.MandatoryFinish mandatoryFinish = (ActivityConstraint.MandatoryFinish)@this;
-          result = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTime>(comp, mandatoryFinish.item) + (4 << 6) + (4 >> 2));
-          return result;
+          return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTime>(comp, mandatoryFinish.item) + (4 << 6) + (4 >> 2));
         }
       case 5:
         {
           ActivityConstraint.EarlyDate earlyDate = (ActivityConstraint.EarlyDate)@this;
-          result = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(comp, earlyDate.item) + (5 << 6) + (5 >> 2));
-          return result;
+          return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(comp, earlyDate.item) + (5 << 6) + (5 >> 2));
         }
       case 6:
         {
           ActivityConstraint.LateDate lateDate = (ActivityConstraint.LateDate)@this;
-          result = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(comp, lateDate.item) + (6 << 6) + (6 >> 2));
-          return result;
+          return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(comp, lateDate.item) + (6 << 6) + (6 >> 2));
         }
       case 7:
         break;
@@ -234,31 +223,31 @@ namespace Drarotro.Internal
         case 1:
           {
             ActivityConstraint.StartOn startOn = (ActivityConstraint.StartOn)@this;
-            ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)((object)that);
+            ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)that;
             return startOn.item.Equals(otherStartOn.item);
           }
         case 2:
           {
             ActivityConstraint.FinishOn finishOn = (ActivityConstraint.FinishOn)@this;
-            ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)((object)that);
+            ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)that;
             return finishOn.item.Equals(otherFinishOn.item);
           }
         case 3:
           {
             ActivityConstraint.MandatoryStart mandatoryStart = (ActivityConstraint.MandatoryStart)@this;
-            ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)((object)that);
+            ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)that;
             return mandatoryStart.item.Equals(otherMandatoryStart.item);
           }
         case 4:
           {
             ActivityConstraint.MandatoryFinish mandatoryFinish = (ActivityConstraint.MandatoryFinish)@this;
-            ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)((object)that);
+            ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)that;
             return mandatoryFinish.item.Equals(otherMandatoryFinish.item);
           }
         case 5:
           {
             ActivityConstraint.EarlyDate earlyDate = (ActivityConstraint.EarlyDate)@this;
-            ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)((object)that);
+            ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)that;
             ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> thisConstraints = earlyDate.item;
             ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> otherConstraints = otherEarlyDate.item;
             return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(comp, thisConstraints, otherConstraints);
@@ -266,7 +255,7 @@ namespace Drarotro.Internal
         case 6:
           {
             ActivityConstraint.LateDate lateDate = (ActivityConstraint.LateDate)@this;
-            ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)((object)that);
+            ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)that;
             ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> thisConstraints = lateDate.item;
             ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> otherConstraints = otherLateDate.item;
             return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(comp, thisConstraints, otherConstraints);
@@ -289,9 +278,8 @@ namespace Drarotro.Internal
     {
       if (obj != null)
       {
-        ActivityConstraint other = obj;
         int thisTag = @this._tag;
-        int otherTag = other._tag;
+        int otherTag = obj._tag;
         if (thisTag == otherTag)
         {
           switch (@this.Tag)
@@ -301,31 +289,31 @@ namespace Drarotro.Internal
           case 1:
             {
               ActivityConstraint.StartOn startOn = (ActivityConstraint.StartOn)@this;
-              ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)((object)other);
+              ActivityConstraint.StartOn otherStartOn = (ActivityConstraint.StartOn)obj;
               return startOn.item.Equals(otherStartOn.item);
             }
           case 2:
             {
               ActivityConstraint.FinishOn finishOn = (ActivityConstraint.FinishOn)@this;
-              ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)((object)other);
+              ActivityConstraint.FinishOn otherFinishOn = (ActivityConstraint.FinishOn)obj;
               return finishOn.item.Equals(otherFinishOn.item);
             }
           case 3:
             {
               ActivityConstraint.MandatoryStart mandatoryStart = (ActivityConstraint.MandatoryStart)@this;
-              ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)((object)other);
+              ActivityConstraint.MandatoryStart otherMandatoryStart = (ActivityConstraint.MandatoryStart)obj;
               return mandatoryStart.item.Equals(otherMandatoryStart.item);
             }
           case 4:
             {
               ActivityConstraint.MandatoryFinish mandatoryFinish = (ActivityConstraint.MandatoryFinish)@this;
-              ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)((object)other);
+              ActivityConstraint.MandatoryFinish otherMandatoryFinish = (ActivityConstraint.MandatoryFinish)obj;
               return mandatoryFinish.item.Equals(otherMandatoryFinish.item);
             }
           case 5:
             {
               ActivityConstraint.EarlyDate earlyDate = (ActivityConstraint.EarlyDate)@this;
-              ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)((object)other);
+              ActivityConstraint.EarlyDate otherEarlyDate = (ActivityConstraint.EarlyDate)obj;
               ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> thisConstraints = earlyDate.item;
               ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>> otherConstraints = otherEarlyDate.item;
               return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ValueTuple<EarlyDateConstraint, FSharpValueOption<LateDateConstraint>>>(thisConstraints, otherConstraints);
@@ -333,7 +321,7 @@ namespace Drarotro.Internal
           case 6:
             {
               ActivityConstraint.LateDate lateDate = (ActivityConstraint.LateDate)@this;
-              ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)((object)other);
+              ActivityConstraint.LateDate otherLateDate = (ActivityConstraint.LateDate)obj;
               ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> thisConstraints = lateDate.item;
               ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>> otherConstraints = otherLateDate.item;
               return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<ValueTuple<LateDateConstraint, FSharpValueOption<EarlyDateConstraint>>>(thisConstraints, otherConstraints);
@@ -351,7 +339,7 @@ namespace Drarotro.Internal
     }
 
     /// <summary>
-    /// Field-by-field equality of ec, ed, ee and ef with ER semantics: two NaNs count as equal, and
+    /// Field-by-field equality of the HoursPer* factors with ER semantics: two NaNs count as equal, and
     /// NaN never equals a number. It stops at the first field that differs.
     /// </summary>
     internal static bool TimeConversionFactorsEqual(TimeConversionFactors @this, TimeConversionFactors obj, Unit unitVar0)
