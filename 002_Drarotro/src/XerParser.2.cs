@@ -207,7 +207,7 @@ namespace Drarotro
 
         /// <summary>Shifts s..f in start order; a finish at 00:00 is midnight at the end of the day (1440).</summary>
         static WorkShift[] shiftsOf(CalendarNode node) => node.children
-            .Select(s => new WorkShift(clockMinutes(s["s"]), clockMinutes(s["f"]) switch { 0 => 1440, int f => f }))
+            .Select(shift => new WorkShift(clockMinutes(shift["s"]), clockMinutes(shift["f"]) switch { 0 => 1440, int finish => finish }))
             .OrderBy(w => w.StartMinute).ToArray();
 
         /// <summary>
