@@ -23,9 +23,9 @@ namespace Da
         {
             /// <summary>
             /// Compares the two models field by field in the order listed and stops at the first
-            /// mismatch. atz uses ordinal string.Equals. auh and auj use ==. The fields passed to
-            /// LanguagePrimitives.GenericEqualityER get FSharp.Core structural equality, under
-            /// which NaN equals NaN.
+            /// mismatch. title uses ordinal string.Equals. isNetworkScreenEnabled and isShuttingDown
+            /// use ==. The fields passed to LanguagePrimitives.GenericEqualityER get FSharp.Core
+            /// structural equality, under which NaN equals NaN.
             /// </summary>
             public bool Equals(Model? obj)
             {
@@ -272,22 +272,14 @@ namespace Da
                                         // Any non-zero result from item1 is final. Only a tie
                                         // falls through to item2, which gives a lexicographic
                                         // order over the pair.
-                                        if (targetOrder < 0)
-                                        {
-                                            return targetOrder;
-                                        }
-
-                                        if (targetOrder > 0)
+                                        if (targetOrder != 0)
                                         {
                                             return targetOrder;
                                         }
 
                                         // The same comparer is reused for the ElementHandle
                                         // tie-break.
-                                        genericComparer = LanguagePrimitives.GenericComparer;
-                                        ElementHandle thisHandle = thisTargetStep.item2;
-                                        ElementHandle otherHandle = otherTargetStep.item2;
-                                        return thisHandle.CompareTo(otherHandle, genericComparer);
+                                        return thisTargetStep.item2.CompareTo(otherTargetStep.item2, genericComparer);
                                     }
                                 // Cases 0 and 3 carry no data, so two steps with the same tag
                                 // compare equal.
@@ -359,21 +351,14 @@ namespace Da
                                         // comparer decides the order of the BackwardPassTarget
                                         // values.
                                         int targetOrder = thisTargetStep.item1.CompareTo(otherTargetStep.item1, comp);
-                                        if (targetOrder < 0)
+                                        if (targetOrder != 0)
                                         {
                                             return targetOrder;
                                         }
 
-                                        if (targetOrder > 0)
-                                        {
-                                            return targetOrder;
-                                        }
-
-                                        ElementHandle thisHandle = thisTargetStep.item2;
-                                        ElementHandle otherHandle = otherTargetStep.item2;
                                         // ElementHandle also receives comp and breaks ties only
                                         // when item1 compares equal.
-                                        return thisHandle.CompareTo(otherHandle, comp);
+                                        return thisTargetStep.item2.CompareTo(otherTargetStep.item2, comp);
                                     }
                                 default:
                                     return 0;
@@ -422,22 +407,18 @@ namespace Da
                                 // Worked example with hashCode = 1: (1 << 6) + (1 >> 2) = 64 + 0 = 64,
                                 // so the hash is the constant plus the title's hash plus 64. A
                                 // null title adds 0.
-                                int nextHashCode = -1640531527 + ((title != null) ? title.GetHashCode() : 0) + ((hashCode << 6) + (hashCode >> 2));
-                                hashCode = nextHashCode;
+                                hashCode = -1640531527 + ((title != null) ? title.GetHashCode() : 0) + ((hashCode << 6) + (hashCode >> 2));
                                 return hashCode;
                             }
                         case 2:
                             {
                                 RestoreBackwardPassTarget targetStep = (RestoreBackwardPassTarget)this;
                                 hashCode = 2;
-                                ElementHandle handle = targetStep.item2;
                                 // The seed hashCode = 2 gives 128 + 0 = 128. item2 is folded in first,
                                 // then item1 is folded onto that result, so swapping the order
                                 // would change every tag-2 hash.
-                                int nextHashCode = -1640531527 + handle.GetHashCode(comp) + ((hashCode << 6) + (hashCode >> 2));
-                                hashCode = nextHashCode;
-                                nextHashCode = -1640531527 + targetStep.item1.GetHashCode(comp) + ((hashCode << 6) + (hashCode >> 2));
-                                hashCode = nextHashCode;
+                                hashCode = -1640531527 + targetStep.item2.GetHashCode(comp) + ((hashCode << 6) + (hashCode >> 2));
+                                hashCode = -1640531527 + targetStep.item1.GetHashCode(comp) + ((hashCode << 6) + (hashCode >> 2));
                                 return hashCode;
                             }
                     }
@@ -495,8 +476,7 @@ namespace Da
                                         // item1 matches.
                                         if (thisTargetStep.item1.Equals(otherTargetStep.item1, comp))
                                         {
-                                            ElementHandle thisHandle = thisTargetStep.item2;
-                                            return thisHandle.Equals(otherTargetStep.item2, comp);
+                                            return thisTargetStep.item2.Equals(otherTargetStep.item2, comp);
                                         }
 
                                         return false;
@@ -551,8 +531,7 @@ namespace Da
                                         // item1 matches.
                                         if (thisTargetStep.item1.Equals(otherTargetStep.item1))
                                         {
-                                            ElementHandle thisHandle = thisTargetStep.item2;
-                                            return thisHandle.Equals(otherTargetStep.item2);
+                                            return thisTargetStep.item2.Equals(otherTargetStep.item2);
                                         }
 
                                         return false;
