@@ -186,7 +186,7 @@ namespace Da
 
             #region SelectTimelineNode
             /// <summary>
-            /// Case 7. Its payload is an outer value option wrapping an TimelineNodeSelection built from four type
+            /// Case 7. Its payload is an outer value option wrapping a TimelineNodeSelection built from four type
             /// arguments, the first of which is itself a value option of int.
             /// </summary>
             [DebuggerDisplay("{__DebugDisplay(),nq}")]
@@ -287,9 +287,6 @@ namespace Da
                 internal GoToReportSection(int sectionId)
                     : base(9)
                 {
-                    // The parameter has the same name as the field, so the this. qualifier is
-                    // required; without it the parameter would be assigned to itself and the field
-                    // would stay 0.
                     this._sectionId = sectionId;
                 }
             }

@@ -12,9 +12,6 @@ using Microsoft.FSharp.Collections;
 
 namespace Da
 {
-  using Microsoft.FSharp.Core;
-  using Microsoft.FSharp.Collections;
-  using System;
   using System.Runtime;
   using System.Collections;
   using System.Collections.Generic;
@@ -218,8 +215,8 @@ namespace Da
       {
         internal readonly FSharpValueOption<int> item1;
         /// <summary>
-        /// The field keeps this spelling, and the public property below mirrors it, so a rename has
-        /// to change both.
+        /// The public property focusBehavior below reads this field, so a rename has to change
+        /// both.
         /// </summary>
         internal readonly Da.Shared.ActivityFocusBehavior _focusBehavior;
         [System.Diagnostics.DebuggerNonUserCodeAttribute]
