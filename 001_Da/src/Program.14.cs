@@ -146,16 +146,9 @@ namespace Da
                 if (props.IsNone)
                 {
                     model.timelineListBox.Select(selection, Controls.SuperListBoxSelectionOffsetMode.FromBottom);
-                    Guid id = dataset.id;
-                    string name = dataset.name;
-                    Annotations.SimulationSettings settings = dataset.simulationSettings;
-                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
-                    DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
                     Annotations.TimelineState timeline = new Annotations.TimelineState(FSharpValueOption<TimelineNodePtr>.ValueNone, DateTime.MinValue, DateTime.MinValue, dataset.timeline.revisionSortKeys, Annotations.TimelineNodeDetailsModule.noNodeSelected);
-                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
-                    Report.ReportData report = dataset.report;
                     Annotations.NetworkViewState network = dataset.network;
-                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, network.nearCriticalThreshold, network.nearCriticalMax, new Annotations.AnnotationState(dataset.network.annotations.showAnnotations, dataset.network.annotations.unusedFlag, new Da.Shared.AnnotationPage[] { }, -1, dataset.network.annotations.pageIndexByNode), network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
+                    updated = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, network.nearCriticalThreshold, network.nearCriticalMax, new Annotations.AnnotationState(dataset.network.annotations.showAnnotations, dataset.network.annotations.unusedFlag, new Da.Shared.AnnotationPage[] { }, -1, dataset.network.annotations.pageIndexByNode), network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                 }
                 else
                 {
@@ -178,7 +171,7 @@ namespace Da
             }
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                    Report.ReportData report = Report.goToSection(model.reportTableOfContentsListBox, dataset.report, sectionId * 1);
+                    Report.ReportData report = Report.goToSection(model.reportTableOfContentsListBox, dataset.report, sectionId);
                     return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
@@ -215,9 +208,8 @@ namespace Da
             }
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                    Annotations.NetworkViewState network;
                     Annotations.NetworkViewState current = dataset.network;
-                    network = new Annotations.NetworkViewState(isExpanded, current.colorsMode, current.labelsMode, current.showNearCritical, current.nearCriticalThreshold, current.nearCriticalMax, current.annotations, current.control, current.chainIdLabels, current.chainIdAndNameLabels);
+                    Annotations.NetworkViewState network = new Annotations.NetworkViewState(isExpanded, current.colorsMode, current.labelsMode, current.showNearCritical, current.nearCriticalThreshold, current.nearCriticalMax, current.annotations, current.control, current.chainIdLabels, current.chainIdAndNameLabels);
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
@@ -281,34 +273,16 @@ namespace Da
                     {
                         case Da.Shared.Screen.Tags.Network:
                         {
-                            Annotations.AnnotationState annotations;
                             Annotations.AnnotationState current = dataset.network.annotations;
-                            annotations = new Annotations.AnnotationState(show, current.unusedFlag, current.pages, current.currentPageIndex, current.pageIndexByNode);
-                            Guid id = dataset.id;
-                            string name = dataset.name;
-                            Annotations.SimulationSettings settings = dataset.simulationSettings;
-                            Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
-                            DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
-                            Annotations.TimelineState timeline = dataset.timeline;
-                            DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
-                            Report.ReportData report = dataset.report;
+                            Annotations.AnnotationState annotations = new Annotations.AnnotationState(show, current.unusedFlag, current.pages, current.currentPageIndex, current.pageIndexByNode);
                             Annotations.NetworkViewState network = dataset.network;
-                            updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, network.nearCriticalThreshold, network.nearCriticalMax, annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
+                            updated = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, network.nearCriticalThreshold, network.nearCriticalMax, annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                             break;
                         }
                         case Da.Shared.Screen.Tags.Gantt:
                         {
-                            Guid id = dataset.id;
-                            string name = dataset.name;
-                            Annotations.SimulationSettings settings = dataset.simulationSettings;
-                            Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
-                            DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
-                            Annotations.TimelineState timeline = dataset.timeline;
-                            DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
-                            Report.ReportData report = dataset.report;
-                            Annotations.NetworkViewState network = dataset.network;
                             Annotations.GanttViewState gantt = dataset.gantt;
-                            updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, network, new Annotations.GanttViewState(gantt.control, gantt.renderInputs, gantt.showBarHistory, show), dataset.elementViews, dataset.find);
+                            updated = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, new Annotations.GanttViewState(gantt.control, gantt.renderInputs, gantt.showBarHistory, show), dataset.elementViews, dataset.find);
                             break;
                         }
                         default:
@@ -331,17 +305,8 @@ namespace Da
             }
             public override Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
             {
-                    Guid id = dataset.id;
-                    string name = dataset.name;
-                    Annotations.SimulationSettings settings = dataset.simulationSettings;
-                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
-                    DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
-                    Annotations.TimelineState timeline = dataset.timeline;
-                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
-                    Report.ReportData report = dataset.report;
-                    Annotations.DatasetModel updated;
                     Annotations.NetworkViewState network = dataset.network;
-                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, show, network.nearCriticalThreshold, network.nearCriticalMax, network.annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
+                    Annotations.DatasetModel updated = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, show, network.nearCriticalThreshold, network.nearCriticalMax, network.annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
@@ -367,30 +332,18 @@ namespace Da
                     {
                         nonNegative = threshold;
                     }
-                    int level;
-                    int requested = nonNegative;
                     int maximum = dataset.network.nearCriticalMax;
-                    Int32 clamped;
-                    if (requested < maximum)
+                    int level;
+                    if (nonNegative < maximum)
                     {
-                        clamped = requested;
+                        level = nonNegative;
                     }
                     else
                     {
-                        clamped = maximum;
+                        level = maximum;
                     }
-                    level = clamped;
-                    Guid id = dataset.id;
-                    string name = dataset.name;
-                    Annotations.SimulationSettings settings = dataset.simulationSettings;
-                    Types.UnifiedSchedule<Drarotro.Scheduling.Calendars.ProcessedCalendar> schedule = dataset.schedule;
-                    DelayCalculation.PartitionedDataset partitions = dataset.partitioned;
-                    Annotations.TimelineState timeline = dataset.timeline;
-                    DelayCalculation.ScheduleInputsOutputsCache cache = dataset.cache;
-                    Report.ReportData report = dataset.report;
-                    Annotations.DatasetModel updated;
                     Annotations.NetworkViewState network = dataset.network;
-                    updated = new Annotations.DatasetModel(id, name, settings, schedule, partitions, timeline, cache, report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, level, network.nearCriticalMax, network.annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
+                    Annotations.DatasetModel updated = new Annotations.DatasetModel(dataset.id, dataset.name, dataset.simulationSettings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, new Annotations.NetworkViewState(network.isLegendPaneExpanded, network.colorsMode, network.labelsMode, network.showNearCritical, level, network.nearCriticalMax, network.annotations, network.control, network.chainIdLabels, network.chainIdAndNameLabels), dataset.gantt, dataset.elementViews, dataset.find);
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Program.Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(updated), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
             }
         }
