@@ -22,7 +22,7 @@ public static partial class Program
             else if (!dataset.find.isActive && isActive)
             {
                 FSharpValueOption<Annotations.ActivityToFind> activityToFind = dataset.find.activityToFind;
-                if (activityToFind.Tag != 0)
+                if (activityToFind.IsSome)
                 {
                     Annotations.ActivityToFind item = activityToFind.Item;
                     if (model.isNetworkScreenEnabled)
@@ -111,8 +111,8 @@ public static partial class Program
         {
             switch (model.screen.Tag)
             {
-                case 2:
-                    if (vertexId.Tag != 0)
+                case Screen.Tags.Network:
+                    if (vertexId.IsSome)
                     {
                         int vertex = vertexId.Item;
                         if (structure.visualStructure.Tag == 1)
@@ -121,8 +121,8 @@ public static partial class Program
                         }
                     }
                     break;
-                case 3:
-                    if (barId.Tag != 0)
+                case Screen.Tags.Gantt:
+                    if (barId.IsSome)
                     {
                         int bar = barId.Item;
                         dataset.gantt.control.FocusOnBar(bar, BarFocusBehavior.FocusOnBar);
@@ -148,7 +148,7 @@ public static partial class Program
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
             FSharpValueOption<TimelineNodePtr> timelineNode = dataset.timeline.selectedNode;
-            if (timelineNode.Tag == 1 && handle.Tag == 1)
+            if (timelineNode.IsSome && handle.IsSome)
             {
                 TimelineNodePtr node = timelineNode.Item;
                 ElementHandle elementHandle = handle.Item;
@@ -277,7 +277,7 @@ public static partial class Program
         {
             Types.GlobalActivityView activityView = dataset.elementViews.activityViews.GetActivityView(handle);
             FSharpValueOption<int> activityId = activityView.id;
-            Drarotro.Scheduling.Engine.BackwardPassTarget newTarget = (activityId.Tag != 0) ? Drarotro.Scheduling.Engine.BackwardPassTarget.NewActivity(activityId.Item) : Drarotro.Scheduling.Engine.BackwardPassTarget.ProjectFinish;
+            Drarotro.Scheduling.Engine.BackwardPassTarget newTarget = activityId.IsSome ? Drarotro.Scheduling.Engine.BackwardPassTarget.NewActivity(activityId.Item) : Drarotro.Scheduling.Engine.BackwardPassTarget.ProjectFinish;
             Annotations.SimulationSettings previousSettings = dataset.simulationSettings;
             Annotations.SimulationSettings settings = new Annotations.SimulationSettings(newTarget, handle, previousSettings.isEditingNearCritical, previousSettings.nearCriticalHours);
             Annotations.DatasetModel updatedDataset = new Annotations.DatasetModel(dataset.id, dataset.name, settings, dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find);
@@ -297,14 +297,8 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            string title = model.title;
-            PaneStates panes = model.paneStates;
-            GanttColumn[] columns = model.ganttColumns;
-            ProcessingDisplay processing = model.processingDisplay;
-            Guid datasetId = dataset.id;
-            string datasetName = dataset.name;
             Annotations.SimulationSettings settings = dataset.simulationSettings;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(title, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, true, settings.nearCriticalHours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, new Annotations.SimulationSettings(settings.target, settings.targetElement, true, settings.nearCriticalHours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -321,14 +315,8 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            string title = model.title;
-            PaneStates panes = model.paneStates;
-            GanttColumn[] columns = model.ganttColumns;
-            ProcessingDisplay processing = model.processingDisplay;
-            Guid datasetId = dataset.id;
-            string datasetName = dataset.name;
             Annotations.SimulationSettings settings = dataset.simulationSettings;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(title, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, settings.isEditingNearCritical, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, new Annotations.SimulationSettings(settings.target, settings.targetElement, settings.isEditingNearCritical, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
@@ -343,15 +331,9 @@ public static partial class Program
 
         public override Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>> Invoke(Annotations.DatasetModel dataset)
         {
-            double hours = (double)dataset.partitioned.simulatedDataset.simParams.nearCriticalMax / 60.0;
-            string title = model.title;
-            PaneStates panes = model.paneStates;
-            GanttColumn[] columns = model.ganttColumns;
-            ProcessingDisplay processing = model.processingDisplay;
-            Guid datasetId = dataset.id;
-            string datasetName = dataset.name;
+            double hours = dataset.partitioned.simulatedDataset.simParams.nearCriticalMax / 60.0;
             Annotations.SimulationSettings settings = dataset.simulationSettings;
-            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(title, panes, columns, processing, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(datasetId, datasetName, new Annotations.SimulationSettings(settings.target, settings.targetElement, false, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
+            return new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>>(new Model(model.title, model.paneStates, model.ganttColumns, model.processingDisplay, FSharpValueOption<Annotations.DatasetModel>.NewValueSome(new Annotations.DatasetModel(dataset.id, dataset.name, new Annotations.SimulationSettings(settings.target, settings.targetElement, false, hours), dataset.schedule, dataset.partitioned, dataset.timeline, dataset.cache, dataset.report, dataset.network, dataset.gantt, dataset.elementViews, dataset.find)), model.timelineListBox, model.reportTableOfContentsListBox, model.screen, model.isNetworkScreenEnabled, model.openProjectModel, model.isShuttingDown, model.cancellationSessionManager, model.calculationProgressVM), FSharpList<FSharpFunc<FSharpFunc<Msg, Unit>, Unit>>.Empty);
         }
     }
 
