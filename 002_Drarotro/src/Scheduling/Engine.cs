@@ -2041,7 +2041,7 @@ public static partial class Engine
             return 0;
         }
 
-        public int CompareTo(BackwardPassTarget obj) => CompareTo((object)obj, LanguagePrimitives.GenericComparer);
+        public int CompareTo(BackwardPassTarget obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
         public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 

@@ -65,7 +65,7 @@ namespace Drarotro.Scheduling
 					{
 						return false;
 					}
-					if (!(!(exception is CycleDetectedExn otherCycle)))
+					if (exception is CycleDetectedExn otherCycle)
 					{
 						// Two cycle errors are equal when their activity arrays compare equal
 						// element by element under the given comparer, not when they are the same
@@ -89,7 +89,7 @@ namespace Drarotro.Scheduling
 				{
 					return false;
 				}
-				if (!(!(obj is CycleDetectedExn otherCycle)))
+				if (obj is CycleDetectedExn otherCycle)
 				{
 					// Uses ER (equivalence-relation) semantics, so NaN-like values inside
 					// activities compare equal to themselves, unlike the comparer-based overload.
@@ -247,9 +247,8 @@ namespace Drarotro.Scheduling
 
 			public bool Equals(object obj, IEqualityComparer comp)
 			{
-				if (obj is T.VisitState)
+				if (obj is T.VisitState other)
 				{
-					VisitState other = (VisitState)obj;
 					int thisTag = _tag;
 					int otherTag = other._tag;
 					return thisTag == otherTag;
@@ -266,9 +265,9 @@ namespace Drarotro.Scheduling
 
 			public override bool Equals(object obj)
 			{
-				if (obj is T.VisitState)
+				if (obj is T.VisitState other)
 				{
-					return Equals((T.VisitState)obj);
+					return Equals(other);
 				}
 				return false;
 			}

@@ -233,7 +233,7 @@ namespace Drarotro.Scheduling
                 && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, topoSortedActivityIds, other.topoSortedActivityIds)
                 && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, topoSortedAlapActivityIds, other.topoSortedAlapActivityIds)
                 && activeActivityOffset == other.activeActivityOffset
-                && currentForwardPassMode.Equals((object)other.currentForwardPassMode, comp);
+                && currentForwardPassMode.Equals(other.currentForwardPassMode, comp);
         }
 
         /// <summary>
