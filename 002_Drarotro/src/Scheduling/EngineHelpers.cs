@@ -207,15 +207,13 @@ namespace Drarotro.Scheduling
 
 			public int CompareTo(T.VisitState obj)
 			{
-				int thisTag = _tag;
-				int otherTag = obj._tag;
-				if (thisTag == otherTag)
+				if (_tag == obj._tag)
 				{
 					return 0;
 				}
 				// Tags lie in 0..2, so the difference is within -2..2 and cannot overflow; Visited
 				// compares greater than Visiting, which compares greater than NotVisited.
-				return thisTag - otherTag;
+				return _tag - obj._tag;
 			}
 
 			/// <summary>
@@ -229,13 +227,11 @@ namespace Drarotro.Scheduling
 				// Throws InvalidCastException or NullReferenceException if obj is not a
 				// VisitState.
 				VisitState other = (VisitState)obj;
-				int thisTag = _tag;
-				int otherTag = other._tag;
-				if (thisTag == otherTag)
+				if (_tag == other._tag)
 				{
 					return 0;
 				}
-				return thisTag - otherTag;
+				return _tag - other._tag;
 			}
 
 			/// <summary>
@@ -249,18 +245,14 @@ namespace Drarotro.Scheduling
 			{
 				if (obj is T.VisitState other)
 				{
-					int thisTag = _tag;
-					int otherTag = other._tag;
-					return thisTag == otherTag;
+					return _tag == other._tag;
 				}
 				return false;
 			}
 
 			public bool Equals(T.VisitState obj)
 			{
-				int thisTag = _tag;
-				int otherTag = obj._tag;
-				return thisTag == otherTag;
+				return _tag == obj._tag;
 			}
 
 			public override bool Equals(object obj)

@@ -99,17 +99,11 @@ namespace Drarotro.Scheduling
         ScheduleCalculationOutputs other = obj as ScheduleCalculationOutputs;
         if (other != null)
         {
-          ScheduleCalculationBuffers thisBuffers = this._buffers;
-          ScheduleCalculationBuffers otherBuffers = other._buffers;
-          if (thisBuffers.Equals(otherBuffers, comp))
+          if (this._buffers.Equals(other._buffers, comp))
           {
-            ForwardPassOutput thisForwardPass = this._forwardPass;
-            ForwardPassOutput otherForwardPass = other._forwardPass;
-            if (thisForwardPass.Equals(otherForwardPass, comp))
+            if (this._forwardPass.Equals(other._forwardPass, comp))
             {
-              BackwardPassOutput thisBackwardPass = this._backwardPass;
-              BackwardPassOutput otherBackwardPass = other._backwardPass;
-              return thisBackwardPass.Equals(otherBackwardPass, comp);
+              return this._backwardPass.Equals(other._backwardPass, comp);
             }
             else
               return false;
