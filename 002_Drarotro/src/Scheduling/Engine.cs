@@ -1432,7 +1432,7 @@ public static partial class Engine
             int duration = activity.remainingDuration;
             ActivityConstraintType constraint = (ActivityConstraintType)(activity.constraintPayload & 7);
             bool hasBackwardImpulse = isBackwardImpulse && actHasBackwardImpulse.rawArrayUnsafe[actId];
-            (int, int) logicalDates = mode.Tag == 1
+            (int, int) logicalDates = mode.Equals(ForwardPassMode.SDA)
                 ? computeLogicalDates<a>(impulse, lagImpulseActs, schedule, activity, output)
                 : computeLogicalDatesP6<a>(schedule, activity, output);
             int logicalStart = logicalDates.Item1;
@@ -1498,9 +1498,9 @@ public static partial class Engine
                 {
                     int actualStartBound = Math.Min(dataDate, activity.actualStart);
                     int actualFinishBound = Math.Min(dataDate, activity.actualFinish);
-                    // Mode tag 0 lets a finish predecessor also hold back the start of a completed
-                    // activity; other modes apply only the start logic to the start.
-                    if (mode.Tag != 0)
+                    // P6 mode lets a finish predecessor also hold back the start of a completed
+                    // activity; SDA mode applies only the start logic to the start.
+                    if (!mode.Equals(ForwardPassMode.P6))
                     {
                         logicalEarlyDates = (
                             Math.Max(logicalStart, actualStartBound),
@@ -1888,7 +1888,7 @@ public static partial class Engine
 
     private static void backwardPassToProjectFinish<a>(ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output, bool isForwardImpulse)
     {
-        if (schedule.currentForwardPassMode.Tag != 0)
+        if (!schedule.currentForwardPassMode.Equals(ForwardPassMode.P6))
         {
             // The loop walks the topological order in reverse, so each activity sees final values
             // from all its successors.
@@ -1926,7 +1926,7 @@ public static partial class Engine
     {
         int targetActivityId = ((BackwardPassTarget.Activity)target).Item;
         FSharpValueOption<int> targetActivityIdOption = FSharpValueOption<int>.NewValueSome(targetActivityId);
-        if (schedule.currentForwardPassMode.Tag != 0)
+        if (!schedule.currentForwardPassMode.Equals(ForwardPassMode.P6))
         {
             for (int position = schedule.topoSortedActivityIds.Length - 1; position >= schedule.activeActivityOffset; position--)
             {
