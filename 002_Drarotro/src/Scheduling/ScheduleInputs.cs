@@ -38,11 +38,11 @@ namespace Drarotro.Scheduling
         [CompilationMapping(SourceConstructFlags.Field, 5)]
         public Dictionary<int, ValueTuple<int, int>> activitySuspendResumeDates { get; }
 
-        /// <summary>Calendar container for each activity.</summary>
+        /// <summary>The processed calendars, indexed by an activity's calendarId.</summary>
         [CompilationMapping(SourceConstructFlags.Field, 6)]
         public TypedIndexArray<ProcessedCalendar> calendars { get; }
 
-        /// <summary>The calendar version for each activity.</summary>
+        /// <summary>The version of each calendar, indexed like calendars.</summary>
         [CompilationMapping(SourceConstructFlags.Field, 7)]
         public TypedIndexArray<TCalendarVersion> calendarVersions { get; }
 
@@ -71,8 +71,8 @@ namespace Drarotro.Scheduling
         public TypedIndexArray<int> wbsNodeNames { get; }
 
         /// <summary>
-        /// Carries no summary; its meaning is not shown here. It is an int compared and hashed by
-        /// value like dataDate and activeActivityOffset.
+        /// The id of the revision snapshot whose structure topoSortedActivityIds follows (in Da, the
+        /// index of that structure among the dataset's analyzed structures); the engine never reads it.
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Field, 14)]
         public int structure { get; set; }
