@@ -44,14 +44,14 @@ namespace Drarotro.Scheduling
 
 			public int GetHashCode(IEqualityComparer comp)
 			{
-				if (!(this is CycleDetectedExn cycleDetectedExn))
+				if (!(this is CycleDetectedExn))
 				{
 					return 0;
 				}
 				int hash = 0;
 				// Golden-ratio hash mix over the activity array; with hash starting at 0 the shift
 				// terms add nothing, so the result is -1640531527 plus the array hash.
-				hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Activity[]>(comp, cycleDetectedExn.Data0) + ((hash << 6) + (hash >> 2)));
+				hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<Activity[]>(comp, this.Data0) + ((hash << 6) + (hash >> 2)));
 				return hash;
 			}
 
@@ -59,7 +59,7 @@ namespace Drarotro.Scheduling
 
 			public bool Equals(object obj, IEqualityComparer comp)
 			{
-				if (this is CycleDetectedExn cycleDetectedExn)
+				if (this is CycleDetectedExn)
 				{
 					if (!(obj is Exception exception))
 					{
@@ -70,7 +70,7 @@ namespace Drarotro.Scheduling
 						// Two cycle errors are equal when their activity arrays compare equal
 						// element by element under the given comparer, not when they are the same
 						// instance; the message and stack trace play no part.
-						return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Activity[]>(comp, cycleDetectedExn.Data0, otherCycle.Data0);
+						return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Activity[]>(comp, this.Data0, otherCycle.Data0);
 					}
 					return false;
 				}
@@ -81,7 +81,7 @@ namespace Drarotro.Scheduling
 
 			public bool Equals(Exception obj)
 			{
-				if (!(this is CycleDetectedExn cycleDetectedExn))
+				if (!(this is CycleDetectedExn))
 				{
 					return obj == null;
 				}
@@ -93,7 +93,7 @@ namespace Drarotro.Scheduling
 				{
 					// Uses ER (equivalence-relation) semantics, so NaN-like values inside
 					// activities compare equal to themselves, unlike the comparer-based overload.
-					return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Activity[]>(cycleDetectedExn.Data0, otherCycle.Data0);
+					return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Activity[]>(this.Data0, otherCycle.Data0);
 				}
 				return false;
 			}
