@@ -14,10 +14,10 @@ namespace Da
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Extensions.__n7b31ed3a109a43f685546bfc<Msg, Tuple<TRoot, OpenProjectModel>>(Msg.BrowseForFiles, FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(x => !x.Item2.isBusy), null).Invoke("BrowseFilesCommand"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Extensions.__n7b31ed3a109a43f685546bfc<Msg, Tuple<TRoot, OpenProjectModel>>(Msg.BrowseForFolder, FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(x => !x.Item2.isBusy), null).Invoke("BrowseFolderCommand"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, bool, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(x => x.Item2.canSubmit)).Invoke("IsDropEnabled"),
-                FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.cmdParamIf<Tuple<TRoot, OpenProjectModel>, Msg>(FuncConvert.FromFunc((object p, Tuple<TRoot, OpenProjectModel> x) => x.Item2.canSubmit ? FSharpValueOption<Msg>.NewValueSome(Msg.NewFileDropsForFiles(p as string[])) : FSharpValueOption<Msg>.ValueNone), (FSharpOption<bool>)null, null).Invoke("DropFilesCommand"),
+                FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.cmdParamIf<Tuple<TRoot, OpenProjectModel>, Msg>(FuncConvert.FromFunc((object p, Tuple<TRoot, OpenProjectModel> x) => x.Item2.canSubmit ? FSharpValueOption<Msg>.NewValueSome(Msg.NewFileDropsForFiles(p as string[])) : FSharpValueOption<Msg>.ValueNone), null, null).Invoke("DropFilesCommand"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.subModelSeq<Tuple<TRoot, OpenProjectModel>, IOpenedDatasetNode[], IOpenedDatasetNode, int, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, IOpenedDatasetNode[]>.FromConverter(x => x.Item2.rootNodes), FSharpFunc<IOpenedDatasetNode, int>.FromConverter(x => x.nodeId), FSharpFunc<Unit, FSharpList<Elmish.WPF.Binding<Tuple<Tuple<TRoot, OpenProjectModel>, IOpenedDatasetNode>, Msg>>>.FromConverter(_ => rootNodeBindings<TRoot>())).Invoke("RootNodes"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, bool, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(x => x.Item2.rootNodes.Length > 0)).Invoke("HasNodes"),
-                FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.cmdParamIf<Tuple<TRoot, OpenProjectModel>, Msg>(FuncConvert.FromFunc((object p, Tuple<TRoot, OpenProjectModel> x) => !x.Item2.isBusy ? FSharpValueOption<Msg>.NewValueSome(Msg.RemoveProjectSelected) : FSharpValueOption<Msg>.ValueNone), (FSharpOption<bool>)null, null).Invoke("RemoveCommand"),
+                FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.cmdParamIf<Tuple<TRoot, OpenProjectModel>, Msg>(FuncConvert.FromFunc((object p, Tuple<TRoot, OpenProjectModel> x) => !x.Item2.isBusy ? FSharpValueOption<Msg>.NewValueSome(Msg.RemoveProjectSelected) : FSharpValueOption<Msg>.ValueNone), null, null).Invoke("RemoveCommand"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Extensions.__n7b31ed3a109a43f685546bfc<Msg, Tuple<TRoot, OpenProjectModel>>(Msg.LoadDataset, FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(x => !x.Item2.isBusy), null).Invoke("SubmitCommand"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWayOpt<Tuple<TRoot, OpenProjectModel>, string, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, FSharpOption<string>>.FromConverter(x => x.Item2.processingMessage)).Invoke("ProcessingMessage"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, int, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, int>.FromConverter(x => x.Item2.numSnapshots)).Invoke("NumSnapshots"),
@@ -27,7 +27,7 @@ namespace Da
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, OpenProjectCaption, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, OpenProjectCaption>.FromConverter(x => x.Item2.caption)).Invoke("Caption"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, bool, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(x => x.Item2.canSubmit)).Invoke("CanSubmit"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.subModelSeq<Tuple<TRoot, OpenProjectModel>, StoredDataset[], StoredDataset, Guid, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, StoredDataset[]>.FromConverter(x => x.Item2.storedDatasets), FSharpFunc<StoredDataset, Guid>.FromConverter(x => x.id), FSharpFunc<Unit, FSharpList<Elmish.WPF.Binding<Tuple<Tuple<TRoot, OpenProjectModel>, StoredDataset>, Msg>>>.FromConverter(_ => storedDatasetBindings<TRoot>())).Invoke("StoredDatasets"),
-                FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.cmdParamIf<Tuple<TRoot, OpenProjectModel>, Msg>(FuncConvert.FromFunc((object p, Tuple<TRoot, OpenProjectModel> x) => !x.Item2.isBusy ? FSharpValueOption<Msg>.NewValueSome(Msg.RemoveDatasetSelected) : FSharpValueOption<Msg>.ValueNone), (FSharpOption<bool>)null, null).Invoke("RemoveDatasetCommand"),
+                FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.cmdParamIf<Tuple<TRoot, OpenProjectModel>, Msg>(FuncConvert.FromFunc((object p, Tuple<TRoot, OpenProjectModel> x) => !x.Item2.isBusy ? FSharpValueOption<Msg>.NewValueSome(Msg.RemoveDatasetSelected) : FSharpValueOption<Msg>.ValueNone), null, null).Invoke("RemoveDatasetCommand"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.oneWay<Tuple<TRoot, OpenProjectModel>, bool, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(x => x.Item2.storedDatasets.Length > 0)).Invoke("HasStoredDatasets"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.twoWay<Tuple<TRoot, OpenProjectModel>, bool, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, bool>.FromConverter(pm => pm.Item2.isCreatingNewDataset), FuncConvert.FromFunc((bool v, Tuple<TRoot, OpenProjectModel> pm) => Msg.NewIsCreatingNewDatasetChanged(v)), null).Invoke("IsCreatingNewDataset"),
                 FSharpList<Elmish.WPF.Binding<Tuple<TRoot, OpenProjectModel>, Msg>>.Cons(Elmish.WPF.Binding.twoWay<Tuple<TRoot, OpenProjectModel>, int, Msg>(FSharpFunc<Tuple<TRoot, OpenProjectModel>, int>.FromConverter(pm => pm.Item2.selectedStoredDatasetIdx), FuncConvert.FromFunc((int v, Tuple<TRoot, OpenProjectModel> pm) => Msg.NewSelectedStoredDatasetIdxChanged(v)), null).Invoke("SelectedStoredDatasetIdx"),
@@ -72,9 +72,9 @@ namespace Da
 
             public int CompareTo(Da.DatasetManagement.OpenedSnapshot obj)
             {
-                if ((object)this != null)
+                if (this != null)
                 {
-                    if ((object)obj != null)
+                    if (obj != null)
                     {
                         int result;
                         int left = this.nodeIdField;
@@ -127,9 +127,9 @@ namespace Da
             public int CompareTo(object obj, global::System.Collections.IComparer comp)
             {
                 Da.DatasetManagement.OpenedSnapshot other = (Da.DatasetManagement.OpenedSnapshot)obj;
-                if ((object)this != null)
+                if (this != null)
                 {
-                    if ((object)((Da.DatasetManagement.OpenedSnapshot)obj) != null)
+                    if (other != null)
                     {
                         int result;
                         int left = this.nodeIdField;
@@ -164,7 +164,7 @@ namespace Da
                 }
                 else
                 {
-                    if ((object)((Da.DatasetManagement.OpenedSnapshot)obj) != null)
+                    if (other != null)
                     {
                         return -1;
                     }
@@ -176,7 +176,7 @@ namespace Da
 
             public int GetHashCode(global::System.Collections.IEqualityComparer comp)
             {
-                if ((object)this != null)
+                if (this != null)
                 {
                     int hash = 0;
                     hash = -1640531527 + (this.projectInfoField.GetHashCode(comp) + (((hash) << 6) + ((hash) >> 2)));
@@ -194,7 +194,7 @@ namespace Da
 
             public bool Equals(object obj, global::System.Collections.IEqualityComparer comp)
             {
-                if ((object)this != null)
+                if (this != null)
                 {
                     Da.DatasetManagement.OpenedSnapshot other = obj as Da.DatasetManagement.OpenedSnapshot;
                     if (other != null)
@@ -203,7 +203,7 @@ namespace Da
                         {
                             global::Types.ProjectInfoSDA thisProjectInfo = this.projectInfoField;
                             global::Types.ProjectInfoSDA otherProjectInfo = other.projectInfoField;
-                            return thisProjectInfo.Equals((object)otherProjectInfo, comp);
+                            return thisProjectInfo.Equals(otherProjectInfo, comp);
                         }
                         return false;
                     }
@@ -214,9 +214,9 @@ namespace Da
 
             public bool Equals(Da.DatasetManagement.OpenedSnapshot obj)
             {
-                if ((object)this != null)
+                if (this != null)
                 {
-                    if ((object)obj != null)
+                    if (obj != null)
                     {
                         if (this.nodeIdField == obj.nodeIdField)
                         {
@@ -235,7 +235,7 @@ namespace Da
                 Da.DatasetManagement.OpenedSnapshot other = obj as Da.DatasetManagement.OpenedSnapshot;
                 if (other != null)
                 {
-                    return this.Equals((Da.DatasetManagement.OpenedSnapshot)other);
+                    return this.Equals(other);
                 }
                 return false;
             }
@@ -298,9 +298,9 @@ namespace Da
 
             public int CompareTo(Da.DatasetManagement.OpenedXerFile obj)
             {
-                if ((object)this != null)
+                if (this != null)
                 {
-                    if ((object)obj != null)
+                    if (obj != null)
                     {
                         int result;
                         int left = this.nodeIdField;
@@ -376,9 +376,9 @@ namespace Da
             public int CompareTo(object obj, global::System.Collections.IComparer comp)
             {
                 Da.DatasetManagement.OpenedXerFile other = (Da.DatasetManagement.OpenedXerFile)obj;
-                if ((object)this != null)
+                if (this != null)
                 {
-                    if ((object)((Da.DatasetManagement.OpenedXerFile)obj) != null)
+                    if (other != null)
                     {
                         int result;
                         int left = this.nodeIdField;
@@ -437,7 +437,7 @@ namespace Da
                 }
                 else
                 {
-                    if ((object)((Da.DatasetManagement.OpenedXerFile)obj) != null)
+                    if (other != null)
                     {
                         return -1;
                     }
