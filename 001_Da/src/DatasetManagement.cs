@@ -76,7 +76,6 @@ namespace Da
                 {
                     if (obj != null)
                     {
-                        int result;
                         int left = this.nodeIdField;
                         int right = obj.nodeIdField;
                         int order;
@@ -88,16 +87,15 @@ namespace Da
                         {
                             order = ((left > right) ? 1 : 0);
                         }
-                        result = order;
-                        if (result < 0)
+                        if (order < 0)
                         {
-                            return result;
+                            return order;
                         }
                         else
                         {
-                            if (result > 0)
+                            if (order > 0)
                             {
-                                return result;
+                                return order;
                             }
                         }
 
@@ -131,7 +129,6 @@ namespace Da
                 {
                     if (other != null)
                     {
-                        int result;
                         int left = this.nodeIdField;
                         int right = other.nodeIdField;
                         int order;
@@ -143,16 +140,15 @@ namespace Da
                         {
                             order = ((left > right) ? 1 : 0);
                         }
-                        result = order;
-                        if (result < 0)
+                        if (order < 0)
                         {
-                            return result;
+                            return order;
                         }
                         else
                         {
-                            if (result > 0)
+                            if (order > 0)
                             {
-                                return result;
+                                return order;
                             }
                         }
 
@@ -302,7 +298,6 @@ namespace Da
                 {
                     if (obj != null)
                     {
-                        int result;
                         int left = this.nodeIdField;
                         int right = obj.nodeIdField;
                         int order;
@@ -314,42 +309,41 @@ namespace Da
                         {
                             order = ((left > right) ? 1 : 0);
                         }
-                        result = order;
-                        if (result < 0)
+                        if (order < 0)
                         {
-                            return result;
+                            return order;
                         }
                         else
                         {
-                            if (result > 0)
+                            if (order > 0)
                             {
-                                return result;
+                                return order;
                             }
                         }
 
-                        left = string.CompareOrdinal(this.pathField, obj.pathField);
-                        if (left < 0)
+                        int byPath = string.CompareOrdinal(this.pathField, obj.pathField);
+                        if (byPath < 0)
                         {
-                            return left;
+                            return byPath;
                         }
                         else
                         {
-                            if (left > 0)
+                            if (byPath > 0)
                             {
-                                return left;
+                                return byPath;
                             }
                         }
 
-                        right = string.CompareOrdinal(this.displayPathField, obj.displayPathField);
-                        if (right < 0)
+                        int byDisplayPath = string.CompareOrdinal(this.displayPathField, obj.displayPathField);
+                        if (byDisplayPath < 0)
                         {
-                            return right;
+                            return byDisplayPath;
                         }
                         else
                         {
-                            if (right > 0)
+                            if (byDisplayPath > 0)
                             {
-                                return right;
+                                return byDisplayPath;
                             }
                         }
 
@@ -380,7 +374,6 @@ namespace Da
                 {
                     if (other != null)
                     {
-                        int result;
                         int left = this.nodeIdField;
                         int right = other.nodeIdField;
                         int order;
@@ -392,42 +385,41 @@ namespace Da
                         {
                             order = ((left > right) ? 1 : 0);
                         }
-                        result = order;
-                        if (result < 0)
+                        if (order < 0)
                         {
-                            return result;
+                            return order;
                         }
                         else
                         {
-                            if (result > 0)
+                            if (order > 0)
                             {
-                                return result;
+                                return order;
                             }
                         }
 
-                        left = string.CompareOrdinal(this.pathField, other.pathField);
-                        if (left < 0)
+                        int byPath = string.CompareOrdinal(this.pathField, other.pathField);
+                        if (byPath < 0)
                         {
-                            return left;
+                            return byPath;
                         }
                         else
                         {
-                            if (left > 0)
+                            if (byPath > 0)
                             {
-                                return left;
+                                return byPath;
                             }
                         }
 
-                        right = string.CompareOrdinal(this.displayPathField, other.displayPathField);
-                        if (right < 0)
+                        int byDisplayPath = string.CompareOrdinal(this.displayPathField, other.displayPathField);
+                        if (byDisplayPath < 0)
                         {
-                            return right;
+                            return byDisplayPath;
                         }
                         else
                         {
-                            if (right > 0)
+                            if (byDisplayPath > 0)
                             {
-                                return right;
+                                return byDisplayPath;
                             }
                         }
 
