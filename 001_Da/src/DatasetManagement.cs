@@ -175,8 +175,8 @@ namespace Da
                 if (this != null)
                 {
                     int hash = 0;
-                    hash = -1640531527 + (this.projectInfoField.GetHashCode(comp) + (((hash) << 6) + ((hash) >> 2)));
-                    return -1640531527 + (this.nodeIdField + (((hash) << 6) + ((hash) >> 2)));
+                    hash = Types.combineHash(hash, this.projectInfoField.GetHashCode(comp));
+                    return Types.combineHash(hash, this.nodeIdField);
                 }
 
                 return 0;

@@ -160,8 +160,8 @@ namespace Da {
 
       public int GetHashCode(IEqualityComparer comp) {
         int hash = 0;
-        hash = -1640531527 + (length + ((hash << 6) + (hash >> 2)));
-        hash = -1640531527 + (startIdx + ((hash << 6) + (hash >> 2)));
+        hash = Types.combineHash(hash, length);
+        hash = Types.combineHash(hash, startIdx);
         return hash;
       }
       public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
@@ -199,9 +199,9 @@ namespace Da {
 
       public int GetHashCode(IEqualityComparer comp) {
         int hash = 0;
-        hash = -1640531527 + (projectInfo.GetHashCode(comp) + ((hash << 6) + (hash >> 2)));
-        hash = -1640531527 + (snapshotNodeId + ((hash << 6) + (hash >> 2)));
-        hash = -1640531527 + (xerNodeId + ((hash << 6) + (hash >> 2)));
+        hash = Types.combineHash(hash, projectInfo.GetHashCode(comp));
+        hash = Types.combineHash(hash, snapshotNodeId);
+        hash = Types.combineHash(hash, xerNodeId);
         return hash;
       }
       public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);

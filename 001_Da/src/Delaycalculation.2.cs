@@ -102,12 +102,12 @@ namespace Da
                 if (((Object)(WbsOutputs)self) != null)
                 {
                     int hash = 0;
-                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.tempBuffer) + ((hash << 6) + (hash >> 2)));
-                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.criticalityBuffers) + ((hash << 6) + (hash >> 2)));
-                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.actualFinishes) + ((hash << 6) + (hash >> 2)));
-                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.actualStarts) + ((hash << 6) + (hash >> 2)));
-                    hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.remFinishes) + ((hash << 6) + (hash >> 2)));
-                    return -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.remStarts) + ((hash << 6) + (hash >> 2)));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.tempBuffer));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.criticalityBuffers));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.actualFinishes));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.actualStarts));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.remFinishes));
+                    return Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.remStarts));
                 }
                 else
                 {
