@@ -47,11 +47,10 @@ namespace Da {
       this ScheduleInputsOutputsCache @this,
       int diffId, Unit _u = null
     ) {
-      var @this_ = @this;
-      lock (@this_) {
-      (var inputs, var refcount, var cachedSimPtr) = @this_.inputsCache[diffId];
+      lock (@this) {
+      (var inputs, var refcount, var cachedSimPtr) = @this.inputsCache[diffId];
       if (refcount == 0) { throw new Exception("attempting to check in for a diff that is not checked out"); }
-      @this_.inputsCache[diffId] = (inputs, refcount - 1, cachedSimPtr);
+      @this.inputsCache[diffId] = (inputs, refcount - 1, cachedSimPtr);
       }
     }
 
@@ -194,7 +193,7 @@ namespace Da {
         if (byXer != 0) { return byXer; }
         var bySnapshot = snapshotNodeId.CompareTo(other.snapshotNodeId);
         if (bySnapshot != 0) { return bySnapshot; }
-        return projectInfo.CompareTo((object)other.projectInfo, comp);
+        return projectInfo.CompareTo(other.projectInfo, comp);
       }
 
       public int GetHashCode(IEqualityComparer comp) {
@@ -210,7 +209,7 @@ namespace Da {
         obj is SnapshotToLoad other
         && xerNodeId == other.xerNodeId
         && snapshotNodeId == other.snapshotNodeId
-        && projectInfo.Equals((object)other.projectInfo, comp);
+        && projectInfo.Equals(other.projectInfo, comp);
       public bool Equals(SnapshotToLoad obj) =>
         obj != null
         && xerNodeId == obj.xerNodeId
