@@ -98,16 +98,15 @@ namespace Da
             }
             public int GetHashCode(IEqualityComparer comp)
             {
-                WbsOutputs self = this;
-                if (((Object)(WbsOutputs)self) != null)
+                if (this != null)
                 {
                     int hash = 0;
-                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.tempBuffer));
-                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.criticalityBuffers));
-                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.actualFinishes));
-                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.actualStarts));
-                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.remFinishes));
-                    return Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, self.remStarts));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.tempBuffer));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.criticalityBuffers));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.actualFinishes));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.actualStarts));
+                    hash = Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.remFinishes));
+                    return Types.combineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, this.remStarts));
                 }
                 else
                 {
@@ -120,24 +119,22 @@ namespace Da
             }
             public bool Equals(object obj, IEqualityComparer comp)
             {
-                WbsOutputs self = this;
-                if (((Object)(WbsOutputs)self) != null)
+                if (this != null)
                 {
-                    WbsOutputs otherOrNull = obj as WbsOutputs;
-                    if (otherOrNull != null)
+                    WbsOutputs other = obj as WbsOutputs;
+                    if (other != null)
                     {
-                        WbsOutputs other = otherOrNull;
-                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.remStarts, other.remStarts))
+                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.remStarts, other.remStarts))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.remFinishes, other.remFinishes))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.remFinishes, other.remFinishes))
                             {
-                                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.actualStarts, other.actualStarts))
+                                if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.actualStarts, other.actualStarts))
                                 {
-                                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.actualFinishes, other.actualFinishes))
+                                    if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.actualFinishes, other.actualFinishes))
                                     {
-                                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.criticalityBuffers, other.criticalityBuffers))
+                                        if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.criticalityBuffers, other.criticalityBuffers))
                                         {
-                                            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, self.tempBuffer, other.tempBuffer);
+                                            return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic(comp, this.tempBuffer, other.tempBuffer);
                                         }
                                         else
                                         {
@@ -171,28 +168,26 @@ namespace Da
                 }
                 else
                 {
-                    return ((Object)(object)obj == null);
+                    return obj == null;
                 }
             }
             public bool Equals(WbsOutputs obj)
             {
-                WbsOutputs self = this;
-                if (((Object)(WbsOutputs)self) != null)
+                if (this != null)
                 {
                     if (obj != null)
                     {
-                        WbsOutputs other = obj;
-                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.remStarts, other.remStarts))
+                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(this.remStarts, obj.remStarts))
                         {
-                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.remFinishes, other.remFinishes))
+                            if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(this.remFinishes, obj.remFinishes))
                             {
-                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.actualStarts, other.actualStarts))
+                                if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(this.actualStarts, obj.actualStarts))
                                 {
-                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.actualFinishes, other.actualFinishes))
+                                    if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(this.actualFinishes, obj.actualFinishes))
                                     {
-                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.criticalityBuffers, other.criticalityBuffers))
+                                        if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(this.criticalityBuffers, obj.criticalityBuffers))
                                         {
-                                            return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(self.tempBuffer, other.tempBuffer);
+                                            return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic(this.tempBuffer, obj.tempBuffer);
                                         }
                                         else
                                         {
@@ -226,7 +221,7 @@ namespace Da
                 }
                 else
                 {
-                    return ((Object)(object)obj == null);
+                    return obj == null;
                 }
             }
             public sealed override bool Equals(object obj)
@@ -234,7 +229,6 @@ namespace Da
                 WbsOutputs other = obj as WbsOutputs;
                 if (other != null)
                 {
-                    WbsOutputs self = this;
                     return Equals(other);
                 }
                 else
