@@ -258,7 +258,7 @@ namespace Da
             {
                 int diffId = ptr.diffId;
                 FSharpValueOption<(ScheduleInputs<UnifiedCalendarVersion>, int, FSharpValueOption<SimulationPtr>)> cached = UtilFs.General.tryGetValueOption(inputsCache, diffId);
-                if (cached.Tag != 0)
+                if (cached.IsValueSome)
                 {
                     int refcount = cached.Item.Item2;
                     ScheduleInputs<UnifiedCalendarVersion> inputs = cached.Item.Item1;
@@ -484,33 +484,26 @@ namespace Da
                 ScheduleStructure.RevisionStructure structure = diff.newStructure;
                 ActivityStartedEvent[] starts = diff.actualStarts;
                 ActivityFinishedEvent[] finishes = diff.actualFinishes;
-                List<int> phaseShifts = new List<int>();
+                List<int> activitiesInProgress = new List<int>();
                 ScheduleSnapshot baseSnapshot = this.dataset.loadedDataset.snapshots.rawArrayUnsafe[diff.newSnapshot.id];
-                ActivityFinishedEvent[] loopFinishes = finishes;
-                ActivityStartedEvent[] loopStarts = starts;
-                ScheduleStructure.RevisionStructure loopStructure = structure;
-                ScheduleSnapshot loopOldSnapshot = oldSnapshot;
-                ScheduleSnapshot loopNewSnapshot = newSnapshot;
-                int loopDiffId = diffId;
                 int lastId;
-                int i = 0;
+                int id = 0;
                 TypedIndexArray<int> actualDates = baseSnapshot.actualStarts;
                 lastId = actualDates.rawArrayUnsafe.Length - 1;
-                while (i <= lastId)
+                while (id <= lastId)
                 {
-                    int id = i * 1;
                     actualDates = baseSnapshot.actualStarts;
-                    if (actualDates.rawArrayUnsafe[id] < 2147483647)
+                    if (actualDates.rawArrayUnsafe[id] < int.MaxValue)
                     {
                         actualDates = baseSnapshot.actualFinishes;
-                        if (actualDates.rawArrayUnsafe[id] == 2147483647)
+                        if (actualDates.rawArrayUnsafe[id] == int.MaxValue)
                         {
-                            phaseShifts.Add(id);
+                            activitiesInProgress.Add(id);
                         }
                     }
-                    i++;
+                    id++;
                 }
-                return new CustomizedDiff(loopDiffId, loopNewSnapshot, loopOldSnapshot, loopStructure, loopStarts, loopFinishes, phaseShifts.ToArray(), diff.revisions, diff.description);
+                return new CustomizedDiff(diffId, newSnapshot, oldSnapshot, structure, starts, finishes, activitiesInProgress.ToArray(), diff.revisions, diff.description);
             }
         }
 
