@@ -1,4 +1,4 @@
-// DelayCalculation's missing records (the dataset stages, Period, progress, cache mode, load failures, critical intervals), the cache's constructor and the functions the check-out path calls.
+// DelayCalculation's records (the dataset stages, Period, progress, cache mode, load failures, critical intervals), the cache's constructor and the functions the check-out path calls.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -19,7 +19,7 @@ namespace Da
 {
     public static partial class DelayCalculation
     {
-        /// <summary>The revisions as loaded: loadTime the time the load took, schedule the unified schedule, snapshots the snapshots in data-date order, projectInfos their project infos.</summary>
+        /// <summary>The revisions as loaded: how long the load took, the unified schedule, the snapshots in data-date order and their project infos.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class LoadedDataset
@@ -37,7 +37,7 @@ namespace Da
             }
         }
 
-        /// <summary>The time between two consecutive snapshots: older the older (its data date starts the period), newer the newer.</summary>
+        /// <summary>The time between two consecutive snapshots: the older one (its data date starts the period) and the newer one.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public struct Period : IEquatable<Period>, IStructuralEquatable
@@ -65,7 +65,7 @@ namespace Da
             public override bool Equals(object obj) => obj is Period other && Equals(other);
         }
 
-        /// <summary>A loaded dataset cut into periods: loadedDataset the loaded dataset, periods one period per pair of consecutive snapshots.</summary>
+        /// <summary>A loaded dataset cut into periods, one per pair of consecutive snapshots.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class PeriodizedDataset
@@ -79,7 +79,7 @@ namespace Da
             }
         }
 
-        /// <summary>After structure analysis: periodizedDataset the periodized dataset, loadedDataset the loaded dataset whose snapshots serve as each diff's base (WithActivitiesInProgress), structures one structure per snapshot.</summary>
+        /// <summary>After structure analysis: the periodized dataset, the loaded dataset whose snapshots serve as each diff's base (WithActivitiesInProgress), and one structure per snapshot.</summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
         public sealed class StructureAnalyzedDataset
@@ -96,8 +96,8 @@ namespace Da
         }
 
         /// <summary>
-        /// After simulation: customizedDataset the customized dataset, projectInfoSynthetic its synthetic project info, scheduleOptions its scheduling options,
-        /// periodizedDataset its periodized dataset for the timeline, simParams the parameters, diffSims one simulation per diff, simulationTime the time taken.
+        /// After simulation: the customized dataset, its synthetic project info, its scheduling options, its periodized dataset
+        /// for the timeline, the simulation parameters, one simulation per diff, and the time the simulation took.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
@@ -123,8 +123,8 @@ namespace Da
         }
 
         /// <summary>
-        /// The analysed dataset as shown: simulatedDataset the simulated dataset, projectInfoSynthetic / scheduleOptions its synthetic project info and scheduling
-        /// options (carried on as SimulatedDataset carries them), periodizedDataset the periodized dataset, loadedDataset the loaded dataset, timeline the timeline.
+        /// The analysed dataset as shown: the simulated dataset, its synthetic project info and scheduling options (carried on
+        /// as SimulatedDataset carries them), the periodized dataset, the loaded dataset, and the timeline.
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]

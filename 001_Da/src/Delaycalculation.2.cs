@@ -25,8 +25,8 @@ namespace Da
     public static partial class DelayCalculation
     {
         /// <summary>
-        /// Stores the various outputs of a WA analysis on a period (See <see
-        /// cref="M:Da.DelayCalculation.runWbsDelayAnalysis(Da.StructureAnalyzedDataset,Da.Period_struct)" />)
+        /// Stores the various outputs of a WA analysis on a period (see
+        /// <c>calculateWbsOutputs</c>)
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.RecordType)]
