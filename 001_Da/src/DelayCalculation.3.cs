@@ -333,19 +333,19 @@ namespace Da
         /// after a forward pass and the schedule to the target, and WBS outputs of its own. The parallel simulations share
         /// the cache's dictionaries, so they are read and written under the cache's lock.
         /// </summary>
-        internal static CachedScheduleInputsAndOutputs checkOutInputsAndOutputs(this ScheduleInputsOutputsCache @this, CustomizedDataset dataset, CustomizedDiff diff, Engine.BackwardPassTarget target) {
+        internal static CachedScheduleInputsAndOutputs checkOutInputsAndOutputs(this ScheduleInputsOutputsCache cache, CustomizedDataset dataset, CustomizedDiff diff, Engine.BackwardPassTarget target) {
             int diffId = diff.period_id;
             bool reuse, keep;
-            lock (@this) {
-                reuse = @this.inputsCache.TryGetValue(diffId, out var cached) && cached.Item2 == 0;
-                keep = reuse || !@this.inputsCache.ContainsKey(diffId);
-                if (reuse) { @this.inputsCache[diffId] = (cached.Item1, 1, FSharpValueOption<SimulationPtr>.ValueNone); }
+            lock (cache) {
+                reuse = cache.inputsCache.TryGetValue(diffId, out var cached) && cached.Item2 == 0;
+                keep = reuse || !cache.inputsCache.ContainsKey(diffId);
+                if (reuse) { cache.inputsCache[diffId] = (cached.Item1, 1, FSharpValueOption<SimulationPtr>.ValueNone); }
             }
             ScheduleInputs<Types.UnifiedCalendarVersion> inputs;
             ScheduleCalculationOutputs outputs;
             if (reuse) {
-                inputs = @this.inputsCache[diffId].Item1;
-                outputs = @this.outputsCache[diffId].Item1;
+                inputs = cache.inputsCache[diffId].Item1;
+                outputs = cache.outputsCache[diffId].Item1;
                 rewindScheduleInputs(dataset, FSharpValueOption<TypedIndexArray<int>>.ValueNone, diffId, inputs);
             } else {
                 inputs = createScheduleInputs(dataset, diffId);
@@ -360,12 +360,12 @@ namespace Da
             if (!keep) {
                 return new CachedScheduleInputsAndOutputs(inputs, outputs, wbsOutputs, new CheckInOnDispose(null));
             }
-            lock (@this) {
-                @this.inputsCache[diffId] = (inputs, 1, FSharpValueOption<SimulationPtr>.ValueNone);
-                @this.outputsCache[diffId] = (outputs, target, FSharpValueOption<SimulationPtr>.ValueNone);
-                @this.initialRemLagsCache[diffId] = (remLags, diff);
+            lock (cache) {
+                cache.inputsCache[diffId] = (inputs, 1, FSharpValueOption<SimulationPtr>.ValueNone);
+                cache.outputsCache[diffId] = (outputs, target, FSharpValueOption<SimulationPtr>.ValueNone);
+                cache.initialRemLagsCache[diffId] = (remLags, diff);
             }
-            return new CachedScheduleInputsAndOutputs(inputs, outputs, wbsOutputs, syncOnDispose(@this, new TimelineEventPtr(diffId, 0)));
+            return new CachedScheduleInputsAndOutputs(inputs, outputs, wbsOutputs, syncOnDispose(cache, new TimelineEventPtr(diffId, 0)));
         }
 
         /// <summary>Runs its release once, on the first Dispose (none: nothing to release).</summary>
@@ -380,8 +380,8 @@ namespace Da
         }
 
         /// <summary>A releaser that checks the inputs of ptr's diff back in when disposed.</summary>
-        internal static IDisposable syncOnDispose(ScheduleInputsOutputsCache @this, TimelineEventPtr ptr) =>
-            new CheckInOnDispose(new CheckInInputsOfPtrA { @this = @this, ptr = ptr });
+        internal static IDisposable syncOnDispose(ScheduleInputsOutputsCache cache, TimelineEventPtr ptr) =>
+            new CheckInOnDispose(new CheckInInputsOfPtrA { @this = cache, ptr = ptr });
 
         /// <summary>
         /// The schedule inputs of diff diffId at its older revision, in the unified id space: an entry per activity of the

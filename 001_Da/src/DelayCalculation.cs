@@ -15,12 +15,12 @@ namespace Da {
 
   public static partial class DelayCalculation {
     internal static CachedScheduleInputsAndOutputs checkOutInputsAndOutputs(
-      this ScheduleInputsOutputsCache @this,
+      this ScheduleInputsOutputsCache cache,
       TimelineEventPtr ptr, PartitionedDataset dataset,
       BackwardPassTarget backwardPassTarget, Unit _u
     ) {
-      var inputs = @this.checkOutInputs(dataset, ptr);
-      (var cachedOutputs, var cachedTarget, var cachedSimPtr) = @this.outputsCache[ptr.diffId];
+      var inputs = cache.checkOutInputs(dataset, ptr);
+      (var cachedOutputs, var cachedTarget, var cachedSimPtr) = cache.outputsCache[ptr.diffId];
       var simPtr = TimelineModule.convertToSimPtr(dataset.simulatedDataset.diffSims, ptr);
       var someSimPtr = FSharpValueOption<SimulationPtr>.NewValueSome(simPtr);
       if (!cachedTarget.Equals(backwardPassTarget) || !cachedSimPtr.Equals(someSimPtr)) {
@@ -28,29 +28,29 @@ namespace Da {
       }
       // else: cache hit
       WbsOutputs wbsOutputs;
-      if (@this.cachedWbsOutputs.IsValueSome) {
-        wbsOutputs = @this.cachedWbsOutputs.Value;
+      if (cache.cachedWbsOutputs.IsValueSome) {
+        wbsOutputs = cache.cachedWbsOutputs.Value;
       } else {
         wbsOutputs = createWbsOutputs(dataset.loadedDataset.schedule);
-        @this.cachedWbsOutputs = FSharpValueOption<WbsOutputs>.NewValueSome(wbsOutputs);
+        cache.cachedWbsOutputs = FSharpValueOption<WbsOutputs>.NewValueSome(wbsOutputs);
       }
-      if (!cachedTarget.Equals(backwardPassTarget) || !@this.cachedWbsOutputsPtr.Equals(someSimPtr)) {
+      if (!cachedTarget.Equals(backwardPassTarget) || !cache.cachedWbsOutputsPtr.Equals(someSimPtr)) {
         calculateWbsOutputs<UnifiedCalendarVersion>(inputs, cachedOutputs, dataset.loadedDataset.schedule, simPtr, wbsOutputs);
-        @this.cachedWbsOutputsPtr = someSimPtr;
+        cache.cachedWbsOutputsPtr = someSimPtr;
       }
       // else: cache hit
-      @this.outputsCache[ptr.diffId] = (cachedOutputs, backwardPassTarget, someSimPtr);
-      return new CachedScheduleInputsAndOutputs(inputs, cachedOutputs, wbsOutputs, syncOnDispose(@this, ptr));
+      cache.outputsCache[ptr.diffId] = (cachedOutputs, backwardPassTarget, someSimPtr);
+      return new CachedScheduleInputsAndOutputs(inputs, cachedOutputs, wbsOutputs, syncOnDispose(cache, ptr));
     }
 
     internal static void checkInInputs(
-      this ScheduleInputsOutputsCache @this,
+      this ScheduleInputsOutputsCache cache,
       int diffId, Unit _u = null
     ) {
-      lock (@this) {
-      (var inputs, var refcount, var cachedSimPtr) = @this.inputsCache[diffId];
+      lock (cache) {
+      (var inputs, var refcount, var cachedSimPtr) = cache.inputsCache[diffId];
       if (refcount == 0) { throw new Exception("attempting to check in for a diff that is not checked out"); }
-      @this.inputsCache[diffId] = (inputs, refcount - 1, cachedSimPtr);
+      cache.inputsCache[diffId] = (inputs, refcount - 1, cachedSimPtr);
       }
     }
 
