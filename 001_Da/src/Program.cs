@@ -20,13 +20,11 @@ using System.Linq.Expressions;
 using System.Runtime.InteropServices;
 using System.Windows.Controls.Primitives;
 using UtilFs.Collections;
-using System.Data.Common;
 using Color = Da.Shared.Color;
 using System.Windows;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
-using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Da.Shared;
@@ -56,7 +54,6 @@ namespace Da
             manager.cts.Dispose();
             // With the field null again, startSession may open a new session and tryCancelSession becomes a no-op.
             manager.cts = null;
-            return;
         }
 
         /// <summary>
@@ -92,8 +89,6 @@ namespace Da
             {
                 manager.cts.Cancel();
             }
-
-            return;
         }
 
         /// <summary>
@@ -138,10 +133,7 @@ namespace Da
             for (var i = 0; i < vertexData.Length; ++i)
             {
                 var vertex = vertexData[i];
-                // The index expression reduces to i, which keeps the tree node aligned with the
-                // vertex being coloured.
-                var node = treeNodesLookup.rawArrayUnsafe[0 + i * 1];
-                var coloredVertex = vertex;
+                var node = treeNodesLookup.rawArrayUnsafe[i];
                 int colorSetId;
                 switch (node.type.Tag)
                 {
@@ -155,7 +147,6 @@ namespace Da
 
                     case 1:
                         var chain = ((NodeType.SimpleChain)node.type).item;
-                        var savedVertex = coloredVertex;
                         // Every activity folded into the chain gets its own colour in the activity
                         // views, even though the vertex shows only a combined colour set.
                         for (var j = 0; j < chain.Length; ++j)
@@ -165,13 +156,11 @@ namespace Da
                                 colorSetIdLookup.Invoke(link.activityId);
                         }
 
-                        coloredVertex = savedVertex;
-
                         // The vertex colour depends only on the first and last links and possibly
                         // one colour from the links after the first. A chain is assumed non-empty:
                         // with zero links chain[0] throws.
                         var firstColor = colorSetIdLookup.Invoke(chain[0].activityId);
-                        var lastColor = colorSetIdLookup.Invoke(chain[chain.Length - 0 - 1].activityId);
+                        var lastColor = colorSetIdLookup.Invoke(chain[chain.Length - 1].activityId);
 
                         // F# structural equality decides whether the ends differ. For example,
                         // colours A then B give a two-colour set (A, B).
@@ -211,7 +200,7 @@ namespace Da
                         break;
                 }
 
-                coloredVertex.colorSetId = colorSetId;
+                vertex.colorSetId = colorSetId;
             }
         }
 
@@ -332,8 +321,7 @@ namespace Da
             for (var i = 0; i < vertexData.Length; ++i)
             {
                 var vertex = vertexData[i];
-                var node = treeNodesLookup.rawArrayUnsafe[0 + i * 1];
-                var labeledVertex = vertex;
+                var node = treeNodesLookup.rawArrayUnsafe[i];
 
                 string label;
                 switch (node.type.Tag)
@@ -364,21 +352,20 @@ namespace Da
                             // get first and last activity ids
 
                         var chain = ((NodeType.SimpleChain)node.type).item;
-                        // The last-link index expression is just Length - 1; a chain with no links
-                        // throws here.
+                        // A chain with no links throws here.
                         var firstActId = chain[0].activityId;
-                        var lastActId = chain[chain.Length - 0 - 1].activityId;
+                        var lastActId = chain[chain.Length - 1].activityId;
                         switch (networkLabelsMode.Tag)
                         {
                             case 1:
                                 // Mode 1 chain labels are cached by first activity, chain length
-                                // and last activity (the length is in the label); a non-zero tag
-                                // means a cached label exists and is reused as is.
+                                // and last activity (the length is in the label); a cached label is
+                                // reused as is.
                                 var cachedIdLabel = UtilFs.General
                                     .tryGetDictionaryValue<(int, int, int), string>(
                                     idLabelCache,
                                     (firstActId, chain.Length, lastActId));
-                                if (cachedIdLabel.Tag != 0)
+                                if (cachedIdLabel.IsSome)
                                 {
                                     label = cachedIdLabel.Item;
                                     break;
@@ -426,7 +413,7 @@ namespace Da
                                     .tryGetDictionaryValue<(int, int, int, int, int), string>(
                                     idAndNameLabelCache,
                                     (firstActId, firstNameId, chain.Length, lastActId, lastNameId));
-                                if (cachedIdAndNameLabel.Tag != 0)
+                                if (cachedIdAndNameLabel.IsSome)
                                 {
                                     label = cachedIdAndNameLabel.Item;
                                     break;
@@ -434,19 +421,17 @@ namespace Da
 
                                 // The middle part follows the same rule as in mode 1: " and " for
                                 // two links, otherwise the hidden-link count, which is Length - 2.
-                                var isTwoLinks = chain.Length == 2;
                                 string idAndNameMiddle;
-                                if (isTwoLinks)
+                                if (chain.Length == 2)
                                 {
                                     idAndNameMiddle = " and ";
                                 }
                                 else
                                 {
-                                    var format =
+                                    idAndNameMiddle = PrintfModule.PrintFormatToStringThen(
                                         new PrintfFormat<string, Unit, string, string, int>(@" ... %P() ... ",
                                             new object[] { chain.Length - 2 },
-                                            null);
-                                    idAndNameMiddle = PrintfModule.PrintFormatToStringThen(format);
+                                            null));
                                 }
 
                                 // The result has the form "id: name" for the first link, then the
@@ -524,7 +509,7 @@ namespace Da
                         break;
                 }
 
-                labeledVertex.label = label;
+                vertex.label = label;
             }
         }
 
@@ -580,9 +565,8 @@ namespace Da
                     nextPartitionedDataset.timeline);
             TimelineNode timelineNode;
             FSharpValueOption<TimelineNodePtr> nodePtr;
-            // A non-zero tag means the batch-id lookup found a node.
-            if (batchEventNode.Tag !=
-                0)
+            // ValueSome means the batch-id lookup found a node.
+            if (batchEventNode.IsSome)
             {
                 timelineNode =
                     batchEventNode
@@ -600,8 +584,7 @@ namespace Da
                     TimelineModule.getFirstScheduleRevisedEventNodeAtInstant(
                         dataDate,
                         nextPartitionedDataset.timeline);
-                if (firstEventAtDataDate.Tag !=
-                    0)
+                if (firstEventAtDataDate.IsSome)
                 {
                     timelineNode =
                         firstEventAtDataDate
@@ -654,7 +637,7 @@ namespace Da
                         periodId,
                         batchId,
                         nextPartitionedDataset.timeline)));
-            return groupNodePtr.Tag != 0
+            return groupNodePtr.IsSome
                 ? groupNodePtr
                 : Program.revisedEventNodeForBatch(nextPartitionedDataset, periodId, dataDate, batchId);
         }
@@ -700,7 +683,7 @@ namespace Da
                                 .rawArrayUnsafe[
                                 periodId]
                                 .instantNodes);
-                    return matchingInstantNode.Tag == 0
+                    return matchingInstantNode.IsNone
                         ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
                             Program.pickProgressNodeAtInstant(
@@ -727,7 +710,7 @@ namespace Da
                                 .rawArrayUnsafe[
                                 periodId]
                                 .progressIntervalNodes);
-                    return matchingIntervalNode.Tag == 0
+                    return matchingIntervalNode.IsNone
                         ? FSharpValueOption<TimelineNodePtr>.NewValueSome(new TimelineNodePtr(
                             nextPartitionedDataset.timeline,
                             Program.pickProgressNodeAtInstant(
@@ -812,7 +795,7 @@ namespace Da
                         TimelineModule.getScheduleRevisionNodeWithKindAndTarget(revisionProps.revision,
                             nextPartitionedDataset.timeline.periodRoots.rawArrayUnsafe[periodId]));
                     // The batch id and kind are read only on the fallback path.
-                    return sameRevisionNodePtr.Tag != 0
+                    return sameRevisionNodePtr.IsSome
                         ? sameRevisionNodePtr
                         : Program.revisionGroupNodeForBatch(
                             nextPartitionedDataset,
@@ -833,7 +816,7 @@ namespace Da
             DatasetModel prevDatasetModel,
             PartitionedDataset nextPartitionedDataset)
         {
-            return prevDatasetModel.timeline.selectedNode.Tag != 0
+            return prevDatasetModel.timeline.selectedNode.IsSome
                 ? Program.correspondingNodeByKind(
                     prevDatasetModel,
                     nextPartitionedDataset,
@@ -856,9 +839,7 @@ namespace Da
         {
             var selectedNodePtr = datasetModel.timeline.selectedNode;
             FSharpValueOption<TimelineNode> keptNode;
-            // A tag of 1 is the ValueSome case here, the same test written as != 0 elsewhere.
-            if (selectedNodePtr.Tag ==
-                1
+            if (selectedNodePtr.IsSome
                 && TimelineModule.containsInstantExclusive(
                     instant,
                     selectedNodePtr
@@ -877,9 +858,8 @@ namespace Da
             }
 
             var unifiedTimeline = datasetModel.partitioned.timeline;
-            var timeline = unifiedTimeline;
             TimelineNode timelineNode;
-            if (keptNode.Tag != 0)
+            if (keptNode.IsSome)
             {
                 timelineNode = keptNode.Item;
             }
@@ -895,7 +875,7 @@ namespace Da
                     TimelineModule.getLastScheduleRevisedEventNodeAtInstant(
                         instant,
                         unifiedTimeline);
-                if (lastRevisedEventNode.Tag != 0)
+                if (lastRevisedEventNode.IsSome)
                 {
                     timelineNode = lastRevisedEventNode.Item;
                 }
@@ -907,7 +887,7 @@ namespace Da
 
             // The chosen node is lifted by bubbleUpCollapsed against the same unified timeline it
             // came from.
-            return TimelineModule.bubbleUpCollapsed(timeline, timelineNode);
+            return TimelineModule.bubbleUpCollapsed(unifiedTimeline, timelineNode);
         }
 
         public static AnnotationPage emptyPage =>
@@ -925,7 +905,7 @@ namespace Da
                     Tuple<Model,
                         FSharpList<FSharpFunc<FSharpFunc<a, Unit>, Unit>>>> f, Model model)
         {
-            return model.dataset.Tag != 0
+            return model.dataset.IsSome
                 ? f.Invoke(model.dataset.Item)
                 : new Tuple<Model, FSharpList<FSharpFunc<FSharpFunc<a, Unit>, Unit>>>(
                     model,
