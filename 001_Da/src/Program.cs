@@ -92,10 +92,10 @@ namespace Da
         }
 
         /// <summary>
-        /// Structural equality of two Model values under the given comparer. It compares aue
-        /// through aul in order and stops at the first difference. auh and auj use ==, aug and aui
-        /// use their own comparer-aware Equals, and the remaining fields use F# generic equality
-        /// with comp.
+        /// Structural equality of two Model values under the given comparer. It compares
+        /// timelineListBox through calculationProgressVM in order and stops at the first difference.
+        /// isNetworkScreenEnabled and isShuttingDown use ==, screen and openProjectModel use their own
+        /// comparer-aware Equals, and the remaining fields use F# generic equality with comp.
         /// </summary>
         internal static bool modelEquals(Model model, Model other, System.Collections.IEqualityComparer comp, Unit unitVar)
         {
@@ -208,7 +208,7 @@ namespace Da
         /// Picks the colour function from the tag of networkState.colorsMode and hands it to colorVertices. Tag 1
         /// builds it from activity WBS nodes and the WBS node view, 2 from activities, calendar
         /// versions and the calendar view, and 3 from activity constraints. Tags 4 and 5 build it
-        /// from the schedule instant, the time colourer, activities and the forward-pass remaining
+        /// from the schedule's base date, the time colourer, activities and the forward-pass remaining
         /// early starts or finishes. Any other tag uses the fixed function GrayColor. Every branch
         /// returns right after colouring, so exactly one mode is applied per call.
         /// </summary>
@@ -219,9 +219,9 @@ namespace Da
             VisualStructure visualStructure,
             CachedScheduleInputsAndOutputs inputsOutputs)
         {
-            // The schedule instant is read here for every mode, but only the timing modes, tags 4
+            // The schedule's base date is read here for every mode, but only the timing modes, tags 4
             // and 5, pass it on.
-            DateTime instant = unifiedSchedule.baseDate;
+            DateTime baseDate = unifiedSchedule.baseDate;
             var rendering = visualStructure.renderInputs;
             var treeNodesLookup = visualStructure.tree.nodes;
             var activityViews = views.activityViews;
@@ -270,7 +270,7 @@ namespace Da
                         rendering,
                         treeNodesLookup,
                         activityViews,
-                        new Program.ActualStartColor(instant, timeColorer, forwardActStarts, inputActs));
+                        new Program.ActualStartColor(baseDate, timeColorer, forwardActStarts, inputActs));
                     return;
 
                 case 5:
@@ -281,7 +281,7 @@ namespace Da
                         rendering,
                         treeNodesLookup,
                         activityViews,
-                        new Program.ActualFinishColor(instant, timeColorer2, forwardActFins, inputActs2));
+                        new Program.ActualFinishColor(baseDate, timeColorer2, forwardActFins, inputActs2));
                     return;
 
                 default:
@@ -311,9 +311,9 @@ namespace Da
             var treeNodesLookup = visualStructure.tree.nodes;
             var vertexData = rendering.VertexData;
             var networkLabelsMode = networkState.labelsMode;
-            var schedule = unifiedSchedule.names;
-            var activityIds = schedule.activityCodes;
-            var activityNames = schedule.activityNames;
+            var names = unifiedSchedule.names;
+            var activityIds = names.activityCodes;
+            var activityNames = names.activityNames;
             var inputActivityNames = inputsOutputs.inputs.activityNames;
             var idLabelCache = networkState.chainIdLabels;
             var idAndNameLabelCache = networkState.chainIdAndNameLabels;
@@ -647,7 +647,7 @@ namespace Da
         /// (node.nodeType.Tag). Precondition: prevSelection is ValueSome, because Item is read without a
         /// check. The old node's period id indexes the new timeline's per-period arrays, so both
         /// timelines are assumed to share period numbering. Every branch keeps the old pointer's
-        /// instant (instant), so the selected time stays fixed while the node may change.
+        /// instant, so the selected time stays fixed while the node may change.
         /// </summary>
         internal static FSharpValueOption<TimelineNodePtr> correspondingNodeByKind(
             DatasetModel prevDatasetModel,
@@ -673,7 +673,7 @@ namespace Da
                     var isMatchingInstant =
                         new Program.IsMatchingTimelineInstant(
                             instantProps);
-                    // An instant node is looked up among the new period's instantNodes nodes with a
+                    // An instant node is looked up among the new period's instantNodes with a
                     // predicate built from the old item. If that fails, the progress node at the
                     // same instant is used.
                     var matchingInstantNode =
@@ -701,7 +701,7 @@ namespace Da
                     var progressInterval = (TimelineNodeType.ProgressInterval)node.nodeType;
                     var intervalProps = progressInterval.item;
                     // A progress interval is matched through its partition value against the new
-                    // period's progressIntervalNodes nodes, with the same progress-node fallback.
+                    // period's progressIntervalNodes, with the same progress-node fallback.
                     var matchingIntervalNode =
                         UtilFs.Collections.Array.tryFindv(
                             new Program.IsMatchingPartitionNode(
