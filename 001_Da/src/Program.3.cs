@@ -30,7 +30,7 @@ public static partial class Program {
   public static Tuple<Model, MsgCmd> update(Types.ApplicationContext appCtx, Msg msg, Model model) {
     // The Exit case sets isShuttingDown, so from then on every message except ShutDown comes
     // back with the model unchanged and no command.
-    if (model.isShuttingDown && !Equals(msg, Msg.ShutDown))
+    if (model.isShuttingDown && !msg.IsShutDown)
       return Tuple.Create(model, Cmd.none<Msg>());
 
     // Cases without a payload match on the union's IsX properties, and cases with a payload match
@@ -335,9 +335,9 @@ public static partial class Program {
           return new GoToNetworkActivity(model, handle).Invoke(loaded);
         }, model);
 
-      case Msg.GoToGanttActivity { focusBehavior: var focusBehvaior, Item1: var handle }:
+      case Msg.GoToGanttActivity { focusBehavior: var focusBehavior, Item1: var handle }:
         return ifDatasetExists(loaded => {
-          return new GoToGanttActivity(model, focusBehvaior, handle).Invoke(loaded);
+          return new GoToGanttActivity(model, focusBehavior, handle).Invoke(loaded);
         }, model);
 
       case Msg.ChangeRevisionSortKey { Item1: var shift, keyNumber: var keyNumber, Item3: var key }:
