@@ -23,7 +23,7 @@ namespace Da
         public static AnnotationPage emptyAnnotationPage => AnnotationPage.empty;
         internal static Msg activateActivityMsg(Model model, Annotations.DatasetModel dataset, ActivateActivityCommandOptions options, FSharpValueOption<int> actIdOpt, Unit unitVar) {
             // actIdOpt must be ValueSome, because reading Value on ValueNone throws; the
-            // activity index i is shared by all three branches.
+            // activity index actId is shared by all three branches.
             int actId = actIdOpt.Value;
 
             // Tag 2 only asks to find the activity and tag 3 only jumps to it in the Gantt view;
@@ -47,7 +47,7 @@ namespace Da
 
             Msg selectPeriodAndGoToActivity() {
                 // Unlike the other branches, this one reads the dataset from model.dataset rather than
-                // from dataset, so it returns NoOp when the model holds no dataset.
+                // from the dataset parameter, so it returns NoOp when the model holds no dataset.
                 if (!model.dataset.IsSome) {
                     return Msg.NoOp;
                 }
@@ -82,10 +82,7 @@ namespace Da
         }
 
         internal static Msg goToRevisionsTimelineNodeMsg(object param, Model model, Unit unitVar) {
-            int index = (int)param;
-            // Multiplying by 1 leaves the index unchanged, so i is the section index passed as the
-            // parameter.
-            int sectionIndex = index * 1;
+            int sectionIndex = (int)param;
             if (model.dataset is { IsSome: true } someDataset) {
                 Annotations.DatasetModel dataset = someDataset.Item;
                 if (!(dataset.report.sections.rawArrayUnsafe[sectionIndex] is LoadedReportSection.Period period)) {
@@ -103,7 +100,7 @@ namespace Da
                             ListModule.OfArray(new Msg[] {
                                 Msg.NewSelectScreen(Screen.Gantt),
                                 Msg.NewSelectTimelineNode(
-                                    FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                                    FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
                                         new TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                                             FSharpValueOption<int>.NewValueSome(revisedEvent.item.partition.startInstant),
                                             true,
@@ -117,14 +114,14 @@ namespace Da
 
         internal static Msg setCurrentInstantMsg(object param, Annotations.DatasetModel dataset, Unit unitVar) {
             SetCurrentInstantParameter setInstantParam = (SetCurrentInstantParameter)param;
-            (TimelineNode node, int instant) = (setInstantParam.restrictedToCurrentInterval ? dataset.timeline.selectedNode switch {
+            (TimelineNode node, int instant) = setInstantParam.restrictedToCurrentInterval ? dataset.timeline.selectedNode switch {
                 { IsSome: true } selected =>
                     (selected.Item.Node,
                      Math.Min(Math.Max(setInstantParam.instant, TimelineModule.getStartInstant(selected.Item.Node)),
                               TimelineModule.getFinishInstant(selected.Item.Node))),
                 _ =>
                 (getNodeFromCurrentInstant(dataset, setInstantParam.instant), setInstantParam.instant),
-            } : (getNodeFromCurrentInstant(dataset, setInstantParam.instant), setInstantParam.instant));
+            } : (getNodeFromCurrentInstant(dataset, setInstantParam.instant), setInstantParam.instant);
 
             // If nodeId and instant already equal the target node and instant, the handler returns NoOp,
             // so an unchanged selection is never sent again.
@@ -133,7 +130,7 @@ namespace Da
                     Msg.NoOp,
                 _ =>
                 Msg.NewSelectTimelineNode(
-                    FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, Boolean, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
+                    FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(
                         new TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                             FSharpValueOption<int>.NewValueSome(instant),
                             false,
@@ -154,19 +151,19 @@ namespace Da
                                                      (false, false) => dataset.timeline.renderedInstant.AddHours(1)
                                                  });
             // Clamps the target to CurrentInstantBounds: with bounds 0 to 1000 and a target of
-            // 1200, i becomes 1000. It is then restricted to the current interval in the same way
+            // 1200, clampedInstant becomes 1000. It is then restricted to the current interval in the same way
             // as in setCurrentInstantMsg.
             int clampedInstant = Math.Max((int)dataset.gantt.control.CurrentInstantBounds.Start,
                              Math.Min((int)dataset.gantt.control.CurrentInstantBounds.Finish, target));
 
-            (TimelineNode node, int instant) = (moveInstantParam.restrictedToCurrentInterval ? dataset.timeline.selectedNode switch {
+            (TimelineNode node, int instant) = moveInstantParam.restrictedToCurrentInterval ? dataset.timeline.selectedNode switch {
                 { IsSome: true } selected =>
                     (selected.Item.Node,
                      Math.Min(Math.Max(clampedInstant, TimelineModule.getStartInstant(selected.Item.Node)),
                               TimelineModule.getFinishInstant(selected.Item.Node))),
                 _ =>
                 (getNodeFromCurrentInstant(dataset, clampedInstant), clampedInstant),
-            } : (getNodeFromCurrentInstant(dataset, clampedInstant), clampedInstant));
+            } : (getNodeFromCurrentInstant(dataset, clampedInstant), clampedInstant);
 
             // Uses the same check as setCurrentInstantMsg, so a step that stays at a bound and leaves the selection
             // unchanged gives NoOp.
