@@ -152,10 +152,10 @@ public static partial class Program
         /// </summary>
         public void UpdateProperties(DelayCalculation.CalculationProgress calculationProgress)
         {
-            this.StageNum = calculationProgress.StageNum;
-            this.NumStages = calculationProgress.NumStages;
-            this.StageName = calculationProgress.StageName;
-            this.PercentComplete = calculationProgress.PercentComplete;
+            StageNum = calculationProgress.StageNum;
+            NumStages = calculationProgress.NumStages;
+            StageName = calculationProgress.StageName;
+            PercentComplete = calculationProgress.PercentComplete;
         }
     }
 
@@ -235,7 +235,6 @@ public static partial class Program
     public static int main(string[] argv)
     {
         global::Da.Cs.Program.State = 0;
-        var state = global::Da.Cs.Program.State;
 
         // The date check reports only through Debugger.Break, so it runs only under a debugger, and
         // then to the end before the notice is printed.
@@ -245,7 +244,7 @@ public static partial class Program
         Console.WriteLine("The entry point for SDA is now the Da.App project.\nRight click on that project in solution explorer and select Set as Startup Project.");
         // Waits for one character of console input so the message stays on screen before the
         // method returns.
-        var key = Console.Read();
+        Console.Read();
 
         return 0;
     }
@@ -379,7 +378,7 @@ public static partial class Program
                 DatasetBindings.Instance,
                 null).Invoke("Dataset"),
 
-            // message box.
+            // The modal message box.
             Binding.oneWay(IsProcessing.Instance).Invoke("IsModalMessageVisible"),
             Binding.oneWayOpt(GetSimpleMessage.Instance).Invoke("ModalSimpleMessage"),
             Binding.oneWayOpt(GetCalculationProgress.Instance).Invoke("ModalCalculationProgressVM"),
