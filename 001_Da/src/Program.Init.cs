@@ -25,7 +25,7 @@ public static partial class Program
 
     /// <summary>
     /// The start: no processing, no dataset, no open-project dialog, not shutting down; pane states
-    /// and Gantt columns as the pane bindings last stored them (P22's setting keys). The command
+    /// and Gantt columns as the pane bindings last stored them. The command
     /// subscribes the timeline list box's data-entry selections (SelectTimelineNode).
     /// </summary>
     public static Tuple<Model, Cmd> init(Types.ApplicationContext appCtx)
