@@ -247,7 +247,7 @@ namespace Da
                         // An early-date constraint is coloured only by its early part:
                         // finish-on-or-after or start-on-or-after. The late part is never read.
                         var earlyDate = (Drarotro.ActivityConstraint.EarlyDate)constraint;
-                        var (early, late) = earlyDate.Item;
+                        var (early, _) = earlyDate.Item;
                         return early.IsFinishOnOrAfter ? 
                             Annotations.ActivityConstraintColors.finishOnOrAfter : 
                             Annotations.ActivityConstraintColors.startOnOrAfter;

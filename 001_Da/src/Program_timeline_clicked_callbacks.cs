@@ -30,13 +30,13 @@ namespace Da
                 {
                     // SelectedId is read when the event fires, not when the handler is created, so
                     // it reflects the controller's current selection.
-                    var finalId = timelineController.SelectedId;
+                    var selectedId = timelineController.SelectedId;
                     // When nothing is selected no message is sent. Otherwise the id is wrapped
                     // with ValueNone, false and offset mode None.
-                    if (finalId != null) dispatch.Invoke(Msg.NewSelectTimelineNode(FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(new TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
+                    if (selectedId != null) dispatch.Invoke(Msg.NewSelectTimelineNode(FSharpValueOption<TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>>.NewValueSome(new TimelineNodeSelection<FSharpValueOption<int>, bool, int, SuperListBoxSelectionOffsetMode>(
                         FSharpValueOption<int>.ValueNone,
                         false,
-                        finalId.Value,
+                        selectedId.Value,
                         SuperListBoxSelectionOffsetMode.None
                     ))));
                 }
