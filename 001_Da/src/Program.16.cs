@@ -65,10 +65,10 @@ namespace Da
 
 
                 // Its return value is not used. It gets the new keys and this.model.timelineListBox, and that
-                // same aue object goes unchanged into the returned Model.
+                // same list box goes unchanged into the returned Model.
                 TimelineModule.sortRevisionKind(this.model.timelineListBox, this.kind, updatedSortKeys, dataset.partitioned.timeline);
                 // Copies all thirteen Model fields in order and replaces only the fifth with
-                // ValueSome(data). Even a dataset that was present before ends up wrapped in a new
+                // ValueSome(updatedDataset). Even a dataset that was present before ends up wrapped in a new
                 // ValueSome.
                 return new Tuple<Program.Model, FSharpList<FSharpFunc<FSharpFunc<Program.Msg, Unit>, Unit>>>(
                     new Program.Model(model.title
@@ -109,7 +109,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Turns the Task&lt;int&gt; from Program.atd into an F# async. atd is called as soon as
+        /// Turns the Task&lt;int&gt; from Program.RunBackgroundJob into an F# async. RunBackgroundJob is called as soon as
         /// Invoke runs. AwaitTask only wraps the waiting, and an exception from the task shows up
         /// when the async is awaited.
         /// </summary>
@@ -201,7 +201,7 @@ namespace Da
         }
 
         /// <summary>
-        /// Works like FlushLogsAsync, using the Task&lt;Unit&gt; from Program.ate. ate runs when
+        /// Works like FlushLogsAsync, using the Task&lt;Unit&gt; from Program.RunBackgroundTask. RunBackgroundTask runs when
         /// Invoke is called, and the returned async only waits for it.
         /// </summary>
         [Serializable]
@@ -341,7 +341,7 @@ namespace Da
         }
 
         /// <summary>
-        /// The setter half of a two-way binding. It sends SetNodeExpansion with the node's id id
+        /// The setter half of a two-way binding. It sends SetNodeExpansion with the node's id
         /// and the value the control supplies. The current isExpanded is not compared, so a value equal to
         /// isExpanded still produces a message.
         /// </summary>
@@ -629,7 +629,7 @@ namespace Da
         /// <summary>
         /// Maps the checkbox value to a direction: true gives Ascending and false gives Descending.
         /// It then sends a direction change for key 1, with the same kind, key number and direction
-        /// triple that RevisionKeyDirectionUpdate passes to updateRevisionKeyDirection.
+        /// triple that ChangeRevisionSortKeyDirection passes to updateRevisionKeyDirection.
         /// </summary>
         [Serializable]
         internal sealed class FirstSortKeyDirectionSelection<T1, T2> : OptimizedClosures.FSharpFunc<bool, Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys>, Program.Msg>

@@ -202,7 +202,7 @@ public static partial class Program
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       RevisionKeyDirection direction = sortKeys.calendarEditedLevel1.Item2;
-      // Same test as NetworkKeyIsAscending, applied to calendarDefinitionKey's direction.
+      // Same test as NetworkKeyIsAscending, applied to calendarEditedLevel1's direction.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
@@ -231,7 +231,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Supplies the choices for the activity-before key.
+  /// Supplies the choices for the calendar-assignment keys.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKeyLabels<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, string[]>
@@ -244,7 +244,7 @@ public static partial class Program
     public override string[] Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // The same activityBeforeAfterFloatLabels array is returned by the activity-type and
-      // position label functions, so one label list serves all of them.
+      // constraint label functions, so one label list serves all of them.
       return Program.activityBeforeAfterFloatLabels;
     }
 
@@ -252,7 +252,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Predicate over a captured snapshot that matches the key part of activityBeforeKey. The
+  /// Predicate over a captured snapshot that matches the key part of calendarReassignedLevel1. The
   /// direction part plays no role in the match.
   /// </summary>
   [Serializable]
@@ -273,7 +273,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Finds where the current activity-before key sits in activityBeforeAfterFloatKeys.
+  /// Finds where the current first calendar-assignment key sits in activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKey1Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
@@ -287,7 +287,7 @@ public static partial class Program
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       // Searches the array that CalendarAssignmentKey1Selected indexes, so the position maps back to
-      // the same key. Throws KeyNotFoundException when activityBeforeKey is not one of its
+      // the same key. Throws KeyNotFoundException when calendarReassignedLevel1 is not one of its
       // elements.
       return ArrayModule.FindIndex<RevisionKey>(new Program.CalendarAssignmentKey1Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
@@ -296,7 +296,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Maps a picked position to a change of the activity-before key.
+  /// Maps a picked position to a change of the first calendar-assignment key.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKey1Selected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
@@ -309,7 +309,7 @@ public static partial class Program
     public override Msg Invoke(int idx, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       // CalendarReassignedKind with 1. CalendarAssignmentKey2Selected sends the same kind with 2, so
-      // only the number tells the before and after messages apart.
+      // only the number tells the two calendar-assignment messages apart.
       return Program.Msg.NewChangeRevisionSortKey(SyntheticEventKind.CalendarReassignedKind, 1, Program.activityBeforeAfterFloatKeys[idx]);
     }
 
@@ -317,7 +317,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Tells the view whether the activity-before key sorts ascending.
+  /// Tells the view whether the first calendar-assignment key sorts ascending.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKey1IsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
@@ -331,7 +331,7 @@ public static partial class Program
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       RevisionKeyDirection direction = sortKeys.calendarReassignedLevel1.Item2;
-      // Reads activityBeforeKey's direction; activityAfterKey is untouched even though both share
+      // Reads calendarReassignedLevel1's direction; calendarReassignedLevel2 is untouched even though both share
       // one key array.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
@@ -340,7 +340,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Turns the activity-before direction toggle into a message.
+  /// Turns the first calendar-assignment direction toggle into a message.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKey1DirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
@@ -360,7 +360,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Predicate that matches the key part of the captured activityAfterKey.
+  /// Predicate that matches the key part of the captured calendarReassignedLevel2.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKey2Matches : FSharpFunc<RevisionKey, bool>
@@ -380,7 +380,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Position of the current activity-after key within activityBeforeAfterFloatKeys.
+  /// Position of the current second calendar-assignment key within activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKey2Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
@@ -393,7 +393,7 @@ public static partial class Program
     public override int Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-      // Searches the same array as the before-key index. Before and after can therefore report the
+      // Searches the same array as the first key's index. The two keys can therefore report the
       // same position when they hold the same key, and each reports independently.
       return ArrayModule.FindIndex<RevisionKey>(new Program.CalendarAssignmentKey2Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
@@ -402,7 +402,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Maps a picked position to a change of the activity-after key.
+  /// Maps a picked position to a change of the second calendar-assignment key.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKey2Selected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
@@ -423,7 +423,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Tells the view whether the activity-after key sorts ascending.
+  /// Tells the view whether the second calendar-assignment key sorts ascending.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKey2IsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
@@ -437,7 +437,7 @@ public static partial class Program
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       RevisionKeyDirection direction = sortKeys.calendarReassignedLevel2.Item2;
-      // True only when activityAfterKey's direction equals Ascending.
+      // True only when calendarReassignedLevel2's direction equals Ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
@@ -445,7 +445,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Turns the activity-after direction toggle into a message.
+  /// Turns the second calendar-assignment direction toggle into a message.
   /// </summary>
   [Serializable]
   internal sealed class CalendarAssignmentKey2DirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
@@ -457,7 +457,7 @@ public static partial class Program
 
     public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      // The number 2 separates this message from the activity-before direction message, which
+      // The number 2 separates this message from the first calendar-assignment direction message, which
       // shares its kind.
       return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.CalendarReassignedKind, 2, isAsc ? RevisionKeyDirection.Ascending : RevisionKeyDirection.Descending);
     }
@@ -466,7 +466,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Supplies the choices for the activity-type key.
+  /// Supplies the choices for the activity-type keys.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKeyLabels<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, string[]>
@@ -486,7 +486,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Predicate that matches the key part of the captured activityTypeKey.
+  /// Predicate that matches the key part of the captured activityTypeChangedLevel1.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey1Matches : FSharpFunc<RevisionKey, bool>
@@ -506,7 +506,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Position of the current activity-type key within the shared activityBeforeAfterFloatKeys.
+  /// Position of the current first activity-type key within the shared activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey1Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
@@ -519,7 +519,7 @@ public static partial class Program
     public override int Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-      // Throws KeyNotFoundException if activityTypeKey is not in the array. Otherwise returns its
+      // Throws KeyNotFoundException if activityTypeChangedLevel1 is not in the array. Otherwise returns its
       // first position, which ActivityTypeKey1Selected maps back.
       return ArrayModule.FindIndex<RevisionKey>(new Program.ActivityTypeKey1Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
@@ -528,7 +528,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Maps a picked position to a change of the activity-type key.
+  /// Maps a picked position to a change of the first activity-type key.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey1Selected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
@@ -549,7 +549,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Tells the view whether the activity-type key sorts ascending.
+  /// Tells the view whether the first activity-type key sorts ascending.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey1IsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
@@ -563,7 +563,7 @@ public static partial class Program
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       RevisionKeyDirection direction = sortKeys.activityTypeChangedLevel1.Item2;
-      // Reads activityTypeKey's direction and compares it structurally with Ascending.
+      // Reads activityTypeChangedLevel1's direction and compares it structurally with Ascending.
       return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
@@ -571,7 +571,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Turns the activity-type direction toggle into a message.
+  /// Turns the first activity-type direction toggle into a message.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey1DirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
@@ -591,7 +591,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Predicate that matches the key part of the captured activityActualKey.
+  /// Predicate that matches the key part of the captured activityTypeChangedLevel2.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey2Matches : FSharpFunc<RevisionKey, bool>
@@ -611,7 +611,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Position of the current activity-actual key within activityBeforeAfterFloatKeys.
+  /// Position of the current second activity-type key within activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey2Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
@@ -624,7 +624,7 @@ public static partial class Program
     public override int Invoke(Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-      // Throws when activityActualKey is absent from the array. With keys [a; b; c] and current
+      // Throws when activityTypeChangedLevel2 is absent from the array. With keys [a; b; c] and current
       // key c it returns 2.
       return ArrayModule.FindIndex<RevisionKey>(new Program.ActivityTypeKey2Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
@@ -633,7 +633,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Maps a picked position to a change of the activity-actual key.
+  /// Maps a picked position to a change of the second activity-type key.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey2Selected<TFirst, TSecond> : FSharpFunc<int, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
@@ -654,7 +654,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Tells the view whether the activity-actual key sorts ascending.
+  /// Tells the view whether the second activity-type key sorts ascending.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey2IsAscending<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, bool>
@@ -676,7 +676,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Turns the activity-actual direction toggle into a message.
+  /// Turns the second activity-type direction toggle into a message.
   /// </summary>
   [Serializable]
   internal sealed class ActivityTypeKey2DirectionChanged<TFirst, TSecond> : FSharpFunc<bool, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, Msg>
@@ -688,7 +688,7 @@ public static partial class Program
 
     public override Msg Invoke(bool isAsc, Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys> tupledArg)
     {
-      // The number 2 keeps this apart from the activity-type direction message, which shares
+      // The number 2 keeps this apart from the first activity-type direction message, which shares
       // ActivityTypeChangedKind.
       return Program.Msg.NewChangeRevisionSortKeyDirection(SyntheticEventKind.ActivityTypeChangedKind, 2, isAsc ? RevisionKeyDirection.Ascending : RevisionKeyDirection.Descending);
     }
@@ -697,7 +697,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Supplies the choices for the position key.
+  /// Supplies the choices for the constraint keys.
   /// </summary>
   [Serializable]
   internal sealed class ConstraintKeyLabels<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, string[]>
@@ -717,7 +717,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Predicate that matches the key part of the captured positionKey.
+  /// Predicate that matches the key part of the captured constraintChangedLevel1.
   /// </summary>
   [Serializable]
   internal sealed class ConstraintKey1Matches : FSharpFunc<RevisionKey, bool>
@@ -737,7 +737,7 @@ public static partial class Program
   }
 
   /// <summary>
-  /// Position of the current position key within activityBeforeAfterFloatKeys.
+  /// Position of the current constraint key within activityBeforeAfterFloatKeys.
   /// </summary>
   [Serializable]
   internal sealed class ConstraintKey1Index<TFirst, TSecond> : FSharpFunc<Tuple<Tuple<TFirst, TSecond>, TimelineModule.RevisionSortKeys>, int>
@@ -751,7 +751,7 @@ public static partial class Program
     {
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       // Follows the other index functions. It returns the first structural match and throws
-      // KeyNotFoundException when positionKey's key is not in the shared array.
+      // KeyNotFoundException when constraintChangedLevel1's key is not in the shared array.
       return ArrayModule.FindIndex<RevisionKey>(new Program.ConstraintKey1Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
     }
 

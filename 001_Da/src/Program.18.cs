@@ -194,7 +194,7 @@ namespace Da {
 
         /// <summary>
         /// Searches forecastDurationChangedKeys rather than the activity array, so this report's
-        /// stored key must come from its own key set, which matches forecastDurationChangedLabels
+        /// stored key must come from its own key set, which matches forecastDurationChangedKeyLabels
         /// above.
         /// </summary>
         internal static int ForecastDurationChanged1KeyIndex<TParent, TItem> (Tuple<Tuple<TParent, TItem>, TimelineModule.RevisionSortKeys> model) =>

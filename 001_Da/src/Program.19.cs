@@ -62,7 +62,7 @@ namespace Da
 
         internal static bool IsForecastDurationAscending1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            // Reads forecastDuration1, the same pair ForecastDurationKeyIndex1 reads, so the key
+            // Reads forecastDurationChangedLevel1, the same pair ForecastDurationKeyIndex1 reads, so the key
             // and the direction shown for column 1 come from one stored value.
             return IsAscending(model.Item2.forecastDurationChangedLevel1);
         }
@@ -97,7 +97,7 @@ namespace Da
 
         internal static int ForecastDurationKeyIndex2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            // Reads forecastDuration2, keeping column 2's reported index separate from column 1's
+            // Reads forecastDurationChangedLevel2, keeping column 2's reported index separate from column 1's
             // even though both search the same array.
             return IndexOfSortKey(forecastDurationChangedKeys, model.Item2.forecastDurationChangedLevel2);
         }
@@ -130,7 +130,7 @@ namespace Da
 
         internal static int SuspendResumeKeyIndex1<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            // Throws KeyNotFoundException if suspendResume1 holds a key outside
+            // Throws KeyNotFoundException if suspendResumeChangedLevel1 holds a key outside
             // activityBeforeAfterFloatKeys.
             return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.suspendResumeChangedLevel1);
         }
@@ -154,7 +154,7 @@ namespace Da
 
         internal static int SuspendResumeKeyIndex2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            // Reads suspendResume2, so column 2 reports its own position independently of column
+            // Reads suspendResumeChangedLevel2, so column 2 reports its own position independently of column
             // 1.
             return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.suspendResumeChangedLevel2);
         }
@@ -205,7 +205,7 @@ namespace Da
 
         internal static int ActivityWbsNodeKeyIndex2<TA, TB>(Tuple<Tuple<TA, TB>, TimelineModule.RevisionSortKeys> model)
         {
-            // Reads activityWbsNode2; a key outside activityBeforeAfterFloatKeys throws
+            // Reads activityWbsNodeChangedLevel2; a key outside activityBeforeAfterFloatKeys throws
             // KeyNotFoundException.
             return IndexOfSortKey(activityBeforeAfterFloatKeys, model.Item2.activityWbsNodeChangedLevel2);
         }

@@ -19,7 +19,7 @@ namespace Da {
   public static partial class Program {
 
     /// <summary>
-    /// Reads the dataset's globalActivityViews from the pair that dataset-scoped bindings receive;
+    /// Reads the dataset's activityViews from the pair that dataset-scoped bindings receive;
     /// only the dataset half of the pair decides the result.
     /// </summary>
     [Serializable]
@@ -44,7 +44,7 @@ namespace Da {
     }
 
     /// <summary>
-    /// Returns the dataset's find.isEnabled flag as stored, whether or not a calculation is
+    /// Returns the dataset's find.openSearchWhenGainingVisibility flag as stored, whether or not a calculation is
     /// running; ToggleFindActive is the member that checks processingDisplay itself.
     /// </summary>
     [Serializable]
@@ -197,7 +197,7 @@ namespace Da {
     }
 
     /// <summary>
-    /// Dataset-scoped getter that reads selectedScreen from the main model, so views in the dataset
+    /// Dataset-scoped getter that reads screen from the main model, so views in the dataset
     /// context see the same value that GetSelectedScreen gives top-level views.
     /// </summary>
     [Serializable]
@@ -240,8 +240,8 @@ namespace Da {
 
       public override Program.Msg Invoke(Da.Shared.ScreenPaneState state, Program.Model model) {
         var targetPaneStates = model.paneStates;
-        // The PaneStates constructor is positional (ganttPane, ganttDetailsPane, timelinePane,
-        // timelineDetailsPane), so only the third slot takes the new state and the other three are
+        // The PaneStates constructor is positional (gantt, ganttDetails, timeline,
+        // timelineDetails), so only the third slot takes the new state and the other three are
         // copied from the current model. Reordering these arguments would silently move a state
         // into a different pane. The label string and the state travel inside UpdatePanes
         // alongside the new record.
@@ -339,8 +339,8 @@ namespace Da {
     }
 
     /// <summary>
-    /// Same rebuild pattern, with the new state in the second slot, between ganttPane and
-    /// timelinePane.
+    /// Same rebuild pattern, with the new state in the second slot, between gantt and
+    /// timeline.
     /// </summary>
     [Serializable]
     internal sealed class SetGanttDetailsPane : OptimizedClosures.FSharpFunc<Da.Shared.ScreenPaneState, Program.Model, Program.Msg> {
@@ -394,7 +394,7 @@ namespace Da {
     }
 
     /// <summary>
-    /// matchCount is already a string in the model, so no formatting happens on this path.
+    /// The title is already a string in the model, so no formatting happens on this path.
     /// </summary>
     [Serializable]
     internal sealed class GetWindowTitle : FSharpFunc<Program.Model, string> {
@@ -475,8 +475,8 @@ namespace Da {
       {}
 
       public override string Invoke(Model model) {
-        // Shows the open dataset's path, or the literal "[open]" when dataset is ValueNone.
-        // Example: a dataset whose datasetPath is "plans\site.dat" yields that string, while no
+        // Shows the open dataset's name, or the literal "[open]" when dataset is ValueNone.
+        // Example: a dataset whose name is "plans\site.dat" yields that string, while no
         // dataset yields "[open]".
         return (UtilFs.ValueOption.getOrElse<string>("[open]"
                          , ValueOption.Map<Annotations.DatasetModel, string>(GetDatasetName.Instance, model.dataset)
@@ -590,8 +590,8 @@ namespace Da {
     }
 
     /// <summary>
-    /// Returns the controller object stored in the model's radar field; GetReportTableOfContentsController does the same for
-    /// radar2.
+    /// Returns the controller object stored in the model's timelineListBox field; GetReportTableOfContentsController does the same for
+    /// reportTableOfContentsListBox.
     /// </summary>
     [Serializable]
     internal sealed class GetTimelineController : FSharpFunc<Model, Controls.SuperListBoxController> {
@@ -796,8 +796,8 @@ namespace Da {
       {}
 
       public override Msg Invoke(Model model) {
-        // Once isClosing is set, further close requests yield NoOp, so Exit is not sent twice.
-        // Example: the first request with isClosing false gives Exit, and a repeat while it is
+        // Once isShuttingDown is set, further close requests yield NoOp, so Exit is not sent twice.
+        // Example: the first request with isShuttingDown false gives Exit, and a repeat while it is
         // true gives NoOp.
         return model.isShuttingDown ? Msg.NoOp : Msg.Exit;
       }
