@@ -55,7 +55,7 @@ public static partial class Program
       // Item2 of each sort-key pair is its direction; Item1 is the RevisionKey.
       RevisionKeyDirection direction = sortKeys.structureChangedLevel3.Item2;
       // True only for Ascending, so any other RevisionKeyDirection value shows as not ascending.
-      return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
+      return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
     internal static readonly Program.NetworkKeyIsAscending<TFirst, TSecond> Instance = new Program.NetworkKeyIsAscending<TFirst, TSecond>();
@@ -133,7 +133,7 @@ public static partial class Program
     {
       // Compares with F# structural equality through GenericEqualityComparer, not reference
       // identity.
-      return key.Equals((object)sortKeys.calendarEditedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals(sortKeys.calendarEditedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -203,7 +203,7 @@ public static partial class Program
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       RevisionKeyDirection direction = sortKeys.calendarEditedLevel1.Item2;
       // Same test as NetworkKeyIsAscending, applied to calendarEditedLevel1's direction.
-      return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
+      return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
     internal static readonly Program.CalendarDefinitionKeyIsAscending<TFirst, TSecond> Instance = new Program.CalendarDefinitionKeyIsAscending<TFirst, TSecond>();
@@ -268,7 +268,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.calendarReassignedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals(sortKeys.calendarReassignedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -333,7 +333,7 @@ public static partial class Program
       RevisionKeyDirection direction = sortKeys.calendarReassignedLevel1.Item2;
       // Reads calendarReassignedLevel1's direction; calendarReassignedLevel2 is untouched even though both share
       // one key array.
-      return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
+      return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
     internal static readonly Program.CalendarAssignmentKey1IsAscending<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey1IsAscending<TFirst, TSecond>();
@@ -375,7 +375,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.calendarReassignedLevel2.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals(sortKeys.calendarReassignedLevel2.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -438,7 +438,7 @@ public static partial class Program
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       RevisionKeyDirection direction = sortKeys.calendarReassignedLevel2.Item2;
       // True only when calendarReassignedLevel2's direction equals Ascending.
-      return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
+      return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
     internal static readonly Program.CalendarAssignmentKey2IsAscending<TFirst, TSecond> Instance = new Program.CalendarAssignmentKey2IsAscending<TFirst, TSecond>();
@@ -501,7 +501,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.activityTypeChangedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals(sortKeys.activityTypeChangedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -564,7 +564,7 @@ public static partial class Program
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       RevisionKeyDirection direction = sortKeys.activityTypeChangedLevel1.Item2;
       // Reads activityTypeChangedLevel1's direction and compares it structurally with Ascending.
-      return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
+      return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
     internal static readonly Program.ActivityTypeKey1IsAscending<TFirst, TSecond> Instance = new Program.ActivityTypeKey1IsAscending<TFirst, TSecond>();
@@ -606,7 +606,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.activityTypeChangedLevel2.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals(sortKeys.activityTypeChangedLevel2.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 
@@ -669,7 +669,7 @@ public static partial class Program
       TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
       RevisionKeyDirection direction = sortKeys.activityTypeChangedLevel2.Item2;
       // False for Descending and for any other non-Ascending direction.
-      return direction.Equals((object)RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
+      return direction.Equals(RevisionKeyDirection.Ascending, LanguagePrimitives.GenericEqualityComparer);
     }
 
     internal static readonly Program.ActivityTypeKey2IsAscending<TFirst, TSecond> Instance = new Program.ActivityTypeKey2IsAscending<TFirst, TSecond>();
@@ -732,7 +732,7 @@ public static partial class Program
 
     public override bool Invoke(RevisionKey key)
     {
-      return key.Equals((object)sortKeys.constraintChangedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
+      return key.Equals(sortKeys.constraintChangedLevel1.Item1, LanguagePrimitives.GenericEqualityComparer);
     }
   }
 

@@ -18,7 +18,7 @@ namespace Da
             {
                 Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                return sortKeys.activityWbsNodeChangedLevel2.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return sortKeys.activityWbsNodeChangedLevel2.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.WbsKey2IsAscending<T1, T2> Instance = new Program.WbsKey2IsAscending<T1, T2>();
@@ -69,7 +69,7 @@ namespace Da
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)sortKeys.activityNameChangedLevel1.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals(sortKeys.activityNameChangedLevel1.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Da
             {
                 Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                return sortKeys.activityNameChangedLevel1.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return sortKeys.activityNameChangedLevel1.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.ActivityNameKey1IsAscending<T1, T2> Instance = new Program.ActivityNameKey1IsAscending<T1, T2>();
@@ -156,7 +156,7 @@ namespace Da
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)sortKeys.activityNameChangedLevel2.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals(sortKeys.activityNameChangedLevel2.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -208,7 +208,7 @@ namespace Da
             {
                 Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                return sortKeys.activityNameChangedLevel2.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return sortKeys.activityNameChangedLevel2.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.ActivityNameKey2IsAscending<T1, T2> Instance = new Program.ActivityNameKey2IsAscending<T1, T2>();
@@ -259,7 +259,7 @@ namespace Da
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)sortKeys.lagChangedLevel1.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals(sortKeys.lagChangedLevel1.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -311,7 +311,7 @@ namespace Da
             {
                 Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                return sortKeys.lagChangedLevel1.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return sortKeys.lagChangedLevel1.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.LagKey1IsAscending<T1, T2> Instance = new Program.LagKey1IsAscending<T1, T2>();
@@ -346,7 +346,7 @@ namespace Da
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)sortKeys.lagChangedLevel2.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals(sortKeys.lagChangedLevel2.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -398,7 +398,7 @@ namespace Da
             {
                 Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                return sortKeys.lagChangedLevel2.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return sortKeys.lagChangedLevel2.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.LagKey2IsAscending<T1, T2> Instance = new Program.LagKey2IsAscending<T1, T2>();
@@ -433,7 +433,7 @@ namespace Da
 
             public override bool Invoke(global::Da.Shared.RevisionKey key)
             {
-                return key.Equals((object)sortKeys.lagChangedLevel3.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return key.Equals(sortKeys.lagChangedLevel3.Item1, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
@@ -485,7 +485,7 @@ namespace Da
             {
                 Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                return sortKeys.lagChangedLevel3.Item2.Equals((object)global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return sortKeys.lagChangedLevel3.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
 
             internal static readonly Program.LagKey3IsAscending<T1, T2> Instance = new Program.LagKey3IsAscending<T1, T2>();
@@ -594,7 +594,7 @@ namespace Da
 
             public override bool Invoke(global::Da.Shared.TimelinePartitionScheme scheme)
             {
-                return scheme.Equals((object)dataset.partitioned.timeline.partitionScheme, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
+                return scheme.Equals(dataset.partitioned.timeline.partitionScheme, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
         }
 
