@@ -16,7 +16,6 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
                 return sortKeys.activityWbsNodeChangedLevel2.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
@@ -83,11 +82,8 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.ActivityNameKey1Matches(sortKeys);
-                global::Da.Shared.RevisionKey[] keys = Program.activityBeforeAfterFloatKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(new Program.ActivityNameKey1Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
             }
 
             internal static readonly Program.ActivityNameKey1Index<T1, T2> Instance = new Program.ActivityNameKey1Index<T1, T2>();
@@ -119,7 +115,6 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
                 return sortKeys.activityNameChangedLevel1.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
@@ -170,11 +165,8 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.ActivityNameKey2Matches(sortKeys);
-                global::Da.Shared.RevisionKey[] keys = Program.activityBeforeAfterFloatKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(new Program.ActivityNameKey2Matches(sortKeys), Program.activityBeforeAfterFloatKeys);
             }
 
             internal static readonly Program.ActivityNameKey2Index<T1, T2> Instance = new Program.ActivityNameKey2Index<T1, T2>();
@@ -206,7 +198,6 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
                 return sortKeys.activityNameChangedLevel2.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
@@ -273,11 +264,8 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.LagKey1Matches(sortKeys);
-                global::Da.Shared.RevisionKey[] keys = Program.lagChangedKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(new Program.LagKey1Matches(sortKeys), Program.lagChangedKeys);
             }
 
             internal static readonly Program.LagKey1Index<T1, T2> Instance = new Program.LagKey1Index<T1, T2>();
@@ -309,7 +297,6 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
                 return sortKeys.lagChangedLevel1.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
@@ -360,11 +347,8 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.LagKey2Matches(sortKeys);
-                global::Da.Shared.RevisionKey[] keys = Program.lagChangedKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(new Program.LagKey2Matches(sortKeys), Program.lagChangedKeys);
             }
 
             internal static readonly Program.LagKey2Index<T1, T2> Instance = new Program.LagKey2Index<T1, T2>();
@@ -396,7 +380,6 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
                 return sortKeys.lagChangedLevel2.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
@@ -447,11 +430,8 @@ namespace Da
 
             public override int Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
-                FSharpFunc<global::Da.Shared.RevisionKey, bool> predicate = new Program.LagKey3Matches(sortKeys);
-                global::Da.Shared.RevisionKey[] keys = Program.lagChangedKeys;
-                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(predicate, keys);
+                return ArrayModule.FindIndex<global::Da.Shared.RevisionKey>(new Program.LagKey3Matches(sortKeys), Program.lagChangedKeys);
             }
 
             internal static readonly Program.LagKey3Index<T1, T2> Instance = new Program.LagKey3Index<T1, T2>();
@@ -483,7 +463,6 @@ namespace Da
 
             public override bool Invoke(Tuple<Tuple<T1, T2>, TimelineModule.RevisionSortKeys> tupledArg)
             {
-                Tuple<T1, T2> datasetContext = tupledArg.Item1;
                 TimelineModule.RevisionSortKeys sortKeys = tupledArg.Item2;
                 return sortKeys.lagChangedLevel3.Item2.Equals(global::Da.Shared.RevisionKeyDirection.Ascending, global::Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer);
             }
@@ -517,7 +496,6 @@ namespace Da
 
             public override DateTime Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
             {
-                Program.Model model = tupledArg.Item1;
                 Annotations.DatasetModel dataset = tupledArg.Item2;
                 return dataset.timeline.renderedInstant;
             }
@@ -535,7 +513,6 @@ namespace Da
 
             public override DateTime Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
             {
-                Program.Model model = tupledArg.Item1;
                 Annotations.DatasetModel dataset = tupledArg.Item2;
                 return dataset.timeline.renderedTargetFinish;
             }
@@ -553,7 +530,6 @@ namespace Da
 
             public override double Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
             {
-                Program.Model model = tupledArg.Item1;
                 Annotations.DatasetModel dataset = tupledArg.Item2;
                 if (dataset.partitioned.timeline.maxPushPullSize == 0)
                 {
