@@ -36,7 +36,6 @@ public static partial class Program
 
         public override DatasetModel Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset;
         }
@@ -63,18 +62,15 @@ public static partial class Program
                 ProcessingDisplay noProcessing = ProcessingDisplay.NoProcessing;
                 if (processingDisplay.Equals(noProcessing, LanguagePrimitives.GenericEqualityComparer))
                 {
-                    NodeClickParameters nodeClick = nodeClickParameters;
-                    int clickTypeTag = nodeClick.clickType.Tag;
-                    if (clickTypeTag != 1)
+                    if (nodeClickParameters.clickType.Tag != NodeClickType.Tags.RightClick)
                     {
-                        return FSharpValueOption<Msg>.NewValueSome(Msg.NewSelectNetworkNode(nodeClick.nodeId));
+                        return FSharpValueOption<Msg>.NewValueSome(Msg.NewSelectNetworkNode(nodeClickParameters.nodeId));
                     }
 
                     FSharpValueOption<TimelineNodePtr> selectedNode = dataset.timeline.selectedNode;
-                    int selectedNodeTag = selectedNode.Tag;
-                    if (selectedNodeTag != 0)
+                    if (selectedNode.IsSome)
                     {
-                        return goToGanttActivityOfVertexAt(dataset, nodeClick, selectedNode, null);
+                        return goToGanttActivityOfVertexAt(dataset, nodeClickParameters, selectedNode, null);
                     }
                 }
             }
@@ -95,7 +91,7 @@ public static partial class Program
 
         public override int Invoke(int id)
         {
-            return id * 1;
+            return id;
         }
 
         internal static readonly ActivityIdIdentity Instance = new ActivityIdIdentity();
@@ -112,7 +108,6 @@ public static partial class Program
         public override FSharpOption<Msg> Invoke(object param, Tuple<Model, DatasetModel> tupledArg)
         {
             Model model = tupledArg.Item1;
-            DatasetModel dataset = tupledArg.Item2;
             if (param is FSharpValueOption<int>)
             {
                 FSharpValueOption<int> activityId = (FSharpValueOption<int>)param;
@@ -120,7 +115,6 @@ public static partial class Program
                 ProcessingDisplay noProcessing = ProcessingDisplay.NoProcessing;
                 if (processingDisplay.Equals(noProcessing, LanguagePrimitives.GenericEqualityComparer))
                 {
-                    activityId = (FSharpValueOption<int>)param;
                     return FSharpOption<Msg>.Some(Msg.NewGoToGanttActivity(Microsoft.FSharp.Core.ValueOption.Map(ActivityIdIdentity.Instance, activityId), ActivityFocusBehavior.ZoomToBar));
                 }
             }
@@ -141,7 +135,6 @@ public static partial class Program
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset.network.showNearCritical;
         }
@@ -175,7 +168,6 @@ public static partial class Program
 
         public override double Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             if (dataset.network.showNearCritical)
             {
@@ -214,7 +206,6 @@ public static partial class Program
 
         public override double Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return Math.Ceiling((double)dataset.network.nearCriticalMax / 1440.0);
         }
@@ -232,7 +223,6 @@ public static partial class Program
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             ColorsMode colorsMode = dataset.network.colorsMode;
             ColorsMode wbsColors = ColorsMode.WbsColors;
@@ -252,7 +242,6 @@ public static partial class Program
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             ColorsMode colorsMode = dataset.network.colorsMode;
             ColorsMode calendarColors = ColorsMode.CalendarColors;
@@ -272,7 +261,6 @@ public static partial class Program
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             ColorsMode colorsMode = dataset.network.colorsMode;
             ColorsMode constraintColors = ColorsMode.ConstraintColors;
@@ -292,7 +280,6 @@ public static partial class Program
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             ColorsMode colorsMode = dataset.network.colorsMode;
             ColorsMode startDateColors = ColorsMode.StartDateColors;
@@ -301,7 +288,6 @@ public static partial class Program
                 return true;
             }
 
-            colorsMode = dataset.network.colorsMode;
             ColorsMode finishDateColors = ColorsMode.FinishDateColors;
             return colorsMode.Equals(finishDateColors, LanguagePrimitives.GenericEqualityComparer);
         }
@@ -328,7 +314,6 @@ public static partial class Program
                 return dataset.network.annotations.showAnnotations;
             }
 
-            currentScreen = model.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
@@ -352,7 +337,6 @@ public static partial class Program
         public override Msg Invoke(bool show, Tuple<Model, DatasetModel> tupledArg)
         {
             Model model = tupledArg.Item1;
-            DatasetModel dataset = tupledArg.Item2;
             Screen currentScreen = model.screen;
             Screen network = Screen.Network;
             if (currentScreen.Equals(network, LanguagePrimitives.GenericEqualityComparer))
@@ -360,7 +344,6 @@ public static partial class Program
                 return Msg.NewSetShowDelayAnnotations(show);
             }
 
-            currentScreen = model.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
@@ -392,7 +375,6 @@ public static partial class Program
                 return Msg.NewSetShowDelayAnnotations(!dataset.network.annotations.showAnnotations);
             }
 
-            currentScreen = model.screen;
             Screen gantt = Screen.Gantt;
             if (currentScreen.Equals(gantt, LanguagePrimitives.GenericEqualityComparer))
             {
@@ -415,7 +397,6 @@ public static partial class Program
 
         public override FSharpValueOption<AnnotationPage[]> Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return FSharpValueOption<AnnotationPage[]>.NewValueSome(dataset.network.annotations.pages);
         }
@@ -433,11 +414,9 @@ public static partial class Program
 
         public override Msg Invoke(FSharpValueOption<AnnotationPage[]> pages, Tuple<Model, DatasetModel> tupledArg)
         {
-            FSharpValueOption<AnnotationPage[]> newPages = pages;
-            int newPagesTag = newPages.Tag;
-            if (newPagesTag != 0)
+            if (pages.IsSome)
             {
-                return Msg.NewSetAnnotationPages(newPages.Item);
+                return Msg.NewSetAnnotationPages(pages.Item);
             }
 
             return Msg.NoOp;
@@ -456,7 +435,6 @@ public static partial class Program
 
         public override int Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset.network.annotations.currentPageIndex;
         }
@@ -474,7 +452,6 @@ public static partial class Program
 
         public override int Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset.network.annotations.currentPageIndex + 1;
         }
@@ -492,7 +469,6 @@ public static partial class Program
 
         public override AnnotationPage Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             AnnotationState annotations = dataset.network.annotations;
 
@@ -551,7 +527,6 @@ public static partial class Program
 
         public override ElementHandle Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset.simulationSettings.targetElement;
         }
@@ -585,7 +560,6 @@ public static partial class Program
 
         public override bool Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset.simulationSettings.isEditingNearCritical;
         }
@@ -603,7 +577,6 @@ public static partial class Program
 
         public override double Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset.simulationSettings.nearCriticalHours;
         }
@@ -621,8 +594,6 @@ public static partial class Program
 
         public override Msg Invoke(double hours, Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
-            DatasetModel dataset = tupledArg.Item2;
             return Msg.NewEditNearCritical(hours);
         }
 
@@ -703,7 +674,6 @@ public static partial class Program
 
         public override WbsNodeView[] Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return new WbsNodeView[1]
             {
@@ -756,7 +726,6 @@ public static partial class Program
 
         public override ActivityConstraintView[] Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset.elementViews.ConstraintViews;
         }
@@ -774,7 +743,6 @@ public static partial class Program
 
         public override Types.CalendarView[] Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset.elementViews.sortedCalendarViews;
         }
@@ -792,7 +760,6 @@ public static partial class Program
 
         public override TimeRangeView[] Invoke(Tuple<Model, DatasetModel> tupledArg)
         {
-            Model model = tupledArg.Item1;
             DatasetModel dataset = tupledArg.Item2;
             return dataset.elementViews.timeColorer.yearViews;
         }
