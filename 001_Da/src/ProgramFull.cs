@@ -5,12 +5,10 @@ namespace Da {
   public static partial class Program {
     internal sealed partial class SubmitNearCriticalEditing : Microsoft.FSharp.Core.FSharpFunc<Annotations.DatasetModel, System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>> {
       public override System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>> Invoke(Annotations.DatasetModel dataset) {
-        int clampedMinutes;
         int minutes = (int)Math.Ceiling(dataset.simulationSettings.nearCriticalHours * 60.0);
 
-        clampedMinutes = 0 < minutes ? minutes : 0;
+        int durationMinutes = 0 < minutes ? minutes : 0;
 
-        int durationMinutes = clampedMinutes;
         System.Guid datasetId = dataset.id;
         string datasetName = dataset.name;
         Annotations.SimulationSettings simulationSettings = dataset.simulationSettings;
@@ -235,7 +233,7 @@ namespace Da {
             model.calculationProgressVM), Elmish.Cmd.OfFunc.result<Program.Msg>(Program.Msg.NewSetActivityToFind(Microsoft.FSharp.Core.FSharpValueOption<Da.Shared.ElementHandle>.NewValueSome(elmHandle), true)));
         }
 
-        MessageBoxResult messageBoxResult = MessageBox.Show("The Network screen is currently unavailable for schedules of this size.");
+        MessageBox.Show("The Network screen is currently unavailable for schedules of this size.");
 
         return new System.Tuple<Program.Model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>>(
           model, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.FSharpFunc<Program.Msg, Microsoft.FSharp.Core.Unit>, Microsoft.FSharp.Core.Unit>>.Empty);
@@ -314,20 +312,17 @@ namespace Da {
         Microsoft.FSharp.Core.FSharpValueOption<TimelineNodePtr> selectedNode = dataset.timeline.selectedNode;
         TimelineNodePtr nodePtr;
 
-        bool refreshForFocus;
         if (!selectedNode.IsNone) {
           nodePtr = selectedNode.Value;
           switch (focusBehavior.Tag) {
-            case 1:
-            case 2:
-              refreshForFocus = Program.focusActivityBarAt(focusBehavior, actId, dataset, nodePtr, null);
+            case Da.Shared.ActivityFocusBehavior.Tags.FocusOnBar:
+            case Da.Shared.ActivityFocusBehavior.Tags.ZoomToBar:
+              shouldRefreshMarker = Program.focusActivityBarAt(focusBehavior, actId, dataset, nodePtr, null);
               break;
             default:
-              refreshForFocus = true;
+              shouldRefreshMarker = true;
               break;
           }
-
-          shouldRefreshMarker = refreshForFocus;
         } else {
           shouldRefreshMarker = false;
         }
