@@ -30,7 +30,6 @@ namespace Da {
 
       public override Annotations.GlobalActivityViews Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg)
       {
-        var model = tupledArg.Item1;
         var dataset = tupledArg.Item2;
         return dataset.elementViews.activityViews;
       }
@@ -54,7 +53,6 @@ namespace Da {
       {}
 
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var   model = tupledArg.Item1;
         var   dataset = tupledArg.Item2;
         return dataset.find.openSearchWhenGainingVisibility;
       }
@@ -73,7 +71,6 @@ namespace Da {
       {}
 
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var model = tupledArg.Item1;
         var dataset = tupledArg.Item2;
         return   dataset.find.isActive;
       }
@@ -111,9 +108,8 @@ namespace Da {
       {}
 
       public override bool Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var model = tupledArg.Item1;
         var dataset = tupledArg.Item2;
-        return   ((dataset.find.isActive  &&  dataset.find.activityToFind.Tag == 1));
+        return dataset.find.isActive && dataset.find.activityToFind.Tag == 1;
       }
 
       internal static readonly HasActivityToFind Instance = new HasActivityToFind();
@@ -155,7 +151,7 @@ namespace Da {
       {}
 
       public override Da.Shared.ElementHandle Invoke(Annotations.ActivityToFind activityToFind) {
-        return (activityToFind.handle);
+        return activityToFind.handle;
       }
 
       internal static readonly GetActivityHandle Instance = new GetActivityHandle();
@@ -168,12 +164,11 @@ namespace Da {
       {}
 
       public override FSharpValueOption<Da.Shared.ElementHandle> Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
-        var model = tupledArg.Item1;
         var dataset = tupledArg.Item2;
         // ValueSome activity maps to ValueSome of its handle and ValueNone passes through
         // unchanged, so a view with no activity to find receives ValueNone rather than a handle
         // from an empty value.
-        return (ValueOption.Map<Annotations.ActivityToFind, Da.Shared.ElementHandle>(Program.GetActivityHandle.Instance, dataset.find.activityToFind));
+        return ValueOption.Map<Annotations.ActivityToFind, Da.Shared.ElementHandle>(Program.GetActivityHandle.Instance, dataset.find.activityToFind);
       }
 
       internal static readonly GetActivityToFindHandle Instance = new GetActivityToFindHandle();
@@ -208,8 +203,7 @@ namespace Da {
 
       public override Da.Shared.Screen Invoke(Tuple<Program.Model, Annotations.DatasetModel> tupledArg) {
         var model = tupledArg.Item1;
-        var dataset = tupledArg.Item2;
-        return (model.screen);
+        return model.screen;
       }
 
       internal static readonly GetDatasetSelectedScreen Instance = new GetDatasetSelectedScreen();
@@ -371,7 +365,7 @@ namespace Da {
       {}
 
       public override Da.Shared.GanttColumn[] Invoke(Model model) {
-        return (model.ganttColumns);
+        return model.ganttColumns;
       }
 
       internal static readonly GetGanttColumns Instance = new GetGanttColumns();
@@ -387,7 +381,7 @@ namespace Da {
       /// The model argument is ignored, so the column array is forwarded without any check here.
       /// </summary>
       public override Program.Msg Invoke(Da.Shared.GanttColumn[] cols, Model model) {
-        return (Msg.NewUpdateGanttColumns(cols));
+        return Msg.NewUpdateGanttColumns(cols);
       }
 
       internal static readonly SetGanttColumns Instance = new SetGanttColumns();
@@ -403,7 +397,7 @@ namespace Da {
       {}
 
       public override string Invoke(Model model) {
-        return (model.title);
+        return model.title;
       }
 
       internal static readonly GetWindowTitle Instance = new GetWindowTitle();
@@ -416,7 +410,7 @@ namespace Da {
       {}
 
       public override Da.Shared.Screen Invoke(Model model) {
-        return (model.screen);
+        return model.screen;
       }
 
       internal static readonly GetSelectedScreen Instance = new GetSelectedScreen();
@@ -433,7 +427,7 @@ namespace Da {
       {}
 
       public override Program.Msg Invoke(Da.Shared.Screen screen, Model model) {
-        return (Msg.NewSelectScreen(screen));
+        return Msg.NewSelectScreen(screen);
       }
 
       internal static readonly SetSelectedScreen Instance = new SetSelectedScreen();
@@ -446,7 +440,7 @@ namespace Da {
       {}
 
       public override bool Invoke(Model model) {
-        return (model.isNetworkScreenEnabled);
+        return model.isNetworkScreenEnabled;
       }
 
       internal static readonly GetIsNetworkScreenEnabled Instance = new GetIsNetworkScreenEnabled();
@@ -462,7 +456,7 @@ namespace Da {
       {}
 
       public override string Invoke(Annotations.DatasetModel dataset) {
-        return (dataset.name);
+        return dataset.name;
       }
 
       internal static readonly GetDatasetName Instance = new GetDatasetName();
@@ -498,7 +492,7 @@ namespace Da {
       {}
 
       public override WindowState<DatasetManagement.OpenProjectModel> Invoke(FSharpValueOption<DatasetManagement.OpenProjectModel> model) {
-        return (Elmish.WPF.WindowState.ofVOption<DatasetManagement.OpenProjectModel>(model));
+        return Elmish.WPF.WindowState.ofVOption<DatasetManagement.OpenProjectModel>(model);
       }
 
       internal static readonly OpenProjectWindowState Instance = new OpenProjectWindowState();
@@ -512,7 +506,6 @@ namespace Da {
 
       public override WindowState<DatasetManagement.OpenProjectModel> Invoke(Model model) {
         var   openProjectModel = model.openProjectModel;
-        var   toWindowState = OpenProjectWindowState.Instance;
         // Applies the same ValueSome-to-visible, ValueNone-to-closed conversion directly to the
         // model's openProjectModel, so setting or clearing that field is what opens or closes the
         // dialog.
@@ -600,7 +593,7 @@ namespace Da {
       {}
 
       public override Controls.SuperListBoxController Invoke(Model model) {
-        return (model.timelineListBox);
+        return model.timelineListBox;
       }
 
       internal static readonly GetTimelineController Instance = new GetTimelineController();
@@ -613,7 +606,7 @@ namespace Da {
       {}
 
       public override Controls.SuperListBoxController Invoke(Model model) {
-        return (model.reportTableOfContentsListBox);
+        return model.reportTableOfContentsListBox;
       }
 
       internal static readonly GetReportTableOfContentsController Instance = new GetReportTableOfContentsController();
@@ -626,8 +619,8 @@ namespace Da {
       {}
 
       public override bool Invoke(Model model) {
-        // Tag 1 is ValueSome, so this is true exactly when a dataset is open.
-        return (model.dataset.Tag == 1);
+        // True exactly when a dataset is open.
+        return model.dataset.IsSome;
       }
 
       internal static readonly HasDataset Instance = new HasDataset();
@@ -644,7 +637,7 @@ namespace Da {
       {}
 
       public override FSharpValueOption<Annotations.DatasetModel> Invoke(Model model) {
-        return (model.dataset);
+        return model.dataset;
       }
 
       internal static readonly GetDataset Instance = new GetDataset();
@@ -661,7 +654,7 @@ namespace Da {
       /// as the dataset-scoped getters and setters in this file.
       /// </summary>
       public override FSharpList<Binding<Tuple<Model, Annotations.DatasetModel>, Msg>> Invoke(Unit unitVar) {
-        return (Program.datasetBindings());
+        return Program.datasetBindings();
       }
 
       internal static readonly DatasetBindings Instance = new DatasetBindings();
@@ -676,7 +669,7 @@ namespace Da {
       public override bool Invoke(Model model) {
         // Exact negation of the NoProcessing test, so every other processingDisplay case,
         // including SimpleMessage and _CalculationProgress, counts as processing.
-        return   (!model.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer));
+        return !model.processingDisplay.Equals(ProcessingDisplay.NoProcessing, LanguagePrimitives.GenericEqualityComparer);
       }
 
       internal static readonly IsProcessing Instance = new IsProcessing();
@@ -698,7 +691,7 @@ namespace Da {
           return FSharpValueOption<string>.NewValueSome(simpleMessage.item);
         }
         else {
-          return (FSharpValueOption<string>.ValueNone);
+          return FSharpValueOption<string>.ValueNone;
         }
       }
 
@@ -734,7 +727,7 @@ namespace Da {
         // command, so the message returned to the loop is NoOp. Any model change that results must
         // arrive through later messages.
         model.cancellationSessionManager.TryCancelCurrentSession();
-        return (Msg.NoOp);
+        return Msg.NoOp;
       }
 
       internal static readonly CancelCalculation Instance = new CancelCalculation();
