@@ -197,7 +197,7 @@ namespace Da
         /// stand under it in any revision (the analysed snapshots' activityWbsNodes).</summary>
         internal static Annotations.GanttViewState withGanttRows(Annotations.GanttViewState gantt, Annotations.ScheduleElementViews views, DelayCalculation.PartitionedDataset partitioned) =>
             gantt == null || gantt.renderInputs != null || views.wbsRoot == null ? gantt
-            : new Annotations.GanttViewState(gantt.control, GanttRenderInputs.ofWbsTree(views.wbsRoot, System.Linq.Enumerable.Select(partitioned.loadedDataset.snapshots.rawArrayUnsafe, s => s.activityWbsNodes)), gantt.showBarHistory, gantt.DisplayAnnotations);
+            : new Annotations.GanttViewState(gantt.control, GanttRenderInputs.ofWbsTree(views.wbsRoot, System.Linq.Enumerable.Select(partitioned.loadedDataset.snapshots.rawArrayUnsafe, snapshot => snapshot.activityWbsNodes)), gantt.showBarHistory, gantt.DisplayAnnotations);
 
         /// <summary>The activity's WBS node at a selected timeline point.</summary>
         internal static int currentWbsNodeOf(Annotations.DatasetModel dataset, TimelineNodePtr nodePtr, int actId)

@@ -59,8 +59,8 @@ namespace Da {
       [System.Diagnostics.DebuggerNonUserCode()]
       internal MaxActivityFloat() {
       }
-      public override System.Int32 Invoke(Simulation.DiffSimulation s) {
-        return s.maxActivityFloat;
+      public override System.Int32 Invoke(Simulation.DiffSimulation sim) {
+        return sim.maxActivityFloat;
       }
       internal static readonly Program.MaxActivityFloat Instance = new Program.MaxActivityFloat();
     }
