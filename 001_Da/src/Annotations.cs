@@ -12,7 +12,7 @@ namespace Annotations
 {
     /// <summary>The delay annotations of the network view: whether they are shown, a flag that is only ever copied,
     /// the annotation pages, the index of the page on show, and the page chosen per timeline node (node id to page
-    /// index; edited in place, Program.2). Record; structural equality.</summary>
+    /// index; edited in place, Program.UpdateSteps). Record; structural equality.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.RecordType)]
     public sealed class AnnotationState : IEquatable<AnnotationState>, IStructuralEquatable

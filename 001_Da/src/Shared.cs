@@ -66,7 +66,7 @@ namespace Da.Shared
     }
 
     /// <summary>The main window's screens. The tags are the ones the update closures switch on:
-    /// 2 Network (Program.15 FocusActivityToFind focuses a vertex, Program.6 activateActivityMsg finds the activity in place),
+    /// 2 Network (Program.FindAndReanalysisClosures FocusActivityToFind focuses a vertex, Program.CommandMessages activateActivityMsg finds the activity in place),
     /// 3 Gantt (FocusActivityToFind focuses a bar, activateActivityMsg jumps to the bar).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
@@ -292,7 +292,7 @@ namespace Da.Shared
         public int CompareTo(object obj, IComparer comp) => CompareTo((TimelinePartitionScheme)obj);
     }
 
-    /// <summary>A key the revisions of one kind can be sorted by (the key arrays of Program.4 list
+    /// <summary>A key the revisions of one kind can be sorted by (the key arrays of Program.Options list
     /// which keys each kind offers).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
@@ -380,7 +380,7 @@ namespace Da.Shared
         public int CompareTo(object obj, IComparer comp) => CompareTo((RevisionKeyDirection)obj);
     }
 
-    /// <summary>The option values Program.4 names unqualified (`using static Da.Shared.Label`).</summary>
+    /// <summary>The option values Program.Options names unqualified (`using static Da.Shared.Label`).</summary>
     public static class Label
     {
         public static LabelsMode noLabels => LabelsMode.NoLabels;
@@ -415,7 +415,7 @@ namespace Da.Shared
     }
 
     /// <summary>How GoToGanttActivity brings the activity into view: 0 not at all, 1 focus on its
-    /// bar, 2 zoom to its bar (tags 1 and 2 go through Program.focusActivityBarAt, ProgramFull GoToGanttActivity).</summary>
+    /// bar, 2 zoom to its bar (tags 1 and 2 go through Program.focusActivityBarAt, Program.DatasetUpdateSteps GoToGanttActivity).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public sealed class ActivityFocusBehavior : IEquatable<ActivityFocusBehavior>, IStructuralEquatable, IComparable<ActivityFocusBehavior>, IComparable, IStructuralComparable
@@ -518,7 +518,7 @@ namespace Da.Shared
 
     /// <summary>The Gantt control's input: its rows, in the order drawn, each a WBS node or an activity
     /// under a WBS node (an activity that moved between WBS nodes across the revisions has a row under
-    /// each; Program.15 IsActivityToFindRowInWbsNode/IsActivityToFindRow and ProgramFull FocusBarRowInWbsNode/FocusBarRowOfActivity find its row). A bar's id is its row's index. The
+    /// each; Program.FindAndReanalysisClosures IsActivityToFindRowInWbsNode/IsActivityToFindRow and Program.DatasetUpdateSteps FocusBarRowInWbsNode/FocusBarRowOfActivity find its row). A bar's id is its row's index. The
     /// bars' start and finish (minutes from the base date; int.MaxValue for a WBS row) are written in
     /// place for the selected timeline point (Program.updateGanttBars).</summary>
     [Serializable]
@@ -631,7 +631,7 @@ namespace Da.Shared
         public int GetHashCode(IEqualityComparer comp) => _tag;
     }
 
-    /// <summary>Parameter of the SetCurrentInstant command (Program.6 setCurrentInstantMsg): the instant in minutes,
+    /// <summary>Parameter of the SetCurrentInstant command (Program.CommandMessages setCurrentInstantMsg): the instant in minutes,
     /// and whether it stays inside the selected node's interval.</summary>
     [Serializable]
     public sealed class SetCurrentInstantParameter
@@ -646,7 +646,7 @@ namespace Da.Shared
         }
     }
 
-    /// <summary>Parameter of the MoveCurrentInstant command (Program.6 moveCurrentInstantMsg): step back or forward by
+    /// <summary>Parameter of the MoveCurrentInstant command (Program.CommandMessages moveCurrentInstantMsg): step back or forward by
     /// a day (primary unit) or an hour, optionally inside the selected node's interval.</summary>
     [Serializable]
     public sealed class MoveCurrentInstantParameter
@@ -664,7 +664,7 @@ namespace Da.Shared
     }
 
     /// <summary>The kind of click on a network node: 0 selects the node, 1 asks for the assumptions
-    /// behind it (Program.21 NetworkNodeClickMsg).</summary>
+    /// behind it (Program.DatasetBindingClosures NetworkNodeClickMsg).</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public sealed class NodeClickType : IEquatable<NodeClickType>, IStructuralEquatable
@@ -697,7 +697,7 @@ namespace Da.Shared
         public NodeClickParameters(int nodeId, NodeClickType clickType) { this.nodeId = nodeId; this.clickType = clickType; }
     }
 
-    /// <summary>Parameter of the ActivateActivity command (Program.6 activateActivityMsg).</summary>
+    /// <summary>Parameter of the ActivateActivity command (Program.CommandMessages activateActivityMsg).</summary>
     [Serializable]
     public sealed class ActivateActivityCommandOptions
     {

@@ -730,7 +730,7 @@ namespace Da
         /// CalendarEdited 1, CalendarReassigned 2, ActivityTypeChanged 2, ConstraintChanged 2, ActualStartImproperlyChanged 2,
         /// ActualFinishImproperlyChanged 2, ForecastDurationChanged 3, SuspendResumeChanged 2, ActivityWbsNodeChanged 2,
         /// ActivityNameChanged 2, LagChanged 3. The PascalCase properties
-        /// are the views the sort-settings bindings show (Program.5.cs): each kind's key labels, and each
+        /// are the views the sort-settings bindings show (Program.RevisionSortKeyBindings.cs): each kind's key labels, and each
         /// level's key as a position in the kind's key array and its direction as a bool. Structural equality.
         /// </summary>
         [Serializable]
@@ -1278,7 +1278,7 @@ namespace Da
     }
 
     /// <summary>
-    /// The setters behind the sort-settings bindings (Program.5.cs): each turns the value the view wrote (a
+    /// The setters behind the sort-settings bindings (Program.RevisionSortKeyBindings.cs): each turns the value the view wrote (a
     /// position in the kind's key array, or ascending as a bool) into the message that changes that level.
     /// The model is not read.
     /// </summary>

@@ -243,8 +243,8 @@ namespace ScheduleStructure
     }
 
     /// <summary>A revision's schedule structure: visualStructure its drawable network (ValueNone when the
-    /// network is not drawn; Program.15 FocusActivityToFind and Program.14 IsNetworksStructure test Tag 1), topologicalPositions a
-    /// per-id map (Delaycalculation.2 TopologicalPositionA/TopologicalPositionB read topologicalPositions[id]): each unified activity's position in
+    /// network is not drawn; Program.FindAndReanalysisClosures FocusActivityToFind and Program.ViewSettingClosures IsNetworksStructure test Tag 1), topologicalPositions a
+    /// per-id map (DelayCalculation.InputsCache TopologicalPositionA/TopologicalPositionB read topologicalPositions[id]): each unified activity's position in
     /// the revision's topological order, the activities it lacks first (ScheduleInputs.
     /// topoSortedActivityIds sorts by it; DelayCalculation.analyzeRevisionStructure).</summary>
     [Serializable]
@@ -264,7 +264,7 @@ namespace ScheduleStructure
     }
 
     /// <summary>One batch of changes to the drawn network (vertices, edge styles and visibility,
-    /// geometry) that Program_init ApplyStructureChanges hands to Program.applyStructureChangeBatch: the vertices drawn anew
+    /// geometry) that Program.Closures ApplyStructureChanges hands to Program.applyStructureChangeBatch: the vertices drawn anew
     /// (by vertex index), the edges whose style or visibility changes (by edge index), and the
     /// activity and relationship geometries that change (by activity / relationship id; ValueNone
     /// removes one).</summary>

@@ -5,7 +5,7 @@ using System.Windows.Input;
 namespace Da.Views
 {
     /// <summary>
-    /// The window that the OpenProjectWindow binding (Program.8.cs) creates, owns by the main window
+    /// The window that the OpenProjectWindow binding (Program.Main.cs) creates, owns by the main window
     /// and shows over DatasetManagement's bindings, which are its DataContext.
     /// </summary>
     public partial class OpenProjectWindow : Window

@@ -19,7 +19,7 @@ namespace Da
         /// The dialog's messages. The bindings send BrowseForFiles .. QuickSelectDataset; Program
         /// sends LoadDialog when the dialog opens and CancelDialog when its window is closed;
         /// StoredDatasetsLoaded and XerFilesOpened carry back the results of the dialog's own
-        /// commands; External is what the dialog reports to Program (Program.3.cs).
+        /// commands; External is what the dialog reports to Program (Program.Update.cs).
         /// </summary>
         [Serializable]
         [CompilationMapping(SourceConstructFlags.SumType)]

@@ -1,4 +1,4 @@
-// Program helpers that callers elsewhere name but no file declared.
+// Program helpers: the timeline selection, the activity to find, and the network, Gantt and structure at a timeline point.
 using System;
 using System.Collections.Generic;
 using Microsoft.FSharp.Core;
