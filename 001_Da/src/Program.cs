@@ -212,8 +212,8 @@ namespace Da
         /// early starts or finishes. Any other tag uses the fixed function GrayColor. Every branch
         /// returns right after colouring, so exactly one mode is applied per call.
         /// </summary>
-        public static void updateVertexColors<a>(
-            UnifiedSchedule<a> unifiedSchedule,
+        public static void updateVertexColors<TCalendar>(
+            UnifiedSchedule<TCalendar> unifiedSchedule,
             NetworkViewState networkState,
             ScheduleElementViews views,
             VisualStructure visualStructure,
@@ -301,8 +301,8 @@ namespace Da
         /// the network state, one per mode, so repeated redraws reuse text instead of formatting it
         /// again.
         /// </summary>
-        public static void updateVertexLabels<a>(
-            UnifiedSchedule<a> unifiedSchedule,
+        public static void updateVertexLabels<TCalendar>(
+            UnifiedSchedule<TCalendar> unifiedSchedule,
             NetworkViewState networkState,
             VisualStructure visualStructure,
             CachedScheduleInputsAndOutputs inputsOutputs)

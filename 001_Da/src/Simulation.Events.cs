@@ -150,12 +150,12 @@ namespace Da
             public int CompareTo(object obj) => CompareTo(obj, LanguagePrimitives.GenericComparer);
 
             public int GetHashCode(IEqualityComparer comp) {
-                int num = combineHash(0, hasImpact ? 1 : 0);
-                num = combineHash(num, forcedStart ? 1 : 0);
-                num = combineHash(num, isStart ? 1 : 0);
-                num = combineHash(num, workingTimeDelta);
-                num = combineHash(num, forecast);
-                return combineHash(num, activityId);
+                int hash = combineHash(0, hasImpact ? 1 : 0);
+                hash = combineHash(hash, forcedStart ? 1 : 0);
+                hash = combineHash(hash, isStart ? 1 : 0);
+                hash = combineHash(hash, workingTimeDelta);
+                hash = combineHash(hash, forecast);
+                return combineHash(hash, activityId);
             }
             public override int GetHashCode() => GetHashCode(LanguagePrimitives.GenericEqualityComparer);
 

@@ -369,7 +369,7 @@ public static class Types
             _versionId = versionId;
         }
 
-        public override string ToString() => $"{{ cyx = {_viewId}\n  czb = {_calendarName}\n  czd = {_versionId} }}";
+        public override string ToString() => $"{{ viewId = {_viewId}\n  calendarName = {_calendarName}\n  versionId = {_versionId} }}";
 
         public int CompareTo(object obj, IComparer comp)
         {
@@ -570,7 +570,7 @@ public static class Types
             _color = color;
         }
 
-        public override string ToString() => $"{{ dbn = {_version}\n  dbo = {_color} }}";
+        public override string ToString() => $"{{ version = {_version}\n  color = {_color} }}";
 
         public bool Equals(object obj, IEqualityComparer comp) =>
             obj is CalendarView other

@@ -20,7 +20,7 @@ namespace Drarotro {
 [CompilationMapping(SourceConstructFlags.Module)]
 public static class Helpers {
   [CompilationArgumentCounts(new int[] { 1, 1 })]
-  public static Span<RelationshipInputs> getActivityPredecessorRelationships<a>(ScheduleInputs<a> schedule,
+  public static Span<RelationshipInputs> getActivityPredecessorRelationships<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule,
     ActivityInputs activity) {
     TypedIndexArray<RelationshipInputs> relationships = schedule.predecessorRelationships;
     // Predecessors are stored contiguously from index numericPayloadX3 >> 3; a negative start means the
@@ -42,7 +42,7 @@ public static class Helpers {
   }
 
   [CompilationArgumentCounts(new int[] { 1, 1 })]
-  public static Span<RelationshipInputs> getActivitySuccessorRelationships<a>(ScheduleInputs<a> schedule,
+  public static Span<RelationshipInputs> getActivitySuccessorRelationships<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule,
     ActivityInputs activity) {
     RelationshipInputs[] relationships = schedule.successorRelationships;
     int runLength = 0;
@@ -60,10 +60,10 @@ public static class Helpers {
   }
 
   [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
-  public static ref RelationshipInputs getPredecessorRelationshipWithId<a>(ScheduleInputs<a> schedule,
+  public static ref RelationshipInputs getPredecessorRelationshipWithId<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule,
     ActivityInputs activity, int relId) {
     Span<RelationshipInputs> relationshipsInputs =
-      getActivityPredecessorRelationships<a>(schedule, activity);
+      getActivityPredecessorRelationships<TCalendarVersion>(schedule, activity);
     int index = 0;
     bool found;
     // The low 25 bits of numericPayloadX1 hold the link number and are compared with relId.
@@ -78,9 +78,9 @@ public static class Helpers {
   }
 
   [CompilationArgumentCounts(new int[] { 1, 1, 1 })]
-  public static ref RelationshipInputs getSuccessorRelationshipWithId<a>(ScheduleInputs<a> schedule,
+  public static ref RelationshipInputs getSuccessorRelationshipWithId<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule,
     ActivityInputs activity, int relId) {
-    Span<RelationshipInputs> relationshipsInputs = getActivitySuccessorRelationships<a>(schedule, activity);
+    Span<RelationshipInputs> relationshipsInputs = getActivitySuccessorRelationships<TCalendarVersion>(schedule, activity);
     int index = 0;
     bool found;
     for (found = false; !found && index < relationshipsInputs.Length;)

@@ -13,11 +13,11 @@ namespace Drarotro
     /// The value-option tag is 0 for ValueNone; in that case the out value is the default of the
     /// type.
     /// </summary>
-    public static bool IsSome<a>(FSharpValueOption<a> valueOption, out a someValue)
+    public static bool IsSome<T>(FSharpValueOption<T> valueOption, out T someValue)
     {
       if (valueOption.Tag == 0)
       {
-        someValue = default(a);
+        someValue = default(T);
         return false;
       }
       someValue = valueOption.Item;
@@ -27,11 +27,11 @@ namespace Drarotro
     /// <summary>
     /// F# represents None as null, so a null reference means no value.
     /// </summary>
-    public static bool IsSome<a>(FSharpOption<a> option, out a someValue)
+    public static bool IsSome<T>(FSharpOption<T> option, out T someValue)
     {
       if (option == null)
       {
-        someValue = default(a);
+        someValue = default(T);
         return false;
       }
       someValue = option.Value;

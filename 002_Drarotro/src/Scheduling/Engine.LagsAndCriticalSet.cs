@@ -41,7 +41,7 @@ public static partial class Engine
     /// date; otherwise the working time between the predecessor's actual date and the data date is
     /// taken off, never below 0.
     /// </summary>
-    internal static int computeRemainingLagOther<a>(ScheduleInputs<a> schedule, ActivityInputs activity, int lag, ActivityInputs pred, ProcessedCalendar predCalendar, RelationshipType type)
+    internal static int computeRemainingLagOther<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule, ActivityInputs activity, int lag, ActivityInputs pred, ProcessedCalendar predCalendar, RelationshipType type)
     {
         int predActual = type == RelationshipType.FF ? pred.actualFinish : pred.actualStart;
         if (activity.actualFinish < int.MaxValue && predActual < int.MaxValue)
@@ -62,11 +62,11 @@ public static partial class Engine
     /// back from the activities on the stack over active predecessor links whose total float is 0
     /// or less. A plain calculation adds nothing over time, so criticalSetAdditions stays empty.
     /// </summary>
-    internal static void computeCriticalSetNormal<a>(ScheduleInputs<a> schedule, CriticalSetOutput output, Stack<int> activityStack, List<int> candidateActIds, TypedIndexArray<int> actStartTotalFloats, TypedIndexArray<int> actFinishTotalFloats, TypedIndexArray<int> relTotalFloats, HashSet<int> criticalSet, HashSet<int> criticalSetAdditions, TypedIndexArray<ActivityInputs> activities)
+    internal static void computeCriticalSetNormal<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule, CriticalSetOutput output, Stack<int> activityStack, List<int> candidateActIds, TypedIndexArray<int> actStartTotalFloats, TypedIndexArray<int> actFinishTotalFloats, TypedIndexArray<int> relTotalFloats, HashSet<int> criticalSet, HashSet<int> criticalSetAdditions, TypedIndexArray<ActivityInputs> activities)
     {
         while (activityStack.Count > 0)
         {
-            foreach (RelationshipInputs relationship in Helpers.getActivityPredecessorRelationships<a>(schedule, activities.rawArrayUnsafe[activityStack.Pop()]))
+            foreach (RelationshipInputs relationship in Helpers.getActivityPredecessorRelationships<TCalendarVersion>(schedule, activities.rawArrayUnsafe[activityStack.Pop()]))
             {
                 int predId = relationship.linkedActivityId;
                 if ((relationship.numericPayloadX1 & unchecked((int)0xC0000000)) == unchecked((int)0x80000000)
@@ -87,9 +87,9 @@ public static partial class Engine
     /// drives in turn (a link drives its successor when the link's total float is the successor's
     /// own float). They go into criticalSetAdditions.
     /// </summary>
-    internal static void computeCriticalSetAdditionTimes<a>(CriticalSetCalculationMode mode, ScheduleInputs<a> schedule, CriticalSetOutput output, Stack<int> activityStack, List<int> candidateActIds, TypedIndexArray<int> actStartTotalFloats, TypedIndexArray<int> actFinishTotalFloats, TypedIndexArray<int> relTotalFloats, HashSet<int> criticalSet, HashSet<int> criticalSetAdditions, TypedIndexArray<ActivityInputs> activities)
+    internal static void computeCriticalSetAdditionTimes<TCalendarVersion>(CriticalSetCalculationMode mode, ScheduleInputs<TCalendarVersion> schedule, CriticalSetOutput output, Stack<int> activityStack, List<int> candidateActIds, TypedIndexArray<int> actStartTotalFloats, TypedIndexArray<int> actFinishTotalFloats, TypedIndexArray<int> relTotalFloats, HashSet<int> criticalSet, HashSet<int> criticalSetAdditions, TypedIndexArray<ActivityInputs> activities)
     {
-        computeCriticalSetNormal<a>(schedule, output, activityStack, candidateActIds, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
+        computeCriticalSetNormal<TCalendarVersion>(schedule, output, activityStack, candidateActIds, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
         TypedIndexArray<bool> willBeShifting = ((CriticalSetCalculationMode.AnalyzeSetAdditionTime)mode).activityWillBeShifting;
         foreach (int actId in candidateActIds)
         {
@@ -101,7 +101,7 @@ public static partial class Engine
 
         while (activityStack.Count > 0)
         {
-            foreach (RelationshipInputs relationship in Helpers.getActivitySuccessorRelationships<a>(schedule, activities.rawArrayUnsafe[activityStack.Pop()]))
+            foreach (RelationshipInputs relationship in Helpers.getActivitySuccessorRelationships<TCalendarVersion>(schedule, activities.rawArrayUnsafe[activityStack.Pop()]))
             {
                 int succId = relationship.linkedActivityId;
                 int relFloat = relTotalFloats.rawArrayUnsafe[relationship.numericPayloadX1 & 0x1FFFFFF];
@@ -123,9 +123,9 @@ public static partial class Engine
     /// pass to the target, which fills floats and driving flags. No critical set is computed: the
     /// outputs Da keeps (buffers, forward and backward pass) have no place for one.
     /// </summary>
-    public static void schedule<a>(BackwardPassTarget target, ScheduleInputs<a> inputs, ScheduleCalculationBuffers buffers, ForwardPassOutput forwardPass, BackwardPassOutput backwardPass)
+    public static void schedule<TCalendarVersion>(BackwardPassTarget target, ScheduleInputs<TCalendarVersion> inputs, ScheduleCalculationBuffers buffers, ForwardPassOutput forwardPass, BackwardPassOutput backwardPass)
     {
-        Engine.forwardPass<a>(false, inputs, buffers, forwardPass, Impulse.None, ImpulseDataModule.empty);
-        Engine.backwardPass<a>(target, inputs, buffers, Impulse.None, ImpulseDataModule.empty, forwardPass, backwardPass);
+        Engine.forwardPass<TCalendarVersion>(false, inputs, buffers, forwardPass, Impulse.None, ImpulseDataModule.empty);
+        Engine.backwardPass<TCalendarVersion>(target, inputs, buffers, Impulse.None, ImpulseDataModule.empty, forwardPass, backwardPass);
     }
 }

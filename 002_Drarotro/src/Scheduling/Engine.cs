@@ -22,7 +22,7 @@ public static partial class Engine
     private static InstantWithStability maxInstant(InstantWithStability x, InstantWithStability y) =>
         LanguagePrimitives.HashCompare.GenericLessThanIntrinsic(x, y) ? y : x;
 
-    internal static int computeRemainingLagCore<a>(ScheduleInputs<a> schedule, ActivityInputs activity, RelationshipInputs predRelationship)
+    internal static int computeRemainingLagCore<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule, ActivityInputs activity, RelationshipInputs predRelationship)
     {
         int predId = predRelationship.linkedActivityId;
         // The low 25 bits of numericPayloadX1 hold the relationship id, which indexes every
@@ -70,7 +70,7 @@ public static partial class Engine
             return lag;
         }
 
-        return computeRemainingLagOther<a>(schedule, activity, lag, pred, predCalendar, type);
+        return computeRemainingLagOther<TCalendarVersion>(schedule, activity, lag, pred, predCalendar, type);
     }
 
     /**
@@ -78,14 +78,14 @@ public static partial class Engine
          has a lag, taking into account the working time elapsed between the
          predecessor's actual date and the data date.
     */
-    public static int computeRemainingLag<a>(ScheduleInputs<a> schedule, ActivityInputs activity, RelationshipInputs predRelationship)
+    public static int computeRemainingLag<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule, ActivityInputs activity, RelationshipInputs predRelationship)
     {
         // The top two bits must be exactly 10 for the relationship to count as active, and bit 29
         // marks that it carries a lag. Any other relationship has a remaining lag of 0.
         if ((predRelationship.numericPayloadX1 & unchecked((int)0xC0000000)) == unchecked((int)0x80000000)
             && (predRelationship.numericPayloadX1 & 0x20000000) != 0)
         {
-            return computeRemainingLagCore<a>(schedule, activity, predRelationship);
+            return computeRemainingLagCore<TCalendarVersion>(schedule, activity, predRelationship);
         }
 
         return 0;
@@ -96,7 +96,7 @@ public static partial class Engine
          already been processed and technically that the specified activity has
          at least one predecessor (else nothing will be done).
     */
-    internal static (int, int) computeLogicalDatesP6<a>(ScheduleInputs<a> schedule, ActivityInputs activity, ForwardPassOutput output)
+    internal static (int, int) computeLogicalDatesP6<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule, ActivityInputs activity, ForwardPassOutput output)
     {
         // int.MinValue stands for "no driving predecessor" on that side, so taking Math.Max with
         // the first real date always replaces it.
@@ -236,7 +236,7 @@ public static partial class Engine
          already been processed and technically that the specified activity has
          at least one predecessor (else nothing will be done).
     */
-    internal static (int, int) computeLogicalDates<a>(Impulse impulse, TypedIndexArray<bool> lagImpulseActs, ScheduleInputs<a> schedule, ActivityInputs activity, ForwardPassOutput output)
+    internal static (int, int) computeLogicalDates<TCalendarVersion>(Impulse impulse, TypedIndexArray<bool> lagImpulseActs, ScheduleInputs<TCalendarVersion> schedule, ActivityInputs activity, ForwardPassOutput output)
     {
         int logicalStart = int.MinValue;
         int logicalFinish = int.MinValue;
@@ -449,7 +449,7 @@ public static partial class Engine
     /// to "unbounded". This keeps activities outside the schedule from leaking earlier values into
     /// the backward pass.
     /// </summary>
-    internal static void backwardPassClearActivityOutput<a>(ScheduleInputs<a> schedule, ActivityInputs activity, BackwardPassOutput output)
+    internal static void backwardPassClearActivityOutput<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule, ActivityInputs activity, BackwardPassOutput output)
     {
         int actId = activity.id;
         output.actStartTotalFloats.rawArrayUnsafe[actId] = int.MaxValue;
@@ -461,7 +461,7 @@ public static partial class Engine
         output.actDrivingDates.rawArrayUnsafe[actId] = int.MaxValue;
         output.actStartIsDriving.rawArrayUnsafe[actId] = false;
         output.actFinishIsDriving.rawArrayUnsafe[actId] = false;
-        Span<RelationshipInputs> succRelationships = Helpers.getActivitySuccessorRelationships<a>(schedule, activity);
+        Span<RelationshipInputs> succRelationships = Helpers.getActivitySuccessorRelationships<TCalendarVersion>(schedule, activity);
         foreach (RelationshipInputs relationship in succRelationships)
         {
             int relId = relationship.numericPayloadX1 & 0x1FFFFFF;
@@ -614,7 +614,7 @@ public static partial class Engine
         return computeTaskLateDates(activity, logicalStart, logicalFinish, calendar);
     }
 
-    internal static (InstantWithStability, InstantWithStability) computeActivityLateDates<a>(ScheduleInputs<a> schedule, ActivityInputs activity, (InstantWithStability, InstantWithStability) logicalLateDates)
+    internal static (InstantWithStability, InstantWithStability) computeActivityLateDates<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule, ActivityInputs activity, (InstantWithStability, InstantWithStability) logicalLateDates)
     {
         InstantWithStability logicalStart = logicalLateDates.Item1;
         InstantWithStability logicalFinish = logicalLateDates.Item2;
@@ -697,7 +697,7 @@ public static partial class Engine
         return (start, InstantWithStability.CreateNoMaxValue(forwardOutput.actEarlyFinishes.rawArrayUnsafe[activity.id], isStable));
     }
 
-    internal static void backwardPassProcessActivity<a>(FSharpValueOption<int> targetActivityId, ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, bool isForwardImpulse, HashSet<int> pseudoShiftingActsOutput, ForwardPassOutput forwardOutput, BackwardPassOutput backwardOutput, ActivityInputs activity)
+    internal static void backwardPassProcessActivity<TCalendarVersion>(FSharpValueOption<int> targetActivityId, ScheduleInputs<TCalendarVersion> schedule, ScheduleCalculationBuffers buffers, bool isForwardImpulse, HashSet<int> pseudoShiftingActsOutput, ForwardPassOutput forwardOutput, BackwardPassOutput backwardOutput, ActivityInputs activity)
     {
         TypedIndexArray<int> actEarlyStarts = forwardOutput.actEarlyStarts;
         TypedIndexArray<int> actEarlyFinishes = forwardOutput.actEarlyFinishes;
@@ -907,7 +907,7 @@ public static partial class Engine
                 targetLogicalDates = (targetLogicalStart, finishLateLimit);
             }
 
-            (InstantWithStability, InstantWithStability) lateDates = computeActivityLateDates<a>(schedule, activity, targetLogicalDates);
+            (InstantWithStability, InstantWithStability) lateDates = computeActivityLateDates<TCalendarVersion>(schedule, activity, targetLogicalDates);
             actLateStarts.rawArrayUnsafe[actId] = lateDates.Item1;
             actLateFinishes.rawArrayUnsafe[actId] = lateDates.Item2;
             return;
@@ -957,7 +957,7 @@ public static partial class Engine
             logicalLateDates = (logicalLateStart, minInstant(projectFinishLimit, finishLateLimit));
         }
 
-        (InstantWithStability, InstantWithStability) computedLateDates = computeActivityLateDates<a>(schedule, activity, logicalLateDates);
+        (InstantWithStability, InstantWithStability) computedLateDates = computeActivityLateDates<TCalendarVersion>(schedule, activity, logicalLateDates);
         actLateStarts.rawArrayUnsafe[actId] = computedLateDates.Item1;
         actLateFinishes.rawArrayUnsafe[actId] = computedLateDates.Item2;
     }
@@ -967,7 +967,7 @@ public static partial class Engine
     /// starts and driving dates are worked out per successor. Adjusted starts are not updated and
     /// no pseudo-shifting is recorded.
     /// </summary>
-    internal static void backwardPassProcessActivityP6<a>(FSharpValueOption<int> targetActivityId, ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, ForwardPassOutput forwardOutput, BackwardPassOutput backwardOutput, ActivityInputs activity)
+    internal static void backwardPassProcessActivityP6<TCalendarVersion>(FSharpValueOption<int> targetActivityId, ScheduleInputs<TCalendarVersion> schedule, ScheduleCalculationBuffers buffers, ForwardPassOutput forwardOutput, BackwardPassOutput backwardOutput, ActivityInputs activity)
     {
         TypedIndexArray<int> actEarlyStarts = forwardOutput.actEarlyStarts;
         TypedIndexArray<int> actEarlyFinishes = forwardOutput.actEarlyFinishes;
@@ -1129,7 +1129,7 @@ public static partial class Engine
                 targetLogicalDates = (startLateLimit, finishLateLimit);
             }
 
-            (InstantWithStability, InstantWithStability) lateDates = computeActivityLateDates<a>(schedule, activity, targetLogicalDates);
+            (InstantWithStability, InstantWithStability) lateDates = computeActivityLateDates<TCalendarVersion>(schedule, activity, targetLogicalDates);
             actLateStarts.rawArrayUnsafe[actId] = lateDates.Item1;
             actLateFinishes.rawArrayUnsafe[actId] = lateDates.Item2;
             return;
@@ -1157,12 +1157,12 @@ public static partial class Engine
             logicalLateDates = (startLateLimit, minInstant(projectFinishLimit, finishLateLimit));
         }
 
-        (InstantWithStability, InstantWithStability) computedLateDates = computeActivityLateDates<a>(schedule, activity, logicalLateDates);
+        (InstantWithStability, InstantWithStability) computedLateDates = computeActivityLateDates<TCalendarVersion>(schedule, activity, logicalLateDates);
         actLateStarts.rawArrayUnsafe[actId] = computedLateDates.Item1;
         actLateFinishes.rawArrayUnsafe[actId] = computedLateDates.Item2;
     }
 
-    internal static void computeCriticalSet<a>(CriticalSetCalculationMode mode, ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, ForwardPassOutput forwardPass, BackwardPassOutput backwardPass, CriticalSetOutput output)
+    internal static void computeCriticalSet<TCalendarVersion>(CriticalSetCalculationMode mode, ScheduleInputs<TCalendarVersion> schedule, ScheduleCalculationBuffers buffers, ForwardPassOutput forwardPass, BackwardPassOutput backwardPass, CriticalSetOutput output)
     {
         TypedIndexArray<bool> actHasImpulse = forwardPass.actHasImpulse;
         TypedIndexArray<ActivityStatus> actStatuses = forwardPass.actStatuses;
@@ -1202,11 +1202,11 @@ public static partial class Engine
 
         if (mode is CriticalSetCalculationMode.AnalyzeSetAdditionTime)
         {
-            computeCriticalSetAdditionTimes<a>(mode, schedule, output, activityStack, candidateActIds, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
+            computeCriticalSetAdditionTimes<TCalendarVersion>(mode, schedule, output, activityStack, candidateActIds, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
         }
         else
         {
-            computeCriticalSetNormal<a>(schedule, output, activityStack, candidateActIds, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
+            computeCriticalSetNormal<TCalendarVersion>(schedule, output, activityStack, candidateActIds, actStartTotalFloats, actFinishTotalFloats, relTotalFloats, criticalSet, criticalSetAdditions, activities);
         }
     }
 
@@ -1214,7 +1214,7 @@ public static partial class Engine
     /// Runs ALAP shifting again after the forward pass, in topological order, recomputing adjusted
     /// starts for each activity before its successors need them.
     /// </summary>
-    internal static void doALAPFinalization<a>(ScheduleInputs<a> schedule, bool isForwardImpulse, HashSet<int> pseudoShiftingActsOutput, ScheduleCalculationBuffers buffers, ForwardPassOutput output)
+    internal static void doALAPFinalization<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule, bool isForwardImpulse, HashSet<int> pseudoShiftingActsOutput, ScheduleCalculationBuffers buffers, ForwardPassOutput output)
     {
         int postALAPProjectFinish = output.projectFinish;
         TypedIndexArray<int> actEarlyStarts = output.actEarlyStarts;
@@ -1312,7 +1312,7 @@ public static partial class Engine
         output.postALAPProjectFinish = postALAPProjectFinish;
     }
 
-    public static void forwardPass<a>(bool finalizeALAPs, ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, ForwardPassOutput output, Impulse impulse, ImpulseData impulseData)
+    public static void forwardPass<TCalendarVersion>(bool finalizeALAPs, ScheduleInputs<TCalendarVersion> schedule, ScheduleCalculationBuffers buffers, ForwardPassOutput output, Impulse impulse, ImpulseData impulseData)
     {
         output.inputDataDate = schedule.dataDate;
         ForwardPassMode mode = schedule.currentForwardPassMode;
@@ -1406,7 +1406,7 @@ public static partial class Engine
                 actStatuses.rawArrayUnsafe[actId] = ActivityStatus.Complete;
                 actHasImpulse.rawArrayUnsafe[actId] = false;
                 actStartHasImpulse.rawArrayUnsafe[actId] = false;
-                Span<RelationshipInputs> clearedRelationships = Helpers.getActivityPredecessorRelationships<a>(schedule, activity);
+                Span<RelationshipInputs> clearedRelationships = Helpers.getActivityPredecessorRelationships<TCalendarVersion>(schedule, activity);
                 foreach (RelationshipInputs relationship in clearedRelationships)
                 {
                     int relId = relationship.numericPayloadX1 & 0x1FFFFFF;
@@ -1433,8 +1433,8 @@ public static partial class Engine
             ActivityConstraintType constraint = (ActivityConstraintType)(activity.constraintPayload & 7);
             bool hasBackwardImpulse = isBackwardImpulse && actHasBackwardImpulse.rawArrayUnsafe[actId];
             (int, int) logicalDates = mode.Equals(ForwardPassMode.SDA)
-                ? computeLogicalDates<a>(impulse, lagImpulseActs, schedule, activity, output)
-                : computeLogicalDatesP6<a>(schedule, activity, output);
+                ? computeLogicalDates<TCalendarVersion>(impulse, lagImpulseActs, schedule, activity, output)
+                : computeLogicalDatesP6<TCalendarVersion>(schedule, activity, output);
             int logicalStart = logicalDates.Item1;
             int logicalFinish = logicalDates.Item2;
 
@@ -1669,7 +1669,7 @@ public static partial class Engine
                 bool stallsAtDataDate = earlyStart == dataDate && canStall;
                 int startSlack = int.MaxValue;
                 int finishSlack = int.MaxValue;
-                Span<RelationshipInputs> predRelationships = Helpers.getActivityPredecessorRelationships<a>(schedule, activity);
+                Span<RelationshipInputs> predRelationships = Helpers.getActivityPredecessorRelationships<TCalendarVersion>(schedule, activity);
                 if (canBePushed)
                 {
                     foreach (RelationshipInputs relationship in predRelationships)
@@ -1871,7 +1871,7 @@ public static partial class Engine
         output.projectFinish = projectFinish;
         if (finalizeALAPs)
         {
-            doALAPFinalization<a>(schedule, isForwardImpulse, pseudoShiftingActs, buffers, output);
+            doALAPFinalization<TCalendarVersion>(schedule, isForwardImpulse, pseudoShiftingActs, buffers, output);
         }
         else
         {
@@ -1886,7 +1886,7 @@ public static partial class Engine
         }
     }
 
-    private static void backwardPassToProjectFinish<a>(ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output, bool isForwardImpulse)
+    private static void backwardPassToProjectFinish<TCalendarVersion>(ScheduleInputs<TCalendarVersion> schedule, ScheduleCalculationBuffers buffers, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output, bool isForwardImpulse)
     {
         if (!schedule.currentForwardPassMode.Equals(ForwardPassMode.P6))
         {
@@ -1897,11 +1897,11 @@ public static partial class Engine
                 ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
                 if ((activity.flags & 128) != 0)
                 {
-                    backwardPassProcessActivity<a>(FSharpValueOption<int>.ValueNone, schedule, buffers, isForwardImpulse, impulseData.pseudoShiftingALAPActsOutput, forwardOutput, output, activity);
+                    backwardPassProcessActivity<TCalendarVersion>(FSharpValueOption<int>.ValueNone, schedule, buffers, isForwardImpulse, impulseData.pseudoShiftingALAPActsOutput, forwardOutput, output, activity);
                 }
                 else
                 {
-                    backwardPassClearActivityOutput<a>(schedule, activity, output);
+                    backwardPassClearActivityOutput<TCalendarVersion>(schedule, activity, output);
                 }
             }
 
@@ -1913,16 +1913,16 @@ public static partial class Engine
             ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
             if ((activity.flags & 128) != 0)
             {
-                backwardPassProcessActivityP6<a>(FSharpValueOption<int>.ValueNone, schedule, buffers, forwardOutput, output, activity);
+                backwardPassProcessActivityP6<TCalendarVersion>(FSharpValueOption<int>.ValueNone, schedule, buffers, forwardOutput, output, activity);
             }
             else
             {
-                backwardPassClearActivityOutput<a>(schedule, activity, output);
+                backwardPassClearActivityOutput<TCalendarVersion>(schedule, activity, output);
             }
         }
     }
 
-    private static void backwardPassToActivity<a>(BackwardPassTarget target, ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output, bool isForwardImpulse)
+    private static void backwardPassToActivity<TCalendarVersion>(BackwardPassTarget target, ScheduleInputs<TCalendarVersion> schedule, ScheduleCalculationBuffers buffers, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output, bool isForwardImpulse)
     {
         int targetActivityId = ((BackwardPassTarget.Activity)target).Item;
         FSharpValueOption<int> targetActivityIdOption = FSharpValueOption<int>.NewValueSome(targetActivityId);
@@ -1933,11 +1933,11 @@ public static partial class Engine
                 ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
                 if ((activity.flags & 128) != 0)
                 {
-                    backwardPassProcessActivity<a>(targetActivityIdOption, schedule, buffers, isForwardImpulse, impulseData.pseudoShiftingALAPActsOutput, forwardOutput, output, activity);
+                    backwardPassProcessActivity<TCalendarVersion>(targetActivityIdOption, schedule, buffers, isForwardImpulse, impulseData.pseudoShiftingALAPActsOutput, forwardOutput, output, activity);
                 }
                 else
                 {
-                    backwardPassClearActivityOutput<a>(schedule, activity, output);
+                    backwardPassClearActivityOutput<TCalendarVersion>(schedule, activity, output);
                 }
             }
         }
@@ -1948,11 +1948,11 @@ public static partial class Engine
                 ActivityInputs activity = schedule.activities.rawArrayUnsafe[schedule.topoSortedActivityIds[position]];
                 if ((activity.flags & 128) != 0)
                 {
-                    backwardPassProcessActivityP6<a>(targetActivityIdOption, schedule, buffers, forwardOutput, output, activity);
+                    backwardPassProcessActivityP6<TCalendarVersion>(targetActivityIdOption, schedule, buffers, forwardOutput, output, activity);
                 }
                 else
                 {
-                    backwardPassClearActivityOutput<a>(schedule, activity, output);
+                    backwardPassClearActivityOutput<TCalendarVersion>(schedule, activity, output);
                 }
             }
         }
@@ -1963,17 +1963,17 @@ public static partial class Engine
         System.Array.Fill(floatFromProjectFinish, false, schedule.activeActivityOffset, floatFromProjectFinish.Length - schedule.activeActivityOffset);
     }
 
-    internal static void backwardPass<a>(BackwardPassTarget target, ScheduleInputs<a> schedule, ScheduleCalculationBuffers buffers, Impulse impulse, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output)
+    internal static void backwardPass<TCalendarVersion>(BackwardPassTarget target, ScheduleInputs<TCalendarVersion> schedule, ScheduleCalculationBuffers buffers, Impulse impulse, ImpulseData impulseData, ForwardPassOutput forwardOutput, BackwardPassOutput output)
     {
         output.inputDataDate = schedule.dataDate;
         bool isForwardImpulse = impulse == Impulse.Forward;
         if (target is BackwardPassTarget.Activity)
         {
-            backwardPassToActivity<a>(target, schedule, buffers, impulseData, forwardOutput, output, isForwardImpulse);
+            backwardPassToActivity<TCalendarVersion>(target, schedule, buffers, impulseData, forwardOutput, output, isForwardImpulse);
         }
         else
         {
-            backwardPassToProjectFinish<a>(schedule, buffers, impulseData, forwardOutput, output, isForwardImpulse);
+            backwardPassToProjectFinish<TCalendarVersion>(schedule, buffers, impulseData, forwardOutput, output, isForwardImpulse);
         }
     }
 
